@@ -1,0 +1,14 @@
+namespace Dalteren.PRIVERIO {
+    public enum ActivityAction {
+        CANCELED,
+        ADDED,
+        MODIFIED,
+        CLICKED,
+        SAVED,
+        MOVED,
+        FAILED,
+        ERRORED,
+        DISCONNECTED,
+        CONNECTED
+    }
+}

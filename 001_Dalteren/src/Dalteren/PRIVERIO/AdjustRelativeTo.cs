@@ -1,0 +1,9 @@
+namespace Dalteren.PRIVERIO
+{
+    public enum AdjustRelativeTo
+    {
+        StandardPrice,
+        Cost,
+        CurrentCustomPrice
+    }
+}

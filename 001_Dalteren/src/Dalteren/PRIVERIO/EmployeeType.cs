@@ -1,0 +1,10 @@
+namespace Dalteren.PRIVERIO
+{
+    public enum EmployeeType
+    {
+        Officer,
+        Owner,
+        Regular,
+        Statutory
+    }
+}

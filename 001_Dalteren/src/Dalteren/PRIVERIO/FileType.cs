@@ -1,0 +1,18 @@
+namespace Dalteren.PRIVERIO
+{
+    /// <summary>
+    /// The CSV variants differ only by the delimiter they use.
+    /// </summary>
+    public enum FileType
+    {
+        XLS,
+        XLSX,
+        CSV,
+        CSV_PIPE,
+        CSV_TAB,
+        QIF,
+        OFX,
+        MS_ACCESS,
+        IIF,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Dalteren.PRIVERIO
+{
+    public enum HistoryAction
+    {
+        IMPORT,
+        DELETE,
+        UPDATE,
+        EXPORT,
+        MIGRATION,
+        UPSSTORE
+    }
+}

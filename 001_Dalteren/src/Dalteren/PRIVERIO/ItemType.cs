@@ -1,0 +1,11 @@
+namespace Dalteren.PRIVERIO
+{
+    public enum ItemType
+    {
+        Service,
+        Inventory,
+        NonInventory,
+        OtherCharge,
+        NONE
+    }
+}

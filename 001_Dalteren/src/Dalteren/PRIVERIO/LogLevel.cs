@@ -1,0 +1,9 @@
+namespace Dalteren.PRIVERIO
+{
+    public enum LogLevel
+    {
+        Info,
+        Error,
+        Debug
+    }
+}

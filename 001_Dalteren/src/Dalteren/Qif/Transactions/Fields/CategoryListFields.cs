@@ -1,0 +1,12 @@
+using System;
+
+namespace DalteRen.Qif.Transactions.Fields
+{
+    #region CategoryListFields
+    public static class CategoryListFields
+    {
+        public const Char Description = 'D';
+
+    }
+    #endregion	
+}

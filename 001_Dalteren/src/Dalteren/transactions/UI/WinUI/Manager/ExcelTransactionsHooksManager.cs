@@ -1,0 +1,24 @@
+using ExportService.Manager;
+using ExportService.Mapper;
+using ImportService.Manager;
+using Dalteren.PRIVERIO;
+using Dalteren.Mapping;
+using Dalteren.transactions.UI.WinUI.Helpers;
+using Dalteren.transactions.UI.WinUI.ViewModel;
+using DalteRenMappingRuleLib.MappingRuleHelpers;
+
+namespace Dalteren.transactions.UI.WinUI.Manager
+{
+    public class ExcelTransactionsHooksManager
+    {
+        /// <summary>
+        /// Runs import initialisation in the background, so Start returns before
+        /// ExternalImport.Init finishes.
+        /// </summary>
+        public static void Start()
+        {
+            Common.AsyncManager.RunTaskBackground(() => ExternalImport.Init());
+        }
+
+    }
+}

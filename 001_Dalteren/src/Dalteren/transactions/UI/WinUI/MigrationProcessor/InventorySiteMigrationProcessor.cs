@@ -1,0 +1,56 @@
+using ExportService.Manager;
+using ExportService.Filters;
+using log4net;
+using Dalteren.PRIVERIO;
+using Dalteren.Logging;
+using Dalteren.Mapping;
+using Dalteren.transactions.UI.WinUI.ViewModel;
+using DalteRen.ExternalStore.Executor;
+using Dalteren.zUtilities.Logger;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
+{
+    /// <summary>
+    /// Exports every inventory site to tblInventorySite.csv, with no date limit.
+    /// </summary>
+    public class InventorySiteMigrationProcessor : MigrationProcessor
+    {
+        public InventorySiteMigrationProcessor(ExportDetails exportDetails)
+            : base(exportDetails)
+        {
+            // Drives both the query filter and the output file name.
+            m_entityType = EntityType.InventorySite;
+        }
+
+        /// <summary>
+        /// Sites are written unchanged; the same list, including null, is passed on.
+        /// </summary>
+        protected override List<Dalteren.Mapping.PRIVERIOEntity> AdjustEntities(List<Dalteren.Mapping.PRIVERIOEntity> entities)
+        {
+            return entities;
+        }
+
+        protected override QBQueryFilter GetQueryFilter()
+        {
+            // Both dates are DateTime.MinValue, unlike the transaction exporters, so sites are not
+            // limited to the user's date range.
+            return ESConstants.GetQBQueryFilter(m_entityType, DateTime.MinValue, DateTime.MinValue,
+                ESConstants.DATE_MODIFIED, new ObservableCollection<FilterEntity>(), false);
+        }
+
+        protected override bool WriteIntoFile(List<Dalteren.Mapping.PRIVERIOEntity> entities)
+        {
+            MappingConfig config = GetMappingConfig();
+            // The file name follows the entity type, giving tblInventorySite.csv.
+            return FileExporter.ExportToCSVFile<InventorySiteEntity>(entities, config,
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                true
+            );
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using ExportService.Manager;
+using ExportService.Filters;
+using log4net;
+using Dalteren.PRIVERIO;
+using Dalteren.Logging;
+using Dalteren.Mapping;
+using Dalteren.transactions.UI.WinUI.ViewModel;
+using DalteRen.ExternalStore.Executor;
+using Dalteren.zUtilities.Logger;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
+{
+    /// <summary>
+    /// Exports every group item to tblItemGroup.csv, with no date limit.
+    /// </summary>
+    public class ItemGroupMigrationProcessor : MigrationProcessor
+    {
+        public ItemGroupMigrationProcessor(ExportDetails exportDetails)
+            : base(exportDetails)
+        {
+            // Drives both the query filter and the output file name.
+            m_entityType = EntityType.ItemGroup;
+        }
+
+        /// <summary>
+        /// Group items are written unchanged; the same list, including null, is passed on.
+        /// </summary>
+        protected override List<Dalteren.Mapping.PRIVERIOEntity> AdjustEntities(List<Dalteren.Mapping.PRIVERIOEntity> entities)
+        {
+            return entities;
+        }
+
+        protected override QBQueryFilter GetQueryFilter()
+        {
+            // MinValue for both dates means group items are not limited to the user's date range.
+            return ESConstants.GetQBQueryFilter(m_entityType, DateTime.MinValue, DateTime.MinValue,
+                ESConstants.DATE_MODIFIED, new ObservableCollection<FilterEntity>(), false);
+        }
+
+        protected override bool WriteIntoFile(List<Dalteren.Mapping.PRIVERIOEntity> entities)
+        {
+            MappingConfig config = GetMappingConfig();
+            // The file name follows the entity type, giving tblItemGroup.csv.
+            return FileExporter.ExportToCSVFile<ItemGroupEntity>(entities, config,
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                true
+            );
+        }
+    }
+}

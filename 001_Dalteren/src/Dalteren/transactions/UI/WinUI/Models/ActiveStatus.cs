@@ -1,0 +1,7 @@
+namespace Dalteren.transactions.UI.WinUI.Models {
+	public enum ActiveStatus {
+		ActiveOnly,
+		InactiveOnly,
+		All
+	}
+}

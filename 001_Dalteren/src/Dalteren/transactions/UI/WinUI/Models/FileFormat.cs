@@ -1,0 +1,10 @@
+namespace Dalteren.transactions.UI.WinUI.Models
+{
+    public enum FileFormat
+    {
+        XML, 
+        JSON,
+        CSV,
+        EXCEL
+    }
+}

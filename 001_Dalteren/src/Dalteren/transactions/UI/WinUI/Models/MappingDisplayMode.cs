@@ -1,0 +1,6 @@
+namespace Dalteren.transactions.UI.WinUI.Models {
+	public enum MappingDisplayMode {
+		Import,
+		Export
+	}
+}

@@ -1,0 +1,16 @@
+namespace Dalteren.transactions.UI.WinUI.Models
+{
+    public enum PageType
+    {
+        Home,
+        Import,
+        Export,
+        Delete,
+        History,
+        ExportScheduleList,
+        ImportAutomation,
+        Migration,
+        UPSStore,
+        Backup
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dalteren.transactions.UI.WinUI.Models {
+	public enum PendingStatus {
+		All,
+		PendingOnly,
+		NotPendingOnly
+	}
+}

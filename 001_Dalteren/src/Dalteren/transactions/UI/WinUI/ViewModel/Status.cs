@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+using GalaSoft.MvvmLight;
+
+namespace Dalteren.transactions.UI.WinUI.ViewModel
+{
+    public enum Status
+    {
+        UPDATED,
+        BUGFIX,
+        NEW
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace ExportService.Filters
+{
+    /// <summary>
+    /// Either list may stay null when only the other one is used.
+    /// </summary>
+    public class EntityFilter
+    {
+        public List<string> ListIds { get; set; }
+        public List<string> FullNames { get; set; }
+
+        public EntityFilter()
+        {
+        }
+
+        public EntityFilter(List<string> fullNames)
+        {
+            FullNames = fullNames;
+        }
+    }
+}

@@ -1,0 +1,323 @@
+using Dalteren.Accounting.APP.PRIVERIO;
+using Dalteren.Accounting.SDK.DAP;
+using Dalteren.PRIVERIO;
+using Dalteren.PRIVERIO.Assembly;
+using Dalteren.Common;
+using Dalteren.Mapping;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+
+namespace ImportService.Controller
+{
+    public partial class RefController
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateItemAssemblyRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            // Cast throws if any entity is not an ItemAssemblyEntity, so this method is only for
+            // assembly rows.
+            List<ItemAssemblyEntity> list = priverioEntities.Cast<ItemAssemblyEntity>().ToList<ItemAssemblyEntity>();
+            List<EntityType> entityTypes1 = new List<EntityType>();
+            // Class names are taken straight from the rows. Distinct keeps one entry per name and
+            // keeps a null name if any row has one.
+            List<string> list1 = (
+                from priverioEntity in list
+                select priverioEntity.Class).Distinct<string>().ToList<string>();
+            entityTypes.Add(EntityType.Class, list1);
+            // With no vendor lookup strategy, the vendor names written in the rows are used as
+            // they are. With any other strategy, the full vendor list is downloaded below.
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.NONE)
+            {
+                List<string> strs = (
+                    from priverioEntity in list
+                    select priverioEntity.VendorName).Distinct<string>().ToList<string>();
+                entityTypes.Add(EntityType.Vendor, strs);
+            }
+            else
+            {
+                entityTypes1.Add(EntityType.Vendor);
+            }
+            // Accounts and unit of measure sets are always downloaded in full, whatever the
+            // settings are.
+            entityTypes1.Add(EntityType.Account);
+            entityTypes1.Add(EntityType.UnitOfMeasureSet);
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
+            {
+                List<string> list2 = (
+                    from priverioEntity in list
+                    select priverioEntity.SalesTaxCode).Distinct<string>().ToList<string>();
+                entityTypes.Add(EntityType.SalesTaxCode, list2);
+            }
+            else
+            {
+                entityTypes1.Add(EntityType.SalesTaxCode);
+            }
+            var refThreadCount = job.JobContext.RefThreadCount;
+            // Kinds that cannot be resolved from the rows' own names are downloaded here, with at
+            // most RefThreadCount downloads running at once.
+            Parallel.ForEach<EntityType>(entityTypes1, new ParallelOptions()
+            {
+                MaxDegreeOfParallelism = refThreadCount
+            }, entityType =>
+            {
+                // Downloads every page of this kind by exact name, with no name filter and at most
+                // the integration's MaxPageSize rows per page. Each page is fetched through the
+                // Excel download callback and checked by ValidateAccountByPage before it is kept.
+                List<Tuple<List<GenericEntityDetail>, string, bool, int>> tuples = EntityPRIVERIO.Instance.DownloadEntityPagesFromLhs(job.JobContext, LookUpStrategy.EXACT_NAME, entityType, "", "", "", "", "", false, job.JobContext.Integration.MaxPageSize, (string pageId) => EntityPRIVERIO.Instance.DownloadEntityInExcel(job.JobContext, LookUpStrategy.EXACT_NAME, entityType, pageId, "", "", "", "", false), (Tuple<List<GenericEntityDetail>, string, bool, int> response, string pageID) => EntityPRIVERIO.Instance.ValidateAccountByPage(response, pageID));
+                List<GenericEntityDetail> genericEntityDetails = new List<GenericEntityDetail>();
+                foreach (Tuple<List<GenericEntityDetail>, string, bool, int> tuple in tuples)
+                {
+                    // Each pass re-tags the accumulated details as "ITEM" and the new page's
+                    // details as "FIXED_ASSET", then returns a fresh list, so the result grows
+                    // page by page.
+                    genericEntityDetails = RefController.AppendList(genericEntityDetails, tuple.Item1, null, null, null, null, null, null, null, null, null, null);
+                }
+                // Every downloaded name is kept, without removing duplicates, unlike the Distinct
+                // lists built from the rows.
+                entityTypes.Add(entityType, (
+                    from _ in genericEntityDetails
+                    select _.Name).ToList<string>());
+            });
+            return entityTypes;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateItemDiscountRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            List<ItemDiscountEntity> list = priverioEntities.Cast<ItemDiscountEntity>().ToList<ItemDiscountEntity>();
+            List<string> list1 = (
+                from priverioEntity in list
+                select priverioEntity.Class).Distinct<string>().ToList<string>();
+            entityTypes.Add(EntityType.Class, list1);
+            // The full account list is fetched through the lookup file path for accounts. It adds
+            // nothing to the returned dictionary.
+            RefController.PaginateAndFetchAll(job, EntityType.Account, job.JobContext.FilePathAbsoluteLookup(EntityType.Account), "");
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
+            {
+                List<string> strs = (
+                    from priverioEntity in list
+                    select priverioEntity.SalesTaxCode).Distinct<string>().ToList<string>();
+                entityTypes.Add(EntityType.SalesTaxCode, strs);
+            }
+            else
+            {
+                // With a tax code lookup strategy, the full tax code list is fetched instead of
+                // adding names from the rows, so the dictionary then has no SalesTaxCode entry.
+                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode, job.JobContext.FilePathAbsoluteLookup(EntityType.SalesTaxCode), "");
+            }
+            return entityTypes;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateIFARefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            List<string> list = (
+                from priverioEntity in priverioEntities.Cast<ItemFixedAssetEntity>().ToList<ItemFixedAssetEntity>()
+                select priverioEntity.Class).Distinct<string>().ToList<string>();
+            entityTypes.Add(EntityType.Class, list);
+            // Accounts are always fetched in full. Only class names are returned.
+            RefController.PaginateAndFetchAll(job, EntityType.Account, job.JobContext.FilePathAbsoluteLookup(EntityType.Account), "");
+            return entityTypes;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateISTRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            List<ItemSalesTaxEntity> list = priverioEntities.Cast<ItemSalesTaxEntity>().ToList<ItemSalesTaxEntity>();
+            List<string> list1 = (
+                from priverioEntity in list
+                select priverioEntity.Class).Distinct<string>().ToList<string>();
+            entityTypes.Add(EntityType.Class, list1);
+            // With no tax code lookup strategy, the rows' TaxCode values are used as the tax code
+            // names.
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
+            {
+                List<string> strs = (
+                    from priverioEntity in list
+                    select priverioEntity.TaxCode).Distinct<string>().ToList<string>();
+                entityTypes.Add(EntityType.SalesTaxCode, strs);
+            }
+            else
+            {
+                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode, job.JobContext.FilePathAbsoluteLookup(EntityType.SalesTaxCode), "");
+            }
+            return entityTypes;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateISTGRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            List<ItemSalesTaxGroupEntity> list = priverioEntities.Cast<ItemSalesTaxGroupEntity>().ToList<ItemSalesTaxGroupEntity>();
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
+            {
+                List<string> strs = (
+                    from priverioEntity in list
+                    select priverioEntity.TaxCode).Distinct<string>().ToList<string>();
+                // Here the rows' tax codes are stored under ItemSalesTax, not SalesTaxCode.
+                entityTypes.Add(EntityType.ItemSalesTax, strs);
+            }
+            else
+            {
+                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode, job.JobContext.FilePathAbsoluteLookup(EntityType.SalesTaxCode), "");
+            }
+            return entityTypes;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateONRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            // The cast only checks that every entity is an OtherNameEntity. No names are gathered,
+            // so the result is always empty.
+            priverioEntities.Cast<OtherNameEntity>().ToList<OtherNameEntity>();
+            return entityTypes;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateItemPaymentRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            List<ItemPaymentEntity> list = priverioEntities.Cast<ItemPaymentEntity>().ToList<ItemPaymentEntity>();
+            List<string> list1 = (
+                from priverioEntity in list
+                select priverioEntity.Class).Distinct<string>().ToList<string>();
+            entityTypes.Add(EntityType.Class, list1);
+            RefController.PaginateAndFetchAll(job, EntityType.Account, job.JobContext.FilePathAbsoluteLookup(EntityType.Account), "");
+            // Payment method names always come from the rows, whatever the lookup settings are.
+            List<string> strs = (
+                from priverioEntity in list
+                select priverioEntity.PaymentMethod).Distinct<string>().ToList<string>();
+            entityTypes.Add(EntityType.PaymentMethod, strs);
+            return entityTypes;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulatePriceLevelRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            List<PriceLevelEntity> list = priverioEntities.Cast<PriceLevelEntity>().ToList<PriceLevelEntity>();
+            // Only a strategy other than NONE or EXACT_NAME needs the full item list. For those
+            // two, the item names written in the rows are used as they are.
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.NONE && job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.EXACT_NAME)
+            {
+                RefController.PaginateAndFetchAll(job, EntityType.Item, job.JobContext.FilePathAbsoluteLookup(EntityType.Item), "");
+            }
+            else
+            {
+                List<string> strs = (
+                    from priverioEntity in list
+                    select priverioEntity.Item).Distinct<string>().ToList<string>();
+                entityTypes.Add(EntityType.Item, strs);
+            }
+            // Currency names always come from the rows, and no currency list is downloaded.
+            List<string> list1 = (
+                from priverioEntity in list
+                select priverioEntity.Currency).Distinct<string>().ToList<string>();
+            entityTypes.Add(EntityType.Currency, list1);
+            return entityTypes;
+        }
+
+        /// <summary>
+        /// Merges up to twelve lists into a new list, in argument order. Lists 1 to 8 each get a
+        /// fixed ItemType before they are added, and lists 9 to 12 are added unchanged. A null or
+        /// empty list is skipped, so the result may be empty but is never null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<GenericEntityDetail> AppendList(List<GenericEntityDetail> list1, List<GenericEntityDetail> list2, List<GenericEntityDetail> list3 = null, List<GenericEntityDetail> list4 = null, List<GenericEntityDetail> list5 = null, List<GenericEntityDetail> list6 = null, List<GenericEntityDetail> list7 = null, List<GenericEntityDetail> list8 = null, List<GenericEntityDetail> list9 = null, List<GenericEntityDetail> list10 = null, List<GenericEntityDetail> list11 = null, List<GenericEntityDetail> list12 = null)
+        {
+            List<GenericEntityDetail> genericEntityDetails = new List<GenericEntityDetail>();
+            if (list1 != null && list1.Count > 0)
+            {
+                // ItemType is set on the caller's own objects, not on copies, so the tag stays on
+                // them after this method returns.
+                foreach (GenericEntityDetail genericEntityDetail in list1)
+                {
+                    genericEntityDetail.ItemType = "ITEM";
+                    genericEntityDetails.Add(genericEntityDetail);
+                }
+            }
+            if (list2 != null && list2.Count > 0)
+            {
+                foreach (GenericEntityDetail genericEntityDetail1 in list2)
+                {
+                    genericEntityDetail1.ItemType = "FIXED_ASSET";
+                    genericEntityDetails.Add(genericEntityDetail1);
+                }
+            }
+            if (list3 != null && list3.Count > 0)
+            {
+                foreach (GenericEntityDetail genericEntityDetail2 in list3)
+                {
+                    genericEntityDetail2.ItemType = "INVENTORIABLE_ITEM";
+                    genericEntityDetails.Add(genericEntityDetail2);
+                }
+            }
+            if (list4 != null && list4.Count > 0)
+            {
+                foreach (GenericEntityDetail genericEntityDetail3 in list4)
+                {
+                    genericEntityDetail3.ItemType = "ITEM_SALES_TAX";
+                    genericEntityDetails.Add(genericEntityDetail3);
+                }
+            }
+            if (list5 != null && list5.Count > 0)
+            {
+                foreach (GenericEntityDetail genericEntityDetail4 in list5)
+                {
+                    genericEntityDetail4.ItemType = "ITEM_SALES_TAX_GROUP";
+                    genericEntityDetails.Add(genericEntityDetail4);
+                }
+            }
+            if (list6 != null && list6.Count > 0)
+            {
+                foreach (GenericEntityDetail genericEntityDetail5 in list6)
+                {
+                    genericEntityDetail5.ItemType = "ITEM_ASSEMBLY";
+                    genericEntityDetails.Add(genericEntityDetail5);
+                }
+            }
+            if (list7 != null && list7.Count > 0)
+            {
+                foreach (GenericEntityDetail genericEntityDetail6 in list7)
+                {
+                    genericEntityDetail6.ItemType = "DISCOUNT";
+                    genericEntityDetails.Add(genericEntityDetail6);
+                }
+            }
+            if (list8 != null && list8.Count > 0)
+            {
+                foreach (GenericEntityDetail genericEntityDetail7 in list8)
+                {
+                    genericEntityDetail7.ItemType = "ITEM_PAYMENT";
+                    genericEntityDetails.Add(genericEntityDetail7);
+                }
+            }
+            // Lists 9 to 12 keep whatever ItemType they already had.
+            if (list9 != null && list9.Count > 0)
+            {
+                genericEntityDetails.AddRange(list9);
+            }
+            if (list10 != null && list10.Count > 0)
+            {
+                genericEntityDetails.AddRange(list10);
+            }
+            if (list11 != null && list11.Count > 0)
+            {
+                genericEntityDetails.AddRange(list11);
+            }
+            if (list12 != null && list12.Count > 0)
+            {
+                genericEntityDetails.AddRange(list12);
+            }
+            return genericEntityDetails;
+        }
+    }
+}

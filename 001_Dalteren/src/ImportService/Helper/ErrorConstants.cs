@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+
+namespace ImportService.Helper
+{
+    /// <summary>
+    /// Lookup table from service error codes to the descriptions in ErrorConstantDescriptionNames.
+    /// Codes are grouped in numeric blocks, such as 4000s for addresses and 9000s for expense
+    /// receipts. Gaps in a block are codes with no entry.
+    /// </summary>
+    class ErrorConstants
+    {
+        /// <summary>
+        /// Every key must be distinct, because the collection initializer calls Add for each entry.
+        /// A repeated code throws ArgumentException while the type initializes, and that leaves the
+        /// whole table unusable. Distinct codes may share a description; for example, 5003 and 5011
+        /// map to the same text.
+        /// </summary>
+        internal static Dictionary<string, string> errors = new Dictionary<string, string>()
+        {
+            { "", "" },
+            { "400", ErrorConstantDescriptionNames.BAD_REQUEST },
+            { "404", ErrorConstantDescriptionNames.OBJECT_NAME_REQUIRED },
+            { "401", ErrorConstantDescriptionNames.OBJECT_ID_REQUIRED },
+            { "500", ErrorConstantDescriptionNames.FIELD_LEVEL_OPERATION_FAILED },
+            { "4000", ErrorConstantDescriptionNames.APPLICATION_IS_NOT_IN_PRODUCTION_MODE },
+            { "4001", ErrorConstantDescriptionNames.DATE_FOR_3_INCLUDES_INCORRECT_FORMAT },
+            { "4002", ErrorConstantDescriptionNames.ADDRESS_ID_REQUIRED },
+            { "4003", ErrorConstantDescriptionNames.ADDRESS_NOT_FOUND },
+            { "4004", ErrorConstantDescriptionNames.ADDRESS_DETAILS_REQUIRED },
+            { "4005", ErrorConstantDescriptionNames.ADDRESS_1_IS_REQUIRED },
+            { "4006", ErrorConstantDescriptionNames.ADDRESS_LINE_1_IS_REQUIRED },
+            { "4007", ErrorConstantDescriptionNames.ADDRESS_LINE_2_IS_REQUIRED },
+            { "4008", ErrorConstantDescriptionNames.ADDRESS_LINE_3_IS_REQUIRED },
+            { "4009", ErrorConstantDescriptionNames.ADDRESS_DETAILS_ARE_NOT_VALID },
+            { "4010", ErrorConstantDescriptionNames.ADDRESS_RECORD_DELETION_FAILED },
+            { "4500", ErrorConstantDescriptionNames.ATTACHMENT_AUTHENTICATION_FAILED },
+            { "4501", ErrorConstantDescriptionNames.ATTACHMENT_ID_NOT_FOUND },
+            { "4502", ErrorConstantDescriptionNames.IMMUTABLE_PROPERTY },
+            { "4503", ErrorConstantDescriptionNames.PARAMETER_VALUE_VALIDATION_FAILED },
+            { "4504", ErrorConstantDescriptionNames.READ_ONLY_ATTACHMENT },
+            { "4505", ErrorConstantDescriptionNames.TEMP_ATTACHMENT_ID_ANOTATION_ISSUE },
+            { "4506", ErrorConstantDescriptionNames.OPERATION_IS_NOT_SUPPORTED_ROLLED_BACK },
+            { "5000", ErrorConstantDescriptionNames.EMPLOYEE_NOT_FOUND },
+            { "5001", ErrorConstantDescriptionNames.EMPLOYEE_ID_AND_EMPLOYEE_CUSTOMPOINTER_ARE_BOTH_PROVIDED },
+            { "5002", ErrorConstantDescriptionNames.EMPLOYEE_ID_PROVIDED },
+            { "5003", ErrorConstantDescriptionNames.EMPLOYEE_NAME_NOT_FOUND },
+            { "5004", ErrorConstantDescriptionNames.EMPLOYEE_NUMBER_NOT_FOUND },
+            { "5005", ErrorConstantDescriptionNames.EMPLOYEE_REFERENCE_NOT_FOUND },
+            { "5006", ErrorConstantDescriptionNames.EMPLOYEE_NAME_EMPLOYEE_NUMBER_AND_REFERENCE_ID_ARE_NOT_PROVIDED },
+            { "5007", ErrorConstantDescriptionNames.EMPLOYEE_NAME_IS_REQUIRED },
+            { "5008", ErrorConstantDescriptionNames.EMPLOYEENUMBER_SHOULD_BE_UNIQUE },
+            { "5009", ErrorConstantDescriptionNames.EMPLOYEE_REFERENCE_SHOULD_BE_UNIQUE },
+            { "5010", ErrorConstantDescriptionNames.EMPLOYEE_ID_NOT_FOUND },
+            { "5011", ErrorConstantDescriptionNames.EMPLOYEE_NAME_NOT_FOUND },
+            { "5012", ErrorConstantDescriptionNames.EMPLOYEENUMBER_NOT_FOUND },
+            { "5013", ErrorConstantDescriptionNames.EMPLOYEE_REFERENCE_NOT_FOUND },
+            { "5014", ErrorConstantDescriptionNames.EMPLOYEE_NAME_EMPLOYEE_NUMBER_AND_REFERENCE_ID_ARE_MISSING },
+            { "5015", ErrorConstantDescriptionNames.EMPLOYEE_SHOULD_BE_ACTIVE },
+            { "5500", ErrorConstantDescriptionNames.CONTEXT_IDENTIFIED_FROM_AUTH_TOKEN_AND_BODY_DOES_NOT_MATCH },
+            { "5501", ErrorConstantDescriptionNames.CONTEXT_NOT_IDENTIFIED_FROM_AUTH_TOKEN_AND_REQUEST_BODY },
+            { "8000", ErrorConstantDescriptionNames.CUSTOMFIELD_CANNOT_BE_EMPTY },
+            { "8001", ErrorConstantDescriptionNames.CUSTOMFIELDNAME_IS_MANDATORY },
+            { "8002", ErrorConstantDescriptionNames.CUSTOMFIELDNAME_CANOT_BE_EMPTY },
+            { "8003", ErrorConstantDescriptionNames.CUSTOMFIELD_ONLY_SUPPORTED_FOR_THE_FOLLOWING_OBJECTS },
+            { "8004", ErrorConstantDescriptionNames.CUSTOMFIELD_VALUE_IS_MANDATORY_FOR_THE_SELECTED_CUSTOM_FIELD },
+            { "8005", ErrorConstantDescriptionNames.CUSTOMFIELD_NOT_FOUND },
+            { "8006", ErrorConstantDescriptionNames.CUSTOMFIELD_ID_RECORD_NOT_FOUND },
+            { "8007", ErrorConstantDescriptionNames.CUSTOMFIELD_ATTRIBUTE_DROPDOWN_OBJECT },
+            { "8008", ErrorConstantDescriptionNames.CUSTOMFIELD_ATTRIBUTE_CURRENT_DATE_OBJECT },
+            { "8009", ErrorConstantDescriptionNames.CUSTOMFIELD_ATTRIBUTE_PREVIOUS_DATE_OBJECT },
+            { "8010", ErrorConstantDescriptionNames.CUSTOMFIELD_ATTRIBUTE_CURRENCY_OBJECT },
+            { "8011", ErrorConstantDescriptionNames.CUSTOMFIELD_ATTRIBUTE_NUMBER_OBJECT },
+            { "8012", ErrorConstantDescriptionNames.DATE_FOR_CUSTOMFIELD_INCLUDE_FORMAT_NOT_CORRECT },
+            { "8013", ErrorConstantDescriptionNames.VALUE_IS_NOT_FOUND_IN_THE_DROPDOWN_LIST },
+            { "8014", ErrorConstantDescriptionNames.ATTRIBUTE_NUMBER_IS_INCORRECT },
+            { "8015", ErrorConstantDescriptionNames.CUSTOMFIELD_CANOT_BE_AMONG_THE_SELECTED_OBJECTS },
+            { "8016", ErrorConstantDescriptionNames.THE_SELECTED_CUSTOMFIELD_IS_MANDATORY },
+            { "8017", ErrorConstantDescriptionNames.CUSTOMFIELD_CONFIGURATION_FOR_THE_SELECTED_CUSTOMFIELD_IS_NOT_DONE },
+            { "8018", ErrorConstantDescriptionNames.CUSTOMFIELD_NAME_IS_NOT_FOUND },
+            { "8019", ErrorConstantDescriptionNames.CUSTOMFIELD_NOT_ALLOWED_520 },
+            { "8500", ErrorConstantDescriptionNames.CUSTOM_FIELD_NOT_FOUND },
+            { "8501", ErrorConstantDescriptionNames.FIELD_CANNOT_BE_EMPTY },
+            { "8503", ErrorConstantDescriptionNames.CUSTOM_FIELD_IS_MANDATORY },
+            { "8504", ErrorConstantDescriptionNames.CUSTOM_FIELD_KEY_REQUIRED },
+            { "8505", ErrorConstantDescriptionNames.CURRENCY_VALUE_SHOULD_CONTAIN_ISOCODE_AND_VALUE },
+            { "8506", ErrorConstantDescriptionNames.CURRENCY_VALUE_SHOULD_BE_A_DECIMAL },
+            { "8507", ErrorConstantDescriptionNames.FIELDNAME_IS_INCORRECT },
+            { "8508", ErrorConstantDescriptionNames.FIELDNAME_IS_MANDATORY },
+            { "8509", ErrorConstantDescriptionNames.INCOMPATIBLE_FIELD_VALUE },
+            { "8510", ErrorConstantDescriptionNames.OBJECT_NAME_INCLUDE },
+            { "8511", ErrorConstantDescriptionNames.OBJECT_NAME_READ_ALL },
+            { "8512", ErrorConstantDescriptionNames.OBJECT_NAME_IS_INCORRECT },
+            { "8513", ErrorConstantDescriptionNames.RECORD_VALUE_SHOULD_BE_INTEGER },
+            { "8514", ErrorConstantDescriptionNames.RECORD_VALUE_SHOULD_BE_DECIMAL },
+            { "8515", ErrorConstantDescriptionNames.RECORD_IS_NOT_FOUND },
+            { "8516", ErrorConstantDescriptionNames.CUSTOM_FIELD_DOES_NOT_SUPPORT_THIS_VALUE },
+            { "8517", ErrorConstantDescriptionNames.INCOMPATIBLE_FIELD_VALUE },
+            { "8518", ErrorConstantDescriptionNames.CUSTOMFIELD_REQUIRED_ON_TRANSLATION_FILE },
+            { "9000", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_ID_REQUIRED },
+            { "9001", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_ID_WRONG_FORMAT },
+            { "9002", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_NOT_FOUND },
+            { "9003", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_DETAIL_REQUIRED },
+            { "9004", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_GROUP_ID_REQUIRED },
+            { "9005", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_GROUP_ID_NOT_FOUND },
+            { "9006", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_GROUP_ID_READ_ONLY },
+            { "9007", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_PRINCIPAL_ID_NOT_FOUND },
+            { "9008", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_PRINCIPAL_ID_READ_ONLY },
+            { "9009", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_PRINCIPAL_ID_REQUIRED },
+            { "9010", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_MODIFIED_DATE_REQUIRED },
+            { "9011", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_MODIFIED_DATE_READ_ONLY },
+            { "9012", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_MODIFIED_DATE_ERROR },
+            { "9013", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_STATUS_REQUIRED },
+            { "9014", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_STATUS_READ_ONLY },
+            { "9015", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_IMAGE_REQUIRED },
+            { "9016", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_UPLOAD_COPY_APP_ERROR },
+            { "9017", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_IMAGE_ALREADY_CLAIMED },
+            { "9018", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_IMAGE_NOT_VERIFIED },
+            { "9019", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_IMAGE_EXPORTED },
+            { "9020", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_ADD_REMARKS },
+            { "9021", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_ADD_REMARKS_READ_ONLY },
+            { "9022", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_APPROVE_INACCESSIBLE },
+            { "9023", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_CLAIMED_READ_ONLY },
+            { "9024", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_NOT_VERIFIED },
+            { "9025", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_UN_MODIFIED_OBJECT },
+            { "9026", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_SP_NOT_FOUND },
+            { "9027", ErrorConstantDescriptionNames.EXPENSE_RECEIPT_SP_PRINCIPAL_ID_MISSING },
+            { "9500", ErrorConstantDescriptionNames.EXPENSECATEGORY_NOT_FOUND },
+            { "9501", ErrorConstantDescriptionNames.EXPENSECATEGORY_DEACTIVATED },
+            { "9502", ErrorConstantDescriptionNames.EXPENSECATEGORY_NAME_MISSING_INCOMPLETE_INFORMATION },
+            { "9505", ErrorConstantDescriptionNames.EXPENSECATEGORY_NAME_MISSING_INCOMPLETE_INFORMATION },
+            { "10000", ErrorConstantDescriptionNames.EXPENSEPAYMENTTYPE_NOT_FOUND },
+            { "10001", ErrorConstantDescriptionNames.EXPENSEPAYMENTTYPE_NAME_NOT_PROVIDED },
+            { "10002", ErrorConstantDescriptionNames.EXPENSEPAYMENTTYPE_DEACTIVATED },
+            { "10500", ErrorConstantDescriptionNames.FIXEDVALUELIST_NOT_FOUND },
+            { "10501", ErrorConstantDescriptionNames.FIXEDVALUELIST_OBJECTNAME_MISSING },
+            { "10502", ErrorConstantDescriptionNames.FIXEDVALUELIST_FIELDNAME_MISSING_INCOMPLETE_INFORMATION },
+            { "11000", ErrorConstantDescriptionNames.FIXEDVALUELIST_ID_NOT_FOUND },
+            { "11500", ErrorConstantDescriptionNames.GRANT_NOT_FOUND },
+            { "11501", ErrorConstantDescriptionNames.PROJECT_ASSIGNMENT_INVALID_ID },
+            { "11503", ErrorConstantDescriptionNames.HOUR_TYPE_IS_MANDATORY },
+            { "11504", ErrorConstantDescriptionNames.CLASSIFICATION_IS_MANDATORY },
+            { "11505", ErrorConstantDescriptionNames.REPORTING_CLASSIFICATION_NOT_ALLOWED },
+            { "11506", ErrorConstantDescriptionNames.PROJECT_IS_MANDATORY },
+            { "11507", ErrorConstantDescriptionNames.PROJECT_ASSIGNMENT_REQUIRED },
+            { "11508", ErrorConstantDescriptionNames.REPORTINGCLASSIFICATION_NOT_FOUND },
+            { "11509", ErrorConstantDescriptionNames.HOURTYPE_NOT_FOUND },
+            { "11510", ErrorConstantDescriptionNames.PROJECTASSIGNMENT_NOT_FOUND },
+            { "11511", ErrorConstantDescriptionNames.REPORTINGCLASSIFICATION_NAME_NOT_FOUND },
+            { "11512", ErrorConstantDescriptionNames.HOURTYPE_NAME_NOT_FOUND },
+            { "11513", ErrorConstantDescriptionNames.HOUR_TYPE_OR_REPORTING_CLASSIFICATION_MANDATORY },
+            { "11514", ErrorConstantDescriptionNames.GROUPEDPROJECTREPORTINGCLASSIFICATION_NOT_FOUND },
+            { "11515", ErrorConstantDescriptionNames.WORKERGROUPID_NT_FOUND },
+            { "12000", ErrorConstantDescriptionNames.EXCHANGERATE_NOT_FOUND },
+            { "12500", ErrorConstantDescriptionNames.CURRENCY_NOT_FOUND },
+            { "12501", ErrorConstantDescriptionNames.EXCHANGERATE_NOT_FOUND_NAME },
+            { "12503", ErrorConstantDescriptionNames.EXCHANGERATE_NOT_FOUND_ISOCODE },
+            { "12505", ErrorConstantDescriptionNames.CURRENCY_IDS_SHOULD_BE_UNIQUE },
+            { "13000", ErrorConstantDescriptionNames.IMAGE_NOT_FOUND },
+            { "13001", ErrorConstantDescriptionNames.IMAGE_NOT_FOUND },
+            { "13500", ErrorConstantDescriptionNames.INTERNALLABOR_NOT_FOUND },
+            { "14000", ErrorConstantDescriptionNames.INTERNAL_ORGANIZATION_ID_IS_REQUIRED },
+            { "14003", ErrorConstantDescriptionNames.INTERNAL_NAME_IS_REQUIRED },
+            { "14501", ErrorConstantDescriptionNames.IOP_NAME_EXISTS },
+            { "14503", ErrorConstantDescriptionNames.LISTIOP_NAME_NOT_FOUND },
+            { "14504", ErrorConstantDescriptionNames.LISTIOP_KEY_REQUIRED },
+            { "15000", ErrorConstantDescriptionNames.ORGANIZATION_ID_NOT_FOUND }
+        };
+    }
+
+    /// <summary>
+    /// Raised when an import fails. It carries the service's execution errors instead of a single
+    /// message. The base Exception message is the default one because neither constructor passes
+    /// text to the base.
+    /// </summary>
+    public class ImportException : Exception
+    {
+        /// <summary>
+        /// Backing field for ExecutionErrors. It stays null until a constructor or the setter
+        /// assigns it.
+        /// </summary>
+        List<Dalteren.PRIVERIO.ExecutionError> ges;
+
+        /// <summary>
+        /// Wraps a list of errors already collected, for example from a service response.
+        /// </summary>
+        internal ImportException(List<Dalteren.PRIVERIO.ExecutionError> executionErrors)
+        {
+            // The list reference is stored as given, so later changes to the caller's list show up
+            // here. A null argument leaves ExecutionErrors null, and readers must allow for that.
+            ExecutionErrors = executionErrors;
+        }
+
+        /// <summary>
+        /// Convenience constructor for a single failure. The result holds exactly one error built
+        /// from the three values.
+        /// </summary>
+        internal ImportException(string errorCode, string message, string element)
+        {
+            // Calling this from the constructor is what creates the list. Without it
+            // ExecutionErrors would be null for this overload.
+            CreateAndAddError(errorCode, message, element);
+        }
+
+        /// <summary>
+        /// Internal, so only code in this assembly can read or replace the errors. Consumers
+        /// outside the assembly see only the base Exception members.
+        /// </summary>
+        internal List<Dalteren.PRIVERIO.ExecutionError> ExecutionErrors
+        {
+            get { return ges; }
+            set { ges = value; }
+        }
+
+        /// <summary>
+        /// Builds one ExecutionError from the code, message and element. Null or empty values are
+        /// passed to the ExecutionError constructor unchanged.
+        /// </summary>
+        internal void CreateAndAddError(string errorCode, string message, string element)
+        {
+            Dalteren.PRIVERIO.ExecutionError ge = new Dalteren.PRIVERIO.ExecutionError(errorCode, message, element);
+            // A new list is assigned on every call, so any errors held before, including a list
+            // passed to the list constructor, are dropped. After this method the exception always
+            // holds exactly one error.
+            ExecutionErrors = new List<Dalteren.PRIVERIO.ExecutionError>();
+            // This adds to the list created just above, so the count after the call is always 1.
+            ExecutionErrors.Add(ge);
+        }
+    }
+
+}

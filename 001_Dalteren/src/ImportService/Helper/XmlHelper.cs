@@ -1,0 +1,52 @@
+using System.Xml;
+using Dalteren.Common;
+
+namespace ImportService.Helper
+{
+  public class XmlHelper
+  {
+    private static JobLogger LOG = JobLogger.getLogger(typeof(XmlHelper));
+
+    /// <summary>
+    /// The declaration, processing instruction and root must be appended in this order. The
+    /// returned message container is where callers append their requests.
+    /// </summary>
+    public static XmlElement ContructXMLHead(XmlDocument doc, string messageId)
+    {
+      //Build the head
+      doc.AppendChild(doc.CreateXmlDeclaration("1.0", "utf-8", null));
+      //Build: <?qbxml version="..."?>
+      doc.AppendChild(doc.CreateProcessingInstruction("qbxml", "version=\"" + QBService.QBSessionManager.MaxVersion + "\""));
+      //Build: <QBXML>
+      var root = doc.CreateElement("QBXML");
+      doc.AppendChild(root);
+      //Build: <QBXMLMsgsRq>
+      XmlElement xmlElement = doc.CreateElement("QBXMLMsgsRq");
+      root.AppendChild(xmlElement);
+      //Build: <QBXMLMsgsRq onError="continueOnError">
+      xmlElement.SetAttribute("onError", "continueOnError");
+      return xmlElement;
+    }
+
+    /// <summary>
+    /// Returns refName wrapping a single tagName child. Neither element is attached to the
+    /// document, so the caller must append the result.
+    /// </summary>
+    public static XmlElement CreateXmlElementAndAppend(XmlDocument xmlDoc, string refName, string tagName, string tagVal)
+    {
+      var xmlElement = xmlDoc.CreateElement(refName);
+      var xmlElement1 = xmlDoc.CreateElement(tagName);
+      // The value is HTML-encoded before being assigned to InnerText.
+      xmlElement1.InnerText = System.Net.WebUtility.HtmlEncode(tagVal);
+      xmlElement.AppendChild(xmlElement1);
+      return xmlElement;
+    }
+
+    public static XmlElement CreateXmlElement(XmlDocument xmlDoc, string tagName, string tagVal)
+    {
+      var xmlElement1 = xmlDoc.CreateElement(tagName);
+      xmlElement1.InnerText = System.Net.WebUtility.HtmlEncode(tagVal);
+      return xmlElement1;
+    }
+  }
+}

@@ -1,0 +1,11 @@
+using Dalteren.PRIVERIO;
+
+/// <summary>
+/// Names one field and the entity it belongs to.
+/// </summary>
+public class RefField
+{
+  public string Name { get; set; }
+
+  public FieldRefEntity Parent { get; set; }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Reflection;
+using System.Windows;
+
+[assembly: AssemblyTitle("TalriVo")]
+[assembly: AssemblyDescription("")]
+[assembly: AssemblyConfiguration("")]
+[assembly: AssemblyCompany("Dalteren Inc")]
+[assembly: AssemblyProduct("TalriVo")]
+[assembly: AssemblyCopyright("Copyright ©  2021")]
+[assembly: AssemblyTrademark("")]
+[assembly: AssemblyCulture("")]
+[assembly: ThemeInfo(ResourceDictionaryLocation.SourceAssembly, ResourceDictionaryLocation.SourceAssembly)]
+[assembly: AssemblyFileVersion("3.1.3.0")]
+[assembly: CLSCompliant(true)]

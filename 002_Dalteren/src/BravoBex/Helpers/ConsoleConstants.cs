@@ -1,0 +1,10 @@
+namespace BravoBex.Helpers
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class ConsoleConstants
+    {   
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace BravoBex.Helpers
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class SettingsConstants
+    {
+    }
+}

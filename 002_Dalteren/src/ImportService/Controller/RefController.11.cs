@@ -1,0 +1,37 @@
+using System.Collections.Concurrent;
+using System.Windows;
+using System.Windows.Controls;
+using Dalteren.Mapping;
+using Dalteren.PRIVERIO;
+using CsvHelper;
+using System.Timers;
+using ImportService.Properties;
+using ImportService.DataModel;
+using qbIP.DataModel;
+using Telerik.Windows.Controls.Chart;
+using System.Management;
+using System.Net.Sockets;
+using LiteDB;
+using Dalteren.PRIVERIO.Support;
+using log4net;
+using NLog;
+using Logger = NLog.Logger;
+using Renci.SshNet;
+using LogManager = NLog.LogManager;
+
+namespace ImportService.Controller
+{
+    /// <summary>
+    /// Holds no instance state; its only member is static, so callers never need to create a
+    /// RefController.
+    /// </summary>
+    public class RefController
+    {
+                /// <summary>
+                /// Has an empty body, so calling it has no effect.
+                /// </summary>
+                public static void CheckReferenceFileList()
+        {
+        }        
+    }
+}

@@ -1,0 +1,6 @@
+namespace ImportService.Controller
+{
+    public partial class RefController
+    {
+    }
+}

@@ -1,0 +1,449 @@
+using ImportService.Model;
+using Dalteren.PRIVERIO;
+using Dalteren.Mapping;
+using log4net;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace ImportService.Controller
+{
+    public partial class RefController
+    {
+        /// <summary>
+        /// Gathers the reference names a vendor credit import needs. Names come from the import
+        /// rows when lookup is disabled or exact-name; everything else is fetched from the company
+        /// file in parallel. Every entity must be a VendorCreditEntity, or Cast throws
+        /// InvalidCastException.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateVCRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
+
+            var vchFrtData = priverioEntities.Cast<VendorCreditEntity>().ToList();
+
+            List<EntityType> parallelRefQuery = new List<EntityType>();
+
+            // Account
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Txn_AccountRef).Distinct().ToList();
+            // The transaction account refs are stored under VendorCredit, not Account, because the
+            // Account key is filled later by the parallel query.
+            allRefNames.Add(EntityType.VendorCredit, vcTxnRelateAccounts);
+
+            // vendor
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.DISABLE)
+            {
+                List<string> vcVendors = vchFrtData.Select(item => item.Txn_VendorRef).Distinct().ToList();
+                allRefNames.Add(EntityType.Vendor, vcVendors);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Vendor);
+            }
+
+            // customer
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE
+                || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                List<string> vcCustomer = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                // Customer refs and override AR account refs are de-duplicated separately, so a
+                // name found in both appears twice: customers {A, B} and overrides {B} give [A, B,
+                // B].
+                vcCustomer.AddRange(vchFrtData.Select(item => item.Lin_OverrideARAccountRef).Distinct().ToList());
+                allRefNames.Add(EntityType.Customer, vcCustomer);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Customer);
+            }
+
+            parallelRefQuery.Add(EntityType.Account);
+
+            // item
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE
+                || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, vcItemRole);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Item);
+            }
+
+
+            // Distinct uses the default case-sensitive comparer, so "usd" and "USD" are kept as
+            // two codes. A null ref is kept as a null entry.
+            var currencyCodes = vchFrtData.Select(item => item.Txn_CurrencyRef).Distinct().ToList();
+            allRefNames.Add(EntityType.Currency, currencyCodes);
+
+            // SalesRep is always fetched, whatever the rows contain.
+            parallelRefQuery.Add(EntityType.SalesRep);
+
+            //UOM
+            var uomRefLineLst = vchFrtData.Where(lstLine => !string.IsNullOrWhiteSpace(lstLine.Lin_UnitOfMeasureSetRef)).Select(item => item.Lin_UnitOfMeasureSetRef).Distinct().ToList();
+            if (uomRefLineLst != null && uomRefLineLst.Count > 0)
+                parallelRefQuery.Add(EntityType.UnitOfMeasureSet);
+
+            var invSiteCodes = vchFrtData.Select(item => item.Lin_InventorySiteRef).Distinct().ToList();
+            allRefNames.Add(EntityType.InventorySite, invSiteCodes);
+
+            // A Distinct list from one or more rows always has at least one element, even if it is
+            // null. This test therefore passes whenever there are rows, provided the session's max
+            // version supports an ItemSites query.
+            if (vchFrtData.Select(item => item.Lin_RunningInventorySiteRef).Distinct().ToList()?.Count > 0
+                && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBService.QBSessionManager.MaxVersion)))
+                parallelRefQuery.Add(EntityType.ItemSites);
+
+            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+
+            // RefThreadCount caps the number of concurrent lookups. A value of -1 means no limit,
+            // and 0 makes ParallelOptions throw ArgumentOutOfRangeException.
+            Parallel.ForEach(parallelRefQuery,
+                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                entityType =>
+                {
+                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+
+                    // Dictionary is not thread-safe, so every Add from the worker threads goes
+                    // through this lock. A key may be added only once: a type queued here must not
+                    // already be in allRefNames, or Add throws and Parallel.ForEach rethrows it
+                    // wrapped in an AggregateException.
+                    lock (allRefNames)
+                    {
+                        allRefNames.Add(entityType, codes);
+                    }
+                });
+
+
+            return allRefNames;
+        }
+
+        /// <summary>
+        /// Gathers the reference names for a time tracking import. Every entity must be a
+        /// TimeTrackingEntity.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateTTRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
+
+            var vchFrtData = priverioEntities.Cast<TimeTrackingEntity>().ToList();
+
+            List<EntityType> parallelRefQuery = new List<EntityType>();
+
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Lin_EntityRef).Distinct().ToList();
+            // Entity refs are stored under TimeTracking so they do not share a key with the
+            // queried types.
+            allRefNames.Add(EntityType.TimeTracking, vcTxnRelateAccounts);
+
+            List<string> vcVendors = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+            // Customer refs are always stored under Entity, separately from the Customer key
+            // below, which is filled only for disabled or exact-name lookup.
+            allRefNames.Add(EntityType.Entity, vcVendors);
+
+            // customer
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                List<string> vcCustomer = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                allRefNames.Add(EntityType.Customer, vcCustomer);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Customer);
+            }
+
+            // When vendor or employee lookup is disabled, that type gets no key in the result at
+            // all.
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLE)
+                parallelRefQuery.Add(EntityType.Vendor);
+
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLE)
+                parallelRefQuery.Add(EntityType.Employee);
+
+            // item
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE
+                || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, vcItemRole);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Item);
+            }
+
+            var classCodes = vchFrtData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            allRefNames.Add(EntityType.Class, classCodes);
+
+            var payrollItemCodes = vchFrtData.Select(item => item.Lin_PayrollItemRef).Distinct().ToList();
+            // Payroll item refs are keyed as PayrollItemWage.
+            allRefNames.Add(EntityType.PayrollItemWage, payrollItemCodes);
+
+            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+
+            Parallel.ForEach(parallelRefQuery,
+                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                entityType =>
+                {
+                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+
+                    lock (allRefNames)
+                    {
+                        allRefNames.Add(entityType, codes);
+                    }
+                });
+
+
+            return allRefNames;
+        }
+
+        /// <summary>
+        /// Gathers the reference names for a bank statement import. Every entity must be a
+        /// BankStatementEntity.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateBankStmtRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
+
+            var extfData = priverioEntities.Cast<BankStatementEntity>().ToList();
+
+            List<EntityType> parallelRefQuery = new List<EntityType>();
+
+            // Account
+            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Lin_AccountRef).Distinct().ToList();
+            // Line account refs are stored under Entity because Account is filled by the parallel
+            // query.
+            allRefNames.Add(EntityType.Entity, vcTxnRelateAccounts);
+
+            // customer
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                List<string> vcCustomer = extfData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                // Override AR account refs are appended to the customer list; a name present in
+                // both lists appears twice.
+                vcCustomer.AddRange(extfData.Select(item => item.Lin_OverrideARAccountRef).Distinct().ToList());
+                allRefNames.Add(EntityType.Customer, vcCustomer);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Customer);
+            }
+
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLE)
+                parallelRefQuery.Add(EntityType.Vendor);
+
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLE)
+                parallelRefQuery.Add(EntityType.Employee);
+
+            parallelRefQuery.Add(EntityType.Account);
+
+            parallelRefQuery.Add(EntityType.Account);
+
+            var classCodes = extfData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            allRefNames.Add(EntityType.Class, classCodes);
+
+            var currencyCodes = extfData.Select(item => item.Txn_CurrencyRef).Distinct().ToList();
+            allRefNames.Add(EntityType.Currency, currencyCodes);
+
+            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+
+            Parallel.ForEach(parallelRefQuery,
+                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                entityType =>
+                {
+                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+
+                    lock (allRefNames)
+                    {
+                        allRefNames.Add(entityType, codes);
+                    }
+                });
+
+
+            return allRefNames;
+        }
+
+        /// <summary>
+        /// Gathers the reference names for a credit card statement import. Every entity must be a
+        /// CreditCardStatementEntity.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateCcStmtRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
+
+            var extfData = priverioEntities.Cast<CreditCardStatementEntity>().ToList();
+
+            List<EntityType> parallelRefQuery = new List<EntityType>();
+
+            // Account
+            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Lin_AccountRef).Distinct().ToList();
+            // Line account refs are stored under Entity because Account is filled by the parallel
+            // query.
+            allRefNames.Add(EntityType.Entity, vcTxnRelateAccounts);
+
+            // customer
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                List<string> vcCustomer = extfData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                vcCustomer.AddRange(extfData.Select(item => item.Lin_OverrideARAccountRef).Distinct().ToList());
+                allRefNames.Add(EntityType.Customer, vcCustomer);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Customer);
+            }
+
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLE)
+                parallelRefQuery.Add(EntityType.Vendor);
+
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLE)
+                parallelRefQuery.Add(EntityType.Employee);
+
+            // Account is always fetched from the company file, whatever the lookup settings.
+            parallelRefQuery.Add(EntityType.Account);
+
+            var classCodes = extfData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            allRefNames.Add(EntityType.Class, classCodes);
+
+            var currencyCodes = extfData.Select(item => item.Txn_CurrencyRef).Distinct().ToList();
+            allRefNames.Add(EntityType.Currency, currencyCodes);
+
+            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+
+            Parallel.ForEach(parallelRefQuery,
+                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                entityType =>
+                {
+                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+
+                    lock (allRefNames)
+                    {
+                        allRefNames.Add(entityType, codes);
+                    }
+                });
+
+
+            return allRefNames;
+        }
+
+        /// <summary>
+        /// Gathers the reference names for an inventory adjustment import. Every entity must be an
+        /// InventoryAdjustmentEntity.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateInvAdjRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
+
+            var vchFrtData = priverioEntities.Cast<InventoryAdjustmentEntity>().ToList();
+
+            List<EntityType> parallelRefQuery = new List<EntityType>();
+
+            // Account
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.AdjustmentAccount).Distinct().ToList();
+            // The adjustment account names are stored under InventoryAdjustment, keeping the
+            // Account key free for the parallel query.
+            allRefNames.Add(EntityType.InventoryAdjustment, vcTxnRelateAccounts);
+
+            // customer
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                List<string> vcCustomer = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                allRefNames.Add(EntityType.Customer, vcCustomer);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Customer);
+            }
+
+            parallelRefQuery.Add(EntityType.Account);
+
+            // item
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, vcItemRole);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Item);
+            }
+
+            var classCodes = vchFrtData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            allRefNames.Add(EntityType.Class, classCodes);
+
+            // ItemSites is always queried here, with no version check.
+            parallelRefQuery.Add(EntityType.ItemSites);
+
+            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+
+            Parallel.ForEach(parallelRefQuery,
+                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                entityType =>
+                {
+                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+
+                    lock (allRefNames)
+                    {
+                        allRefNames.Add(entityType, codes);
+                    }
+                });
+
+
+            return allRefNames;
+        }
+
+        /// <summary>
+        /// Gathers the reference names for an inventory transfer import. Every entity must be an
+        /// InventoryTransferEntity.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Dictionary<EntityType, List<string>> PopulateInvTransferRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
+        {
+            Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
+
+            var vchFrtData = priverioEntities.Cast<InventoryTransferEntity>().ToList();
+
+            List<EntityType> parallelRefQuery = new List<EntityType>();
+
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.TransferFromInventorySite).Distinct().ToList();
+            // Only the transfer-from site is collected, and it is stored under TransferInventory.
+            allRefNames.Add(EntityType.TransferInventory, vcTxnRelateAccounts);
+
+            // ItemSites is always queried here, with no version check.
+            parallelRefQuery.Add(EntityType.ItemSites);
+
+            // item
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            {
+                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, vcItemRole);
+            }
+            else
+            {
+                parallelRefQuery.Add(EntityType.Item);
+            }
+
+            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+
+            Parallel.ForEach(parallelRefQuery,
+                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                entityType =>
+                {
+                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+
+                    lock (allRefNames)
+                    {
+                        allRefNames.Add(entityType, codes);
+                    }
+                });
+
+
+            return allRefNames;
+        }
+    }
+}
