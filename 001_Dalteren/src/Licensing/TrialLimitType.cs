@@ -1,4 +1,3 @@
-using Dalteren.IO;
 
 namespace Licensing
 {

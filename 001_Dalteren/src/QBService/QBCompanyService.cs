@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 using PRIVERIO.QuickBooks.Field;
-using PRIVERIO.QuickBooks.Read;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 

@@ -1,14 +1,10 @@
 using Dalteren.PRIVERIO;
 using ImportService.PRIVERIO;
-using ImportService.Common;
 using ImportService.Helper;
 using System.Xml;
 using Dalteren.Common;
-using Dalteren.BusinessRule;
-using Dalteren.Qif;
-using DeleteService.Common;
+using DalteRen.Qif;
 using DeleteService.PRIVERIO;
-using ExportService.Controller;
 
 namespace QBService
 {

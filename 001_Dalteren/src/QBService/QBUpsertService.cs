@@ -1,6 +1,5 @@
 using System;
 using log4net;
-using QBDTService.Interfaces;
 using Dalteren.Common;
 using QBDTService.RequestProcessor;
 using System.Xml;

@@ -9,7 +9,6 @@ using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.StaticData;
 using System.IO;
-using Dalteren.transactions.UI.WinUI.Models.Maps;
 
 namespace BravoBex
 {

@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using QBService;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;

@@ -10,7 +10,6 @@ using System.Threading;
 using System.ComponentModel;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.transactions.UI.WinUI.ViewModels;
 using System.Linq;
 
 namespace BravoBex

@@ -1,10 +1,8 @@
 using log4net;
 using Dalteren.PRIVERIO;
-using Dalteren.Logging;
 using Dalteren.transactions.UI.WinUI.Converters;
 using BravoBex.Helpers;
 using BravoBex.Model;
-using BravoBex.ServiceReferences.MasterServiceReference;
 using System;
 using System.Collections.Generic;
 using System.Linq;

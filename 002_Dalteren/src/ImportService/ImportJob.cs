@@ -4,12 +4,10 @@ using PRIVERIO.Job;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using System.Linq;
-using ImportService.Constants;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
 using System.Runtime.Caching;
 using QBService;
-using ImportService.Module.Base;
 
 namespace ImportService
 {

@@ -1,6 +1,5 @@
 using Dalteren.Common;
 using PRIVERIO.QuickBooks.Field;
-using QBService.Constants;
 using System;
 using System.Collections.Generic;
 using System.Xml;

@@ -45,7 +45,7 @@ namespace QBService
                     xmlDoc2.LoadXml(response);
                     // The absolute path expects QBXML as the document root. A response with a
                     // different root matches no nodes and is reported as a failed delete.
-                    XmlNodeList deleteNodes = xmlDoc2.SelectNodes("QBXML/QBXMLMsgsRs/TxnDelRs/TxnDelRet");
+                    XmlNodeList deleteNodes = xmlDoc2.SelectNodes("QBXML/QBXMLMsgsRs/TxnDelRs|QBXML/QBXMLMsgsRs/ListDelRs");
                     if (deleteNodes != null && deleteNodes.Count > 0)
                     {
                         LOG.Debug("Deleted DeleteRecords for messageId: {}, successfully, respsonse: {}", new object[] { messageId, AESEncryption.EncryptText_1(response.Replace("\n", "")) });

@@ -1,5 +1,4 @@
 using QBDTService.RequestProcessor;
-using QBDTService.SessionManager;
 using Dalteren.Common;
 using System;
 using System.Collections.Concurrent;

@@ -33,7 +33,7 @@ namespace Dalteren.Common
         {
             try
             {
-                RSAEncryptor = new RSAEncryptor();
+                RSAEncryptor = new RSAEncryptor("Dalteren");
             }
             catch (Exception ex)
             {

@@ -44,9 +44,10 @@ namespace Dalteren.Common
 
                 // The resource name is the solution name followed by ".public.key"; a missing
                 // resource makes the stream null and sends control to the catch below.
-                using (Stream stream = assem.GetManifestResourceStream(solutionName + ".public.key"))
-                using (StreamReader reader = new StreamReader(stream))
-                    _publicKey = reader.ReadToEnd();
+                Stream stream = assem.GetManifestResourceStream(solutionName + ".public.key");
+                if (stream != null)
+                    using (StreamReader reader = new StreamReader(stream))
+                        _publicKey = reader.ReadToEnd();
 
                 // A named key container makes the provider use a persisted key store rather than a
                 // temporary one.

@@ -1,4 +1,3 @@
-using Common;
 using DeleteService.PRIVERIO;
 using log4net;
 using QBService;

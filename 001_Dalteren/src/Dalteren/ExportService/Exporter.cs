@@ -71,7 +71,7 @@ namespace DalteRen.ExportService
                     {
                         queryXmlDoc = ReportQueryReqBuilder.PrepareQueryXml(entity, filter);
                     }
-                    else if (Dalteren.PRIVERIO.EntityMetaData.GetEntityType(entity) == "Txn")
+                    else if (Dalteren.PRIVERIO.EntityMetaData.EntityUniqueIdentifier(entity) == "TxnID")
                     {
                         queryXmlDoc = TxnQueryReqBuilder.PrepareQueryXml(entity, filter, settings);
                     }
@@ -150,7 +150,7 @@ namespace DalteRen.ExportService
                 // Setting Iterator value
                 if (iteratorPosition == "Continue")
                 {
-                    var entityType = job.EntityType + "Query";
+                    var entityType = job.EntityType + "QueryRq";
                     var queryElement = (XmlElement) context.QueryXmlDoc.SelectSingleNode("//QBXML/QBXMLMsgsRq/" + entityType);
                     queryElement.SetAttribute("iterator", iteratorPosition);
                     queryElement.SetAttribute("iteratorID", iteratorId);

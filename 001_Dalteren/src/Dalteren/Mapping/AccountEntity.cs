@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 
 using Dalteren.PRIVERIO;
-using Dalteren.XmlRPCHelper;
 
 namespace Dalteren.Mapping
 {

@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 
 using Dalteren.PRIVERIO;
-using Dalteren.DAO;
-using Dalteren.XmlRPCHelper;
 
 namespace Dalteren.Mapping
 {

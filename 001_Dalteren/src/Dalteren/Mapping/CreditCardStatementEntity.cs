@@ -1,6 +1,5 @@
 using log4net;
 using Dalteren.PRIVERIO;
-using Dalteren.Utilities;
 using System;
 using System.Xml.Serialization;
 

@@ -1,7 +1,6 @@
 namespace Dalteren.Mapping
 {
     using Dalteren.PRIVERIO;
-    using Dalteren.Transactions.Common;
     using System;
 
     /// <summary>

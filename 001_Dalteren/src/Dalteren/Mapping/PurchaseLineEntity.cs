@@ -1,6 +1,5 @@
 using System;
 
-using Dalteren.Mapping.Entity;
 
 namespace Dalteren.Mapping
 {

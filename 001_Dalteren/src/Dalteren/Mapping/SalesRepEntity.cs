@@ -1,7 +1,6 @@
 using System;
 
 using Dalteren.PRIVERIO;
-using Dalteren.XMLWrapper;
 
 namespace Dalteren.Mapping
 {

@@ -1,4 +1,3 @@
-using Dalteren.AntTransactions.PRIVERIO;
 using Dalteren.PRIVERIO;
 using System.Xml.Serialization;
 

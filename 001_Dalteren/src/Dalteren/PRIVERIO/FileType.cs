@@ -14,5 +14,9 @@ namespace Dalteren.PRIVERIO
         OFX,
         MS_ACCESS,
         IIF,
+        TXT,
+        ODS,
+        QBO,
+        QFX,
     }
 }

@@ -7,6 +7,8 @@ namespace Dalteren.PRIVERIO
         UPDATE,
         EXPORT,
         MIGRATION,
-        UPSSTORE
+        UPSSTORE,
+        STORE,
+        TAX
     }
 }

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Dalteren.Model;
 
 namespace Dalteren.PRIVERIO
 {

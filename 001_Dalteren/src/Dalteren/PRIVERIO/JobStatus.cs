@@ -15,6 +15,9 @@ namespace Dalteren.PRIVERIO {
         /// PARTIAL_SUCCESS marks a job where some records went through and some did not.
         /// </summary>
         PARTIAL_SUCCESS,
-        DUPLICATE
+        DUPLICATE,
+        COMPLETED,
+        ABORTED,
+        INPROGRESS
     }
 }

@@ -1,5 +1,3 @@
-using Dalteren.AntTransactions.PRIVERIO;
-using Dalteren.AntTransactions.Enum;
 using System.Xml;
 using System.Xml.Serialization;
 

@@ -3,7 +3,6 @@ using log4net;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using Dalteren.PRIVERIO;
-using Dalteren.Util;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;

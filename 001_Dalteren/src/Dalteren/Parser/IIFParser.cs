@@ -1,6 +1,5 @@
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,8 +7,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web;
 using CsvHelper;
-using Dalteren.Core.BusinessManager;
-using Dalteren.DAO;
 using OFXSharp;
 using NPOI.XSSF.UserModel;
 using NPOI.HSSF.UserModel;

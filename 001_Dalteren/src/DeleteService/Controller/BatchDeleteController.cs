@@ -37,16 +37,16 @@ namespace DeleteService.Controller
 
 
             XmlElement parentNode = XmlHelper.ContructXMLHead(xmlDoc, messageId);
-            // Terms use TermsDelRq keyed by Name; every other type uses ListDelRq keyed by ListID,
-            // with TrialBalance sent as the Account list.
-            var isTerms = "Terms".Equals(EntityMetaData.GetEntityType(job.EntityType));
+            // Transactions use TxnDelRq keyed by TxnID; every other type uses ListDelRq keyed by
+            // ListID, with TrialBalance sent as the Account list.
+            var isTxn = "TxnID".Equals(EntityMetaData.EntityUniqueIdentifier(job.EntityType)) && job.EntityType != EntityType.TrialBalance;
             foreach (var id in listIds)
             {
-                var xmlElement = xmlDoc.CreateElement(isTerms ? "TermsDelRq" : "ListDelRq");
+                var xmlElement = xmlDoc.CreateElement(isTxn ? "TxnDelRq" : "ListDelRq");
                 // requestID echoes the record id so each response item can be matched back to it.
                 xmlElement.SetAttribute("requestID", id);
-                xmlElement.AppendChild(XmlHelper.CreateXmlElement(xmlDoc, isTerms ? "TermsType" : "ListDelType", job.EntityType == EntityType.TrialBalance ? "Account" : job.EntityType.ToString()));
-                xmlElement.AppendChild(XmlHelper.CreateXmlElement(xmlDoc, isTerms ? "Name" : "ListID", id));
+                xmlElement.AppendChild(XmlHelper.CreateXmlElement(xmlDoc, isTxn ? "TxnDelType" : "ListDelType", job.EntityType == EntityType.TrialBalance ? "Account" : job.EntityType.ToString()));
+                xmlElement.AppendChild(XmlHelper.CreateXmlElement(xmlDoc, isTxn ? "TxnID" : "ListID", id));
                 parentNode.AppendChild(xmlElement);
             }
             //Run the batch

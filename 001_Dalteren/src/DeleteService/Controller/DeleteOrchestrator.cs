@@ -1,14 +1,9 @@
 using DeleteService.PRIVERIO;
-using DeleteService.Common;
 using DeleteService.Controller;
-using DeleteService.Deleter;
 using DeleteService.Helper;
-using DeleteService.ResponseProcessor;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using QBService;
-using Dalteren.BusinessRule;
-using QBService.Helper;
 
 namespace DeleteService.Controller
 {

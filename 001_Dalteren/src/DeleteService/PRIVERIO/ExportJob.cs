@@ -1,11 +1,7 @@
 using PRIVERIO.Job;
-using DeleteService.SagaResyncService.PRIVERIO.Export;
-using DeleteService.SagaSyncService.Services;
 using ExportService;
 using log4net;
 using Newtonsoft.Json;
-using Dalteren.Common.Utility;
-using Dalteren.Caching;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using System;

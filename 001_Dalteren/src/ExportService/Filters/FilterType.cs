@@ -2,7 +2,6 @@ using System;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
 using ExportService.Filters;
-using ImportService.HelperFunctions;
 
 namespace ExportService.Filters
 {

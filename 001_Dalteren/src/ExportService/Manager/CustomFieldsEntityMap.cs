@@ -10,7 +10,7 @@ namespace ExportService.Manager
     /// <summary>
     /// Maps the CustomFieldsEntity members that the "c_" keys name, with the prefix removed.
     /// </summary>
-    public sealed class CustomFieldsEntityMap : CsvClassMap<CustomFieldsEntity>
+    public sealed class CustomFieldsEntityMap : ClassMap<CustomFieldsEntity>
     {
         private int m_index;
 

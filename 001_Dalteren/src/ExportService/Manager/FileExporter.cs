@@ -1,5 +1,4 @@
 using Dalteren.Mapping;
-using Dalteren.Util;
 using System;
 using System.Collections.Generic;
 using System.Data;

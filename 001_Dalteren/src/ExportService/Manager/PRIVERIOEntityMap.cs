@@ -12,7 +12,7 @@ namespace ExportService.Manager
     /// Builds CSV columns from the mapping lines, in line order; a column only appears when its key
     /// names a public property of T or starts with "c_".
     /// </summary>
-    public sealed class PRIVERIOEntityMap<T> : CsvClassMap<T> where T : PRIVERIOEntity
+    public sealed class PRIVERIOEntityMap<T> : ClassMap<T> where T : PRIVERIOEntity
     {
         /// <summary>
         /// Shared across both constructors, so the extra columns are numbered after the mapped

@@ -4,9 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using QBModel;
 using QBService;
-using QBService.BAL;
 
 namespace ExportService.Mapper
 {

@@ -1,7 +1,4 @@
 using CsvHelper;
-using ExportService.Models;
-using ExportService.QBO.Models;
-using ExportService.QBO;
 using System;
 using System.Collections.Generic;
 using System.Linq;

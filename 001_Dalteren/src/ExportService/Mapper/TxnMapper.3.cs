@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Constants;
-using Dalteren.PRIVERIO.Util;
 using Dalteren.Mapping;
-using Dalteren.Mapping.Constants;
 
 namespace ExportService.Mapper {
 	public partial class TxnMapper {

@@ -1,11 +1,8 @@
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Output;
 using Dalteren.Mapping;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dalteren.PRIVERIO.Common;
-using Dalteren.PRIVERIO.Group;
 using QBService;
 
 namespace ExportService.Mapper

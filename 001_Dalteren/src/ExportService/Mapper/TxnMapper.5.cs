@@ -10,7 +10,7 @@ using QBService;
 
 namespace ExportService.Mapper
 {
-    public class TxnMapper
+    public partial class TxnMapper
     {
         /// <summary>
         /// cached all quickbooks accounts list data

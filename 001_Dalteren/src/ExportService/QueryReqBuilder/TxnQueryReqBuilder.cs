@@ -1,7 +1,6 @@
 using System.Xml;
 using QBService;
 using ExportService.Filters;
-using ExportSettings = ExportService.Settings.ExportSettings;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using ImportService.PRIVERIO;
-using ImportService.Common;
-using ImportService.HelperFunctions;
-using ImportService.MappingFunctions;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;

@@ -1,18 +1,12 @@
 using ImportService.PRIVERIO;
 using ImportService.Helper;
-using ImportService.Sender;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
 using QBService;
 using System.Collections.Generic;
-using QBService.Helper;
-using Dalteren.BusinessRule;
 using ImportService.Builder;
-using ImportService.ResponseProcessor;
 using ImportService.Transformer;
-using ImportService.Request;
-using ImportService.Responder;
 using ImportService.Controller;
 
 namespace ImportService.Controller

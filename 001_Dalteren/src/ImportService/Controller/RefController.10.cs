@@ -1,7 +1,4 @@
-using Dalteren.Accounting.APP.PRIVERIO;
-using Dalteren.Accounting.SDK.DAP;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Assembly;
 using Dalteren.Common;
 using Dalteren.Mapping;
 using System;

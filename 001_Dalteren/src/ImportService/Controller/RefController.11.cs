@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
-using Dalteren.Transactions.ViewModel;
-using DalterenSqlDB.DbManager;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,3 @@
-using ImportService.Model;
 using ImportService.Helper;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;

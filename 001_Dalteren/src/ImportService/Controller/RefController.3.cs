@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using ImportService.Excel;
-using ImportService.Report;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using System.Threading.Tasks;
-using Dalteren.Exceptions;
 using QBService;
 using System.Threading;
 using ImportService.Helper;
-using ImportService.Parse;
-using ImportService.Dependecy;
-using ImportService.QBProcessor;
 
 namespace ImportService.Controller
 {

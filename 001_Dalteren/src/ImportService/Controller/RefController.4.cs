@@ -1,12 +1,7 @@
 using ImportService.Helper;
 using log4net;
-using QBCFMonitorService;
 using QBService;
-using Dalteren.AntTransactions.ViewModel;
 using Dalteren.PRIVERIO;
-using Dalteren.Import.Lib;
-using Dalteren.Import.Lib.IIF;
-using Dalteren.Import.Lib.Online;
 using Dalteren.Mapping;
 using System;
 using System.Collections.Concurrent;
@@ -17,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace ImportService.Controller
 {
-	public class RefController
+	public partial class RefController
 	{   
         /// <summary>
         /// NoInlining keeps this method as its own stack frame. The returned map holds, for each

@@ -1,5 +1,3 @@
-using JobService;
-using JobService.Helper;
 using QBService;
 using Dalteren;
 using Dalteren.PRIVERIO;

@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ImportService.Security.SecurityImplementations;
 using QBService;
 using log4net;
-using Dalteren.PRIVERIO.DAO;
-using Dalteren.PRIVERIO.PriverioXML;
-using ImportService.Controller.ReferenceProcessing;
 using System.Threading.Tasks;
 using System.Data;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using System.Runtime.CompilerServices;
-using com.pelnotec.integration.qbw.framework;
 namespace ImportService.Controller
 {
     public partial class RefController

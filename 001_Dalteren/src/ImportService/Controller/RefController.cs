@@ -9,7 +9,6 @@ using QBService;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.Util;
 
 namespace ImportService.Controller
 {

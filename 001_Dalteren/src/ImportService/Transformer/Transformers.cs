@@ -1,5 +1,4 @@
 using ImportService.PRIVERIO;
-using ImportService.HelperFunctions;
 using Dalteren.PRIVERIO;
 using System.Xml;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using QBDTService.Interfaces;
 using log4net;
 using QBXMLRP2Lib;
 using QBService;

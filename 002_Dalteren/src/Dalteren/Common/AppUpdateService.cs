@@ -33,9 +33,9 @@ namespace Dalteren.Common
 
             // The {appId} and {appVersion} placeholders in the resource URL are replaced as plain
             // text, with no URL escaping.
-            string requestUrl = Dalteren.Resources.Resources.UPDATE_URL.Replace("{appId}", licenseInfo.AppId).Replace("{appVersion}", licenseInfo.Version);
+            string requestUrl = Dalteren.Common.Settings.UPDATE_URL.Replace("{appId}", licenseInfo.AppId).Replace("{appVersion}", licenseInfo.Version);
 
-            UpdateInfo response = ServiceFactory.HttpService.Get<UpdateInfo>(requestUrl);
+            UpdateInfo response = ServiceFactory.HttpService.Get<UpdateInfo>(requestUrl, null);
 
             if (LOG.IsDebugEnabled) LOG.Debug(Dalteren.Common.Settings.LOG_EXIT, "appupdate", "getReleaseNotes()...");
 
@@ -62,9 +62,9 @@ namespace Dalteren.Common
 
             LicenseInfo licenseInfo = ServiceFactory.LicenseService.GetSubscriptionInfo();
 
-            string requestUrl = Dalteren.Resources.Resources.UPDATE_URL.Replace("{appId}", licenseInfo.AppId).Replace("{appVersion}", licenseInfo.Version);
+            string requestUrl = Dalteren.Common.Settings.UPDATE_URL.Replace("{appId}", licenseInfo.AppId).Replace("{appVersion}", licenseInfo.Version);
 
-            UpdateInfo response = ServiceFactory.HttpService.Get<UpdateInfo>(requestUrl);
+            UpdateInfo response = ServiceFactory.HttpService.Get<UpdateInfo>(requestUrl, null);
 
             // Same rule as GetReleaseNotes: a result is returned only when upgradeEdition is
             // present. The two methods send the same request and differ only in logging.

@@ -13,7 +13,7 @@ namespace Dalteren.Common
         static int MAX_HISTORY = 100;
         static int MINIMUM_HISTORY_SIZE = 4;
         private LiteDatabase _db;
-        private LiteCollection<Dalteren.PRIVERIO.History> _historyCollection;
+        private ILiteCollection<Dalteren.PRIVERIO.History> _historyCollection;
 
         public class HistoryEventArgs : EventArgs
         {
@@ -101,7 +101,7 @@ namespace Dalteren.Common
             if (Log.IsDebugEnabled) Log.Debug(" Delete history start");
             // Matches on JobId only, so every entry sharing that JobId is removed, not just this
             // instance.
-            _historyCollection.Delete(x => x.JobId == history.JobId);
+            _historyCollection.DeleteMany(x => x.JobId == history.JobId);
             if (Log.IsDebugEnabled) Log.Debug(" Delete history done");
 
 
@@ -111,7 +111,7 @@ namespace Dalteren.Common
         public void Delete(string jobId)
         {
             if (Log.IsDebugEnabled) Log.Debug(" Delete history start");
-            _historyCollection.Delete(x => x.JobId == jobId);
+            _historyCollection.DeleteMany(x => x.JobId == jobId);
             if (Log.IsDebugEnabled) Log.Debug(" Delete history done");
 
         }
@@ -151,7 +151,7 @@ namespace Dalteren.Common
             if (Log.IsDebugEnabled) Log.Debug(" ClearAll history start");
 
             // Deletes every entry, then compacts before the file groups are cleaned.
-            _historyCollection.Delete(Query.All(Query.Ascending));
+            _historyCollection.DeleteAll();
             Shrink();
 
             ServiceFactory.FilePersistenceService.CleanAll(group);
@@ -226,7 +226,7 @@ namespace Dalteren.Common
                     }
                     // Compacts the database file after the deletes; it runs only when something
                     // was removed.
-                    _db.Shrink();
+                    _db.Rebuild();
                     if (Log.IsDebugEnabled) Log.Debug(" HistoryManager.Shrink Out ");
                 }
             }

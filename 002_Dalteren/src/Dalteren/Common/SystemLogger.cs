@@ -12,6 +12,24 @@ namespace Dalteren.Common
         private RSAEncryptor RSAEncryptor;
         public static bool _isProdMode = true;
 
+        public const string MSG_PROC_START = "Process start";
+        public const string MSG_PROC_END = "Process end";
+        public const string LOG_ENTER = "{0}.{1} enter";
+        public const string LOG_EXIT = "{0}.{1} exit";
+        public const string Start = "Issue report: collecting data";
+        public const string UnencryptedFilesFolderCreationStart = "Issue report: creating the unencrypted files folder";
+        public const string HostInfoFileCreationStart = "Issue report: writing the host information";
+        public const string SystemInformationCollectionStart = "Issue report: collecting the system information";
+        public const string SystemInformation = "System information:";
+        public const string LicensedInformation = "License information:";
+        public const string OtherFileCreationStart = "Issue report: writing the other files";
+        public const string OtherFilesCopyStart = "Issue report: copying the other files";
+        public const string OtherFilesCopyEnd = "Issue report: other files copied";
+        public const string EncryptionStart = "Issue report: encryption start";
+        public const string EncryptionEnd = "Issue report: encryption end";
+        public const string CompressionStart = "Issue report: compression start";
+        public const string CompressionEnd = "Issue report: compression end";
+
         static SystemLogger()
         {
             // Runs once per process before any logger is made, loading log4net settings from the

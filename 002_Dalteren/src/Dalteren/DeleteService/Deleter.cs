@@ -1,4 +1,3 @@
-using DeleteService.BQ.BQ;
 using DeleteService.PRIVERIO;
 using DeleteService.Controller;
 using QBService;

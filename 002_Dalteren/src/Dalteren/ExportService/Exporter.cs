@@ -1,8 +1,6 @@
 using ExportService;
-using ExportService.Target;
 using ExportService.PRIVERIO;
 using QBService;
-using QBService.PRIVERIO;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using System;
@@ -14,7 +12,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using DeleteService.PRIVERIO;
 using ExportService.QueryReqBuilder;
-using QBService.Request;
 using Dalteren.Common;
 using ExportService.Filters;
 using ExportService.Mapper;

@@ -3,7 +3,6 @@ using ImportService.Controller;
 using Newtonsoft.Json;
 using QBService;
 using Quartz;
-using QBService.Database;
 using Dalteren.PRIVERIO;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Utils;
 
 namespace Dalteren.Mapping
 {

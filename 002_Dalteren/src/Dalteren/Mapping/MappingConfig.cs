@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Utils;
 
 namespace Dalteren.Mapping
 {

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using CsvHelper;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Infrastructure;
-using Dalteren.PRIVERIO.Utils;
 using Telerik.Windows.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx;
 using Telerik.Windows.Documents.Spreadsheet.Model;
 using ExcelDataReader;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using CsvHelper.Configuration;
-using Dalteren.Integration.Common;
 
 namespace Dalteren.Mapping
 {

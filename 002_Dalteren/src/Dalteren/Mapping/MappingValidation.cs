@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Transaction;
 using System;
 using System.Data;
 using System.Runtime.CompilerServices;

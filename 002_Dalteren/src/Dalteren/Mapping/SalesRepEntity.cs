@@ -1,5 +1,4 @@
 using Dalteren.PRIVERIO;
-using Dalteren.Utility;
 using System;
 
 namespace Dalteren.Mapping

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
 using Dalteren.PRIVERIO;
-using Dalteren.Mapping.Measures;
 
 namespace Dalteren.Mapping
 {

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 
 using Newtonsoft.Json;
 using Dalteren.PRIVERIO;
-using Dalteren.Mapping.Measures;
 
 namespace Dalteren.Mapping
 {

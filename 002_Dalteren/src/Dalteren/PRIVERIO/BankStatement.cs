@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using PRIVERIO.QuickBooks.TxnData;
 
 namespace Dalteren.PRIVERIO
 {

@@ -16,10 +16,10 @@ namespace Dalteren.PRIVERIO
                 entityType == EntityType.Employee ||
                 entityType == EntityType.Customer ||
                 entityType == EntityType.OtherName ||
-                entityType == EntityType.ReportDetails ||
-                entityType == EntityType.ReportHeader ||
-                entityType == EntityType.ReportRows ||
-                entityType == EntityType.ReportSummary)
+                entityType == EntityType.TrialBalance ||
+                entityType == EntityType.APAgingDetail ||
+                entityType == EntityType.ARAgingDetail ||
+                entityType == EntityType.CustomTxnDetail)
                 type = "Name";
             else
                 type = "Non-Name";
@@ -31,10 +31,10 @@ namespace Dalteren.PRIVERIO
         /// </summary>
         public static bool IsReport(EntityType entityType)
         {
-            if (entityType == EntityType.ReportRows ||
-               entityType == EntityType.ReportHeader ||
-               entityType == EntityType.ReportSummary ||
-               entityType == EntityType.ReportDetails)
+            if (entityType == EntityType.ARAgingDetail ||
+               entityType == EntityType.APAgingDetail ||
+               entityType == EntityType.CustomTxnDetail ||
+               entityType == EntityType.TrialBalance)
                 return true;
             return false;
         }

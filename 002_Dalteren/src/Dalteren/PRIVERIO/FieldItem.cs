@@ -1,6 +1,5 @@
 namespace Dalteren.PRIVERIO
 {
-    using Dalteren.IIF.Common;
 
     /// <summary>
     ///     Invoice item

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Dalteren.PRIVERIO.Properties;
 namespace Dalteren.PRIVERIO
 {
     /// <summary>

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Dalteren.Common;
 using System.Xml.Linq;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Import;
 using DeleteService.PRIVERIO;
 using System.Runtime.CompilerServices;
 
@@ -28,8 +27,8 @@ namespace DeleteService.Controller
             try
             {
                 XDocument responseXDoc = XDocument.Parse(response);
-                // Each child of a TxnDeleteRs element is read as one record's result.
-                var stdRetList = responseXDoc.Descendants("TxnDeleteRs").Nodes<XElement>();
+                // Each child of QBXMLMsgsRs (a TxnDelRs or ListDelRs) is read as one record's result.
+                var stdRetList = responseXDoc.Descendants("QBXMLMsgsRs").Nodes<XElement>();
                 // Handle StatusCode
                 if (stdRetList != null && stdRetList.Count() > 0)
                 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dalteren.Mapping;
-using Dalteren.SASA;
 
 namespace ExportService.Mapper
 {

@@ -1,4 +1,3 @@
-using PRIVERIO.QBDesktop;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
@@ -6,10 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using PRIVERIO.QBDesktop.Entities;
-using PRIVERIO.QuickBooks.Enums;
-using ExportService.QBService;
-using Dalteren.PRIVERIO.Utility;
 using System.Runtime.CompilerServices;
 
 namespace ExportService.Mapper

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dalteren.ETL;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
-using Dalteren.Web.API.PRIVERIO;
 using System.Threading.Tasks;
 using Dalteren.Mapping;
 using System.Reflection;

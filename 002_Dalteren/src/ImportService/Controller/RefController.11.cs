@@ -5,14 +5,10 @@ using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
 using CsvHelper;
 using System.Timers;
-using ImportService.Properties;
-using ImportService.DataModel;
-using qbIP.DataModel;
 using Telerik.Windows.Controls.Chart;
 using System.Management;
 using System.Net.Sockets;
 using LiteDB;
-using Dalteren.PRIVERIO.Support;
 using log4net;
 using NLog;
 using Logger = NLog.Logger;
@@ -25,7 +21,7 @@ namespace ImportService.Controller
     /// Holds no instance state; its only member is static, so callers never need to create a
     /// RefController.
     /// </summary>
-    public class RefController
+    public partial class RefController
     {
                 /// <summary>
                 /// Has an empty body, so calling it has no effect.

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Xml;
 using ImportService.Helper;
 using Dalteren.PRIVERIO;
-using DalteRen.Lib.IIF_Parser;
 using Dalteren.Mapping;
 
 #endregion

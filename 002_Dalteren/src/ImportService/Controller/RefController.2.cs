@@ -1,6 +1,5 @@
 using CsvHelper;
 using ImportService.Helper;
-using ImportService.Model;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using System;

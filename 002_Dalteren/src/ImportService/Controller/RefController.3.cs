@@ -6,21 +6,13 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 using ImportService.Controller;
-using ImportService.DataModel;
-using ImportService.Gateway;
-using ImportService.Dalteren;
-using ImportService.Dalteren.model;
-using ImportService.IManager;
-using ImportService.Manager;
 
 using QBService;
 
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Fastmap;
 using Dalteren.Common;
 using Dalteren.Mapping;
 
-using ObffuscatorCodeHelper;
 using ImportService.Helper;
 
 namespace ImportService.Controller

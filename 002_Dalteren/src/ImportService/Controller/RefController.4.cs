@@ -1,5 +1,3 @@
-using Dalteren.AntTransactions;
-using Dalteren.AntTransactions.Utilities;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using log4net;

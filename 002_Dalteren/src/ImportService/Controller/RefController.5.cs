@@ -1,13 +1,7 @@
 using Newtonsoft.Json;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
-using Dalteren.Transaction.Interface;
-using Dalteren.Transaction.OfflineResponse;
-using Dalteren.Transaction.Response;
-using Dalteren.Transaction.Responses;
 using BravoBex;
-using BravoBex.DataModel;
-using BravoBex.DBModel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -1,12 +1,8 @@
-using ImportService.Common;
 using ImportService.Helper;
-using LogService;
 using QBService;
 using QBXMLRP2Lib;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Data;
 using Dalteren.Mapping;
-using SimpleModel.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;

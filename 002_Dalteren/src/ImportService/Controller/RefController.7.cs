@@ -4,17 +4,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using QBFC13Lib;
-using QBService.Core.Request;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Entity;
-using Dalteren.PRIVERIO.Query;
 using Dalteren.Mapping;
 using NLog;
 using ImportService;
 using QBService;
-using aspNetCorePractices.Helpers.File;
-using QBService.Core.Service;
-using Dalteren.PRIVERIO.XmlEntity;
 using Telerik.Windows.Controls.Docking;
 using ImportService.Helper;
 

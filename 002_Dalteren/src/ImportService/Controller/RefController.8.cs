@@ -1,4 +1,3 @@
-using ImportService.Model;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using log4net;

@@ -1,12 +1,7 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Quartz;
 using Dalteren.PRIVERIO;
-using Dalteren.Connection;
-using Dalteren.Data.Access;
-using Dalteren.Data.IDGenerator;
-using Dalteren.Data.Utility;
 using Dalteren.Mapping;
-using Dalteren.Persistence;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;

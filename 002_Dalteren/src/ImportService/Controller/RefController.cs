@@ -1,17 +1,11 @@
 namespace ImportService.Controller
 {
- using Helper;
  using NLog;
  using QBService;
  using Renci.SshNet;
- using Dalteren.Adapter;
  using Dalteren.PRIVERIO;
  using Dalteren.Common;
- using Dalteren.Common.Interface;
- using Dalteren.Connector;
  using Dalteren.Mapping;
- using Dalteren.Transaction;
- using Dalteren.Utilities;
  using System;
  using System.Collections.Generic;
  using System.Linq;

@@ -6,13 +6,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 
-using Dalteren.QBAdapterFW;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 
 using ImportService.Helper;
-using ImportService.QBService;
 using ImportService.Builder;
 using ImportService.Transformer;
 

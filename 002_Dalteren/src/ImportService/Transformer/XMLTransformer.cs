@@ -5,7 +5,6 @@ using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using System.Xml;
 using System.Runtime.CompilerServices;
-using Dalteren.Util;
 using QBService;
 using System.Globalization;
 

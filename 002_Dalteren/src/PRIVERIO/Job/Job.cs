@@ -138,7 +138,7 @@ namespace PRIVERIO.Job
             // all three at zero, the result is Success. With 10 processed and 10 errors it is
             // NotFoundErrors; with 10 processed, 7 successes and 3 errors it is SomeErrors.
             [MethodImpl( MethodImplOptions.NoInlining )]
-            get { status = SuccessCount == ProcessedCount ? Dalteren.PRIVERIO.JobStatus.Success : ErrorCount == ProcessedCount ? Dalteren.PRIVERIO.JobStatus.NotFoundErrors : Dalteren.PRIVERIO.JobStatus.SomeErrors; return ( status ); }
+            get { status = SuccessCount == ProcessedCount ? Dalteren.PRIVERIO.JobStatus.SUCCESS : ErrorCount == ProcessedCount ? Dalteren.PRIVERIO.JobStatus.ERROR : Dalteren.PRIVERIO.JobStatus.PARTIAL_SUCCESS; return ( status ); }
             [MethodImpl( MethodImplOptions.NoInlining )]
             set { status = value; }
         }

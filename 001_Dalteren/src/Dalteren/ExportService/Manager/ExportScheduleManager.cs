@@ -20,7 +20,7 @@ namespace DalteRen.ExportService.Manager
         /// </summary>
         private static volatile ExportScheduleManager instance;
         private LiteDatabase _db;
-        private LiteCollection<ExportSchedule> _exportScheduleCollection;
+        private ILiteCollection<ExportSchedule> _exportScheduleCollection;
 
         public ExportScheduleManager()
         {
@@ -90,7 +90,7 @@ namespace DalteRen.ExportService.Manager
             if (Log.IsDebugEnabled) Log.Debug("Starting deletion :: ", new object[0]);
             // Removes every schedule whose report name matches without regard to case, not only
             // the one with this schedule's Id.
-            _exportScheduleCollection.Delete(x => x.ReportName.ToLower() == exportSchedule.ReportName.ToLower());
+            _exportScheduleCollection.DeleteMany(x => x.ReportName.ToLower() == exportSchedule.ReportName.ToLower());
             if (Log.IsDebugEnabled) Log.Debug("Completed deletion :: ", new object[0]);
         }
 
@@ -117,8 +117,8 @@ namespace DalteRen.ExportService.Manager
             if (Log.IsDebugEnabled) Log.Debug("ClearAll started", new object[0]);
             // Order matters: records are deleted before the file is shrunk, and the stored files
             // for the same group are cleaned last.
-            _exportScheduleCollection.Delete(Query.All());
-            _db.Shrink();
+            _exportScheduleCollection.DeleteAll();
+            _db.Rebuild();
             ServiceFactory.FilePersistenceService.CleanAll(group);
             if (Log.IsDebugEnabled) Log.Debug("ClearAll completed", new object[0]);
         }

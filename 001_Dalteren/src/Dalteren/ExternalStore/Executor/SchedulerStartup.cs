@@ -5,7 +5,7 @@ using log4net;
 using ExportService;
 using DalteRen.ExportService.Manager;
 
-using Dalteren.Common.ServiceFactory;
+using static Dalteren.Common.ServiceFactory;
 
 
 namespace Dalteren.ExternalStore.Executor

@@ -24,7 +24,7 @@ namespace DalteRen.ImportService.Manager
 
         private LiteDatabase _db;
 
-        private LiteCollection<ImportSchedule> _importScheduleCollection;
+        private ILiteCollection<ImportSchedule> _importScheduleCollection;
 
         /// <summary>
         /// Opens the database at once through Start, so every new instance opens the file.
@@ -106,7 +106,7 @@ namespace DalteRen.ImportService.Manager
             }            
             // Removes every record whose name matches ignoring case, not only this object, and the
             // Id is ignored. A null AutomationName on either side throws.
-            _importScheduleCollection.Delete(p => p.AutomationName.ToLower().Equals(importSchedule.AutomationName.ToLower()));
+            _importScheduleCollection.DeleteMany(p => p.AutomationName.ToLower().Equals(importSchedule.AutomationName.ToLower()));
             if (Log.IsDebugEnabled)
             {
                 Log.Debug("Import Schedule deleted.");
@@ -147,8 +147,8 @@ namespace DalteRen.ImportService.Manager
             }
             // Rows are deleted first, then Shrink reclaims the file space, then files kept under
             // the same "ImportSchedule" group are removed.
-            _importScheduleCollection.Delete(Query.All());
-            _db.Shrink();
+            _importScheduleCollection.DeleteAll();
+            _db.Rebuild();
             ServiceFactory.FilePersistenceService.CleanAll(group);
             if (Log.IsDebugEnabled)
             {

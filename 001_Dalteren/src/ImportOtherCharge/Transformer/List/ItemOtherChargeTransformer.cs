@@ -3,21 +3,13 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using System.Xml.Serialization;
-using ImportOtherCharge.PRIVERIO;
 using QBService;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.Util;
-using ImportService.Util;
 using ImportService.Controller;
-using DalteRen.QBConn.FileConnection.CSV;
 using ImportService.Transformer;
 using ImportService.Transformer.List;
-using DalteRen.QBConn.FileConnection.EXCEL;
-using ImportService.Transformer.Type;
-using QBService.Request;
-using DalteRen.ImportService.Util;
 
 namespace ImportOtherCharge.Transformer.List
 {

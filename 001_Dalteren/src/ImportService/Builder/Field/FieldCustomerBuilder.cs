@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Serialization;
 using ImportService.PRIVERIO;
-using ImportService.Constants;
 using ImportService.Helper;
 using QBService;
 using Dalteren.PRIVERIO;

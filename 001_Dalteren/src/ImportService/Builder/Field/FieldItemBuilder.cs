@@ -3,7 +3,6 @@ using ImportService.Helper;
 using QBService;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.CommSubscriptions.Model;
 using Dalteren.Mapping;
 using System.Xml;
 using System;

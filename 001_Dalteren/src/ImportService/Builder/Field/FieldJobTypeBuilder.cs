@@ -1,4 +1,3 @@
-using Dalteren.Factory;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using System.Runtime.CompilerServices;

@@ -1,9 +1,7 @@
-using Dalteren.Factory;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using System.Xml;
 using QBService;
-using ImportService.QueryService;
 using ImportService.Helper;
 using ImportService.PRIVERIO;
 using System.Runtime.CompilerServices;

@@ -1,10 +1,8 @@
 using PRIVERIO.QuickBooks.Field;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
-using Dalteren.AxCRM.PRIVERIO;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Infrastructure;
 using Dalteren.Mapping;
 using System;
 using System.Collections.Generic;

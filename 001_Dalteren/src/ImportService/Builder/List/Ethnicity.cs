@@ -1,6 +1,3 @@
-using ImportService.Common;
-using ImportService.HelperFunctions;
-using ImportService.MappingFunctions;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;

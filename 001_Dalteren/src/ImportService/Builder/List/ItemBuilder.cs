@@ -2,7 +2,6 @@ using ImportService.Builder.Field;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.OSR;
 using Dalteren.Common;
 using Dalteren.Mapping;
 using System;

@@ -2,7 +2,6 @@ using ImportService.PRIVERIO;
 using ImportService.Helper;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
-using ImportService.QB;
 using ImportService.PRIVERIO;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;

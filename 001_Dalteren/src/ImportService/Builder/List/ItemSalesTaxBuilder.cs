@@ -1,6 +1,5 @@
 using ImportService.PRIVERIO;
 using ImportService.Helper;
-using ImportService.QB;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;

@@ -9,8 +9,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using ImportService.Helper;
 using Dalteren.Mapping;
-using ImportService.DAO;
-using ImportService.Service;
 
 namespace ImportService.Builder.List
 {

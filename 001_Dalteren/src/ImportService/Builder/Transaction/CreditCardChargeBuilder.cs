@@ -10,7 +10,6 @@ using ImportService.PRIVERIO;
 using ImportService.Helper;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Mapping.Helper;
 
 namespace ImportService.Builder.Transaction
 {

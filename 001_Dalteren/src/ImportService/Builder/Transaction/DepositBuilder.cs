@@ -4,7 +4,6 @@ using ImportService.PRIVERIO.Field;
 using ImportService.Helper;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.CSV;
 using Dalteren.Mapping;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using ImportService.Helper;
 using QBService;
 using Dalteren.priverio;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.DTO;
 using Dalteren.Common;
 using Dalteren.Mapping;
 

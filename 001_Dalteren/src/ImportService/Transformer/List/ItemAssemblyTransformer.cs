@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web;
 using System.Xml;
 using Dalteren.PRIVERIO;
-using Dalteren.Data;
 using Dalteren.Common;
 using ImportService;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Web;
 using System.Xml;
 using Dalteren.PRIVERIO;
-using Dalteren.Data;
 using Dalteren.Common;
 using ImportService;
 

@@ -5,7 +5,6 @@ using log4net.Core;
 using log4net;
 
 using Dalteren.Common;
-using Dalteren.Service;
 using Dalteren.PRIVERIO;
 using Environment = System.Environment;
 

@@ -1,10 +1,8 @@
-using ImportService.Constant;
 using ImportService.Helper;
 using ImportService.Transformer.Field;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using System.Xml;
-using ImportService.Job.Base;
 
 namespace ImportService.Transformer.Transaction
 {

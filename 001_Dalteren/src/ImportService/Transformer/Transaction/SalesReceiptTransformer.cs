@@ -1,6 +1,5 @@
 using System.Xml;
 
-using Dalteren.Quickbook.Express;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 

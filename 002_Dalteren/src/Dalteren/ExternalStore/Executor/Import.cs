@@ -7,7 +7,6 @@ using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using Dalteren.Platform;
-using Dalteren.ExternalStore.Utils;
 using ImportService;
 using ImportService.PRIVERIO;
 using DalteRen.ImportService;

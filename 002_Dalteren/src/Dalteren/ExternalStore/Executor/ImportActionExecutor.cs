@@ -1,6 +1,5 @@
 using ImportService.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.ExternalStore.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading;

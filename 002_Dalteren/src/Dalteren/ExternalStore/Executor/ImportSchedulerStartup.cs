@@ -1,5 +1,4 @@
 using Dalteren.Common;
-using Dalteren.Common.ConfigManager;
 using Dalteren.ExternalStore.Scheduler;
 using Dalteren.Platform;
 using DalteRen.ImportService.Manager;

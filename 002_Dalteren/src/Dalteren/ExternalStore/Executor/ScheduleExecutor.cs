@@ -1,6 +1,6 @@
 namespace Dalteren.ExternalStore.Executor
 {
-    using PRIVERIO.Job;
+    using global::PRIVERIO.Job;
     using CsvHelper;
     using ExportService.Filters;
     using ExportService.PRIVERIO;

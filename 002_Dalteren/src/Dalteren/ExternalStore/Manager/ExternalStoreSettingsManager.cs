@@ -1,4 +1,3 @@
-using Dalteren.Common.ServiceFactory;
 using DalteRen.ExternalStore.Settings;
 
 namespace DalteRen.ExternalStore.Manager

@@ -12,7 +12,7 @@ namespace Dalteren.ExternalStore.Scheduler
     private static SystemLogger LOG = SystemLogger.getLogger(typeof(ImportJob));
     #endregion variables
 
-    public void Execute(IJobExecutionContext context)
+    public async System.Threading.Tasks.Task Execute(IJobExecutionContext context)
     {
       try
       {

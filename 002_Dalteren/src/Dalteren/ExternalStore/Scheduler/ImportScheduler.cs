@@ -44,7 +44,7 @@ namespace Dalteren.ExternalStore.Scheduler
 
         StdSchedulerFactory factory = new StdSchedulerFactory(schedulerProperties);
 
-        m_scheduler = factory.GetScheduler();
+        m_scheduler = factory.GetScheduler().GetAwaiter().GetResult();
 
       }
       catch (Exception ex)
@@ -57,7 +57,7 @@ namespace Dalteren.ExternalStore.Scheduler
     {
       try
       {
-        m_scheduler?.Start();
+        m_scheduler?.Start().GetAwaiter().GetResult();
       }
       catch (Exception ex)
       {
@@ -69,7 +69,7 @@ namespace Dalteren.ExternalStore.Scheduler
     {
       try
       {
-        m_scheduler?.Shutdown();
+        m_scheduler?.Shutdown().GetAwaiter().GetResult();
       }
       catch (Exception ex)
       {
@@ -88,7 +88,7 @@ namespace Dalteren.ExternalStore.Scheduler
       {
         // Throws if Init failed and m_scheduler is null; the catch below only logs it.
         if (!m_scheduler.IsShutdown)
-          m_scheduler.DeleteJob(new JobKey(jobName, "export"));
+          m_scheduler.DeleteJob(new JobKey(jobName, "export")).GetAwaiter().GetResult();
       }
       catch (Exception ex)
       {
@@ -120,7 +120,7 @@ namespace Dalteren.ExternalStore.Scheduler
 
           // A second Add with the same Id fails because the job key already exists; the error is
           // only logged.
-          m_scheduler.ScheduleJob(job, trigger);
+          m_scheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
         }
       }
       catch (Exception ex)

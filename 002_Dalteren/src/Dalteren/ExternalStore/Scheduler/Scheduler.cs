@@ -41,7 +41,7 @@ namespace Dalteren.ExternalStore.Scheduler
 
         // Both this class and Scheduler.GetDefaultScheduler share one default instance, so Stop
         // here shuts down that shared scheduler.
-        m_scheduler = StdSchedulerFactory.GetDefaultScheduler();
+        m_scheduler = StdSchedulerFactory.GetDefaultScheduler().GetAwaiter().GetResult();
         
       }
       catch (Exception ex)
@@ -54,7 +54,7 @@ namespace Dalteren.ExternalStore.Scheduler
     {
       try
       {
-        m_scheduler?.Start();
+        m_scheduler?.Start().GetAwaiter().GetResult();
       }
       catch (Exception ex)
       {
@@ -66,7 +66,7 @@ namespace Dalteren.ExternalStore.Scheduler
     {
       try
       {
-        m_scheduler?.Shutdown();
+        m_scheduler?.Shutdown().GetAwaiter().GetResult();
       }
       catch (Exception ex)
       {
@@ -86,7 +86,7 @@ namespace Dalteren.ExternalStore.Scheduler
         // Export jobs use the "default" group; import jobs use "export", so the same Id does not
         // collide across the two.
         if (!m_scheduler.IsShutdown)
-          m_scheduler.DeleteJob(new JobKey(jobName, "default"));
+          m_scheduler.DeleteJob(new JobKey(jobName, "default")).GetAwaiter().GetResult();
       }
       catch (Exception ex)
       {
@@ -115,7 +115,7 @@ namespace Dalteren.ExternalStore.Scheduler
           .Build();
           
           // Scheduling a duplicate Id throws and is only logged.
-          m_scheduler.ScheduleJob(job, trigger);
+          m_scheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
         }
       }
       catch (Exception ex)

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
-using ImportService.Model;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
 using System.Runtime.CompilerServices;

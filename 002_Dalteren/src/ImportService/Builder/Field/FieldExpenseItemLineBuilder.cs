@@ -1,6 +1,5 @@
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
-using Dalteren.Transact;
 using ImportService.PRIVERIO;
 using System.Collections.Generic;
 using ImportService.Helper;

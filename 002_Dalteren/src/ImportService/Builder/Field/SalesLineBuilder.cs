@@ -1,4 +1,3 @@
-using ImportService.Builder.SubEntity;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
 using QBService;

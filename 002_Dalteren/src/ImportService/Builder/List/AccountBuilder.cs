@@ -1,10 +1,8 @@
 using ImportService.Builder.Field;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
-using Dalteren.AntConstants;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Common.Constants;
 using Dalteren.Mapping;
 using System;
 using System.Collections.Generic;

@@ -2,10 +2,7 @@ namespace ImportService.Builder.List
 {
     using ImportService.Builder.Field;
     using ImportService.PRIVERIO;
-    using ImportService.Common;
     using ImportService.Helper;
-    using ImportService.Helper.Enum;
-    using ImportService.Mapping;
     using Dalteren.PRIVERIO;
     using Dalteren.Common;
     using Dalteren.Mapping;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
-using ImportService.Builder.PRIVERIO;
 using ImportService.Builder.Field;
 using ImportService.PRIVERIO;
 using ImportService.PRIVERIO.Field;

@@ -1,7 +1,6 @@
 using ImportService.Builder.Field;
 using ImportService.PRIVERIO;
 using ImportService.Helper;
-using ImportService.Validators;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;

@@ -5,7 +5,6 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using ImportService.Builder.Field;
 using Dalteren.PRIVERIO;
-using ImportService.Builder.PRIVERIO;
 using ImportService.PRIVERIO;
 using ImportService.PRIVERIO.Field;
 using System.Collections.Generic;

@@ -1,10 +1,6 @@
-using ImportService.Common;
 using ImportService.PRIVERIO;
-using ImportService.PRIVERIO.Common;
 using ImportService.PRIVERIO.Field;
-using ImportService.Common.Config;
 using ImportService.Helper;
-using ImportService.QBT.Operation;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;

@@ -9,7 +9,6 @@ using ImportService.PRIVERIO;
 using ImportService.Builder.Field;
 using Dalteren.Common;
 using System.Runtime.CompilerServices;
-using ImportService.ErrorDb;
 
 namespace ImportService.Builder.Transaction
 {

@@ -4,14 +4,10 @@ using System.Linq;
 using ImportService.PRIVERIO;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Interface;
 using ImportService.PRIVERIO.Field;
 using ImportService.Helper;
 using Dalteren.Common;
-using ImportService.PRIVERIO.Mapping;
-using Dalteren.PRIVERIO.Util;
 using PRIVERIO.QuickBooks.Field;
-using PRIVERIO.QuickBooks.Util;
 using ImportService.Builder.Field;
 using QBService;
 

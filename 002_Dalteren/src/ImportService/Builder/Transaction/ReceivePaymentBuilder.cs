@@ -4,12 +4,9 @@ using System.Linq;
 using ImportService.PRIVERIO;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Interface;
 using ImportService.PRIVERIO.Field;
 using ImportService.Helper;
 using Dalteren.Common;
-using ImportService.PRIVERIO.Mapping;
-using PRIVERIO.QuickBooks.Util;
 using PRIVERIO.QuickBooks.Field;
 using ImportService.Builder.Field;
 

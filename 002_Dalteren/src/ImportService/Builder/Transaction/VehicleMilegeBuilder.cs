@@ -1,6 +1,5 @@
 using ImportService.Builder.Field;
 using ImportService.PRIVERIO;
-using ImportService.Common;
 using ImportService.Helper;
 using Newtonsoft.Json;
 using System;

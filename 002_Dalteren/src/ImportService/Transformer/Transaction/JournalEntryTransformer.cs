@@ -4,7 +4,6 @@ namespace ImportService.Transformer.Transaction
     using Dalteren.PRIVERIO;
     using Dalteren.Common;
     using ImportService.Helper;
-    using ImportService.Transformer.Base;
     using ImportService.Transformer.Field;
 
     /// <summary>

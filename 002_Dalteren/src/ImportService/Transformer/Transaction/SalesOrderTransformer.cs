@@ -3,7 +3,6 @@ using System.Xml;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using ImportService.Helper;
-using ImportService.Extensions;
 using ImportService.Transformer.Field;
 
 namespace ImportService.Transformer.Transaction

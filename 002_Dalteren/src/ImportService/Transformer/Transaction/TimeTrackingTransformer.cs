@@ -3,7 +3,6 @@ using ImportService.Helper;
 using ImportService.Transformer.Field;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using ImportService.Transformer.Row;
 using LiteDB;
 using ImportService.Transformer;
 

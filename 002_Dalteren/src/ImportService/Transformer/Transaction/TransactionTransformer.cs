@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.BusinessLayer;
 using ImportService.Helper;
 using static ImportService.Helper.QBXMLRPHelper;
 using ImportService.Transformer.Field;

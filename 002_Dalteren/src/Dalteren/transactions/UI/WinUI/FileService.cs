@@ -4,12 +4,9 @@ using System.Windows;
 using System.Xml.Serialization;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Telerik.Windows.Controls;
-using Dalteren.CreditCard.Parser;
 using CsvHelper;
-using Dalteren.transactions.UI.WinUI.FileService;
 using Dalteren.transactions.UI.WinUI.Models;
 using System.Net.Http;
-using Common.Utilities;
 using System.Runtime.CompilerServices;
 
 namespace Dalteren.transactions.UI.WinUI

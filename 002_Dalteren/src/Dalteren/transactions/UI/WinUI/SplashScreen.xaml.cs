@@ -1,4 +1,3 @@
-using Common.Utilities;
 using Dalteren.Common;
 using Dalteren.Parser;
 using Dalteren.transactions.UI.WinUI.Manager;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Dalteren.transactions.UI.WinUI.ViewModels;
 using System.Windows.Navigation;
 using System.Diagnostics;
 

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 
 using System.Windows;
 using Telerik.Windows.Controls;
-using Dalteren.transactions.UI.WinUI.ViewModels;
 using GalaSoft.MvvmLight.Messaging;
 
 

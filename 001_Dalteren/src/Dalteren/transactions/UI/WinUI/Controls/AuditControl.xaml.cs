@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Dalteren.transactions.UI.WinUI.ViewModels;
 
 namespace Dalteren.transactions.UI.WinUI.Controls
 {

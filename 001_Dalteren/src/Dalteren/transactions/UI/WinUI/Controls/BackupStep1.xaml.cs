@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Dalteren.transactions.UI.WinUI.ViewModels;
 
 namespace Dalteren.transactions.UI.WinUI.Controls
 {

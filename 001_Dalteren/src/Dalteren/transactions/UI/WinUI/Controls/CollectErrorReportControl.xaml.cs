@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.Common.Utility;
-using Dalteren.transactions.UI.WinUI.Common.Constants;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using Telerik.Windows.Controls.GridView;
 

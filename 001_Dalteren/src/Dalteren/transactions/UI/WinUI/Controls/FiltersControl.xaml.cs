@@ -6,7 +6,6 @@ using Dalteren.PRIVERIO;
 
 using ExportService.Filters;
 using Dalteren.transactions.UI.WinUI.ViewModel;
-using Dalteren.transactions.UI.WinUI.Common.Constants;
 using System.Windows.Media.Animation;
 namespace Dalteren.transactions.UI.WinUI.Controls
 {

@@ -1,6 +1,4 @@
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.Common;
-using Dalteren.transactions.UI.Common.Extensions;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -2,14 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 
 using GalaSoft.MvvmLight.Ioc;
-using Dalteren.transactions.UI.WinUI.Model;
-using Dalteren.transactions.UI.WinUI.Util;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Dalteren.transactions.BusinessLogic.POCOs;
-using Dalteren.transactions.BusinessLogic;
 using Telerik.Windows.Data;
-using TransactionsPro.ViewModel;
 
 namespace Dalteren.transactions.UI.WinUI.Controls
 {

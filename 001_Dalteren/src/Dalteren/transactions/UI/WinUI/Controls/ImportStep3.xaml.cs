@@ -1,7 +1,6 @@
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.transactions.PRIVERIO;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using Dalteren.transactions.UI.WinUI.Manager;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.PRIVERIO;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows.Threading;

@@ -3,7 +3,6 @@ using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
-using TransactionsPro.ViewModel;
 
 namespace Dalteren.transactions.UI.WinUI.Controls
 {

@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Ioc;
-using Dalteren.transactions.UI.WinUI.Util;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using System.Windows.Controls;
 

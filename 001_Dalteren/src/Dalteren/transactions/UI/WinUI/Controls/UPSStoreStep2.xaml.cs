@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.transactions.UI.WinUI.Messages;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.Properties;
 using Dalteren.transactions.UI.WinUI.ViewModel;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.transactions.UI.WinUI.Messages;
 
 namespace Dalteren.transactions.UI.WinUI.Controls
 {

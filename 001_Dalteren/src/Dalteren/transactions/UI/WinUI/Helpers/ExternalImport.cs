@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Models;

@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Command;
 using Dalteren.Common;
-using Dalteren.Common.Interfaces;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;
 using System;

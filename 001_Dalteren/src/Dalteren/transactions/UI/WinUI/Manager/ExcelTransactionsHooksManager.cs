@@ -1,11 +1,9 @@
 using ExportService.Manager;
 using ExportService.Mapper;
-using ImportService.Manager;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.ViewModel;
-using DalteRenMappingRuleLib.MappingRuleHelpers;
 
 namespace Dalteren.transactions.UI.WinUI.Manager
 {

@@ -3,7 +3,6 @@ using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.Parser;
-using Dalteren.transactions.UI.WinUI.Compare.ViewModel;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;

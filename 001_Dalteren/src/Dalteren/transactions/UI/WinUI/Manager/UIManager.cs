@@ -8,7 +8,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
     using System.Timers;
     using Telerik.Windows.Controls;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using QBService;
     using PRIVERIO = Dalteren.PRIVERIO;
     using Dalteren.Common;

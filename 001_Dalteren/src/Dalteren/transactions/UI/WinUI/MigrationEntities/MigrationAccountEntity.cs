@@ -1,4 +1,3 @@
-using ExportService.Factory;
 using ExportService.Mapper;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationEntities

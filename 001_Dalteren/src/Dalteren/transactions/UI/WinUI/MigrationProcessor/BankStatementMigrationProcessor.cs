@@ -5,11 +5,8 @@ using Dalteren.transactions.UI.WinUI.ViewModel;
 using DalteRen.ExternalStore.Executor;
 using System.Collections.Generic;
 using System.IO;
-using Dalteren.AppEntities.CoreManagers.Logging;
-using Dalteren.PRIVERIO.Core;
 using System.Collections.ObjectModel;
 using ExportService.Filters;
-using Dalteren.AppEntities.Utilities;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dalteren.PRIVERIO;
-using Dalteren.CommonForImport;
 using Dalteren.Mapping;
 using DalteRen.ExternalStore.Executor;
 using Dalteren.transactions.UI.WinUI.ViewModel;

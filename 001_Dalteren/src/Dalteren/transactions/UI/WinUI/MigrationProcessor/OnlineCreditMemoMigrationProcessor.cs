@@ -8,9 +8,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using ExportService.Manager;
-using Dalteren.QBEntityMapping; 
 using QBService; 
-using Dalteren.transactions.UI.WinUI.Commands;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

@@ -9,8 +9,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.IO;
 using ExportService.Manager;
-using Dalteren.QBEntityMapping; 
-using Dalteren.transactions.UI.WinUI.Commands;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

@@ -7,7 +7,6 @@ using DalteRen.ExternalStore.Executor;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using Dalteren.Mapping;
 using System.IO;
-using TalriVo.Utilities;
 using Dalteren.PRIVERIO;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor

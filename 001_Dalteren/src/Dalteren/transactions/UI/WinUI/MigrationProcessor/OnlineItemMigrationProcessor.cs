@@ -1,7 +1,6 @@
 using ExportService.Filters;
 using ExportService.Manager;
 using Quartz.Util;
-using TalriVo.Utilities;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using Dalteren.transactions.UI.WinUI.ViewModel;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ExportService.Filters;
-using ExportService.Helpers;
 using ExportService.Manager;
 using DalteRen.ExternalStore.Executor;
 using Quartz.Impl.Triggers;
@@ -9,7 +8,6 @@ using Dalteren.transactions.UI.WinUI.ViewModel;
 using Dalteren.Mapping;
 using System.IO;
 using Dalteren.PRIVERIO;
-using TalriVo.Utilities;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

@@ -1,6 +1,5 @@
 using ExportService.Filters;
 using ExportService.Manager;
-using TalriVo.Utilities;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using Dalteren.transactions.UI.WinUI.ViewModel;

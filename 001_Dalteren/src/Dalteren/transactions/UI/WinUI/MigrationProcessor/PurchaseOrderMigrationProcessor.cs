@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using static DalteRen.Common.Constants;
+using static Dalteren.Common.Constants;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using Dalteren.PRIVERIO;
-using Dalteren.CommonForImport;
 using Dalteren.Mapping;
 using DalteRen.ExternalStore.Executor;
 using Dalteren.transactions.UI.WinUI.ViewModel;

@@ -1,6 +1,5 @@
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
-using Dalteren.Transactions.Data.Domain.Models;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Models;

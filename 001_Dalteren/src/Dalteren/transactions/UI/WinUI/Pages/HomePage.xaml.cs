@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using System;
 using System.Diagnostics;

@@ -1,4 +1,3 @@
-using Dalteren.Transactions.Data.Domain.Models;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Models;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Win32;
-using Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Models;
 using ST = Dalteren.transactions.UI.WinUI.StaticData;
 

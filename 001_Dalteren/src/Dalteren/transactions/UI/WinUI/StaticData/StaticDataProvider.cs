@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dalteren.transactions.UI.WinUI.Models;
-using Dalteren.transactions.UI.WinUI.Models.ScheduleModels;
 using Dalteren.transactions.UI.WinUI.Properties;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using Dalteren.Common;
-using Dalteren.transactions.UI.WinUI.Configuration;
 using Dalteren.transactions.UI.WinUI.Properties;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using Dalteren.Common;
-using Dalteren.transactions.dal.Mapper;
-using Dalteren.transactions.UI.WinUI.Bridge;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using Telerik.Windows.Controls;

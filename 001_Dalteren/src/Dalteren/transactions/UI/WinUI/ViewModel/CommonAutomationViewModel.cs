@@ -1,8 +1,5 @@
 using GalaSoft.MvvmLight.Command;
 using Dalteren.Common;
-using Dalteren.transactions.dal;
-using Dalteren.transactions.dal.Mapper;
-using Dalteren.transactions.UI.WinUI.Bridge;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using System;

@@ -1,6 +1,6 @@
 using CsvHelper;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using QBService;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;

@@ -9,12 +9,10 @@ using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.ExportFile;
 using System;
 using CsvHelper;
 using System.IO;
-using Dalteren.transactions.UI.WinUI.Forms;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Windows;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel

@@ -6,12 +6,11 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
-using Dalteren.transactions.UI.WinUI.Service;
 using Dalteren.transactions.UI.WinUI.StaticData;
 using Dalteren.transactions.UI.WinUI.Helpers;
 

@@ -7,7 +7,7 @@ using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.Properties;
 using ImportService;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Linq;
 using DalteRenImport = DalteRen.ImportService.Manager.ImportScheduleManager;
 using PRIVERIOImportSchedule = ImportService.PRIVERIO.ImportSchedule;
@@ -16,7 +16,6 @@ using System.Windows.Input;
 using Telerik.Windows.Controls;
 using GalaSoft.MvvmLight.Command;
 using System.Windows;
-using Dalteren.transactions.UI.WinUI.Common;
 using System;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel

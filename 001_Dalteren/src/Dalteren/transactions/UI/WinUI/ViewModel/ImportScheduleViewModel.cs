@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using DalteRen.ImportService.Manager;
 using Dalteren.Common;
 using Dalteren.ExternalStore.Scheduler;

@@ -12,7 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Win32;
 using QBService;
 using Dalteren.PRIVERIO;
@@ -28,8 +28,6 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Wizard;
 using ExcelTransactions = Dalteren.transactions.UI.WinUI.Properties.Resources;
 using ImportService.Helper;
-using Dalteren.Common.Helpers;
-using Dalteren.transactions.UI.WinUI.Util;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

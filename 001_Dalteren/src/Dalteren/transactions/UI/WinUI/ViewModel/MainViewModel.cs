@@ -7,7 +7,6 @@ using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.Properties;
-using Dalteren.transactions.UI.WinUI.QBService;
 using Dalteren.transactions.UI.WinUI.StaticData;
 using System;
 using System.Collections.Generic;

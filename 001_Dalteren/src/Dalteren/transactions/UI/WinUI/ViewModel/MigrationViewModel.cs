@@ -11,20 +11,17 @@ using System.Windows.Data;
 using System.Windows;
 using System.Threading.Tasks;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 
 using Dalteren.transactions.UI.WinUI.StaticData;
-using Dalteren.transactions.UI.WinUI.Utilities;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.MigrationProcessor;
 using Dalteren.transactions.UI.WinUI.Properties;
 
 using QBService;
-using QBService.Builders.Response;
-using QBService.Requests;
 
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
@@ -33,7 +30,6 @@ using QBFC13Lib;
 
 using DalteRen.ExternalStore.Executor;
 
-using Validation;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

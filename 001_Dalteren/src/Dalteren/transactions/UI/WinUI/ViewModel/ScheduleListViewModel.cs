@@ -1,6 +1,6 @@
 using ExportService.PRIVERIO;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using DalteRen.ExportService.Manager;
 using DalteRen.ExternalStore.Executor;
 using Dalteren.Common;
@@ -8,7 +8,6 @@ using Dalteren.PRIVERIO;
 using Dalteren.ExternalStore.Executor;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;
-using Dalteren.transactions.UI.WinUI.View.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

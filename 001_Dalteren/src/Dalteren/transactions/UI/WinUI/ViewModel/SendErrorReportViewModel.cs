@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Connector.Common;
-using Dalteren.Connector.Entity;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;

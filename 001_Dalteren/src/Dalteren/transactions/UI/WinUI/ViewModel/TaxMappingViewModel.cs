@@ -1,14 +1,8 @@
 using ImportService.Helper;
-using ImportService.Sugars;
 using Microsoft.Win32;
 using QBService;
-using QBService.Sugars;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Interfaces;
 using Dalteren.Common;
-using Dalteren.Common.Constants;
-using Dalteren.Common.Enums;
-using Dalteren.Common.Utilities;
 using Dalteren.Mapping;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;

@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using QBService;
 using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Helpers;

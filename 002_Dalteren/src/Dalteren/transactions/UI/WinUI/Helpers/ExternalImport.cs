@@ -3,7 +3,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
     using System.IO;
     using System.Windows;
     using CommonService.Service;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Dalteren.transactions.UI.WinUI.ViewModel;
     using ImportService;
     using System;

@@ -1,11 +1,8 @@
 using System.Windows;
 using Dalteren.Common;
 using System.Windows.Threading;
-using Dalteren.transactions.UI.WinUI.Convert;
-using Dalteren.transactions.UI.WinUI.Core;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.ViewModel;
-using MessageBox = Dalteren.transactions.UI.WinUI.Core.Controls.MessageBoxControl;
 
 namespace Dalteren.transactions.UI.WinUI.Manager
 {

@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Models;
@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Timers;
-using ServiceLocator = Microsoft.Practices.ServiceLocation.ServiceLocator;
+using ServiceLocator = CommonServiceLocator.ServiceLocator;
 using Telerik.Windows.Controls;
 using QBService;
 using System.Threading;

@@ -1,4 +1,3 @@
-using ExportService.Criterias.Service;
 using ExportService.Filters;
 using ExportService.Manager;
 using Dalteren.PRIVERIO;
@@ -9,8 +8,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.IO;
-using Dalteren.transactions.UI.WinUI.Constants;
-using Dalteren.transactions.UI.WinUI.Utilities;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

@@ -9,7 +9,6 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.Platform;
 using Dalteren.transactions.UI.WinUI.Helpers;
-using Dalteren.transactions.UI.WinUI.Mapping;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using ExportService.Filters;
 using ExportService.Manager;
 using Dalteren.PRIVERIO;
-using Dalteren.Constants;
 using Dalteren.Mapping;
 using DalteRen.ExternalStore.Executor;
 using Dalteren.transactions.UI.WinUI.ViewModel;

@@ -1,10 +1,7 @@
 using ExportService.Filters;
 using ExportService.Manager;
 using QBService;
-using QBService.QBOService;
-using QBService.SDKQueryWrapper;
 using Dalteren.PRIVERIO;
-using Dalteren.Constants;
 using Dalteren.Mapping;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using DalteRen.ExternalStore.Executor;

@@ -1,6 +1,4 @@
 using ExportService.Manager;
-using ExportService.Operators;
-using QuickBooks.QBFC.Structure;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Dalteren.PRIVERIO;

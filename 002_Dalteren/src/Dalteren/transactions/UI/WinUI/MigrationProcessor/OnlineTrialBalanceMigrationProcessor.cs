@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Utility;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

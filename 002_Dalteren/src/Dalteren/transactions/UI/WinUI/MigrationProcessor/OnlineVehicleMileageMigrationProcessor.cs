@@ -4,10 +4,8 @@ using ExportService.Manager;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
 using Dalteren.transactions.UI.WinUI.ViewModel;
-using ExportService.Model;
 using ExportService;
 using ExportService.Filters;
-using Dalteren.transactions.UI.WinUI.API;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {

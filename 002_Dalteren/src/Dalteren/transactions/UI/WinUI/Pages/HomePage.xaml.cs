@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using Telerik.Charting;

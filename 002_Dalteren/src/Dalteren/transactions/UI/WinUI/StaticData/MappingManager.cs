@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Microsoft.Win32;
 using Dalteren.Mapping;
-using Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Models;
 
 namespace Dalteren.transactions.UI.WinUI.StaticData

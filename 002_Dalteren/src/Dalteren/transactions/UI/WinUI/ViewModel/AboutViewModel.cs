@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using Telerik.Windows.Controls;
 using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Controls;
-using Dalteren.transactions.UI.WinUI.Infrastructure;
 using Dalteren.transactions.UI.WinUI.Properties;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel

@@ -1,9 +1,6 @@
 using Dalteren.Common;
-using Dalteren.transactions.Interface;
-using Dalteren.transactions.UI.UIData;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.transactions.UI.WinUI.UIHelpers;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;

@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Command;
-using Dalteren.transactions.WinUI.Common;
 using System;
 using System.Linq;
 using System.Windows;

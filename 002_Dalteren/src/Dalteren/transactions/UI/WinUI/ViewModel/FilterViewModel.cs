@@ -5,15 +5,12 @@ using System.Linq;
 using ExportService.Filters;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Common.Security;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.Properties;
-using Dalteren.transactions.UI.WinUI.Utilities;
 using GalaSoft.MvvmLight.Command;
 using QBService;
-using Dalteren.transactions.UI.WinUI.Interface;
 
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Dalteren.PRIVERIO;
-using Dalteren.PRIVERIO.Label;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
@@ -15,7 +14,7 @@ using System.Windows.Controls;
 using OFXSharp;
 using Dalteren.transactions.UI.WinUI.Controls;
 using System.IO;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Windows.Media;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel

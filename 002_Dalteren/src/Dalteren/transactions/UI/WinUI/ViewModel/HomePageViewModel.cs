@@ -1,14 +1,12 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.transactions.Engine;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
-using Dalteren.transactions.UI.WinUI.Resources;
 using Dalteren.transactions.UI.WinUI.StaticData;
 using System;
 using System.Collections.Generic;

@@ -16,8 +16,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.Mapping.Sync;
-using Dalteren.Mapping.OFX;
 using System.Windows.Forms;
 using BindingSource = System.Windows.Forms.BindingSource;
 using DataTable = System.Data.DataTable;

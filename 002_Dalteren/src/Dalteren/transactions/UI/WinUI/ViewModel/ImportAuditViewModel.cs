@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using DalteRen.ImportService.Manager;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using ImportService.PRIVERIO;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.ExternalStore.Executor;

@@ -1,6 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using ImportService.PRIVERIO;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using QBService;
 using Dalteren.Common;
 using Dalteren.ExternalStore.Scheduler;

@@ -10,7 +10,7 @@ using System.Windows.Input;
 using System.ComponentModel.DataAnnotations;
 
 using Microsoft.Win32;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using GalaSoft.MvvmLight.Command;
 
@@ -20,7 +20,6 @@ using Telerik.Windows.Controls.Wizard;
 
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.Model;
 using Dalteren.Parser;
 using Dalteren.Mapping;
 
@@ -30,10 +29,8 @@ using Dalteren.transactions.UI.WinUI.Models;
 
 using Dalteren.transactions.UI.WinUI.Properties;
 
-using Dalteren.PRIVERIO.Helper;
 using Dalteren.transactions.UI.WinUI.StaticData;
 
-using Dalteren.Parser.Util;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

@@ -19,11 +19,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Dalteren.QBService;
-using Dalteren.AccountingSoftware;
-using Dalteren.AccountingSoftware.Model;
 using Dalteren.Mapping;
-using Dalteren.ExternalStore.Model;
 using Telerik.Windows.Controls;
 using Dalteren.transactions.UI.WinUI.Helpers;
 

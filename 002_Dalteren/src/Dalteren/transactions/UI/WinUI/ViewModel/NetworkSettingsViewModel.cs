@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
-using Dalteren.transactions.UI.WinUI.Common;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;

@@ -10,7 +10,6 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     using System;
     using System.Windows.Forms;
     using System.Windows;
-    using Properties;
     using Telerik.Windows.Controls;
     #endregion
 

@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight.Command;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Telerik.Windows.Controls;
 using Dalteren.transactions.UI.WinUI.Properties;
-using Dalteren.UTM.Service;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using Dalteren.Common;
 using Dalteren.ExternalStore.Scheduler;
 using DalteRen.ExportService.Manager;
-using Dalteren.transactions.UI.WinUI.Common;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;

@@ -10,7 +10,6 @@ using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Controls;
 using Dalteren.transactions.UI.WinUI.Properties;
 using Telerik.Windows.Controls;
-using Dalteren.QBService;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

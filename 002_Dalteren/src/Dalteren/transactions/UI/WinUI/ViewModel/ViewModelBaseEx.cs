@@ -6,7 +6,7 @@ using System.Linq.Expressions;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using QBService;
 using Dalteren.Common;
 using Dalteren.Mapping;

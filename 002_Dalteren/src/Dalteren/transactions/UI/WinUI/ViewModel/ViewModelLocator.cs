@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

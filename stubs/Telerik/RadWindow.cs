@@ -1,0 +1,32 @@
+// Stand-in for Telerik's RadWindow: a WPF Window with a Header, and the predefined Alert and Confirm dialogs.
+using System;
+using System.Windows;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadWindow : Window
+    {
+        public object Header
+        {
+            get => Title;
+            set => Title = Convert.ToString(value);
+        }
+
+        public static void Alert(object content) => Alert(new DialogParameters { Content = content });
+
+        public static void Alert(DialogParameters parameters)
+        {
+            MessageBox.Show(Convert.ToString(parameters.Content), Convert.ToString(parameters.Header));
+            parameters.Closed?.Invoke(null, new WindowClosedEventArgs { DialogResult = true });
+        }
+
+        public static void Confirm(object content, EventHandler<WindowClosedEventArgs> closed) =>
+            Confirm(new DialogParameters { Content = content, Closed = closed });
+
+        public static void Confirm(DialogParameters parameters)
+        {
+            var answer = MessageBox.Show(Convert.ToString(parameters.Content), Convert.ToString(parameters.Header), MessageBoxButton.OKCancel);
+            parameters.Closed?.Invoke(null, new WindowClosedEventArgs { DialogResult = answer == MessageBoxResult.OK });
+        }
+    }
+}
