@@ -367,8 +367,8 @@ namespace QBXMLRP2Lib
                     continue;
                 if (reference.Element("ListID") == null)
                     reference.AddFirst(new XElement(target.Element("ListID")));
-                if (reference.Element("FullName") == null)
-                    reference.Add(new XElement(target.Element("FullName") ?? new XElement("FullName")));
+                if (target.Element("FullName") != null)
+                    reference.SetElementValue("FullName", target.Element("FullName").Value);
             }
         }
 

@@ -6,6 +6,16 @@ namespace Telerik.Windows.Controls
 {
     public class RadWindow : Window
     {
+        public event EventHandler<WindowPreviewClosedEventArgs> PreviewClosed;
+
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            var args = new WindowPreviewClosedEventArgs { DialogResult = DialogResult };
+            PreviewClosed?.Invoke(this, args);
+            e.Cancel = args.Cancel == true;
+            base.OnClosing(e);
+        }
+
         public object Header
         {
             get => Title;

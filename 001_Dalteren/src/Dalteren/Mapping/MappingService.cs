@@ -125,7 +125,7 @@ namespace Dalteren.Mapping
                 {
                     request.SheetName = sheet.Data;
                     // A sheet without an Index gets -1 as its sheet number.
-                    request.SheetNumber = sheet.Index ?? -1;
+                    request.SheetNumber = Convert.ToInt32(sheet.Index ?? -1);
                 }
                 
                 IFileParser parser = FileParserFactory.GetParser(fileType);
@@ -192,7 +192,7 @@ namespace Dalteren.Mapping
                 if (sheet != null)
                 {
                     request.SheetName = sheet.Data;
-                    request.SheetNumber = sheet.Index ?? -1;
+                    request.SheetNumber = Convert.ToInt32(sheet.Index ?? -1);
                 }
                 IFileParser parser = FileParserFactory.GetParser(fileType);
                 

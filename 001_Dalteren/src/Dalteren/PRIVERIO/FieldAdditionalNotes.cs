@@ -17,5 +17,8 @@ namespace Dalteren.PRIVERIO
       [XmlElement(ElementName = "Note")]
       public string Note { get; set; }
 
+      [XmlElement(ElementName = "NoteID")]
+      public string NoteId { get; set; }
+
    }
 }

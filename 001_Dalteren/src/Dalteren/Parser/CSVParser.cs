@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 using Dalteren.PRIVERIO;
@@ -39,9 +40,9 @@ namespace Dalteren.Parser
                 csv.Configuration.IgnoreBlankLines = true;
                 csv.Configuration.AllowComments = true;
                 csv.Configuration.Delimiter = delimeter;
-                csv.Configuration.SkipEmptyRecords = true;
+                csv.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
                 csv.Read();
-                string[] data = csv.CurrentRecord;
+                string[] data = csv.Context.Record;
                 if (data != null)
                 {
                     for (int j = 0; j < data.Length; j++)
@@ -71,7 +72,7 @@ namespace Dalteren.Parser
                 csv.Configuration.IgnoreBlankLines = true;
                 csv.Configuration.AllowComments = true;
                 csv.Configuration.Delimiter = delimeter;
-                csv.Configuration.SkipEmptyRecords = true;
+                csv.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
                 // Starts at -1 so that the first Read makes index 0; Number is therefore
                 // zero-based over non-blank, non-comment records.
                 var index = -1;
@@ -83,7 +84,7 @@ namespace Dalteren.Parser
                     flag = csv.Read();
                     index++;
                 } while (Number != index);
-                string[] data1 = csv.CurrentRecord;
+                string[] data1 = csv.Context.Record;
                 // False when the file holds Number records or fewer; the method then returns null.
                 if (flag)
                 {
@@ -133,13 +134,15 @@ namespace Dalteren.Parser
                 csv.Configuration.IgnoreBlankLines = true;
                 csv.Configuration.AllowComments = true;
                 csv.Configuration.Delimiter = delimeter;
-                csv.Configuration.SkipEmptyRecords = true;
+                csv.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
+                if (csv.Configuration.HasHeaderRecord && csv.Read())
+                    csv.ReadHeader();
                 while (true)
                 {
                     bool read = csv.Read();
                     // Taken before checking the result of Read so the loop ends as soon as Read
                     // reports no more records.
-                    string[] rowData = csv.CurrentRecord;
+                    string[] rowData = csv.Context.Record;
                     if (!read)
                         break;
                     else

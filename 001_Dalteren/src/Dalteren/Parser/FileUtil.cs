@@ -15,6 +15,8 @@ namespace Dalteren.Parser
     /// </summary>
     public class FileUtil
     {
+        public const string SEPERATOR = "\\";
+
         /// <summary>
         /// Get the file type
         /// </summary>

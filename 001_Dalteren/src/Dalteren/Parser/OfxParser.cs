@@ -97,7 +97,7 @@ namespace Dalteren.Parser {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private List<FileData> getRow(FileParserRequest reqeust, OFXDocument ofxDocument, Transaction transaction) {
-            Account account = ofxDocument.Account;
+            OFXSharp.Account account = ofxDocument.Account;
             AccountType accountType = ofxDocument.AccType;
             decimal balance = ofxDocument.Balance;
             string currency = ofxDocument.Currency;

@@ -33,7 +33,7 @@ namespace DeleteService.Controller
             // Truncated to 23 characters so one id tags this batch in the logs and in the request
             // sent.
             string messageId = Guid.NewGuid().ToString().Substring(0, 23);
-            LOG.Debug("Proccessing MessageSetID : {0} (Bulk {1})", messageId, string.Join(",", listIds));
+            LOG.Debug("Proccessing MessageSetID : {0} (Bulk {1})", new object[] { messageId, string.Join(",", listIds) });
 
 
             XmlElement parentNode = XmlHelper.ContructXMLHead(xmlDoc, messageId);
@@ -69,11 +69,11 @@ namespace DeleteService.Controller
                         //Job has been cancelled by user 
                         ResponseController.UpdateJobWithError(job, listIds, responseStatus);
                     }
-                    LOG.Debug("CSV Import - End To run batch for MessageSetID : {0}", messageId);
+                    LOG.Debug("CSV Import - End To run batch for MessageSetID : {0}", new object[] { messageId });
                 }
                 catch (Exception ex)
                 {
-                    LOG.Error("CSV Import - Deletion was failed. BatchSet ID :{0} ", ex, messageId);
+                    LOG.Error("CSV Import - Deletion was failed. BatchSet ID :{0} ", ex, new object[] { messageId });
                     var responseStatus = new ResponseStatus(JobStatus.ERROR, ex.Message);
                     //Apply Batch StatusCode to ALL.
                     ResponseController.UpdateJobWithError(job, listIds, responseStatus);
@@ -83,7 +83,7 @@ namespace DeleteService.Controller
                 if (job.ProcessedCount == job.TotalCount)
                 {
                     //Stop the Job
-                    LOG.Info("AccPak BatchDeleteController - Deletion is terminated (TotalCount : {0}, ProcessedCount: {1}, Success: {2}, Error: {3})", job.TotalCount, job.ProcessedCount, job.SuccessCount, job.ErrorCount);
+                    LOG.Info("AccPak BatchDeleteController - Deletion is terminated (TotalCount : {0}, ProcessedCount: {1}, Success: {2}, Error: {3})", new object[] { job.TotalCount, job.ProcessedCount, job.SuccessCount, job.ErrorCount });
                     DeleteJob.StopRoutine(job);
                 }
                 // Delay spaces out batches, since the task holds its thread until the sleep ends.

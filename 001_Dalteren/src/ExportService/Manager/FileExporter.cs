@@ -82,7 +82,7 @@ namespace ExportService.Manager
                         }
                     }
 
-                    HSSFWorkbook wb = new HSSFWorkbook();
+                    NPOI.SS.UserModel.IWorkbook wb = filePath.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase) ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new HSSFWorkbook();
                     NPOI.SS.UserModel.ISheet sheet1 = wb.CreateSheet(sheetName);
                     var row = sheet1.CreateRow(0);
 

@@ -64,9 +64,9 @@ namespace ExportService.QueryReqBuilder
                         // Both bounds are written once either is set; an unset bound still goes
                         // out as DateTime.MinValue in the session date format.
                         entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromModifiedDate",
-                            listFilter.ModifiedDateRangeFilter.FromDate.ToString(QBSessionManager.DateTimeFormat)));
+                            listFilter.ModifiedDateRangeFilter.FromDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
                         entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate",
-                            listFilter.ModifiedDateRangeFilter.ToDate.ToString(QBSessionManager.DateTimeFormat)));
+                            listFilter.ModifiedDateRangeFilter.ToDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
                     }
 
 

@@ -5,7 +5,131 @@ namespace Dalteren.Common
     /// </summary>
     public static class Constants
     {
+        /// <summary>The qbXML date-time form of the modified-date filters of list queries.</summary>
+        public const string DATE_FORMAT_WITH_TIME = "yyyy-MM-ddTHH:mm:ss";
+
         /// <summary>What QBSessionManager.OpenQBConnection returns once a session is open.</summary>
         public const string QB_CONN_STATUS_OPEN = "OK";
+
+        /// <summary>The session status the schedule executors compare OpenQBConnection's answer with.</summary>
+        public const string QB_SESSION_OPEN = QB_CONN_STATUS_OPEN;
+        /// <summary>Also the name of the folder that a scheduled import moves a good file to.</summary>
+        public const string MESSAGE_SUCCESS = "Success";
+        public const string MESSAGE_ERROR_IMPORT_CANCELLED = "The import was cancelled before this record was sent.";
+        public const string MESSAGE_ERROR_IMPORT_FAILED = "This record was not imported.";
+        /// <summary>{0} is the error message, {1} the line number.</summary>
+        public const string LINE_NUMBER_CONSTANT = "{0} (line {1})";
+        public const string SOURCE = "CSV";
+
+        /// <summary>The line keywords and column names the IIF parser reads and writes.</summary>
+        public static class IIF
+        {
+            public const string Comma = ",";
+            public const string Tab = "\t";
+            public const string Transaction = "!TRNS";
+            public const string Trns = "!SPL";
+            public const string TransHeader = "TRNS";
+            public const string ListHeader = "SPL";
+            public const string EndTrns = "ENDTRNS";
+            /// <summary>{0} is a list keyword below, e.g. "!ACCNT" heads the ACCNT lines.</summary>
+            public const string ListHeaderData = "!{0}";
+            public const string Account = "ACCNT";
+            public const string Class = "CLASS";
+            public const string Customer = "CUST";
+            public const string Employee = "EMP";
+            public const string Vendor = "VEND";
+            public const string OtherName = "OTHERNAME";
+            public const string PriceLevel = "PRICELEVEL";
+            /// <summary>TRNS columns keep their names; SPL columns get the prefix, e.g. "SPL_AMOUNT".</summary>
+            public const string TransactionHeader = "{0}";
+            public const string TrnsHeader = "SPL_{0}";
+            public const string SKIPCOLUMN = "Number";
+            public const string EMPTYHEADER = "Field-Name";
+            public const string CLASS = "CLASS";
+            public const string Amount = "SPL_AMOUNT";
+            public const string DOCNUM = "SPL_DOCNUM";
+            public const string DESCRIPTION = "SPL_MEMO";
+            public const string Terms = "SPL_TERMS";
+            public const string DONOTPRINT = "SPL_TOPRINT";
+            public const string HideValue = "N";
+            public const string NEGAMT = "NEGAMT";
+        }
+
+        public static class CSV
+        {
+            /// <summary>The one sheet name of a file without sheets.</summary>
+            public const string FileName = "Sheet1";
+        }
+    
+
+        // Read by the import.
+        public const string ASSET_ACCOUNT = "AssetAccount";
+        public static class AccountTypes
+        {
+            public const string ACCOUNT_PAYABLE = "AccountPayable";
+            public const string FIXED_ASSET = "FixedAsset";
+            public const string NON_POSTING = "NonPosting";
+            public const string OTHER_ASSET = "OtherAsset";
+        }
+        public const string AddOperation = "AddOperation";
+        public const string BUSINESS_USE_LABEL = "BusinessUseLabel";
+        public const string BUSINESS_USE_VALUE = "BusinessUseValue";
+        public const string CODE_INVENTORY = "inventory";
+        public const string CODE_ITEM = "item";
+        public const string CODE_NON_INVENTORY = "noninventory";
+        public const string CODE_SERVICE = "service";
+        public const string COGS_ACCOUNT = "CogsAccount";
+        public const string DUPLICATE_ENTITY_MSG = "DUPLICATE_ENTITY_MSG";
+        public const string DefaultErrorCode = "DefaultErrorCode";
+        public const string ERR_MISSING_ATTRIBUTE = "ERROR466";
+        public const string ERR_MISSING_REQD_FIELD = "ERROR475";
+        public static class Fields
+        {
+            public const string ITEM_FIXED_ASSET_IMPORT_TYPE = "ItemFixedAssetImportType";
+            public const string ITEM_GROUP_IMPORT_TYPE = "ItemGroupImportType";
+            public const string ITEM_PAYMENT_IMPORT_TYPE = "ItemPaymentImportType";
+            public const string ITEM_SALES_TAX_IMPORT_TYPE = "ItemSalesTaxImportType";
+        }
+        public const string IMPORT_SPL = "ALL";
+        public const string INCOME_ACCOUNT = "IncomeAccount";
+        public const string ITEM_FIXED_ASSET_XML_REF = "ItemFixedAssetXMLRef";
+        public const string ITEM_GROUP_XML_REF = "ItemGroupXMLRef";
+        public const string ITEM_PAYMENT_XML_REF = "ItemPaymentXMLRef";
+        public const string ITEM_SALES_TAX_XML_REF = "ItemSalesTaxXMLRef";
+        public const string ImportInterruptedException = "ImportInterruptedException";
+        public const string MSG_DETAIL = "MsgDetail";
+        public const string MSG_TAX_INCLUSIVE_ON = "MsgTaxInclusiveOn";
+        public const string NAME = "NAME";
+        public const string NEW_ID = "NewID";
+        public const string NOT_SUPPORTED = "NOT_SUPPORTED";
+        public const string NameDelimiter = ", ";
+        public const string PERSONAL_USE_LABEL = "PersonalUseLabel";
+        public static class QBValue
+        {
+            public const int SIZE_1 = 1;
+            public const int SIZE_11 = 11;
+            public const int SIZE_13 = 13;
+            public const int SIZE_15 = 15;
+            public const int SIZE_29 = 29;
+            public const int SIZE_3 = 3;
+            public const int SIZE_4095 = 4095;
+        }
+        public const string QBXMLMSGSRQ = "/QBXML/QBXMLMsgsRq/*";
+        public const string QB_ERROR = "QB_ERROR";
+        public const string QUICKBOOKS_CONNECTION_TERMINATED_ERROR = "QUICKBOOKS_CONNECTION_TERMINATED_ERROR";
+        public const string QUICKBOOKS_CONNECTION_TERMINATED_ERRORMESSAGE = "QUICKBOOKS_CONNECTION_TERMINATED_ERRORMESSAGE";
+        public const string QUICKBOOKS_CONNECTION_TERMINATED_MESSAGE = "QuickbooksConnectionTerminatedMessage";
+        public const string QUICKBOOKS_NOT_RESPONDING_ERROR = "QUICKBOOKS_NOT_RESPONDING_ERROR";
+        public const string QUICKBOOKS_NOT_RESPONDING_ERRORMESSAGE = "QUICKBOOKS_NOT_RESPONDING_ERRORMESSAGE";
+        public const string REGX_ONLY_ALPHABET = "[^a-z]";
+        public const string RESPONSE = "Response";
+        public const string RS_TAG = "Rs";
+        public const string STR_NA = "ALL";
+        public const string TransferTxnRet = "TransferTxnRet";
+        public const string TypeNewLine = "\n";
+        public const string TypeUpdate = "TypeUpdate";
+        public const string UpdateOperation = "UpdateOperation";
+        public const string VendorCreditTxnRet = "VendorCreditTxnRet";
+        public const string VendorIsActive = "VendorIsActive";
     }
 }

@@ -103,7 +103,7 @@ namespace Dalteren.Common
             // the JSON Content-Type to be included.
             foreach (KeyValuePair<String, String> entry in defaultHeaders)
             {
-                client.DefaultRequestHeaders.Add(entry.Key, entry.Value);
+                client.DefaultRequestHeaders.TryAddWithoutValidation(entry.Key, entry.Value);
             }
 
             return client;

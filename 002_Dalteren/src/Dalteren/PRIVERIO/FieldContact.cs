@@ -7,6 +7,12 @@ namespace Dalteren.PRIVERIO
     /// </summary>
     public class FieldContact
     {
+        public const string CONTRACT_CLASSIFICATION_EMAIL = "Main Email";
+        public const string CONTRACT_CLASSIFICATION_CC = "CC Email";
+        public const string CONTACT_CLASSIFICATION_MOBILE = "Mobile";
+        public const string CONTACT_CLASSIFICATION_OTHER1 = "Other1";
+        public const string CONTACT_CLASSIFICATION_OTHER2 = "Other2";
+
         /// <summary>
         ///     Initializes a new instance of the <see cref="FieldContact" /> class.
         /// </summary>

@@ -66,14 +66,14 @@ namespace Dalteren.Parser
                 reader.Configuration.IgnoreBlankLines = true;
                 reader.Configuration.AllowComments = true;
                 reader.Configuration.Delimiter = delimeter;
-                reader.Configuration.SkipEmptyRecords = true;
+                reader.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
 
                 int index = 0;
                 int headerIndex = 1;
 
                 while (reader.Read())
                 {
-                    string[] record = reader.CurrentRecord;
+                    string[] record = reader.Context.Record;
 
                     if (record != null)
                     {
@@ -142,7 +142,7 @@ namespace Dalteren.Parser
                 reader.Configuration.IgnoreBlankLines = true;
                 reader.Configuration.AllowComments = true;
                 reader.Configuration.Delimiter = delimeter;
-                reader.Configuration.SkipEmptyRecords = true;
+                reader.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
 
 
                 // List headers are found through the ListHeaderData format of the keyword, while
@@ -152,7 +152,7 @@ namespace Dalteren.Parser
                 int index = 0;
                 while (reader.Read())
                 {
-                    string[] record = reader.CurrentRecord;
+                    string[] record = reader.Context.Record;
 
                     if (record != null && record[0] == keyword)
                     {
@@ -197,7 +197,7 @@ namespace Dalteren.Parser
                 reader.Configuration.IgnoreBlankLines = true;
                 reader.Configuration.AllowComments = true;
                 reader.Configuration.Delimiter = delimeter;
-                reader.Configuration.SkipEmptyRecords = true;
+                reader.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
                 // The counter starts at -1 and rises on each transaction line, so Number is
                 // zero-based: Number 0 is the first transaction.
                 int rowIndex = -1;
@@ -208,7 +208,7 @@ namespace Dalteren.Parser
 
                 while (reader.Read())
                 {
-                    string[] record = reader.CurrentRecord;
+                    string[] record = reader.Context.Record;
                     if (record != null)
                     {
                         // Lines with any other first field are skipped and do not affect the row
@@ -291,7 +291,7 @@ namespace Dalteren.Parser
                 reader.Configuration.IgnoreBlankLines = true;
                 reader.Configuration.AllowComments = true;
                 reader.Configuration.Delimiter = delimeter;
-                reader.Configuration.SkipEmptyRecords = true;
+                reader.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
 
                 List<FileData> listHeaders = null;
                 int index = 0;
@@ -313,7 +313,7 @@ namespace Dalteren.Parser
                 // GetHeaders tries comma and then tab by itself, independent of this call's
                 // delimiter.
                 List<FileData> headers = GetHeaders(request);
-                if (request.Entity.IsSales())
+                if (EntityMetaData.IsSales(request.Entity))
                 {
                     var amount = headers.Where(x => x.Data == Common.Constants.IIF.Amount).FirstOrDefault();
                     if (amount != null)
@@ -325,7 +325,7 @@ namespace Dalteren.Parser
                     // returned.
                     var trans = headers.Where(x => x.Data.Contains(Common.Constants.IIF.ListHeader)).FirstOrDefault();
                     if (trans != null)
-                        CreditAmountIndex = short.Parse(trans.Index);
+                        CreditAmountIndex = short.Parse((string)trans.Index);
 
 
 
@@ -362,7 +362,7 @@ namespace Dalteren.Parser
 
                 while (reader.Read())
                 {
-                    string[] record = reader.CurrentRecord;
+                    string[] record = reader.Context.Record;
 
                     if (record != null)
                     {
@@ -489,13 +489,13 @@ namespace Dalteren.Parser
                 reader.Configuration.IgnoreBlankLines = true;
                 reader.Configuration.AllowComments = true;
                 reader.Configuration.Delimiter = delimeter;
-                reader.Configuration.SkipEmptyRecords = true;
+                reader.Configuration.ShouldSkipRecord = record => record.All(string.IsNullOrEmpty);
                 List<FileData> listHeaders = null;
                 int index = 0;
                 string keyword = m_listKeyWordDictionary[request.Entity];
                 while (reader.Read())
                 {
-                    string[] record = reader.CurrentRecord;
+                    string[] record = reader.Context.Record;
                     // List rows are the consecutive lines that start with the keyword. The block
                     // starts at the first match and ends at the first non-matching line or at end
                     // of file.
@@ -519,7 +519,7 @@ namespace Dalteren.Parser
                             // the block is then discarded by the break below.
                             if (!reader.Read())
                                 break;
-                            record = reader.CurrentRecord;
+                            record = reader.Context.Record;
                         }
                         break;
                     }

@@ -1,4 +1,5 @@
 using System;
+using Dalteren.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;

@@ -5,7 +5,6 @@ using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
 using CsvHelper;
 using System.Timers;
-using Telerik.Windows.Controls.Chart;
 using System.Management;
 using System.Net.Sockets;
 using LiteDB;

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
-using BravoBex;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;

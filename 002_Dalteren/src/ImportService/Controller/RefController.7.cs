@@ -9,7 +9,6 @@ using Dalteren.Mapping;
 using NLog;
 using ImportService;
 using QBService;
-using Telerik.Windows.Controls.Docking;
 using ImportService.Helper;
 
 namespace ImportService.Controller

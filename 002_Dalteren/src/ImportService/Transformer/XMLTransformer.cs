@@ -27,6 +27,8 @@ namespace ImportService.Transformer
         /// Tag names of number fields where the text "none" becomes a null value.
         /// </summary>
         private static HashSet<string> s_numberFieldsToEmpty = new HashSet<string> { "RatePercent", "SalesTaxRate" };
+        // The region arguments that the transformers pass by name: every region.
+        protected const string VALUE_CANNOT_NULL = "ALL", VALUE_CANNOT_NULL_WO_ERROR = "ALL", ERROR_MSG_FORMAT = "ALL", ERROR_MSG_FORMAT_BASE = "ALL";
         /// <summary>
         /// Ref element names where a ListID of "none" is replaced with null.
         /// </summary>
@@ -329,7 +331,7 @@ namespace ImportService.Transformer
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void AppendRef(XmlDocument xmlDoc, XmlElement parent, string refName, FieldRefEntity refEntity,
-            int version, ImportJob job, string region)
+            int version, ImportJob job, string region = "ALL")
         {
             // Only ListID is used here, and FullName is ignored. A null refEntity or a null ListID
             // adds nothing.
@@ -346,7 +348,7 @@ namespace ImportService.Transformer
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void AppendNameRef(XmlDocument xmlDoc, XmlElement parent, string refName, FieldRefEntity refEntity,
-            int version, ImportJob job, string region)
+            int version, ImportJob job, string region = "ALL")
         {
             // ListID takes precedence. FullName is tried only when ListID is null or fails
             // IsQualified, for example when it is an empty string. Both branches use the same
@@ -364,7 +366,7 @@ namespace ImportService.Transformer
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void AppendString(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int maxLength, int version, ImportJob job, string region)
+        protected static void AppendString(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int maxLength, int version, ImportJob job, string region = "ALL")
         {
             if (IsQualified(value, version, job, region))
             {
@@ -377,7 +379,7 @@ namespace ImportService.Transformer
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void AppendStringWoCheck(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region)
+        protected static void AppendStringWoCheck(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region = "ALL")
         {
             // Unlike AppendString, the value is written as given, with no "none" blanking, no "0"
             // blanking and no length limit.
@@ -386,7 +388,7 @@ namespace ImportService.Transformer
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void AppendDate(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region)
+        protected static void AppendDate(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region = "ALL")
         {
             if (IsQualified(value, version, job, region))
             {
@@ -400,7 +402,7 @@ namespace ImportService.Transformer
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void AppendNumber(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region)
+        protected static void AppendNumber(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region = "ALL")
         {
             if (IsQualified(value, version, job, region))
             {
@@ -413,7 +415,7 @@ namespace ImportService.Transformer
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static void AppendAmount(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region)
+        protected static void AppendAmount(XmlDocument xmlDoc, XmlElement parent, string tagName, string value, int version, ImportJob job, string region = "ALL")
         {
             if (IsQualified(value, version, job, region))
             {
@@ -426,7 +428,7 @@ namespace ImportService.Transformer
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static bool IsQualified(string value, float version, ImportJob job, string region)
+        protected static bool IsQualified(string value, float version, ImportJob job, string region = "ALL")
         {
             // A field qualifies only when three checks pass. The region must be "ALL" or appear in
             // the comma list. The session's MaxVersion must be at least the field's version. The
@@ -440,7 +442,7 @@ namespace ImportService.Transformer
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected static bool IsQualifiedRef(object reference, float version, ImportJob job, string region)
+        protected static bool IsQualifiedRef(object reference, float version, ImportJob job, string region = "ALL")
         {
             // Same region and version rules as IsQualified. The value is only tested for null, so
             // an empty string or any other non-null object qualifies.

@@ -95,13 +95,13 @@ namespace ImportService.Builder.List
                 // constant; anything else, including unknown text, falls to the personal-use
                 // label.
                 string acquiredAs = itemFixedAssetEntity.AcquiredAs.ToLower().Replace(" ", "");
-                fixedAsset.AcquiredAs = (acquiredAs == Dalteren.PRIVERIO.Constants.BUSINESS_USE_VALUE) ?
-                                 Dalteren.PRIVERIO.Constants.BUSINESS_USE_LABEL : Dalteren.PRIVERIO.Constants.PERSONAL_USE_LABEL;
+                fixedAsset.AcquiredAs = (acquiredAs == Dalteren.Common.Constants.BUSINESS_USE_VALUE) ?
+                                 Dalteren.Common.Constants.BUSINESS_USE_LABEL : Dalteren.Common.Constants.PERSONAL_USE_LABEL;
             }
             else
             {
                 // An empty value also defaults to personal use, so AcquiredAs is always set.
-                fixedAsset.AcquiredAs = Dalteren.PRIVERIO.Constants.PERSONAL_USE_LABEL;
+                fixedAsset.AcquiredAs = Dalteren.Common.Constants.PERSONAL_USE_LABEL;
             }
             // Description and date are taken only as a pair; if either is empty neither is copied
             // and the row gets an error.
@@ -118,7 +118,7 @@ namespace ImportService.Builder.List
             
             fixedAsset.PurchaseCost = BuilderUtils.NumberTrim(itemFixedAssetEntity.PurchaseCost);
             fixedAsset.VendorOrPayeeName = itemFixedAssetEntity.VendorOrPayeeName;
-            fixedAsset.AssetAccount = FieldAccountBuilder.GetField(job, builderContext.Init(itemFixedAssetEntity.AssetAccount, Dalteren.PRIVERIO.Constants.AccountTypes.OTHER_ASSET, Dalteren.PRIVERIO.Constants.AccountTypes.FIXED_ASSET, true));
+            fixedAsset.AssetAccount = FieldAccountBuilder.GetField(job, builderContext.Init(itemFixedAssetEntity.AssetAccount, Dalteren.Common.Constants.AccountTypes.OTHER_ASSET, Dalteren.Common.Constants.AccountTypes.FIXED_ASSET, true));
 
             // Sales info is built only when both description and date are present; price and
             // expense alone are dropped.

@@ -87,7 +87,7 @@ namespace ImportService.Builder.List
             {
                 ItemGroupLine itemGroupLines = new ItemGroupLine();
 
-                itemGroupLines.Item = FieldItemBuilder.GetField(job, builderContext.Init(itemsInGroupEnt.Item, null, Dalteren.PRIVERIO.Constants.AccountTypes.NON_POSTING, true));
+                itemGroupLines.Item = FieldItemBuilder.GetField(job, builderContext.Init(itemsInGroupEnt.Item, null, Dalteren.Common.Constants.AccountTypes.NON_POSTING, true));
                 itemGroupLines.Quantity = BuilderUtils.PositiveNumberTrim(itemsInGroupEnt.Quantity);
                 itemGroupLines.UnitOfMeasureSet = itemsInGroupEnt.ItemUnitOfMeasure;
 

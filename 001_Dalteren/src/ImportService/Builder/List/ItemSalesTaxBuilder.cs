@@ -76,7 +76,7 @@ namespace ImportService.Builder.List
             itemSalesTax.TaxRate = BuilderUtils.NumberTrim(itemSalesTaxEnt.TaxRate);
             // The vendor lookup carries the accounts-payable type and its last flag set to true,
             // as the asset-account and group item-line lookups also set it.
-            itemSalesTax.TaxVendor = FieldVendorBuilder.GetField(job, builderContext.Init(itemSalesTaxEnt.TaxVendor, null, Dalteren.PRIVERIO.Constants.AccountTypes.ACCOUNT_PAYABLE, true));
+            itemSalesTax.TaxVendor = FieldVendorBuilder.GetField(job, builderContext.Init(itemSalesTaxEnt.TaxVendor, null, Dalteren.Common.Constants.AccountTypes.ACCOUNT_PAYABLE, true));
             if (builderContext.Warnings?.Count > 0)
             {
                 (itemSalesTaxEnt.Warnings ?? (itemSalesTaxEnt.Warnings = new List<ErrorMessage>())).AddRange(builderContext.Warnings);

@@ -8,7 +8,6 @@ using ImportService.PRIVERIO;
 using ImportService.PRIVERIO.Field;
 using ImportService.Helper;
 using QBService;
-using Dalteren.priverio;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;

@@ -1,4 +1,5 @@
 using System;
+using Dalteren.Common;
 using ImportService.Helper;
 using ImportService.Transformer.Field;
 using log4net;

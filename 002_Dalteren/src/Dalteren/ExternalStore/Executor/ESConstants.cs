@@ -16,6 +16,19 @@ namespace DalteRen.ExternalStore.Executor
 
         public static string DEFAULT_DATE_CONFIG = "DateConfig";
 
+        // Date types handed to GetQBQueryFilter: only "Last modified" filters on modification date.
+        public static string DATE_MODIFIED = "Last modified";
+        public static string QueryDateRangeModifiedDate = "Last modified";
+        public static string ServiceDate = "Service date";
+        public static string FinancialDateType = "Transaction date";
+        public static string m_exportUserMode = "Transaction date";
+
+        public static string QBEntityPurchaseOrder = "PurchaseOrder";
+        /// <summary>
+        /// A host flag read as true, after ToLower and Trim.
+        /// </summary>
+        public static string PRIVERIOValueTrue = "true";
+
         /// <summary>
         /// Convert string to entity type
         /// </summary>

@@ -145,7 +145,7 @@ namespace Dalteren.ExternalStore.Executor
         private void HandleNotification(object sender, JobEventArgs e)
         {
             ImportJob job = e.Job as ImportService.ImportJob;
-            if ((job != null) && e.Status == ((int)Dalteren.Platform.JobStatus.Completed))
+            if ((job != null) && e.Status == "COMPLETED")
             {
                 try
                 {

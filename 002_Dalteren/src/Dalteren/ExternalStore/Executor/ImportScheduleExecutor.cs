@@ -191,12 +191,12 @@ namespace Dalteren.ExternalStore.Executor
                     conRes = QBSessionManager.OpenQBConnection();
                 }
                 else
-                    conRes = Constants.MESSAGE_SUCCESS;
+                    conRes = Constants.QB_SESSION_OPEN;
 
                 // A session counts as logged in only if company details can also be fetched. Any
                 // exception in this block leaves isLogin false and is reported as the server not
                 // being started.
-                if (conRes == Constants.MESSAGE_SUCCESS)
+                if (conRes == Constants.QB_SESSION_OPEN)
                 {
                     var comapnyDetail = QBCompanyService.FetchCompanyDetails();
                     isLogin = (comapnyDetail != null);

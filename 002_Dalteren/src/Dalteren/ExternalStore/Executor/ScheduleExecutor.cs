@@ -172,7 +172,7 @@ namespace Dalteren.ExternalStore.Executor
         /// </summary>
         private void HandleNotification(Object sender, JobEventArgs e)
         {
-            if (e.Status == "COMPLETE")
+            if (e.Status == "COMPLETED")
             {
                 try
                 {
@@ -399,7 +399,7 @@ namespace Dalteren.ExternalStore.Executor
             // row numbers.
             entities.ForEach(x => x.RowNumber = (rowNumber++).ToString());
             // Any format other than "CSV" is written as an xlsx file.
-            m_filePath = String.Format("{0}\\{1}_{2}.{3}", m_folderPath, m_exportSchedule.EntityName, DateTime.Now, (m_exportSchedule.FileFormat == "CSV") ? "csv" : "xlsx");
+            m_filePath = String.Format("{0}\\{1}_{2}.{3}", m_folderPath, m_exportSchedule.EntityName, DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss"), (m_exportSchedule.FileFormat == "CSV") ? "csv" : "xlsx");
             EntityType type = ESConstants.ConvertToEntity(m_exportSchedule.EntityName);
 
             if (m_exportSchedule.FileFormat == "CSV")

@@ -3,6 +3,7 @@ using ImportService.PRIVERIO;
 using ImportService.Helper;
 using Newtonsoft.Json;
 using System;
+using Dalteren.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Schema;

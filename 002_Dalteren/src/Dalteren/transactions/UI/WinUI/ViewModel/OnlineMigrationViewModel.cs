@@ -111,7 +111,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     IsTrialBalanceFromTheStart = m_isTrialBalanceFromTheStart
                 };
                 OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(
-                    Dalteren.ExternalStore.Executor.ESConstants.ConvertToEntity(entity.Name), exportDetails);
+                    DalteRen.ExternalStore.Executor.ESConstants.ConvertToEntity(entity.Name), exportDetails);
                 processor.Process();
                 // The status shows the row count the processor reports after Process returns.
                 entity.Status = string.Format("", processor.RowCount);

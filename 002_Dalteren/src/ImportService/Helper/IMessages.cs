@@ -1,0 +1,8 @@
+namespace ImportService
+{
+    /// <summary>Names and messages that the import reads, by constant name.</summary>
+    public static class IMessages
+    {
+        public const string ItemQueryRq = "Item query rq";
+    }
+}

@@ -1,0 +1,30 @@
+namespace ImportService
+{
+    /// <summary>Names and messages that the import reads, by constant name.</summary>
+    public static class LingoMapTransaction
+    {
+        public const string attrRequestId = "requestID";
+        public const string elementNameCheckAdd = "CheckAdd";
+        public const string elementNameCheckMod = "CheckMod";
+        public const string elementNameClass = "Class";
+        public const string elementNameCustomer = "Customer";
+        public const string elementNameEditSequence = "EditSequence";
+        public const string elementNameIsTaxIncluded = "IsTaxIncluded";
+        public const string elementNameItemGroupLineAdd = "ItemGroupLineAdd";
+        public const string elementNameItemGroupLineMod = "ItemGroupLineMod";
+        public const string elementNameItemReceiptAdd = "ItemReceiptAdd";
+        public const string elementNameItemReceiptMod = "ItemReceiptMod";
+        public const string elementNameMemo = "Memo";
+        public const string elementNameQBXMLMsgsRqCheckAddRq = "CheckAddRq";
+        public const string elementNameQBXMLMsgsRqCheckModRq = "CheckModRq";
+        public const string elementNameQBXMLMsgsRqItemReceiptAddRq = "ItemReceiptAddRq";
+        public const string elementNameQBXMLMsgsRqItemReceiptModRq = "ItemReceiptModRq";
+        public const string elementNameQBXMLMsgsRqStatementChargeAddRq = "StatementChargeAddRq";
+        public const string elementNameQBXMLMsgsRqStatementChargeModRq = "StatementChargeModRq";
+        public const string elementNameRefNumber = "RefNumber";
+        public const string elementNameSalesTaxCode = "elementNameSalesTaxCode";
+        public const string elementNameStatementChargeAdd = "StatementChargeAdd";
+        public const string elementNameStatementChargeMod = "StatementChargeMod";
+        public const string elementNameTxnDate = "TxnDate";
+    }
+}

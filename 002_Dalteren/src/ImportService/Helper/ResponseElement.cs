@@ -1,0 +1,9 @@
+namespace ImportService
+{
+    /// <summary>Names and messages that the import reads, by constant name.</summary>
+    public static class ResponseElement
+    {
+        public const string INVOICERET = "Invoiceret";
+        public const string SALESORDERRET = "Salesorderret";
+    }
+}

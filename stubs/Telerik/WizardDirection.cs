@@ -1,0 +1,9 @@
+// Stand-in for Telerik's WizardDirection: the way a RadWizard moves between pages.
+namespace Telerik.Windows.Controls
+{
+    public enum WizardDirection
+    {
+        Forward,
+        Backward
+    }
+}

@@ -1,0 +1,97 @@
+using Dalteren.Common;
+using Dalteren.PRIVERIO;
+using LicenseServer;
+using System;
+using System.IO;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// ServiceFactory.Init in a temporary app folder, the licence states and the history store.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class CommonServicesTests : IDisposable
+    {
+        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-common-" + Guid.NewGuid().ToString("N"));
+        private readonly RefusingLicenseServer server = new RefusingLicenseServer();
+
+        public CommonServicesTests()
+        {
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
+            ServiceFactory.AppId = "DalterenTests";
+            ServiceFactory.APP_FOLDER = "Dalteren";
+            ServiceFactory.Init();
+            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, server.Url);
+        }
+
+        public void Dispose()
+        {
+            ServiceFactory.Stop();
+            server.Dispose();
+            try { Directory.Delete(home, true); }
+            catch (IOException) { }
+        }
+
+        [Fact]
+        public void InitStartsTheServicesInTheAppFolder()
+        {
+            Assert.StartsWith(home, ServiceFactory.AppPath.Replace('\\', '/'));
+            Assert.True(ServiceFactory.SingleInstanceService.IsSingleInstance());
+            Assert.NotNull(ServiceFactory.EncryptionService.Encrypt("key"));
+
+            ServiceFactory.SettingsService.SetProperty("multiuser", "true");
+            SettingsService reread = new SettingsService();
+            reread.Start();
+            Assert.Equal("true", reread.GetProperty("multiuser"));
+            Assert.Null(reread.GetProperty("never-written"));
+        }
+
+        [Fact]
+        public void WithNoKeyTheTrialRunsThirtyDaysThenExpires()
+        {
+            LicenseInfo info = ServiceFactory.LicenseService.GetSubscriptionInfo();
+            Assert.Equal(LicenseStatus.Trial, info.Status);
+            Assert.False(info.IsValid);
+            Assert.Equal("30", info.TrialLeft);
+            Assert.Equal(DateTime.Today.AddDays(30).ToString("yyyy-MM-dd"), info.EndsOn);
+
+            ServiceFactory.SettingsService.SetProperty("TrialStart", DateTime.Today.AddDays(-31).ToString("yyyy-MM-dd"));
+            Assert.Equal(LicenseStatus.TrialExpired, ServiceFactory.LicenseService.ValidateLicense());
+            Assert.Equal("0", ServiceFactory.LicenseService.GetSubscriptionInfo().TrialLeft);
+        }
+
+        [Fact]
+        public void AKeyTheServerRefusesIsInvalidLicense()
+        {
+            LicenseInfo changed = null;
+            ServiceFactory.LicenseService.OnChange += (o, e) => changed = e.LicenseInfo;
+
+            Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.Register("ABCDE-FGHIJ-KLMNO-PQRST-UVWXY"));
+            Assert.Equal(LicenseStatus.InvalidLicense, changed.Status);
+            Assert.False(ServiceFactory.LicenseService.GetSubscriptionInfo().IsValid);
+            Assert.Contains("POST /register", server.Requests);
+
+            // An uploaded licence file is kept, and checked with the server on each validation.
+            string keyFile = Path.Combine(home, "upload.key");
+            File.WriteAllText(keyFile, "ABCDE-FGHIJ-KLMNO-PQRST-UVWXY");
+            Assert.True(ServiceFactory.LicenseService.WriteLicense(keyFile));
+            Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.ValidateLicense());
+            Assert.Contains("POST /installation", server.Requests);
+        }
+
+        [Fact]
+        public void AHistoryRecordIsReadBack()
+        {
+            History history = new History { JobId = "job-1", Entity = "Customer", Action = HistoryAction.IMPORT, SuccessCount = 3, StartTime = DateTime.Now, JobStatus = "SUCCESS" };
+            ServiceFactory.HistoryManager.Create(history);
+
+            History read = ServiceFactory.HistoryManager.Get("job-1");
+            Assert.Equal("Customer", read.Entity);
+            Assert.Equal(3, read.SuccessCount);
+            Assert.Single(ServiceFactory.HistoryManager.GetAll());
+        }
+    }
+}
