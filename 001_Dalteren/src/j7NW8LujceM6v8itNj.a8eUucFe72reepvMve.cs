@@ -10,8 +10,8 @@ using System.Windows;
 [assembly: AssemblyCopyright("Copyright ©  2021")]
 [assembly: AssemblyTrademark("")]
 [assembly: AssemblyCulture("")]
-[assembly: ThemeInfo(ResourceDictionaryLocation.SourceAssembly, ResourceDictionaryLocation.SourceAssembly)]
 [assembly: AssemblyFileVersion("3.1.3.0")]
+[assembly: AssemblyVersion("3.1.3.0")]
 [assembly: CLSCompliant(true)]
 
 namespace j7NW8LujceM6v8itNj

@@ -1,5 +1,5 @@
-// STAND-IN for the accounting host's company file: one XML file that holds CompanyRet, HostRet,
-// PreferencesRet and the stored records (*Ret) of every entity type. It answers the requests of a
+// STAND-IN for the accounting host's company file: one XML file whose root holds CompanyRet, HostRet,
+// PreferencesRet and, under Records, the stored records (*Ret) of every entity type. It answers the requests of a
 // QBXMLMsgsRq in order (Add, Mod, Query, ListDel/TxnDel, DataExt, company/host/preferences queries)
 // and keeps no accounting rules.
 using System;
@@ -46,7 +46,15 @@ namespace QBXMLRP2Lib
             }
         }
 
-        private XElement Records => doc.Root.Element("Records");
+        private XElement Records
+        {
+            get
+            {
+                if (doc.Root.Element("Records") == null)
+                    doc.Root.Add(new XElement("Records"));
+                return doc.Root.Element("Records");
+            }
+        }
 
         public string[] SupportedVersions()
         {

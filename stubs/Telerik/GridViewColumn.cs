@@ -18,6 +18,20 @@ namespace Telerik.Windows.Controls
 
         public string UniqueName { get; set; }
 
+        public string Name { get; set; }
+
+        public DataTemplate CellEditTemplate
+        {
+            get => CellEditingTemplate;
+            set => CellEditingTemplate = value;
+        }
+
+        public bool IsVisible
+        {
+            get => Visibility == Visibility.Visible;
+            set => Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+        }
+
         protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
         {
             var element = base.GenerateElement(cell, dataItem);

@@ -12,6 +12,7 @@ using System.Windows.Data;
 
 namespace Telerik.Windows.Controls
 {
+    [System.Windows.Markup.ContentProperty("Columns")]
     public class RadGridView : DataGrid
     {
         public RadGridView()
@@ -21,6 +22,69 @@ namespace Telerik.Windows.Controls
         }
 
         public new GridViewColumnCollection Columns { get; }
+
+        public new Telerik.Windows.Data.DataItemCollection Items => new Telerik.Windows.Data.DataItemCollection(base.Items);
+
+        public bool ShowGroupPanel { get; set; }
+
+        public System.Windows.Visibility RowIndicatorVisibility { get; set; }
+
+        public new event EventHandler<SelectionChangeEventArgs> SelectionChanged;
+
+        public event EventHandler DataLoaded;
+
+        public event EventHandler<GridViewElementExportingEventArgs> ElementExporting;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            SelectionChanged?.Invoke(this, new SelectionChangeEventArgs { AddedItems = e.AddedItems.Cast<object>().ToList(), RemovedItems = e.RemovedItems.Cast<object>().ToList() });
+        }
+
+        protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
+        {
+            base.OnItemsSourceChanged(oldValue, newValue);
+            DataLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        private bool editing;
+
+        public GridViewCellInfo CurrentCellInfo
+        {
+            get => new GridViewCellInfo(base.CurrentCell.Item, base.CurrentCell.Column as GridViewColumn);
+            set => base.CurrentCell = new DataGridCellInfo(value.Item, value.Column);
+        }
+
+        public new GridView.GridViewCell CurrentCell =>
+            base.CurrentCell.IsValid ? new GridView.GridViewCell { Content = base.CurrentCell.Item, IsInEditMode = editing } : null;
+
+        protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
+        {
+            base.OnBeginningEdit(e);
+            editing = !e.Cancel;
+        }
+
+        protected override void OnCellEditEnding(DataGridCellEditEndingEventArgs e)
+        {
+            base.OnCellEditEnding(e);
+            editing = false;
+        }
+
+        protected override System.Windows.DependencyObject GetContainerForItemOverride() => new GridView.GridViewRow();
+
+        public GridView.GridViewRow GetRowForItem(object item) => ItemContainerGenerator.ContainerFromItem(item) as GridView.GridViewRow;
+
+        public void ScrollIntoViewAsync(object item, GridViewColumn column, Action<System.Windows.FrameworkElement> scrollFinished)
+        {
+            ScrollIntoView(item, column);
+            scrollFinished?.Invoke(ItemContainerGenerator.ContainerFromItem(item) as System.Windows.FrameworkElement);
+        }
+
+        public void Select(IEnumerable items)
+        {
+            foreach (var item in items)
+                SelectedItems.Add(item);
+        }
 
         private void OnColumnsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -33,7 +97,7 @@ namespace Telerik.Windows.Controls
 
         public void Export(Stream stream, GridViewExportOptions options)
         {
-            var columns = Columns.OfType<GridViewDataColumn>().Where(c => c.DataMemberBinding is Binding).ToList();
+            var columns = Columns.OfType<GridViewDataColumn>().Where(c => c.DataMemberBinding is Binding && !ExportCancelled(c)).ToList();
             var rows = (options.Items ?? Items.Cast<object>()).ToList();
             var writer = new StreamWriter(stream, Encoding.UTF8);
             if (options.Format == ExportFormat.Csv)
@@ -61,6 +125,13 @@ namespace Telerik.Windows.Controls
             if (shouldDisposeStream)
                 stream.Dispose();
             callback?.Invoke();
+        }
+
+        private bool ExportCancelled(GridViewDataColumn column)
+        {
+            var args = new GridViewElementExportingEventArgs { Context = column, Value = column.Header };
+            ElementExporting?.Invoke(this, args);
+            return args.Cancel;
         }
 
         private static string CellText(object row, GridViewDataColumn column)

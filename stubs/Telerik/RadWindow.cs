@@ -8,12 +8,27 @@ namespace Telerik.Windows.Controls
     {
         public event EventHandler<WindowPreviewClosedEventArgs> PreviewClosed;
 
+        public new System.Windows.Controls.ContentControl Owner
+        {
+            get => base.Owner;
+            set => base.Owner = value as Window ?? (value == null ? null : Window.GetWindow(value));
+        }
+
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             var args = new WindowPreviewClosedEventArgs { DialogResult = DialogResult };
             PreviewClosed?.Invoke(this, args);
             e.Cancel = args.Cancel == true;
             base.OnClosing(e);
+        }
+
+        /// <summary>False hides the close button in Telerik; kept here for the callers that set it.</summary>
+        public bool CanClose { get; set; } = true;
+
+        public new bool SizeToContent
+        {
+            get => base.SizeToContent != System.Windows.SizeToContent.Manual;
+            set => base.SizeToContent = value ? System.Windows.SizeToContent.WidthAndHeight : System.Windows.SizeToContent.Manual;
         }
 
         public object Header

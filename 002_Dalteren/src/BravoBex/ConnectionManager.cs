@@ -1,3 +1,4 @@
+using Dalteren.Common;
 using System;
 
 namespace BravoBex

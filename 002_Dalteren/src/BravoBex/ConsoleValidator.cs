@@ -122,7 +122,7 @@ namespace BravoBex
             importData.FilePath = filePath;
 
             //Sheet
-            var sheets = Dalteren.transactions.UI.WinUI.Models.SheetsHandler.GetAllSheets(filePath);
+            var sheets = SheetsHandler.GetAllSheets(filePath);
             var ext = dataFile.Extension.ToLower();
             // A sheet argument is required only for Excel files with more than one sheet; every
             // other file takes the first sheet.

@@ -1,3 +1,4 @@
+using Dalteren.Common;
 using System;
 using System.Collections.Generic;
 using System.IO;

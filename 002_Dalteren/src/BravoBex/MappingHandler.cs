@@ -9,6 +9,7 @@ using Dalteren.transactions.UI.WinUI.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 
 namespace BravoBex
 {

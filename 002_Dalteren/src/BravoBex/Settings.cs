@@ -100,6 +100,8 @@ namespace BravoBex
             }
         }
 
+        // The WPF converters are called inside lambdas, so that this method also compiles where WPF
+        // is missing (the console under Mono) for keys that need no converter.
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void GetActualPropertyAndValue(string key, string value, ImportSetting importSetting, Type importSettingType, out string property, out object propertyValue)
         {
@@ -131,7 +133,7 @@ namespace BravoBex
                         // case-sensitive substring test.
                         if (propertyValueContainsTypeEx.Contains(string.Format("<{0}>", value)))
                         {
-                            propertyValue = new DefaultItemTypeConverter().ConvertBack(value, null, null, null);
+                            propertyValue = new Func<object>(() => new DefaultItemTypeConverter().ConvertBack(value, null, null, null))();
                         }
                     }
                     else if (property == "FindTaxCodeByName")
@@ -247,19 +249,19 @@ namespace BravoBex
                         }
                         else if (type == typeof(FindTxnStrategy))
                         {
-                            propertyValue = new FindTxnStrategyConverter().ConvertBack(value, null, null, null);
+                            propertyValue = new Func<object>(() => new FindTxnStrategyConverter().ConvertBack(value, null, null, null))();
                         }
                         else if (type == typeof(InsertStrategy))
                         {
-                            propertyValue = new InsertStrategyConverter().ConvertBack(value, null, null, null);
+                            propertyValue = new Func<object>(() => new InsertStrategyConverter().ConvertBack(value, null, null, null))();
                         }
                         else if (type == typeof(ListInsertStrategy))
                         {
-                            propertyValue = new ListInsertStrategyConverter().ConvertBack(value, null, null, null);
+                            propertyValue = new Func<object>(() => new ListInsertStrategyConverter().ConvertBack(value, null, null, null))();
                         }
                         else if (type == typeof(EntityType))
                         {
-                            propertyValue = new EntityTypeConverter().ConvertBack(value, null, null, null);
+                            propertyValue = new Func<object>(() => new EntityTypeConverter().ConvertBack(value, null, null, null))();
                         }
                         else if (type == typeof(LookUpStrategy))
                         {

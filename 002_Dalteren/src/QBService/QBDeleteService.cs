@@ -37,7 +37,7 @@ namespace QBService
                 IRequestProcessor rp = QBSessionManager.RequestProcessor;
                 // The request XML is logged only in encrypted form, because it can contain company
                 // data.
-                if (LOG.IsDebugEnabled()) LOG.Debug("About to delete records in batchFile for messageId: {}, xml: {}", new object[] { messageId, AESEncryption.EncryptText_1(xmlDoc.OuterXml) });
+                if (LOG.IsDebugEnabled()) LOG.Debug("About to delete records in batchFile for messageId: {0}, xml: {1}", new object[] { messageId, AESEncryption.EncryptText_1(xmlDoc.OuterXml) });
                 string response = rp.ProcessRequest(QBSessionManager.Ticket, xmlDoc.OuterXml);
                 try
                 {
@@ -48,13 +48,13 @@ namespace QBService
                     XmlNodeList deleteNodes = xmlDoc2.SelectNodes("QBXML/QBXMLMsgsRs/TxnDelRs|QBXML/QBXMLMsgsRs/ListDelRs");
                     if (deleteNodes != null && deleteNodes.Count > 0)
                     {
-                        LOG.Debug("Deleted DeleteRecords for messageId: {}, successfully, respsonse: {}", new object[] { messageId, AESEncryption.EncryptText_1(response.Replace("\n", "")) });
+                        LOG.Debug("Deleted DeleteRecords for messageId: {0}, successfully, respsonse: {1}", new object[] { messageId, AESEncryption.EncryptText_1(response.Replace("\n", "")) });
                     }
                     else
                     {
                         // The failure is logged before throwing so the encrypted response is kept
                         // for diagnosis. Callers only receive the generic message.
-                        LOG.Error("Transaction could not be Deleted for messageId: {}, successfully, response:{}", null, new object[] { messageId, AESEncryption.EncryptText(response) });
+                        LOG.Error("Transaction could not be Deleted for messageId: {0}, successfully, response:{1}", null, new object[] { messageId, AESEncryption.EncryptText(response) });
                         throw new QBException("Transaction could not be Deleted, possibly because of transaction which is already deleted or void");
                     }
                 }

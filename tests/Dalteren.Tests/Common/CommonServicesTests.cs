@@ -3,6 +3,8 @@ using Dalteren.PRIVERIO;
 using LicenseServer;
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -41,6 +43,8 @@ namespace Dalteren.Tests
             Assert.StartsWith(home, ServiceFactory.AppPath.Replace('\\', '/'));
             Assert.True(ServiceFactory.SingleInstanceService.IsSingleInstance());
             Assert.NotNull(ServiceFactory.EncryptionService.Encrypt("key"));
+            ProgramStart.InitParsers();
+            Assert.NotNull(Dalteren.Parser.FileParserFactory.GetParser(FileType.CSV));
 
             ServiceFactory.SettingsService.SetProperty("multiuser", "true");
             SettingsService reread = new SettingsService();
@@ -80,6 +84,22 @@ namespace Dalteren.Tests
             Assert.True(ServiceFactory.LicenseService.WriteLicense(keyFile));
             Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.ValidateLicense());
             Assert.Contains("POST /installation", server.Requests);
+        }
+
+        [Fact]
+        public void AnIssueReportIsCollectedEncryptedAndZipped()
+        {
+            IssueReportingService.CollectData(new List<FileInformation>(), new History { JobId = "job-2", Entity = "Invoice" }, new HostInfo());
+            IssueReportingService.EncryptData();
+            string zip = IssueReportingService.CompressData();
+
+            using (Ionic.Zip.ZipFile archive = Ionic.Zip.ZipFile.Read(zip.Replace('\\', '/')))
+            {
+                List<string> names = archive.EntryFileNames.Select(n => Path.GetFileName(n)).ToList();
+                Assert.Contains(UnencryptedFileNames.Key, names);
+                Assert.Contains(UnencryptedFileNames.HistoryFileName + ".aes", names);
+                Assert.DoesNotContain(UnencryptedFileNames.HistoryFileName, names);
+            }
         }
 
         [Fact]

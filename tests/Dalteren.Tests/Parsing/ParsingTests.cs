@@ -17,7 +17,7 @@ namespace Dalteren.Tests
     {
         static ParsingTests()
         {
-            FileParserFactory.Init();
+            ProgramStart.InitParsers();
         }
 
         private static List<string> ImportNames(string fileName, string content, string nameHeader, FileData sheet = null)

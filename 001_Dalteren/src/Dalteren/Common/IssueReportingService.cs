@@ -202,7 +202,7 @@ namespace Dalteren.Common
             if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.CompressionStart); }
             var licensedInfo = ServiceFactory.LicenseService.GetSubscriptionInfo();
             var appPath = ServiceFactory.AppPath + @"\" + folder;
-            var zipFilePath = string.Format(@"{0}\{1}_{2}.zip", appPath, licensedInfo.CurrentCompId, DateTime.Now);
+            var zipFilePath = string.Format(@"{0}\{1}_{2}.zip", appPath, licensedInfo.CurrentCompId, DateTime.Now.ToString("yyyyMMddHHmmss"));
             var unencryptedFilesFolderPath = appPath + @"\" + FileRootDirectories.UnencryptedFilesFolder;
             var encryptedFilesFolderPath = appPath + @"\" + FileRootDirectories.EncryptedFilesFolder;
 

@@ -21,13 +21,13 @@ namespace Dalteren.Common
             return new JobLogger(NLog.LogManager.GetLogger(type.FullName));
         }
 
-        public void Info(string str, object[] args = null)
+        public void Info(string str, params object[] args)
         {
             if (this.Log.IsInfoEnabled)
             {
                 // string.Format runs only when args is given, so braces in a message without args
                 // are logged unchanged.
-                this.Log.Info(args != null ? string.Format(str, args) : str);
+                this.Log.Info(args?.Length > 0 ? string.Format(str, args) : str);
             }
         }
 
@@ -36,19 +36,19 @@ namespace Dalteren.Common
             return this.Log.IsDebugEnabled;
         }
 
-        public void Debug(string str, object[] args = null)
+        public void Debug(string str, params object[] args)
         {
             if (this.Log.IsDebugEnabled)
             {
-                this.Log.Debug(args != null ? string.Format(str, args) : str);
+                this.Log.Debug(args?.Length > 0 ? string.Format(str, args) : str);
             }
         }
 
-        public void Error(string str, Exception exp = null, object[] args = null)
+        public void Error(string str, Exception exp = null, params object[] args)
         {
             if (this.Log.IsErrorEnabled)
             {
-                this.Log.Error(exp, args != null ? string.Format(str, args) : str);
+                this.Log.Error(exp, args?.Length > 0 ? string.Format(str, args) : str);
             }
         }
 

@@ -16,6 +16,13 @@ namespace Dalteren.Common
     public class QbXmlUtils
     {
         private static JobLogger LOG = JobLogger.getLogger(typeof(QbXmlUtils));
+        public const string QBXML_ERR_STATUS_CODE_OK = "0";
+        public const string QBXML_STATUS_CODE_DUPLICATE_ENTRY = "3100";
+        public const string QBXML_STATUS_CODE_REQUIRED_ELEMENT_MISSING = "3270";
+        /// <summary>The declaration the host puts before each response.</summary>
+        public const string XML_VERSION_ENCODING = "<?xml version=\"1.0\" ?>";
+        /// <summary>The namespace of the host's event messages, stripped before tags are read.</summary>
+        public const string StrEventNS = " xmlns=\"http://developer.intuit.com/\"";
         /// <summary>
         /// These tables are built once, when the class first loads, and every call shares them.
         /// </summary>
@@ -160,12 +167,13 @@ namespace Dalteren.Common
         /// </summary>
         public static string GetEscapedString(string xml)
         {
-            xml = xml.Replace("&", "&amp;");
-            xml = xml.Replace("'", "&apos;");
-            xml = xml.Replace("\"", "&quot;");
-            xml = xml.Replace("<", "&lt;");
-            xml = xml.Replace(">", "&gt;");
-            xml = xml.Replace("“", "&quote;");
+            // The document's own serializer has escaped the values already; escapes that were
+            // escaped a second time are undone, as the lengths in the other part's table show.
+            xml = xml.Replace("&amp;amp;", "&amp;");
+            xml = xml.Replace("&amp;apos;", "&apos;");
+            xml = xml.Replace("&amp;lt;", "&lt;");
+            xml = xml.Replace("&amp;gt;", "&gt;");
+            xml = xml.Replace("&amp;quot;", "&quot;");
             // This runs after escaping, so the entity text, which is all ASCII, is kept.
             // Characters above 255 that have no entity are removed.
             xml = GetASCIIString(xml);

@@ -46,7 +46,7 @@ namespace DalteRen.ImportService
                 {
                     // Strict mode hands all batches to one controller call, while the other mode
                     // runs each batch separately, up to ThreadCount at a time.
-                    if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.STRICT)
+                    if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.Strict)
                     {
                         try
                         {

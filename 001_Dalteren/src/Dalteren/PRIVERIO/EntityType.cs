@@ -90,6 +90,7 @@ namespace Dalteren.PRIVERIO
         /// <summary>
         /// None marks that no entity type has been chosen.
         /// </summary>
-        None
+        None,
+        Expense
     }
 }

@@ -5,18 +5,18 @@ namespace Dalteren.PRIVERIO
     /// </summary>
     public enum FileType
     {
-        XLS,
-        XLSX,
-        CSV,
+        [System.ComponentModel.Description("xls")] XLS,
+        [System.ComponentModel.Description("xlsx")] XLSX,
+        [System.ComponentModel.Description("csv")] CSV,
         CSV_PIPE,
         CSV_TAB,
         QIF,
         OFX,
-        MS_ACCESS,
-        IIF,
-        TXT,
-        ODS,
-        QBO,
-        QFX,
+        [System.ComponentModel.Description("mdb")] MS_ACCESS,
+        [System.ComponentModel.Description("iif")] IIF,
+        [System.ComponentModel.Description("txt")] TXT,
+        [System.ComponentModel.Description("ods")] ODS,
+        [System.ComponentModel.Description("qbo")] QBO,
+        [System.ComponentModel.Description("qfx")] QFX,
     }
 }

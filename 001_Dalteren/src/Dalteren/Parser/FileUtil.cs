@@ -73,7 +73,7 @@ namespace Dalteren.Parser
             {
                 return FileType.MS_ACCESS;
             }
-            else if (path.EndsWith(".ofx"))
+            else if (path.EndsWith(".ofx") || path.EndsWith(".qbo") || path.EndsWith(".qfx"))
             {
                 return FileType.OFX;
             }

@@ -31,7 +31,7 @@ namespace ImportService.Controller
             {
                 List<string> strs = (
                     from priverioEntity in list
-                    select priverioEntity.VendorName).Distinct<string>().ToList<string>();
+                    select priverioEntity.PrefVendor).Distinct<string>().ToList<string>();
                 entityTypes.Add(EntityType.Vendor, strs);
             }
             else
@@ -46,7 +46,7 @@ namespace ImportService.Controller
             {
                 List<string> list2 = (
                     from priverioEntity in list
-                    select priverioEntity.SalesTaxCode).Distinct<string>().ToList<string>();
+                    select priverioEntity.SalesTax).Distinct<string>().ToList<string>();
                 entityTypes.Add(EntityType.SalesTaxCode, list2);
             }
             else
@@ -61,23 +61,7 @@ namespace ImportService.Controller
                 MaxDegreeOfParallelism = refThreadCount
             }, entityType =>
             {
-                // Downloads every page of this kind by exact name, with no name filter and at most
-                // the integration's MaxPageSize rows per page. Each page is fetched through the
-                // Excel download callback and checked by ValidateAccountByPage before it is kept.
-                List<Tuple<List<GenericEntityDetail>, string, bool, int>> tuples = EntityPRIVERIO.Instance.DownloadEntityPagesFromLhs(job.JobContext, LookUpStrategy.EXACT_NAME, entityType, "", "", "", "", "", false, job.JobContext.Integration.MaxPageSize, (string pageId) => EntityPRIVERIO.Instance.DownloadEntityInExcel(job.JobContext, LookUpStrategy.EXACT_NAME, entityType, pageId, "", "", "", "", false), (Tuple<List<GenericEntityDetail>, string, bool, int> response, string pageID) => EntityPRIVERIO.Instance.ValidateAccountByPage(response, pageID));
-                List<GenericEntityDetail> genericEntityDetails = new List<GenericEntityDetail>();
-                foreach (Tuple<List<GenericEntityDetail>, string, bool, int> tuple in tuples)
-                {
-                    // Each pass re-tags the accumulated details as "ITEM" and the new page's
-                    // details as "FIXED_ASSET", then returns a fresh list, so the result grows
-                    // page by page.
-                    genericEntityDetails = RefController.AppendList(genericEntityDetails, tuple.Item1, null, null, null, null, null, null, null, null, null, null);
-                }
-                // Every downloaded name is kept, without removing duplicates, unlike the Distinct
-                // lists built from the rows.
-                entityTypes.Add(entityType, (
-                    from _ in genericEntityDetails
-                    select _.Name).ToList<string>());
+                PaginateAndFetchAll(job, entityType);
             });
             return entityTypes;
         }
@@ -93,19 +77,19 @@ namespace ImportService.Controller
             entityTypes.Add(EntityType.Class, list1);
             // The full account list is fetched through the lookup file path for accounts. It adds
             // nothing to the returned dictionary.
-            RefController.PaginateAndFetchAll(job, EntityType.Account, job.JobContext.FilePathAbsoluteLookup(EntityType.Account), "");
+            RefController.PaginateAndFetchAll(job, EntityType.Account);
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
             {
                 List<string> strs = (
                     from priverioEntity in list
-                    select priverioEntity.SalesTaxCode).Distinct<string>().ToList<string>();
+                    select priverioEntity.SalesTax).Distinct<string>().ToList<string>();
                 entityTypes.Add(EntityType.SalesTaxCode, strs);
             }
             else
             {
                 // With a tax code lookup strategy, the full tax code list is fetched instead of
                 // adding names from the rows, so the dictionary then has no SalesTaxCode entry.
-                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode, job.JobContext.FilePathAbsoluteLookup(EntityType.SalesTaxCode), "");
+                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode);
             }
             return entityTypes;
         }
@@ -119,7 +103,7 @@ namespace ImportService.Controller
                 select priverioEntity.Class).Distinct<string>().ToList<string>();
             entityTypes.Add(EntityType.Class, list);
             // Accounts are always fetched in full. Only class names are returned.
-            RefController.PaginateAndFetchAll(job, EntityType.Account, job.JobContext.FilePathAbsoluteLookup(EntityType.Account), "");
+            RefController.PaginateAndFetchAll(job, EntityType.Account);
             return entityTypes;
         }
 
@@ -138,12 +122,12 @@ namespace ImportService.Controller
             {
                 List<string> strs = (
                     from priverioEntity in list
-                    select priverioEntity.TaxCode).Distinct<string>().ToList<string>();
+                    select priverioEntity.Name).Distinct<string>().ToList<string>();
                 entityTypes.Add(EntityType.SalesTaxCode, strs);
             }
             else
             {
-                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode, job.JobContext.FilePathAbsoluteLookup(EntityType.SalesTaxCode), "");
+                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode);
             }
             return entityTypes;
         }
@@ -157,13 +141,13 @@ namespace ImportService.Controller
             {
                 List<string> strs = (
                     from priverioEntity in list
-                    select priverioEntity.TaxCode).Distinct<string>().ToList<string>();
+                    select priverioEntity.ItemSalesTax).Distinct<string>().ToList<string>();
                 // Here the rows' tax codes are stored under ItemSalesTax, not SalesTaxCode.
                 entityTypes.Add(EntityType.ItemSalesTax, strs);
             }
             else
             {
-                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode, job.JobContext.FilePathAbsoluteLookup(EntityType.SalesTaxCode), "");
+                RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode);
             }
             return entityTypes;
         }
@@ -187,7 +171,7 @@ namespace ImportService.Controller
                 from priverioEntity in list
                 select priverioEntity.Class).Distinct<string>().ToList<string>();
             entityTypes.Add(EntityType.Class, list1);
-            RefController.PaginateAndFetchAll(job, EntityType.Account, job.JobContext.FilePathAbsoluteLookup(EntityType.Account), "");
+            RefController.PaginateAndFetchAll(job, EntityType.Account);
             // Payment method names always come from the rows, whatever the lookup settings are.
             List<string> strs = (
                 from priverioEntity in list
@@ -205,7 +189,7 @@ namespace ImportService.Controller
             // two, the item names written in the rows are used as they are.
             if (job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.NONE && job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.EXACT_NAME)
             {
-                RefController.PaginateAndFetchAll(job, EntityType.Item, job.JobContext.FilePathAbsoluteLookup(EntityType.Item), "");
+                RefController.PaginateAndFetchAll(job, EntityType.Item);
             }
             else
             {

@@ -274,10 +274,10 @@ namespace ImportService.Controller
             // With a name-based customer lookup, only the distinct customer names on the invoices
             // are collected. With any other strategy, the whole customer list is loaded in
             // parallel instead.
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FIRST_MATCH_NAME ||
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME ||
                    job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var customerRefList = invoiceEntities.Select(item => item.CustomerName).Distinct().ToList();
+                var customerRefList = invoiceEntities.Select(item => item.Customer).Distinct().ToList();
 
                 invoiceDictionary.Add(EntityType.Customer, customerRefList);
             }
@@ -290,8 +290,8 @@ namespace ImportService.Controller
             // before the two are combined. For example, Class values A, A, B give [A, B], and
             // Class2 values B, null give [B, null].
             var classRef1List = invoiceEntities.Select(item => item.Class).Distinct().ToList();
-            var classRef2List = invoiceEntities.Select(item => item.Class2).Distinct().ToList();
-            invoiceDictionary.Add(EntityType.Class, classRef1List.AppendList(classRef2List));
+            var classRef2List = invoiceEntities.Select(item => item.ClassName).Distinct().ToList();
+            invoiceDictionary.Add(EntityType.Class, BuilderUtils.AppendList(classRef1List, classRef2List));
 
             //no look up
             entitiesAddList.Add(EntityType.Account);
@@ -301,9 +301,9 @@ namespace ImportService.Controller
 
             // Items follow the same rule as customers: matching by name collects the distinct item
             // names, and any other strategy loads the full item list.
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FIRST_MATCH_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var itemRefList = invoiceEntities.Select(item => item.ItemName).Distinct().ToList();
+                var itemRefList = invoiceEntities.Select(item => item.Item).Distinct().ToList();
                 invoiceDictionary.Add(EntityType.Item, itemRefList);
             }
             else
@@ -318,11 +318,11 @@ namespace ImportService.Controller
                 entitiesAddList.Add(EntityType.PriceLevel);
             }
 
-            var itemSalesTaxList = invoiceEntities.Select(item => item.LineItemTaxCode).Distinct().ToList();
+            var itemSalesTaxList = invoiceEntities.Select(item => item.SalesTaxCode).Distinct().ToList();
 
             invoiceDictionary.Add(EntityType.ItemSalesTax, itemSalesTaxList);
 
-            var salesRepList = invoiceEntities.Select(item => item.LineSalesRepName).Distinct().ToList();
+            var salesRepList = invoiceEntities.Select(item => item.SalesRep).Distinct().ToList();
 
             // Distinct keeps null, so this list is non-empty whenever there is at least one
             // invoice, even if no line names a sales rep.
@@ -334,9 +334,9 @@ namespace ImportService.Controller
             // Tax codes are collected by name only for FIRST_MATCH_NAME, unlike customers and
             // items, where EXACT_NAME also counts. Every other tax-code strategy loads the full
             // list.
-            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.FIRST_MATCH_NAME)
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.FULL_NAME)
             {
-                var salesTaxCodeRefList = invoiceEntities.Select(item => item.TaxName).Distinct().ToList();
+                var salesTaxCodeRefList = invoiceEntities.Select(item => item.ItemSalesTax).Distinct().ToList();
                 invoiceDictionary.Add(EntityType.SalesTaxCode, salesTaxCodeRefList);
             }
             else
@@ -344,7 +344,7 @@ namespace ImportService.Controller
                 entitiesAddList.Add(EntityType.SalesTaxCode);
             }
 
-            var shipMethodRefList = invoiceEntities.Select(item => item.ShipMethod).Distinct().ToList();
+            var shipMethodRefList = invoiceEntities.Select(item => item.ShippingMethod).Distinct().ToList();
             invoiceDictionary.Add(EntityType.ShipMethod, shipMethodRefList);
 
             //no look up
@@ -352,7 +352,7 @@ namespace ImportService.Controller
 
             // Blank units of measure are filtered out first, so the UoM set list is loaded only
             // when at least one line actually names a unit.
-            var unitOfMeasureSetList = invoiceEntities.Where(item => !string.IsNullOrEmpty(item.LineUnitOfMeasure)).Select(item => item.LineUnitOfMeasure).Distinct().ToList();
+            var unitOfMeasureSetList = invoiceEntities.Where(item => !string.IsNullOrEmpty(item.UnitOfMeasure)).Select(item => item.UnitOfMeasure).Distinct().ToList();
 
             if (unitOfMeasureSetList != null && unitOfMeasureSetList.Count > 0)
             {
@@ -362,12 +362,12 @@ namespace ImportService.Controller
             var termsList = invoiceEntities.Select(item => item.Terms).Distinct().ToList();
             invoiceDictionary.Add(EntityType.Terms, termsList);
 
-            var inventorySiteList = invoiceEntities.Select(item => item.Site).Distinct().ToList();
+            var inventorySiteList = invoiceEntities.Select(item => item.InventorySite).Distinct().ToList();
             invoiceDictionary.Add(EntityType.InventorySite, inventorySiteList);
 
             // This list is built from the same Site column as the inventory site list above. It is
             // used only to decide whether item sites are loaded.
-            var itemSitesList = invoiceEntities.Select(item => item.Site).Distinct().ToList();
+            var itemSitesList = invoiceEntities.Select(item => item.InventorySite).Distinct().ToList();
 
             // Item sites are loaded only if the negotiated qbXML version supports querying them.
             // Otherwise, the entity type is skipped without an error.
@@ -385,11 +385,12 @@ namespace ImportService.Controller
             {
                 // The thread name includes the entity type so that logs or a debugger can tell
                 // which reference list a worker is loading.
-                Thread.CurrentThread.Name = "Add Ref" + "_" + entityType;
+                if (Thread.CurrentThread.Name == null)
+                    Thread.CurrentThread.Name = "Add Ref" + "_" + entityType;
                 // Each worker appends the result of AddRef to the same job.ModifiedPRIVERIOFiles list,
                 // so the order of entries across entity types depends on the order in which the
                 // workers finish.
-                job.ModifiedPRIVERIOFiles.AddRange(AddRef(job, entityType));
+                PaginateAndFetchAll(job, entityType);
             });
 
             // The parallel loads have all finished at this point, because Parallel.ForEach blocks

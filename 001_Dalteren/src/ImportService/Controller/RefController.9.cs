@@ -27,16 +27,16 @@ public partial class RefController
 			var receipts = priverioEntities.Cast<ItemReceiptEntity>().ToList();
 
 			List<EntityType> toFetchRefEntityTypes = new List<EntityType>();
-			var accountRefs = receipts.Select(x => x.AccountRef).Distinct().ToList();
+			var accountRefs = receipts.Select(x => x.Account).Distinct().ToList();
 			// Account names go under the ItemReceipt key, not Account, because Account is also
 			// preloaded in full below.
 			referenceNamesByType.Add(EntityType.ItemReceipt, accountRefs);
 
 			// Vendor names are collected only under GET_ALL; any other vendor strategy adds Vendor
 			// to the full preload instead.
-			if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.GET_ALL)
+			if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.FULL_NAME)
 			{
-				var venNames = receipts.Select(x => x.VendorRef).Distinct().ToList();
+				var venNames = receipts.Select(x => x.Vendor).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.Vendor, venNames);
 			}
 			else
@@ -44,12 +44,12 @@ public partial class RefController
 				toFetchRefEntityTypes.Add(EntityType.Vendor);
 			}
 			// Do customer
-			if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.GET_ALL || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+			if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
 			{
-				var cusNames = receipts.Select(x => x.CustomerRef).Distinct().ToList();
+				var cusNames = receipts.Select(x => x.LineCustomer).Distinct().ToList();
 				// Customer and job refs share one Customer list; Distinct runs on each half
 				// separately, so a name used as both a customer and a job appears twice.
-				cusNames.AddRange(receipts.Select(x => x.CustomerJobRef).Distinct().ToList());
+				cusNames.AddRange(receipts.Select(x => x.ExpCustomer).Distinct().ToList());
 				referenceNamesByType.Add(EntityType.Customer, cusNames);
 			}
 			else
@@ -63,9 +63,9 @@ public partial class RefController
 			
 			toFetchRefEntityTypes.Add(EntityType.SalesRep);
 			toFetchRefEntityTypes.Add(EntityType.UnitOfMeasureSet);
-			if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.GET_ALL || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+			if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
 			{
-				var items = receipts.Select(x => x.ItemRef).Distinct().ToList();
+				var items = receipts.Select(x => x.Item).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.Item, items);
 			}
 			else
@@ -98,7 +98,7 @@ public partial class RefController
 			Dictionary<EntityType, List<string>> referenceNamesByType = new Dictionary<EntityType, List<string>>();
 			var transfers = priverioEntities.Cast<TransferEntity>().ToList();
 			
-			var accounts = transfers.Select(x => x.Account).Distinct().ToList();
+			var accounts = transfers.Select(x => x.TransferFromAccount).Distinct().ToList();
 			// Transfer account names are keyed under Transfer, separate from the Account full
 			// preload.
 			referenceNamesByType.Add(EntityType.Transfer, accounts);
@@ -107,7 +107,7 @@ public partial class RefController
 			PaginateAndFetchAll(job, EntityType.Account);
 
 			// cache class to hide api call time
-			var clsRefs = transfers.Select(x => x.ClassRef).Distinct().ToList();
+			var clsRefs = transfers.Select(x => x.Class).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Class, clsRefs);
 			
 			return referenceNamesByType;
@@ -123,31 +123,31 @@ public partial class RefController
 			var vehicleMileages = priverioEntities.Cast<VehicleMilegeEntity>().ToList();
 
 			List<EntityType> toFetchRefEntityTypes = new List<EntityType>();
-			var vmNames = vehicleMileages.Select(x => x.VehicleRef).Distinct().ToList();
+			var vmNames = vehicleMileages.Select(x => x.Vehicle).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.VehicleMileage, vmNames);
-			var vehicleRefs = vehicleMileages.Select(x => x.VehicleName).Distinct().ToList();
+			var vehicleRefs = vehicleMileages.Select(x => x.Vehicle).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Vehicle, vehicleRefs);
 			// Customer and Item follow the same rule as receipts: GET_ALL or EXACT_NAME collects
 			// names, any other strategy queues a full preload.
-			if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.GET_ALL || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+			if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
 			{
-				var cusNames = vehicleMileages.Select(x => x.CustomerRef).Distinct().ToList();
+				var cusNames = vehicleMileages.Select(x => x.Customer).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.Customer, cusNames);
 			}
 			else
 			{
 				toFetchRefEntityTypes.Add(EntityType.Customer);
 			}
-			if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.GET_ALL || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+			if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
 			{
-				var items = vehicleMileages.Select(x => x.ItemRef).Distinct().ToList();
+				var items = vehicleMileages.Select(x => x.Item).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.Item, items);
 			}
 			else
 			{
 				toFetchRefEntityTypes.Add(EntityType.Item);
 			}
-			var classNames = vehicleMileages.Select(x => x.ClassRef).Distinct().ToList();
+			var classNames = vehicleMileages.Select(x => x.Class).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Class, classNames);
 
 			//parallel fetch
@@ -170,10 +170,10 @@ public partial class RefController
 			var customers = priverioEntities.Cast<CustomerEntity>().ToList();
 
 			// do customer
-			if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.GET_ALL || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+			if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
 			{
 				// The name list comes from CodeName.
-				var customerRefs = customers.Select(x => x.CodeName).Distinct().ToList();
+				var customerRefs = customers.Select(x => x.FullName).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.Customer, customerRefs);
 			}
 			else
@@ -184,20 +184,20 @@ public partial class RefController
 			}
 			
 			// cache class to hide api call time
-			var clsRefs = customers.Select(x => x.ClassRef).Distinct().ToList();
+			var clsRefs = customers.Select(x => x.Class).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Class, clsRefs);
 
 			// salse tax code
-			var salesTaxItemCode = customers.Select(x => x.ItemSalesTaxCode).Distinct().ToList();
+			var salesTaxItemCode = customers.Select(x => x.ItemSalesTax).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.ItemSalesTax, salesTaxItemCode);
 
 			// salse rep
 			PaginateAndFetchAll(job, EntityType.SalesRep);
 
 			// sales tax code 
-			if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.GET_ALL)
+			if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.FULL_NAME)
 			{
-				var salesTaxCode = customers.Select(x => x.SalesTaxCode).Distinct().ToList();
+				var salesTaxCode = customers.Select(x => x.SalesTax).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.SalesTaxCode, salesTaxCode);
 			}
 			else
@@ -214,11 +214,11 @@ public partial class RefController
 			referenceNamesByType.Add(EntityType.JobType, jobType);
 
 			// terms
-			var terms = customers.Select(x => x.TermsName).Distinct().ToList();
+			var terms = customers.Select(x => x.Terms).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Terms, terms);
 
 			// currency
-			var currencies = customers.Select(x => x.CurrencyRef).Distinct().ToList();
+			var currencies = customers.Select(x => x.Currency).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Currency, currencies);
 			return referenceNamesByType;
 		}
@@ -234,12 +234,12 @@ public partial class RefController
 			var items = priverioEntities.Cast<ItemEntity>().ToList();
 
 			// cache per page class names
-			var clsRefs = items.Select(x => x.ClassRef).Distinct().ToList();
+			var clsRefs = items.Select(x => x.Class).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Class, clsRefs);
 
 			List<EntityType> toFetchRefEntityTypes = new List<EntityType>();
-			if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.GET_ALL) {
-				var vendorNames = items.Select(x => x.VendorRef).Distinct().ToList();
+			if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.FULL_NAME) {
+				var vendorNames = items.Select(x => x.PrefVendor).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.Vendor, vendorNames);
 			} else {
 				toFetchRefEntityTypes.Add(EntityType.Vendor);
@@ -249,9 +249,9 @@ public partial class RefController
 			toFetchRefEntityTypes.Add(EntityType.UnitOfMeasureSet);
 
 			// do tax code name
-			if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.GET_ALL)
+			if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.FULL_NAME)
 			{
-				var taxCodeNames = items.Select(x => x.SalesTaxCode).Distinct().ToList();
+				var taxCodeNames = items.Select(x => x.SalesTax).Distinct().ToList();
 				referenceNamesByType.Add(EntityType.SalesTaxCode, taxCodeNames);
 			} else {
 				toFetchRefEntityTypes.Add(EntityType.SalesTaxCode);
@@ -329,19 +329,19 @@ public partial class RefController
 			var vendors = priverioEntities.Cast<VendorEntity>().ToList();
 
 			// cache class to hide api call time
-			var clsRefs = vendors.Select(x => x.ClassRef).Distinct().ToList();
+			var clsRefs = vendors.Select(x => x.Class).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Class, clsRefs);
 
 			// vendor type
-			var vendorTypes = vendors.Select(x => x.VendorTypeCodeName).Distinct().ToList();
+			var vendorTypes = vendors.Select(x => x.VendorType).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.VendorType, vendorTypes);
 
 			// terms
-			var terms = vendors.Select(x => x.TermsName).Distinct().ToList();
+			var terms = vendors.Select(x => x.Terms).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Terms, terms);
 
 			// currency
-			var currencies = vendors.Select(x => x.CurrencyRef).Distinct().ToList();
+			var currencies = vendors.Select(x => x.Currency).Distinct().ToList();
 			referenceNamesByType.Add(EntityType.Currency, currencies);
 			return referenceNamesByType;
 		}

@@ -12,7 +12,7 @@ namespace ImportService.Controller
 {
     public class ResponseController
     {
-        private static JobLogger LOG;
+        private static JobLogger LOG = JobLogger.getLogger(typeof(ResponseController));
 
         public static ResponseProcessor GetResponseProcessor()
         {
@@ -47,7 +47,7 @@ namespace ImportService.Controller
                     ResponseStatus status = null;
                     if (respStatus == Constant.SUCCESS && !isItemReceiptOrPO)
                     {
-                        var idName = EntityMetaData.GetEntityType(job.JobContext.Entity) == EntityType.CUSTOMER ? "customerCode" : "publicId";
+                        var idName = EntityMetaData.EntityUniqueIdentifier(job.JobContext.Entity) == "TxnID" ? "TxnID" : "ListID";
                         // A success reply must contain an element named customerCode for customer
                         // entities, or publicId otherwise.
                         var key = resp.Descendants().Where(p => p.Name.LocalName == idName).FirstOrDefault().Value;
@@ -83,7 +83,7 @@ namespace ImportService.Controller
                         // missing id element leaves the key null instead of throwing.
                         if (!string.IsNullOrEmpty(approvalstatus) && approvalstatus.ToLower().Contains(Constant.PENDINGAPP))
                         {
-                            var idName = EntityMetaData.GetEntityType(job.JobContext.Entity) == EntityType.CUSTOMER ? "customerCode" : "publicId";
+                            var idName = EntityMetaData.EntityUniqueIdentifier(job.JobContext.Entity) == "TxnID" ? "TxnID" : "ListID";
                             var key = resp.Descendants().Where(p => p.Name.LocalName == idName).FirstOrDefault()?.Value;
                             status = new ResponseStatus(JobStatus.SUCCESS, key, translatedError);
                             foreach (var row in rows)

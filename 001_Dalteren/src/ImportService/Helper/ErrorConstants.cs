@@ -164,7 +164,100 @@ namespace ImportService.Helper
             { "14501", ErrorConstantDescriptionNames.IOP_NAME_EXISTS },
             { "14503", ErrorConstantDescriptionNames.LISTIOP_NAME_NOT_FOUND },
             { "14504", ErrorConstantDescriptionNames.LISTIOP_KEY_REQUIRED },
-            { "15000", ErrorConstantDescriptionNames.ORGANIZATION_ID_NOT_FOUND }
+            { "15000", ErrorConstantDescriptionNames.ORGANIZATION_ID_NOT_FOUND },
+            { ACCOUNT_NOT_FOUND, "Account not found." },
+            { ACCOUNT_PARAMETER_MISSING, "Account is missing." },
+            { AMOUNT_MISSING, "Amount is missing." },
+            { CLASS_NAME_MANDATORY_BUT_NOT_PROVIDED, "Class name is mandatory but not provided." },
+            { ENTITY_ATTRIBUTES_MISSING, "Credit, debit or expense amount is missing." },
+            { ERROR_IS_1022, "Payroll item is missing." },
+            { ERROR_IS_1023, "Payroll item not found." },
+            { ERROR_IS_1026, "Name is missing." },
+            { ERROR_IS_1027, "Name not found." },
+            { ERROR_IS_1032, "{0} '{1}' not found; the field is left empty." },
+            { ERR_AMOUNT_MISSING, "Amount is missing." },
+            { ERR_ITEM_SALES_TAX_REQUIRED, "Item sales tax is required." },
+            { ERR_MAP_INCOMEACCT, "Income account not found." },
+            { ERR_MAP_TAXCODE, "Sales tax code not found." },
+            { ERR_TOTAL_DEBIT_CREDIT, "Total credit {0} does not equal total debit {1}." },
+            { FIELD_MANDATORY, "Name is mandatory but not provided." },
+            { INVALID_ITEM, "Item '{0}' is not valid." },
+            { ITEMS, "At least one item line is required." },
+            { ITEM_SALES_TAX_GROUP_NAME_MANDATORY_BUT_NOT_PROVIDED, "Sales tax group name is mandatory but not provided." },
+            { LINKED_BILL_NOT_FOUND, "No linked bill found." },
+            { OTHERNAME_NAME_MANDATORY_BUT_NOT_PROVIDED, "Other name is mandatory but not provided." },
+            { PRICE_LEVEL_NAME_MANDATORY_BUT_NOT_PROVIDED, "Price level name is mandatory but not provided." },
+            { PRICE_LEVEL_PER_ITEM_ADJUST_PERCENTAGE_RELATIVETO_OR_CUSTOM_PRICE_NOT_PROVIDED, "Adjust percentage with adjust relative to, or a custom price, is required." },
+            { PRICE_LEVEL_PER_ITEM_ITEM_DOES_NOT_EXIST, "Item '{0}' does not exist." },
+            { Status_Item_Add_Error, "Item could not be added: " },
+            { Status_Item_Not_Found, "Item '{0}' not found." },
+            { Status_Missing_Field, "Required field is missing." },
+            { VENDOR_IS_EMPTY, "Vendor name is empty." },
+            { WARN_COULD_NT_FIND_OR_CREATE, "Could not find or create {0} '{1}'." },
+            { "name", "Name is required." },
+            { "PurchaseInfo", "Purchase information is not valid." },
+            { ErrorCodes.MANDATORY_FIELD, "Required field is missing." },
+            { ErrorCodes.ENTITY_LOOKUP_FAILED, "Not found in the company file" },
+            { ErrorCodes.CUSTOMER_CREATE_FAILED, "Customer could not be created" },
+            { "83e5866e3bd8ff74e9783d6471bbf4fe", "Account name is missing" },
+            { "83270a29ee79848e8b02a0b80cc1ce41", "Account not found" },
+            { "23de029eff944bc8d98ca8be98b0d74d", "{0} '{1}' not found." },
+            { "priverio.EntityRef.Missing", "{0} '{1}' not found." },
+            { WarningId.W69006_FailedToFetchWarning, "Could not fetch {0} '{1}'; the field is left empty." },
+            { "ERROR_DATE_VALUE_EMPTY", " date value is empty." },
+            { "ERROR_COLUMN_TYPE_INVALID", " column has a value of the wrong type." },
+            { "100001", "Linked invoice number is missing." },
+            { "100002", "Linked invoice not found." },
+            { "124002", "No open invoice found for the customer." },
+            { "100004", "Linked bill not found." },
+            { "101001", "No open bill found for the vendor" },
+            { "100007", "Linked transaction not found or its number is missing." },
+            { "100010", "Linked check not found." },
+            { "100019", "Linked check number is missing." },
+            { "100021", "Linked charge not found." },
+            { "100020", "Linked charge number is missing." },
+            { "100012", "Linked payment not found." },
+            { "100013", "Linked payment number is missing." },
+            { IMPORT_CONSTANTS.ERROR_NOT_IN_SYSTEM, "{0} '{1}' is not in the company file." }
+        };
+
+        // Codes the builders report, each with its text in errors above.
+        internal const string ACCOUNT_NOT_FOUND = "ACCOUNT_NOT_FOUND";
+        internal const string ACCOUNT_PARAMETER_MISSING = "ACCOUNT_PARAMETER_MISSING";
+        internal const string AMOUNT_MISSING = "AMOUNT_MISSING";
+        internal const string CLASS_NAME_MANDATORY_BUT_NOT_PROVIDED = "CLASS_NAME_MANDATORY_BUT_NOT_PROVIDED";
+        internal const string ENTITY_ATTRIBUTES_MISSING = "ENTITY_ATTRIBUTES_MISSING";
+        internal const string ERROR_IS_1022 = "1022";
+        internal const string ERROR_IS_1023 = "1023";
+        internal const string ERROR_IS_1026 = "1026";
+        internal const string ERROR_IS_1027 = "1027";
+        internal const string ERROR_IS_1032 = "1032";
+        internal const string ERR_AMOUNT_MISSING = "ERR_AMOUNT_MISSING";
+        internal const string ERR_ITEM_SALES_TAX_REQUIRED = "ERR_ITEM_SALES_TAX_REQUIRED";
+        internal const string ERR_MAP_INCOMEACCT = "ERR_MAP_INCOMEACCT";
+        internal const string ERR_MAP_TAXCODE = "ERR_MAP_TAXCODE";
+        internal const string ERR_TOTAL_DEBIT_CREDIT = "ERR_TOTAL_DEBIT_CREDIT";
+        internal const string FIELD_MANDATORY = "FIELD_MANDATORY";
+        internal const string INVALID_ITEM = "INVALID_ITEM";
+        internal const string ITEMS = "ITEMS";
+        internal const string ITEM_SALES_TAX_GROUP_NAME_MANDATORY_BUT_NOT_PROVIDED = "ITEM_SALES_TAX_GROUP_NAME_MANDATORY_BUT_NOT_PROVIDED";
+        internal const string LINKED_BILL_NOT_FOUND = "LINKED_BILL_NOT_FOUND";
+        internal const string OTHERNAME_NAME_MANDATORY_BUT_NOT_PROVIDED = "OTHERNAME_NAME_MANDATORY_BUT_NOT_PROVIDED";
+        internal const string PRICE_LEVEL_NAME_MANDATORY_BUT_NOT_PROVIDED = "PRICE_LEVEL_NAME_MANDATORY_BUT_NOT_PROVIDED";
+        internal const string PRICE_LEVEL_PER_ITEM_ADJUST_PERCENTAGE_RELATIVETO_OR_CUSTOM_PRICE_NOT_PROVIDED = "PRICE_LEVEL_PER_ITEM_ADJUST_PERCENTAGE_RELATIVETO_OR_CUSTOM_PRICE_NOT_PROVIDED";
+        internal const string PRICE_LEVEL_PER_ITEM_ITEM_DOES_NOT_EXIST = "PRICE_LEVEL_PER_ITEM_ITEM_DOES_NOT_EXIST";
+        internal const string Status_Item_Add_Error = "Status_Item_Add_Error";
+        internal const string Status_Item_Not_Found = "Status_Item_Not_Found";
+        internal const string Status_Missing_Field = "Status_Missing_Field";
+        internal const string VENDOR_IS_EMPTY = "VENDOR_IS_EMPTY";
+        internal const string WARN_COULD_NT_FIND_OR_CREATE = "WARN_COULD_NT_FIND_OR_CREATE";
+        internal const string Status_R3210 = "3210", HAS_NO_ACCOUNT = "HAS_NO_ACCOUNT";
+        // Element names the builders report an error against.
+        internal const string REQUIRED_FIELD = "Name", INVALID_INPUT_FORMAT = "PurchaseInfo", ITEM_MANDATORY_BUT_NOT_PROVIDED = "Item", LIST_ITEM_SALES_TAX_MANDATORY_BUT_NOT_PROVIDED = "ItemSalesTax";
+        internal static Dictionary<Dalteren.PRIVERIO.EntityType, string> ENTITY_NAMES = new Dictionary<Dalteren.PRIVERIO.EntityType, string>()
+        {
+            { Dalteren.PRIVERIO.EntityType.Template, "Template" }, { Dalteren.PRIVERIO.EntityType.Terms, "Terms" },
+            { Dalteren.PRIVERIO.EntityType.UnitOfMeasureSet, "Unit of measure set" }, { Dalteren.PRIVERIO.EntityType.Vehicle, "Vehicle" }
         };
     }
 

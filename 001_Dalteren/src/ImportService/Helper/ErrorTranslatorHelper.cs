@@ -124,7 +124,7 @@ namespace ImportService.Helper
         // Deposits use the dedicated deposit code and keep the matched phrase as the message.
         if (job.JobContext.Entity == EntityType.Deposit)
         {
-          error = new ExecutionError(QBErrorCollection.UNABLE_TO_POST_DEPOSIT, MULTIPLE_AR_AP);
+          error = new ExecutionError(QBErrorCollection.UNABLE_TO_POST_DEPOSIT, MULTIPLE_AR_AP, null);
         }
         else
         {
@@ -139,13 +139,13 @@ namespace ImportService.Helper
         string message = job.RequestMap[requestId]?.ValidationMessage;
         if(string.IsNullOrEmpty(message))
           message = "Importing into your Quickbooks are failing because you are trying to post a negative AP transaction. Quickbooks doesn't support critain bill.com AP transactions that have a combination of bill + Payment debit and credit to Quickbooks Expense account(s). Unfortunately, you will likely need to import this AP transaction manually. We'll see if we can fix this issue in the future."; 
-          ExecutionError error = new ExecutionError(QBErrorCollection.STATUS_ENTRY_NOT_BALANCED, message);
+          ExecutionError error = new ExecutionError(QBErrorCollection.STATUS_ENTRY_NOT_BALANCED, message, null);
         errors.Add(error);
       }
       else if (errorMessage.Contains("The POST SD API call failed") && errorMessage.Contains("name of the table is too long"))
       {
         var message = "Sorry. Due to a technical limitiation, your Quickbooks Payee Address (street, Number, Zip, etc) fields are too long for Payment import (Quickbooks only allows a total of 32 characters across all payee address fields). Please Shorten your Account Payable Payee address fields to 32 characters total, and import again. For example; instead of Oak Drive, 1234, use Oak DR #1, zip, Atlanta, GA (32 characters).";
-        var error = new ExecutionError("GENERIC_CUSTOM_UPSERT_TOO_MANY_WHITESPACE", message);
+        var error = new ExecutionError("GENERIC_CUSTOM_UPSERT_TOO_MANY_WHITESPACE", message, null);
         errors.Add(error);
       }
       else

@@ -21,6 +21,15 @@ namespace Dalteren.Common
         public const string LINE_NUMBER_CONSTANT = "{0} (line {1})";
         public const string SOURCE = "CSV";
 
+        /// <summary>Argument keys of the console importer: log file or folder, root folder, data file.</summary>
+        public const string PARAM_NAME_LOGIN_FILE_PATH = "l";
+        public const string PARAM_NAME_ROOT_FOLDER_PATH = "f";
+        public const string PARAM_NAME_DALTEREN_FILE = "d";
+        /// <summary>The middle part of the console's log file name.</summary>
+        public const string FILE_NAME_TRANSACTION = "Transactions";
+        /// <summary>{0} is the time, {1} the message.</summary>
+        public const string MESSAGE_LOG_FORMAT = "{0} : {1}";
+
         /// <summary>The line keywords and column names the IIF parser reads and writes.</summary>
         public static class IIF
         {
@@ -131,5 +140,35 @@ namespace Dalteren.Common
         public const string UpdateOperation = "UpdateOperation";
         public const string VendorCreditTxnRet = "VendorCreditTxnRet";
         public const string VendorIsActive = "VendorIsActive";
+
+        /// <summary>The external import hook watches the file QboImportFileToken + TempFileExtention ("ExternalImport.txt").</summary>
+        public const string QboImportFileToken = "ExternalImport";
+        public const string TempFileExtention = ".txt";
+
+        /// <summary>The field a query filter narrows by (read by the migration processors).</summary>
+        public enum ENTITYFILTERCRITERIATYPE
+        {
+            ListID
+        }
+
+        /// <summary>The host's TxnType names of linked transactions.</summary>
+        public enum QBTransactionType
+        {
+            SalesReceipt
+        }
+
+        /// <summary>The [Description] of an enum value, or its name when it has none.</summary>
+        public static string GetDescription(this System.Enum value)
+        {
+            System.Reflection.FieldInfo field = value.GetType().GetField(value.ToString());
+            System.ComponentModel.DescriptionAttribute attribute = field == null ? null
+                : (System.ComponentModel.DescriptionAttribute)System.Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+            return attribute == null ? value.ToString() : attribute.Description;
+        }
+
+        public static string Description(this System.Enum value)
+        {
+            return GetDescription(value);
+        }
     }
 }

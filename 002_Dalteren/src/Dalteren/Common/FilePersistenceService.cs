@@ -285,9 +285,6 @@ namespace Dalteren.Common
 
         private String GetSimpleGroupName(String group)
         {
-            group = group.Replace("\\", "");
-            group = group.ToLower();
-
             return group;
 
         }

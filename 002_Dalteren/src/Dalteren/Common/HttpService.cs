@@ -146,7 +146,7 @@ namespace Dalteren.Common
         {
             // The settings file is read each time a client is built. When it yields nothing, the
             // values already held by this instance stay in use.
-            NetworkSetting networkSetting = ServiceFactory.FilePersistenceService.GetFile("", "NetworkSetting.dat", typeof(NetworkSetting)) as NetworkSetting;
+            NetworkSetting networkSetting = ServiceFactory.FilePersistenceService.GetFile("NetworkSettings", "Proxy.json", typeof(NetworkSetting)) as NetworkSetting;
             if (networkSetting != null)
             {
                 ProxyAddress = networkSetting.ProxyHost;

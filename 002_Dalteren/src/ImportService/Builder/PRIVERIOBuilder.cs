@@ -17,6 +17,12 @@ namespace ImportService.Builder
     public class PRIVERIOBuilder
     {
         private static JobLogger LOG = JobLogger.getLogger(typeof(PRIVERIOBuilder));
+        // Log messages and field names the transaction builders share.
+        protected const string QBXML_BUILDER_START_MSG = "Processing {0}, at row {1}, entry {2}", QBXML_BUILDER_END_MSG = "Built row [{0}]",
+            QBXML_BUILDER_ERROR_MSG = "Row [{0}] has {1} error(s)", DUPLICATE_LOG_MSG = "DUPLICATE! Row [{0}] is a duplicate. Skipping!",
+            NEW_TXN_LOG_MSG = "ADDING! Row [{0}] not found. Creating new", SELECTED_TXN_LOG_MSG = "UPDATING! {0} found for row [{1}]";
+        protected const string CustomerTemplate = "Customer", VendorTemplate = "Vendor", MandotoryFieldTemplate = "Item";
+        public const string JOURNAL_ENTRY_QUERY_RQ = "JournalEntryQueryRq", RS_ELEMENT = "JournalEntryQueryRs", JOURNAL_ENTRY_RET = "JournalEntryRet";
 
         /// <summary>
         /// Returns the builder method for the job's entity type without calling it. Any type not
@@ -482,6 +488,11 @@ namespace ImportService.Builder
             }
             return str;
         }
+
+        // The list builders' short forms: the ListID of the first record found, and a reader on
+        // the entity's Ret element of its query response.
+        protected static string ProcessResponseForTag(string response) => QbXmlUtils.ProcessResponseForTag(response, "ListID");
+        protected static XmlReader GetXMLReader(string response, EntityType entity) => GetXMLReader(response, entity + "QueryRs", entity + "Ret");
 
         /// <summary>
         /// Returns a reader positioned on the first descendant element, or null when the response

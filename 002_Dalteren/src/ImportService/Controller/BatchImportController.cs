@@ -141,7 +141,7 @@ namespace ImportService.Controller
             {
                 // The count must exceed 2 before sending, so a batch whose every request failed to
                 // build is never sent.
-                if (xmlDoc.SelectNodes(Constants.QBXMLMSGSRQ).Count > 2)
+                if (xmlDoc.SelectNodes(ConstantDefinitions.QBXMLMSGSRQXPathDescendant).Count > 2)
                 {
                     LOG.Info("OrchestrateImport - sent batch to QBUpsertService BatchMessageId - " + batchMessageId);
 

@@ -32,14 +32,14 @@ namespace ImportService.Controller
 
             // Distinct keeps one null entry when some bills have no reference, so these lists can
             // contain null.
-            List<string> names = billEntities.Select(p => p.VendorRef).Distinct().ToList();
+            List<string> names = billEntities.Select(p => p.Vendor).Distinct().ToList();
             result.Add(EntityType.Bill, names);
 
             // With exact-name lookup the vendor names from the bills are used as they stand; any
             // other strategy queues Vendor for the parallel query.
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vendors = billEntities.Select(p => p.VendorRef).Distinct().ToList();
+                List<string> vendors = billEntities.Select(p => p.Vendor).Distinct().ToList();
                 result.Add(EntityType.Vendor, vendors);
             }
             else
@@ -49,8 +49,8 @@ namespace ImportService.Controller
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customers = billEntities.Select(p => p.CustomerRefFullName).Distinct().ToList();
-                customers.AddRange(billEntities.Select(p => p.JobRef).Distinct().ToList());
+                List<string> customers = billEntities.Select(p => p.LineCustomer).Distinct().ToList();
+                customers.AddRange(billEntities.Select(p => p.LineCustomer).Distinct().ToList());
                 result.Add(EntityType.Customer, customers);
             }
             else
@@ -65,7 +65,7 @@ namespace ImportService.Controller
 
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> items = billEntities.Select(p => p.ItemRef).Distinct().ToList();
+                List<string> items = billEntities.Select(p => p.Item).Distinct().ToList();
                 result.Add(EntityType.Item, items);
             }
             else
@@ -74,11 +74,11 @@ namespace ImportService.Controller
             List<string> currencyRefs = billEntities.Select(p => p.ExchangeRate).Distinct().ToList();
             result.Add(EntityType.Currency, currencyRefs);
 
-            List<string> termRefs = billEntities.Select(p => p.TermsRef).Distinct().ToList();
+            List<string> termRefs = billEntities.Select(p => p.Terms).Distinct().ToList();
             result.Add(EntityType.Terms, termRefs);
 
-            List<string> shipToSalesRep = billEntities.Select(p => p.ShipToSalesRepRef).Distinct().ToList();
-            List<string> salesRep = billEntities.Select(p => p.SalesRepRef).Distinct().ToList();
+            List<string> shipToSalesRep = billEntities.Select(p => p.ExpSalesRep).Distinct().ToList();
+            List<string> salesRep = billEntities.Select(p => p.LineSalesRep).Distinct().ToList();
 
             // Select on a non-empty batch never yields null, and Distinct keeps a null value. This
             // count is therefore above zero whenever there is at least one bill, so SalesRep is
@@ -86,15 +86,15 @@ namespace ImportService.Controller
             if ((shipToSalesRep != null && shipToSalesRep.Count > 0) || (salesRep != null && salesRep.Count > 0))
                 queryEntities.Add(EntityType.SalesRep);
 
-            List<string> unitOfMeasureSetRefs = billEntities.Where(p => p.QuantityItemLineQty > 0).Select(p => p.ItemSalesTaxRef).Distinct().ToList();
+            List<string> unitOfMeasureSetRefs = billEntities.Where(p => !string.IsNullOrEmpty(p.UnitOfMeasure)).Select(p => p.UnitOfMeasure).Distinct().ToList();
 
             if (unitOfMeasureSetRefs != null && unitOfMeasureSetRefs.Count > 0)
                 queryEntities.Add(EntityType.UnitOfMeasureSet);
 
-            List<string> inventorySites = billEntities.Select(p => p.InventorySiteRef).Distinct().ToList();
+            List<string> inventorySites = billEntities.Select(p => p.InventorySite).Distinct().ToList();
             result.Add(EntityType.InventorySite, inventorySites);
 
-            List<string> itemInventorySites = billEntities.Select(p => p.InventorySiteRef).Distinct().ToList();
+            List<string> itemInventorySites = billEntities.Select(p => p.InventorySite).Distinct().ToList();
             // ItemSites is queued only when the highest qbXML version reported by the session
             // supports that query; otherwise no ItemSites entry is produced.
             if (itemInventorySites?.Count > 0)
@@ -110,7 +110,7 @@ namespace ImportService.Controller
             // Every direct entry is added before this call, and the same result dictionary
             // instance is handed to each parallel callback. Parallel.ForEach returns only after
             // every queued type has been processed, so the result is complete when it is returned.
-            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => 결과Logic(job, billEntities, result, refType));
+            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => PaginateAndFetchAll(job, refType));
             #endregion
 
             return result;
@@ -130,19 +130,19 @@ namespace ImportService.Controller
 
             #region Synchronous Request
 
-            List<string> names = salesReceiptEntities.Select(p => p.CustomerRef).Distinct().ToList();
+            List<string> names = salesReceiptEntities.Select(p => p.Customer).Distinct().ToList();
             result.Add(EntityType.SalesReceipt, names);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customers = salesReceiptEntities.Select(p => p.CustomerRefFullName).Distinct().ToList();
+                List<string> customers = salesReceiptEntities.Select(p => p.Customer).Distinct().ToList();
                 result.Add(EntityType.Customer, customers);
             }
             else
                 queryEntities.Add(EntityType.Customer);
 
-            List<string> customerRef = salesReceiptEntities.Select(p => p.ClassRefFullName).Distinct().ToList();
-            List<string> classRef = salesReceiptEntities.Select(p => p.ClassRef).Distinct().ToList();
+            List<string> customerRef = salesReceiptEntities.Select(p => p.Class).Distinct().ToList();
+            List<string> classRef = salesReceiptEntities.Select(p => p.Class).Distinct().ToList();
             // Both class reference columns are merged into the single Class entry, so Class is
             // added only once.
             result.Add(EntityType.Class, BuilderUtils.AppendList(customerRef, classRef));
@@ -158,7 +158,7 @@ namespace ImportService.Controller
 
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> items = salesReceiptEntities.Select(p => p.ItemRef).Distinct().ToList();
+                List<string> items = salesReceiptEntities.Select(p => p.Item).Distinct().ToList();
                 result.Add(EntityType.Item, items);
             }
             else 
@@ -168,7 +168,7 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.ApplyCustomerPriceLevel)
                 queryEntities.Add(EntityType.PriceLevel);
 
-            List<string> itemSalesTaxRef = salesReceiptEntities.Select(p => p.ItemSalesTaxRef).Distinct().ToList();
+            List<string> itemSalesTaxRef = salesReceiptEntities.Select(p => p.ItemSalesTax).Distinct().ToList();
             result.Add(EntityType.ItemSalesTax, itemSalesTaxRef);
 
             // SalesRep and Template are queued for every sales receipt batch, unlike bills, where
@@ -177,32 +177,32 @@ namespace ImportService.Controller
 
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> taxCodes = salesReceiptEntities.Select(p => p.SalesTaxCodeRefFullName).Distinct().ToList();
+                List<string> taxCodes = salesReceiptEntities.Select(p => p.SalesTaxCode).Distinct().ToList();
                 result.Add(EntityType.SalesTaxCode, taxCodes);
             }
             else
                 queryEntities.Add(EntityType.SalesTaxCode);
 
-            List<string> shipMethodRefs = salesReceiptEntities.Select(p => p.ShipMethodRef).Distinct().ToList();
+            List<string> shipMethodRefs = salesReceiptEntities.Select(p => p.ShipMethod).Distinct().ToList();
             result.Add(EntityType.ShipMethod, shipMethodRefs);
 
             queryEntities.Add(EntityType.Template);
 
-            List<string> unitOfMeasureSetRefs = salesReceiptEntities.Where(p => p.QuantityItemLineQty > 0).Select(p => p.ItemLineClassRef).Distinct().ToList();
+            List<string> unitOfMeasureSetRefs = salesReceiptEntities.Where(p => !string.IsNullOrEmpty(p.UnitOfMeasure)).Select(p => p.UnitOfMeasure).Distinct().ToList();
 
             if (unitOfMeasureSetRefs != null && unitOfMeasureSetRefs.Count > 0)
                 queryEntities.Add(EntityType.UnitOfMeasureSet);
 
-            List<string> paymentMethodRefs = salesReceiptEntities.Select(p => p.PaymentMethodRef).Distinct().ToList();
+            List<string> paymentMethodRefs = salesReceiptEntities.Select(p => p.PaymentMethod).Distinct().ToList();
             result.Add(EntityType.PaymentMethod, paymentMethodRefs);
 
             List<string> currencyRefs = salesReceiptEntities.Select(p => p.ExchangeRate).Distinct().ToList();
             result.Add(EntityType.Currency, currencyRefs);
 
-            List<string> inventorySites = salesReceiptEntities.Select(p => p.InventorySiteRef).Distinct().ToList();
+            List<string> inventorySites = salesReceiptEntities.Select(p => p.InventorySite).Distinct().ToList();
             result.Add(EntityType.InventorySite, inventorySites);
 
-            List<string> itemInventorySites = salesReceiptEntities.Select(p => p.InventorySiteRef).Distinct().ToList();
+            List<string> itemInventorySites = salesReceiptEntities.Select(p => p.InventorySite).Distinct().ToList();
             // Same version check as for bills: ItemSites is queued only if the session's maximum
             // qbXML version supports the query.
             if (itemInventorySites?.Count > 0)
@@ -212,7 +212,7 @@ namespace ImportService.Controller
             }
 
             int threadCount = job.JobContext.RefThreadCount;
-            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => 결과Logic(job, salesReceiptEntities, result, refType));
+            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => PaginateAndFetchAll(job, refType));
             #endregion
 
             return result;
@@ -231,14 +231,14 @@ namespace ImportService.Controller
             var queryEntities = new List<EntityType>();
 
             #region Synchronous Request
-            List<string> names = payEntities.Select(p => p.CustomerRef).Distinct().ToList();
+            List<string> names = payEntities.Select(p => p.Customer).Distinct().ToList();
             result.Add(EntityType.ReceivePayment, names);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
                 // With exact-name lookup the customer list is identical to the ReceivePayment
                 // entry, since both are built from CustomerRef.
-                List<string> customers = payEntities.Select(p => p.CustomerRef).Distinct().ToList();
+                List<string> customers = payEntities.Select(p => p.Customer).Distinct().ToList();
                 result.Add(EntityType.Customer, customers);
             }
             else
@@ -249,10 +249,10 @@ namespace ImportService.Controller
 
             queryEntities.Add(EntityType.Account);
 
-            List<string> createInvoiceRef = payEntities.Select(p => p.InvoiceRef).Distinct().ToList();
+            List<string> createInvoiceRef = payEntities.Select(p => p.InvoiceNumber).Distinct().ToList();
             result.Add(EntityType.Invoice, createInvoiceRef);
 
-            List<string> paymentMethodRefs = payEntities.Select(p => p.PaymentMethodRef).Distinct().ToList();
+            List<string> paymentMethodRefs = payEntities.Select(p => p.PaymentMethod).Distinct().ToList();
             result.Add(EntityType.PaymentMethod, paymentMethodRefs);
 
             List<string> currencyRefs = payEntities.Select(p => p.ExchangeRate).Distinct().ToList();
@@ -262,7 +262,7 @@ namespace ImportService.Controller
             // Same thread limit rule as for bills applies: RefThreadCount must be -1 or a positive
             // number.
             int threadCount = job.JobContext.RefThreadCount;
-            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => 결과Logic(job, payEntities, result, refType));
+            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => PaginateAndFetchAll(job, refType));
 
             return result;
         }
@@ -282,7 +282,7 @@ namespace ImportService.Controller
 
             #region Synchronous Request
                 
-            List<string> classRefs = depositEntities.Select(p => p.ClassRef).Distinct().ToList();
+            List<string> classRefs = depositEntities.Select(p => p.TxnClass).Distinct().ToList();
             result.Add(EntityType.Class, classRefs);
             #endregion
 
@@ -299,10 +299,10 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.EXACT_NAME)
                 queryEntities.Add(EntityType.Employee);
 
-            List<string> entityRefs = depositEntities.Select(p => p.EntityRef).Distinct().ToList();
+            List<string> entityRefs = depositEntities.Select(p => p.ReceivedFrom).Distinct().ToList();
             result.Add(EntityType.Entity, entityRefs);
 
-            List<string> paymentMethodRefs = depositEntities.Select(p => p.PaymentMethodRef).Distinct().ToList();
+            List<string> paymentMethodRefs = depositEntities.Select(p => p.PaymentMethod).Distinct().ToList();
             result.Add(EntityType.PaymentMethod, paymentMethodRefs);
 
             List<string> currencyRefs = depositEntities.Select(p => p.ExchangeRate).Distinct().ToList();
@@ -312,7 +312,7 @@ namespace ImportService.Controller
             int threadCount = job.JobContext.RefThreadCount;
             // Same thread limit rule as for bills applies, and every direct entry has already been
             // added before the parallel lookups start.
-            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => 결과Logic(job, depositEntities, result, refType));
+            Parallel.ForEach(queryEntities, new ParallelOptions { MaxDegreeOfParallelism = threadCount }, refType => PaginateAndFetchAll(job, refType));
 
             return result;
         }

@@ -25,7 +25,7 @@ namespace ImportService.Controller
             #region currency ref
             // Distinct keeps one null if some entries have no currency. The same currency names
             // are also stored under Currency below.
-            List<string> currencyRefNames = entityList.Select(p => p.CurrencyRefName).Distinct().ToList();
+            List<string> currencyRefNames = entityList.Select(p => p.Currency).Distinct().ToList();
             entityDic.Add(EntityType.JournalEntry, currencyRefNames);
             #endregion
 
@@ -34,22 +34,22 @@ namespace ImportService.Controller
             // their lookup strategy is not DISABLED.
             entityTypeDic.Add(EntityType.Account);
 
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Customer);
 
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Vendor);
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Employee);
 
-            List<string> currencyRef = entityList.Select(p => p.CurrencyRefName).Distinct().ToList();
+            List<string> currencyRef = entityList.Select(p => p.Currency).Distinct().ToList();
             entityDic.Add(EntityType.Currency, currencyRef);
 
-            List<string> ClassRef = entityList.Select(p => p.ClassRefName).Distinct().ToList();
+            List<string> ClassRef = entityList.Select(p => p.Class).Distinct().ToList();
             entityDic.Add(EntityType.Class, ClassRef);
 
-            List<string> EntityRef = entityList.Select(p => p.EntityRefName).Distinct().ToList();
+            List<string> EntityRef = entityList.Select(p => p.Entity).Distinct().ToList();
             entityDic.Add(EntityType.Entity, EntityRef);
             #endregion
 
@@ -83,20 +83,20 @@ namespace ImportService.Controller
             #region currency ref
             // Class names of the trial balance rows are stored under the JournalEntry key. Only
             // lists are fetched for the other kinds, with no names collected.
-            List<string> classRefNames = entityList.Select(p => p.ClassRefName).Distinct().ToList();
+            List<string> classRefNames = entityList.Select(p => p.AccountName).Distinct().ToList();
             entityDic.Add(EntityType.JournalEntry, classRefNames);
             #endregion
 
             #region other ref
             entityTypeDic.Add(EntityType.Account);
 
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Customer);
 
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Vendor);
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Employee);
 
             #endregion
@@ -130,34 +130,34 @@ namespace ImportService.Controller
             #region currency ref
             // Check class names are stored under the Check key and again, with footer classes,
             // under Class.
-            List<string> classRefNames = entityList.Select(p => p.ClassRefName).Distinct().ToList();
+            List<string> classRefNames = entityList.Select(p => p.LineClass).Distinct().ToList();
             entityDic.Add(EntityType.Check, classRefNames);
             #endregion
 
             #region other ref
             // Customers are fetched in full only for lookup strategies other than DISABLED and
             // EXACT_NAME. In those two cases the names come from the checks themselves.
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.DISABLED
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE
                 && job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.EXACT_NAME)
                 entityTypeDic.Add(EntityType.Customer);
             else
             {
-                List<string> customerNames = entityList.Select(p => p.PrintCustomerName).Distinct().ToList();
+                List<string> customerNames = entityList.Select(p => p.Payee).Distinct().ToList();
                 // Both lists are de-duplicated separately, so a name used as both print name and
                 // reference name appears twice in the result.
-                customerNames.AddRange(entityList.Select(p => p.CustomerRefName).Distinct().ToList());
+                customerNames.AddRange(entityList.Select(p => p.LineCustomer).Distinct().ToList());
                 entityDic.Add(EntityType.Customer, customerNames);
             }
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Vendor);
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
                 entityTypeDic.Add(EntityType.Employee);
 
-            List<string> itemRefs = entityList.Select(p => p.ItemRefName).Distinct().ToList();
+            List<string> itemRefs = entityList.Select(p => p.Item).Distinct().ToList();
             entityDic.Add(EntityType.Item, itemRefs);
 
-            List<string> EntityRef = entityList.Select(p => p.EntityRefName).Distinct().ToList();
+            List<string> EntityRef = entityList.Select(p => p.Payee).Distinct().ToList();
             entityDic.Add(EntityType.Entity, EntityRef);
 
             // Accounts and sales reps are fetched for every check import, whatever the lookup
@@ -167,26 +167,26 @@ namespace ImportService.Controller
 
             // Unit of measure sets are fetched only if at least one check has item lines. ToList
             // never returns null, so only the count matters.
-            List<string> unitRefList = entityList.Where(p => p.Items != null && p.Items.Any()).Select(p => p.ItemRefName).Distinct().ToList();
+            List<string> unitRefList = entityList.Where(p => p.Item != null && p.Item.Any()).Select(p => p.Item).Distinct().ToList();
             if (unitRefList != null && unitRefList.Count > 0)
                 entityTypeDic.Add(EntityType.UnitOfMeasureSet);
 
-            List<string> currencyRef = entityList.Select(p => p.CurrencyRefName).Distinct().ToList();
+            List<string> currencyRef = entityList.Select(p => p.Currency).Distinct().ToList();
             entityDic.Add(EntityType.Currency, currencyRef);
 
-            List<string> classRef = entityList.Select(p => p.ClassRefName).Distinct().ToList();
+            List<string> classRef = entityList.Select(p => p.LineClass).Distinct().ToList();
             // Footer class names are appended after de-duplication, so a class used in both places
             // appears twice.
-            classRef.AddRange(entityList.Select(p => p.FooterClassRefName).Distinct().ToList());
+            classRef.AddRange(entityList.Select(p => p.ExpClass).Distinct().ToList());
             entityDic.Add(EntityType.Class, classRef);
-            List<string> inventorysite = entityList.Select(p => p.InventorySiteRefName).Distinct().ToList();
+            List<string> inventorysite = entityList.Select(p => p.InventorySite).Distinct().ToList();
             entityDic.Add(EntityType.InventorySite, inventorysite);
 
             // This count is above zero whenever there is at least one check, even if no check
             // names a site: three checks with no site give a one-element list holding null. Site
             // records are fetched only when the session's highest qbXML version supports that
             // query.
-            if (entityList.Select(p => p.InventorySiteRefName).Distinct().ToList()?.Count > 0
+            if (entityList.Select(p => p.InventorySite).Distinct().ToList()?.Count > 0
                 && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBService.QBSessionManager.MaxVersion)))
                 entityTypeDic.Add(EntityType.ItemSites);
 
@@ -219,45 +219,45 @@ namespace ImportService.Controller
             List<EntityType> entityTypeDic = new List<EntityType>();
 
             #region currency ref
-            List<string> classRefNames = entityList.Select(p => p.ClassRefName).Distinct().ToList();
+            List<string> classRefNames = entityList.Select(p => p.Class).Distinct().ToList();
             entityDic.Add(EntityType.Charge, classRefNames);
             #endregion
 
             #region other ref
             // The customer rule matches checks: a full fetch except for DISABLED and EXACT_NAME,
             // which use the charges' own reference names.
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.DISABLED
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE
                 && job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.EXACT_NAME)
                 entityTypeDic.Add(EntityType.Customer);
             else
             {
-                List<string> customerNames = entityList.Select(p => p.CustomerRefName).Distinct().ToList();
+                List<string> customerNames = entityList.Select(p => p.Customer).Distinct().ToList();
                 entityDic.Add(EntityType.Customer, customerNames);
             }
             entityTypeDic.Add(EntityType.Account);
 
             // Items follow the same rule as customers. Either the whole item list is fetched, or
             // the charges' item names are returned under Item.
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.DISABLED
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.NONE
                && job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.EXACT_NAME)
                 entityTypeDic.Add(EntityType.Item);
             else
             {
-                List<string> itemRefNames = entityList.Select(p => p.ItemRefName).Distinct().ToList();
+                List<string> itemRefNames = entityList.Select(p => p.Item).Distinct().ToList();
                 entityDic.Add(EntityType.Item, itemRefNames);
             }
 
-            List<string> inventorysite = entityList.Select(p => p.InventorySiteRefName).Distinct().ToList();
+            List<string> inventorysite = entityList.Select(p => p.InventorySite).Distinct().ToList();
             entityDic.Add(EntityType.InventorySite, inventorysite);
 
             // As with checks, any charge at all makes this count above zero, because a missing
             // site name still counts as one distinct null entry.
-            if (entityList.Select(p => p.InventorySiteRefName).Distinct().ToList()?.Count > 0
+            if (entityList.Select(p => p.InventorySite).Distinct().ToList()?.Count > 0
                 && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBService.QBSessionManager.MaxVersion)))
                 entityTypeDic.Add(EntityType.ItemSites);
 
             // Unit of measure sets are fetched only if some charge has item lines.
-            List<string> unitRefList = entityList.Where(p => p.ItemLines != null && p.ItemLines.Any()).Select(p => p.ItemRefName).Distinct().ToList();
+            List<string> unitRefList = entityList.Where(p => p.Item != null && p.Item.Any()).Select(p => p.Item).Distinct().ToList();
             if (unitRefList != null && unitRefList.Count > 0)
                 entityTypeDic.Add(EntityType.UnitOfMeasureSet);
             #endregion
@@ -288,9 +288,9 @@ namespace ImportService.Controller
 
             // With vendor lookup disabled, vendor names come from the payments. Otherwise the full
             // vendor list is fetched and no Vendor key is returned.
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.DISABLED)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> classRefNames = entityList.Select(p => p.VendorRefName).Distinct().ToList();
+                List<string> classRefNames = entityList.Select(p => p.Payee).Distinct().ToList();
                 entityDic.Add(EntityType.Vendor, classRefNames);
             }
             else
@@ -302,10 +302,10 @@ namespace ImportService.Controller
             PaginateAndFetchAll(job, EntityType.VendorCredit, "FullName", "");
 
             #region currency ref
-            List<string> currencyRef = entityList.Select(p => p.CurrencyRefName).Distinct().ToList();
+            List<string> currencyRef = entityList.Select(p => p.Currency).Distinct().ToList();
             entityDic.Add(EntityType.Currency, currencyRef);
 
-            List<string> entityRef = entityList.Select(p => p.EntityRefName).Distinct().ToList();
+            List<string> entityRef = entityList.Select(p => p.Payee).Distinct().ToList();
             entityDic.Add(EntityType.Bill, entityRef);
             #endregion
 

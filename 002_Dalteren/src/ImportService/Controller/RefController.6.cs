@@ -27,17 +27,17 @@ namespace ImportService.Controller
 
             List<EntityType> refTypes = new List<EntityType>();
 
-            List<string> ccChargelist = ccChargeItems.Select((CreditCardChargeEntity item) => item.LocalReference).Distinct().ToList();
+            List<string> ccChargelist = ccChargeItems.Select((CreditCardChargeEntity item) => item.Number).Distinct().ToList();
             refDict.Add(EntityType.CreditCardCharge, ccChargelist);
             // With EXT_REF or EXACT_NAME, customers are matched by the collected names; any other
             // strategy loads the full customer list.
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXT_REF || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customerRefNames = ccChargeItems.Select((CreditCardChargeEntity item) => item.CustomerName).Distinct().ToList();
+                List<string> customerRefNames = ccChargeItems.Select((CreditCardChargeEntity item) => item.LineCustomer).Distinct().ToList();
                 // Customer and payee names go into one list. Each half is distinct on its own, so
                 // a name used as both customer and payee appears twice. Nulls from lines without a
                 // value are kept.
-                customerRefNames.AddRange(ccChargeItems.Select((CreditCardChargeEntity item) => item.PayeeName).Distinct().ToList());
+                customerRefNames.AddRange(ccChargeItems.Select((CreditCardChargeEntity item) => item.Payee).Distinct().ToList());
                 refDict.Add(EntityType.Customer, customerRefNames);
             }
             else
@@ -45,21 +45,21 @@ namespace ImportService.Controller
                 refTypes.Add(EntityType.Customer);
             }
 
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.IGNORE)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
             {
                 refTypes.Add(EntityType.Vendor);
             }
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.IGNORE)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
             {
                 refTypes.Add(EntityType.Employee);
             }
 
-            List<string> itemRefNames = ccChargeItems.Select((CreditCardChargeEntity item) => item.ItemName).Distinct().ToList();
+            List<string> itemRefNames = ccChargeItems.Select((CreditCardChargeEntity item) => item.Item).Distinct().ToList();
 
             refDict.Add(EntityType.Item, itemRefNames);
 
-            List<string> refNames = ccChargeItems.Select((CreditCardChargeEntity item) => item.LiabilityAcctName).Distinct().ToList();
+            List<string> refNames = ccChargeItems.Select((CreditCardChargeEntity item) => item.CreditCardAccount).Distinct().ToList();
             // Liability account names are filed under EntityType.Entity, not Account, and the full
             // account list is loaded as well.
             refDict.Add(EntityType.Entity, refNames);
@@ -69,20 +69,20 @@ namespace ImportService.Controller
             // The filter keeps only lines whose QtyUnit is non-empty and passes IsMasterQty, but
             // it collects PriceLevelName values. Only whether the list is non-empty is used: one
             // such line is enough to queue the unit-of-measure sets.
-            List<string> unretUnitList = ccChargeItems.Where((CreditCardChargeEntity item) => !string.IsNullOrEmpty(item.QtyUnit) && QBUtils.IsMasterQty(item.QtyUnit)).Select((CreditCardChargeEntity item) => item.PriceLevelName).Distinct().ToList();
+            List<string> unretUnitList = ccChargeItems.Where((CreditCardChargeEntity item) => !string.IsNullOrEmpty(item.UnitOfMeasure)).Select((CreditCardChargeEntity item) => item.Item).Distinct().ToList();
             if (unretUnitList != null && unretUnitList.Count > 0)
             {
                 refTypes.Add(EntityType.UnitOfMeasureSet);
             }
 
-            List<string> currencyList = ccChargeItems.Select((CreditCardChargeEntity item) => item.CurrencyName).Distinct().ToList();
+            List<string> currencyList = ccChargeItems.Select((CreditCardChargeEntity item) => item.Currency).Distinct().ToList();
             refDict.Add(EntityType.Currency, currencyList);
 
-            List<string> classList = ccChargeItems.Select((CreditCardChargeEntity item) => item.ClassName).Distinct().ToList();
-            classList.AddRange(ccChargeItems.Select((CreditCardChargeEntity item) => item.BillableClassName).Distinct().ToList());
+            List<string> classList = ccChargeItems.Select((CreditCardChargeEntity item) => item.LineClass).Distinct().ToList();
+            classList.AddRange(ccChargeItems.Select((CreditCardChargeEntity item) => item.LineClass).Distinct().ToList());
             refDict.Add(EntityType.Class, classList);
 
-            List<string> invSiteList = ccChargeItems.Select((CreditCardChargeEntity item) => item.InventorySiteName).Distinct().ToList();
+            List<string> invSiteList = ccChargeItems.Select((CreditCardChargeEntity item) => item.InventorySite).Distinct().ToList();
             refDict.Add(EntityType.InventorySite, invSiteList);
 
             // The ?. guard never matters because ToList never returns null. A list holding only
@@ -137,12 +137,12 @@ namespace ImportService.Controller
 
             List<EntityType> refTypes = new List<EntityType>();
 
-            List<string> ccCreditlist = ccCreditItems.Select((CreditCardCreditEntity item) => item.LocalReference).Distinct().ToList();
+            List<string> ccCreditlist = ccCreditItems.Select((CreditCardCreditEntity item) => item.Number).Distinct().ToList();
             refDict.Add(EntityType.CreditCardCredit, ccCreditlist);
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXT_REF || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customerRefNames = ccCreditItems.Select((CreditCardCreditEntity item) => item.CustomerName).Distinct().ToList();
-                customerRefNames.AddRange(ccCreditItems.Select((CreditCardCreditEntity item) => item.PayeeName).Distinct().ToList());
+                List<string> customerRefNames = ccCreditItems.Select((CreditCardCreditEntity item) => item.LineCustomer).Distinct().ToList();
+                customerRefNames.AddRange(ccCreditItems.Select((CreditCardCreditEntity item) => item.Payee).Distinct().ToList());
                 refDict.Add(EntityType.Customer, customerRefNames);
             }
             else
@@ -150,21 +150,21 @@ namespace ImportService.Controller
                 refTypes.Add(EntityType.Customer);
             }
 
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.IGNORE)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
             {
                 refTypes.Add(EntityType.Vendor);
             }
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.IGNORE)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
             {
                 refTypes.Add(EntityType.Employee);
             }
 
-            List<string> itemRefNames = ccCreditItems.Select((CreditCardCreditEntity item) => item.ItemName).Distinct().ToList();
+            List<string> itemRefNames = ccCreditItems.Select((CreditCardCreditEntity item) => item.Item).Distinct().ToList();
 
             refDict.Add(EntityType.Item, itemRefNames);
 
-            List<string> refNames = ccCreditItems.Select((CreditCardCreditEntity item) => item.LiabilityAcctName).Distinct().ToList();
+            List<string> refNames = ccCreditItems.Select((CreditCardCreditEntity item) => item.CreditCardAccount).Distinct().ToList();
             refDict.Add(EntityType.Entity, refNames);
             refTypes.Add(EntityType.Account);
             refTypes.Add(EntityType.SalesRep);
@@ -172,14 +172,14 @@ namespace ImportService.Controller
             // the lines' quantity units.
             refTypes.Add(EntityType.UnitOfMeasureSet);
 
-            List<string> currencyList = ccCreditItems.Select((CreditCardCreditEntity item) => item.CurrencyName).Distinct().ToList();
+            List<string> currencyList = ccCreditItems.Select((CreditCardCreditEntity item) => item.Currency).Distinct().ToList();
             refDict.Add(EntityType.Currency, currencyList);
 
-            List<string> classList = ccCreditItems.Select((CreditCardCreditEntity item) => item.ClassName).Distinct().ToList();
-            classList.AddRange(ccCreditItems.Select((CreditCardCreditEntity item) => item.BillableClassName).Distinct().ToList());
+            List<string> classList = ccCreditItems.Select((CreditCardCreditEntity item) => item.LineClass).Distinct().ToList();
+            classList.AddRange(ccCreditItems.Select((CreditCardCreditEntity item) => item.LineClass).Distinct().ToList());
             refDict.Add(EntityType.Class, classList);
 
-            List<string> invSiteList = ccCreditItems.Select((CreditCardCreditEntity item) => item.InventorySiteName).Distinct().ToList();
+            List<string> invSiteList = ccCreditItems.Select((CreditCardCreditEntity item) => item.InventorySite).Distinct().ToList();
             refDict.Add(EntityType.InventorySite, invSiteList);
 
             if (invSiteList?.Count > 0)
@@ -220,12 +220,12 @@ namespace ImportService.Controller
 
             List<EntityType> refTypes = new List<EntityType>();
 
-            List<string> creditMemoList = creditMemoItems.Select((CreditMemoEntity item) => item.LocalReference).Distinct().ToList();
+            List<string> creditMemoList = creditMemoItems.Select((CreditMemoEntity item) => item.Number).Distinct().ToList();
             refDict.Add(EntityType.CreditMemo, creditMemoList);
 
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXT_REF || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customerRefNames = creditMemoItems.Select((CreditMemoEntity item) => item.CustomerName).Distinct().ToList();
+                List<string> customerRefNames = creditMemoItems.Select((CreditMemoEntity item) => item.Customer).Distinct().ToList();
                 refDict.Add(EntityType.Customer, customerRefNames);
             }
             else
@@ -235,15 +235,15 @@ namespace ImportService.Controller
 
             // Header class and credit line class names are joined through BuilderUtils.AppendList
             // instead of AddRange, which the other two methods use.
-            List<string> classList = BuilderUtils.AppendList(creditMemoItems.Select((CreditMemoEntity item) => item.ClassName).Distinct().ToList(), creditMemoItems.Select((CreditMemoEntity item) => item.CreditItemClassName).Distinct().ToList());
+            List<string> classList = BuilderUtils.AppendList(creditMemoItems.Select((CreditMemoEntity item) => item.Class).Distinct().ToList(), creditMemoItems.Select((CreditMemoEntity item) => item.Class).Distinct().ToList());
             refDict.Add(EntityType.Class, classList);
             refTypes.Add(EntityType.Account);
-            List<string> customerMsgList = creditMemoItems.Select((CreditMemoEntity item) => item.CustomerMessageName).Distinct().ToList();
+            List<string> customerMsgList = creditMemoItems.Select((CreditMemoEntity item) => item.CustomerMsg).Distinct().ToList();
             refDict.Add(EntityType.CustomerMsg, customerMsgList);
 
-            if ((job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXT_REF || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME))
+            if ((job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME))
             {
-                List<string> itemRefNames = creditMemoItems.Select((CreditMemoEntity item) => item.ItemName).Distinct().ToList();
+                List<string> itemRefNames = creditMemoItems.Select((CreditMemoEntity item) => item.Item).Distinct().ToList();
                 refDict.Add(EntityType.Item, itemRefNames);
             }
             else
@@ -259,14 +259,14 @@ namespace ImportService.Controller
             }
 
 
-            List<string> taxItemList = creditMemoItems.Select((CreditMemoEntity item) => item.ItemTaxItemName).Distinct().ToList();
+            List<string> taxItemList = creditMemoItems.Select((CreditMemoEntity item) => item.ItemSalesTax).Distinct().ToList();
             refDict.Add(EntityType.ItemSalesTax, taxItemList);
             refTypes.Add(EntityType.SalesRep);
             // Unlike the customer and item checks, only EXT_REF uses collected tax code names;
             // EXACT_NAME and every other strategy load the full tax code list.
-            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.EXT_REF)
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.FULL_NAME)
             {
-                List<string> taxCodeList = creditMemoItems.Select((CreditMemoEntity item) => item.TaxCodeName).Distinct().ToList();
+                List<string> taxCodeList = creditMemoItems.Select((CreditMemoEntity item) => item.SalesTaxCode).Distinct().ToList();
                 refDict.Add(EntityType.SalesTaxCode, taxCodeList);
             }
             else
@@ -274,23 +274,23 @@ namespace ImportService.Controller
                 refTypes.Add(EntityType.SalesTaxCode);
             }
 
-            List<string> shipMethodList = creditMemoItems.Select((CreditMemoEntity item) => item.ShipMethodName).Distinct().ToList();
+            List<string> shipMethodList = creditMemoItems.Select((CreditMemoEntity item) => item.ShipMethod).Distinct().ToList();
             refDict.Add(EntityType.ShipMethod, shipMethodList);
             refTypes.Add(EntityType.Template);
 
             // Only OrdQtyUnit decides here, and item names are collected just to test whether the
             // list is non-empty.
-            List<string> ordUnitList = creditMemoItems.Where((CreditMemoEntity item) => !string.IsNullOrEmpty(item.OrdQtyUnit) && QBUtils.IsMasterQty(item.OrdQtyUnit)).Select((CreditMemoEntity item) => item.ItemName).Distinct().ToList();
+            List<string> ordUnitList = creditMemoItems.Where((CreditMemoEntity item) => !string.IsNullOrEmpty(item.UnitOfMeasure)).Select((CreditMemoEntity item) => item.Item).Distinct().ToList();
             if (ordUnitList != null && ordUnitList.Count > 0)
             {
                 refTypes.Add(EntityType.UnitOfMeasureSet);
             }
 
-            List<string> termNameList = creditMemoItems.Select((CreditMemoEntity item) => item.TermName).Distinct().ToList();
+            List<string> termNameList = creditMemoItems.Select((CreditMemoEntity item) => item.Terms).Distinct().ToList();
             refDict.Add(EntityType.Terms, termNameList);
 
 
-            List<string> invSiteList = creditMemoItems.Select((CreditMemoEntity item) => item.InventorySiteName).Distinct().ToList();
+            List<string> invSiteList = creditMemoItems.Select((CreditMemoEntity item) => item.InventorySite).Distinct().ToList();
             refDict.Add(EntityType.InventorySite, invSiteList);
 
             if (invSiteList?.Count > 0)

@@ -40,16 +40,16 @@ namespace ImportService.Controller
             #region customer
 
 
-            List<string> customerList = tranList.Select(s => s.CustomerName).Distinct().ToList();
+            List<string> customerList = tranList.Select(s => s.Customer).Distinct().ToList();
             // The transaction's own type is the key here, and it carries the customer names
             // referenced by the estimates.
             refsToCheck.Add(EntityType.Estimate, customerList);
             // Only DEFAULT and EXACT_NAME compare by name. Any other strategy needs the whole
             // customer list, so the type goes to translist rather than the dictionary.
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DEFAULT ||
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME ||
                         job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customer = tranList.Select(s => s.CustomerName).Distinct().ToList();
+                List<string> customer = tranList.Select(s => s.Customer).Distinct().ToList();
                 refsToCheck.Add(EntityType.Customer, customer);
 
 
@@ -60,8 +60,8 @@ namespace ImportService.Controller
 
 
             #region class
-            var headclass = tranList.Select(s => s.ClassName).Distinct().ToList();
-            var lineclass = tranList.Select(s => s.LineClassName).Distinct().ToList();
+            var headclass = tranList.Select(s => s.Class).Distinct().ToList();
+            var lineclass = tranList.Select(s => s.Class).Distinct().ToList();
             // Header and line classes are deduplicated separately before being joined, so a class
             // used in both places can appear in the joined list.
             refsToCheck.Add(EntityType.Class, BuilderUtils.AppendList(headclass, lineclass));
@@ -69,15 +69,15 @@ namespace ImportService.Controller
             #endregion
 
             #region customer message
-            List<string> customMessageList = tranList.Select(s => s.CustomerMsgName).Distinct().ToList();
+            List<string> customMessageList = tranList.Select(s => s.CustomerMsg).Distinct().ToList();
             refsToCheck.Add(EntityType.CustomerMsg, customMessageList);
             #endregion
 
             #region item
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DEFAULT ||
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME ||
                         job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> item = tranList.Select(s => s.ItemName).Distinct().ToList();
+                List<string> item = tranList.Select(s => s.Item).Distinct().ToList();
                 refsToCheck.Add(EntityType.Item, item);
             }
             else
@@ -90,7 +90,7 @@ namespace ImportService.Controller
                 translist.Add(EntityType.PriceLevel);
 
             #region sales tax item
-            List<string> salesTaxItemName = tranList.Select(s => s.ItemSalesTaxName).Distinct().ToList();
+            List<string> salesTaxItemName = tranList.Select(s => s.ItemSalesTax).Distinct().ToList();
             refsToCheck.Add(EntityType.ItemSalesTax, salesTaxItemName);
 
             #endregion
@@ -102,7 +102,7 @@ namespace ImportService.Controller
             #region sales tax code
             // Only DEFAULT sends tax codes for name checks. EXACT_NAME is treated like any other
             // strategy here and loads the full list.
-            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.DEFAULT)
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.FULL_NAME)
             {
                 List<string> salesTaxCode = tranList.Select(s => s.SalesTaxCode).Distinct().ToList();
                 refsToCheck.Add(EntityType.SalesTaxCode, salesTaxCode);
@@ -118,7 +118,7 @@ namespace ImportService.Controller
             #region Unit of Measure Setting
             // Blank set names are dropped, so the unit-of-measure list is loaded only when at
             // least one row names a set.
-            List<string> purchaseUnitName = tranList.Where(r => !string.IsNullOrEmpty(r.UnitOfMeasureSetName)).Select(s => s.UnitOfMeasureSetName).Distinct().ToList();
+            List<string> purchaseUnitName = tranList.Where(r => !string.IsNullOrEmpty(r.UnitOfMeasure)).Select(s => s.UnitOfMeasure).Distinct().ToList();
             if (purchaseUnitName != null && purchaseUnitName.Count > 0)
 
                 translist.Add(EntityType.UnitOfMeasureSet);
@@ -126,12 +126,12 @@ namespace ImportService.Controller
             #endregion
 
             #region terms
-            List<string> terms = tranList.Select(s => s.TermsName).Distinct().ToList();
+            List<string> terms = tranList.Select(s => s.Terms).Distinct().ToList();
             refsToCheck.Add(EntityType.Terms, terms);
             #endregion
 
             #region multicurrency
-            List<string> currencyName = tranList.Select(s => s.CurrencyCode).Distinct().ToList();
+            List<string> currencyName = tranList.Select(s => s.Currency).Distinct().ToList();
             refsToCheck.Add(EntityType.Currency, currencyName);
 
             #endregion
@@ -140,7 +140,7 @@ namespace ImportService.Controller
 
             // Distinct keeps a single null or empty entry if some rows have no site, so a list
             // with no real site names can still have a count of 1.
-            var siteName = tranList.Select(s => s.InventorySiteName).Distinct().ToList();
+            var siteName = tranList.Select(s => s.InventorySite).Distinct().ToList();
             refsToCheck.Add(EntityType.InventorySite, siteName);
             // Item sites are queried only when the highest qbXML version of the session supports
             // that query.
@@ -157,7 +157,7 @@ namespace ImportService.Controller
             // no two workers load the same list.
             Parallel.ForEach(translist, new ParallelOptions { MaxDegreeOfParallelism = refThreadCount }, (entity) =>
             {
-                GetUniqueNames(job, entity);
+                PaginateAndFetchAll(job, entity);
             });
             return refsToCheck;
         }
@@ -178,27 +178,27 @@ namespace ImportService.Controller
 
             #region customer
 
-            List<string> customerList = tranList.Select(s => s.VendorName).Distinct().ToList();
+            List<string> customerList = tranList.Select(s => s.Vendor).Distinct().ToList();
             // The purchase order key carries the vendor names.
             refsToCheck.Add(EntityType.PurchaseOrder, customerList);
             // Vendors go by name only under DEFAULT; every other strategy loads the full vendor
             // list.
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.DEFAULT)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.FULL_NAME)
             {
-                List<string> vendor = tranList.Select(s => s.VendorName).Distinct().ToList();
+                List<string> vendor = tranList.Select(s => s.Vendor).Distinct().ToList();
                 refsToCheck.Add(EntityType.Vendor, vendor);
             }
             else
                 translist.Add(EntityType.Vendor);
 
 
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DEFAULT ||
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME ||
                         job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customer = tranList.Select(s => s.CustomerName).Distinct().ToList();
+                List<string> customer = tranList.Select(s => s.LineCustomer).Distinct().ToList();
                 // Shipped-to customers are checked alongside customers. The two lists are
                 // deduplicated separately, so a name used both ways appears twice.
-                customer.AddRange(tranList.Select(s => s.ShippedCustomer).Distinct().ToList());
+                customer.AddRange(tranList.Select(s => s.ShipToEntity).Distinct().ToList());
                 refsToCheck.Add(EntityType.Customer, customer);
             }
             else
@@ -211,10 +211,10 @@ namespace ImportService.Controller
             #endregion
 
             #region item
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DEFAULT ||
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME ||
                         job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> item = tranList.Select(s => s.ItemName).Distinct().ToList();
+                List<string> item = tranList.Select(s => s.Item).Distinct().ToList();
                 refsToCheck.Add(EntityType.Item, item);
             }
             else
@@ -222,12 +222,12 @@ namespace ImportService.Controller
             #endregion
 
             #region multicurrency
-            List<string> currencyName = tranList.Select(s => s.CurrencyCode).Distinct().ToList();
+            List<string> currencyName = tranList.Select(s => s.Currency).Distinct().ToList();
             refsToCheck.Add(EntityType.Currency, currencyName);
             #endregion
 
             #region terms
-            List<string> terms = tranList.Select(s => s.TermsName).Distinct().ToList();
+            List<string> terms = tranList.Select(s => s.Terms).Distinct().ToList();
             refsToCheck.Add(EntityType.Terms, terms);
             #endregion
 
@@ -236,7 +236,7 @@ namespace ImportService.Controller
             #endregion
 
             #region Unit of Measure Setting
-            List<string> purchaseUnitName = tranList.Where(r => !string.IsNullOrEmpty(r.UnitOfMeasureSetName)).Select(s => s.UnitOfMeasureSetName).Distinct().ToList();
+            List<string> purchaseUnitName = tranList.Where(r => !string.IsNullOrEmpty(r.UnitOfMeasure)).Select(s => s.UnitOfMeasure).Distinct().ToList();
             if (purchaseUnitName != null && purchaseUnitName.Count > 0)
 
                 translist.Add(EntityType.UnitOfMeasureSet);
@@ -244,8 +244,8 @@ namespace ImportService.Controller
             #endregion
 
             #region class
-            List<string> headclass = tranList.Select(s => s.ClassName).Distinct().ToList();
-            List<string> lineclass = tranList.Select(s => s.LineClassName).Distinct().ToList();
+            List<string> headclass = tranList.Select(s => s.LineClass).Distinct().ToList();
+            List<string> lineclass = tranList.Select(s => s.LineClass).Distinct().ToList();
             // This modifies headclass in place. Because headclass is stored as the Class entry,
             // the combined list is what gets checked.
             headclass.AddRange(lineclass);
@@ -253,13 +253,13 @@ namespace ImportService.Controller
             #endregion
 
             #region ShipMethod
-            List<string> shipMethod = tranList.Select(s => s.ShipMethd).Distinct().ToList();
+            List<string> shipMethod = tranList.Select(s => s.ShipMethod).Distinct().ToList();
             refsToCheck.Add(EntityType.ShipMethod, shipMethod);
             #endregion
 
             #region
 
-            var siteName = tranList.Select(s => s.InventorySiteName).Distinct().ToList();
+            var siteName = tranList.Select(s => s.InventorySite).Distinct().ToList();
             // Sites are not added to the dictionary for purchase orders; only the item-site list
             // is loaded, and only when the qbXML version supports that query.
             if (siteName?.Count > 0 && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBSessionManager.MaxVersion)))
@@ -273,7 +273,7 @@ namespace ImportService.Controller
             var refThreadCount = job.JobContext.RefThreadCount;
             Parallel.ForEach(translist, new ParallelOptions { MaxDegreeOfParallelism = refThreadCount }, (entity) =>
             {
-                GetUniqueNames(job, entity);
+                PaginateAndFetchAll(job, entity);
             });
             return refsToCheck;
         }
@@ -295,15 +295,15 @@ namespace ImportService.Controller
             #region customer
 
 
-            List<string> customerList = tranList.Select(s => s.CustomerName).Distinct().ToList();
+            List<string> customerList = tranList.Select(s => s.Customer).Distinct().ToList();
             // The sales order key carries the customer names referenced by the orders.
             refsToCheck.Add(EntityType.SalesOrder, customerList);
             // DEFAULT and EXACT_NAME check customers by name; other strategies load the full
             // customer list.
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DEFAULT ||
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.FULL_NAME ||
                         job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> customer = tranList.Select(s => s.CustomerName).Distinct().ToList();
+                List<string> customer = tranList.Select(s => s.Customer).Distinct().ToList();
                 refsToCheck.Add(EntityType.Customer, customer);
             }
             else
@@ -312,22 +312,22 @@ namespace ImportService.Controller
 
 
             #region class
-            var headclass = tranList.Select(s => s.ClassName).Distinct().ToList();
-            var lineclass = tranList.Select(s => s.LineClassName).Distinct().ToList();
+            var headclass = tranList.Select(s => s.Class).Distinct().ToList();
+            var lineclass = tranList.Select(s => s.Class).Distinct().ToList();
             refsToCheck.Add(EntityType.Class, BuilderUtils.AppendList(headclass, lineclass));
 
             #endregion
 
             #region customer message
-            List<string> customMessageList = tranList.Select(s => s.CustomerMsgName).Distinct().ToList();
+            List<string> customMessageList = tranList.Select(s => s.CustomerMsg).Distinct().ToList();
             refsToCheck.Add(EntityType.CustomerMsg, customMessageList);
             #endregion
 
             #region item
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DEFAULT ||
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME ||
                         job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> item = tranList.Select(s => s.ItemName).Distinct().ToList();
+                List<string> item = tranList.Select(s => s.Item).Distinct().ToList();
                 refsToCheck.Add(EntityType.Item, item);
             }
             else
@@ -339,7 +339,7 @@ namespace ImportService.Controller
                 translist.Add(EntityType.PriceLevel);
 
             #region sales tax item
-            List<string> salesTaxItemName = tranList.Select(s => s.ItemSalesTaxName).Distinct().ToList();
+            List<string> salesTaxItemName = tranList.Select(s => s.ItemSalesTax).Distinct().ToList();
             refsToCheck.Add(EntityType.ItemSalesTax, salesTaxItemName);
 
             #endregion
@@ -350,7 +350,7 @@ namespace ImportService.Controller
 
             #region sales tax code
             // Only DEFAULT checks tax codes by name; every other strategy loads the full list.
-            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.DEFAULT)
+            if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.FULL_NAME)
             {
                 List<string> salesTaxCode = tranList.Select(s => s.SalesTaxCode).Distinct().ToList();
                 refsToCheck.Add(EntityType.SalesTaxCode, salesTaxCode);
@@ -366,7 +366,7 @@ namespace ImportService.Controller
             #region Unit of Measure Setting
             // Blank set names are dropped, so the unit-of-measure list is loaded only when at
             // least one order names a set.
-            List<string> purchaseUnitName = tranList.Where(r => !string.IsNullOrEmpty(r.UnitOfMeasureSetName)).Select(s => s.UnitOfMeasureSetName).Distinct().ToList();
+            List<string> purchaseUnitName = tranList.Where(r => !string.IsNullOrEmpty(r.UnitOfMeasure)).Select(s => s.UnitOfMeasure).Distinct().ToList();
             if (purchaseUnitName != null && purchaseUnitName.Count > 0)
 
                 translist.Add(EntityType.UnitOfMeasureSet);
@@ -374,19 +374,19 @@ namespace ImportService.Controller
             #endregion
 
             #region terms
-            List<string> terms = tranList.Select(s => s.TermsName).Distinct().ToList();
+            List<string> terms = tranList.Select(s => s.Terms).Distinct().ToList();
             refsToCheck.Add(EntityType.Terms, terms);
             #endregion
 
             #region multicurrency
-            List<string> currencyName = tranList.Select(s => s.CurrencyCode).Distinct().ToList();
+            List<string> currencyName = tranList.Select(s => s.Currency).Distinct().ToList();
             refsToCheck.Add(EntityType.Currency, currencyName);
 
             #endregion
 
             #region
 
-            var siteName = tranList.Select(s => s.InventorySiteName).Distinct().ToList();
+            var siteName = tranList.Select(s => s.InventorySite).Distinct().ToList();
             refsToCheck.Add(EntityType.InventorySite, siteName);
             // Distinct can leave a single null entry, so the count can be non-zero with no real
             // site name; the qbXML version check still applies.
@@ -400,7 +400,7 @@ namespace ImportService.Controller
             // Blocks until every queued list has loaded. RefThreadCount must be -1 or positive.
             Parallel.ForEach(translist, new ParallelOptions { MaxDegreeOfParallelism = refThreadCount }, (entity) =>
             {
-                GetUniqueNames(job, entity);
+                PaginateAndFetchAll(job, entity);
             });
             return refsToCheck;
         }

@@ -25,15 +25,15 @@ namespace ImportService.Controller
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Account
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Txn_AccountRef).Distinct().ToList();
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Account).Distinct().ToList();
             // The transaction account refs are stored under VendorCredit, not Account, because the
             // Account key is filled later by the parallel query.
             allRefNames.Add(EntityType.VendorCredit, vcTxnRelateAccounts);
 
             // vendor
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.DISABLE)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> vcVendors = vchFrtData.Select(item => item.Txn_VendorRef).Distinct().ToList();
+                List<string> vcVendors = vchFrtData.Select(item => item.Vendor).Distinct().ToList();
                 allRefNames.Add(EntityType.Vendor, vcVendors);
             }
             else
@@ -42,14 +42,14 @@ namespace ImportService.Controller
             }
 
             // customer
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE
                 || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                List<string> vcCustomer = vchFrtData.Select(item => item.LineCustomer).Distinct().ToList();
                 // Customer refs and override AR account refs are de-duplicated separately, so a
                 // name found in both appears twice: customers {A, B} and overrides {B} give [A, B,
                 // B].
-                vcCustomer.AddRange(vchFrtData.Select(item => item.Lin_OverrideARAccountRef).Distinct().ToList());
+                vcCustomer.AddRange(vchFrtData.Select(item => item.APAccount).Distinct().ToList());
                 allRefNames.Add(EntityType.Customer, vcCustomer);
             }
             else
@@ -60,10 +60,10 @@ namespace ImportService.Controller
             parallelRefQuery.Add(EntityType.Account);
 
             // item
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE
                 || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                var vcItemRole = vchFrtData.Select(item => item.Item).Distinct().ToList();
                 allRefNames.Add(EntityType.Item, vcItemRole);
             }
             else
@@ -74,24 +74,24 @@ namespace ImportService.Controller
 
             // Distinct uses the default case-sensitive comparer, so "usd" and "USD" are kept as
             // two codes. A null ref is kept as a null entry.
-            var currencyCodes = vchFrtData.Select(item => item.Txn_CurrencyRef).Distinct().ToList();
+            var currencyCodes = vchFrtData.Select(item => item.Currency).Distinct().ToList();
             allRefNames.Add(EntityType.Currency, currencyCodes);
 
             // SalesRep is always fetched, whatever the rows contain.
             parallelRefQuery.Add(EntityType.SalesRep);
 
             //UOM
-            var uomRefLineLst = vchFrtData.Where(lstLine => !string.IsNullOrWhiteSpace(lstLine.Lin_UnitOfMeasureSetRef)).Select(item => item.Lin_UnitOfMeasureSetRef).Distinct().ToList();
+            var uomRefLineLst = vchFrtData.Where(lstLine => !string.IsNullOrWhiteSpace(lstLine.UnitOfMeasure)).Select(item => item.UnitOfMeasure).Distinct().ToList();
             if (uomRefLineLst != null && uomRefLineLst.Count > 0)
                 parallelRefQuery.Add(EntityType.UnitOfMeasureSet);
 
-            var invSiteCodes = vchFrtData.Select(item => item.Lin_InventorySiteRef).Distinct().ToList();
+            var invSiteCodes = vchFrtData.Select(item => item.InventorySite).Distinct().ToList();
             allRefNames.Add(EntityType.InventorySite, invSiteCodes);
 
             // A Distinct list from one or more rows always has at least one element, even if it is
             // null. This test therefore passes whenever there are rows, provided the session's max
             // version supports an ItemSites query.
-            if (vchFrtData.Select(item => item.Lin_RunningInventorySiteRef).Distinct().ToList()?.Count > 0
+            if (vchFrtData.Select(item => item.InventorySite).Distinct().ToList()?.Count > 0
                 && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBService.QBSessionManager.MaxVersion)))
                 parallelRefQuery.Add(EntityType.ItemSites);
 
@@ -103,7 +103,8 @@ namespace ImportService.Controller
                 new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
                 entityType =>
                 {
-                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+                    PaginateAndFetchAll(job, entityType);
+                    var codes = new List<string>();
 
                     // Dictionary is not thread-safe, so every Add from the worker threads goes
                     // through this lock. A key may be added only once: a type queued here must not
@@ -132,20 +133,20 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Lin_EntityRef).Distinct().ToList();
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Entity).Distinct().ToList();
             // Entity refs are stored under TimeTracking so they do not share a key with the
             // queried types.
             allRefNames.Add(EntityType.TimeTracking, vcTxnRelateAccounts);
 
-            List<string> vcVendors = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+            List<string> vcVendors = vchFrtData.Select(item => item.Customer).Distinct().ToList();
             // Customer refs are always stored under Entity, separately from the Customer key
             // below, which is filled only for disabled or exact-name lookup.
             allRefNames.Add(EntityType.Entity, vcVendors);
 
             // customer
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                List<string> vcCustomer = vchFrtData.Select(item => item.Customer).Distinct().ToList();
                 allRefNames.Add(EntityType.Customer, vcCustomer);
             }
             else
@@ -155,17 +156,17 @@ namespace ImportService.Controller
 
             // When vendor or employee lookup is disabled, that type gets no key in the result at
             // all.
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLE)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
                 parallelRefQuery.Add(EntityType.Vendor);
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLE)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
                 parallelRefQuery.Add(EntityType.Employee);
 
             // item
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE
                 || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                var vcItemRole = vchFrtData.Select(item => item.ItemService).Distinct().ToList();
                 allRefNames.Add(EntityType.Item, vcItemRole);
             }
             else
@@ -173,10 +174,10 @@ namespace ImportService.Controller
                 parallelRefQuery.Add(EntityType.Item);
             }
 
-            var classCodes = vchFrtData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            var classCodes = vchFrtData.Select(item => item.Class).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
-            var payrollItemCodes = vchFrtData.Select(item => item.Lin_PayrollItemRef).Distinct().ToList();
+            var payrollItemCodes = vchFrtData.Select(item => item.PayrollItemWage).Distinct().ToList();
             // Payroll item refs are keyed as PayrollItemWage.
             allRefNames.Add(EntityType.PayrollItemWage, payrollItemCodes);
 
@@ -186,7 +187,8 @@ namespace ImportService.Controller
                 new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
                 entityType =>
                 {
-                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+                    PaginateAndFetchAll(job, entityType);
+                    var codes = new List<string>();
 
                     lock (allRefNames)
                     {
@@ -212,18 +214,18 @@ namespace ImportService.Controller
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Account
-            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Lin_AccountRef).Distinct().ToList();
+            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Account).Distinct().ToList();
             // Line account refs are stored under Entity because Account is filled by the parallel
             // query.
             allRefNames.Add(EntityType.Entity, vcTxnRelateAccounts);
 
             // customer
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = extfData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                List<string> vcCustomer = extfData.Select(item => item.LineCustomer).Distinct().ToList();
                 // Override AR account refs are appended to the customer list; a name present in
                 // both lists appears twice.
-                vcCustomer.AddRange(extfData.Select(item => item.Lin_OverrideARAccountRef).Distinct().ToList());
+                vcCustomer.AddRange(extfData.Select(item => item.Account).Distinct().ToList());
                 allRefNames.Add(EntityType.Customer, vcCustomer);
             }
             else
@@ -231,20 +233,20 @@ namespace ImportService.Controller
                 parallelRefQuery.Add(EntityType.Customer);
             }
 
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLE)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
                 parallelRefQuery.Add(EntityType.Vendor);
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLE)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
                 parallelRefQuery.Add(EntityType.Employee);
 
             parallelRefQuery.Add(EntityType.Account);
 
             parallelRefQuery.Add(EntityType.Account);
 
-            var classCodes = extfData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            var classCodes = extfData.Select(item => item.LineClass).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
-            var currencyCodes = extfData.Select(item => item.Txn_CurrencyRef).Distinct().ToList();
+            var currencyCodes = extfData.Select(item => item.Currency).Distinct().ToList();
             allRefNames.Add(EntityType.Currency, currencyCodes);
 
             var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
@@ -253,7 +255,8 @@ namespace ImportService.Controller
                 new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
                 entityType =>
                 {
-                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+                    PaginateAndFetchAll(job, entityType);
+                    var codes = new List<string>();
 
                     lock (allRefNames)
                     {
@@ -279,16 +282,16 @@ namespace ImportService.Controller
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Account
-            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Lin_AccountRef).Distinct().ToList();
+            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Account).Distinct().ToList();
             // Line account refs are stored under Entity because Account is filled by the parallel
             // query.
             allRefNames.Add(EntityType.Entity, vcTxnRelateAccounts);
 
             // customer
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = extfData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
-                vcCustomer.AddRange(extfData.Select(item => item.Lin_OverrideARAccountRef).Distinct().ToList());
+                List<string> vcCustomer = extfData.Select(item => item.LineCustomer).Distinct().ToList();
+                vcCustomer.AddRange(extfData.Select(item => item.Account).Distinct().ToList());
                 allRefNames.Add(EntityType.Customer, vcCustomer);
             }
             else
@@ -296,19 +299,19 @@ namespace ImportService.Controller
                 parallelRefQuery.Add(EntityType.Customer);
             }
 
-            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.DISABLE)
+            if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
                 parallelRefQuery.Add(EntityType.Vendor);
 
-            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.DISABLE)
+            if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
                 parallelRefQuery.Add(EntityType.Employee);
 
             // Account is always fetched from the company file, whatever the lookup settings.
             parallelRefQuery.Add(EntityType.Account);
 
-            var classCodes = extfData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            var classCodes = extfData.Select(item => item.LineClass).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
-            var currencyCodes = extfData.Select(item => item.Txn_CurrencyRef).Distinct().ToList();
+            var currencyCodes = extfData.Select(item => item.Currency).Distinct().ToList();
             allRefNames.Add(EntityType.Currency, currencyCodes);
 
             var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
@@ -317,7 +320,8 @@ namespace ImportService.Controller
                 new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
                 entityType =>
                 {
-                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+                    PaginateAndFetchAll(job, entityType);
+                    var codes = new List<string>();
 
                     lock (allRefNames)
                     {
@@ -343,15 +347,15 @@ namespace ImportService.Controller
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Account
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.AdjustmentAccount).Distinct().ToList();
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Account).Distinct().ToList();
             // The adjustment account names are stored under InventoryAdjustment, keeping the
             // Account key free for the parallel query.
             allRefNames.Add(EntityType.InventoryAdjustment, vcTxnRelateAccounts);
 
             // customer
-            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = vchFrtData.Select(item => item.Lin_CustomerRef).Distinct().ToList();
+                List<string> vcCustomer = vchFrtData.Select(item => item.Customer).Distinct().ToList();
                 allRefNames.Add(EntityType.Customer, vcCustomer);
             }
             else
@@ -362,9 +366,9 @@ namespace ImportService.Controller
             parallelRefQuery.Add(EntityType.Account);
 
             // item
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                var vcItemRole = vchFrtData.Select(item => item.Item).Distinct().ToList();
                 allRefNames.Add(EntityType.Item, vcItemRole);
             }
             else
@@ -372,7 +376,7 @@ namespace ImportService.Controller
                 parallelRefQuery.Add(EntityType.Item);
             }
 
-            var classCodes = vchFrtData.Select(item => item.Lin_ClassRef).Distinct().ToList();
+            var classCodes = vchFrtData.Select(item => item.Class).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
             // ItemSites is always queried here, with no version check.
@@ -384,7 +388,8 @@ namespace ImportService.Controller
                 new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
                 entityType =>
                 {
-                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+                    PaginateAndFetchAll(job, entityType);
+                    var codes = new List<string>();
 
                     lock (allRefNames)
                     {
@@ -409,7 +414,7 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.TransferFromInventorySite).Distinct().ToList();
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.FromInventorySite).Distinct().ToList();
             // Only the transfer-from site is collected, and it is stored under TransferInventory.
             allRefNames.Add(EntityType.TransferInventory, vcTxnRelateAccounts);
 
@@ -417,9 +422,9 @@ namespace ImportService.Controller
             parallelRefQuery.Add(EntityType.ItemSites);
 
             // item
-            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.DISABLE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+            if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.Lin_ItemRef).Distinct().ToList();
+                var vcItemRole = vchFrtData.Select(item => item.Item).Distinct().ToList();
                 allRefNames.Add(EntityType.Item, vcItemRole);
             }
             else
@@ -433,7 +438,8 @@ namespace ImportService.Controller
                 new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
                 entityType =>
                 {
-                    var codes = JobContext.SyncLookUpValues(job.JobContext, entityType, false);
+                    PaginateAndFetchAll(job, entityType);
+                    var codes = new List<string>();
 
                     lock (allRefNames)
                     {

@@ -1,5 +1,6 @@
 namespace ImportService.Controller
 {
+ using Helper;
  using NLog;
  using QBService;
  using Renci.SshNet;
@@ -16,13 +17,13 @@ namespace ImportService.Controller
 
     public partial class RefController
     {
-        private static JobLogger LOG = LogFactory.GetJobLogger(typeof(RefController));
+        private static JobLogger LOG = JobLogger.getLogger(typeof(RefController));
 
         /// <summary>
         /// Defining where the mapping file resides and file group to be 
         /// used to get the specific entity look up values.
         /// </summary>
-        private static string LOOKUP_FILE_GROUP = CommonUtils.GetStringValue("LOOKUP_FILE_GROUP");
+        private static string LOOKUP_FILE_GROUP = "FileLookups";
 
         /// <summary>
         /// Used to associate the build reference method with the Reference builder delegate
@@ -186,6 +187,8 @@ namespace ImportService.Controller
             LOG.Info("End BuildReference");
         }
 
+        private static string LookupFormat(string text) => text?.ToLower() ?? "";
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void BuildLookUp(ImportJob job)
         {
@@ -194,31 +197,31 @@ namespace ImportService.Controller
             // blocks decides which Source wins.
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.LOOKUP_DATA)
                 (ServiceFactory.FilePersistenceService.GetFile(LOOKUP_FILE_GROUP, EntityType.Customer.ToString(),
-                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { lookupMap[LookupFormat(lu.Target)] = lu.Source; });
+                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { ImportJob.LookupDict[LookupFormat(lu.FileText)] = lu.QuickBooksName; });
 
             if (job.JobContext.ImportSetting.AccountLookUpStartegy == LookUpStrategy.LOOKUP_DATA)
                 (ServiceFactory.FilePersistenceService.GetFile(LOOKUP_FILE_GROUP, EntityType.Account.ToString(),
-                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { lookupMap[LookupFormat(lu.Target)] = lu.Source; });
+                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { ImportJob.LookupDict[LookupFormat(lu.FileText)] = lu.QuickBooksName; });
 
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.LOOKUP_DATA)
                 (ServiceFactory.FilePersistenceService.GetFile(LOOKUP_FILE_GROUP, EntityType.Vendor.ToString(),
-                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { lookupMap[LookupFormat(lu.Target)] = lu.Source; });
+                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { ImportJob.LookupDict[LookupFormat(lu.FileText)] = lu.QuickBooksName; });
 
             if (job.JobContext.ImportSetting.EmployeeLookUpStrategy == LookUpStrategy.LOOKUP_DATA)
                 (ServiceFactory.FilePersistenceService.GetFile(LOOKUP_FILE_GROUP, EntityType.Employee.ToString(),
-                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { lookupMap[LookupFormat(lu.Target)] = lu.Source; });
+                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { ImportJob.LookupDict[LookupFormat(lu.FileText)] = lu.QuickBooksName; });
 
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.LOOKUP_DATA)
                 (ServiceFactory.FilePersistenceService.GetFile(LOOKUP_FILE_GROUP, EntityType.Item.ToString(),
-                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { lookupMap[LookupFormat(lu.Target)] = lu.Source; });
+                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { ImportJob.LookupDict[LookupFormat(lu.FileText)] = lu.QuickBooksName; });
 
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.LOOKUP_DATA)
                 (ServiceFactory.FilePersistenceService.GetFile(LOOKUP_FILE_GROUP, EntityType.ItemSalesTax.ToString(),
-                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { lookupMap[LookupFormat(lu.Target)] = lu.Source; });
+                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { ImportJob.LookupDict[LookupFormat(lu.FileText)] = lu.QuickBooksName; });
 
             if (job.JobContext.ImportSetting.ClassLookUpStrategy == LookUpStrategy.LOOKUP_DATA)
                 (ServiceFactory.FilePersistenceService.GetFile(LOOKUP_FILE_GROUP, EntityType.Class.ToString(),
-                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { lookupMap[LookupFormat(lu.Target)] = lu.Source; });
+                    typeof(List<FileLookup>)) as List<FileLookup>)?.ForEach(lu => { ImportJob.LookupDict[LookupFormat(lu.FileText)] = lu.QuickBooksName; });
         }
         /// <summary>
         /// Loop through the referenced entities and query each of them in parallel
@@ -280,7 +283,7 @@ namespace ImportService.Controller
 
             // The same per-entity extra elements are appended here as in QueryQuickBooks, after
             // the paging elements.
-            EntityElements(entity, job)?.ForEach(x => entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, x)));
+            EntityElements(entity, job)?.ForEach(x => entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "IncludeRetElement", x)));
 
             if (EntityMetaData.HasOwnerId(entity))
                 entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "OwnerID", "0"));
@@ -450,7 +453,7 @@ namespace ImportService.Controller
                 entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, "MatchCriterion", "FullName"));
             }
             else
-                EntityElements(entity, job)?.ForEach(x => entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, x)));
+                EntityElements(entity, job)?.ForEach(x => entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "IncludeRetElement", x)));
 
             root.AppendChild(entityQueryRq);
 

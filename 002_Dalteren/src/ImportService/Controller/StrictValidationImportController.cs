@@ -13,6 +13,7 @@ using Dalteren.Mapping;
 using ImportService.Helper;
 using ImportService.Builder;
 using ImportService.Transformer;
+using QBService;
 
 namespace ImportService.Controller
 {
@@ -146,7 +147,7 @@ namespace ImportService.Controller
                                 // The upsert service is called only when the document contains
                                 // more than two Operation nodes. Otherwise importResponse stays
                                 // empty and the batch is logged as having an empty response.
-                                if (doc.SelectNodes(XMLConstants.Operation).Count > 2)
+                                if (doc.SelectNodes(ConstantDefinitions.QBXMLMSGSRQXPathDescendant).Count > 2)
                                 {
                                     LOG.Info("Calling QB importing API for batch {0}.", new object[] { batchId });
                                     importResponse = QBUpsertService.UpsertRecords(batchId, doc);

@@ -6,15 +6,15 @@ namespace ImportService
         public const string APPLICATIONERRORDETAILXMLNAME = "APPLICATIONERRORDETAILXMLNAME";
         public const string APPROVALSTATUSMESSAGE = "errorCode";
         public const string EMPTY_ERROR_MESSAGE = "Other error occurred";
-        public const string ERROR_ATTTRIBUTE_NAME = "errorDescription";
+        public const string ERROR_ATTTRIBUTE_NAME = "statusMessage";
         public const string ITEMRECEIPT = "Itemreceipt";
         public const string PENDINGAPP = "warning";
         public const string PENDINGAPPROVALERROR = "Processing warning response for ContentId {}:{}";
         public const string PROCESSED_METRIC = "job processed count:{0} SuccessCount:{1} FailureCount:{2}";
         public const string PURCHASEORDER = "Purchaseorder";
-        public const string RESPONSE_NODE_NAME = "ResponseNodeName";
-        public const string ROW_NUMBER_ATTRIBUTENAME = "RowNumberAttributename";
-        public const string STATUS_ATTRIBUTE_NAME = "StatusAttributeName";
+        public const string RESPONSE_NODE_NAME = "QBXMLMsgsRs";
+        public const string ROW_NUMBER_ATTRIBUTENAME = "requestID";
+        public const string STATUS_ATTRIBUTE_NAME = "statusCode";
         public static class STR
         {
             public const string DataExtDefAdd = "DataExtDefAdd";
@@ -35,6 +35,6 @@ namespace ImportService
             public const string ownerID = "OwnerID";
             public const string requestID = "requestID";
         }
-        public const string SUCCESS = "Success";
+        public const string SUCCESS = "0";
     }
 }

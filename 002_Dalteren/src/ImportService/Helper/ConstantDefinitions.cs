@@ -3,6 +3,6 @@ namespace ImportService
     /// <summary>Names and messages that the import reads, by constant name.</summary>
     public static class ConstantDefinitions
     {
-        public const string QBXMLMSGSRQXPathDescendant = "QBXMLMSGSRQXPathDescendant";
+        public const string QBXMLMSGSRQXPathDescendant = "/descendant::*";
     }
 }

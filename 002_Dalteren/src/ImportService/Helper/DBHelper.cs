@@ -19,7 +19,7 @@ namespace ImportService.Helper
 		private static FilePersistenceService _filePersistence = null;
 		public static string FILE_GROUP = "IMPORTSVCREFFILE";
 		private static LiteDatabase _db = null;
-		private static LiteCollection<GenericEntityDetail> _jobReferences = null;
+		private static ILiteCollection<GenericEntityDetail> _jobReferences = null;
 
 		public static void Init(string jobId)
 		{

@@ -4,10 +4,10 @@ namespace ImportService
     public static class ElementConstants
     {
         public const string CURRENCY_REF = "CurrencyRef";
-        public const string CUSTOMER_ADD_RES_ELEMENT = "CustomerAddRes";
-        public const string CUSTOMER_MOD_RES_ELEMENT = "CustomerModRes";
+        public const string CUSTOMER_ADD_RES_ELEMENT = "CustomerAddRs";
+        public const string CUSTOMER_MOD_RES_ELEMENT = "CustomerModRs";
         public const string CUSTOMER_RET_ELEMENT = "CustomerRet";
         public const string LIST_ID_ELEMENT = "ListID";
-        public const string STATUS_CODE_ATTRIBUTE = "StatusCodeAttribute";
+        public const string STATUS_CODE_ATTRIBUTE = "statusCode";
     }
 }

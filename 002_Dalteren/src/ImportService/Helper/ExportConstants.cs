@@ -4,5 +4,7 @@ namespace ImportService
     public static class ExportConstants
     {
         public const string ITEM = "";
+        /// <summary>The filter kind of the online migration's list queries; it names no date type.</summary>
+        public const string COMMON_ONLINE_REALM = "OnlineRealm";
     }
 }

@@ -13,6 +13,8 @@ namespace ImportService.PRIVERIO
     /// </summary>
     public class BuilderContext
     {
+        // Error codes whose message goes after the field name (ErrorTranslatorHelper.CreateErrorMsg).
+        internal const string ERROR_DATE_VALUE_EMPTY = "ERROR_DATE_VALUE_EMPTY", ERROR_COLUMN_TYPE_INVALID = "ERROR_COLUMN_TYPE_INVALID";
         /// <summary>
         /// Indicates whether the full name should contain only the specified name (strictly full name) or include parent/context information.
         /// </summary>
@@ -202,7 +204,7 @@ namespace ImportService.PRIVERIO
         /// ImportType is not exactly "Migration" (case-sensitive). Otherwise it is only logged and
         /// dropped. The list is still created either way, so it can be empty rather than null.
         /// </summary>
-        internal void CreateAndAddError(string errorCode, string message, string element, bool isMandatory = false)
+        internal void CreateAndAddError(string errorCode, string message, string element = null, bool isMandatory = false)
         {
             ExecutionError executionError = new ExecutionError(errorCode, message, element, this.LineNumber, SubLineNumber); this.ExecutionErrors ??= new List<ExecutionError>();
             // Either flag is enough; a true context flag cannot be lowered by passing false.
@@ -232,7 +234,7 @@ namespace ImportService.PRIVERIO
         /// <summary>
         /// Appends a new error to the exisiting list.
         /// </summary>
-        internal void AppendError(string errorCode, string message, string element)
+        internal void AppendError(string errorCode, string message, string element = null)
         {
             // Unlike CreateAndAddError, this always records the error, whatever the mandatory flag
             // or ImportType.

@@ -28,7 +28,7 @@ namespace ImportService.Transformer
         /// </summary>
         private static HashSet<string> s_numberFieldsToEmpty = new HashSet<string> { "RatePercent", "SalesTaxRate" };
         // The region arguments that the transformers pass by name: every region.
-        protected const string VALUE_CANNOT_NULL = "ALL", VALUE_CANNOT_NULL_WO_ERROR = "ALL", ERROR_MSG_FORMAT = "ALL", ERROR_MSG_FORMAT_BASE = "ALL";
+        protected const string VALUE_CANNOT_NULL = "ALL", VALUE_CANNOT_NULL_WO_ERROR = "ALL", ERROR_MSG_FORMAT = "ALL", ERROR_MSG_FORMAT_BASE = "ALL", REQUIRED_WHEN_EXIST = "ALL";
         /// <summary>
         /// Ref element names where a ListID of "none" is replaced with null.
         /// </summary>

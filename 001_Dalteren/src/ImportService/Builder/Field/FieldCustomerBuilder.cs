@@ -19,6 +19,7 @@ namespace ImportService.Builder.Field
     class FieldCustomerBuilder : FieldEntityRefBuilder
     {
         private static JobLogger LOG = JobLogger.getLogger(typeof(FieldCustomerBuilder));
+        internal const string DEFAULT_FIELD_NAME = "Customer", CUSTOMER = "Customer";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static FieldRefEntity GetField(ImportJob job, BuilderContext builderContext)

@@ -40,7 +40,7 @@ namespace ImportService.Builder.Field
                     fieldExpenseItemLine.Description = purchaseLineEntity.Description;
                     // Group items carry just the description; every other field below is left
                     // unset for them.
-                    if (fieldExpenseItemLine.Item.ItemType != ItemType.GROUP)
+                    if (fieldExpenseItemLine.Item.ItemType != ItemTypeHelper.GROUP)
                     {
                         fieldExpenseItemLine.SerialNo = purchaseLineEntity.SerialNumber;
                         // A serial number takes precedence here, so the lot number is copied only
@@ -50,7 +50,7 @@ namespace ImportService.Builder.Field
                             fieldExpenseItemLine.LotNo = purchaseLineEntity.LotNumber;
                         }
                         // Other-charge and reimbursement-charge items get no quantity.
-                        if (fieldExpenseItemLine.Item.ItemType != ItemType.OTHERCHARGE && fieldExpenseItemLine.Item.ItemType != ItemType.RETPAYMENTCHARGE)
+                        if (fieldExpenseItemLine.Item.ItemType != ItemTypeHelper.OTHERCHARGE && fieldExpenseItemLine.Item.ItemType != ItemTypeHelper.RETPAYMENTCHARGE)
                         {
                             fieldExpenseItemLine.Quantity = BuilderUtils.NumberTrim(purchaseLineEntity.Quantity);
                         }
@@ -88,7 +88,7 @@ namespace ImportService.Builder.Field
                         }
                         // This condition is true for every item type, so the line tax code is
                         // always looked up.
-                        if (fieldExpenseItemLine.Item.ItemType != ItemType.OTHERCHARGE || fieldExpenseItemLine.Item.ItemType != ItemType.SUBTOTAL || fieldExpenseItemLine.Item.ItemType != ItemType.DISCOUNT)
+                        if (fieldExpenseItemLine.Item.ItemType != ItemTypeHelper.OTHERCHARGE || fieldExpenseItemLine.Item.ItemType != ItemTypeHelper.SUBTOTAL || fieldExpenseItemLine.Item.ItemType != ItemTypeHelper.DISCOUNT)
                         {
                             fieldExpenseItemLine.SalesTaxCode = FieldSalesTaxCodeBuilder.GetField(job, builderContext.Init(purchaseLineEntity.LineSalesTaxCode, null, "", false));
                         }
@@ -117,7 +117,7 @@ namespace ImportService.Builder.Field
                         // to inventory and assembly items.
                         if (job.prefs != null && job.prefs.MultiLocationInventoryPreferences != null && job.prefs.MultiLocationInventoryPreferences.IsMultiLocationInventoryEnabled)
                         {
-                            if ((fieldExpenseItemLine.Item.ItemType == ItemType.INVENTORY || fieldExpenseItemLine.Item.ItemType == ItemType.ASSEMBLY))
+                            if ((fieldExpenseItemLine.Item.ItemType == ItemTypeHelper.INVENTORY_ITEM || fieldExpenseItemLine.Item.ItemType == ItemTypeHelper.INVENTORY_ASSEMBLY))
                             {
                                 fieldExpenseItemLine.InventorySite = FieldInventorySiteBuilder.GetField(job, builderContext.Init(purchaseLineEntity.InventorySite, null, "", false));
                                 // The location is looked up only under a resolved site, and is
@@ -144,7 +144,7 @@ namespace ImportService.Builder.Field
                         if(string.IsNullOrEmpty(fieldExpenseItemLine.Item?.ListID))
                         {                           
                             string errorMessage = string.Format(ErrorConstants.errors["priverio.Item.Missing"], purchaseLineEntity.Item);
-                            if (job.JobContext.ImportSetting.ValidationMode == ImportService.Helper.ValidationMode.STRICT)
+                            if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.Strict)
                             {                                
                                 builderContext.CreateAndAddError("priverio.Item.Missing", errorMessage, ExportConstants.ITEM, true);
                             }

@@ -36,7 +36,7 @@ namespace ImportService.Builder.Field
                 if (string.IsNullOrEmpty(sites))
                 {
                     string errorMessage = string.Format(ErrorConstants.errors["priverio.EntityRef.Missing"], EntityType.InventorySite, builderContext.Name);
-                    builderContext.CreateAndAddWarning("priverio.EntityRef.Missing", errorMessage, EntityType.InventorySite);
+                    builderContext.CreateAndAddWarning("priverio.EntityRef.Missing", errorMessage, EntityType.InventorySite.ToString());
                 }
             }
             return fieldRefEntity;

@@ -59,7 +59,7 @@ namespace ImportService.Builder.Field
                     fieldItem.SalesTaxCode = item.SalesTaxCodeRef?.ListID;
 
                 }
-                else if ((job.JobContext.ImportSetting.AutoCreateItem && job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FQN) || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+                else if ((job.JobContext.ImportSetting.AutoCreateItem && job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME) || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
                 {
 
                     fieldItem.ListID = CreateFullEntity(job, builderContext);
@@ -175,7 +175,7 @@ namespace ImportService.Builder.Field
             if (!string.IsNullOrEmpty(listId))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(ItemResponse));
-                XmlReader reader = QbXmlUtils.GetXMLReader(qbResponseXML, "ListID");
+                XmlReader reader = QbXmlUtils.GetXMLReader(qbResponseXML, "ItemQueryRs");
                 // Only the first returned entity is used.
                 Item item = ((ItemResponse)serializer.Deserialize(reader.ReadSubtree())).Entities[0];
                 entityDetail = new GenericEntityDetail(item.ListID,

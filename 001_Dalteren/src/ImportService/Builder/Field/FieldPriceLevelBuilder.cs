@@ -27,7 +27,7 @@ namespace ImportService.Builder.Field
                 if (priceLevel == null)
                 {
                     string errorMessage = string.Format(ErrorConstants.errors["priverio.EntityRef.Missing"], EntityType.PriceLevel, builderContext.Name);
-                    builderContext.CreateAndAddWarning("priverio.EntityRef.Missing", errorMessage, EntityType.PriceLevel);
+                    builderContext.CreateAndAddWarning("priverio.EntityRef.Missing", errorMessage, EntityType.PriceLevel.ToString());
                 }
             }
             return priceLevel;
@@ -57,7 +57,7 @@ namespace ImportService.Builder.Field
                 if (fieldRefEntity == null)
                 {
                     string errorMessage = string.Format(ErrorConstants.errors["priverio.EntityRef.Missing"], EntityType.PriceLevel, builderContext.Name);
-                    builderContext.CreateAndAddWarning("priverio.EntityRef.Missing", errorMessage, EntityType.PriceLevel);
+                    builderContext.CreateAndAddWarning("priverio.EntityRef.Missing", errorMessage, EntityType.PriceLevel.ToString());
                 }               
             }
             return fieldRefEntity;

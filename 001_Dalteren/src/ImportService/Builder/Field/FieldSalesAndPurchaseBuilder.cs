@@ -19,10 +19,10 @@ namespace ImportService.Builder.Field
             fieldspurchase.SalesDescription = itemEntity.SalesDescription;
             fieldspurchase.SalesPrice = ImportService.Helper.BuilderUtils.NumberTrim(itemEntity.Price);
             // The final argument to Init is true for both accounts.
-            fieldspurchase.IncomeAccount = FieldAccountBuilder.GetField(job, builderContext.Init(itemEntity.IncomeAccount, AccountType.INCOME, "Income Account", true));
+            fieldspurchase.IncomeAccount = FieldAccountBuilder.GetField(job, builderContext.Init(itemEntity.IncomeAccount, "Income", "Income Account", true));
             fieldspurchase.PurchaseDescription = itemEntity.PurchaseDescription;
             fieldspurchase.PurchaseCost = ImportService.Helper.BuilderUtils.NumberTrim(itemEntity.PurchaseCost);
-            fieldspurchase.ExpenseAccount = FieldAccountBuilder.GetField(job, builderContext.Init(itemEntity.ExpenseAccount, AccountType.COS, "Cost Of Goods Sold Account", true));
+            fieldspurchase.ExpenseAccount = FieldAccountBuilder.GetField(job, builderContext.Init(itemEntity.ExpenseAccount, "CostOfGoodsSold", "Cost Of Goods Sold Account", true));
 
             // Either account missing is one error covering both, raised after both lookups so each
             // still reports its own problems.

@@ -50,7 +50,7 @@ namespace ImportService.Builder.Field
                     if (!string.IsNullOrEmpty(importSetting.DefaultDiscountItem))
                     {
                         SalesLine salesLine = new SalesLine();
-                        salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(importSetting.DefaultDiscountItem, null, DataSource.API_IMPORT, true));
+                        salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(importSetting.DefaultDiscountItem, null, "DefaultDiscountItem", true));
                         if (!string.IsNullOrEmpty(salesLineEntity.Discount))
                         {
                             // A Discount value containing "%" is stored as a percentage, so "10%"
@@ -84,7 +84,7 @@ namespace ImportService.Builder.Field
                 if (!string.IsNullOrEmpty(salesLineEntity.ShippingAmount) && !string.IsNullOrEmpty(importSetting.DefaultShippingItem))
                 {
                     SalesLine salesLine = new SalesLine();
-                    salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(importSetting.DefaultShippingItem, null, DataSource.API_IMPORT, true));
+                    salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(importSetting.DefaultShippingItem, null, "DefaultShippingItem", true));
                     salesLine.Rate = Helper.BuilderUtils.NumberTrim(salesLineEntity.ShippingAmount);
                     if (salesLine.Item != null && salesLine.Item.SalesTaxCode != null)
                     {
@@ -99,7 +99,7 @@ namespace ImportService.Builder.Field
                 if (!string.IsNullOrEmpty(salesLineEntity.HandlingCharge) && !string.IsNullOrEmpty(importSetting.DefaultHandlingChargeItem))
                 {
                     SalesLine salesLine = new SalesLine();
-                    salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(importSetting.DefaultHandlingChargeItem, null, DataSource.API_IMPORT, true));
+                    salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(importSetting.DefaultHandlingChargeItem, null, "DefaultHandlingChargeItem", true));
                     salesLine.Rate = Helper.BuilderUtils.NumberTrim(salesLineEntity.HandlingCharge);
                     if (salesLine.Item != null && salesLine.Item.SalesTaxCode != null)
                     {

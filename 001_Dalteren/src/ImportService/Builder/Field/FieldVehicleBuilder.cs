@@ -18,6 +18,7 @@ namespace ImportService.Builder.Field
         /// appear under that name.
         /// </summary>
         private static JobLogger LOG = JobLogger.getLogger(typeof(FieldCurrencyBuilder));
+        internal const string VEHICLE = "Vehicle";
 
         #endregion
 

@@ -53,7 +53,7 @@ namespace ImportService.Builder.List
             string value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             // The ID lookup only runs when matching by ID or name is configured and the name
             // search found nothing; a name match always wins.
-            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.MATCH_BY_ID_OR_NAME && string.IsNullOrEmpty(value))
+            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(value))
             {
                 response = PRIVERIOBuilder.FindListById("Account", account.Id);
                 value = QbXmlUtils.ProcessResponseForTag(response, "ListID");

@@ -58,15 +58,15 @@ namespace ImportService.Builder.List
             string value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             // The lookup by ID is a fallback for when the name search returned no ListID, and it
             // only runs under MATCH_BY_ID_OR_NAME.
-            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.MATCH_BY_ID_OR_NAME && string.IsNullOrEmpty(value))
+            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(value))
             {
-                response = FindListById("Customer", customer.Id);
+                response = FindListById("CustomerQueryRq", customer.Id);
                 value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             }
             if (!string.IsNullOrEmpty(value))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Customer));
-                XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "CustomerQueryResponse");
+                XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "CustomerRet");
                 // If the reader for the query response is null, no match is used even when a
                 // ListID was found, and the row is treated as a new customer.
                 customer2 = ((readerAgnostic == null) ? null : ((Customer)serializer.Deserialize(readerAgnostic.ReadSubtree())));

@@ -63,7 +63,7 @@ namespace ImportService.Builder.List
             // strategy and only when the name finds nothing.
             string responseString = Builder.Field.FieldEntityRefBuilder.FetchEntityFromQuickBooks(ctx, EntityType.Item);
             string responseTag = QbXmlUtils.ProcessResponseForTag(responseString, Constants.RESPONSE);
-            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE && string.IsNullOrEmpty(responseTag))
+            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(responseTag))
             {
                 responseString = FindListById(IMessages.ItemQueryRq, entity.Id);
                 responseTag = QbXmlUtils.ProcessResponseForTag(responseString, Constants.RESPONSE);
@@ -94,9 +94,9 @@ namespace ImportService.Builder.List
                     {
                         item.ItemType = ItemType.Service.ToString();
                     }
-                    else if (item.GetType().Name == typeof(ItemSubtotal).Name)
+                    else if (item.GetType().Name == "ItemSubtotal")
                     {
-                        item.ItemType = ItemType.Subtotal.ToString();
+                        item.ItemType = "Subtotal";
                     }
                     else if (item.GetType().Name == typeof(ItemPayment).Name)
                     {
@@ -141,7 +141,7 @@ namespace ImportService.Builder.List
                 {
                     // Any text that matches none of the codes becomes Subtotal. A blank column
                     // becomes Service.
-                    entity.ItemType = ItemType.Subtotal.ToString();
+                    entity.ItemType = "Subtotal";
                 }
             }
             else

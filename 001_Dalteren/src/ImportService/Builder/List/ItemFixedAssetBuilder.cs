@@ -35,12 +35,11 @@ namespace ImportService.Builder.List
             }
             LOG.Debug(LogMessageCode.BUILDING_ENTITY, ((ItemFixedAssetEntity)priverioEntities[0]).Name, ((ItemFixedAssetEntity)priverioEntities[0]).RowNumber, messageId);
             ItemFixedAsset fixedAsset = null;
-            BuilderContext builderContext = GetBuilderContext(job);
+            BuilderContext builderContext = new BuilderContext();
             ItemFixedAssetEntity itemFixedAssetEntity = (ItemFixedAssetEntity)priverioEntities[0];
             // The row number is cast to int for the context while LineNumber keeps the entity's
             // own type; both must be set before any error is raised so messages point at the right
             // row.
-            builderContext.RowNumber = (int)(itemFixedAssetEntity.RowNumber);
             builderContext.LineNumber = itemFixedAssetEntity.RowNumber;
 
             // A missing name is recorded rather than thrown, so the remaining field checks still

@@ -30,9 +30,8 @@ namespace ImportService.Builder.List
 
             LOG.Debug(LogMessageCode.BUILDING_ENTITY, ((ItemGroupEntity)priverioEntities[0]).Name, ((ItemGroupEntity)priverioEntities[0]).RowNumber, messageId);
             ItemGroup itemGroup = null;
-            BuilderContext builderContext = GetBuilderContext(job);
+            BuilderContext builderContext = new BuilderContext();
             ItemGroupEntity itemGroupEnt = (ItemGroupEntity)priverioEntities[0];
-            builderContext.RowNumber = (int)(itemGroupEnt.RowNumber);
             builderContext.LineNumber = itemGroupEnt.RowNumber;
 
             if (string.IsNullOrEmpty(itemGroupEnt.Name))

@@ -31,9 +31,8 @@ namespace ImportService.Builder.List
 
             LOG.Debug(LogMessageCode.BUILDING_ENTITY, ((ItemPaymentEntity)priverioEntities[0]).Name, ((ItemPaymentEntity)priverioEntities[0]).RowNumber, messageId);
             ItemPayment itemPayment = null;
-            BuilderContext builderContext = GetBuilderContext(job);
+            BuilderContext builderContext = new BuilderContext();
             ItemPaymentEntity itemPaymentEnt = (ItemPaymentEntity)priverioEntities[0];
-            builderContext.RowNumber = (int)(itemPaymentEnt.RowNumber);
             builderContext.LineNumber  = itemPaymentEnt.RowNumber;
             
             // A missing name is collected as an error so the rest of the row is still validated

@@ -29,9 +29,8 @@ namespace ImportService.Builder.List
 
             LOG.Debug(LogMessageCode.BUILDING_ENTITY, ((ItemSalesTaxEntity)priverioEntities[0]).Name, ((ItemSalesTaxEntity)priverioEntities[0]).RowNumber, messageId);
             ItemSalesTax itemSalesTax = null;
-            BuilderContext builderContext = GetBuilderContext(job);
+            BuilderContext builderContext = new BuilderContext();
             ItemSalesTaxEntity itemSalesTaxEnt = (ItemSalesTaxEntity)priverioEntities[0];
-            builderContext.RowNumber = (int)(itemSalesTaxEnt.RowNumber);
             builderContext.LineNumber  =itemSalesTaxEnt.RowNumber;
 
             if (string.IsNullOrEmpty(itemSalesTaxEnt.Name))

@@ -172,9 +172,9 @@ namespace ImportService.Builder.List
 
             // Under UpsertByListId a row whose name did not match can still update an existing
             // record through its Id column.
-            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInstertStrategy.UpsertByListId && string.IsNullOrEmpty(recordId))
+            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(recordId))
             {
-                xml = FindListById(EntityType.Vendor, entity.Id);
+                xml = FindListById("VendorQueryRq", entity.Id);
 
                 recordId = Dalteren.Common.QbXmlUtils.ProcessResponseForTag(xml, Token.LIST_ID_TAGS);
             }
@@ -185,7 +185,7 @@ namespace ImportService.Builder.List
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.Vendor));
 
-                XmlReader xmlReader = Dalteren.Common.QbXmlUtils.GetXMLReader(xml, EntityType.Vendor);
+                XmlReader xmlReader = Dalteren.Common.QbXmlUtils.GetXMLReader(xml, "VendorRet");
 
                 // ReadSubtree limits deserialization to the vendor element the reader is
                 // positioned on, not the whole response.

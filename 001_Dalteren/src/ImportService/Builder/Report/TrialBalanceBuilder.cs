@@ -51,7 +51,7 @@ namespace ImportService.Builder.Report
                         : FindTxnByRefNo(QBEntityType.JOURNAL_ENTRY, journalEntryEntity.Number);
 
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(JournalEntry));
-                XmlReader reader = GetXMLReader(res, PRIVERIOEntity.D_I_DALTEREN_ENVELOPE, PRIVERIOEntity.D_I_QUERY_RESPONSE);
+                XmlReader reader = GetXMLReader(res, RS_ELEMENT, JOURNAL_ENTRY_RET);
                 qbJournalEntry = (reader != null) ? (JournalEntry)xmlSerializer.Deserialize(reader.ReadSubtree()) : null;
                 if (CheckAndAlertDuplicate(job.JobContext, qbJournalEntry))
                 {
@@ -62,7 +62,7 @@ namespace ImportService.Builder.Report
                 }
             }
 
-            if (importSetting.InsertStrategy == InsertStrategy.NO_INSERT || qbJournalEntry == null)
+            if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || qbJournalEntry == null)
             {
                 LOG.Debug(
                     "(ｵಠ‿ʖ‿ಠ)ｵ This record will be imported as a new transaction. Row: {0}",
@@ -76,7 +76,7 @@ namespace ImportService.Builder.Report
                     "(ﾉಥ益ಥ)ﾉ This record will update an existing {0} on row {1}.",
                     "JournalEntry",
                     journalEntryEntity.RowNumber);
-                importType = TYPE_UPDATE;
+                importType = ImportType.UPDATE;
             }
 
             qbJournalEntry.RequestId = AddToRequestMap(job, priverioEntities, messageId);
@@ -117,7 +117,7 @@ namespace ImportService.Builder.Report
                 // SubLineNumber points errors at the row of this line instead of the group's first
                 // row.
                 context.SubLineNumber = journalEntity.RowNumber;
-                line.Account = FieldAccountBuilder.GetField(job, context.Init(journalEntity.Account, true, accountType, true));
+                line.Account = FieldAccountBuilder.GetField(job, context.Init(journalEntity.Account, true, accountType, "Account", true));
 
                 // This is cleared after the account lookup, so the full-name rule is relaxed for
                 // the entity lookup and for every later row in the loop.

@@ -65,7 +65,7 @@ namespace ImportService.Builder.Transaction
       }
       // CREATE always builds a fresh memo and discards any match found above; an update happens
       // only when a match exists and the strategy is not CREATE.
-      if (importSetting.InsertStrategy == InsertStrategy.CREATE || creditMemo == null)
+      if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || creditMemo == null)
       {
         CreditMemoBuilder.LOG.Debug(LogMessages.BUILD_INSERT, (object) creditMemoEntity.RowNumber);
         creditMemo = new CreditMemo()
@@ -100,8 +100,8 @@ namespace ImportService.Builder.Transaction
         creditMemo.SalesLines.AddRange((IEnumerable<SalesLine>) SalesLineBuilder.GetField(job, priverioEntities, builderContext));
       else
       {
-        creditMemo.SalesLines = SalesLineBuilder.GetField(job, priverioEntities, builderContext, (List<SalesItemGroupLine>) null);
-        creditMemo.SalesItemGroupLines = (List<SalesItemGroupLine>) null;
+        creditMemo.SalesLines = SalesLineBuilder.GetField(job, priverioEntities, builderContext, (FieldRefEntity) null);
+        creditMemo.SalesItemGroupLines = (List<SalesGroupLine>) null;
       }
       List<SalesLine> field = FieldShippingDiscountBuilder.GetField(job, priverioEntities, builderContext);
       // Shipping and discount lines go after the item lines and are dropped when there are no
@@ -128,7 +128,7 @@ namespace ImportService.Builder.Transaction
       string str1 = creditMemoEntity.EmailAddr;
       if (str1 == null)
       {
-        Dalteren.PRIVERIO.FieldRef customer = creditMemo.Customer;
+        Dalteren.PRIVERIO.FieldRefEntity customer = creditMemo.Customer;
         str1 = customer != null ? customer.EmailAddr : (string) null;
       }
       creditMemo1.EmailAddr = str1;
@@ -143,7 +143,7 @@ namespace ImportService.Builder.Transaction
       string str2 = creditMemoEntity.ExchangeRate;
       if (str2 == null)
       {
-        Dalteren.PRIVERIO.FieldRef currency = creditMemo.Currency;
+        Dalteren.PRIVERIO.FieldRefEntity currency = creditMemo.Currency;
         str2 = currency != null ? currency.ExgRate : (string) null;
       }
       creditMemo2.ExchangeRate = str2;

@@ -53,7 +53,7 @@ namespace ImportService.Builder.Transaction
       }
       // CREATE always builds a new deposit and ignores a match; an update needs both a match and a
       // strategy other than CREATE.
-      if (importSetting.InsertStrategy == InsertStrategy.CREATE || deposit == null)
+      if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || deposit == null)
       {
         DepositBuilder.LOG.Debug(LogMessages.BUILD_INSERT, (object) depositEntity.RowNumber);
         deposit = new Deposit()
@@ -78,14 +78,14 @@ namespace ImportService.Builder.Transaction
       DepositBuilder.CheckOperationSupported(EntityType.Deposit, builderContext);
       // The trailing true makes the deposit account required, unlike the optional lookups that use
       // the short Init.
-      deposit.DepositToAccount = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity.DepositToAccount, "DepositToAccount", ColumnUtils.COLUMNS_MAP["DepositToAccount"], true));
+      deposit.DepositToAccount = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity.DepositToAccount, "DepositToAccount", "DepositToAccount", true));
       deposit.Currency = FieldCurrencyBuilder.GetField(job, builderContext.Init(depositEntity.Currency));
       Deposit deposit1 = deposit;
       string str = depositEntity.ExchangeRate;
       // A rate given in the row wins; otherwise the rate of the currency found just above is used.
       if (str == null)
       {
-        Dalteren.PRIVERIO.FieldRef currency = deposit.Currency;
+        Dalteren.PRIVERIO.FieldRefEntity currency = deposit.Currency;
         str = currency != null ? currency.ExgRate : (string) null;
       }
       deposit1.ExchangeRate = str;
@@ -115,7 +115,7 @@ namespace ImportService.Builder.Transaction
         }
         else
         {
-          depositLine.Account = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity1.DepositFromAccount, (string) null, ColumnUtils.COLUMNS_MAP["DepositFromAccount"], true));
+          depositLine.Account = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity1.DepositFromAccount, (string) null, "DepositFromAccount", true));
           depositLine.Amount = BuilderUtils.NumberTrim(depositEntity1.Amount);
           depositLine.CheckNumber = depositEntity1.CheckNumber;
           depositLine.Class = FieldClassBuilder.GetField(job, builderContext.Init(depositEntity1.TxnClass));

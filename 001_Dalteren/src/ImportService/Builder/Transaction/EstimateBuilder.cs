@@ -57,7 +57,7 @@ namespace ImportService.Builder.Transaction
       }
       // CREATE always discards a matched estimate; an update needs a match and a strategy other
       // than CREATE.
-      if (importSetting.InsertStrategy == InsertStrategy.CREATE || estimate == null)
+      if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || estimate == null)
       {
         EstimateBuilder.LOG.Debug(LogMessages.BUILD_INSERT, (object) estimateEntity.RowNumber);
         estimate = new Estimate()

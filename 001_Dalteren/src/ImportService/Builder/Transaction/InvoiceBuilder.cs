@@ -80,7 +80,7 @@ namespace ImportService.Builder.Transaction
 
             // INSERT always starts a fresh invoice, even when a match was found, and so does any
             // strategy when nothing matched.
-            if (importSetting.InsertStrategy == InsertStrategy.INSERT || retInvoice == null)
+            if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || retInvoice == null)
             {
                 LOG.Debug("Insert record, row no = {0}", invoiceEntity.RowNumber);
                 retInvoice = new Invoice();
@@ -185,7 +185,7 @@ namespace ImportService.Builder.Transaction
             {
                 string xmlSalesOrder = FindTxnByRefNo(EntityName.SALESORDER, invoiceEntity.SalesOrder);
                 XmlSerializer xmlSOSerializer = new XmlSerializer(typeof(SalesOrder));
-                XmlReader soRedaer = GetXMLReader(xmlSalesOrder, ResponseElement.SALESORDERRET, ResponseElement.SALESORDERRET);
+                XmlReader soRedaer = GetXMLReader(xmlSalesOrder, "SalesOrderQueryRs", ResponseElement.SALESORDERRET);
                 SalesOrder so = soRedaer != null ? (SalesOrder)xmlSOSerializer.Deserialize(soRedaer.ReadSubtree()) : null;
 
                 if (so != null)

@@ -53,7 +53,7 @@ namespace ImportService.Builder.Transaction
 
             // INSERT always creates a new receipt; a found match only takes part in the duplicate
             // check.
-            if (importSetting.InsertStrategy == InsertStrategy.INSERT || existingItemReceipt == null)
+            if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || existingItemReceipt == null)
             {
                 LOG.Debug("Creating new ItemReceipt, Due to RowNumber='{0}'", itemReceipt.RowNumber);
                 existingItemReceipt = new ItemReceipt() { RefNumber = itemReceipt.Number };
@@ -61,7 +61,7 @@ namespace ImportService.Builder.Transaction
             else
             {
                 LOG.Debug("Updating existing ItemReceipt with TxnID='{0}', Due to RowNumber='{1}'", existingItemReceipt.TxnID, itemReceipt.RowNumber);
-                importType = PRIVERIOConstants.MODIFY;
+                importType = ImportType.UPDATE;
             }
             
             existingItemReceipt.RequestId = AddToRequestMap(job, priverioEntities, messageId);
@@ -75,7 +75,7 @@ namespace ImportService.Builder.Transaction
 
             // The vendor is resolved before the lines and is checked with currency, email and
             // phone.
-            existingItemReceipt.Vendor = Field.FieldVendorBuilder.GetField(job, builderContext.Init(itemReceipt.Vendor).InitEntity(itemReceipt.Currency, email: itemReceipt.Email, phone: itemReceipt.Phone, parentName: null, VendorValidation: true));
+            existingItemReceipt.Vendor = Field.FieldVendorBuilder.GetField(job, builderContext.Init(itemReceipt.Vendor).InitEntity(itemReceipt.Currency, email: itemReceipt.Email, phone: itemReceipt.Phone, fieldName: null, isMandatory: true));
             // APPEND adds the new lines after any lines already on the found receipt; other
             // strategies replace both lists.
             if (importSetting.InsertStrategy == InsertStrategy.APPEND)

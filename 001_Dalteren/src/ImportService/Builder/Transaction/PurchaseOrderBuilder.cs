@@ -69,7 +69,7 @@ namespace ImportService.Builder.Transaction
             }
             // INSERT_ONLY ignores any match and always starts a new order. The reference number is
             // copied only for new orders, so an update keeps the stored one.
-            if (setting.InsertStrategy == InsertStrategy.INSERT_ONLY || txn == null)
+            if (setting.InsertStrategy == InsertStrategy.DUPLICATE || txn == null)
             {
                 LOG.Debug(NEW_TXN_LOG_MSG, cddEntity.RowNumber);
                 txn = new PurchaseOrder();
@@ -78,7 +78,7 @@ namespace ImportService.Builder.Transaction
             else
             {
                 LOG.Debug(SELECTED_TXN_LOG_MSG, EntityType.PurchaseOrder.ToString(), cddEntity.RowNumber);
-                importType = ImportTypeHelper.REPLACE;
+                importType = ImportType.UPDATE;
             }
             // The request id is set before custom fields are built, because CustomFieldBuilder is
             // passed txn.RequestId.
@@ -232,7 +232,7 @@ namespace ImportService.Builder.Transaction
                     if (string.IsNullOrEmpty(txnLine.Item?.ListID))
                     {
                         string message = string.Format(ErrorConstants.errors[ErrorConstants.INVALID_ITEM], cddLine.Item);
-                        if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.STRICT)
+                        if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.Strict)
                         {
                             context.CreateAndAddError(ErrorConstants.INVALID_ITEM, message, MandotoryFieldTemplate);
                         }

@@ -63,7 +63,7 @@ namespace ImportService.Builder.Transaction
             // INSERT_ONLY or no match starts a new payment with an empty application list. On an
             // update, OVERRIDE clears the existing applications and other strategies keep them and
             // add the new ones.
-            if (setting.InsertStrategy == InsertStrategy.INSERT_ONLY || txn == null)
+            if (setting.InsertStrategy == InsertStrategy.DUPLICATE || txn == null)
             {
                 LOG.Debug(NEW_TXN_LOG_MSG, cddEntity.RowNumber);
                 txn = new ReceivePayment();
@@ -73,7 +73,7 @@ namespace ImportService.Builder.Transaction
             else
             {
                 LOG.Debug(SELECTED_TXN_LOG_MSG, EntityType.ReceivePayment.ToString(), cddEntity.RowNumber);
-                importType = ImportTypeHelper.REPLACE;
+                importType = ImportType.UPDATE;
                 if (setting.InsertStrategy == InsertStrategy.OVERRIDE)
                 {
                     appliedtoList = new List<FieldAppliedToTxn>();
@@ -193,7 +193,7 @@ namespace ImportService.Builder.Transaction
             // marked to auto-apply.
             if(txn.AppliedToTxns == null || txn.AppliedToTxns.Count == 0)
             {
-                txn.IsAutoApply = EnumConverterHelper.BooleanString(true);
+                txn.IsAutoApply = EnumConverterHelper.BooleanString("true");
             }
 
             txn.PaymentMethod = ImportService.Builder.Field.FieldPaymentMethodBuilder.GetField(job, context.Init(cddEntity.PaymentMethod, null, ""));

@@ -52,7 +52,7 @@ namespace ImportService.Builder.Transaction
                 }
             }
 
-            if (importSettings.InsertStrategy == InsertStrategy.CREATE_NEW || sales == null)
+            if (importSettings.InsertStrategy == InsertStrategy.DUPLICATE || sales == null)
             {
                 LOG.Debug("SalesOrderBuilder.GetQBEntity - Create new sales order from row {0} from job.", entity.RowNumber);
                
@@ -62,7 +62,7 @@ namespace ImportService.Builder.Transaction
             else
             {
                 LOG.Debug("SalesOrderBuilder.GetQBEntity - Updating sales order from row {0} from job.", "" ,entity.RowNumber);
-                alertType = AlertType.UPDATE;
+                alertType = ImportType.UPDATE;
             }
 
             sales.RequestId = AddToRequestMap(job, priverioEntities, messageId);

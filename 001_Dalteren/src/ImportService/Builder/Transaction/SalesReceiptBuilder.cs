@@ -50,7 +50,7 @@ namespace ImportService.Builder.Transaction
                 }
             }
 
-            if (importSettings.InsertStrategy == InsertStrategy.CREATE_NEW || sales == null)
+            if (importSettings.InsertStrategy == InsertStrategy.DUPLICATE || sales == null)
             {
                 LOG.Debug("SalesReceiptBuilder.GetQBEntity - Create new sales order from row {0} from job.", entity.RowNumber);
                 
@@ -60,7 +60,7 @@ namespace ImportService.Builder.Transaction
             else
             {
                 LOG.Debug("SalesReceiptBuilder.GetQBEntity - Updating sales order from row {0} from job.", entity.RowNumber);
-                alertType = AlertType.UPDATE;
+                alertType = ImportType.UPDATE;
             }
 
             sales.RequestId = AddToRequestMap(job, priverioEntities, messageId);

@@ -52,7 +52,7 @@ namespace ImportService.Builder.Transaction
             }
 
             // INSERT always creates a new charge; a found match only feeds the duplicate check.
-            if (importSetting.InsertStrategy == InsertStrategy.INSERT || existingStatementCharge == null)
+            if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || existingStatementCharge == null)
             {
                 LOG.Debug("Creating new Charge, Due to RowNumber='{0}'", statementCharge.RowNumber);
                 existingStatementCharge = new StatementCharge() { RefNumber = statementCharge.Number };
@@ -60,7 +60,7 @@ namespace ImportService.Builder.Transaction
             else
             {
                 LOG.Debug("Updating existing Charge with TxnID='{0}', Due to RowNumber='{1}'", existingStatementCharge.TxnID, statementCharge.RowNumber);
-                importType = PRIVERIOConstants.MODIFY;
+                importType = ImportType.UPDATE;
             }
 
             existingStatementCharge.RequestId = AddToRequestMap(job, priverioEntities, messageId);
@@ -68,7 +68,7 @@ namespace ImportService.Builder.Transaction
             builderContext.ImportType = importType;
 
             // The customer is mandatory and labelled with the customer constant in any error.
-            existingStatementCharge.Customer = Field.FieldCustomerBuilder.GetField(job, builderContext.Init(statementCharge.Customer, null, parentName: PRIVERIOConstants.CUSTOMER, true));
+            existingStatementCharge.Customer = Field.FieldCustomerBuilder.GetField(job, builderContext.Init(statementCharge.Customer, null, "Customer", true));
             existingStatementCharge.TxnDate = statementCharge.TxnDate;
             existingStatementCharge.Description = statementCharge.Description;
             // Unit of measure is sent only when the company has it enabled; otherwise any existing

@@ -43,7 +43,7 @@ namespace ImportService.Builder.Transaction
                 throw new DuplicateEntityException();
             }
 
-            if (importSettings.InsertStrategy == InsertStrategy.CREATE_NEW || time == null)
+            if (importSettings.InsertStrategy == InsertStrategy.DUPLICATE || time == null)
             {
                 LOG.Debug("TimeTrackingBuilder.GetQBEntity - Create new sales order from row {0} from job.", entity.RowNumber);
                 
@@ -53,7 +53,7 @@ namespace ImportService.Builder.Transaction
             else
             {
                 LOG.Debug("TimeTrackingBuilder.GetQBEntity - Update sales order from row {0} from job.", entity.RowNumber);
-                alertType = AlertType.UPDATE;
+                alertType = ImportType.UPDATE;
             }
 
             time.RequestId = AddToRequestMap(job, priverioEntities, messageId);

@@ -44,7 +44,7 @@ namespace ImportService.Builder.Transaction
 				: FindTxnByDateAndEntity(QBEntityType.VEHICLE_MILEAGE, vehicleMilegeEntity.TripStartDate, importSetting.DateFormat, null, vehicleMilegeEntity.TripEndDate);
 
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(VehicleMilege));
-			XmlReader reader = GetXMLReader(res, PRIVERIOEntity.D_I_DALTEREN_ENVELOPE, PRIVERIOEntity.D_I_QUERY_RESPONSE);
+			XmlReader reader = GetXMLReader(res, "VehicleMileageQueryRs", "VehicleMileageRet");
 			vehicleMilege = (reader != null) ? (VehicleMilege)xmlSerializer.Deserialize(reader.ReadSubtree()) : null;
 			if (CheckAndAlertDuplicate(job.JobContext, vehicleMilege))
 			{
@@ -53,7 +53,7 @@ namespace ImportService.Builder.Transaction
 					vehicleMilegeEntity.RowNumber);
 				throw new DuplicateEntityException();
 			}
-			if (importSetting.InsertStrategy == InsertStrategy.NO_INSERT || vehicleMilege == null)
+			if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || vehicleMilege == null)
 			{
 				LOG.Debug(
 					"(ｵಠ‿ʖ‿ಠ)ｵ This record will be imported as a new transaction. Row: {0}",
@@ -67,7 +67,7 @@ namespace ImportService.Builder.Transaction
 					"(ﾉಥ益ಥ)ﾉ This record will update an existing {0} on row {1}.",
 					"VehicleMilege",
 					vehicleMilegeEntity.RowNumber);
-				importType = TYPE_UPDATE;
+				importType = ImportType.UPDATE;
 			}
 
 			vehicleMilege.RequestId = AddToRequestMap(job, priverioEntities, messageId);

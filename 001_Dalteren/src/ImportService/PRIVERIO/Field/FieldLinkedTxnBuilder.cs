@@ -55,22 +55,22 @@ namespace ImportService.PRIVERIO.Field
                         }
                         else
                         {
-                            builderContext.CreateAndAddError(101001, ErrorConstants.errors[101001] + " : " + builderContext.LinkedTxnNumber, builderContext.FieldName, true);
+                            builderContext.CreateAndAddError("101001", ErrorConstants.errors["101001"] + " : " + builderContext.LinkedTxnNumber, builderContext.FieldName, true);
                         }
                     }
                     else
                     {
-                        builderContext.CreateAndAddError(100004, ErrorConstants.errors[100004], builderContext.FieldName, true);
+                        builderContext.CreateAndAddError("100004", ErrorConstants.errors["100004"], builderContext.FieldName, true);
                     }
                 }
                 else
                 {
-                    builderContext.CreateAndAddError(100004, ErrorConstants.errors[100004], builderContext.FieldName, true);
+                    builderContext.CreateAndAddError("100004", ErrorConstants.errors["100004"], builderContext.FieldName, true);
                 }
             }
             else
             {
-                builderContext.CreateAndAddError(100007, ErrorConstants.errors[100007], builderContext.FieldName, true);
+                builderContext.CreateAndAddError("100007", ErrorConstants.errors["100007"], builderContext.FieldName, true);
             }
             return linkedTxn;
         }
@@ -118,26 +118,26 @@ namespace ImportService.PRIVERIO.Field
                         }
                         else
                         {
-                            builderContext.CreateAndAddError(124002, ErrorConstants.errors[124002], builderContext.FieldName, true);
+                            builderContext.CreateAndAddError("124002", ErrorConstants.errors["124002"], builderContext.FieldName, true);
                         }
                     }
                     else
                     {
                         // Linked Txn Invoice not found
-                        builderContext.CreateAndAddError(100002, ErrorConstants.errors[100002], builderContext.FieldName, true);
+                        builderContext.CreateAndAddError("100002", ErrorConstants.errors["100002"], builderContext.FieldName, true);
                     }
                 }
                 else
                 {
                     // Linked Txn Invoice not found
-                    builderContext.CreateAndAddError(100002, ErrorConstants.errors[100002], builderContext.FieldName, true);
+                    builderContext.CreateAndAddError("100002", ErrorConstants.errors["100002"], builderContext.FieldName, true);
 
                 }
             }
             else
             {
                 // Linked Txn Number not found
-                builderContext.CreateAndAddError(100001, ErrorConstants.errors[100001], builderContext.FieldName, true);
+                builderContext.CreateAndAddError("100001", ErrorConstants.errors["100001"], builderContext.FieldName, true);
 
             }
             return linkedTxn;
@@ -173,7 +173,7 @@ namespace ImportService.PRIVERIO.Field
                     }
                     else
                     {
-                        builderContext.CreateAndAddError(100010, ErrorConstants.errors[100010], builderContext.FieldName, true);
+                        builderContext.CreateAndAddError("100010", ErrorConstants.errors["100010"], builderContext.FieldName, true);
 
                     }
                 }
@@ -181,7 +181,7 @@ namespace ImportService.PRIVERIO.Field
             else
             {
                 // Linked Txn Number not found
-                builderContext.CreateAndAddError(100019, ErrorConstants.errors[100019], builderContext.FieldName, true);
+                builderContext.CreateAndAddError("100019", ErrorConstants.errors["100019"], builderContext.FieldName, true);
 
             }
             return linkedTxn;
@@ -209,7 +209,7 @@ namespace ImportService.PRIVERIO.Field
                     }
                     else
                     {
-                        builderContext.CreateAndAddError(100021, ErrorConstants.errors[100021], builderContext.FieldName, true);
+                        builderContext.CreateAndAddError("100021", ErrorConstants.errors["100021"], builderContext.FieldName, true);
 
                     }
                 }
@@ -217,7 +217,7 @@ namespace ImportService.PRIVERIO.Field
             else
             {
                 // Linked Txn Number not found
-                builderContext.CreateAndAddError(100020, ErrorConstants.errors[100020], builderContext.FieldName, true);
+                builderContext.CreateAndAddError("100020", ErrorConstants.errors["100020"], builderContext.FieldName, true);
 
             }
             return linkedTxn;
@@ -250,7 +250,7 @@ namespace ImportService.PRIVERIO.Field
                         // The same code 100007 is used for both "not found" and "no reference
                         // number", so callers cannot tell the two cases apart by code.
                         // GetLinkedBill also uses 100007 for a missing number.
-                        builderContext.CreateAndAddError(100007, ErrorConstants.errors[100007], builderContext.FieldName, true);
+                        builderContext.CreateAndAddError("100007", ErrorConstants.errors["100007"], builderContext.FieldName, true);
 
                     }
                 }
@@ -258,7 +258,7 @@ namespace ImportService.PRIVERIO.Field
             else
             {
                 // Linked Txn Number not found
-                builderContext.CreateAndAddError(100007, ErrorConstants.errors[100007], builderContext.FieldName, true);
+                builderContext.CreateAndAddError("100007", ErrorConstants.errors["100007"], builderContext.FieldName, true);
 
             }
             return linkedTxn;
@@ -287,7 +287,7 @@ namespace ImportService.PRIVERIO.Field
                     }
                     else
                     {
-                        builderContext.CreateAndAddError(100012, ErrorConstants.errors[100012], builderContext.FieldName, true);
+                        builderContext.CreateAndAddError("100012", ErrorConstants.errors["100012"], builderContext.FieldName, true);
 
                     }
                 }
@@ -295,7 +295,7 @@ namespace ImportService.PRIVERIO.Field
             else
             {
                 // Linked Txn Number not found
-                builderContext.CreateAndAddError(100013, ErrorConstants.errors[100013], builderContext.FieldName, true);
+                builderContext.CreateAndAddError("100013", ErrorConstants.errors["100013"], builderContext.FieldName, true);
 
             }
             return linkedTxn;

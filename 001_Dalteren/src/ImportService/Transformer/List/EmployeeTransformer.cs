@@ -99,7 +99,7 @@ namespace ImportService.Transformer.List
             employee.AdditionalContacts?.ForEach(additionalContact =>
             {
                 XmlElement FieldContactElem = FieldContactTransformer.BuildElement(job, xmlDoc, QBXMLConstants.AdditionalContactRef, additionalContact);
-                if (IsQualifiedRef(FieldContactElem, job: job))
+                if (IsQualifiedRef(FieldContactElem, 12, job))
                 {
                     EmployeeAdd.AppendChild(FieldContactElem);
                 }
@@ -145,7 +145,7 @@ namespace ImportService.Transformer.List
                 AppendString(xmlDoc, noteElem, QBXMLConstants.Note, employee.AdditionalNotes.Note, StrTypeMaxLength.Strtype4095, 1, job);
                 // The note element is appended only if IsQualifiedRef accepts it, so a note that
                 // fails the length check does not leave an empty element behind.
-                if(IsQualifiedRef(noteElem, job: job))
+                if(IsQualifiedRef(noteElem, 12, job))
                 {
                     EmployeeAdd.AppendChild(noteElem);
                 }

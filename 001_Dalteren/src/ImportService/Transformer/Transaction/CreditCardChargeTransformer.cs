@@ -49,11 +49,11 @@ namespace ImportService.Transformer.Transaction
             if (IsTaxInclusiveOn(job))
             {
                 // Tax fields are emitted only when the job's settings enable the matching feature.
-                AppendStringWoCheck(xmlDoc, CreditCardChargeAdd, "IsTaxIncluded", creditCardChargePRIVERIO.IsTaxIncluded, 6, job, Transformer.REQUIRED_WHEN_EXIST);
+                AppendStringWoCheck(xmlDoc, CreditCardChargeAdd, "IsTaxIncluded", creditCardChargePRIVERIO.IsTaxIncluded, 6, job, REQUIRED_WHEN_EXIST);
             }
             if (IsUsingVendorTaxCode(job))
             {
-                AppendRef(xmlDoc, CreditCardChargeAdd, "SalesTaxCodeRef", creditCardChargePRIVERIO.SalesTaxCode, 6, job, Transformer.REQUIRED_WHEN_EXIST);
+                AppendRef(xmlDoc, CreditCardChargeAdd, "SalesTaxCodeRef", creditCardChargePRIVERIO.SalesTaxCode, 6, job, REQUIRED_WHEN_EXIST);
             }
             if (IsMultiCurrencyOn(job))
             {

@@ -50,11 +50,11 @@ namespace ImportService.Transformer.Transaction
             // settings.
             if (IsTaxInclusiveOn(job))
             {
-                AppendStringWoCheck(xmlDoc, CreditCardCreditAdd, "IsTaxIncluded", creditCreditPRIVERIO.IsTaxIncluded, 6, job, Transformer.REQUIRED_WHEN_EXIST);
+                AppendStringWoCheck(xmlDoc, CreditCardCreditAdd, "IsTaxIncluded", creditCreditPRIVERIO.IsTaxIncluded, 6, job, REQUIRED_WHEN_EXIST);
             }
             if (IsUsingVendorTaxCode(job))
             {
-                AppendRef(xmlDoc, CreditCardCreditAdd, "SalesTaxCodeRef", creditCreditPRIVERIO.SalesTaxCode, 6, job, Transformer.REQUIRED_WHEN_EXIST);
+                AppendRef(xmlDoc, CreditCardCreditAdd, "SalesTaxCodeRef", creditCreditPRIVERIO.SalesTaxCode, 6, job, REQUIRED_WHEN_EXIST);
             }
             if (IsMultiCurrencyOn(job))
             {

@@ -12,7 +12,7 @@ namespace DalteRen.ExternalStore.Executor
     /// </summary>
     public static class ESConstants
     {
-        public static string GROUP_EXPORT_TEMPLATE = "GroupExportTemplate";
+        public static string GROUP_EXPORT_TEMPLATE = "Group Import Template.csv";
 
         public static string DEFAULT_DATE_CONFIG = "DateConfig";
 

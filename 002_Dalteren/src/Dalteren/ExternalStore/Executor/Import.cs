@@ -206,7 +206,7 @@ namespace Dalteren.ExternalStore.Executor
                 } else
                     jobResultRows = job.JobResult;
 
-                var duplicateLabel = EntityMetaData.GetEntityType(job.EntityType) == EntityType.SalesReceipt
+                var duplicateLabel = job.EntityType == EntityType.SalesReceipt
                     ? "This sales receipt already exists in this file - Duplicate detected in the upload file."
                     : "This invoice already exists in this file - Duplicate detected in the upload file.";
 

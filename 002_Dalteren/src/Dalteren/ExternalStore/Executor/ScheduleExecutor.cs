@@ -755,7 +755,7 @@ namespace Dalteren.ExternalStore.Executor
             {
                 Date = DateTime.Now,
                 IsLocal = isLocal,
-                Status = (isExported) ? ExportStatus.Success : ExportStatus.Fail,
+                Status = (isExported) ? ExportStatus.Exported : ExportStatus.Failed,
                 FilePath = filePath,
                 Notes = message
             });

@@ -14,6 +14,8 @@ namespace ImportService.Builder.Field {
     class FieldAccountBuilder : FieldEntityRefBuilder {
 
         private static JobLogger LOG = JobLogger.getLogger(typeof(FieldAccountBuilder));
+        // AccountBuilder.AccountType names of the accounts whose lines name a customer or a vendor.
+        internal const string CUSTOMER = "AccountsReceivable", VENDOR = "AccountsPayable";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static FieldRefEntity GetField(ImportJob job, BuilderContext builderContext) {

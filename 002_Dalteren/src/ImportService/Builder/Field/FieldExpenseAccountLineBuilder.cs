@@ -69,7 +69,7 @@ namespace ImportService.Builder.Field {
                                 string errMsg = string.Format(ErrorConstants.errors["fa320d606307a13762fb65102208eea8"], purchaseLine.Account);
                                 // Strict validation turns the unresolved account into an error;
                                 // otherwise it becomes a warning on the row.
-                                if (job.JobContext.ImportSetting.ValidationMode == BuilderValidationMode.StrictValidation) {
+                                if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.Strict) {
                                     builderContext.CreateAndAddError("fa320d606307a13762fb65102208eea8", errMsg, " Account", true);
                                 } else {
                                     purchaseLine.AddWarning(new ErrorMessage(errMsg, "fa320d606307a13762fb65102208eea8", " Account"));

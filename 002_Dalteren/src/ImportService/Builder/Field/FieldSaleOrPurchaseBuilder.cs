@@ -16,7 +16,7 @@ namespace ImportService.Builder.Field
             {
                 Description = itemEntity.SalesDescription
                 ,
-                Account = FieldAccountBuilder.GetField(job, builderContext.Init(itemEntity.IncomeAccount, Dalteren.PRIVERIO.Fields.AccountType.INCOME, Dalteren.PRIVERIO.AccountName.INCOME, true))
+                Account = FieldAccountBuilder.GetField(job, builderContext.Init(itemEntity.IncomeAccount, "Income", "Income Account", true))
             };
 
             // A missing income account is an error; the price is still set afterwards.

@@ -36,8 +36,8 @@ namespace ImportService.Builder.Field
                 else
                 {
                     string errorMessage = String.Format(ImportService.Helper.ErrorConstants.errors[ImportService.Helper.ErrorConstants.WARN_COULD_NT_FIND_OR_CREATE]
-                                                    , ImportService.Helper.WarnConstants.warnFieldNames.SALES_REP, builderContext.Name);
-                    builderContext.CreateAndAddWarning(ImportService.Helper.ErrorConstants.WARN_COULD_NT_FIND_OR_CREATE, errorMessage, ImportService.Helper.WarnConstants.warnFieldNames.SALES_REP);                
+                                                    , "SalesRep", builderContext.Name);
+                    builderContext.CreateAndAddWarning(ImportService.Helper.ErrorConstants.WARN_COULD_NT_FIND_OR_CREATE, errorMessage, "SalesRep");                
                 }
             }
             return fieldSalesRep;
@@ -53,7 +53,7 @@ namespace ImportService.Builder.Field
             XmlElement parent = Dalteren.Common.QbXmlUtils.PrepareXmlEnvelope(doc, QBSessionManager.MaxVersion);
             XmlElement qbXmlMsgsRq = doc.CreateElement("SalesRepAddRq");
             XmlElement salesRepAdd = doc.CreateElement("SalesRepAdd");
-            salesRepAdd.AppendChild(XmlHelper.CreateXmlElement(doc, ImportService.Helper.FieldNames.NAME, builderContext.Name));
+            salesRepAdd.AppendChild(XmlHelper.CreateXmlElement(doc, "Name", builderContext.Name));
             
             qbXmlMsgsRq.AppendChild(salesRepAdd);
             parent.AppendChild(qbXmlMsgsRq);

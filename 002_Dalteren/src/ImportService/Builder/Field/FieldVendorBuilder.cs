@@ -14,6 +14,9 @@ namespace ImportService.Builder.Field
     class FieldVendorBuilder : FieldEntityRefBuilder
     {
         private static JobLogger LOG = JobLogger.getLogger(typeof(FieldVendorBuilder));
+        internal const string VENDOR = "Vendor";
+        private const string BILL_ADDRESS = "BillAddress", ADDR1 = "Addr1", ADDR2 = "Addr2", ADDR3 = "Addr3", ADDR4 = "Addr4", CITY = "City", STATE = "State", POSTAL_CODE = "PostalCode", COUNTRY = "Country";
+        private const string MOD_RQ = "ModRq", MOD_RS = "ModRs", RQUEST_STATUS = "statusCode", RQUEST_STATUS_VALUE_SUCCESS = "0";
 
         /// <summary>
         /// This method returns FieldRefEntity for Vendor by querying into database with the given name. If not available in database or import setting allows to create Vendor, QBWC will be contacted to create new Vendor if it is available.
@@ -64,7 +67,7 @@ namespace ImportService.Builder.Field
             XmlElement billAddressElement = null;
             // An address is built only when the context's entity is a FieldAddr, matched by type
             // name; otherwise null is returned.
-            if (builderContext.QBEntity != null && builderContext.QBEntity.GetType().Name.Equals(FieldAddrBuilder.FIELDNAME_FIELD_ADDR))
+            if (builderContext.QBEntity != null && builderContext.QBEntity.GetType().Name.Equals(nameof(FieldAddr)))
             {
                 FieldAddr entity = (FieldAddr)builderContext.QBEntity;
                 billAddressElement = xmlDoc.CreateElement(BILL_ADDRESS);

@@ -30,7 +30,7 @@ namespace ImportService.Builder.Field
                 // Rate is derived when absent, e.g. quantity 4 and amount 10 give 2.5; the
                 // description falls back to the item name.
                 if (!string.IsNullOrEmpty(priverioEntity.Item))
-                    salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(priverioEntity.Item, (string)null, "Item", true).InitItem((FieldRefEntity)null, BuilderUtils.DeriveRate(priverioEntity.Rate, priverioEntity.Quantity, priverioEntity.Amount), priverioEntity.Description ?? priverioEntity.Item, priverioEntity.UnitOfMeasure));
+                    salesLine.Item = FieldItemBuilder.GetField(job, builderContext.Init(priverioEntity.Item, (string)null, "Item", true).InitItem((string)null, BuilderUtils.DeriveRate(priverioEntity.Rate, priverioEntity.Quantity, priverioEntity.Amount), priverioEntity.Description ?? priverioEntity.Item, priverioEntity.UnitOfMeasure));
                 if (salesLine.Item != null && !string.IsNullOrEmpty(salesLine.Item.ListID))
                 {
                     salesLine.Description = priverioEntity.Description;
@@ -104,7 +104,7 @@ namespace ImportService.Builder.Field
                     if (!string.IsNullOrEmpty(priverioEntity.Item) && string.IsNullOrEmpty(salesLine.Item?.ListID))
                     {
                         string message = string.Format(ImportService.Helper.ErrorConstants.errors["90354"], (object)priverioEntity.Item);
-                        if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.strict)
+                        if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.Strict)
                         {
                             builderContext.CreateAndAddError("90354", message, "Item", true);
                             continue;

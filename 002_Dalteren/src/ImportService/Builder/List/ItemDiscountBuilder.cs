@@ -51,7 +51,7 @@ namespace ImportService.Builder.List
                 itemDiscount = reader == null ? null : (ItemDiscount)ser.Deserialize(reader.ReadSubtree());
                 if (itemDiscount != null)
                 {
-                    context.ImportType = ImportActions.UPDATE;
+                    context.ImportType = ImportType.UPDATE;
                     LOG.Debug(LogMessage.DEBUG_UPDATING, new object[] { itemDiscountEntity.Name, itemDiscountEntity.RowNumber });
                 }
             }

@@ -63,7 +63,7 @@ namespace ImportService.Builder.Transaction
             }
 
             // CREATE_NEW always starts a fresh bill even when an existing one was found.
-            if (job.JobContext.ImportSetting.InsertStrategy == InsertStrategy.CREATE_NEW || bill == null)
+            if (job.JobContext.ImportSetting.InsertStrategy == InsertStrategy.DUPLICATE || bill == null)
             {
                 LOG.Debug("Import Bill Transactions using create strategy; Row number: {0}", billEntity.RowNumber);
                 bill = new Bill

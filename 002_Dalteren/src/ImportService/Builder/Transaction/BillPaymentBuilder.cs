@@ -72,7 +72,7 @@ public static QBEntity  GetQBEntity(ImportJob job, String messageId, List<PRIVER
             List<FieldAppliedToTxn> appliedTxns = null;
             // INSERT always builds a new payment even when a match was found; an existing match is
             // only reused under the other strategies.
-            if ( importSettings.InsertStrategy == Dalteren.PRIVERIO.InsertStrategy.INSERT || billPayment == null) {
+            if ( importSettings.InsertStrategy == Dalteren.PRIVERIO.InsertStrategy.DUPLICATE || billPayment == null) {
                 LOG.Debug("Creating-new-txn row[{0}] ...", billPaymentEntity.RowNumber);
                 billPayment = new BillPayment();
                 billPayment.RefNumber = billPaymentEntity.Number;
@@ -168,7 +168,7 @@ public static QBEntity  GetQBEntity(ImportJob job, String messageId, List<PRIVER
             } else {
               // The bank account type is chosen whenever a bank account object exists, even when
               // its list ID is empty.
-              CheckOperationSupported((billPayment.BankAccount != null) ? EntityType.BankAccount : EntityType.CCardAccount, builderContext);
+              CheckOperationSupported((billPayment.BankAccount != null) ? EntityType.BillPaymentCheck : EntityType.BillPaymentCreditCard, builderContext);
             }
 
             billPayment.Memo = billPaymentEntity.Memo;

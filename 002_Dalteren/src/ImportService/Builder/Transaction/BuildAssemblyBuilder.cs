@@ -49,7 +49,7 @@ public static QBEntity GetQBEntity(ImportJob job, String messageId, List<PRIVERI
             }
 
             // INSERT always creates a new build even when a match was found.
-            if (importSettings.InsertStrategy == Dalteren.PRIVERIO.InsertStrategy.INSERT || buildAssembly == null) {
+            if (importSettings.InsertStrategy == Dalteren.PRIVERIO.InsertStrategy.DUPLICATE || buildAssembly == null) {
                 LOG.Debug("Creating-new-txn row[{0}] ...", buildAssemblyEntity.RowNumber);
                 buildAssembly = new BuildAssembly();
                 buildAssembly.RefNumber = buildAssemblyEntity.Number;

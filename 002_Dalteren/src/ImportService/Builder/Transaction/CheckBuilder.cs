@@ -59,7 +59,7 @@ namespace ImportService.Builder.Transaction
 
             // With InsertStrategy NEW, a found transaction is discarded and a fresh Check replaces
             // it.
-            if (InsertStrategy.NEW == setting.InsertStrategy || priverio == null)
+            if (InsertStrategy.DUPLICATE == setting.InsertStrategy || priverio == null)
             {
                 LOG.Debug("Creating new Check transaction at {0}", entity.RowNumber);
                 priverio = new Check();

@@ -55,7 +55,7 @@ namespace ImportService.Builder.Transaction
             }
 
             // NEW always builds a fresh charge, even when a match was found.
-            if (InsertStrategy.NEW == setting.InsertStrategy || priverio == null)
+            if (InsertStrategy.DUPLICATE == setting.InsertStrategy || priverio == null)
             {
                 LOG.Debug("Creating new CreditCardCharge transaction at {0}", entity.RowNumber);
                 priverio = new CreditCardCharge();

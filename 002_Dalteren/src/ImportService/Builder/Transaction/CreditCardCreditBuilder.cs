@@ -50,7 +50,7 @@ namespace ImportService.Builder.Transaction
             }
 
             // NEW always starts a fresh credit; a null lookup result does the same.
-            if (InsertStrategy.NEW == setting.InsertStrategy || priverio == null)
+            if (InsertStrategy.DUPLICATE == setting.InsertStrategy || priverio == null)
             {
                 priverio = new CreditCardCredit();
                 priverio.RefNumber = entity.Number;

@@ -49,7 +49,7 @@ public static QBEntity GetQBEntity(ImportJob job, String messageId, List<PRIVERI
                 // Expense amounts keep their sign: a negative value such as -25 becomes a refund
                 // of 25, and anything else is an expense.
                 var ExpAmount = float.Parse(BuilderUtils.NumberTrim(creditCardStatementEntity.ExpAmount));
-                creditCardStatement.EntityType = ExpAmount < 0 ? EntityType.CreditCardRefund : EntityType.CreditCardExpense;
+                creditCardStatement.EntityType = ExpAmount < 0 ? EntityType.CreditCardCredit : EntityType.CreditCardCharge;
                 creditCardStatement.Amount = BuilderUtils.PositiveNumberTrim(creditCardStatementEntity.ExpAmount);
                 ccse.ExpAmount = BuilderUtils.PositiveNumberTrim(creditCardStatementEntity.ExpAmount);
             }   

@@ -73,7 +73,7 @@ namespace ImportService.Builder.Transaction
 
             // The NEW strategy always creates a fresh record, even when a match was found.
             // RefNumber is set only on new records, so an update keeps the number already stored.
-            if (importSetting.InsertStrategy == InsertStrategy.NEW || qbEntity == null)
+            if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || qbEntity == null)
             {
                 LOG.Debug("Create new Inventory Adjustment Group member line at {0}", iventoryAdjustmentEntity.RowNumber);
                 qbEntity = new InventoryAdjustment();
@@ -84,7 +84,7 @@ namespace ImportService.Builder.Transaction
                 LOG.Debug("{0} Inventory Adjustment Group member line at {1}", UserActionConstants.STR_UPDATE, iventoryAdjustmentEntity.RowNumber);
                 // importType stays null for new records. Only updates are tagged, so later checks
                 // can tell the two apart.
-                importType = ErrorConstants.OperationConstants.UPDATE;
+                importType = ImportType.UPDATE;
             }
             // The request id is assigned on both the create path and the update path, so every
             // built entity is tracked in the request map.

@@ -68,7 +68,7 @@ namespace ImportService.Builder.Transaction
 
             // The NEW strategy ignores any match and creates a new record. The reference number is
             // copied only for new records.
-            if (importSetting.InsertStrategy == InsertStrategy.NEW || qbEntity == null)
+            if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || qbEntity == null)
             {
                 LOG.Debug("Create new Inventory Transfer Group member line at {0}", inventoryTransferEntity.RowNumber);
                 qbEntity = new InventoryTransfer();
@@ -78,7 +78,7 @@ namespace ImportService.Builder.Transaction
             {
                 LOG.Debug("{0} Inventory Transfer Group member line at {1}", UserActionConstants.STR_UPDATE, inventoryTransferEntity.RowNumber);
                 // Only updates carry an import type. It stays null for new records.
-                importType = ErrorConstants.OperationConstants.UPDATE;
+                importType = ImportType.UPDATE;
             }
             // The transaction date is not set here. It is assigned after the operation check,
             // together with the header fields.

@@ -56,7 +56,7 @@ namespace ImportService.Builder.Transaction
             }
             // Unlike the invoice, an update keeps the stored reference number even when the row
             // supplies one.
-            if (importSetting.InsertStrategy == InsertStrategy.APPEND_OVERWRITE || journalEntry == null)
+            if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || journalEntry == null)
             {
                 LOG.Debug("Invoice insert has started for Invoice #[{0}]", journalEntryEntity.RowNumber);
                 journalEntry = new Dalteren.PRIVERIO.JournalEntry();

@@ -35,7 +35,7 @@ namespace ImportService.Builder.Transaction
             // to the same existing record.
             var txns = setting.FindTxnStrategy == PRIVERIOEnume.FindTxnStrategy.TXN_ID && !string.IsNullOrEmpty(txn.Id)
                 ? FindTxnById(PRIVERIOEnume.EntityType.Transfer.ToString(), txn.Id)
-                : FindTxnByDateAndEntity(PRIVERIOEnume.EntityType.Transfer.ToString(), txn.TxnDate, setting.DateFormat);
+                : FindTxnByDateAndEntity(PRIVERIOEnume.EntityType.Transfer.ToString(), txn.TxnDate, setting.DateFormat, null);
 
             XmlSerializer parser = new XmlSerializer(typeof(PRIVERIOEnume.Transfer));
             var reader = GetXMLReader(txns, Constants.TransferTxnRet, Constants.TransferTxnRet);
@@ -55,7 +55,7 @@ namespace ImportService.Builder.Transaction
             string importType = null;
             // Insert-only discards any matched record and starts fresh, so RefNumber is set only
             // on new records; an update keeps the existing reference.
-            if (setting.InsertStrategy == PRIVERIOEnume.InsertStrategy.INSERT_ONLY || priverio == null)
+            if (setting.InsertStrategy == PRIVERIOEnume.InsertStrategy.DUPLICATE || priverio == null)
             {
                 LOG.Debug("To insert VehicleMilege {0}", txn.RowNumber);
                 priverio = new PRIVERIOEnume.Transfer();

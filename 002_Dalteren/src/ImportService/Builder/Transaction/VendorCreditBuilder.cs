@@ -29,7 +29,7 @@ namespace ImportService.Builder.Transaction
             Mapping.VendorCreditEntity txn = (Mapping.VendorCreditEntity)priverioEntities[0];
             // Trimmed before logging and lookup so reference number matching and the new RefNumber
             // use the same value.
-            txn.Number = txn.Number.TrimActual();
+            txn.Number = BuilderUtils.TrimActual(txn.Number);
             LOG.Debug("Vendor Credit Builder, Number {0},  Row {1},  Message {2}", txn.Number, txn.RowNumber, messageId);
 
             var setting = job.JobContext.ImportSetting;
@@ -60,7 +60,7 @@ namespace ImportService.Builder.Transaction
             }
 
             //insert
-            if (setting.InsertStrategy == PRIVERIOEnume.InsertStrategy.INSERT_ONLY || priverio == null)
+            if (setting.InsertStrategy == PRIVERIOEnume.InsertStrategy.DUPLICATE || priverio == null)
             {
                 LOG.Debug("To insert Vendor Credit {0}", txn.RowNumber);
                 priverio = new PRIVERIOEnume.VendorCredit();
@@ -115,7 +115,7 @@ namespace ImportService.Builder.Transaction
                 }
                 else
                 {
-                    context.CreateAndAddError(Constants.DefaultErrorCode + 22);
+                    context.CreateAndAddError(Constants.DefaultErrorCode + 22, ErrorConstants.errors[Constants.DefaultErrorCode + 22]);
                 }
             }
 

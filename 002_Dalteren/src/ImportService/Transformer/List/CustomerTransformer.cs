@@ -6,6 +6,7 @@ using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using QBEntity = ImportService.Transformer.List.QBEntityTags;
 
 namespace ImportService.Transformer.List
 {
@@ -14,7 +15,7 @@ namespace ImportService.Transformer.List
         private static JobLogger LOG = JobLogger.getLogger(typeof(CustomerTransformer));
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static XmlElement BuildXML(ImportJob job, XmlDocument xmlDoc, QBEntity qbEntity)
+        public static XmlElement BuildXML(ImportJob job, XmlDocument xmlDoc, Dalteren.PRIVERIO.QBEntity qbEntity)
         {
             // Turns one customer record into an add or modify request element; the caller appends
             // the returned root to the request document. The cast fails for any entity that is not
@@ -30,7 +31,7 @@ namespace ImportService.Transformer.List
             customerRoot.SetAttribute(QBEntity.TAG_REQUEST_ID, customer.RequestId);
             // The child is named for add or modify, but the variable keeps the add name in both
             // cases; every field below goes inside it in schema order.
-            XmlElement CustomerAdd = xmlDoc.CreateElement(isAdd ? QBEntity.TAG_CUSTOMER_ADD : QBEntity.TAG_CUSTOMER_MOD);
+            XmlElement CustomerAdd = xmlDoc.CreateElement(isAdd ? QBEntity.TAG_CUSTOMER_ADD : "CustomerMod");
             customerRoot.AppendChild(CustomerAdd);
             //--------------------------------------------------------------------------------------------------
             // <CustomerAdd>

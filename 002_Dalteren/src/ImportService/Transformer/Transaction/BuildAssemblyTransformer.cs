@@ -15,7 +15,7 @@ namespace ImportService.Transformer.Transaction
         {
             Dalteren.PRIVERIO.BuildAssembly quickBookEntity = (Dalteren.PRIVERIO.BuildAssembly)qbEntity;
             bool addRq = (null == quickBookEntity.TxnID);
-            LOG.Debug("RefNumber: {}, RequestId: {}, Add: {}", quickBookEntity.RefNumber, quickBookEntity.RequestId, addRq);
+            LOG.Debug("RefNumber: {0}, RequestId: {1}, Add: {2}", quickBookEntity.RefNumber, quickBookEntity.RequestId, addRq);
             XmlElement rq = xmlDoc.CreateElement(addRq ? "BuildAssemblyAddRq" : "BuildAssemblyModRq");
             rq.SetAttribute("requestID", quickBookEntity.RequestId);
             XmlElement BuildAssembly = xmlDoc.CreateElement(addRq ? "BuildAssemblyAdd" : "BuildAssemblyMod");
@@ -45,7 +45,7 @@ namespace ImportService.Transformer.Transaction
             if(!addRq)
                 XMLTransformer.AppendString(xmlDoc, BuildAssembly, "RemovePending", quickBookEntity.RemovePending, 5, 1, job);
 
-            LOG.Debug("RefNumber: {} is built", quickBookEntity.RefNumber);
+            LOG.Debug("RefNumber: {0} is built", quickBookEntity.RefNumber);
             return rq;
         }
     }

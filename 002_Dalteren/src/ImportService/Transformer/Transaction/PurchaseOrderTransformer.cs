@@ -5,6 +5,7 @@ namespace ImportService.Transformer.Transaction
     using Dalteren.PRIVERIO;
     using Dalteren.Common;
     using ImportService.Transformer.Field;
+    using Helper;
 
     /// <summary>
     /// Builds the add or modify request for one purchase order, with its expense item lines and

@@ -50,7 +50,7 @@ namespace Dalteren.transactions.UI.WinUI
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SplashScreen_Closing(object sender, EventArgs e)
+        private void SplashScreen_Closing(object sender, System.EventArgs e)
         {
             // Without licence info no main window opens, and closing the splash screen leaves only
             // the onboarding check.
@@ -69,7 +69,7 @@ namespace Dalteren.transactions.UI.WinUI
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SplashScreen_Closed(object sender, EventArgs e)
+        private void SplashScreen_Closed(object sender, System.EventArgs e)
         {
             // Runs after the main window is shown, so onboarding opens on top of it when no email
             // is stored.

@@ -41,7 +41,7 @@ namespace Dalteren.transactions.UI.WinUI
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void DispatcherTimer_Tick(object sender, EventArgs e)
+        private void DispatcherTimer_Tick(object sender, System.EventArgs e)
         {
             try
             {

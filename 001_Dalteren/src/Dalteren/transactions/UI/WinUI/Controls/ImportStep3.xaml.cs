@@ -395,7 +395,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
             gridSuccessView.Width = ActualWidth;
         }
 
-        private void ErrorGridLoaded(object sender, EventArgs e)
+        private void ErrorGridLoaded(object sender, System.EventArgs e)
         {
         }
 
@@ -453,7 +453,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
         #endregion
 
-        private void SuccessGridLoaded(object sender, EventArgs e)
+        private void SuccessGridLoaded(object sender, System.EventArgs e)
         {
         }
 

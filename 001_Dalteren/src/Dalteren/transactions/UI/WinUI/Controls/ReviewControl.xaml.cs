@@ -1,7 +1,6 @@
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TreeListView;
 
 namespace Dalteren.transactions.UI.WinUI.Controls
 {

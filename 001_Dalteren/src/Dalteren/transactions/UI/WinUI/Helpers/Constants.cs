@@ -12,6 +12,76 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
 
         public static string DEFAULT_DATE_CONFIG = "MM/dd/yyyy";
 
+        public static string DATE_FORMAT = "MM/dd/yyyy";
+
+        // The migration processors: one CSV per entity type, named after it ("Invoice.csv"); the
+        // online ones split an entity over numbered files ("Invoice_0.csv"). The query-filter kinds
+        // name no date type, so the filters query every record.
+        public static string ENTITY_FILE_NAME_FORMAT = "{0}.csv";
+        public static string EntityFileNamePattern = "{0}_{1}.csv";
+        public static string EXPORT = "Export";
+        public static string ACTIVE_ONLY = "ActiveOnly";
+        public static string GenerateIIFDefaultNamespace = "Default";
+        /// <summary>Custom-field mapping lines are keyed CustomField1, CustomField2, ...</summary>
+        public static string CF_KEY_IDENTIFIER = "CustomField";
+
+        public static string MappingFileName = "EntityMapping.xml";
+        public static string DefaultExport = "Mappings.csv";
+        public static string NEW_EXPORT_TEMPLATE = "New Export Template";
+        public static string TRANSACTIONS_FOR_REPORTING = "Transactions For Reporting";
+
+        // Entity names the delete page leaves out or adds.
+        public static string EntityTaxCode = "Tax Code";
+        public static string EntityCompanyPreferences = "Company Preferences";
+        public static string EntityTermsCode = "Terms";
+        public static string EntityTaxAgingDetailReport = "Tax Aging Detail Report";
+        public static string EntityItem = "Item";
+        public static string EntityItemGroup = "Item Group";
+        public static string EntityBankTransaction = "Bank Transaction";
+        public static string EntityAttachment = "Attachment";
+
+        // Result texts of an imported row.
+        public static string DEFAULT_UI_COLUMN_STATUS_CREATED_OR_MODIFIED_BY_US = "Created or modified";
+        public static string DEFAULT_UI_COLUMN_STATUS_CREATED_OR_ALREADY_EXISTS = "Created or already exists";
+        public static string QBACCESS_INTERRUPTION_ERROR = "The access to the company file was interrupted.";
+        public static string ERROR_INTERNAL_ERROR = "An internal error occurred.";
+
+        // Setting keys and their values.
+        public static string BackUpCapableKey = "BackUpCapable";
+        public static string AlwaysEnableCheckForUpdate = "AlwaysEnableCheckForUpdate";
+        public static string AlwaysEnableMultiUserMode = "AlwaysEnableMultiUserMode";
+        public static string StatusTrue = "true";
+        public static string StatusFalse = "false";
+
+        // File dialogs and the settings archive (the app folder's settings group).
+        public static string EXCEL_FILTER = "Excel Files|*.xlsx;*.xls;*.csv;*.txt;*.iif;*.ods;*.qbo;*.qfx;*.mdb";
+        public static string XMLFilter = "XML Files (*.xml)|*.xml";
+        public static string TXTFilter = "Text Files (*.txt)|*.txt";
+        public static string QBOnlyFilter = "Company Files (*.qbw)|*.qbw";
+        public static string ZIPExt = ".zip";
+        public static string ZIPFilter = "Zip Files (*.zip)|*.zip";
+        public static string SettingsArchiveName = "Settings.zip";
+        public static string UserConfiguration = "";
+
+        // The view models' filters and lookups.
+        public static string[] ReferenceNosSplitIndicatorArray = { "\t", "\n", " ", "," };
+        public static string DalteRenUserData = "DalteRenUserData";
+
+        /// <summary>The names the filter panel stores its filters under.</summary>
+        public enum FilterEntities
+        {
+            [System.ComponentModel.Description("Active Status")] Item,
+            [System.ComponentModel.Description("Class")] Class,
+            [System.ComponentModel.Description("Amount")] Amount,
+            [System.ComponentModel.Description("Account")] Account,
+            [System.ComponentModel.Description("Customer/Vendor")] CustomerVendor,
+            [System.ComponentModel.Description("Customer")] Customer,
+            [System.ComponentModel.Description("Vendor")] Vendor,
+            [System.ComponentModel.Description("Status")] Paid,
+            [System.ComponentModel.Description("Ref No")] RefNoFrom,
+            [System.ComponentModel.Description("Pending Status")] Pending
+        }
+
         public static class ApplicationPaths
         {
             public static string ApplicationDataPath =
@@ -37,7 +107,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         /// Case-insensitive parse of "&lt;entity&gt;.EntityType". Throws when the looked-up value
         /// is null or is not an EntityType name.
         /// </summary>
-        public static EntityType ConvertToEntity(string entity)
+        public static EntityType ConvertToEntity(this string entity)
         {
             var entityTypeString = WikiManager.GetValue(entity + ".EntityType");
 

@@ -19,6 +19,7 @@ using System.Windows.Data;
 using Telerik.Documents.SpreadsheetStreaming;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace Dalteren.transactions.UI.WinUI.Helpers
 {

@@ -4,6 +4,7 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.Parser;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.StaticData;
@@ -772,8 +773,8 @@ namespace Dalteren.transactions.UI.WinUI.Manager
             {
                 // Only the four sales document types are affected. Lines are only ever unhidden
                 // here, never hidden.
-                if (entityType == EntityType.SalesInvoiceEntity || entityType == EntityType.SalesReceiptEntity
-                    || entityType == EntityType.EstimateEntity || entityType == EntityType.SalesOrderEntity)
+                if (entityType == EntityType.Invoice || entityType == EntityType.SalesReceipt
+                    || entityType == EntityType.Estimate || entityType == EntityType.SalesOrder)
                 {
                     foreach (var config in configs)
                     {

@@ -62,7 +62,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             // replacing any earlier export there.
             var filePath = Path.Combine(this.m_exportDetails.MigrationFolder, string.Format("{0}.csv", this.m_entityType));
 
-            var isWritten = FileExporter.ExportToCSVFile<AccountEntity>(entities, mappingSettings, filePath, isUSFormat: true);
+            var isWritten = FileExporter.ExportToCSVFile<AccountEntity>(entities, mappingSettings, filePath, applyHideExport: true);
 
             return isWritten;
         }

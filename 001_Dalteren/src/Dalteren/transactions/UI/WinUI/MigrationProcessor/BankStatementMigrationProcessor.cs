@@ -43,7 +43,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             // folder.
             var filePath = Path.Combine(this.m_exportDetails.MigrationFolder, string.Format("{0}.csv", this.m_entityType));
 
-            var isWritten = FileExporter.ExportToCSVFile<BankStatementEntity>(entities, mappingSettings, filePath, isUSFormat: true);
+            var isWritten = FileExporter.ExportToCSVFile<BankStatementEntity>(entities, mappingSettings, filePath, applyHideExport: true);
 
             return isWritten;
         }

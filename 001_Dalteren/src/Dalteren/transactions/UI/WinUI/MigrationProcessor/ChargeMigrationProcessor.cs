@@ -1,3 +1,4 @@
+using Dalteren.transactions.UI.WinUI.Helpers;
 using System.Collections.Generic;
 using System.IO;
 

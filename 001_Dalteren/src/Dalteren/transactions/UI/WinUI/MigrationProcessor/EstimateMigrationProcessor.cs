@@ -14,7 +14,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {
     /// <summary>
-    /// Exports estimates changed within the chosen date range to tblEstimate.csv in the migration
+    /// Exports estimates changed within the chosen date range to Estimate.csv in the migration
     /// folder.
     /// </summary>
     public class EstimateMigrationProcessor : MigrationProcessor
@@ -47,9 +47,9 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             MappingConfig config = GetMappingConfig();
             // The file name comes from the entity type, so the estimate type gives
-            // tblEstimate.csv.
+            // Estimate.csv.
             return FileExporter.ExportToCSVFile<EstimateEntity>(entities, config,
-                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("{0}.csv", m_entityType)),
                 true
             );
         }

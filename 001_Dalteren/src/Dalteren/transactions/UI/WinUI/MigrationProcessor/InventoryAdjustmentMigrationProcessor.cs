@@ -15,7 +15,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {
     /// <summary>
     /// Exports inventory adjustments changed within the chosen date range to
-    /// tblInventoryAdjustment.csv.
+    /// InventoryAdjustment.csv.
     /// </summary>
     public class InventoryAdjustmentMigrationProcessor : MigrationProcessor
     {
@@ -46,9 +46,9 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         protected override bool WriteIntoFile(List<Dalteren.Mapping.PRIVERIOEntity> entities)
         {
             MappingConfig config = GetMappingConfig();
-            // Writes to tblInventoryAdjustment.csv, named from the entity type.
+            // Writes to InventoryAdjustment.csv, named from the entity type.
             return FileExporter.ExportToCSVFile<InventoryAdjustmentEntity>(entities, config,
-                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("{0}.csv", m_entityType)),
                 true
             );
         }

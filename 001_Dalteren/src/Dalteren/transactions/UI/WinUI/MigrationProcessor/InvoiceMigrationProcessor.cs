@@ -15,7 +15,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {
     /// <summary>
-    /// Exports invoices changed within the chosen date range to tblInvoice.csv, filling in missing
+    /// Exports invoices changed within the chosen date range to Invoice.csv, filling in missing
     /// invoice numbers first.
     /// </summary>
     public class InvoiceMigrationProcessor : MigrationProcessor
@@ -64,13 +64,13 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         }
 
         /// <summary>
-        /// Writes to tblInvoice.csv, named from the entity type.
+        /// Writes to Invoice.csv, named from the entity type.
         /// </summary>
         protected override bool WriteIntoFile(List<Dalteren.Mapping.PRIVERIOEntity> entities)
         {
             MappingConfig config = GetMappingConfig();
             return FileExporter.ExportToCSVFile<InvoiceEntity>(entities, config,
-                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("{0}.csv", m_entityType)),
                 true
             );
         }

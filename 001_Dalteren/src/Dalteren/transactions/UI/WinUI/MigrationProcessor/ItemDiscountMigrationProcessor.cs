@@ -14,7 +14,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {
     /// <summary>
-    /// Exports every discount item to tblItemDiscount.csv, with no date limit.
+    /// Exports every discount item to ItemDiscount.csv, with no date limit.
     /// </summary>
     public class ItemDiscountMigrationProcessor : MigrationProcessor
     {
@@ -44,9 +44,9 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         protected override bool WriteIntoFile(List<Dalteren.Mapping.PRIVERIOEntity> entities)
         {
             MappingConfig config = GetMappingConfig();
-            // The file name follows the entity type, giving tblItemDiscount.csv.
+            // The file name follows the entity type, giving ItemDiscount.csv.
             return FileExporter.ExportToCSVFile<ItemDiscountEntity>(entities, config,
-                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("{0}.csv", m_entityType)),
                 true
             );
         }

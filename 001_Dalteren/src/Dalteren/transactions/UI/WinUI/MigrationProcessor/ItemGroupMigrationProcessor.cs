@@ -14,7 +14,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {
     /// <summary>
-    /// Exports every group item to tblItemGroup.csv, with no date limit.
+    /// Exports every group item to ItemGroup.csv, with no date limit.
     /// </summary>
     public class ItemGroupMigrationProcessor : MigrationProcessor
     {
@@ -43,9 +43,9 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         protected override bool WriteIntoFile(List<Dalteren.Mapping.PRIVERIOEntity> entities)
         {
             MappingConfig config = GetMappingConfig();
-            // The file name follows the entity type, giving tblItemGroup.csv.
+            // The file name follows the entity type, giving ItemGroup.csv.
             return FileExporter.ExportToCSVFile<ItemGroupEntity>(entities, config,
-                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("{0}.csv", m_entityType)),
                 true
             );
         }

@@ -15,7 +15,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {
     /// <summary>
-    /// Exports every inventory assembly item to tblItemInventoryAssembly.csv with its quantity
+    /// Exports every inventory assembly item to ItemInventoryAssembly.csv with its quantity
     /// fields cleared.
     /// </summary>
     public class ItemInventoryAssemblyMigrationProcessor : MigrationProcessor
@@ -63,7 +63,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             MappingConfig config = GetMappingConfig();
             return FileExporter.ExportToCSVFile<ItemAssemblyEntity>(entities, config,
-                Path.Combine(m_exportDetails.MigrationFolder, String.Format("tbl{0}.csv", m_entityType)),
+                Path.Combine(m_exportDetails.MigrationFolder, String.Format("{0}.csv", m_entityType)),
                 true
             );
         }

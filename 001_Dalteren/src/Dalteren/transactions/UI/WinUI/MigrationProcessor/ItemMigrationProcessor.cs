@@ -1,3 +1,4 @@
+using Dalteren.transactions.UI.WinUI.Helpers;
 using ExportService.Filters;
 using ExportService.Manager;
 using Dalteren.PRIVERIO;
@@ -93,7 +94,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         protected override bool WriteIntoFile(List<PRIVERIOEntity> entities)
         {
             var config = GetMappingConfig();
-            return FileExporter.ExportToCSVFile<ItemEntity>(entities, config, IOPath.Combine(m_exportDetails.MigrationFolder, string.Format(AppConstants.MIGRATION_FILE_FORMAT, m_entityType)));
+            return FileExporter.ExportToCSVFile<ItemEntity>(entities, config, IOPath.Combine(m_exportDetails.MigrationFolder, string.Format(AppConstants.MIGRATION_FILE_FORMAT, m_entityType)), true);
         }
     }
 }

@@ -5,6 +5,7 @@ using Dalteren.Mapping;
 using DalteRen.ExternalStore.Executor;
 using System.Collections.Generic;
 using Dalteren.transactions.UI.WinUI.ViewModel;
+using Dalteren.transactions.UI.WinUI.Helpers;
 using IOPath = System.IO.Path;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
@@ -37,7 +38,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         protected override bool WriteIntoFile(List<PRIVERIOEntity> entities)
         {
             var config = GetMappingConfig();
-            return FileExporter.ExportToCSVFile<ItemReceiptEntity>(entities, config, IOPath.Combine(m_exportDetails.MigrationFolder, string.Format(AppConstants.MIGRATION_FILE_FORMAT, m_entityType)));
+            return FileExporter.ExportToCSVFile<ItemReceiptEntity>(entities, config, IOPath.Combine(m_exportDetails.MigrationFolder, string.Format(AppConstants.MIGRATION_FILE_FORMAT, m_entityType)), true);
         }
     }
 }

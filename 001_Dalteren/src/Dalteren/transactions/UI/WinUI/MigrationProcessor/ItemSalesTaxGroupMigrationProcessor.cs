@@ -6,6 +6,7 @@ using DalteRen.ExternalStore.Executor;
 using System;
 using System.Collections.Generic;
 using Dalteren.transactions.UI.WinUI.ViewModel;
+using Dalteren.transactions.UI.WinUI.Helpers;
 using IOPath = System.IO.Path;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
@@ -36,7 +37,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         protected override bool WriteIntoFile(List<PRIVERIOEntity> entities)
         {
             var config = GetMappingConfig();
-            return FileExporter.ExportToCSVFile<ItemSalesTaxGroupEntity>(entities, config, IOPath.Combine(m_exportDetails.MigrationFolder, string.Format(AppConstants.MIGRATION_FILE_FORMAT, m_entityType)));
+            return FileExporter.ExportToCSVFile<ItemSalesTaxGroupEntity>(entities, config, IOPath.Combine(m_exportDetails.MigrationFolder, string.Format(AppConstants.MIGRATION_FILE_FORMAT, m_entityType)), true);
         }
     }
 }

@@ -12,7 +12,7 @@ using DalteRen.ExternalStore.Executor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static DalteRen.Common.Constants;
+using static Dalteren.Common.Constants;
 
 namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 {
@@ -93,7 +93,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         /// </summary>
         void HandleNotification(object sender, JobEventArgs e)
         {
-            if (e.Status == AppContants.JOB_STATUS_COMPLETED)
+            if (e.Status == AppConstants.JOB_STATUS_COMPLETED)
             {
                 try
                 {
@@ -181,7 +181,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             bool isConnected = false;
             try
             {
-                string status = AppContants.QB_OPENED;
+                string status = AppConstants.QB_OPENED;
                 if (QBSessionManager.ConnectedCompanyFile() == null)
                 {
                     // Closes first so a stale session is cleared before opening a new one.
@@ -190,10 +190,10 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 }
                 else
                 {
-                    status = AppContants.QB_CONNECTED;
+                    status = AppConstants.QB_CONNECTED;
                 }
 
-                if (status == AppContants.QB_CONNECTED)
+                if (status == AppConstants.QB_CONNECTED)
                 {
                     var info = QBCompanyService.FetchCompanyDetails();
                     isConnected = info != null;

@@ -53,7 +53,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             {
                 FileExporter.ExportToCSVFile<CreditCardCreditEntity>(entitiesPerFile,
                                                                       mappingConfig,
-                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)));
+                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)), true);
             });
 
             // The result is always true; any failure to write comes through as an exception.

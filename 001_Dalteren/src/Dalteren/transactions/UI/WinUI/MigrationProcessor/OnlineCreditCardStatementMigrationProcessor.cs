@@ -53,7 +53,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             {
                 FileExporter.ExportToCSVFile<CreditCardStatementEntity>(entitiesPerFile,
                                                                       mappingConfig,
-                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)));
+                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)), true);
             });
 
             // Success is reported even when there are no chunks to write.

@@ -50,7 +50,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             // This takes the first default journal entry mapping for the session's country. If
             // there is none, mappingConfig is null.
-            var mappingConfig = MappingFactory.GetMigrationQBODefaultMapping(QBSessionManager.Country, EntityType.JournalEntry).FirstOrDefault();
+            var mappingConfig = MappingFactory.GetMigrationQBODefaultMapping(QBSessionManager.Country, EntityType.JournalEntry, null).FirstOrDefault();
             var fileCount = 0;
             // Files are named CustomTxnDetail-N.csv, even though each row is written as a
             // JournalEntryEntity.
@@ -58,7 +58,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             {
                 FileExporter.ExportToCSVFile<JournalEntryEntity>(entitiesPerFile,
                                                                       mappingConfig,
-                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)));
+                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)), true);
             });
             return true;
         }

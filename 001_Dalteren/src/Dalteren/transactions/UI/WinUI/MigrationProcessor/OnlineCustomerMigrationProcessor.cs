@@ -83,7 +83,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             {
                 FileExporter.ExportToCSVFile<CustomerEntity>(entitiesPerFile,
                                                                       mappingConfig,
-                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)));
+                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)), true);
             });
 
             return true;

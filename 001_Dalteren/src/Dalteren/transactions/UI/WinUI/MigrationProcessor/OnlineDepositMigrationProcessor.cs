@@ -52,7 +52,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             {
                 FileExporter.ExportToCSVFile<DepositEntity>(entitiesPerFile,
                                                                       mappingConfig,
-                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)));
+                                                                      Path.Combine(m_exportDetails.MigrationFolder, String.Format(@"{0}-{1}.csv", m_entityType, fileCount++)), true);
             });
 
             // This always returns true; errors while writing come through as exceptions.

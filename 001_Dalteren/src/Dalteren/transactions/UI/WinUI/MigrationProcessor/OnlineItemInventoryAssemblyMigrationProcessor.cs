@@ -54,7 +54,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             // Exported_ItemInventoryAssembly_0.csv and _1.csv.
             Split(entities).ForEach(entitiesPerFile =>
             {
-                FileExporter.ExportToCSVFile<ItemAssemblyEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)));
+                FileExporter.ExportToCSVFile<ItemAssemblyEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)), true);
             });
             return true;
         }

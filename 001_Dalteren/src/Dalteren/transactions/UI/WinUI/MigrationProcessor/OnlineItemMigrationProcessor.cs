@@ -73,8 +73,8 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             list.ForEach(x =>
             {
                 // Every type other than NonInventoryParts becomes Service.
-                if (x.ItemType != ItemType.NonInventoryParts)
-                    x.ItemType = ItemType.Service;
+                if (x.ItemType != "NonInventoryParts")
+                    x.ItemType = ItemType.Service.ToString();
             });
             return list.Cast<PRIVERIOEntity>().ToList();
         }
@@ -110,10 +110,10 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 {
                     // Uses the first default ItemInventory mapping for the session country;
                     // FirstOrDefault gives null if none exists.
-                    var mappingConfig = Mapping.MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, EntityType.ItemInventory).FirstOrDefault();
+                    var mappingConfig = Mapping.MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, EntityType.ItemInventory, null).FirstOrDefault();
 
                     //Do the Inventory Item export here.
-                    FileExporter.ExportToCSVFile<ItemEntity>(inventoryItems.Cast<PRIVERIOEntity>().ToList(), mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, "ItemInventory.csv"));
+                    FileExporter.ExportToCSVFile<ItemEntity>(inventoryItems.Cast<PRIVERIOEntity>().ToList(), mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, "ItemInventory.csv"), true);
                 }
             }
         }
@@ -129,7 +129,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             int fileCount = 0;
             Split(entities).ForEach(entitiesPerFile =>
             {
-                FileExporter.ExportToCSVFile<ItemEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)));
+                FileExporter.ExportToCSVFile<ItemEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)), true);
             });
             return true;
         }

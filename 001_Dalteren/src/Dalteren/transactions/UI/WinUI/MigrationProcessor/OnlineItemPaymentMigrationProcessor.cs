@@ -40,7 +40,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             // Each chunk from Split gets its own file, numbered from 0 by fileCount++.
             Split(entities).ForEach(entitiesPerFile =>
             {
-                FileExporter.ExportToCSVFile<ItemPaymentEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)));
+                FileExporter.ExportToCSVFile<ItemPaymentEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)), true);
 
             });
             return true;

@@ -76,7 +76,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             Split(entities).ForEach(entitiesPerFile =>
             {
                 // The mapping is that of the ItemReceipt entity type, applied to BillEntity rows.
-                FileExporter.ExportToCSVFile<BillEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)));
+                FileExporter.ExportToCSVFile<BillEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format("Exported_{0}_{1}.csv", m_entityType, fileCount++)), true);
             });
             return true;
         }

@@ -1,3 +1,4 @@
+using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.PRIVERIO;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using Dalteren.Mapping;
@@ -49,7 +50,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             // batch order; an empty list writes no file.
             Split(entities).ForEach(entitiesPerFile =>
             {
-                FileExporter.ExportToCSVFile<ItemSalesTaxGroupEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format(Constants.EntityFileNamePattern, m_entityType, fileCount++)));
+                FileExporter.ExportToCSVFile<ItemSalesTaxGroupEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format(Constants.EntityFileNamePattern, m_entityType, fileCount++)), true);
             });
             return true;
         }

@@ -1,3 +1,4 @@
+using Dalteren.transactions.UI.WinUI.Helpers;
 using Dalteren.PRIVERIO;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using Dalteren.Mapping;
@@ -46,7 +47,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             // and true is still returned.
             Split(entities).ForEach(entitiesPerFile =>
             {
-                FileExporter.ExportToCSVFile<ItemSalesTaxEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format(Constants.EntityFileNamePattern, m_entityType, fileCount++)));
+                FileExporter.ExportToCSVFile<ItemSalesTaxEntity>(entitiesPerFile, mappingConfig, Path.Combine(m_exportDetails.MigrationFolder, string.Format(Constants.EntityFileNamePattern, m_entityType, fileCount++)), true);
             });
             return true;
         }

@@ -21,7 +21,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             // Takes the first default mapping for the session's country and this entity type; null
             // if none is defined.
-            return MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, m_entityType).FirstOrDefault();
+            return MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, m_entityType, null).FirstOrDefault();
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             // Filtering applies only for the open purchase order choice; any other choice returns
             // the list as given, null included.
-            if (m_exportDetails.EntityDetail.Name == AppContants.OPEN_PURCHASE_ORDER)
+            if (m_exportDetails.EntityDetail.Name == AppConstants.OPEN_PURCHASE_ORDER)
             {
                 if (entities == null)
                 {

@@ -1,6 +1,7 @@
 namespace Dalteren.transactions.UI.WinUI.Models {
 	public enum MappingDisplayMode {
 		Import,
-		Export
+		Export,
+		Mapping
 	}
 }

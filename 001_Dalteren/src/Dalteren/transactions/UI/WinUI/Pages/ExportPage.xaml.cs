@@ -99,7 +99,7 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                             // Sets the QuickBooks link.
                             Application.Current.Dispatcher.Invoke(new Action(
                                 () => this.QuickBooksLinkColumn.IsVisible = 
-                                    EntityMetaData.GetEntityType(entityType) == PRIVERIOEntityTypes.Account));
+                                    EntityMetaData.GetEntityType(entityType) == EntityType.Account.ToString()));
                         },
                         // Populate mapped rows
                         () => 
@@ -158,7 +158,7 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                         // Sets the QuickBooks link.
                         Application.Current.Dispatcher.Invoke(new Action(
                             () => this.QuickBooksLinkColumn.IsVisible =
-                                EntityMetaData.GetEntityType(entityType) == PRIVERIOEntityTypes.Account));
+                                EntityMetaData.GetEntityType(entityType) == EntityType.Account.ToString()));
                     }
 
                     // Records this source system so that the next template change is compared with

@@ -1,3 +1,4 @@
+using Dalteren.transactions.UI.WinUI.Helpers;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -5,6 +6,7 @@ using System.Linq;
 using Microsoft.Win32;
 using Dalteren.transactions.UI.WinUI.Models;
 using ST = Dalteren.transactions.UI.WinUI.StaticData;
+using static Dalteren.transactions.UI.WinUI.Helpers.Constants;
 
 namespace Dalteren.transactions.UI.WinUI.StaticData
 {

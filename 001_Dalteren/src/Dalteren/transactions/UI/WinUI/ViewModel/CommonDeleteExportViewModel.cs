@@ -8,6 +8,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using QBService;
 using Dalteren.PRIVERIO;
 using PRIVERIO.Job;

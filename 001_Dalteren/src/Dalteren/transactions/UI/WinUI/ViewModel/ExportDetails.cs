@@ -15,5 +15,6 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         public string MigrationFolder { get; set; }
         public AutoResetEvent AutoEvent { get; set; }
         public bool IsTrialBalanceFromTheStart { get; set; }
+        public string AccountingReportBasis { get; set; }
     }
 }

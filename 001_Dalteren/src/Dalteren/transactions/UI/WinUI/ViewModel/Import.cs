@@ -109,7 +109,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             List<FileData> fileData = new List<FileData>();
             FileParserRequest fileParserRequest = new FileParserRequest();
             fileParserRequest.Path = filePath;
-            ParserReader parser = FileParserFactory.GetParser(fileParserRequest);
+            IFileParser parser = FileParserFactory.GetParser(fileParserRequest);
             foreach (FileData result in parser.GetSheets(fileParserRequest))
             {
                 fileData.Add(result);
@@ -431,6 +431,15 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             }
         }
 
+        /// <summary>The console importer's start: the caller has already read and mapped the rows.</summary>
+        public Import() { }
+
+        public ImportJob SendtoQB(List<PRIVERIOEntity> selectedRows, string entityName, MappingConfig mappingConfig, string filePath, FileData sheet, ImportSetting importSetting)
+        {
+            m_entityName = entityName; m_mappingConfig = mappingConfig; m_filePath = filePath; m_sheet = sheet; m_importSetting = importSetting;
+            return SendtoQB(selectedRows);
+        }
+
         public ImportJob SendtoQB(List<PRIVERIOEntity> selectedRows)
         {
             m_selectedFileData = selectedRows;
@@ -466,13 +475,13 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         private JobContext InitJobContext(ImportSetting importSetting, bool debugEnabled)
         {
             JobContext jobContext = new JobContext();
-            jobContext.LogLevel = debugEnabled == true ? LogLevel.DEBUG : LogLevel.INFO;
+            jobContext.LogLevel = debugEnabled == true ? LogLevel.Debug : LogLevel.Info;
             // Placeholder entity; the caller replaces it with the mapping's entity.
             jobContext.Entity = EntityType.Invoice;
             jobContext.ImportSetting = importSetting;
-            if (m_mappingConfig != null && m_mappingConfig.SourceSystem == TransactionUIConstants.SOURCE_SYSTEM_SYNCHRONY)
+            if (m_mappingConfig != null && m_mappingConfig.SourceSystem == MappingSourceSystem.Xero)
             {
-                jobContext.SourceSystem = TransactionUIConstants.SOURCE_SYSTEM_SYNCHRONY;
+                jobContext.SourceSystem = MappingSourceSystem.Xero;
             }
             return jobContext;
         }

@@ -152,7 +152,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
                     if (schedule.Frequency == "Interval")
                     {
-                        schedule.Summary = string.Format("Execute every {0} {1}");
+                        schedule.Summary = string.Format("Execute every {0} {1}", schedule.CronExpression, schedule.Frequency);
                     }
                     else if (schedule.Frequency == "Advanced")
                     {
@@ -298,13 +298,13 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 StopSchedules();
                 IsStopSchedules = false;
                 SetBusy(false);
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<MainViewModel>().NotifyUser(Resources.SchedulesStopped);
+                CommonServiceLocator.ServiceLocator.Current.GetInstance<MainViewModel>().NotifyUser(Resources.SchedulesStopped);
             }
             else
             {
                 StartSchedules();
                 IsStopSchedules = true;
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<MainViewModel>().NotifyUser(Resources.ScheduleStarted);
+                CommonServiceLocator.ServiceLocator.Current.GetInstance<MainViewModel>().NotifyUser(Resources.ScheduleStarted);
             }
         }
 

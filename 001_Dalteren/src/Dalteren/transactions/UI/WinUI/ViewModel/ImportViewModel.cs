@@ -20,6 +20,7 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.Parser;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.StaticData;
@@ -932,7 +933,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 // real entity type.
                 jobContext.Entity = entityType;
                 bool debugEnabled = ServiceLocator.Current.GetInstance<MainViewModel>().DebugEnabled;
-                jobContext.LogLevel = debugEnabled ? LogLevel.DEBUG : LogLevel.INFO;
+                jobContext.LogLevel = debugEnabled ? LogLevel.Debug : LogLevel.Info;
 
                 // Only rows the user ticked are sent, ordered by their numeric row number, so "10"
                 // comes after "9". Every RowNumber must parse as an int.

@@ -402,7 +402,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             {
                 // Only pull jobs add a log file; every other action sends the four base files
                 // alone.
-                case SyncAction.Pull:
+                case HistoryAction.IMPORT:
                     string logPath = ServiceFactory.FilePersistenceService.GetSystemFilePath(ApplicationConstant.Logs, jobId, ApplicationConstant.LogFileExtention);
                     fileInformations.Add(new FileInformation()
                     {

@@ -5,6 +5,7 @@ using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;
 using Dalteren.transactions.UI.WinUI.StaticData;

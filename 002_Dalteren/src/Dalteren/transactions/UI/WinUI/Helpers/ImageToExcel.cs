@@ -4,6 +4,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
     using System.Diagnostics;
     using System.IO;
     using Microsoft.Win32;
+    using Properties;
 
     public class ImageToExcel
     {

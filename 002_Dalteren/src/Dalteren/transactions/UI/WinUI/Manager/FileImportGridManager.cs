@@ -464,7 +464,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
 
                 // Picks the duplicate text once per job, since the entity type is the same for
                 // every row.
-                var DuplicateMessage = EntityMetaData.GetEntityType(job.EntityType) == EntityType.Transaction ? Resources.DuplicateReferenceTransaction : Resources.DuplicateReferenceList;
+                var DuplicateMessage = EntityMetaData.GetEntityType(job.EntityType) == "Non-Name" ? Resources.DuplicateReferenceTransaction : Resources.DuplicateReferenceList;
                 for (int i = 0; i < this.model.SelectedFileData.Count; i++)
                 {
                     var gridLine = this.model.SelectedFileData[i];

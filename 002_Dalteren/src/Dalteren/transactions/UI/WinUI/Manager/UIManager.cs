@@ -214,7 +214,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void ShowPopupAlert(string header, string content, Action action) =>
+        public static void ShowPopupAlert(string header, string content, Action action = null) =>
             ShowPopupAlert(header, content, action, Application.Current.MainWindow);
         
 

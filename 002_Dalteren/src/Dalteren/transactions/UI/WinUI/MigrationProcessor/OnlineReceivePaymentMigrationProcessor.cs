@@ -68,7 +68,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             Split(entities).ForEach(entitiesPerFile =>
             {
                 FileExporter.ExportToCSVFile<ReceivePaymentEntity>(entitiesPerFile, mappingConfig, System.IO.Path.Combine(this.m_exportDetails.MigrationFolder, string.Format(@"QuickBooks-Exported-{0}-{1}.csv", this.m_entityType,
-               fileCount++)));
+               fileCount++)), true);
             });
 
             return true;

@@ -119,7 +119,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 }
             }
 
-            var residualMappingConfig = MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, Dalteren.PRIVERIO.EntityType.Invoice).FirstOrDefault();
+            var residualMappingConfig = MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, Dalteren.PRIVERIO.EntityType.Invoice, null).FirstOrDefault();
             // The final true argument is passed through unchanged; its meaning is defined by
             // FileExporter.
             FileExporter.ExportToCSVFile<InvoiceEntity>(residualEntities.Cast<PRIVERIOEntity>().ToList(), residualMappingConfig
@@ -187,7 +187,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 }
             }
 
-            var residualMappingConfig = MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, Dalteren.PRIVERIO.EntityType.Bill).FirstOrDefault();
+            var residualMappingConfig = MappingFactory.GetMigrationQBODefaultMapping(QBService.QBSessionManager.Country, Dalteren.PRIVERIO.EntityType.Bill, null).FirstOrDefault();
             FileExporter.ExportToCSVFile<BillEntity>(residualEntities.Cast<PRIVERIOEntity>().ToList(), residualMappingConfig
                     , Path.Combine(this.m_exportDetails.MigrationFolder, "Bill_ResidualItems.csv"), true);
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using ImportService;
 using ExportService.Manager;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
@@ -45,7 +46,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
            // VendorCredit-style names like "VehicleMileage_export_0.csv",
            // "VehicleMileage_export_1.csv"; fileCount is captured by the lambda and incremented
            // per group.
-           Split(entities).ForEach(entitiesPerFile => FileExporter.ExportToCSVFile<VehicleMilegeEntity>(entitiesPerFile, mappingConfig, System.IO.Path.Combine(m_exportDetails.MigrationFolder, string.Format(@"{0}_export_{1}.csv", m_entityType, fileCount++))));
+           Split(entities).ForEach(entitiesPerFile => FileExporter.ExportToCSVFile<VehicleMilegeEntity>(entitiesPerFile, mappingConfig, System.IO.Path.Combine(m_exportDetails.MigrationFolder, string.Format(@"{0}_export_{1}.csv", m_entityType, fileCount++)), true));
 
            return true;
        }

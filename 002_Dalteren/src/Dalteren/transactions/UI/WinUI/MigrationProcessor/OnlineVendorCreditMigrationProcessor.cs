@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using ImportService;
 using ExportService.Manager;
 using Dalteren.PRIVERIO;
 using Dalteren.Mapping;
@@ -44,7 +45,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             // Each group from Split goes to its own file, numbered from 0 in order, such as
             // "VendorCredit_export_0.csv" then "VendorCredit_export_1.csv"; the counter advances
             // inside the lambda.
-            Split(entities).ForEach(entitiesPerFile => FileExporter.ExportToCSVFile<VendorCreditEntity>(entitiesPerFile, mappingConfig, System.IO.Path.Combine(m_exportDetails.MigrationFolder, string.Format(@"{0}_export_{1}.csv", m_entityType, fileCount++))));
+            Split(entities).ForEach(entitiesPerFile => FileExporter.ExportToCSVFile<VendorCreditEntity>(entitiesPerFile, mappingConfig, System.IO.Path.Combine(m_exportDetails.MigrationFolder, string.Format(@"{0}_export_{1}.csv", m_entityType, fileCount++)), true));
 
             return true;
         }

@@ -1,4 +1,5 @@
 using System;
+using ImportService;
 using System.Collections.Generic;
 using System.IO;
 using ExportService.Manager;
@@ -40,7 +41,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             int fileCount = 0;
             // One CSV per group from Split, numbered from 0, such as "Vendor_export_0.csv"; the
             // captured counter increments once per group.
-            Split(entities).ForEach(entitiesPerFile => FileExporter.ExportToCSVFile<VendorEntity>(entitiesPerFile, mappingConfig, System.IO.Path.Combine(m_exportDetails.MigrationFolder, string.Format(@"{0}_export_{1}.csv", m_entityType, fileCount++))));
+            Split(entities).ForEach(entitiesPerFile => FileExporter.ExportToCSVFile<VendorEntity>(entitiesPerFile, mappingConfig, System.IO.Path.Combine(m_exportDetails.MigrationFolder, string.Format(@"{0}_export_{1}.csv", m_entityType, fileCount++)), true));
 
             return true;
         }

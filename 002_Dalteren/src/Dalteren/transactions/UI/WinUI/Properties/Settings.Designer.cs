@@ -17,5 +17,16 @@ namespace Dalteren.transactions.UI.WinUI.Properties {
                 return defaultInstance;
             }
         }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8093/pdf2excel")]
+        public string PDF2ExcelURI {
+            get {
+                return ((string)(this["PDF2ExcelURI"]));
+            }
+            set {
+                this["PDF2ExcelURI"] = value;
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Command;
 using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Properties;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -6,6 +6,7 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.Platform;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using System;
@@ -503,7 +504,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 ShowBusy = true;
                 var jobContext = new JobContext();
                 var debugEnabled = ServiceLocator.Current.GetInstance<MainViewModel>().DebugEnabled;
-                jobContext.LogLevel = debugEnabled ? LogLevel.DEBUG : LogLevel.INFO;
+                jobContext.LogLevel = debugEnabled ? LogLevel.Debug : LogLevel.Info;
                 UIManager.MakeCurrentConnectionAlive();
                 // The stored rows of the previous job are deleted in the background. Its id is
                 // captured first because Job is reassigned on the next line.

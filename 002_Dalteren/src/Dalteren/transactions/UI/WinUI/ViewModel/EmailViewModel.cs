@@ -3,7 +3,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     using System;
     using System.Windows;
     using System.Windows.Input;
+    using Controls;
     using GalaSoft.MvvmLight.Command;
+    using Manager;
+    using Properties;
     using Telerik.Windows.Controls;
     using DalteRen.ExternalStore.Manager;
     using DalteRen.ExternalStore.Settings;

@@ -3,7 +3,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Input;
+    using Controls;
     using GalaSoft.MvvmLight.Command;
+    using Mapping;
+    using Properties;
     using Telerik.Windows.Controls;
 
     /// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
+using Dalteren.transactions.UI.WinUI.Properties;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

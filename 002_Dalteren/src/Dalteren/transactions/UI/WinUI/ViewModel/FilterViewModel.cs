@@ -6,6 +6,7 @@ using ExportService.Filters;
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Models;
 using Dalteren.transactions.UI.WinUI.Properties;

@@ -20,8 +20,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Dalteren.Mapping;
+using QBService;
 using Telerik.Windows.Controls;
 using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {
@@ -73,7 +75,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // status.
             var license = ServiceFactory.LicenseService.GetSubscriptionInfo();           
             var status = license.Status;
-            if (status == LicenseStatus.TrialLicense)
+            if (status == LicenseStatus.Trial)
                 ReviewVisibility = System.Windows.Visibility.Visible;
             else
                 ReviewVisibility = System.Windows.Visibility.Collapsed;

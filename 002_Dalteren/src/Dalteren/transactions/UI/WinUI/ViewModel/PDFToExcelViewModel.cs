@@ -10,6 +10,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     using System;
     using System.Windows.Forms;
     using System.Windows;
+    using Properties;
     using Telerik.Windows.Controls;
     #endregion
 

@@ -9,6 +9,7 @@ using GalaSoft.MvvmLight.Command;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using Dalteren.ExternalStore.Executor;
+using DalteRen.ExternalStore.Executor;
 using DalteRen.ExportService.Manager;
 using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.ExternalStore.Scheduler;

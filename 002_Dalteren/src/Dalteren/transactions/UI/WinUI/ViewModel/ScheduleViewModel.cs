@@ -16,7 +16,6 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Windows.Input;
-using Telerik.Windows.Data;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

@@ -67,7 +67,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         /// Runs dowork then completed in order through AsyncManager.Series; null actions are
         /// dropped, and the error callback is empty, so failures are not reported here.
         /// </summary>
-        protected void RunTaskInBackground(Action dowork, Action completed)
+        protected void RunTaskInBackground(Action dowork, Action completed = null)
         {
             List<Action> tasks = new List<Action>();
             if (dowork != null)

@@ -1,0 +1,9 @@
+// Stand-in for Telerik's RadListBox: a WPF ListBox.
+using System.Windows.Controls;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadListBox : ListBox
+    {
+    }
+}

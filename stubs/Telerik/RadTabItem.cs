@@ -1,0 +1,9 @@
+// Stand-in for Telerik's RadTabItem: a WPF TabItem.
+using System.Windows.Controls;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadTabItem : TabItem
+    {
+    }
+}

@@ -1,0 +1,214 @@
+using Dalteren.Common;
+using Dalteren.Mapping;
+using Dalteren.PRIVERIO;
+using LicenseServer;
+using ReportServer;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UpdateServer;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// The desktop jobs behind the licence, update, crash report, mapping and network dialogs,
+    /// through the services their view models call, against the vendor-server stand-ins.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class JobsServicesTests : IDisposable
+    {
+        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-jobs-" + Guid.NewGuid().ToString("N"));
+        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
+
+        public JobsServicesTests()
+        {
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
+            ServiceFactory.AppId = "DalterenTests";
+            ServiceFactory.APP_FOLDER = "Dalteren";
+            ServiceFactory.Init();
+            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
+        }
+
+        public void Dispose()
+        {
+            ServiceFactory.Stop();
+            licenseServer.Dispose();
+            try { Directory.Delete(home, true); }
+            catch (IOException) { }
+        }
+
+        [Fact]
+        public void OnboardingThenAnUploadedLicenceTheServerRefusesStaysInvalidAfterARestart()
+        {
+            // OnboardingViewModel stores the name and e-mail, then validates: no key, still a trial.
+            ServiceFactory.SettingsService.SetProperty("onboardingname", "Ada Lovelace");
+            ServiceFactory.SettingsService.SetProperty("onboardingemailid", "ada@example.org");
+            Assert.Equal(LicenseStatus.Trial, ServiceFactory.LicenseService.ValidateLicense());
+            Assert.Contains("POST /installation", licenseServer.Requests);
+
+            // MainViewModel.OnBrowseCommand: WriteLicense, then ValidateLicense.
+            string licenceFile = Path.Combine(home, "dalteren.lic");
+            File.WriteAllText(licenceFile, "AAAAA-BBBBB-CCCCC-DDDDD\n");
+            Assert.True(ServiceFactory.LicenseService.WriteLicense(licenceFile));
+            Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.ValidateLicense());
+            Assert.False(ServiceFactory.LicenseService.WriteLicense(Path.Combine(home, "missing.lic")));
+
+            // RegistrationModel.Register with another key: refused too, and the status stays.
+            Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.Register("EEEEE-FFFFF-GGGGG-HHHHH"));
+            LicenseService restarted = new LicenseService();
+            restarted.Start();
+            Assert.Equal(LicenseStatus.InvalidLicense, restarted.GetSubscriptionInfo().Status);
+            Assert.False(restarted.GetSubscriptionInfo().IsValid);
+        }
+
+        [Fact]
+        public void CheckNowReportsOnlyALaterVersionFromTheVersionsFile()
+        {
+            LicenseInfo info = ServiceFactory.LicenseService.GetSubscriptionInfo();
+            Version current = Version.Parse(info.Version);
+            Version older = new Version(0, 9, 0, 0), newer = new Version(current.Major + 1, 0, 0, 0), newest = new Version(current.Major + 1, 2, 0, 0);
+            string versions = Path.Combine(home, "versions.txt");
+            File.WriteAllLines(versions, new[]
+            {
+                "DalterenTests\t" + older + "\t2020-01-01\thttp://127.0.0.1/old.exe\tOld",
+                "OtherApp\t" + new Version(current.Major + 5, 0) + "\t2024-01-01\thttp://127.0.0.1/other.exe\tOther app",
+            });
+            using (VersionsUpdateServer server = new VersionsUpdateServer(versions))
+            {
+                ServiceFactory.SettingsService.SetProperty(Settings.UPDATE_SERVER_KEY, server.Url);
+                Assert.Null(ServiceFactory.AppUpdateService.CheckNow());
+
+                File.AppendAllLines(versions, new[]
+                {
+                    "DalterenTests\t" + newer + "\t2024-02-01\thttp://127.0.0.1/new.exe\tFaster import",
+                    "DalterenTests\t" + newest + "\t2024-03-01\thttp://127.0.0.1/newest.exe\tSmaller \"zip\"",
+                });
+                UpdateInfo update = ServiceFactory.AppUpdateService.CheckNow();
+                Assert.Equal(newest.ToString(), update.upgradeEdition);
+                Assert.Equal("http://127.0.0.1/newest.exe", update.downloadurl);
+                Assert.Equal(new[] { "Smaller \"zip\"", "Faster import" }, update.releaseNotes.Select(r => r.description).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ASavedCrashIsPostedToTheReportServerAndThenForgotten()
+        {
+            using (StoringReportServer server = new StoringReportServer(Path.Combine(home, "reports")))
+            {
+                CrashReportService.CrashReportURL = server.Url + "api/services/app/Home/CrashReport";
+                ServiceFactory.CrashReportService.CurrentDomain_UnhandledException(this, new UnhandledExceptionEventArgs(new InvalidOperationException("import crashed at row 7"), false));
+                Assert.True(ServiceFactory.FilePersistenceService.BinaryFileExists("CrashReport", "Dump"));
+
+                ServiceFactory.CrashReportService.Start();
+                Assert.True(WaitFor(() => server.Reports.Count > 0, 30));
+                string report = File.ReadAllText(server.Reports[0]);
+                Assert.StartsWith("/api/services/app/Home/CrashReport", report);
+                Assert.True(report.Contains("import crashed at row 7"), report);
+                Assert.True(WaitFor(() => !ServiceFactory.FilePersistenceService.BinaryFileExists("CrashReport", "Dump"), 10));
+            }
+        }
+
+        [Fact]
+        public void AMappingsZipRoundTripKeepsEveryMapping()
+        {
+            List<MappingConfig> saved = new List<MappingConfig>
+            {
+                NewMapping("Invoices from shop", EntityType.Invoice, "Invoice No"),
+                NewMapping("Invoices from bank", EntityType.Invoice, "Ref"),
+                NewMapping("Customers", EntityType.Customer, "Name"),
+            };
+            CountdownEvent written = new CountdownEvent(saved.Count);
+            saved.ForEach(m => MappingService.CreateOrUpdateMappingConfig(m, () => written.Signal()));
+            Assert.True(written.Wait(10000));
+
+            string zip = Path.Combine(home, "mappings.zip");
+            MappingService.ExportMappings(zip);
+            CountdownEvent deleted = new CountdownEvent(saved.Count);
+            saved.ForEach(m => MappingService.DeleteMappingConfig(m.Entity, m.Name, () => deleted.Signal()));
+            Assert.True(deleted.Wait(10000));
+            Assert.Empty(MappingService.ReadMappingConfigs(EntityType.Invoice));
+
+            MappingService.ImportrMappings(zip);
+            Assert.Equal(new[] { "Invoice No", "Ref" }, MappingService.ReadMappingConfigs(EntityType.Invoice).Select(m => m.Lines[0].FileHeader).OrderBy(h => h));
+            MappingConfig customers = Assert.Single(MappingService.ReadMappingConfigs(EntityType.Customer));
+            Assert.Equal("Customers", customers.Name);
+            Assert.Equal("Name", customers.Lines[0].FileHeader);
+        }
+
+        [Fact]
+        public void TheSavedProxyCarriesTheVendorRequests()
+        {
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            List<string> seen = new List<string>();
+            Thread serve = new Thread(() => AnswerAsProxy(proxy, seen)) { IsBackground = true };
+            serve.Start();
+            try
+            {
+                NetworkSetting setting = new NetworkSetting { ProxyHost = "127.0.0.1", ProxyPort = ((IPEndPoint)proxy.LocalEndpoint).Port.ToString() };
+                // NetworkSettingsViewModel.Persist: checks the proxy, then stores it.
+                Assert.True(ServiceFactory.HttpService.IsProperProxy(setting));
+                ManualResetEventSlim stored = new ManualResetEventSlim();
+                ServiceFactory.FilePersistenceService.AddFile("NetworkSettings", "Proxy.json", setting, stored.Set);
+                Assert.True(stored.Wait(10000));
+
+                ServiceFactory.SettingsService.SetProperty(Settings.UPDATE_SERVER_KEY, "http://updates.dalteren.invalid/");
+                Assert.Null(ServiceFactory.AppUpdateService.CheckNow());
+                lock (seen) Assert.Contains(seen, l => l.StartsWith("GET http://updates.dalteren.invalid/update/check?appId=DalterenTests"));
+            }
+            finally
+            {
+                proxy.Stop();
+            }
+        }
+
+        private static MappingConfig NewMapping(string name, EntityType entity, string header)
+        {
+            MappingConfig config = new MappingConfig(name, MappingType.MULTI_LINE) { Entity = entity };
+            config.Lines = new List<MappingLine> { new MappingLine { Key = "RefNumber", FileHeader = header } };
+            return config;
+        }
+
+        /// <summary>Answers every request with an empty JSON object, keeping each request line.</summary>
+        private static void AnswerAsProxy(TcpListener proxy, List<string> seen)
+        {
+            while (true)
+            {
+                TcpClient client;
+                try { client = proxy.AcceptTcpClient(); }
+                catch (Exception) { return; }
+                using (client)
+                {
+                    NetworkStream stream = client.GetStream();
+                    StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+                    string line = reader.ReadLine();
+                    lock (seen) seen.Add(line);
+                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                    byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: 2\r\nConnection: close\r\n\r\n{}");
+                    stream.Write(answer, 0, answer.Length);
+                }
+            }
+        }
+
+        private static bool WaitFor(Func<bool> condition, int seconds)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds)
+                    return false;
+                Thread.Sleep(100);
+            }
+            return true;
+        }
+    }
+}

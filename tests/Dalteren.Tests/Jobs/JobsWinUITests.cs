@@ -1,0 +1,122 @@
+using Dalteren.Common;
+using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI;
+using Dalteren.transactions.UI.WinUI.Helpers;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
+using Dalteren.transactions.UI.WinUI.Manager;
+using ImportService;
+using ImportService.Helper;
+using LicenseServer;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using PdfConverterServer;
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UpdateServer;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// The desktop jobs whose first step is a WinUI helper or manager: update check, PDF to Excel,
+    /// and the import settings kept through a settings zip.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class JobsWinUITests : IDisposable
+    {
+        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-jobs-ui-" + Guid.NewGuid().ToString("N"));
+        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
+
+        public JobsWinUITests()
+        {
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
+            ServiceFactory.AppId = "DalterenTests";
+            ServiceFactory.APP_FOLDER = "Dalteren";
+            ServiceFactory.Init();
+            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
+        }
+
+        public void Dispose()
+        {
+            ServiceFactory.Stop();
+            licenseServer.Dispose();
+            try { Directory.Delete(home, true); }
+            catch (IOException) { }
+        }
+
+        [Fact]
+        public void TheStartupUpdateCheckRunsUnlessTurnedOffAndAnOlderVersionIsNoUpdate()
+        {
+            string versions = Path.Combine(home, "versions.txt");
+            File.WriteAllText(versions, "DalterenTests\t0.0.1.0\t2020-01-01\thttp://127.0.0.1/old.exe\tOld\n");
+            using (VersionsUpdateServer server = new VersionsUpdateServer(versions))
+            {
+                ServiceFactory.SettingsService.SetProperty(Settings.UPDATE_SERVER_KEY, server.Url);
+                ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_AUTO_CHECK, "false");
+                ExcelTransactionsUpdateManager.Init();
+                Assert.Null(ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
+
+                ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_AUTO_CHECK, "true");
+                ExcelTransactionsUpdateManager.Init();
+                Assert.Equal(DateTime.Today.ToString(GlobalConstants.DATE_FORMAT_DB), ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
+            }
+        }
+
+        [Fact]
+        public void APdfStatementComesBackAsASpreadsheetOfItsTextLines()
+        {
+            using (PdfTextConverterServer server = new PdfTextConverterServer())
+            {
+                // PDFToExcel reads the converter's address from the app's PDF2ExcelURI setting.
+                Type settings = typeof(PDFToExcel).Assembly.GetType("Dalteren.transactions.UI.WinUI.Properties.Settings");
+                settings.GetProperty("PDF2ExcelURI").SetValue(settings.GetProperty("Default").GetValue(null), server.Url);
+                string pdf = Path.Combine(home, "statement.pdf");
+                TablePdf.Write(pdf, new[]
+                {
+                    new[] { "Date", "Description", "Amount" },
+                    new[] { "03/01/2024", "Office rent", "1200.00" },
+                    new[] { "03/02/2024", "Coffee", "4.50" },
+                });
+
+                try { PDFToExcel.ConvertPDFToExcel(pdf, home); }
+                catch (Exception) { } // the result popup needs WPF, which Mono lacks
+
+                using (FileStream stream = File.OpenRead(Path.Combine(home, "statement" + AppConstants.XLS_FILE_EXTENSION)))
+                {
+                    ISheet sheet = new XSSFWorkbook(stream).GetSheetAt(0);
+                    Assert.Equal(2, sheet.LastRowNum);
+                    Assert.Equal(new[] { "03/01/2024", "Office rent", "1200.00" }, sheet.GetRow(1).Cells.Select(c => c.StringCellValue));
+                    Assert.Equal("4.50", sheet.GetRow(2).GetCell(2).StringCellValue);
+                }
+            }
+        }
+
+        [Fact]
+        public void ImportSettingsComeBackFromADownloadedSettingsZip()
+        {
+            ImportSetting setting = ImportConstantHelper.GetUserImportSetting();
+            setting.DateFormat = "";
+            setting.AutoCreatedColumnsSize = 0;
+            ManualResetEventSlim saved = new ManualResetEventSlim();
+            ImportConstantHelper.SaveImportSetting(setting, saved.Set);
+            Assert.True(saved.Wait(10000));
+
+            // MainViewModel.OnDownloadSettings, then OnUploadSettings after the settings changed.
+            string zip = Path.Combine(home, "settings.zip");
+            ServiceFactory.FilePersistenceService.ZipFiles(Constants.UserConfiguration, zip);
+            setting.DateFormat = "dd.MM.yyyy";
+            saved.Reset();
+            ImportConstantHelper.SaveImportSetting(setting, saved.Set);
+            Assert.True(saved.Wait(10000));
+            ServiceFactory.FilePersistenceService.UnZipFiles(Constants.UserConfiguration, zip, true);
+
+            ImportSetting restored = ImportConstantHelper.GetUserImportSetting();
+            Assert.Equal("MM/dd/yyyy", restored.DateFormat);
+            Assert.Equal(20, restored.AutoCreatedColumnsSize);
+        }
+    }
+}
