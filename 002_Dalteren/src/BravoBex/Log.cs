@@ -147,6 +147,8 @@ namespace BravoBex
         public void WriteLog(string logMessage)
         {
             string line1 = string.Format(Constants.MESSAGE_LOG_FORMAT, DateTime.Now.ToString(), logMessage);
+            // The console shows what the log gets, so a run that stops tells why.
+            Console.WriteLine(logMessage);
             // Every message reopens the file in append mode, and FileShare.ReadWrite lets others
             // read the log while it is being written.
             using (FileStream fileStream = new FileStream(m_logFilePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))

@@ -1,6 +1,6 @@
 using log4net;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Converters;
+using BravoBex.Converters;
 using BravoBex.Helpers;
 using BravoBex.Model;
 using System;
@@ -100,8 +100,6 @@ namespace BravoBex
             }
         }
 
-        // The WPF converters are called inside lambdas, so that this method also compiles where WPF
-        // is missing (the console under Mono) for keys that need no converter.
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void GetActualPropertyAndValue(string key, string value, ImportSetting importSetting, Type importSettingType, out string property, out object propertyValue)
         {
@@ -133,7 +131,7 @@ namespace BravoBex
                         // case-sensitive substring test.
                         if (propertyValueContainsTypeEx.Contains(string.Format("<{0}>", value)))
                         {
-                            propertyValue = new Func<object>(() => new DefaultItemTypeConverter().ConvertBack(value, null, null, null))();
+                            propertyValue = new DefaultItemTypeConverter().ConvertBack(value, null, null, null);
                         }
                     }
                     else if (property == "FindTaxCodeByName")
@@ -249,19 +247,19 @@ namespace BravoBex
                         }
                         else if (type == typeof(FindTxnStrategy))
                         {
-                            propertyValue = new Func<object>(() => new FindTxnStrategyConverter().ConvertBack(value, null, null, null))();
+                            propertyValue = new FindTxnStrategyConverter().ConvertBack(value, null, null, null);
                         }
                         else if (type == typeof(InsertStrategy))
                         {
-                            propertyValue = new Func<object>(() => new InsertStrategyConverter().ConvertBack(value, null, null, null))();
+                            propertyValue = new InsertStrategyConverter().ConvertBack(value, null, null, null);
                         }
                         else if (type == typeof(ListInsertStrategy))
                         {
-                            propertyValue = new Func<object>(() => new ListInsertStrategyConverter().ConvertBack(value, null, null, null))();
+                            propertyValue = new ListInsertStrategyConverter().ConvertBack(value, null, null, null);
                         }
                         else if (type == typeof(EntityType))
                         {
-                            propertyValue = new Func<object>(() => new EntityTypeConverter().ConvertBack(value, null, null, null))();
+                            propertyValue = new EntityTypeConverter().ConvertBack(value, null, null, null);
                         }
                         else if (type == typeof(LookUpStrategy))
                         {

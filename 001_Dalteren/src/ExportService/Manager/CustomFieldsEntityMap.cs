@@ -33,7 +33,7 @@ namespace ExportService.Manager
                     var expression =
                         Expression.Lambda<Func<CustomFieldsEntity, object>>(unaryExpression, parameterExpression);
 
-                    Map(expression).Name(line.FileHeader).Index(m_index);
+                    Map(typeof(CustomFieldsEntity), member.Member).Name(line.FileHeader).Index(m_index);
                 }
 
                 // Counts every line, not only custom ones, so the index is the line's position in

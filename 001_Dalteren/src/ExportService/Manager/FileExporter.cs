@@ -130,7 +130,7 @@ namespace ExportService.Manager
                     var ms = new MemoryStream();
                     wb.Write(ms);
                     var file = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-                    ms.WriteTo(file);
+                    file.Write(ms.ToArray(), 0, ms.ToArray().Length);
                     file.Close();
                     ms.Close();
 

@@ -50,7 +50,7 @@ namespace ExportService.Manager
 
                         // Indexes run 0, 1, 2 over exported columns only, so skipped lines leave
                         // no gaps.
-                        Map(expression).Name(line.FileHeader).Index(m_index++);
+                        Map(typeof(T), property).Name(line.FileHeader).Index(m_index++);
                     }
                     else if (line.Key.ToLower().StartsWith("c_"))
                     {
@@ -91,7 +91,7 @@ namespace ExportService.Manager
                         var expression =
                             Expression.Lambda<Func<T, object>>(unaryExpression, parameterExpression);
 
-                        Map(expression).Name(column.Value).Index(m_index++);
+                        Map(typeof(T), property).Name(column.Value).Index(m_index++);
                     }
                 }
             }

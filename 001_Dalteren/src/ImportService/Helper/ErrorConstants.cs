@@ -218,7 +218,11 @@ namespace ImportService.Helper
             { "100020", "Linked charge number is missing." },
             { "100012", "Linked payment not found." },
             { "100013", "Linked payment number is missing." },
-            { IMPORT_CONSTANTS.ERROR_NOT_IN_SYSTEM, "{0} '{1}' is not in the company file." }
+            { IMPORT_CONSTANTS.ERROR_NOT_IN_SYSTEM, "{0} '{1}' is not in the company file." },
+            { "4306", "Customer name is required." },
+            { Dalteren.Common.Constants.DUPLICATE_ENTITY_MSG, " already exists in the company file." },
+            { Dalteren.Common.Constants.NOT_SUPPORTED, " is not supported by this version of the company file." },
+            { Dalteren.Common.Constants.QB_ERROR, "The connection to the company file was closed; the import stopped." }
         };
 
         // Codes the builders report, each with its text in errors above.

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using Dalteren.PRIVERIO;
 
-namespace Dalteren.transactions.UI.WinUI.Converters
+namespace BravoBex.Converters
 {
     /// <summary>
     /// Maps a validation mode named in a settings file back to the enum; only ConvertBack is used.

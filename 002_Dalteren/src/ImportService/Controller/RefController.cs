@@ -358,7 +358,7 @@ namespace ImportService.Controller
             XmlElement entityQueryRq = xmlDoc.CreateElement(tagStart);
 
             // For all these entities use name instead of ListID
-            string refType = EntityMetaData.GetEntityType(entity);
+            string refType = EntityMetaData.GetEntityType(entity) == "Name" ? "EntityFilter" : "NameFilter";
             // This stays true unless every supplied name was rejected by the length rules below.
             var namesCheckPass = true;
 
@@ -458,8 +458,8 @@ namespace ImportService.Controller
             root.AppendChild(entityQueryRq);
 
             // Skip query if no entity filter
-            var queryNodes = xmlDoc.SelectNodes("/QBXML/QBXMLMsgsRq/*");
-            // The query is skipped when fewer than three nodes sit under the message element, or
+            var queryNodes = xmlDoc.SelectNodes("/QBXML/QBXMLMsgsRq/*/*");
+            // The query is skipped when fewer than three nodes sit in the query request, or
             // when the name check failed.
             if (queryNodes.Count < 3 || !namesCheckPass)
                 return;

@@ -266,7 +266,7 @@ namespace Dalteren.ExternalStore.Executor
                 // the folder named by the success constant.
                 folderPath = Path.Combine(m_importSchedule.Folder, (import.ErrorCount > 0) ? Properties.Resources.ERROR_FOLDER_NAME : Constants.MESSAGE_SUCCESS);
                 filePath = Path.Combine(folderPath, file.Name);
-                AddLog(true, filePath, string.Format(Properties.Resources.MESSAGE_SUCCESS_ERROR_COUNT, import.SuccessCount, import.ErrorCount) + string.Join(";", import.AllFileData.Select(r => r.ErrorMessage?.Message + "/" + r.ErrorMessage?.Code)), importJob.JobId);
+                AddLog(true, filePath, string.Format(Properties.Resources.MESSAGE_SUCCESS_ERROR_COUNT, import.SuccessCount, import.ErrorCount), importJob.JobId);
             }
             catch (Exception ex)
             {

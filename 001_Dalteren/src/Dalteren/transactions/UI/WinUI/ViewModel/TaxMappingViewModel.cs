@@ -115,7 +115,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             {
                 // Persistence failure is only logged; the dialog still closes and import
                 // continues.
-                ServiceFactory.FilePersistenceService.AddFile("FileLookupPRIVERIO.json", Constants.DalteRenUserData, FileLookups);
+                ServiceFactory.FilePersistenceService.AddFile("taxlookup", "taxfilelookup", FileLookups);
             }
             catch (Exception ex)
             {

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using BravoBex;
+using BravoBex.Model;
+using Dalteren.Common;
+using Dalteren.Mapping;
+using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.StaticData;
+using LicenseServer;
+using NPOI.XSSF.UserModel;
+using QBService;
+using QBXMLRP2Lib;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// The console importer BravoBex: its path after the licence check, and ConsoleValidator's rules.
+    /// ServiceFactory and QBSessionManager are static, so these tests share one collection.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class BravoBexTests : IDisposable
+    {
+        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-bravobex-" + Guid.NewGuid().ToString("N"));
+        private readonly string companyFile;
+        private readonly string logs;
+        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
+
+        public BravoBexTests()
+        {
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            companyFile = Path.Combine(home, "Company.qbw");
+            Environment.SetEnvironmentVariable("DALTEREN_COMPANY_FILE", companyFile);
+            logs = Path.Combine(home, "logs");
+            QBSessionManager.CloseQBConnection();
+            // As FactoryManager.SetupFactories, with the parsers set up once for all tests.
+            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
+            ServiceFactory.AppId = "DalteRenTransactions_QBD";
+            QBSessionManager.SetAppID(ServiceFactory.AppName);
+            ServiceFactory.APP_FOLDER = "DalteRen_Transactions";
+            ServiceFactory.Init();
+            ProgramStart.InitParsers();
+            StaticDataProvider.Instance.Initialize();
+            ServiceFactory.SettingsService.SetProperty(Dalteren.Common.Settings.LICENSE_SERVER_KEY, licenseServer.Url);
+        }
+
+        public void Dispose()
+        {
+            QBSessionManager.CloseQBConnection();
+            Environment.SetEnvironmentVariable("DALTEREN_COMPANY_FILE", null);
+            ServiceFactory.Stop();
+            licenseServer.Dispose();
+            try { Directory.Delete(home, true); }
+            catch (IOException) { }
+        }
+
+        private string Write(string name, string content)
+        {
+            string file = Path.Combine(home, name);
+            File.WriteAllText(file, content);
+            return file;
+        }
+
+        /// <summary>The items the invoices name, added to the company file through the host stand-in.</summary>
+        private void AddItems(params string[] names)
+        {
+            RequestProcessor2 processor = new RequestProcessor2();
+            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
+            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
+            foreach (string name in names)
+                processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\"><ItemServiceAddRq><ItemServiceAdd><Name>"
+                    + name + "</Name><SalesOrPurchase><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq></QBXMLMsgsRq></QBXML>");
+            processor.EndSession(ticket);
+            processor.CloseConnection();
+        }
+
+        private static object Call(string method, params object[] args)
+        {
+            MethodInfo info = typeof(ConsoleValidator).Assembly.GetType("BravoBex.Program").GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static);
+            return info.Invoke(null, args);
+        }
+
+        /// <summary>The checked arguments with the log path set, as Program.GetCommands prepares them.</summary>
+        private Dictionary<string, string> Commands(string line)
+        {
+            Dictionary<string, string> commands = ArgumentParserService.Parse(new List<string> { "d", "l", "e", "sheetName", "m", "mapping" }, line + " -l " + logs);
+            Log.Instance.GetLogFilePath(commands);
+            return commands;
+        }
+
+        private bool Validate(string line)
+        {
+            Dictionary<string, string> commands = Commands(line);
+            ImportData importData;
+            return ConsoleValidator.ValidateParameters(commands) && ConsoleValidator.ValidateData(commands, out importData);
+        }
+
+        private string LogText()
+        {
+            return File.ReadAllText(Log.Instance.LogFilePath);
+        }
+
+        [Fact]
+        public void ImportsACsvOfInvoicesWithAMappingNameAndASettingsFile()
+        {
+            Assert.True(ConnectionManager.StartQBConnection(null));
+            AddItems("Widget", "Gadget");
+            string csv = Write("invoices.csv", "Invoice No,Customer,Date,Item,Qty,Rate\nINV-1,Acme Corp,01/15/2024,Widget,2,10.50\nINV-2,Beta LLC,01/16/2024,Gadget,1,99.00\n");
+            string settings = Write("settings.json", "AutoCreateItem=false\nInsertStrategy=Unique(Append)\n");
+            object[] args = { new[] { "-o", "import", "-e", "Invoice", "-d", csv, "-m", "NetSuite", "-s", settings, "-l", logs }, null };
+            Assert.True((bool)Call("GetCommands", args), File.Exists(Log.Instance.LogFilePath) ? LogText() : "no log");
+            ImportData importData = (ImportData)args[1];
+            ImportSetting importSetting;
+            Assert.True(BravoBex.Settings.ValidateAndGetImportSettings(importData, out importSetting));
+            Assert.Equal(InsertStrategy.APPEND, importSetting.InsertStrategy);
+
+            List<PRIVERIOEntity> entities = (List<PRIVERIOEntity>)Call("GetPRIVERIOEntities", importData);
+            BravoBex.Import import = new BravoBex.Import();
+            ManualResetEvent done = new ManualResetEvent(false);
+            import.SendtoQB(entities, importData, importSetting);
+            import.ExitEvent += () => done.Set();
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+
+            string company = File.ReadAllText(companyFile);
+            string log = LogText();
+            Assert.True(company.Contains("INV-1") && company.Contains("INV-2"), log);
+            Assert.Contains("INV-1", log);
+            Assert.Contains("INV-2", log);
+        }
+
+        [Fact]
+        public void AMissingMandatoryKeyOrAnUnknownEntityIsRefused()
+        {
+            string csv = Write("a.csv", "Invoice No\n1\n");
+            Assert.False(Validate("-o import -d " + csv + " -m NetSuite"));
+            Assert.Contains("-e is missing", LogText());
+
+            Assert.False(Validate("-o import -e NoSuchThing -d " + csv + " -m NetSuite"));
+            Assert.Contains(ConsoleConstants.InvalidEntity, LogText());
+
+            Assert.False(Validate("-o export -e Invoice -d " + csv + " -m NetSuite"));
+            Assert.Contains(ConsoleConstants.InvalidOperation, LogText());
+        }
+
+        [Fact]
+        public void AWorkbookWithSeveralSheetsNeedsTheSheet()
+        {
+            string mapping = Write("mapping.txt", "Invoice No=Number\n");
+            string book = Path.Combine(home, "book.xlsx");
+            XSSFWorkbook workbook = new XSSFWorkbook();
+            workbook.CreateSheet("Sales").CreateRow(0).CreateCell(0).SetCellValue("Invoice No");
+            workbook.CreateSheet("Other").CreateRow(0).CreateCell(0).SetCellValue("Invoice No");
+            using (FileStream stream = File.Create(book))
+                workbook.Write(stream);
+
+            string line = "-o import -e Invoice -mapping " + mapping + " -d " + book;
+            Assert.False(Validate(line));
+            Assert.Contains("-sheetName is missing", LogText());
+            Assert.False(Validate(line + " -sheetName 3"));
+            Assert.Contains(ConsoleConstants.InvalidSheet, LogText());
+
+            Dictionary<string, string> commands = Commands(line + " -sheetName other");
+            ImportData importData;
+            Assert.True(ConsoleValidator.ValidateData(commands, out importData));
+            Assert.Equal("Other", importData.Sheet.Data);
+            Assert.Equal(mapping, importData.MappingFilePath);
+        }
+
+        [Fact]
+        public void AMappingNameComesBeforeAMappingFileAndEachMustExist()
+        {
+            string csv = Write("b.csv", "Invoice No\n1\n");
+            string mapping = Write("mapping.txt", "Invoice No=Number\n");
+            Assert.False(Validate("-o import -e Invoice -d " + csv));
+            Assert.Contains("-m or -mapping is required", LogText());
+
+            Assert.False(Validate("-o import -e Invoice -d " + csv + " -mapping " + Path.Combine(home, "none.txt")));
+            Assert.Contains("none.txt does not exist", LogText());
+
+            // With both, the name is used: an unknown name fails although the file exists.
+            Assert.False(Validate("-o import -e Invoice -d " + csv + " -m No Such Mapping -mapping " + mapping));
+            Assert.Contains(ConsoleConstants.InvalidMapping, LogText());
+
+            Assert.True(Validate("-o import -e Invoice -d " + csv + " -mapping " + mapping));
+        }
+    }
+}

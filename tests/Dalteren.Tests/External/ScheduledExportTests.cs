@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Dalteren.Common;
+using Dalteren.Mapping;
+using Dalteren.PRIVERIO;
+using DalteRen.ExportService.Manager;
+using DalteRen.ExternalStore.Executor;
+using DalteRen.ExternalStore.Manager;
+using DalteRen.ExternalStore.Settings;
+using ExportService;
+using ExportService.Filters;
+using ExportService.PRIVERIO;
+using QBService;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// A scheduled export of customers, run by the export executors as the Quartz job hands it on,
+    /// delivered to a local folder and to real FTP, SFTP and SMTP servers on 127.0.0.1.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class ScheduledExportTests : ExternalStoreFixture
+    {
+        [Fact]
+        public void ExportToALocalFolder()
+        {
+            string folder = Path.Combine(Work, "local");
+            ExportSchedule schedule = Schedule("Local", folder);
+
+            Export(schedule);
+
+            AssertCustomers(File.ReadAllText(Directory.GetFiles(folder, "Customer_*.csv").Single()));
+            Log log = ExportScheduleManager.Instance.Get(schedule.ReportName).Logs.Last();
+            Assert.Equal(ExportStatus.Exported, log.Status);
+            Assert.True(log.IsLocal);
+        }
+
+        [Fact]
+        public void ExportToSftp()
+        {
+            string key;
+            using (LoopbackServer server = LoopbackServer.Sftp(Path.Combine(Work, "sshd"), out key))
+            {
+                ExternalStoreSettingsManager.SaveSFTPSetting(new SFTPSetting { Host = "127.0.0.1", Port = server.Port.ToString(), Username = Environment.UserName, PrivateKeyFilePath = key });
+                string remote = Path.Combine(Work, "sftp", "exports");
+
+                Export(Schedule("SFTP", remote));
+
+                AssertCustomers(File.ReadAllText(Directory.GetFiles(remote, "Customer_*.csv").Single()));
+            }
+        }
+
+        [Fact]
+        public void ExportToFtp()
+        {
+            string root = Path.Combine(Work, "ftp");
+            Directory.CreateDirectory(Path.Combine(root, "exports"));
+            using (LoopbackServer server = LoopbackServer.Ftp(root, "dalteren", "secret"))
+            {
+                ExternalStoreSettingsManager.SaveFTPSetting(new FTPSetting { Host = "127.0.0.1", Port = server.Port.ToString(), Username = "dalteren", Password = "secret" });
+
+                Export(Schedule("FTP", "exports"));
+
+                AssertCustomers(File.ReadAllText(Directory.GetFiles(Path.Combine(root, "exports"), "Customer_*.csv").Single()));
+            }
+        }
+
+        [Fact]
+        public void ExportAsAnEmailAttachment()
+        {
+            string maildir = Path.Combine(Work, "mail");
+            using (LoopbackServer server = LoopbackServer.Smtp(maildir))
+            {
+                ExternalStoreSettingsManager.SaveEmailSetting(new EmailSetting { SMTPServer = "127.0.0.1", SMTPPort = server.Port.ToString(), Username = "exports@example.com", Password = "secret" });
+                ExportSchedule schedule = Schedule("Email", "accounts@example.com");
+
+                Export(schedule);
+
+                string mail = File.ReadAllText(Directory.GetFiles(Path.Combine(maildir, "new")).Single());
+                Assert.Contains("X-RcptTo: accounts@example.com", mail);
+                Assert.Contains("Subject: Ledgerly Sync Report - " + schedule.ReportName, mail);
+                Match attachment = Regex.Match(mail, @"filename=(Customer_\S+\.csv)\s*\r?\n\r?\n([A-Za-z0-9+/=\r\n]+)", RegexOptions.IgnoreCase);
+                Assert.True(attachment.Success, mail);
+                AssertCustomers(Encoding.UTF8.GetString(Convert.FromBase64String(attachment.Groups[2].Value.Replace("\r", "").Replace("\n", ""))));
+            }
+        }
+
+        [Fact]
+        public void AFailedDeliveryIsRecordedInTheAudit()
+        {
+            ExternalStoreSettingsManager.SaveSFTPSetting(new SFTPSetting { Host = "127.0.0.1", Port = LoopbackServer.FreePort().ToString(), Username = Environment.UserName, Password = "secret" });
+            ExportSchedule schedule = Schedule("SFTP", "/exports");
+
+            List<KeyValuePair<string, bool>> alerts = Export(schedule);
+
+            Log log = ExportScheduleManager.Instance.Get(schedule.ReportName).Logs.Last();
+            Assert.Equal(ExportStatus.Failed, log.Status);
+            Assert.Contains("SFTP", log.Notes);
+            Assert.Contains(alerts, a => !a.Value && a.Key == log.Notes);
+        }
+
+        [Fact]
+        public void ACronScheduleFiresTheExport()
+        {
+            string folder = Path.Combine(Work, "cron");
+            ExportSchedule schedule = Schedule("Local", folder);
+            // A cron expression with a year fires once, two seconds from now.
+            DateTime at = DateTime.Now.AddSeconds(2);
+            schedule.CronExpression = string.Format("{0} {1} {2} {3} {4} ? {5}", at.Second, at.Minute, at.Hour, at.Day, at.Month, at.Year);
+            Dalteren.ExternalStore.Scheduler.Scheduler scheduler = Dalteren.ExternalStore.Scheduler.Scheduler.Instance;
+            ExportActionExecutor executor = ExportActionExecutor.Instance;
+            executor.RunSchedule = true;
+            try
+            {
+                RunQueue(executor.ExecuteExportScheduleQueue, () => executor.RunSchedule = false, h => executor.ScheduleAlerted += h,
+                    () => { scheduler.Init(); scheduler.Add(schedule); scheduler.Start(); }, a => !a.Value);
+            }
+            finally
+            {
+                scheduler.Stop();
+            }
+
+            AssertCustomers(File.ReadAllText(Directory.GetFiles(folder, "Customer_*.csv").Single()));
+        }
+
+        private ExportSchedule Schedule(string mode, string exportTo)
+        {
+            ExportSchedule schedule = new ExportSchedule
+            {
+                ReportName = "Customers " + Guid.NewGuid().ToString("N"),
+                EntityName = "Customer",
+                Template = Template(),
+                Duration = "Range",
+                DateType = "Modified Date",
+                DateFrom = DateTime.Today.AddYears(-1),
+                DateTo = DateTime.Today.AddDays(1),
+                FilterEntityCollection = new ObservableCollection<FilterEntity>(),
+                ExportSettings = new ExportSettings(),
+                CompanyFilePath = QBSessionManager.ConnectedCompanyFile(),
+                ExportMode = mode,
+                ExportTo = exportTo,
+                FileFormat = "CSV",
+                Frequency = "Daily",
+                CronExpression = "0 0 6 * * ?",
+                Enabled = true
+            };
+            ExportScheduleManager.Instance.Create(schedule);
+            return schedule;
+        }
+
+        /// <summary>An export template as the export page saves it: the customer's name and company.</summary>
+        private static string Template()
+        {
+            MappingConfig template = new MappingConfig
+            {
+                Name = "Customers",
+                Entity = EntityType.Customer,
+                Lines = new List<MappingLine>
+                {
+                    new MappingLine("Name", "Customer Name") { Selected = true },
+                    new MappingLine("CompanyName", "Company") { Selected = true }
+                }
+            };
+            ServiceFactory.FilePersistenceService.AddFile(ESConstants.GROUP_EXPORT_TEMPLATE, template.Name, template);
+            return template.Name;
+        }
+
+        /// <summary>Runs the schedule as ExportJob queues it, until its first alert that ends the run.</summary>
+        private static List<KeyValuePair<string, bool>> Export(ExportSchedule schedule)
+        {
+            ExportActionExecutor executor = new ExportActionExecutor();
+            return RunQueue(executor.ExecuteExportScheduleQueue, () => executor.RunSchedule = false, h => executor.ScheduleAlerted += h,
+                () => executor.AddExportScheduleQueue(schedule), a => !a.Value);
+        }
+
+        private static void AssertCustomers(string csv)
+        {
+            Assert.Contains("Alpha Ltd", csv);
+            Assert.Contains("Beta Inc", csv);
+        }
+    }
+}

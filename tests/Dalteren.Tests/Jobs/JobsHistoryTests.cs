@@ -1,0 +1,195 @@
+using Dalteren.Common;
+using Dalteren.Mapping;
+using Dalteren.Parser;
+using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Helpers;
+using Dalteren.transactions.UI.WinUI.Manager;
+using Dalteren.transactions.UI.WinUI.ViewModel;
+using DalteRen.DeleteService;
+using DalteRen.ImportService;
+using DeleteService.PRIVERIO;
+using ImportService.PRIVERIO;
+using LicenseServer;
+using QBService;
+using QBXMLRP2Lib;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// The desktop jobs that rest on the import chain and its history: history list, reopen, undo
+    /// and clear, the UPS Store import, and the error report, through the code their view models call.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class JobsHistoryTests : IDisposable
+    {
+        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-jobs-history-" + Guid.NewGuid().ToString("N"));
+        private readonly string companyFile;
+        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
+
+        public JobsHistoryTests()
+        {
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
+            ServiceFactory.AppId = "DalterenTests";
+            ServiceFactory.APP_FOLDER = "Dalteren";
+            ServiceFactory.Init();
+            ProgramStart.InitParsers();
+            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
+            companyFile = Path.Combine(home, "Company.qbw");
+            QBSessionManager.CloseQBConnection();
+            QBSessionManager.OpenQBConnection(companyFile);
+            Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq>" +
+                 "<ItemServiceAddRq><ItemServiceAdd><Name>Shipping</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
+        }
+
+        public void Dispose()
+        {
+            QBSessionManager.CloseQBConnection();
+            ServiceFactory.Stop();
+            licenseServer.Dispose();
+            try { Directory.Delete(home, true); }
+            catch (IOException) { }
+        }
+
+        [Fact]
+        public void AnImportIsListedReopenedUndoneThroughTheDeleteJobAndCleared()
+        {
+            MappingConfig mapping = new MappingConfig { Name = "Shop invoices", Entity = EntityType.Invoice, Lines = Lines("Invoice No", "InvoiceDate") };
+            List<PRIVERIOEntity> rows = Read("Invoice No,Customer,Date,Service,Qty,Price\nINV-1,Oak Bakery,01/05/2024,Shipping,2,10\nINV-2,Oak Bakery,01/06/2024,Shipping,1,10\n", mapping);
+            AutoResetEvent done = new AutoResetEvent(false);
+            new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping, EntityName = "Invoice" }, done, new FileData { Data = "invoices" }, Path.Combine(home, "invoices.csv"))
+                .SendtoQB(rows, true, Setting());
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+
+            // HistoryViewModel.LoadData, then OnDetail reopens the run with its rows and mapping.
+            History history = Assert.Single(ServiceFactory.HistoryManager.GetAll());
+            Assert.Equal(HistoryAction.IMPORT, history.Action);
+            List<PRIVERIOEntity> stored = ((IEnumerable)ServiceFactory.HistoryManager.GetHistoryData(history.JobId)).Cast<PRIVERIOEntity>().ToList();
+            Assert.Equal(2, stored.Count(r => r.Success && !string.IsNullOrEmpty(r.Id)));
+            Assert.Equal("Shop invoices", ((MappingConfig)ServiceFactory.HistoryManager.GetHistoryMappingConfig(history.JobId)).Name);
+
+            // ImportViewModel.OnUndoCommand: DeleteViewModel.OnDetail offers the rows that succeeded,
+            // and ProcessDelete hands their ids to the delete job.
+            DeleteJob undo = Deleter.BulkDelete(history.Entity.ConvertToEntity(), stored.Where(r => r.Success).Select(r => r.Id).Distinct().ToArray(), new JobContext());
+            WaitFor(() => undo.ProcessedCount == undo.TotalCount);
+            Assert.Equal(2, undo.SuccessCount);
+            Assert.DoesNotContain("<InvoiceRet>", Host("<InvoiceQueryRq></InvoiceQueryRq>"));
+
+            // HistoryViewModel.OnClear.
+            ServiceFactory.HistoryManager.ClearAll();
+            Assert.Empty(ServiceFactory.HistoryManager.GetAll());
+            WaitFor(() => ServiceFactory.HistoryManager.GetHistoryData(history.JobId) == null); // the files go in the background
+        }
+
+        [Fact]
+        public void AUpsStoreFileIsImportedWithTheFixedUpsMapping()
+        {
+            // UPSStoreViewModel.LoadFileData: the first fixed UPS mapping of the entity, every line
+            // matched to a header of the file (FieldMappingManager.GetCurrentMapping).
+            MappingConfig ups = DefaultMappingManager.GetUPSDefaultMappingWithCustomFields(EntityType.Invoice).First();
+            ups.Lines.ForEach(l => l.Selected = true);
+            List<PRIVERIOEntity> rows = Read("Receipt No,Customer,Date,Service,Qty,Price\nR-100,Oak Bakery,01/05/2024,Shipping,3,10\n", ups);
+
+            // FileImportGridManager.SendtoQB with ImportViewModel.InitJobContext.
+            ImportService.ImportJob job = Importer.BulkImport(rows, new JobContext { Entity = EntityType.Invoice, ImportSetting = Setting() });
+            WaitFor(() => job.ProcessedCount >= job.TotalCount);
+
+            string invoices = Host("<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>");
+            Assert.Contains("<RefNumber>R-100</RefNumber>", invoices);
+            Assert.Contains("<Quantity>3</Quantity>", invoices);
+        }
+
+        [Fact]
+        public void AnErrorReportIsCollectedEncryptedAndZipped()
+        {
+            // SendErrorReportViewModel.WorkOnBackground: CollectData, EncryptData, CompressData.
+            string log = Path.Combine(home, "import.log");
+            File.WriteAllText(log, "row 7 failed");
+            IssueReportingService.CollectData(new List<FileInformation> { new FileInformation { FilePath = log, Type = ApplicationConstant.LogFile } },
+                new History { JobId = "JOB-7", Action = HistoryAction.IMPORT }, new HostInfo());
+            IssueReportingService.EncryptData();
+            string zip = IssueReportingService.CompressData();
+
+            using (Ionic.Zip.ZipFile archive = Ionic.Zip.ZipFile.Read(zip.Replace('\\', '/')))
+            {
+                string[] names = archive.Entries.Select(e => Path.GetFileName(e.FileName)).ToArray();
+                Assert.Contains(UnencryptedFileNames.Key, names);
+                Assert.Contains(UnencryptedFileNames.HistoryFileName + ".aes", names);
+                Assert.Contains(UnencryptedFileNames.HostInfoFileName + ".aes", names); // the system info needs Windows calls
+                MemoryStream history = new MemoryStream();
+                archive.Entries.First(e => e.FileName.EndsWith(UnencryptedFileNames.HistoryFileName + ".aes")).Extract(history);
+                Assert.DoesNotContain("JOB-7", System.Text.Encoding.UTF8.GetString(history.ToArray()));
+            }
+        }
+
+        private static List<MappingLine> Lines(string number, string dateKey)
+        {
+            return new List<MappingLine>
+            {
+                new MappingLine("Number", number) { Selected = true },
+                new MappingLine("Customer", "Customer") { Selected = true },
+                new MappingLine(dateKey, "Date") { Selected = true },
+                new MappingLine("Item", "Service") { Selected = true },
+                new MappingLine("Quantity", "Qty") { Selected = true },
+                new MappingLine("Rate", "Price") { Selected = true },
+            };
+        }
+
+        private List<PRIVERIOEntity> Read(string content, MappingConfig mapping)
+        {
+            string file = Path.Combine(home, "rows-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, content);
+            FileParserRequest request = new FileParserRequest { Path = file };
+            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
+            return MappingService.getEntityList(Setting(), mapping, file, sheet);
+        }
+
+        private static ImportSetting Setting()
+        {
+            return new ImportSetting
+            {
+                DateFormat = "MM/dd/yyyy",
+                ApplyTxnNoFromFile = true,
+                FindTxnStrategy = FindTxnStrategy.BY_REF_NO,
+                InsertStrategy = InsertStrategy.DUPLICATE,
+                ItemLookUpStrategy = LookUpStrategy.FULL_NAME,
+                CustomerLookUpStrategy = LookUpStrategy.FULL_NAME,
+                DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
+                ValidationMode = ValidationMode.ContinueOnError,
+                AutoCreatedColumnsSize = 20
+            };
+        }
+
+        private string Host(string requests)
+        {
+            RequestProcessor2 processor = new RequestProcessor2();
+            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
+            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
+            try
+            {
+                return processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\">"
+                    + requests + "</QBXMLMsgsRq></QBXML>");
+            }
+            finally
+            {
+                processor.EndSession(ticket);
+                processor.CloseConnection();
+            }
+        }
+
+        private static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 600 && !done(); i++)
+                Thread.Sleep(100);
+            Assert.True(done(), "the background job did not finish");
+        }
+    }
+}

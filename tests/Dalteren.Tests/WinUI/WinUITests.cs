@@ -1,0 +1,191 @@
+using Dalteren.Common;
+using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI;
+using Dalteren.transactions.UI.WinUI.Helpers;
+using Dalteren.transactions.UI.WinUI.Manager;
+using Dalteren.transactions.UI.WinUI.MigrationProcessor;
+using Dalteren.transactions.UI.WinUI.StaticData;
+using Dalteren.transactions.UI.WinUI.ViewModel;
+using DalteRen.ExternalStore.Executor;
+using LicenseServer;
+using QBService;
+using QBXMLRP2Lib;
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// Migration and backup through the processors and the Import runner that the migration view
+    /// models call, against the host stand-in's company files; the start-up static data; the licence gate.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class WinUITests : IDisposable
+    {
+        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-winui-" + Guid.NewGuid().ToString("N"));
+        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
+
+        public WinUITests()
+        {
+            log4net.Appender.FileAppender fa = new log4net.Appender.FileAppender { File = "/tmp/mig-log4net.txt", Layout = new log4net.Layout.PatternLayout("%logger %level %message %exception%newline") }; fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa);
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
+            ServiceFactory.AppId = "DalterenTests";
+            ServiceFactory.APP_FOLDER = "Dalteren";
+            ServiceFactory.Init();
+            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
+            ProgramStart.InitParsers();
+            QBSessionManager.CloseQBConnection();
+        }
+
+        public void Dispose()
+        {
+            QBSessionManager.CloseQBConnection();
+            Environment.SetEnvironmentVariable(RequestProcessor2.CompanyFileVariable, null);
+            ServiceFactory.Stop();
+            licenseServer.Dispose();
+            try { Directory.Delete(home, true); }
+            catch (IOException) { }
+        }
+
+        private static string Host(string companyFile, string requests)
+        {
+            RequestProcessor2 processor = new RequestProcessor2();
+            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
+            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
+            try
+            {
+                return processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\">"
+                    + requests + "</QBXMLMsgsRq></QBXML>");
+            }
+            finally
+            {
+                processor.EndSession(ticket);
+                processor.CloseConnection();
+            }
+        }
+
+        /// <summary>The processors reopen the session on the file the stand-in is pointed at, as the app's company session does.</summary>
+        private static void UseCompanyFile(string companyFile)
+        {
+            QBSessionManager.CloseQBConnection();
+            Environment.SetEnvironmentVariable(RequestProcessor2.CompanyFileVariable, companyFile);
+        }
+
+        private static void Within(Action work)
+        {
+            Assert.True(Task.Run(work).Wait(TimeSpan.FromSeconds(120)), "the job did not end");
+        }
+
+        /// <summary>As the view models' OnStartExport: one ExportDetails per entity, sharing the wait handle.</summary>
+        private static ExportDetails Details(string folder, AutoResetEvent autoEvent)
+        {
+            return new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = autoEvent };
+        }
+
+        [Fact]
+        public void MigratesCustomersThenTheirInvoicesFromCompanyFileAToB()
+        {
+            string a = Path.Combine(home, "A.qbw"), b = Path.Combine(home, "B.qbw"), folder = Path.Combine(home, "Migration");
+            Directory.CreateDirectory(folder);
+            Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
+                    "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>" +
+                    "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-05</TxnDate><RefNumber>INV-1</RefNumber>" +
+                    "<InvoiceLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>");
+            AutoResetEvent autoEvent = new AutoResetEvent(false);
+            string[] entities = { "Customer", "Invoice" };
+
+            UseCompanyFile(a);
+            foreach (string name in entities)
+            {
+                Dalteren.transactions.UI.WinUI.MigrationProcessor.MigrationProcessor processor =
+                    MigrationProcessorFactory.GetMigrationProcessor(ESConstants.ConvertToEntity(name), Details(folder, autoEvent));
+                Within(() => processor.Process());
+                Assert.Equal(1, processor.RowCount);
+            }
+
+            // As StartMigration, once the session window (UIManager.StartQBConnection) has opened B:
+            // the file named after each entity type, imported in list order.
+            UseCompanyFile(b);
+            Assert.Equal(Common.Constants.QB_CONN_STATUS_OPEN, QBSessionManager.OpenQBConnection());
+            FileInfo[] files = new DirectoryInfo(folder).GetFiles("*.csv");
+            foreach (string name in entities)
+            {
+                EntityType entityType = ESConstants.ConvertToEntity(name);
+                FileInfo file = files.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f.Name) == entityType.ToString());
+                Assert.NotNull(file);
+                Import import = new Import(name, autoEvent, file);
+                Within(() => import.ImportEntity());
+                File.AppendAllText("/tmp/mig-debug.txt", "DBG " + name + "\n" + File.ReadAllText(file.FullName) + "\n" + string.Join("\n", (import.AllFileData ?? new System.Collections.Generic.List<Dalteren.Mapping.PRIVERIOEntity>()).Select(r => r.GetType().Name + " err=" + r.ErrorMessage?.Message + " code=" + r.ErrorMessage?.Code + " " + Newtonsoft.Json.JsonConvert.SerializeObject(r))) + "\n");
+                Assert.Equal(1, import.SuccessCount);
+                Assert.Equal(0, import.ErrorCount);
+            }
+
+            string customers = Host(b, "<CustomerQueryRq></CustomerQueryRq>");
+            Assert.Contains("<CompanyName>Oak Bakery Ltd</CompanyName>", customers);
+            string invoices = Host(b, "<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>");
+            Assert.Contains("<RefNumber>INV-1</RefNumber>", invoices);
+            Assert.Contains("Oak Bakery", invoices);
+        }
+
+        [Fact]
+        public void BackupWritesACsvPerEntityThatHasRecordsIntoTheChosenFolder()
+        {
+            string a = Path.Combine(home, "A.qbw"), folder = Path.Combine(home, "Backup");
+            Directory.CreateDirectory(folder);
+            Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
+                    "<VendorAddRq><VendorAdd><Name>Mill Co</Name><CompanyName>Mill Company</CompanyName></VendorAdd></VendorAddRq>");
+            AutoResetEvent autoEvent = new AutoResetEvent(false);
+            // The backup's option (GlobalConstants.BACKUP) lists these entities in the online view model.
+            string[] backup =
+            {
+                ESValidConstants.OBJ_ACCOUNT, ESValidConstants.OBJ_XST_CUSTOMER, ESValidConstants.OBJ_XST_VENDOR, ESValidConstants.OBJ_XST_INVOICE,
+                ESValidConstants.OBJ_XST_BILL, ESValidConstants.OBJ_XST_ITEM, ESValidConstants.OBJ_XST_JOURNALENTRY,
+                ESValidConstants.OBJ_XST_BILLPAYMENTCHEQUE, ESValidConstants.OBJ_XST_BILLPAYMENTCREDITCARD, ESValidConstants.OBJ_XST_DEPOSIT
+            };
+
+            UseCompanyFile(a);
+            foreach (string name in backup)
+            {
+                OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(name), Details(folder, autoEvent));
+                Within(() => processor.Process());
+            }
+
+            string[] written = Directory.GetFiles(folder, "*.csv").Select(Path.GetFileName).OrderBy(n => n).ToArray();
+            Assert.Equal(new[] { "Customer-0.csv", "Vendor_export_0.csv" }, written);
+            Assert.Contains("Oak Bakery Ltd", File.ReadAllText(Path.Combine(folder, "Customer-0.csv")));
+            Assert.Contains("Mill Company", File.ReadAllText(Path.Combine(folder, "Vendor_export_0.csv")));
+        }
+
+        [Fact]
+        public void StaticDataInitializesAfterTheServicesAndNamesEveryEntityOfTheLists()
+        {
+            StaticDataProvider.Instance.Initialize();
+
+            Assert.Equal(new[] { "Import", "Export", "Delete" }, StaticDataProvider.Instance.Features.Select(f => f.FeaturePage.ToString()));
+            Assert.Contains(StaticDataProvider.Instance.Entities, e => e.Name == "Invoice");
+            Assert.Equal(EntityType.Customer, "Customer".ConvertToEntity());
+            // Every listed entity resolves to its EntityType, as the import and export pages group them.
+            var mappings = StaticDataProvider.Instance.ExportEntities.ToEntityMapping();
+            Assert.Equal(StaticDataProvider.Instance.ExportEntities.Count, mappings.Count);
+            Assert.True(StaticDataProvider.Instance.UPSEntities.Count > 0);
+            Assert.Equal(11, StaticDataProvider.Instance.Formulas.Count);
+        }
+
+        [Fact]
+        public void IsAllowedLetsTheTrialThroughAndStopsAnExpiredTrial()
+        {
+            Assert.Equal(LicenseStatus.Trial, ServiceFactory.LicenseService.GetSubscriptionInfo().Status);
+            Assert.True(ExcelTransactionsLicenseManager.IsAllowed(JobType.IMPORT));
+
+            ServiceFactory.SettingsService.SetProperty("TrialStart", DateTime.Today.AddDays(-31).ToString("yyyy-MM-dd"));
+            Assert.Equal(LicenseStatus.TrialExpired, ServiceFactory.LicenseService.ValidateLicense());
+            Assert.False(ExcelTransactionsLicenseManager.IsAllowed(JobType.IMPORT));
+        }
+    }
+}
