@@ -1,9 +1,17 @@
 using System;
+using System.IO;
+using System.Reflection;
+using Dalteren.Common;
 using Dalteren.Parser;
+using LicenseServer;
+using QBService;
+using QBXMLRP2Lib;
 using Xunit;
+using Xunit.Sdk;
 
 // The program's services and factories are static: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Dalteren.Tests.LoopbackCrashReports]
 
 namespace Dalteren.Tests
 {
@@ -12,11 +20,96 @@ namespace Dalteren.Tests
     /// </summary>
     internal static class ProgramStart
     {
+        /// <summary>Where crash reports go unless a test starts its own report server: a closed port of this machine.</summary>
+        public const string CrashReportURL = "http://127.0.0.1:9/api/services/app/Home/CrashReport";
+
         private static readonly Lazy<bool> parsers = new Lazy<bool>(() => { FileParserFactory.Init(); return true; });
 
         public static void InitParsers()
         {
             bool done = parsers.Value;
+        }
+    }
+
+    /// <summary>
+    /// Before every test, crash reports are pointed at this machine (the program's default names the
+    /// vendor's host); a test may then point them at its own report server.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly)]
+    internal sealed class LoopbackCrashReportsAttribute : BeforeAfterTestAttribute
+    {
+        public override void Before(MethodInfo methodUnderTest)
+        {
+            CrashReportService.CrashReportURL = ProgramStart.CrashReportURL;
+        }
+    }
+
+    /// <summary>
+    /// The program's services started in a temporary folder, as the app start does, with the licence
+    /// server stand-in. Disposing closes the host session, stops the services and deletes the folder.
+    /// </summary>
+    internal sealed class TestAppFolder : IDisposable
+    {
+        public readonly string Folder;
+        public readonly RefusingLicenseServer LicenseServer = new RefusingLicenseServer();
+
+        /// <param name="name">The start of the folder's name.</param>
+        /// <param name="configHome">Holds the app folder instead of <see cref="Folder"/>, when the app folder must outlive the test.</param>
+        public TestAppFolder(string name, string configHome = null, string appId = "DalterenTests", string appFolder = "Dalteren")
+        {
+            CrashReportService.CrashReportURL = ProgramStart.CrashReportURL;
+            Folder = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome ?? Folder);
+            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
+            ServiceFactory.AppId = appId;
+            ServiceFactory.APP_FOLDER = appFolder;
+            ServiceFactory.Init();
+            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, LicenseServer.Url);
+        }
+
+        /// <summary>Opens the app's host session (QBSessionManager) anew on the company file <paramref name="name"/> in the folder.</summary>
+        public string OpenCompanyFile(string name = "Company.qbw")
+        {
+            string companyFile = Path.Combine(Folder, name);
+            QBSessionManager.CloseQBConnection();
+            Assert.Equal(Constants.QB_CONN_STATUS_OPEN, QBSessionManager.OpenQBConnection(companyFile));
+            return companyFile;
+        }
+
+        /// <summary>Closes the app's host session; the next one the app opens is on the company file, as the app's company session does.</summary>
+        public static void UseCompanyFile(string companyFile)
+        {
+            QBSessionManager.CloseQBConnection();
+            Environment.SetEnvironmentVariable(RequestProcessor2.CompanyFileVariable, companyFile);
+        }
+
+        /// <summary>Sends requests straight to the host stand-in's company file and returns its answer.</summary>
+        public static string Host(string companyFile, string requests)
+        {
+            RequestProcessor2 processor = new RequestProcessor2();
+            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
+            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
+            try
+            {
+                return processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\">"
+                    + requests + "</QBXMLMsgsRq></QBXML>");
+            }
+            finally
+            {
+                processor.EndSession(ticket);
+                processor.CloseConnection();
+            }
+        }
+
+        public void Dispose()
+        {
+            QBSessionManager.CloseQBConnection();
+            Environment.SetEnvironmentVariable(RequestProcessor2.CompanyFileVariable, null);
+            ServiceFactory.Stop();
+            LicenseServer.Dispose();
+            try { Directory.Delete(Folder, true); }
+            catch (IOException) { }
         }
     }
 }

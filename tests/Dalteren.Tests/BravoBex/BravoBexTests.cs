@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using BravoBex;
@@ -9,10 +10,8 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
 using Dalteren.transactions.UI.WinUI.StaticData;
-using LicenseServer;
 using NPOI.XSSF.UserModel;
 using QBService;
-using QBXMLRP2Lib;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -24,43 +23,29 @@ namespace Dalteren.Tests
     [Collection("ServiceFactory")]
     public class BravoBexTests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-bravobex-" + Guid.NewGuid().ToString("N"));
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-bravobex", appId: "DalteRenTransactions_QBD", appFolder: "DalteRen_Transactions");
         private readonly string companyFile;
         private readonly string logs;
-        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
 
         public BravoBexTests()
         {
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            companyFile = Path.Combine(home, "Company.qbw");
-            Environment.SetEnvironmentVariable("DALTEREN_COMPANY_FILE", companyFile);
-            logs = Path.Combine(home, "logs");
-            QBSessionManager.CloseQBConnection();
             // As FactoryManager.SetupFactories, with the parsers set up once for all tests.
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalteRenTransactions_QBD";
             QBSessionManager.SetAppID(ServiceFactory.AppName);
-            ServiceFactory.APP_FOLDER = "DalteRen_Transactions";
-            ServiceFactory.Init();
             ProgramStart.InitParsers();
             StaticDataProvider.Instance.Initialize();
-            ServiceFactory.SettingsService.SetProperty(Dalteren.Common.Settings.LICENSE_SERVER_KEY, licenseServer.Url);
+            companyFile = Path.Combine(app.Folder, "Company.qbw");
+            TestAppFolder.UseCompanyFile(companyFile);
+            logs = Path.Combine(app.Folder, "logs");
         }
 
         public void Dispose()
         {
-            QBSessionManager.CloseQBConnection();
-            Environment.SetEnvironmentVariable("DALTEREN_COMPANY_FILE", null);
-            ServiceFactory.Stop();
-            licenseServer.Dispose();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
+            app.Dispose();
         }
 
         private string Write(string name, string content)
         {
-            string file = Path.Combine(home, name);
+            string file = Path.Combine(app.Folder, name);
             File.WriteAllText(file, content);
             return file;
         }
@@ -68,14 +53,8 @@ namespace Dalteren.Tests
         /// <summary>The items the invoices name, added to the company file through the host stand-in.</summary>
         private void AddItems(params string[] names)
         {
-            RequestProcessor2 processor = new RequestProcessor2();
-            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
-            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
-            foreach (string name in names)
-                processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\"><ItemServiceAddRq><ItemServiceAdd><Name>"
-                    + name + "</Name><SalesOrPurchase><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq></QBXMLMsgsRq></QBXML>");
-            processor.EndSession(ticket);
-            processor.CloseConnection();
+            TestAppFolder.Host(companyFile, string.Concat(names.Select(name => "<ItemServiceAddRq><ItemServiceAdd><Name>"
+                + name + "</Name><SalesOrPurchase><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>")));
         }
 
         private static object Call(string method, params object[] args)
@@ -150,7 +129,7 @@ namespace Dalteren.Tests
         public void AWorkbookWithSeveralSheetsNeedsTheSheet()
         {
             string mapping = Write("mapping.txt", "Invoice No=Number\n");
-            string book = Path.Combine(home, "book.xlsx");
+            string book = Path.Combine(app.Folder, "book.xlsx");
             XSSFWorkbook workbook = new XSSFWorkbook();
             workbook.CreateSheet("Sales").CreateRow(0).CreateCell(0).SetCellValue("Invoice No");
             workbook.CreateSheet("Other").CreateRow(0).CreateCell(0).SetCellValue("Invoice No");
@@ -178,7 +157,7 @@ namespace Dalteren.Tests
             Assert.False(Validate("-o import -e Invoice -d " + csv));
             Assert.Contains("-m or -mapping is required", LogText());
 
-            Assert.False(Validate("-o import -e Invoice -d " + csv + " -mapping " + Path.Combine(home, "none.txt")));
+            Assert.False(Validate("-o import -e Invoice -d " + csv + " -mapping " + Path.Combine(app.Folder, "none.txt")));
             Assert.Contains("none.txt does not exist", LogText());
 
             // With both, the name is used: an unknown name fails although the file exists.

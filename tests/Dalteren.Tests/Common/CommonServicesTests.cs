@@ -1,6 +1,5 @@
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
-using LicenseServer;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -15,32 +14,17 @@ namespace Dalteren.Tests
     [Collection("ServiceFactory")]
     public class CommonServicesTests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-common-" + Guid.NewGuid().ToString("N"));
-        private readonly RefusingLicenseServer server = new RefusingLicenseServer();
-
-        public CommonServicesTests()
-        {
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
-            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, server.Url);
-        }
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-common");
 
         public void Dispose()
         {
-            ServiceFactory.Stop();
-            server.Dispose();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
+            app.Dispose();
         }
 
         [Fact]
         public void InitStartsTheServicesInTheAppFolder()
         {
-            Assert.StartsWith(home, ServiceFactory.AppPath.Replace('\\', '/'));
+            Assert.StartsWith(app.Folder, ServiceFactory.AppPath.Replace('\\', '/'));
             Assert.True(ServiceFactory.SingleInstanceService.IsSingleInstance());
             Assert.NotNull(ServiceFactory.EncryptionService.Encrypt("key"));
             ProgramStart.InitParsers();
@@ -76,14 +60,14 @@ namespace Dalteren.Tests
             Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.Register("ABCDE-FGHIJ-KLMNO-PQRST-UVWXY"));
             Assert.Equal(LicenseStatus.InvalidLicense, changed.Status);
             Assert.False(ServiceFactory.LicenseService.GetSubscriptionInfo().IsValid);
-            Assert.Contains("POST /register", server.Requests);
+            Assert.Contains("POST /register", app.LicenseServer.Requests);
 
             // An uploaded licence file is kept, and checked with the server on each validation.
-            string keyFile = Path.Combine(home, "upload.key");
+            string keyFile = Path.Combine(app.Folder, "upload.key");
             File.WriteAllText(keyFile, "ABCDE-FGHIJ-KLMNO-PQRST-UVWXY");
             Assert.True(ServiceFactory.LicenseService.WriteLicense(keyFile));
             Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.ValidateLicense());
-            Assert.Contains("POST /installation", server.Requests);
+            Assert.Contains("POST /installation", app.LicenseServer.Requests);
         }
 
         [Fact]

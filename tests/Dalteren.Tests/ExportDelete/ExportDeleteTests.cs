@@ -30,25 +30,16 @@ namespace Dalteren.Tests
     [Collection("ExportDelete")]
     public class ExportDeleteTests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-exportdelete-" + Guid.NewGuid().ToString("N"));
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-exportdelete");
 
         public ExportDeleteTests()
         {
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
-            Assert.Equal(Constants.QB_CONN_STATUS_OPEN, QBSessionManager.OpenQBConnection(Path.Combine(home, "Acme Supplies.xml")));
+            app.OpenCompanyFile("Acme Supplies.xml");
         }
 
         public void Dispose()
         {
-            QBSessionManager.CloseQBConnection();
-            ServiceFactory.Stop();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
+            app.Dispose();
         }
 
         private static string Add(string type, IEnumerable<Action<XmlDocument, XmlElement>> records)
@@ -128,13 +119,13 @@ namespace Dalteren.Tests
 
             List<PRIVERIOEntity> rows = Export(EntityType.Invoice, January());
 
-            string csv = Path.Combine(home, "invoices.csv");
+            string csv = Path.Combine(app.Folder, "invoices.csv");
             Assert.True(FileExporter.ExportToCSVFile<InvoiceEntity>(rows, InvoiceColumns(), csv, true));
             string[] lines = File.ReadAllLines(csv);
             Assert.Equal("Invoice No,Customer,Date", lines[0]);
             Assert.Equal(new[] { "INV-1,Oak Bakery,2024-01-05", "INV-2,Oak Bakery,2024-01-20" }, lines.Skip(1).OrderBy(l => l));
 
-            string xlsx = Path.Combine(home, "invoices.xlsx");
+            string xlsx = Path.Combine(app.Folder, "invoices.xlsx");
             Assert.True(FileExporter.ExportToExcelFile<InvoiceEntity>(rows, InvoiceColumns(), xlsx, "Invoices"));
             using (FileStream stream = File.OpenRead(xlsx))
             {

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Dalteren.Common;
-using LicenseServer;
-using QBService;
-using QBXMLRP2Lib;
 
 namespace Dalteren.Tests
 {
@@ -18,56 +14,24 @@ namespace Dalteren.Tests
     {
         // The schedule stores stay open for the whole run, so the app folder outlives each test.
         private static readonly string Home = Path.Combine(Path.GetTempPath(), "dalteren-external-home-" + Guid.NewGuid().ToString("N"));
-        protected readonly string Work = Path.Combine(Path.GetTempPath(), "dalteren-external-" + Guid.NewGuid().ToString("N"));
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-external", Home);
+        protected readonly string Work;
         protected readonly string CompanyFile;
-        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
-
-        static ExternalStoreFixture()
-        {
-            // The parsers are registered once per process, as the app start does.
-            try
-            {
-                Dalteren.Parser.FileParserFactory.Init();
-            }
-            catch (ArgumentException)
-            {
-            }
-        }
 
         protected ExternalStoreFixture()
         {
-            Directory.CreateDirectory(Work);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
-            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
-
+            ProgramStart.InitParsers();
+            Work = app.Folder;
             CompanyFile = Path.Combine(Work, "Company.qbw");
             Host("<CustomerAddRq><CustomerAdd><Name>Alpha Ltd</Name><CompanyName>Alpha</CompanyName></CustomerAdd></CustomerAddRq>" +
                  "<CustomerAddRq><CustomerAdd><Name>Beta Inc</Name><CompanyName>Beta</CompanyName></CustomerAdd></CustomerAddRq>");
-
-            QBSessionManager.CloseQBConnection();
-            QBSessionManager.OpenQBConnection(CompanyFile);
+            app.OpenCompanyFile();
         }
 
         /// <summary>Sends requests straight to the stand-in's company file and returns its answer.</summary>
         protected string Host(string requests)
         {
-            RequestProcessor2 processor = new RequestProcessor2();
-            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
-            string ticket = processor.BeginSession(CompanyFile, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                return processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\">"
-                    + requests + "</QBXMLMsgsRq></QBXML>");
-            }
-            finally
-            {
-                processor.EndSession(ticket);
-                processor.CloseConnection();
-            }
+            return TestAppFolder.Host(CompanyFile, requests);
         }
 
         /// <summary>
@@ -97,16 +61,7 @@ namespace Dalteren.Tests
 
         public void Dispose()
         {
-            QBSessionManager.CloseQBConnection();
-            ServiceFactory.Stop();
-            licenseServer.Dispose();
-            try
-            {
-                Directory.Delete(Work, true);
-            }
-            catch (IOException)
-            {
-            }
+            app.Dispose();
         }
     }
 }

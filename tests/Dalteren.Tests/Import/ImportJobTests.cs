@@ -9,9 +9,6 @@ using Dalteren.Mapping;
 using Dalteren.Parser;
 using Dalteren.PRIVERIO;
 using ImportService.PRIVERIO;
-using LicenseServer;
-using QBService;
-using QBXMLRP2Lib;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -24,32 +21,18 @@ namespace Dalteren.Tests
     [Collection("ServiceFactory")]
     public class ImportJobTests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-import-" + Guid.NewGuid().ToString("N"));
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-import");
         private readonly string companyFile;
-        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
 
         public ImportJobTests()
         {
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
             ProgramStart.InitParsers();
-            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
-            companyFile = Path.Combine(home, "Company.qbw");
-            QBSessionManager.CloseQBConnection();
-            QBSessionManager.OpenQBConnection(companyFile);
+            companyFile = app.OpenCompanyFile();
         }
 
         public void Dispose()
         {
-            QBSessionManager.CloseQBConnection();
-            ServiceFactory.Stop();
-            licenseServer.Dispose();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
+            app.Dispose();
         }
 
         private static ImportSetting Setting()
@@ -98,7 +81,7 @@ namespace Dalteren.Tests
         /// <summary>Reads, maps and imports the file as the scheduled import hands it on, and waits for the job.</summary>
         private ExternalStore.Executor.Import Run(string name, string content, MappingConfig mapping, ImportSetting setting)
         {
-            string file = Path.Combine(home, name);
+            string file = Path.Combine(app.Folder, name);
             if (content != null)
                 File.WriteAllText(file, content);
             FileParserRequest request = new FileParserRequest { Path = file };
@@ -113,19 +96,7 @@ namespace Dalteren.Tests
 
         private string Host(string requests)
         {
-            RequestProcessor2 processor = new RequestProcessor2();
-            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
-            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                return processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\">"
-                    + requests + "</QBXMLMsgsRq></QBXML>");
-            }
-            finally
-            {
-                processor.EndSession(ticket);
-                processor.CloseConnection();
-            }
+            return TestAppFolder.Host(companyFile, requests);
         }
 
         [Fact]
@@ -213,7 +184,7 @@ namespace Dalteren.Tests
         [Fact]
         public void CustomersAreImportedFromXlsxAndARowWithoutANameGoesToTheErrorRows()
         {
-            string file = Path.Combine(home, "customers.xlsx");
+            string file = Path.Combine(app.Folder, "customers.xlsx");
             NPOI.XSSF.UserModel.XSSFWorkbook book = new NPOI.XSSF.UserModel.XSSFWorkbook();
             NPOI.SS.UserModel.ISheet sheet = book.CreateSheet("Customers");
             string[][] cells = { new[] { "Customer Name", "Company" }, new[] { "Gamma LLC", "Gamma" }, new[] { "", "Nameless" }, new[] { "Delta Co", "Delta" } };

@@ -9,9 +9,6 @@ using DalteRen.DeleteService;
 using DalteRen.ImportService;
 using DeleteService.PRIVERIO;
 using ImportService.PRIVERIO;
-using LicenseServer;
-using QBService;
-using QBXMLRP2Lib;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,34 +26,20 @@ namespace Dalteren.Tests
     [Collection("ServiceFactory")]
     public class JobsHistoryTests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-jobs-history-" + Guid.NewGuid().ToString("N"));
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-jobs-history");
         private readonly string companyFile;
-        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
 
         public JobsHistoryTests()
         {
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
             ProgramStart.InitParsers();
-            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
-            companyFile = Path.Combine(home, "Company.qbw");
-            QBSessionManager.CloseQBConnection();
-            QBSessionManager.OpenQBConnection(companyFile);
+            companyFile = app.OpenCompanyFile();
             Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq>" +
                  "<ItemServiceAddRq><ItemServiceAdd><Name>Shipping</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
         }
 
         public void Dispose()
         {
-            QBSessionManager.CloseQBConnection();
-            ServiceFactory.Stop();
-            licenseServer.Dispose();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
+            app.Dispose();
         }
 
         [Fact]
@@ -65,7 +48,7 @@ namespace Dalteren.Tests
             MappingConfig mapping = new MappingConfig { Name = "Shop invoices", Entity = EntityType.Invoice, Lines = Lines("Invoice No", "InvoiceDate") };
             List<PRIVERIOEntity> rows = Read("Invoice No,Customer,Date,Service,Qty,Price\nINV-1,Oak Bakery,01/05/2024,Shipping,2,10\nINV-2,Oak Bakery,01/06/2024,Shipping,1,10\n", mapping);
             AutoResetEvent done = new AutoResetEvent(false);
-            new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping, EntityName = "Invoice" }, done, new FileData { Data = "invoices" }, Path.Combine(home, "invoices.csv"))
+            new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping, EntityName = "Invoice" }, done, new FileData { Data = "invoices" }, Path.Combine(app.Folder, "invoices.csv"))
                 .SendtoQB(rows, true, Setting());
             Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
 
@@ -111,7 +94,7 @@ namespace Dalteren.Tests
         public void AnErrorReportIsCollectedEncryptedAndZipped()
         {
             // SendErrorReportViewModel.WorkOnBackground: CollectData, EncryptData, CompressData.
-            string log = Path.Combine(home, "import.log");
+            string log = Path.Combine(app.Folder, "import.log");
             File.WriteAllText(log, "row 7 failed");
             IssueReportingService.CollectData(new List<FileInformation> { new FileInformation { FilePath = log, Type = ApplicationConstant.LogFile } },
                 new History { JobId = "JOB-7", Action = HistoryAction.IMPORT }, new HostInfo());
@@ -145,7 +128,7 @@ namespace Dalteren.Tests
 
         private List<PRIVERIOEntity> Read(string content, MappingConfig mapping)
         {
-            string file = Path.Combine(home, "rows-" + Guid.NewGuid().ToString("N") + ".csv");
+            string file = Path.Combine(app.Folder, "rows-" + Guid.NewGuid().ToString("N") + ".csv");
             File.WriteAllText(file, content);
             FileParserRequest request = new FileParserRequest { Path = file };
             FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
@@ -170,19 +153,7 @@ namespace Dalteren.Tests
 
         private string Host(string requests)
         {
-            RequestProcessor2 processor = new RequestProcessor2();
-            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
-            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                return processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\">"
-                    + requests + "</QBXMLMsgsRq></QBXML>");
-            }
-            finally
-            {
-                processor.EndSession(ticket);
-                processor.CloseConnection();
-            }
+            return TestAppFolder.Host(companyFile, requests);
         }
 
         private static void WaitFor(Func<bool> done)

@@ -1,7 +1,6 @@
 using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
-using LicenseServer;
 using ReportServer;
 using System;
 using System.Collections.Generic;
@@ -24,26 +23,11 @@ namespace Dalteren.Tests
     [Collection("ServiceFactory")]
     public class JobsServicesTests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-jobs-" + Guid.NewGuid().ToString("N"));
-        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
-
-        public JobsServicesTests()
-        {
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
-            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
-        }
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-jobs");
 
         public void Dispose()
         {
-            ServiceFactory.Stop();
-            licenseServer.Dispose();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
+            app.Dispose();
         }
 
         [Fact]
@@ -53,14 +37,14 @@ namespace Dalteren.Tests
             ServiceFactory.SettingsService.SetProperty("onboardingname", "Ada Lovelace");
             ServiceFactory.SettingsService.SetProperty("onboardingemailid", "ada@example.org");
             Assert.Equal(LicenseStatus.Trial, ServiceFactory.LicenseService.ValidateLicense());
-            Assert.Contains("POST /installation", licenseServer.Requests);
+            Assert.Contains("POST /installation", app.LicenseServer.Requests);
 
             // MainViewModel.OnBrowseCommand: WriteLicense, then ValidateLicense.
-            string licenceFile = Path.Combine(home, "dalteren.lic");
+            string licenceFile = Path.Combine(app.Folder, "dalteren.lic");
             File.WriteAllText(licenceFile, "AAAAA-BBBBB-CCCCC-DDDDD\n");
             Assert.True(ServiceFactory.LicenseService.WriteLicense(licenceFile));
             Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.ValidateLicense());
-            Assert.False(ServiceFactory.LicenseService.WriteLicense(Path.Combine(home, "missing.lic")));
+            Assert.False(ServiceFactory.LicenseService.WriteLicense(Path.Combine(app.Folder, "missing.lic")));
 
             // RegistrationModel.Register with another key: refused too, and the status stays.
             Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.Register("EEEEE-FFFFF-GGGGG-HHHHH"));
@@ -76,7 +60,7 @@ namespace Dalteren.Tests
             LicenseInfo info = ServiceFactory.LicenseService.GetSubscriptionInfo();
             Version current = Version.Parse(info.Version);
             Version older = new Version(0, 9, 0, 0), newer = new Version(current.Major + 1, 0, 0, 0), newest = new Version(current.Major + 1, 2, 0, 0);
-            string versions = Path.Combine(home, "versions.txt");
+            string versions = Path.Combine(app.Folder, "versions.txt");
             File.WriteAllLines(versions, new[]
             {
                 "DalterenTests\t" + older + "\t2020-01-01\thttp://127.0.0.1/old.exe\tOld",
@@ -102,7 +86,7 @@ namespace Dalteren.Tests
         [Fact]
         public void ASavedCrashIsPostedToTheReportServerAndThenForgotten()
         {
-            using (StoringReportServer server = new StoringReportServer(Path.Combine(home, "reports")))
+            using (StoringReportServer server = new StoringReportServer(Path.Combine(app.Folder, "reports")))
             {
                 CrashReportService.CrashReportURL = server.Url + "api/services/app/Home/CrashReport";
                 ServiceFactory.CrashReportService.CurrentDomain_UnhandledException(this, new UnhandledExceptionEventArgs(new InvalidOperationException("import crashed at row 7"), false));
@@ -130,7 +114,7 @@ namespace Dalteren.Tests
             saved.ForEach(m => MappingService.CreateOrUpdateMappingConfig(m, () => written.Signal()));
             Assert.True(written.Wait(10000));
 
-            string zip = Path.Combine(home, "mappings.zip");
+            string zip = Path.Combine(app.Folder, "mappings.zip");
             MappingService.ExportMappings(zip);
             CountdownEvent deleted = new CountdownEvent(saved.Count);
             saved.ForEach(m => MappingService.DeleteMappingConfig(m.Entity, m.Name, () => deleted.Signal()));

@@ -6,7 +6,6 @@ using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using Dalteren.transactions.UI.WinUI.Manager;
 using ImportService;
 using ImportService.Helper;
-using LicenseServer;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using PdfConverterServer;
@@ -26,32 +25,17 @@ namespace Dalteren.Tests
     [Collection("ServiceFactory")]
     public class JobsWinUITests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-jobs-ui-" + Guid.NewGuid().ToString("N"));
-        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
-
-        public JobsWinUITests()
-        {
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
-            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
-        }
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-jobs-ui");
 
         public void Dispose()
         {
-            ServiceFactory.Stop();
-            licenseServer.Dispose();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
+            app.Dispose();
         }
 
         [Fact]
         public void TheStartupUpdateCheckRunsUnlessTurnedOffAndAnOlderVersionIsNoUpdate()
         {
-            string versions = Path.Combine(home, "versions.txt");
+            string versions = Path.Combine(app.Folder, "versions.txt");
             File.WriteAllText(versions, "DalterenTests\t0.0.1.0\t2020-01-01\thttp://127.0.0.1/old.exe\tOld\n");
             using (VersionsUpdateServer server = new VersionsUpdateServer(versions))
             {
@@ -74,7 +58,7 @@ namespace Dalteren.Tests
                 // PDFToExcel reads the converter's address from the app's PDF2ExcelURI setting.
                 Type settings = typeof(PDFToExcel).Assembly.GetType("Dalteren.transactions.UI.WinUI.Properties.Settings");
                 settings.GetProperty("PDF2ExcelURI").SetValue(settings.GetProperty("Default").GetValue(null), server.Url);
-                string pdf = Path.Combine(home, "statement.pdf");
+                string pdf = Path.Combine(app.Folder, "statement.pdf");
                 TablePdf.Write(pdf, new[]
                 {
                     new[] { "Date", "Description", "Amount" },
@@ -82,10 +66,10 @@ namespace Dalteren.Tests
                     new[] { "03/02/2024", "Coffee", "4.50" },
                 });
 
-                try { PDFToExcel.ConvertPDFToExcel(pdf, home); }
+                try { PDFToExcel.ConvertPDFToExcel(pdf, app.Folder); }
                 catch (Exception) { } // the result popup needs WPF, which Mono lacks
 
-                using (FileStream stream = File.OpenRead(Path.Combine(home, "statement" + AppConstants.XLS_FILE_EXTENSION)))
+                using (FileStream stream = File.OpenRead(Path.Combine(app.Folder, "statement" + AppConstants.XLS_FILE_EXTENSION)))
                 {
                     ISheet sheet = new XSSFWorkbook(stream).GetSheetAt(0);
                     Assert.Equal(2, sheet.LastRowNum);
@@ -106,7 +90,7 @@ namespace Dalteren.Tests
             Assert.True(saved.Wait(10000));
 
             // MainViewModel.OnDownloadSettings, then OnUploadSettings after the settings changed.
-            string zip = Path.Combine(home, "settings.zip");
+            string zip = Path.Combine(app.Folder, "settings.zip");
             ServiceFactory.FilePersistenceService.ZipFiles(Constants.UserConfiguration, zip);
             setting.DateFormat = "dd.MM.yyyy";
             saved.Reset();

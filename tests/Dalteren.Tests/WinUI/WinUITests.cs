@@ -7,9 +7,7 @@ using Dalteren.transactions.UI.WinUI.MigrationProcessor;
 using Dalteren.transactions.UI.WinUI.StaticData;
 using Dalteren.transactions.UI.WinUI.ViewModel;
 using DalteRen.ExternalStore.Executor;
-using LicenseServer;
 using QBService;
-using QBXMLRP2Lib;
 using System;
 using System.IO;
 using System.Linq;
@@ -26,55 +24,17 @@ namespace Dalteren.Tests
     [Collection("ServiceFactory")]
     public class WinUITests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "dalteren-winui-" + Guid.NewGuid().ToString("N"));
-        private readonly RefusingLicenseServer licenseServer = new RefusingLicenseServer();
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-winui");
 
         public WinUITests()
         {
-            log4net.Appender.FileAppender fa = new log4net.Appender.FileAppender { File = "/tmp/mig-log4net.txt", Layout = new log4net.Layout.PatternLayout("%logger %level %message %exception%newline") }; fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa);
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            ServiceFactory.AppName = "Dalteren.Tests." + Guid.NewGuid().ToString("N");
-            ServiceFactory.AppId = "DalterenTests";
-            ServiceFactory.APP_FOLDER = "Dalteren";
-            ServiceFactory.Init();
-            ServiceFactory.SettingsService.SetProperty(Settings.LICENSE_SERVER_KEY, licenseServer.Url);
             ProgramStart.InitParsers();
             QBSessionManager.CloseQBConnection();
         }
 
         public void Dispose()
         {
-            QBSessionManager.CloseQBConnection();
-            Environment.SetEnvironmentVariable(RequestProcessor2.CompanyFileVariable, null);
-            ServiceFactory.Stop();
-            licenseServer.Dispose();
-            try { Directory.Delete(home, true); }
-            catch (IOException) { }
-        }
-
-        private static string Host(string companyFile, string requests)
-        {
-            RequestProcessor2 processor = new RequestProcessor2();
-            processor.OpenConnection2("", "Dalteren.Tests", QBXMLRPConnectionType.localQBD);
-            string ticket = processor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                return processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"continueOnError\">"
-                    + requests + "</QBXMLMsgsRq></QBXML>");
-            }
-            finally
-            {
-                processor.EndSession(ticket);
-                processor.CloseConnection();
-            }
-        }
-
-        /// <summary>The processors reopen the session on the file the stand-in is pointed at, as the app's company session does.</summary>
-        private static void UseCompanyFile(string companyFile)
-        {
-            QBSessionManager.CloseQBConnection();
-            Environment.SetEnvironmentVariable(RequestProcessor2.CompanyFileVariable, companyFile);
+            app.Dispose();
         }
 
         private static void Within(Action work)
@@ -91,44 +51,44 @@ namespace Dalteren.Tests
         [Fact]
         public void MigratesCustomersThenTheirInvoicesFromCompanyFileAToB()
         {
-            string a = Path.Combine(home, "A.qbw"), b = Path.Combine(home, "B.qbw"), folder = Path.Combine(home, "Migration");
+            string a = Path.Combine(app.Folder, "A.qbw"), b = Path.Combine(app.Folder, "B.qbw"), folder = Path.Combine(app.Folder, "Migration");
             Directory.CreateDirectory(folder);
-            Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
+            TestAppFolder.Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
                     "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>" +
                     "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-05</TxnDate><RefNumber>INV-1</RefNumber>" +
                     "<InvoiceLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>");
             AutoResetEvent autoEvent = new AutoResetEvent(false);
-            string[] entities = { "Customer", "Invoice" };
+            // Named as the desktop migration lists (MigrationViewModel) name them, customers before invoices.
+            string[] entities = { "CUSTOMER", "INVOICE" };
 
-            UseCompanyFile(a);
+            TestAppFolder.UseCompanyFile(a);
             foreach (string name in entities)
             {
                 Dalteren.transactions.UI.WinUI.MigrationProcessor.MigrationProcessor processor =
-                    MigrationProcessorFactory.GetMigrationProcessor(ESConstants.ConvertToEntity(name), Details(folder, autoEvent));
+                    MigrationProcessorFactory.GetMigrationProcessor(name.ConvertToEntity(), Details(folder, autoEvent));
                 Within(() => processor.Process());
                 Assert.Equal(1, processor.RowCount);
             }
 
             // As StartMigration, once the session window (UIManager.StartQBConnection) has opened B:
             // the file named after each entity type, imported in list order.
-            UseCompanyFile(b);
+            TestAppFolder.UseCompanyFile(b);
             Assert.Equal(Common.Constants.QB_CONN_STATUS_OPEN, QBSessionManager.OpenQBConnection());
             FileInfo[] files = new DirectoryInfo(folder).GetFiles("*.csv");
             foreach (string name in entities)
             {
-                EntityType entityType = ESConstants.ConvertToEntity(name);
+                EntityType entityType = name.ConvertToEntity();
                 FileInfo file = files.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f.Name) == entityType.ToString());
                 Assert.NotNull(file);
                 Import import = new Import(name, autoEvent, file);
                 Within(() => import.ImportEntity());
-                File.AppendAllText("/tmp/mig-debug.txt", "DBG " + name + "\n" + File.ReadAllText(file.FullName) + "\n" + string.Join("\n", (import.AllFileData ?? new System.Collections.Generic.List<Dalteren.Mapping.PRIVERIOEntity>()).Select(r => r.GetType().Name + " err=" + r.ErrorMessage?.Message + " code=" + r.ErrorMessage?.Code + " " + Newtonsoft.Json.JsonConvert.SerializeObject(r))) + "\n");
                 Assert.Equal(1, import.SuccessCount);
                 Assert.Equal(0, import.ErrorCount);
             }
 
-            string customers = Host(b, "<CustomerQueryRq></CustomerQueryRq>");
+            string customers = TestAppFolder.Host(b, "<CustomerQueryRq></CustomerQueryRq>");
             Assert.Contains("<CompanyName>Oak Bakery Ltd</CompanyName>", customers);
-            string invoices = Host(b, "<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>");
+            string invoices = TestAppFolder.Host(b, "<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>");
             Assert.Contains("<RefNumber>INV-1</RefNumber>", invoices);
             Assert.Contains("Oak Bakery", invoices);
         }
@@ -136,9 +96,9 @@ namespace Dalteren.Tests
         [Fact]
         public void BackupWritesACsvPerEntityThatHasRecordsIntoTheChosenFolder()
         {
-            string a = Path.Combine(home, "A.qbw"), folder = Path.Combine(home, "Backup");
+            string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
             Directory.CreateDirectory(folder);
-            Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
+            TestAppFolder.Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
                     "<VendorAddRq><VendorAdd><Name>Mill Co</Name><CompanyName>Mill Company</CompanyName></VendorAdd></VendorAddRq>");
             AutoResetEvent autoEvent = new AutoResetEvent(false);
             // The backup's option (GlobalConstants.BACKUP) lists these entities in the online view model.
@@ -149,7 +109,7 @@ namespace Dalteren.Tests
                 ESValidConstants.OBJ_XST_BILLPAYMENTCHEQUE, ESValidConstants.OBJ_XST_BILLPAYMENTCREDITCARD, ESValidConstants.OBJ_XST_DEPOSIT
             };
 
-            UseCompanyFile(a);
+            TestAppFolder.UseCompanyFile(a);
             foreach (string name in backup)
             {
                 OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(name), Details(folder, autoEvent));

@@ -58,7 +58,7 @@ namespace Dalteren.Common
             try
             {
                 // Step 1. Create configuration object 
-                NLog.Config.LoggingConfiguration config = NLog.LogManager.Configuration;
+                NLog.Config.LoggingConfiguration config = NLog.LogManager.Configuration ?? new NLog.Config.LoggingConfiguration();
 
                 // Step 2. Create targets
                 string logPath = ServiceFactory.AppPath + @"log\";

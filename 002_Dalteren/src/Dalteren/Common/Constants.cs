@@ -75,14 +75,14 @@ namespace Dalteren.Common
         public const string ASSET_ACCOUNT = "AssetAccount";
         public static class AccountTypes
         {
-            public const string ACCOUNT_PAYABLE = "AccountPayable";
+            public const string ACCOUNT_PAYABLE = "AccountsPayable";
             public const string FIXED_ASSET = "FixedAsset";
             public const string NON_POSTING = "NonPosting";
             public const string OTHER_ASSET = "OtherAsset";
         }
         public const string AddOperation = "AddOperation";
-        public const string BUSINESS_USE_LABEL = "BusinessUseLabel";
-        public const string BUSINESS_USE_VALUE = "BusinessUseValue";
+        public const string BUSINESS_USE_LABEL = "Old";
+        public const string BUSINESS_USE_VALUE = "old";
         public const string CODE_INVENTORY = "inventory";
         public const string CODE_ITEM = "item";
         public const string CODE_NON_INVENTORY = "noninventory";
@@ -101,10 +101,10 @@ namespace Dalteren.Common
         }
         public const string IMPORT_SPL = "ALL";
         public const string INCOME_ACCOUNT = "IncomeAccount";
-        public const string ITEM_FIXED_ASSET_XML_REF = "ItemFixedAssetXMLRef";
-        public const string ITEM_GROUP_XML_REF = "ItemGroupXMLRef";
-        public const string ITEM_PAYMENT_XML_REF = "ItemPaymentXMLRef";
-        public const string ITEM_SALES_TAX_XML_REF = "ItemSalesTaxXMLRef";
+        public const string ITEM_FIXED_ASSET_XML_REF = "ItemFixedAssetRet";
+        public const string ITEM_GROUP_XML_REF = "ItemGroupRet";
+        public const string ITEM_PAYMENT_XML_REF = "ItemPaymentRet";
+        public const string ITEM_SALES_TAX_XML_REF = "ItemSalesTaxRet";
         public const string ImportInterruptedException = "ImportInterruptedException";
         public const string MSG_DETAIL = "MsgDetail";
         public const string MSG_TAX_INCLUSIVE_ON = "MsgTaxInclusiveOn";
@@ -112,7 +112,7 @@ namespace Dalteren.Common
         public const string NEW_ID = "NewID";
         public const string NOT_SUPPORTED = "NOT_SUPPORTED";
         public const string NameDelimiter = ", ";
-        public const string PERSONAL_USE_LABEL = "PersonalUseLabel";
+        public const string PERSONAL_USE_LABEL = "New";
         public static class QBValue
         {
             public const int SIZE_1 = 1;
@@ -131,8 +131,8 @@ namespace Dalteren.Common
         public const string QUICKBOOKS_NOT_RESPONDING_ERROR = "QUICKBOOKS_NOT_RESPONDING_ERROR";
         public const string QUICKBOOKS_NOT_RESPONDING_ERRORMESSAGE = "QUICKBOOKS_NOT_RESPONDING_ERRORMESSAGE";
         public const string REGX_ONLY_ALPHABET = "[^a-z]";
-        public const string RESPONSE = "Response";
-        public const string RS_TAG = "Rs";
+        public const string RESPONSE = "ListID";
+        public const string RS_TAG = "ListID";
         public const string STR_NA = "ALL";
         public const string TransferTxnRet = "TransferTxnRet";
         public const string TypeNewLine = "\n";

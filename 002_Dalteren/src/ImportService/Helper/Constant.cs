@@ -17,17 +17,17 @@ namespace ImportService
         public const string STATUS_ATTRIBUTE_NAME = "statusCode";
         public static class STR
         {
-            public const string DataExtDefAdd = "DataExtDefAdd";
-            public const string DataExtDefMod = "DataExtDefMod";
+            public const string DataExtDefAdd = "DataExtAdd";
+            public const string DataExtDefMod = "DataExtMod";
             public const string DataExtName = "DataExtName";
-            public const string DataExtOwnerID = "DataExtOwnerID";
-            public const string DataExtOwnerIDValue = "DataExtOwnerIDValue";
+            public const string DataExtOwnerID = "OwnerID";
+            public const string DataExtOwnerIDValue = "0";
             public const string DataExtValue = "DataExtValue";
-            public const string InsertRequest = "InsertRequest";
+            public const string InsertRequest = "DataExtAddRq";
             public const string ListDataExtType = "ListDataExtType";
             public const string ListEntityType = "ListEntityType";
             public const string ListID = "ListID";
-            public const string ModRequest = "ModRequest";
+            public const string ModRequest = "DataExtModRq";
             public const string OwnerID = "OwnerID";
             public const string TxnDataExtType = "TxnDataExtType";
             public const string TxnLineDataExt = "TxnLineDataExt";

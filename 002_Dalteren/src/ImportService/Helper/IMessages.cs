@@ -3,6 +3,6 @@ namespace ImportService
     /// <summary>Names and messages that the import reads, by constant name.</summary>
     public static class IMessages
     {
-        public const string ItemQueryRq = "Item query rq";
+        public const string ItemQueryRq = "ItemQueryRq";
     }
 }

@@ -6,8 +6,8 @@ namespace ImportService
         public const string attrRequestId = "requestID";
         public const string elementNameCheckAdd = "CheckAdd";
         public const string elementNameCheckMod = "CheckMod";
-        public const string elementNameClass = "Class";
-        public const string elementNameCustomer = "Customer";
+        public const string elementNameClass = "ClassRef";
+        public const string elementNameCustomer = "CustomerRef";
         public const string elementNameEditSequence = "EditSequence";
         public const string elementNameIsTaxIncluded = "IsTaxIncluded";
         public const string elementNameItemGroupLineAdd = "ItemGroupLineAdd";
@@ -22,7 +22,7 @@ namespace ImportService
         public const string elementNameQBXMLMsgsRqStatementChargeAddRq = "StatementChargeAddRq";
         public const string elementNameQBXMLMsgsRqStatementChargeModRq = "StatementChargeModRq";
         public const string elementNameRefNumber = "RefNumber";
-        public const string elementNameSalesTaxCode = "elementNameSalesTaxCode";
+        public const string elementNameSalesTaxCode = "SalesTaxCodeRef";
         public const string elementNameStatementChargeAdd = "StatementChargeAdd";
         public const string elementNameStatementChargeMod = "StatementChargeMod";
         public const string elementNameTxnDate = "TxnDate";

@@ -83,12 +83,12 @@ namespace ImportService
         public const string PurchaseCost = "PurchaseCost";
         public const string PurchaseDate = "PurchaseDate";
         public const string PurchaseDesc = "PurchaseDesc";
-        public const string PurchaseOrderAddGroupLineXML = "PurchaseOrderAddGroupLine";
-        public const string PurchaseOrderAddItemLineXML = "PurchaseOrderAddItemLine";
+        public const string PurchaseOrderAddGroupLineXML = "PurchaseOrderLineGroupAdd";
+        public const string PurchaseOrderAddItemLineXML = "PurchaseOrderLineAdd";
         public const string PurchaseOrderAddRqXML = "PurchaseOrderAddRq";
         public const string PurchaseOrderAddXML = "PurchaseOrderAdd";
-        public const string PurchaseOrderModGroupLineXML = "PurchaseOrderModGroupLine";
-        public const string PurchaseOrderModItemLineXML = "PurchaseOrderModItemLine";
+        public const string PurchaseOrderModGroupLineXML = "PurchaseOrderLineGroupMod";
+        public const string PurchaseOrderModItemLineXML = "PurchaseOrderLineMod";
         public const string PurchaseOrderModRqXML = "PurchaseOrderModRq";
         public const string PurchaseOrderModXML = "PurchaseOrderMod";
         public const string PurchaseTaxCodeRef = "PurchaseTaxCodeRef";
@@ -107,7 +107,7 @@ namespace ImportService
         public const string SalesTaxCodeRefXML = "SalesTaxCodeRef";
         public const string SerialNumber = "SerialNumber";
         public const string ServiceDateXML = "ServiceDate";
-        public const string ShipAddrXML = "ShipAddr";
+        public const string ShipAddrXML = "ShipAddress";
         public const string ShipMethodRefXML = "ShipMethodRef";
         public const string ShipToEntityRefXML = "ShipToEntityRef";
         public const string TemplateRefXML = "TemplateRef";
@@ -126,7 +126,7 @@ namespace ImportService
         public const string WarrantyExpiryDate = "WarrantyExpiryDate";
         public const string YearEndAccumulatedDepreciation = "YearEndAccumulatedDepreciation";
         public const string YearEndBookValue = "YearEndBookValue";
-        public const string defMacroXML = "DefMacro";
+        public const string defMacroXML = "defMacro";
         public const string requestIDXML = "requestID";
     }
 }

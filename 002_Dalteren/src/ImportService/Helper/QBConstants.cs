@@ -13,8 +13,8 @@ namespace ImportService
         public const string QBC_ID_TAG = "QbcID";
         public const string QBC_INVENTASSEMBLYITEMADD_SHORTNAME = "QbcInventassemblyitemaddShortname";
         public const string QBNE_CUSTOMER = "QbneCustomer";
-        public const string QBWC_FILTER_ID_PATH = "QbwcFilterIDPath";
+        public const string QBWC_FILTER_ID_PATH = "QueryRq";
         public const string REQUESTID = "requestID";
-        public const string STATUSMESSAGE_TAG = "Statusmessage";
+        public const string STATUSMESSAGE_TAG = "ListID";
     }
 }

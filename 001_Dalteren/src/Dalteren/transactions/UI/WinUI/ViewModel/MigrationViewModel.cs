@@ -543,10 +543,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                             IsTrialBalanceFromTheStart = m_isTrialBalanceFromTheStart
                         };
 
-                        // The entity name is passed to ESConstants.ConvertToEntity as it appears
+                        // The entity name is passed to Constants.ConvertToEntity (the wiki names) as it appears
                         // in the entity lists above. The same conversion is used on import to find
                         // the matching file.
-                        MigrationProcessor.MigrationProcessor migrationProcessor = MigrationProcessorFactory.GetMigrationProcessor(ESConstants.ConvertToEntity(x.Name), exportDetails);
+                        MigrationProcessor.MigrationProcessor migrationProcessor = MigrationProcessorFactory.GetMigrationProcessor(Helpers.Constants.ConvertToEntity(x.Name), exportDetails);
                         migrationProcessor.Process();
 
                         x.Status = String.Format(Resources.MigrationExportRowCount, migrationProcessor.RowCount);
@@ -603,7 +603,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         // The " (In-processing)" suffix is removed from the name before matching,
                         // so the lookup uses the bare entity name.
                         String name = x.Name.Replace(" (In-processing)", String.Empty).Trim();
-                        EntityType entityType = ESConstants.ConvertToEntity(name);
+                        EntityType entityType = Helpers.Constants.ConvertToEntity(name);
                         // A file matches when its name without the extension equals the EntityType
                         // name, for example INVOICE.csv for an entity of type INVOICE. If no file
                         // matches, the entity is reported as missing rather than failing.

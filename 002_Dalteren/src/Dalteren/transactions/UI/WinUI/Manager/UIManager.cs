@@ -77,10 +77,10 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     else
                         status = QBService.QBSessionManager.OpenQBConnection(companyFileName);
 
-                    // Any status other than "Unknown" or "FileNotFound" is shown to the user as
-                    // the failure text, and the company and host stay null. Only "Unknown" goes on
+                    // Any status other than "OK" (QB_CONN_STATUS_OPEN) or "FileNotFound" is shown to the user as
+                    // the failure text, and the company and host stay null. Only "OK" goes on
                     // to read the company and host details.
-                    if (status != "Unknown" && status != "FileNotFound")
+                    if (status != Dalteren.Common.Constants.QB_CONN_STATUS_OPEN && status != "FileNotFound")
                     {
                         ServiceLocator
                             .Current
@@ -101,7 +101,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                         ServiceLocator.Current.GetInstance<MainViewModel>().IsSessionRequested = false;
                         ServiceLocator.Current.GetInstance<MainViewModel>().OnNavigateTo(NavigationType.Home);
                     }
-                    else if (status == "Unknown")
+                    else if (status == Dalteren.Common.Constants.QB_CONN_STATUS_OPEN)
                     {
                         _CurrentCompany = QBCompanyService.FetchCompanyDetails();
                         hostInfo = QBService.QBCompanyService.FetchHostDetails();
