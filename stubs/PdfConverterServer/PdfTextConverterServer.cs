@@ -4,51 +4,24 @@
 // A post that holds no readable PDF is answered with the text ERROR, as its caller expects.
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using Stubs;
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 
 namespace PdfConverterServer
 {
-    public class PdfTextConverterServer : IDisposable
+    public class PdfTextConverterServer : LoopbackHttpServer
     {
-        private readonly HttpListener listener = new HttpListener();
-        private readonly Thread thread;
-
-        public PdfTextConverterServer()
+        /// <summary>Url is the conversion address.</summary>
+        public PdfTextConverterServer() : base("pdf2excel")
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/pdf2excel";
-            probe.Stop();
-            listener.Prefixes.Add(Url.Substring(0, Url.LastIndexOf('/') + 1));
-            listener.Start();
-            thread = new Thread(Serve) { IsBackground = true };
-            thread.Start();
         }
 
-        /// <summary>The conversion address.</summary>
-        public string Url { get; private set; }
-
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Answer(context); }
-                catch (Exception) { context.Response.StatusCode = 500; }
-                finally { context.Response.Close(); }
-            }
-        }
-
-        private void Answer(HttpListenerContext context)
+        protected override void Answer(HttpListenerContext context)
         {
             byte[] content;
             string pdf = Path.GetTempFileName();
@@ -61,9 +34,7 @@ namespace PdfConverterServer
             {
                 File.Delete(pdf);
             }
-            context.Response.ContentType = "application/octet-stream";
-            context.Response.ContentLength64 = content.Length;
-            context.Response.OutputStream.Write(content, 0, content.Length);
+            Reply(context.Response, "application/octet-stream", content);
         }
 
         /// <summary>The content of the first part of the multipart body that carries a file name.</summary>
@@ -124,11 +95,6 @@ namespace PdfConverterServer
             MemoryStream stream = new MemoryStream();
             workbook.Write(stream);
             return stream.ToArray();
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
         }
     }
 }

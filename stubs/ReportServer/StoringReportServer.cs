@@ -1,38 +1,25 @@
 // Stand-in for the vendor's crash and error report server: stores the body of every request
 // posted to it on a loopback port, one file a report in its folder, and answers {"success":true}.
+using Stubs;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
 namespace ReportServer
 {
-    public class StoringReportServer : IDisposable
+    public class StoringReportServer : LoopbackHttpServer
     {
         private readonly string folder;
-        private readonly HttpListener listener = new HttpListener();
-        private readonly Thread thread;
         private int count;
 
         public StoringReportServer(string folder)
         {
             this.folder = folder;
             Directory.CreateDirectory(folder);
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            thread = new Thread(Serve) { IsBackground = true };
-            thread.Start();
         }
-
-        /// <summary>The base address, ending with a slash.</summary>
-        public string Url { get; private set; }
 
         /// <summary>The stored reports, oldest first; each file holds the path posted to, a blank line and the body.</summary>
         public List<string> Reports
@@ -45,20 +32,7 @@ namespace ReportServer
             }
         }
 
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Answer(context); }
-                catch (Exception) { context.Response.StatusCode = 500; }
-                finally { context.Response.Close(); }
-            }
-        }
-
-        private void Answer(HttpListenerContext context)
+        protected override void Answer(HttpListenerContext context)
         {
             if (context.Request.HttpMethod != "POST")
             {
@@ -72,15 +46,7 @@ namespace ReportServer
             File.WriteAllText(file + ".part", context.Request.Url.PathAndQuery + "\n\n" + body);
             File.Move(file + ".part", file);
 
-            byte[] content = Encoding.UTF8.GetBytes("{\"success\":true}");
-            context.Response.ContentType = "application/json";
-            context.Response.ContentLength64 = content.Length;
-            context.Response.OutputStream.Write(content, 0, content.Length);
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
+            Reply(context.Response, "application/json", Encoding.UTF8.GetBytes("{\"success\":true}"));
         }
     }
 }

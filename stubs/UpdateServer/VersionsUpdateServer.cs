@@ -2,53 +2,26 @@
 // loopback port from a versions file of its own (one release a line: appId, version, release date,
 // download address, description, tab-separated). When the file holds a later version of the app,
 // the answer names it in upgradeEdition with the notes of every later release; else it has none.
+using Stubs;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace UpdateServer
 {
-    public class VersionsUpdateServer : IDisposable
+    public class VersionsUpdateServer : LoopbackHttpServer
     {
         private readonly string versionsFile;
-        private readonly HttpListener listener = new HttpListener();
-        private readonly Thread thread;
 
         public VersionsUpdateServer(string versionsFile)
         {
             this.versionsFile = versionsFile;
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            thread = new Thread(Serve) { IsBackground = true };
-            thread.Start();
         }
 
-        /// <summary>The base address, ending with a slash.</summary>
-        public string Url { get; private set; }
-
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Answer(context); }
-                catch (Exception) { context.Response.StatusCode = 500; }
-                finally { context.Response.Close(); }
-            }
-        }
-
-        private void Answer(HttpListenerContext context)
+        protected override void Answer(HttpListenerContext context)
         {
             if (context.Request.HttpMethod != "GET" || !context.Request.Url.AbsolutePath.EndsWith("/update/check"))
             {
@@ -93,10 +66,7 @@ namespace UpdateServer
             }
             json.Append('}');
 
-            byte[] content = Encoding.UTF8.GetBytes(json.ToString());
-            context.Response.ContentType = "application/json";
-            context.Response.ContentLength64 = content.Length;
-            context.Response.OutputStream.Write(content, 0, content.Length);
+            Reply(context.Response, "application/json", Encoding.UTF8.GetBytes(json.ToString()));
         }
 
         private static StringBuilder Field(StringBuilder json, string name, string value)
@@ -107,11 +77,6 @@ namespace UpdateServer
                 else if (c < ' ') json.Append("\\u").Append(((int)c).ToString("x4"));
                 else json.Append(c);
             return json.Append('"');
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
         }
     }
 }
