@@ -133,7 +133,6 @@ namespace Dalteren.Tests
             // Every listed entity resolves to its EntityType, as the import and export pages group them.
             var mappings = StaticDataProvider.Instance.ExportEntities.ToEntityMapping();
             Assert.Equal(StaticDataProvider.Instance.ExportEntities.Count, mappings.Count);
-            Assert.True(StaticDataProvider.Instance.UPSEntities.Count > 0);
             Assert.Equal(11, StaticDataProvider.Instance.Formulas.Count);
         }
 

@@ -22,6 +22,7 @@ namespace ImportService.PRIVERIO
         private string companyFilePath;
         private string frequency;
         private string cronExpression;
+        private DateTime time;
         private DateTime? scheduleCreatedTime;
         private string automationName;
         private string id;
@@ -135,6 +136,23 @@ namespace ImportService.PRIVERIO
             set
             {
                 cronExpression = value;
+            }
+        }
+
+        /// <summary>
+        /// The time of day of a daily run; the cron expression is built from it when the schedule
+        /// is saved.
+        /// </summary>
+        public DateTime Time
+        {
+            get
+            {
+                return time;
+            }
+
+            set
+            {
+                time = value;
             }
         }
 

@@ -89,6 +89,16 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                     "CoreConnect");
         }
 
+        // Import schedules: the character that replaces each space of a schedule's name, and the
+        // frequencies. CRON is the value that ImportAutomationViewModel reads as a cron schedule.
+        public static string DIRECTORYWATCHER_NAME_SEPERATOR = "-";
+
+        public static class Frequency
+        {
+            public static string DAILY = "DAILY";
+            public static string CRON = "Advanced";
+        }
+
         /// <summary>
         /// Looks up "&lt;entity&gt;.URI" and falls back to the LearnMoreURL resource when that
         /// value is null or empty.

@@ -1,7 +1,6 @@
 namespace Dalteren.transactions.UI.WinUI.Properties {
     public partial class Resources {
 
-#if false // repeats the Settings_* properties of Resources.5
         public static string Settings_Default_Handling_Charge_Account {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
@@ -134,7 +133,6 @@ namespace Dalteren.transactions.UI.WinUI.Properties {
                 return ResourceManager.GetString(StringProtection.StringTable.Decode(18196), resourceCulture);
             }
         }
-#endif
 
         public static string Settings_Find_Class_By_Desc {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1113,5 +1113,285 @@ namespace Dalteren.transactions.UI.WinUI.Properties
                 return ResourceManager.GetString("DefaultShippingItemMissing", resourceCulture);
             }
         }
+        
+        // Resources that callers of both parts name but that no piece of either part holds.
+        /// <summary>
+        ///   Looks up a localized string similar to The mapping is not loaded..
+        /// </summary>
+        public static string Error_MappingConfig_NotLoaded {
+            get {
+                return ResourceManager.GetString("Error_MappingConfig_NotLoaded", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Recently Used.
+        /// </summary>
+        public static string RecentlyUsed {
+            get {
+                return ResourceManager.GetString("RecentlyUsed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The operation was cancelled while in progress.
+        /// </summary>
+        public static string CancelOperationInProgress {
+            get {
+                return ResourceManager.GetString("CancelOperationInProgress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Account.
+        /// </summary>
+        public static string Account {
+            get {
+                return ResourceManager.GetString("Account", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Active Status.
+        /// </summary>
+        public static string ActiveStatus {
+            get {
+                return ResourceManager.GetString("ActiveStatus", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Amount.
+        /// </summary>
+        public static string Amount {
+            get {
+                return ResourceManager.GetString("Amount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Bank.
+        /// </summary>
+        public static string AssetsLiabilitiesAccountList {
+            get {
+                return ResourceManager.GetString("AssetsLiabilitiesAccountList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancelling, please wait....
+        /// </summary>
+        public static string CancelInProgress {
+            get {
+                return ResourceManager.GetString("CancelInProgress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Class.
+        /// </summary>
+        public static string Class {
+            get {
+                return ResourceManager.GetString("Class", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Create New Template.
+        /// </summary>
+        public static string CreateNewTemplate {
+            get {
+                return ResourceManager.GetString("CreateNewTemplate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Custom Field.
+        /// </summary>
+        public static string CustomField {
+            get {
+                return ResourceManager.GetString("CustomField", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Customer.
+        /// </summary>
+        public static string Customer {
+            get {
+                return ResourceManager.GetString("Customer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Configure the email settings to send the export.
+        /// </summary>
+        public static string EmailCconfigureMessage {
+            get {
+                return ResourceManager.GetString("EmailCconfigureMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Employee.
+        /// </summary>
+        public static string Employee {
+            get {
+                return ResourceManager.GetString("Employee", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Income.
+        /// </summary>
+        public static string IncomeExpenesAccountList {
+            get {
+                return ResourceManager.GetString("IncomeExpenesAccountList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancelled.
+        /// </summary>
+        public static string MigrationCancelled {
+            get {
+                return ResourceManager.GetString("MigrationCancelled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Exporting....
+        /// </summary>
+        public static string MigrationExportProcessing {
+            get {
+                return ResourceManager.GetString("MigrationExportProcessing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} rows exported.
+        /// </summary>
+        public static string MigrationExportRowCount {
+            get {
+                return ResourceManager.GetString("MigrationExportRowCount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All Transactions.
+        /// </summary>
+        public static string MigrationStep1AllTransactions {
+            get {
+                return ResourceManager.GetString("MigrationStep1AllTransactions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Opening Balance.
+        /// </summary>
+        public static string MigrationStep1OpenBalance {
+            get {
+                return ResourceManager.GetString("MigrationStep1OpenBalance", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Open Transactions.
+        /// </summary>
+        public static string MigrationStep1OpenTransactions {
+            get {
+                return ResourceManager.GetString("MigrationStep1OpenTransactions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Trial Balance with All Transactions.
+        /// </summary>
+        public static string MigrationStep1TrialBalanceWithAllTransactions {
+            get {
+                return ResourceManager.GetString("MigrationStep1TrialBalanceWithAllTransactions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Trial Balance with Open Transactions.
+        /// </summary>
+        public static string MigrationStep1TrialBalanceWithOpenTransactions {
+            get {
+                return ResourceManager.GetString("MigrationStep1TrialBalanceWithOpenTransactions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  - Select the entities to migrate.
+        /// </summary>
+        public static string MigrationStep2SelectEntitiesCaption {
+            get {
+                return ResourceManager.GetString("MigrationStep2SelectEntitiesCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Pending Status.
+        /// </summary>
+        public static string PendingStatus {
+            get {
+                return ResourceManager.GetString("PendingStatus", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please Select.
+        /// </summary>
+        public static string PleaseSelect {
+            get {
+                return ResourceManager.GetString("PleaseSelect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ref No.
+        /// </summary>
+        public static string RefNo {
+            get {
+                return ResourceManager.GetString("RefNo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reference No: {0}.
+        /// </summary>
+        public static string ReferenceNo {
+            get {
+                return ResourceManager.GetString("ReferenceNo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ReviewAfterMonths.
+        /// </summary>
+        public static string ReviewAfterMonths {
+            get {
+                return ResourceManager.GetString("ReviewAfterMonths", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Vendor.
+        /// </summary>
+        public static string Vendor {
+            get {
+                return ResourceManager.GetString("Vendor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 0.
+        /// </summary>
+        public static string Zero {
+            get {
+                return ResourceManager.GetString("Zero", resourceCulture);
+            }
+        }
     }
 }

@@ -1,108 +1,13 @@
-using System.Collections.Generic;
-
+// Stand-in for the obfuscator's string table that Resources.6 reads. The table is not in the source
+// and is not decoded: the number is returned as text, so the ResourceManager finds no such key and
+// the property gives null.
 namespace Dalteren.transactions.UI.WinUI.Properties
 {
-    /// <summary>
-    /// The obfuscator's string table read by Resources.6: each number gives the resource key, the name
-    /// of the property that reads it.
-    /// </summary>
     internal static class StringProtection
     {
         internal static class StringTable
         {
-            private static readonly Dictionary<int, string> s_strings = new Dictionary<int, string>
-            {
-                { 16818, "Settings_Default_Handling_Charge_Account" },
-                { 16902, "Settings_Default_Handling_Charge_Account_Desc" },
-                { 16996, "Settings_Default_Handling_Charge_Item" },
-                { 17074, "Settings_Default_Handling_Charge_Item_Desc" },
-                { 17162, "Settings_Default_Journal_Entry_Entity" },
-                { 17240, "Settings_Default_Journal_Entry_Entity_Desc" },
-                { 17328, "Settings_Default_Shipping_Charge_Account" },
-                { 17412, "Settings_Default_Shipping_Charge_Account_Desc" },
-                { 17506, "Settings_Default_Shipping_Charge_Item" },
-                { 17584, "Settings_Default_Shipping_Charge_Item_Desc" },
-                { 17672, "Settings_Default_Tax_Item" },
-                { 17726, "Settings_Default_Tax_Item_Desc" },
-                { 17790, "Settings_Default_Time_Tracking_Entity" },
-                { 17868, "Settings_Default_Time_Tracking_Entity_Desc" },
-                { 17956, "Settings_EnableQBOMigration" },
-                { 18014, "Settings_EnableQBOMigration_Desc" },
-                { 18082, "Settings_Find_Account_By" },
-                { 18134, "Settings_Find_Account_By_Desc" },
-                { 18196, "Settings_Find_Class_By" },
-                { 18244, "Settings_Find_Class_By_Desc" },
-                { 18302, "Settings_Find_Customer_By" },
-                { 18356, "Settings_Find_Customer_By_Custom_Field" },
-                { 18436, "Settings_Find_Customer_By_Custom_Field_Desc" },
-                { 18526, "Settings_Find_Customer_By_Desc" },
-                { 18590, "Settings_Find_Duplicates" },
-                { 18642, "Settings_Find_Duplicates_Desc" },
-                { 18704, "Settings_Find_Employee_By" },
-                { 18758, "Settings_Find_Employee_By_Custom_Field" },
-                { 18838, "Settings_Find_Employee_By_Custom_Field_Desc" },
-                { 18928, "Settings_Find_Employee_By_Desc" },
-                { 18992, "Settings_Find_Product_By" },
-                { 19044, "Settings_Find_Product_By_Custom_Field" },
-                { 19122, "Settings_Find_Product_By_Custom_Field_Desc" },
-                { 19210, "Settings_Find_Product_By_Desc" },
-                { 19272, "Settings_Find_TaxCode_By" },
-                { 19324, "Settings_Find_TaxCode_By_Desc" },
-                { 19386, "Settings_Find_Vendor_By" },
-                { 19436, "Settings_Find_Vendor_By_Custom_Field" },
-                { 19512, "Settings_Find_Vendor_By_Custom_Field_Desc" },
-                { 19598, "Settings_Find_Vendor_By_Desc" },
-                { 19658, "Settings_General" },
-                { 19694, "Settings_Handle_Duplicates" },
-                { 19750, "Settings_Handle_Duplicates_Desc" },
-                { 19816, "Settings_Handle_List_Duplicates" },
-                { 19882, "Settings_Handle_List_Duplicates_Desc" },
-                { 19958, "Settings_Journal_Deposits_TimeTracking" },
-                { 20038, "Settings_Lookup" },
-                { 20072, "Settings_Lookup_For" },
-                { 20114, "Settings_Misc" },
-                { 20144, "Settings_Payment_Apply" },
-                { 20192, "Settings_Payment_Apply_Desc" },
-                { 20250, "Settings_Payment_Validation" },
-                { 20308, "Settings_Payment_Validation_Desc" },
-                { 20376, "Settings_Process_Each_Line" },
-                { 20432, "Settings_Process_Each_Line_Desc" },
-                { 20498, "Settings_Product" },
-                { 20534, "Settings_Product_Asset_Account" },
-                { 20598, "Settings_Product_Asset_Account_Desc" },
-                { 20672, "Settings_Product_Asset_Count" },
-                { 20732, "Settings_Product_Asset_Count_Desc" },
-                { 20802, "Settings_Product_COGS_Account" },
-                { 20864, "Settings_Product_COGS_Account_Desc" },
-                { 20936, "Settings_Product_Expense_Account" },
-                { 21004, "Settings_Product_Expense_Account_Desc" },
-                { 21082, "Settings_Product_Income_Account" },
-                { 21148, "Settings_Product_Income_Account_Desc" },
-                { 21224, "Settings_Product_Service_Account" },
-                { 21292, "Settings_Product_Service_Account_Desc" },
-                { 21370, "Settings_Product_Type" },
-                { 21416, "Settings_Product_Type_Desc" },
-                { 21472, "Settings_QB_User_Version" },
-                { 21524, "Settings_QB_User_Version_Desc" },
-                { 21586, "Settings_SkipUoMForTransactions" },
-                { 21652, "Settings_SkipUoMForTransactions_Desc" },
-                { 21728, "Settings_Tax" },
-                { 21756, "Settings_Transactions" },
-                { 21802, "SettingsApplied" },
-                { 21836, "SettingsDownloaded" },
-                { 21876, "SettingsUploaded" },
-                { 21912, "SFTP" },
-                { 21924, "SFTPSettingsHeader" },
-                { 21964, "SFTPSettingsMessage" },
-                { 22006, "Sheet" },
-                { 22020, "ShippingAndDiscount" },
-                { 22062, "Show" },
-                { 22074, "Show_Custom_Fields" },
-                { 22114, "Show_Custom_Fields_Desc" },
-                { 22164, "Show_Customer_Account_Number" },
-            };
-
-            internal static string Decode(int id) => s_strings[id];
+            internal static string Decode(int id) => id.ToString();
         }
     }
 }

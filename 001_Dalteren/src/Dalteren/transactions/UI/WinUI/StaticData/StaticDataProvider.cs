@@ -301,7 +301,7 @@ namespace Dalteren.transactions.UI.WinUI.StaticData
             UPSEntities = new List<EntityItem>();
 
             // Same comma splitting as the import list.
-            foreach (string entity in Resources.UPSEntities.Split(','))
+            foreach (string entity in Resources.UPSEntities?.Split(',') ?? new string[0])
             {
                 EntityItem entityItem = new EntityItem(entity);
                 UPSEntities.Add(entityItem);

@@ -23,7 +23,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         
         public BackupViewModel():base()
         {
-          _Caption = Resources.ExportBackup;
+          _Caption = Resources.Export_Backup;
           BrowseCommand = new RelayCommand(new Action(OnBrowseCommand));
           NewBackupCommand = new RelayCommand(new Action(OnNewBackup));
           MigrationOption=GlobalConstants.BACKUP;

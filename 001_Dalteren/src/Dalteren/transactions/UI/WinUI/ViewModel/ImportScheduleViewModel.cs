@@ -14,6 +14,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 
 namespace Dalteren.transactions.UI.WinUI.ViewModel
 {

@@ -25,12 +25,6 @@ namespace Dalteren.transactions.UI.WinUI.Properties {
             }
         }
         
-        public static string TalriVo {
-            get {
-                return ResourceManager.GetString("TalriVo", resourceCulture);
-            }
-        }
-        
         public static string DalteRenTransactions {
             get {
                 return ResourceManager.GetString(ProtectedStrings.StringDecoder.Decode(370), resourceCulture);

@@ -125,7 +125,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // Delete passes through the same validation as save, so a reserved or empty name never
             // reaches the confirm prompt.
             if (OnValidate())
-                Telerik.Windows.Controls.RadWindow.Confirm(Resources.DeleteTemplateConfirm, OnDelete);
+                Telerik.Windows.Controls.RadWindow.Confirm(Resources.TemplateDeleteConfirmation, OnDelete);
         }
 
         private void OnDelete(object sender, Telerik.Windows.Controls.WindowClosedEventArgs e)

@@ -135,7 +135,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 // The two built-in entries are not saved templates, so only a real template name
                 // counts as custom; null or empty also counts as not custom.
                 IsCustomTemplateSelected = !string.IsNullOrEmpty(value) && value != Resources.CreateNewTemplate &&
-                    value != Resources.ClearFilters;
+                    value != Resources.Clear_Filters;
 
                
                 Set(() => CurrentTemplate, ref m_currentTemplate, value);
@@ -179,7 +179,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     return Manager.DefaultMappingManager.GetDefaultMappingWithCustomFields(
                          QBService.QBSessionManager.Country, Helpers.Constants.ConvertToEntity(EntityName)).FirstOrDefault();
                 }
-                else if (CurrentTemplate == Resources.ClearFilters)
+                else if (CurrentTemplate == Resources.Clear_Filters)
                 {
                     return Manager.DefaultMappingManager.GetQBODefaultMappingWithCustomFields(
                   QBService.QBSessionManager.Country, Helpers.Constants.ConvertToEntity(EntityName)).FirstOrDefault();
@@ -200,7 +200,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             AddExportTemplateViewModel vm = new AddExportTemplateViewModel(this) { IsDeleteButtonVisible = Visibility.Collapsed };
             // Clear Filters starts the new template from the QBO default mapping, and every other
             // choice starts from the standard default mapping.
-            vm.UserMappings = CurrentTemplate == Resources.ClearFilters ?
+            vm.UserMappings = CurrentTemplate == Resources.Clear_Filters ?
                 Manager.DefaultMappingManager.GetQBODefaultMappingWithCustomFields(
                     QBService.QBSessionManager.Country, Helpers.Constants.ConvertToEntity(EntityName)).FirstOrDefault() :
                 Manager.DefaultMappingManager.GetDefaultMappingWithCustomFields(
@@ -246,7 +246,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 // Clear Filters is offered only when a prefixed default mapping exists for this
                 // country and entity.
                 if (defaultMappings != null && defaultMappings.Count > 0)
-                    templates.Add(Resources.ClearFilters);
+                    templates.Add(Resources.Clear_Filters);
 
                 // Create New Template is always the last entry, and it becomes the selection after
                 // each rebuild.

@@ -939,7 +939,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             {
                 m_manager.ShowAlert(new RadDesktopAlert
                 {
-                    Header = Resources.DalteRenTransactions,
+                    Header = Resources.TalriVo,
                     Content = pair.Key,
                     ShowDuration = 5000,
                     Width = 300
