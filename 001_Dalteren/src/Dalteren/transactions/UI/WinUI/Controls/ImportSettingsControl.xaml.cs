@@ -24,6 +24,11 @@ namespace Dalteren.transactions.UI.WinUI.Controls
         }
 
         /// <summary>
+        /// The parameter DownloadCommand reads: a list whose first item is the grid to download.
+        /// </summary>
+        public System.Collections.Generic.List<object> DownloadControls => new System.Collections.Generic.List<object> { lookupGridView };
+
+        /// <summary>
         /// Assumes DataContext is an ImportSettingsViewModel; the cast throws otherwise.
         /// </summary>
         private void BusyButton_Cancel_Click(object sender, System.Windows.RoutedEventArgs e)

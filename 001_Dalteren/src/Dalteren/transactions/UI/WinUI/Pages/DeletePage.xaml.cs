@@ -36,6 +36,11 @@ namespace Dalteren.transactions.UI.WinUI.Pages
         }
 
         /// <summary>
+        /// The parameter DownloadCommand reads: a list whose first item is the grid to download.
+        /// </summary>
+        public List<object> DownloadControls => new List<object> { exportGridView };
+
+        /// <summary>
         /// Subscribes on every load; the matching unsubscribe in UnloadedEvents keeps repeated load
         /// and unload cycles from stacking handlers.
         /// </summary>

@@ -46,6 +46,11 @@ namespace Dalteren.transactions.UI.WinUI.Pages
         }
 
         /// <summary>
+        /// The parameter DownloadCommand reads: a list whose first item is the grid to download.
+        /// </summary>
+        public List<object> DownloadControls => new List<object> { exportGridView };
+
+        /// <summary>
         /// Called when the search button of the filters is clicked.
         /// </summary>
         /// <param name="sender">The sender.</param>

@@ -17,6 +17,11 @@ namespace Dalteren.transactions.UI.WinUI.Pages
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The parameter DownloadCommand reads: a list whose first item is the grid to download.
+        /// </summary>
+        public System.Collections.Generic.List<object> DownloadControls => new System.Collections.Generic.List<object> { historyGridView };
+
         private void BusyButton_Cancel_Click(Object sender, RoutedEventArgs e)
         {
             HistoryViewModel model = (HistoryViewModel)this.DataContext!;
