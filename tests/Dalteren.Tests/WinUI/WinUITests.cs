@@ -49,17 +49,17 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void MigratesCustomersThenTheirInvoicesFromCompanyFileAToB()
+        public void MigratesClassesCustomersThenTheirInvoicesFromCompanyFileAToB()
         {
             string a = Path.Combine(app.Folder, "A.qbw"), b = Path.Combine(app.Folder, "B.qbw"), folder = Path.Combine(app.Folder, "Migration");
             Directory.CreateDirectory(folder);
-            TestAppFolder.Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
+            TestAppFolder.Host(a, "<ClassAddRq><ClassAdd><Name>Retail</Name></ClassAdd></ClassAddRq><CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
                     "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>" +
                     "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-05</TxnDate><RefNumber>INV-1</RefNumber>" +
                     "<InvoiceLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>");
             AutoResetEvent autoEvent = new AutoResetEvent(false);
-            // Named as the desktop migration lists (MigrationViewModel) name them, customers before invoices.
-            string[] entities = { "CUSTOMER", "INVOICE" };
+            // Named and ordered as the desktop migration lists (MigrationViewModel) name them.
+            string[] entities = { "CLASS", "CUSTOMER", "INVOICE" };
 
             TestAppFolder.UseCompanyFile(a);
             foreach (string name in entities)
@@ -86,11 +86,19 @@ namespace Dalteren.Tests
                 Assert.Equal(0, import.ErrorCount);
             }
 
+            Assert.Contains("<Name>Retail</Name>", TestAppFolder.Host(b, "<ClassQueryRq></ClassQueryRq>"));
             string customers = TestAppFolder.Host(b, "<CustomerQueryRq></CustomerQueryRq>");
             Assert.Contains("<CompanyName>Oak Bakery Ltd</CompanyName>", customers);
             string invoices = TestAppFolder.Host(b, "<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>");
             Assert.Contains("<RefNumber>INV-1</RefNumber>", invoices);
             Assert.Contains("Oak Bakery", invoices);
+
+            // An import that fails (no mappings for a company file of another country) leaves the
+            // shared handle unset, so the next entity still waits for its own import.
+            QBSessionManager.Country = "CA";
+            new Import("CLASS", autoEvent, files[0]).ImportEntity();
+            QBSessionManager.Country = null;
+            Assert.False(autoEvent.WaitOne(0));
         }
 
         [Fact]
@@ -98,7 +106,8 @@ namespace Dalteren.Tests
         {
             string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
             Directory.CreateDirectory(folder);
-            TestAppFolder.Host(a, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
+            TestAppFolder.Host(a, "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
+                    "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
                     "<VendorAddRq><VendorAdd><Name>Mill Co</Name><CompanyName>Mill Company</CompanyName></VendorAdd></VendorAddRq>");
             AutoResetEvent autoEvent = new AutoResetEvent(false);
             // The backup's option (GlobalConstants.BACKUP) lists these entities in the online view model.
@@ -117,7 +126,8 @@ namespace Dalteren.Tests
             }
 
             string[] written = Directory.GetFiles(folder, "*.csv").Select(Path.GetFileName).OrderBy(n => n).ToArray();
-            Assert.Equal(new[] { "Customer-0.csv", "Vendor_export_0.csv" }, written);
+            Assert.Equal(new[] { "Customer-0.csv", "Migration_Account0.csv", "Vendor_export_0.csv" }, written);
+            Assert.Contains("Checking,", File.ReadAllText(Path.Combine(folder, "Migration_Account0.csv")));
             Assert.Contains("Oak Bakery Ltd", File.ReadAllText(Path.Combine(folder, "Customer-0.csv")));
             Assert.Contains("Mill Company", File.ReadAllText(Path.Combine(folder, "Vendor_export_0.csv")));
         }

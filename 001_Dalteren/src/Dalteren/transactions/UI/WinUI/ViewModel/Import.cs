@@ -97,10 +97,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             }
             catch (Exception e)
             {
+                // The shared handle is not set here: only an ended import (HandleNotification)
+                // releases it, so the next entity's WaitOne waits for its own import.
                 LOG.Error(e);
-                // Release any waiter so a failure before or during submission does not leave it
-                // blocked forever.
-                m_autoEvent.Set();
             }
         }
 

@@ -281,14 +281,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 "ESTIMATE", 
                 "INVENTORY ADJUSTMENT", 
                 "INVENTORY ASSEMBLY", 
-                "INVENTORY OPENCLOSING QTY_VALUE", 
-                "INVENTORY QTY", 
                 "INVOICE", 
                 "ITEM", 
                 "JOURNAL", 
                 "SALESRECEIPT", 
-                "SALESTAXCODE", 
-                "TERMS"
             };
 
             OpenTransactionsListEntities = new List<String>()
@@ -299,13 +295,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 "ESTIMATE", 
                 "INVENTORY ADJUSTMENT", 
                 "INVENTORY ASSEMBLY", 
-                "INVENTORY OPENCLOSING QTY_VALUE", 
-                "INVENTORY QTY", 
                 "INVOICE", 
                 "ITEM", 
                 "JOURNAL", 
                 "SALESRECEIPT", 
-                "SALESTAXCODE"
             };
 
             OpenTransactionsTxnEntities = new List<String>()
@@ -325,14 +318,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 "ESTIMATE", 
                 "INVENTORY ADJUSTMENT", 
                 "INVENTORY ASSEMBLY", 
-                "INVENTORY OPENCLOSING QTY_VALUE", 
-                "INVENTORY QTY", 
                 "INVOICE", 
                 "ITEM", 
                 "JOURNAL", 
                 "SALESRECEIPT", 
-                "SALESTAXCODE", 
-                "TERMS"
             };
 
             AllTransactionsCustomerEntities = new List<string>()
@@ -358,9 +347,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             {
                 "CHECK", 
                 "CREDITCARDCHARGE", 
-                "CREDITCARDPAYMENTITEM", 
                 "DEPOSIT", 
-                "ENTERBILLPAYMENTITEM", 
                 "JOURNAL", 
                 "TRANSFER", 
             };

@@ -13,7 +13,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     {
         private static Common.SystemLogger LOG = Common.SystemLogger.getLogger(typeof(ExportViewModel));
 
-        private const string DefaultMappingPrefix = "<default-mapping-prefix>";
+        private const string DefaultMappingPrefix = "QBO-";
 
         private string actionText;
 
