@@ -1,6 +1,7 @@
 using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Manager;
 using DalteRen.DeleteService;
 using DalteRen.ExportService;
 using DeleteService.PRIVERIO;
@@ -80,9 +81,9 @@ namespace Dalteren.Tests
             Assert.True(done(), "the background job did not finish");
         }
 
-        private static List<PRIVERIOEntity> Export(EntityType entity, QBQueryFilter filter)
+        private static List<PRIVERIOEntity> Export(EntityType entity, QBQueryFilter filter, string dateFormat = "yyyy-MM-dd")
         {
-            string jobId = Exporter.BulkExport(entity, filter, new ExportSettings { DateFormat = "yyyy-MM-dd" });
+            string jobId = Exporter.BulkExport(entity, filter, new ExportSettings { DateFormat = dateFormat });
             WaitFor(() => ExportJob.FetchJob(jobId).SuccessCount == 1);
             return Exporter.FetchResults(jobId);
         }
@@ -134,6 +135,61 @@ namespace Dalteren.Tests
                 Assert.Equal(2, sheet.LastRowNum);
                 Assert.Equal(new[] { "INV-1", "INV-2" }, new[] { 1, 2 }.Select(r => sheet.GetRow(r).GetCell(0).StringCellValue).OrderBy(n => n));
             }
+        }
+
+        [Fact]
+        public void ExportsVendorsWithTheirCustomFieldThroughTheDefaultMapping()
+        {
+            TestAppFolder.Host(QBSessionManager.ConnectedCompanyFile(), "<DataExtDefAddRq><DataExtDefAdd><OwnerID>0</OwnerID><DataExtName>Region</DataExtName>" +
+                "<DataExtType>STR255TYPE</DataExtType><AssignToObject>Vendor</AssignToObject></DataExtDefAdd></DataExtDefAddRq>" +
+                "<VendorAddRq><VendorAdd><Name>Mill Co</Name><CompanyName>Mill Company</CompanyName></VendorAdd></VendorAddRq>" +
+                "<VendorAddRq><VendorAdd><Name>Oak Farm</Name></VendorAdd></VendorAddRq>" +
+                "<DataExtAddRq><DataExtAdd><OwnerID>0</OwnerID><DataExtName>Region</DataExtName><ListDataExtType>Vendor</ListDataExtType>" +
+                "<ListObjRef><FullName>Mill Co</FullName></ListObjRef><DataExtValue>North</DataExtValue></DataExtAdd></DataExtAddRq>");
+
+            List<PRIVERIOEntity> rows = Export(EntityType.Vendor, new ListFilter());
+
+            // as the export page: the default mapping with the company's custom fields
+            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, EntityType.Vendor).First();
+            string csv = Path.Combine(app.Folder, "vendors.csv");
+            Assert.True(FileExporter.ExportToCSVFile<VendorEntity>(rows, mapping, csv, true));
+            string[] lines = File.ReadAllLines(csv);
+            Assert.StartsWith("Name,", lines[0]);
+            Assert.EndsWith(",Region", lines[0]);
+            Assert.Contains(lines, l => l.StartsWith("Mill Co,") && l.Contains(",Mill Company,") && l.EndsWith(",North"));
+            Assert.Contains(lines, l => l.StartsWith("Oak Farm,"));
+
+            string xlsx = Path.Combine(app.Folder, "vendors.xlsx");
+            Assert.True(FileExporter.ExportToExcelFile<VendorEntity>(rows, mapping, xlsx, "Vendors"));
+            using (FileStream stream = File.OpenRead(xlsx))
+            {
+                var sheet = new XSSFWorkbook(stream).GetSheet("Vendors");
+                int region = sheet.GetRow(0).LastCellNum - 1;
+                Assert.Equal("Region", sheet.GetRow(0).GetCell(region).StringCellValue);
+                Assert.Contains("North", new[] { 1, 2 }.Select(r => sheet.GetRow(r).GetCell(region).StringCellValue));
+            }
+        }
+
+        [Fact]
+        public void ExportsTheBillPaymentsOfOneVendorInTheChosenDateFormatWithTheirVendorCredits()
+        {
+            Func<string, string, string> payment = (payee, number) => "<BillPaymentCheckAddRq><BillPaymentCheckAdd><PayeeEntityRef><FullName>" + payee + "</FullName></PayeeEntityRef>" +
+                "<TxnDate>2024-01-05</TxnDate><BankAccountRef><FullName>Checking</FullName></BankAccountRef><RefNumber>" + number + "</RefNumber>" +
+                "<AppliedToTxnAdd><TxnID>BILL-1</TxnID><PaymentAmount>100.00</PaymentAmount>" +
+                "<LinkedTxn><TxnType>VendorCredit</TxnType><RefNumber>VC-1</RefNumber><Amount>-50.00</Amount></LinkedTxn></AppliedToTxnAdd></BillPaymentCheckAdd></BillPaymentCheckAddRq>";
+            TestAppFolder.Host(QBSessionManager.ConnectedCompanyFile(), payment("Mill Co", "CHK-1") + payment("Oak Farm", "CHK-2"));
+
+            // the vendor filter names the payee by its full name, as the export page's filter fills it
+            var filter = new TxnFilter { EntityFilter = new EntityFilter(new List<string> { "Mill Co" }) };
+            List<PRIVERIOEntity> rows = Export(EntityType.BillPayment, filter, "MM/dd/yyyy");
+
+            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, EntityType.BillPayment).First();
+            string csv = Path.Combine(app.Folder, "billpayments.csv");
+            Assert.True(FileExporter.ExportToCSVFile<BillPaymentEntity>(rows, mapping, csv, true));
+            string[] lines = File.ReadAllLines(csv);
+            Assert.Equal(2, lines.Length);
+            Assert.StartsWith("CHK-1,Mill Co,,01/05/2024,", lines[1]);
+            Assert.EndsWith(",VC-1,-50.00", lines[1]);
         }
 
         [Fact]

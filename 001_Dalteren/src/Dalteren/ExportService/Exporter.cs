@@ -225,10 +225,10 @@ namespace DalteRen.ExportService
                 return "GeneralSummaryReportQueryRs";
             }
 
-            // Both aging detail reports share the payables detail response element.
+            // Both aging detail reports answer with the aging report response element.
             if (job.EntityType == EntityType.APAgingDetail || job.EntityType == EntityType.ARAgingDetail)
             {
-                return "AgedPayablesDetailReportQueryRs";
+                return "AgingReportQueryRs";
             }
 
             if (job.EntityType == EntityType.CustomTxnDetail)

@@ -123,11 +123,12 @@ namespace Dalteren.Mapping
                     int index = 1;
                     companyCustomFieldsList?.ForEach(customField =>
                     {
-                        // The index is post-incremented, so custom fields are keyed CustomField1,
-                        // CustomField2, and so on, in list order. They are appended after the
-                        // lines read from the file. A name that appears twice in the list gets two
-                        // separate lines with different keys.
-                        mappingConfig.Lines.Add(new MappingLine("CustomField" + index++, customField));
+                        // The index is post-incremented, so custom fields are keyed
+                        // CustomFields.FieldValue1, CustomFields.FieldValue2, and so on, in list
+                        // order: the slot of CustomFieldsEntity that CFMapper fills for that field.
+                        // They are appended after the lines read from the file. A name that appears
+                        // twice in the list gets two separate lines with different keys.
+                        mappingConfig.Lines.Add(new MappingLine("CustomFields.FieldValue" + index++, customField));
                     });
 
                     // Select all mapping lines for default mapping configurations provided by system

@@ -8,7 +8,7 @@ using System.Text;
 namespace ExportService.Manager
 {
     /// <summary>
-    /// Maps the CustomFieldsEntity members that the "c_" keys name, with the prefix removed.
+    /// Maps the CustomFieldsEntity members that the "CustomFields." keys name, with the prefix removed.
     /// </summary>
     public sealed class CustomFieldsEntityMap : ClassMap<CustomFieldsEntity>
     {
@@ -20,15 +20,15 @@ namespace ExportService.Manager
 
             foreach (var line in mappingConfig.Lines)
             {
-                // Unlike the outer map, this ignores Selected and HideExport and maps every "c_"
-                // line.
-                if (line.Key.ToLower().StartsWith("c_"))
+                // Unlike the outer map, this ignores Selected and HideExport and maps every
+                // custom field line.
+                if (line.Key.ToLower().StartsWith("customfields."))
                 {
                     //Create parameter expression
                     var parameterExpression = Expression.Parameter(typeof(CustomFieldsEntity), "x");
-                    // Strips the prefix, so "c_Region" reads member Region; PropertyOrField throws
-                    // if no such member exists.
-                    MemberExpression member = Expression.PropertyOrField(parameterExpression, line.Key.Substring("c_".Length));
+                    // Strips the prefix, so "CustomFields.FieldValue1" reads member FieldValue1;
+                    // PropertyOrField throws if no such member exists.
+                    MemberExpression member = Expression.PropertyOrField(parameterExpression, line.Key.Substring("customfields.".Length));
                     var unaryExpression = Expression.Convert(member, typeof(object));
                     var expression =
                         Expression.Lambda<Func<CustomFieldsEntity, object>>(unaryExpression, parameterExpression);

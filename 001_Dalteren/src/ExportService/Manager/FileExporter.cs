@@ -75,7 +75,7 @@ namespace ExportService.Manager
                                 // logged and returns false.
                                 obtainedFields.Add(line.FileHeader, prop);
                             }
-                            else if (line.Key.ToLower().StartsWith("customFields."))
+                            else if (line.Key.ToLower().StartsWith("customfields."))
                             {
                                 customFields.Add(line.FileHeader, line.Key);
                             }

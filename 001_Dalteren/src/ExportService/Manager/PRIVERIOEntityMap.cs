@@ -10,7 +10,7 @@ namespace ExportService.Manager
 {
     /// <summary>
     /// Builds CSV columns from the mapping lines, in line order; a column only appears when its key
-    /// names a public property of T or starts with "c_".
+    /// names a public property of T or starts with "CustomFields.".
     /// </summary>
     public sealed class PRIVERIOEntityMap<T> : ClassMap<T> where T : PRIVERIOEntity
     {
@@ -35,7 +35,7 @@ namespace ExportService.Manager
                 if (line.Selected && hideExportCheck)
                 {
                     // The name match is case-sensitive, so a key differing only in case finds no
-                    // property and is skipped unless it starts with "c_".
+                    // property and is skipped unless it starts with "CustomFields.".
                     var property = properties.FirstOrDefault(x => x.Name == line.Key);
                     if (property != null)
                     {
@@ -52,7 +52,7 @@ namespace ExportService.Manager
                         // no gaps.
                         Map(typeof(T), property).Name(line.FileHeader).Index(m_index++);
                     }
-                    else if (line.Key.ToLower().StartsWith("c_"))
+                    else if (line.Key.ToLower().StartsWith("customfields."))
                     {
                         //Special case of CustomFields, map manually
                         var parameterExpression = Expression.Parameter(typeof(T), "x");
@@ -61,7 +61,7 @@ namespace ExportService.Manager
                         var expression =
                             Expression.Lambda<Func<T, object>>(unaryExpression, parameterExpression);
 
-                        // This runs once for every selected "c_" line; each call passes the whole
+                        // This runs once for every selected custom field line; each call passes the whole
                         // mapping config.
                         References<CustomFieldsEntityMap>(expression, mappingConfig);
                     }

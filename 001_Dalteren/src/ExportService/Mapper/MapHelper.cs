@@ -13,9 +13,9 @@ namespace ExportService.Mapper
         internal static string FormatDate(string date, string format)
         {
             DateTime dateVal;
-            // Only an exact eight-digit form like "20240105" is accepted; with format "dd/MM/yyyy"
+            // Only the host's date form like "2024-01-05" is accepted; with format "dd/MM/yyyy"
             // it becomes "05/01/2024". Anything else is returned unchanged.
-            var canParse = DateTime.TryParseExact(date, "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out dateVal);
+            var canParse = DateTime.TryParseExact(date, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out dateVal);
             string returnVal;
             if (canParse)
             {
@@ -51,9 +51,9 @@ namespace ExportService.Mapper
             float amountVal = 0.0f;
             if (!string.IsNullOrEmpty(amount))
             {
-                // Everything but digits and '.' is removed, including a leading '-', so negative
-                // amounts come back positive. A value such as "$1,234.50" becomes "1234.50".
-                amount = Regex.Replace(amount, "[^.0-9]", "");
+                // Everything but digits, '.' and '-' is removed, so negative amounts keep their
+                // sign. A value such as "$1,234.50" becomes "1234.50".
+                amount = Regex.Replace(amount, "[^.0-9-]", "");
                 try
                 {
                     // Input left empty or with two dots (e.g. "1.2.3") throws FormatException and

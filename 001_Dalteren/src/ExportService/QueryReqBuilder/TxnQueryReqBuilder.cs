@@ -64,11 +64,11 @@ namespace ExportService.QueryReqBuilder
                     if (txnFilter.EntityFilter != null)
                     {
                         var entityFilter = xmlDoc.CreateElement("EntityFilter");
-                        // Each entry of FullNames is written as a ListID element, one per entry; a
+                        // Each entry of FullNames is written as a FullName element, one per entry; a
                         // null list throws.
                         txnFilter.EntityFilter.FullNames.ForEach(fullName =>
                         {
-                            entityFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ListID", fullName));
+                            entityFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FullName", fullName));
                         });
                         entityQueryRq.AppendChild(entityFilter);
                     }
@@ -77,7 +77,7 @@ namespace ExportService.QueryReqBuilder
                     {
                         var accountFilter = xmlDoc.CreateElement("AccountFilter");
                         txnFilter.AccountFilter.FullNames.ForEach(fullName => {
-                            accountFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ListID", fullName));
+                            accountFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FullName", fullName));
                         });
                         entityQueryRq.AppendChild(accountFilter);
                     }
@@ -95,7 +95,7 @@ namespace ExportService.QueryReqBuilder
                         var curFilter = xmlDoc.CreateElement("CurrencyFilter");
                         txnFilter.CurrencyFilter.FullNames.ForEach(fullName =>
                         {
-                            curFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ListID", fullName));
+                            curFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FullName", fullName));
                         });
                         entityQueryRq.AppendChild(curFilter);
                     }

@@ -287,16 +287,16 @@ namespace ExportService.Mapper
                 baseEntity.HasLinkedTxns = bill.LinkedTxns.Count > 0;
 
                 // Sums the amounts of every linked bill-payment check and of every linked charge,
-                // credit-card charge, credit-card credit and vendor credit. Other linked types do
-                // not count. When several payment checks are linked, LinkedTxnBillPaymentNo ends
-                // up holding the last one's reference.
+                // credit-card charge, credit-card credit and vendor credit, by size (the host gives
+                // them as negative amounts). Other linked types do not count. When several payment
+                // checks are linked, LinkedTxnBillPaymentNo ends up holding the last one's reference.
                 double linkedTxnAmount = 0;
                 foreach (var lt in bill.LinkedTxns)
                 {
                     if (lt.TxnType == TxnTypeEnum.BillPaymentCheck)
                     {
                         baseEntity.LinkedTxnBillPaymentNo = lt.RefNumber;
-                        linkedTxnAmount += MapHelper.ConvertToNumber(lt.Amount);
+                        linkedTxnAmount += Math.Abs(MapHelper.ConvertToNumber(lt.Amount));
                     }
 
                     if (lt.TxnType == TxnTypeEnum.Charge ||
@@ -304,7 +304,7 @@ namespace ExportService.Mapper
                     lt.TxnType == TxnTypeEnum.CreditCardCredit ||
                     lt.TxnType == TxnTypeEnum.VendorCredit)
                     {
-                        linkedTxnAmount += MapHelper.ConvertToNumber(lt.Amount);
+                        linkedTxnAmount += Math.Abs(MapHelper.ConvertToNumber(lt.Amount));
                     }
                 }
 

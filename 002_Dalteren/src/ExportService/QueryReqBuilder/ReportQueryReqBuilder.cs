@@ -21,8 +21,9 @@ namespace ExportService.QueryReqBuilder
             XmlDocument reqXmlDoc = new XmlDocument();
             XmlElement inner = QbXmlUtils.PrepareXmlEnvelope(reqXmlDoc, QBService.QBSessionManager.MaxVersion);
 
-            // Every entity type other than TrialBalance and CustomTxnDetail gets the aged
-            // receivable request element, including APAgingDetail.
+            // Every entity type other than TrialBalance and CustomTxnDetail gets the aging
+            // report request element, APAgingDetail and ARAgingDetail alike; each request's
+            // name matches the response element that Exporter reads.
             string rqType = GetEntityQueryRqElement(entityType);
             XmlElement entityQueryRq = reqXmlDoc.CreateElement(rqType);
 
@@ -106,30 +107,30 @@ namespace ExportService.QueryReqBuilder
         {
             if (entityType == EntityType.TrialBalance)
             {
-                return "ReportAccountType";
+                return "GeneralSummaryReportType";
             }
             else if (entityType == EntityType.CustomTxnDetail)
             {
-                return "ReportTxnType";
+                return "CustomDetailReportType";
             }
 
             // Fallback for every type other than TrialBalance and CustomTxnDetail, both aging
             // reports among them.
-            return "ReportCustomerType?";
+            return "AgingReportType";
         }
 
         private static string GetEntityQueryRqElement(EntityType entityType)
         {
             if (entityType == EntityType.TrialBalance)
             {
-                return "TrialBalanceQueryRq";
+                return "GeneralSummaryReportQueryRq";
             }
             else if (entityType == EntityType.CustomTxnDetail)
             {
-                return "CustomTxnDetailReportQueryRq";
+                return "CustomDetailReportQueryRq";
             }
 
-            return "AgedReceivableDetailReportQueryRq";
+            return "AgingReportQueryRq";
         }
 
         private static void PopulateTrialBalance(XmlDocument xmlDoc, XmlElement entityQueryRq)

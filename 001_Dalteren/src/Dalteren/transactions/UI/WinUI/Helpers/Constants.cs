@@ -22,7 +22,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         public static string EXPORT = "Export";
         public static string ACTIVE_ONLY = "ActiveOnly";
         public static string GenerateIIFDefaultNamespace = "Default";
-        /// <summary>Custom-field mapping lines are keyed CustomField1, CustomField2, ...</summary>
+        /// <summary>Custom-field mapping lines are keyed CustomFields.FieldValue1, CustomFields.FieldValue2, ...</summary>
         public static string CF_KEY_IDENTIFIER = "CustomField";
 
         public static string MappingFileName = "EntityMapping.xml";
