@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Dalteren.Common;
 using Dalteren.ExternalStore.Executor;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
@@ -22,6 +24,17 @@ namespace Dalteren.Tests
         [Fact]
         public void TheGoodFileIsImportedAndEachFileMovesToSuccessOrError()
         {
+            // ImportAutomationViewModel.OnScheduleCommand creates a schedule only while the count is
+            // under the licence's AutomationLimit: none in the trial or with a refused key, some once
+            // Licensed (here by the test's own call of the service's status setter).
+            LicenseInfo licence = ServiceFactory.LicenseService.GetSubscriptionInfo();
+            Assert.False(ImportScheduleManager.Instance.Count < licence.AutomationLimit);
+            Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.Register("ABCDE-FGHIJ-KLMNO-PQRST"));
+            licence = ServiceFactory.LicenseService.GetSubscriptionInfo();
+            Assert.False(ImportScheduleManager.Instance.Count < licence.AutomationLimit);
+            typeof(LicenseService).GetMethod("SetStatus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ServiceFactory.LicenseService, new object[] { licence, LicenseStatus.Licensed });
+            Assert.True(ImportScheduleManager.Instance.Count < licence.AutomationLimit);
+
             string folder = Path.Combine(Work, "inbox");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "good.csv"), "Customer Name,Company\nGamma LLC,Gamma\n");

@@ -18,6 +18,7 @@ namespace Dalteren.Common
 
         private static TrialLimitType TRIAL_LIMIT_TYPE = TrialLimitType.Trial_Days;
         private static int TRIAL_LIMIT = 30;
+        private static int AUTOMATION_LIMIT = 5;
         private static string LICENSE_FILE = "license.key";
         private static string TRIAL_START_KEY = "TrialStart";
         private static string DATE_FORMAT = "yyyy-MM-dd";
@@ -157,6 +158,8 @@ namespace Dalteren.Common
         {
             info.Status = status;
             info.IsValid = status == LicenseStatus.Licensed;
+            // Schedules are a feature of the licence: any other state allows none.
+            info.AutomationLimit = info.IsValid ? AUTOMATION_LIMIT : 0;
             if (status == LicenseStatus.Trial)
                 info.Info = "Trial: " + info.TrialLeft + " days left";
             else if (status == LicenseStatus.TrialExpired)

@@ -81,21 +81,21 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 foreach (var item in ExportSchedules)
                 {
                     item.SerialNO = itemNo++;
-                    // ScheduleTime.Value is read for day, week and month schedules, so those must
-                    // carry a time. "advanced" schedules are described only by their cron
+                    // ScheduleTime.Value is read for daily, weekly and monthly schedules, so those
+                    // must carry a time. "Custom" schedules are described only by their cron
                     // expression.
-                    if (item.Frequency == "day")
+                    if (item.Frequency == "Daily")
                         item.Summary = $"Schedule export runs daily at {item.ScheduleTime.Value.ToString("hh:mm tt")}";
-                    else if (item.Frequency == "week")
+                    else if (item.Frequency == "Weekly")
                     {
                         var daysOfWeek = string.Join(", ", item.DaysOfWeek);
                         item.Summary = $"Schedule export runs every {daysOfWeek} at {item.ScheduleTime.Value.ToString("hh:mm tt")}";
                     }
-                    else if (item.Frequency == "month")
+                    else if (item.Frequency == "Monthly")
                     {
                         item.Summary = $"Schedule export runs every month on the {item.MonthlyDate}{GetDaySuffix(item.MonthlyDate)} day at {item.ScheduleTime.Value.ToString("hh:mm tt")}";
                     }
-                    else if (item.Frequency == "advanced")
+                    else if (item.Frequency == "Custom")
                     {
                         item.Summary = $"Schedule export runs based the {item.CronExpression} expression";
                     }
@@ -133,9 +133,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             exportViewModel.OnSelectedDurationCommand();
             exportViewModel.SelectedDateType = currentExportSchedule.DateType;
             exportViewModel.ExportSettings = currentExportSchedule.ExportSettings;
-            // Explicit dates are copied only for custom durations. Other durations take their
-            // range from OnSelectedDurationCommand.
-            if (currentExportSchedule.Duration == "custom")
+            // Explicit dates are copied only for the "Range" duration, whose dates the schedule
+            // runs with (ScheduleExecutor). Other durations take their range from
+            // OnSelectedDurationCommand.
+            if (currentExportSchedule.Duration == "Range")
             {
                 exportViewModel.SelectedDateTo = currentExportSchedule.DateTo;
                 exportViewModel.SelectedDateFrom = currentExportSchedule.DateFrom;

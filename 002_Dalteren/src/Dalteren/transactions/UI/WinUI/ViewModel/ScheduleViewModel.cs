@@ -39,11 +39,11 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             {
                 m_exportSchedule.Frequency = "Daily";
                 m_exportSchedule.MonthlyDate = 1;
-                m_exportSchedule.ExportMode = "FILE";
+                m_exportSchedule.ExportMode = "Local";
                 // Slashes in the entity name become dashes, so "A/R" gives the default report name
                 // "A-R Export".
                 m_exportSchedule.ReportName = (m_exportSchedule.EntityName + " Export").Replace("/", "-");
-                m_exportSchedule.FileFormat = ".Csv";
+                m_exportSchedule.FileFormat = "CSV";
                 m_exportSchedule.Enabled = true;
             }
             SaveCommand = new RelayCommand(OnSaveCommand);
