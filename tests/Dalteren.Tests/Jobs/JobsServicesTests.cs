@@ -1,6 +1,7 @@
 using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
+using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using ReportServer;
 using System;
 using System.Collections.Generic;
@@ -126,6 +127,27 @@ namespace Dalteren.Tests
             MappingConfig customers = Assert.Single(MappingService.ReadMappingConfigs(EntityType.Customer));
             Assert.Equal("Customers", customers.Name);
             Assert.Equal("Name", customers.Lines[0].FileHeader);
+        }
+
+        [Fact]
+        public void TheSettingsZipRoundTripRestoresTheSettings()
+        {
+            // MainViewModel.OnDownloadSettings, then OnUploadSettings after the settings changed.
+            ServiceFactory.SettingsService.SetProperty("multiuser", "true");
+            ManualResetEventSlim stored = new ManualResetEventSlim();
+            ServiceFactory.FilePersistenceService.AddFile("FileLookups", "ItemSalesTax", new List<FileLookup> { new FileLookup { FileText = "GST", QuickBooksName = "Tax" } }, stored.Set);
+            Assert.True(stored.Wait(10000));
+            string zip = Path.Combine(app.Folder, Constants.SettingsArchiveName);
+            ServiceFactory.FilePersistenceService.ZipFiles(Constants.UserConfiguration, zip);
+            ServiceFactory.SettingsService.SetProperty("multiuser", "false");
+            File.Delete(ServiceFactory.FilePersistenceService.GetSystemFilePath("FileLookups", "ItemSalesTax", "xml").Replace('\\', '/'));
+
+            ServiceFactory.FilePersistenceService.UnZipFiles(Constants.UserConfiguration, zip, true);
+            SettingsService restarted = new SettingsService();
+            restarted.Start();
+            Assert.Equal("true", restarted.GetProperty("multiuser"));
+            List<FileLookup> lookups = (List<FileLookup>)ServiceFactory.FilePersistenceService.GetFile("FileLookups", "ItemSalesTax", typeof(List<FileLookup>));
+            Assert.Equal("Tax", Assert.Single(lookups).QuickBooksName);
         }
 
         [Fact]

@@ -40,11 +40,12 @@ namespace Dalteren.Tests
             using (VersionsUpdateServer server = new VersionsUpdateServer(versions))
             {
                 ServiceFactory.SettingsService.SetProperty(Settings.UPDATE_SERVER_KEY, server.Url);
-                ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_AUTO_CHECK, "false");
+                // MainViewModel.DisableUdpateChecks stores "true" when the checks are turned off.
+                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusTrue);
                 ExcelTransactionsUpdateManager.Init();
                 Assert.Null(ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
 
-                ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_AUTO_CHECK, "true");
+                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusFalse);
                 ExcelTransactionsUpdateManager.Init();
                 Assert.Equal(DateTime.Today.ToString(GlobalConstants.DATE_FORMAT_DB), ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
             }

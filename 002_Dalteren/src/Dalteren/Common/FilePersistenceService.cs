@@ -1011,13 +1011,15 @@ namespace Dalteren.Common
 
                     // Each subfolder becomes a folder of the same name inside the zip. When there
                     // are no subfolders the group's own files are added under the group's folder
-                    // name, and top-level files next to subfolders are left out.
+                    // name; next to subfolders they go at the zip's root.
                     List<DirectoryInfo> dirs = directory.GetDirectories().ToList<DirectoryInfo>();
                     if (dirs.Count == 0)
                         dirs.Add(directory);
 
                     using (ZipFile zip = new ZipFile())
                     {
+                        if (dirs[0] != directory)
+                            zip.AddFiles(directory.GetFiles().Select(f => f.FullName), "");
                         foreach (DirectoryInfo d in dirs)
                         {
                             foreach (FileInfo file in

@@ -78,7 +78,7 @@ namespace Dalteren.transactions.UI.WinUI
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckEmailRegistration()
         {
-            if (string.IsNullOrEmpty(ServiceFactory.SettingsService.GetProperty("email")))
+            if (string.IsNullOrEmpty(ServiceFactory.SettingsService.GetProperty("onboardingemailid")))
             {
                 new OnboardingViewModel().ShowDialog();
             }

@@ -26,7 +26,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         public static string CF_KEY_IDENTIFIER = "CustomField";
 
         public static string MappingFileName = "EntityMapping.xml";
-        public static string DefaultExport = "Mappings.csv";
+        public static string DefaultExport = "Mappings.zip";
         public static string NEW_EXPORT_TEMPLATE = "New Export Template";
         public static string TRANSACTIONS_FOR_REPORTING = "Transactions For Reporting";
 

@@ -144,9 +144,9 @@ namespace Dalteren.transactions.UI.WinUI.StaticData
         {
              SaveFileDialog saveDialog = new SaveFileDialog();
             saveDialog.FileName = Constants.DefaultExport;
-            saveDialog.DefaultExt = ".csv";
+            saveDialog.DefaultExt = Constants.ZIPExt;
             saveDialog.RestoreDirectory = true;
-            saveDialog.Filter = "CSV (Comma delimited) (*.csv)|*.csv|Text (Tab delimited) (*.txt)|*.txt|Excel (*.xlsx)|*.xlsx|Excel (*.xls)|*.xls";
+            saveDialog.Filter = Constants.ZIPFilter;
             // ShowDialog returns null or false on cancel; only an explicit true goes on to export.
             bool? saveResult =saveDialog.ShowDialog();
             if (saveResult == true)

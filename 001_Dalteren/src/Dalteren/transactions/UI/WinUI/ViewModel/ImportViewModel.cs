@@ -1083,7 +1083,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     if (allTaxCodes != null && allTaxCodes.Count > 0)
                     {
                         var qbTaxCodeList = allTaxCodes.Select(x => x.Name).ToList();
-                        var oldFileLookups = ServiceFactory.FilePersistenceService.GetFile("taxlookup", "taxfilelookup", typeof(List<FileLookup>)) as List<FileLookup>;
+                        var oldFileLookups = ServiceFactory.FilePersistenceService.GetFile("FileLookups", EntityType.ItemSalesTax.ToString(), typeof(List<FileLookup>)) as List<FileLookup>;
                         var lookupTaxCodeList = new List<string>();
                         if (oldFileLookups != null && oldFileLookups.Count > 0)
                         {

@@ -115,7 +115,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             {
                 // Persistence failure is only logged; the dialog still closes and import
                 // continues.
-                ServiceFactory.FilePersistenceService.AddFile("taxlookup", "taxfilelookup", FileLookups);
+                ServiceFactory.FilePersistenceService.AddFile("FileLookups", EntityType.ItemSalesTax.ToString(), FileLookups);
             }
             catch (Exception ex)
             {

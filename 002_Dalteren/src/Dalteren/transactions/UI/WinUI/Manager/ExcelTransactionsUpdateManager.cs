@@ -32,10 +32,10 @@ namespace Dalteren.transactions.UI.WinUI.Manager
         {
             string lastCheck = ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK);
 
-            string autoCheck = ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_AUTO_CHECK);
-            // A missing setting counts as enabled; any value except exactly "true" turns the check
-            // off.
-            if (autoCheck == null || autoCheck == "true")
+            // MainViewModel.DisableUdpateChecks stores "true" under this key when the checks are
+            // disabled; a missing setting counts as enabled.
+            string disabled = ServiceFactory.SettingsService.GetProperty(Helpers.Constants.AlwaysEnableCheckForUpdate);
+            if (disabled != Helpers.Constants.StatusTrue)
             {
                 if (lastCheck != null)
                 {

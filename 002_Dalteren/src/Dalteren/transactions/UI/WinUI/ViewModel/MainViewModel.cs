@@ -816,7 +816,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         {
             var openFileDialog = new OpenFileDialog();
             openFileDialog.RestoreDirectory = true;
-            openFileDialog.Filter = Constants.TXTFilter;
+            openFileDialog.Filter = Constants.ZIPFilter;
             openFileDialog.FilterIndex = 0;
             openFileDialog.Multiselect = false;
             var result = openFileDialog.ShowDialog();
@@ -851,7 +851,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         {
             var openFileDialog = new OpenFileDialog();
             openFileDialog.RestoreDirectory = true;
-            openFileDialog.Filter = Constants.TXTFilter;
+            openFileDialog.Filter = Constants.ZIPFilter;
             openFileDialog.FilterIndex = 0;
             openFileDialog.Multiselect = false;
             var result = openFileDialog.ShowDialog();
