@@ -2,8 +2,6 @@ using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using System;
 using System.IO;
-using System.Collections.Generic;
-using System.Linq;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -68,22 +66,6 @@ namespace Dalteren.Tests
             Assert.True(ServiceFactory.LicenseService.WriteLicense(keyFile));
             Assert.Equal(LicenseStatus.InvalidLicense, ServiceFactory.LicenseService.ValidateLicense());
             Assert.Contains("POST /installation", app.LicenseServer.Requests);
-        }
-
-        [Fact]
-        public void AnIssueReportIsCollectedEncryptedAndZipped()
-        {
-            IssueReportingService.CollectData(new List<FileInformation>(), new History { JobId = "job-2", Entity = "Invoice" }, new HostInfo());
-            IssueReportingService.EncryptData();
-            string zip = IssueReportingService.CompressData();
-
-            using (Ionic.Zip.ZipFile archive = Ionic.Zip.ZipFile.Read(zip.Replace('\\', '/')))
-            {
-                List<string> names = archive.EntryFileNames.Select(n => Path.GetFileName(n)).ToList();
-                Assert.Contains(UnencryptedFileNames.Key, names);
-                Assert.Contains(UnencryptedFileNames.HistoryFileName + ".aes", names);
-                Assert.DoesNotContain(UnencryptedFileNames.HistoryFileName, names);
-            }
         }
 
         [Fact]

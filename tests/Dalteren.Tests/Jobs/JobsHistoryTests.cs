@@ -9,6 +9,7 @@ using DalteRen.DeleteService;
 using DalteRen.ImportService;
 using DeleteService.PRIVERIO;
 using ImportService.PRIVERIO;
+using ReportServer;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -91,25 +92,37 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void AnErrorReportIsCollectedEncryptedAndZipped()
+        public void AnErrorReportHoldsTheJobsLogAndReachesTheReportServer()
         {
-            // SendErrorReportViewModel.WorkOnBackground: CollectData, EncryptData, CompressData.
-            string log = Path.Combine(app.Folder, "import.log");
-            File.WriteAllText(log, "row 7 failed");
+            MappingConfig mapping = new MappingConfig { Name = "Shop invoices", Entity = EntityType.Invoice, Lines = Lines("Invoice No", "InvoiceDate") };
+            ImportService.ImportJob job = Importer.BulkImport(Read("Invoice No,Customer,Date,Service,Qty,Price\nINV-7,Oak Bakery,01/05/2024,Shipping,2,10\n", mapping),
+                new JobContext { Entity = EntityType.Invoice, ImportSetting = Setting() });
+            WaitFor(() => job.ProcessedCount >= job.TotalCount);
+
+            // SendErrorReportViewModel.WorkOnBackground: CollectData (the job's log by its type),
+            // EncryptData, CompressData; then OnUploadCommand.
+            string log = ServiceFactory.FilePersistenceService.GetSystemFilePath(ApplicationConstant.Logs, job.JobId, ApplicationConstant.LogFileExtention);
             IssueReportingService.CollectData(new List<FileInformation> { new FileInformation { FilePath = log, Type = ApplicationConstant.LogFile } },
-                new History { JobId = "JOB-7", Action = HistoryAction.IMPORT }, new HostInfo());
+                new History { JobId = job.JobId, Action = HistoryAction.IMPORT }, new HostInfo());
             IssueReportingService.EncryptData();
             string zip = IssueReportingService.CompressData();
-
-            using (Ionic.Zip.ZipFile archive = Ionic.Zip.ZipFile.Read(zip.Replace('\\', '/')))
+            using (StoringReportServer server = new StoringReportServer(Path.Combine(app.Folder, "reports")))
             {
-                string[] names = archive.Entries.Select(e => Path.GetFileName(e.FileName)).ToArray();
-                Assert.Contains(UnencryptedFileNames.Key, names);
-                Assert.Contains(UnencryptedFileNames.HistoryFileName + ".aes", names);
-                Assert.Contains(UnencryptedFileNames.HostInfoFileName + ".aes", names); // the system info needs Windows calls
-                MemoryStream history = new MemoryStream();
-                archive.Entries.First(e => e.FileName.EndsWith(UnencryptedFileNames.HistoryFileName + ".aes")).Extract(history);
-                Assert.DoesNotContain("JOB-7", System.Text.Encoding.UTF8.GetString(history.ToArray()));
+                CrashReportService.CrashReportURL = server.Url + "api/services/app/Home/CrashReport";
+                Assert.NotNull(IssueReportingService.UploadData(zip));
+                string[] report = File.ReadAllText(Assert.Single(server.Reports)).Split(new[] { "\n\n" }, 2, StringSplitOptions.None);
+                Assert.Equal("/api/services/app/Home/CrashReport?IssueFile=" + Path.GetFileName(zip.Replace('\\', '/')), report[0]);
+
+                using (Ionic.Zip.ZipFile archive = Ionic.Zip.ZipFile.Read(new MemoryStream(Convert.FromBase64String(report[1].Trim('"')))))
+                {
+                    string[] names = archive.Entries.Select(e => Path.GetFileName(e.FileName)).ToArray();
+                    Assert.Contains(UnencryptedFileNames.Key, names);
+                    Assert.Contains(UnencryptedFileNames.HostInfoFileName + ".aes", names); // the system info needs Windows calls
+                    Assert.Contains(job.JobId + "." + ApplicationConstant.LogFileExtention + ".aes", names);
+                    MemoryStream history = new MemoryStream();
+                    archive.Entries.First(e => e.FileName.EndsWith(UnencryptedFileNames.HistoryFileName + ".aes")).Extract(history);
+                    Assert.DoesNotContain(job.JobId, System.Text.Encoding.UTF8.GetString(history.ToArray()));
+                }
             }
         }
 

@@ -80,6 +80,27 @@ namespace Dalteren.Common
                 hostInfoserializer.Serialize(HostInfoTextWriter, hostInfo);
                 HostInfoTextWriter.Close();
 
+                if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.OtherFileCreationStart); }
+                if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.OtherFilesCopyStart); }
+
+                filesInformation.ForEach(fileInformation =>
+                {
+                    var fileInfo = new FileInfo(fileInformation.FilePath);
+
+                    if (fileInfo.Exists)
+                    {
+                        // Each file goes into a sub folder named by its Type, below the
+                        // unencrypted folder. File.Copy does not overwrite, so two sources with
+                        // the same name and Type throw. Any exception ends the remaining copies
+                        // and is only logged by the catch below.
+                        Directory.CreateDirectory(unencryptedFilesFolderPath + @"\" + fileInformation.Type);
+                        var filePath = unencryptedFilesFolderPath + @"\" + fileInformation.Type + @"\" + fileInfo.Name;
+                        System.IO.File.Copy(fileInfo.FullName, filePath);
+                    }
+                });
+
+                if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.OtherFilesCopyEnd); }
+
                 if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.SystemInformationCollectionStart); }
                 var systemInfo = new List<string>();
                 var sysInfo = new SystemInformation();
@@ -111,26 +132,6 @@ namespace Dalteren.Common
 
 
                 File.WriteAllLines(unencryptedFilesFolderPath + @"\" + UnencryptedFileNames.LicensedAndSystemInformation, systemInfo);
-
-                if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.OtherFileCreationStart); }
-                if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.OtherFilesCopyStart); }
-
-                filesInformation.ForEach(fileInformation =>
-                {
-                    var fileInfo = new FileInfo(fileInformation.FilePath);
-
-                    if (fileInfo.Exists)
-                    {
-                        // Each file goes into a sub folder named by its Type, below the
-                        // unencrypted folder. File.Copy does not overwrite, so two sources with
-                        // the same name and Type throw. Any exception ends the remaining copies
-                        // and is only logged by the catch below.
-                        var filePath = unencryptedFilesFolderPath + @"\" + fileInformation.Type + @"\" + fileInfo.Name;
-                        System.IO.File.Copy(fileInfo.FullName, filePath);
-                    }
-                });
-
-                if (LOG.IsDebugEnabled) { LOG.Debug(SystemLogger.OtherFilesCopyEnd); }
             }
             catch (Exception e)
             {
@@ -169,10 +170,9 @@ namespace Dalteren.Common
                     Array.ForEach(Directory.GetFiles(encryptedFilesFolderPath), File.Delete);
                 }
 
-                // Only files directly in the unencrypted folder are encrypted, so files copied
-                // into Type sub folders are not picked up here. Every file is encrypted with the
-                // same random key.
-                foreach (var file in Directory.GetFiles(unencryptedFilesFolderPath))
+                // The files of the Type sub folders are encrypted too, next to the others. Every
+                // file is encrypted with the same random key.
+                foreach (var file in Directory.GetFiles(unencryptedFilesFolderPath, "*", SearchOption.AllDirectories))
                 {
                     AESEncryption.FileEncrypt(file, encryptedFilesFolderPath, key);
                 }
@@ -241,6 +241,16 @@ namespace Dalteren.Common
         public static string CompressData()
         {
             return CompressData(FileRootDirectories.DataCollectionFolder);
+        }
+
+        /// <summary>
+        /// Posts the zip to the report server at the crash report's address, named by IssueFile;
+        /// returns the server's answer, or null when it cannot be reached.
+        /// </summary>
+        public static string UploadData(string zipFilePath)
+        {
+            string url = CrashReportService.CrashReportURL + "?IssueFile=" + Uri.EscapeDataString(Path.GetFileName(zipFilePath));
+            return ServiceFactory.HttpService.Post<string>(url, Convert.ToBase64String(File.ReadAllBytes(zipFilePath)), null, 1);
         }
     }
 

@@ -61,7 +61,7 @@ namespace Dalteren.Common
                 NLog.Config.LoggingConfiguration config = NLog.LogManager.Configuration ?? new NLog.Config.LoggingConfiguration();
 
                 // Step 2. Create targets
-                string logPath = ServiceFactory.AppPath + @"log\";
+                string logPath = ServiceFactory.AppPath + @"\log\";
                 if (Directory.Exists(logPath))
                 {
                     DirectoryInfo di = new DirectoryInfo(logPath);
@@ -104,9 +104,8 @@ namespace Dalteren.Common
                 // Step 4. Define rules
                 LogLevel lvl = (level == "Debug") ? LogLevel.Debug : (level == "Info") ? LogLevel.Info : LogLevel.Error;
 
-                // The rule's name pattern is the literal "DalteRen" with no wildcard, so only a
-                // logger with that exact name reaches this target.
-                var loggingRule = new LoggingRule("DalteRen", lvl, logTarget);
+                // Every job logger reaches this target.
+                var loggingRule = new LoggingRule("*", lvl, logTarget);
                 config.LoggingRules.Add(loggingRule);
                 NLog.LogManager.Configuration = config;
                 // Makes loggers that already exist, including those held by JobLogger instances,

@@ -24,14 +24,6 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     /// </summary>
     public class SendErrorReportViewModel : DialogViewModelBase
     {
-        #region ConstString
-        /// <summary>
-        /// The zip file path is substituted for {0} and the whole string is URL-decoded before
-        /// being handed to the shell.
-        /// </summary>
-        private readonly string UPLOAD_URL = "?IssueFile={0}";
-        #endregion ConstString
-
         #region private
         private string m_collectDataCheckBoxContent;
         private string m_zipDataCheckBoxContent;
@@ -435,7 +427,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         private void OnUploadCommand()
         {
             // This depends on m_zipFilePath having been set by WorkOnBackground.
-            System.Diagnostics.Process.Start(HttpUtility.UrlDecode(string.Format(UPLOAD_URL, m_zipFilePath)));
+            IssueReportingService.UploadData(m_zipFilePath);
         }
 
         #endregion Private Functions
