@@ -263,9 +263,9 @@ namespace ImportService.Controller
             // Entity types collected here are loaded in full rather than looked up by name.
             List<EntityType> entitiesAddList = new List<EntityType>();
 
-            // Distinct removes repeated names, so each invoice name is looked up once. A null name
-            // stays in the list as a single entry.
-            var invoiceRefList = invoiceEntities.Select(item => item.Name).Distinct().ToList();
+            // Distinct removes repeated numbers, so each invoice number is looked up once. A null
+            // number stays in the list as a single entry.
+            var invoiceRefList = invoiceEntities.Select(item => item.Number).Distinct().ToList();
 
             // Each entity type is added only once, because Dictionary.Add throws on a duplicate
             // key.

@@ -33,10 +33,10 @@ namespace ImportService.Controller
             {
                 entity.ToString()
             });
-            // The reply element is named after the entity, e.g. Customer gives "CustomerRet" as
-            // the root and "CustomerList" as the list element.
-            var root = entity.ToString() + "Ret";
-            var listRootElement = entity.ToString() + "List";
+            // The reply element is named after the entity, e.g. Customer gives "CustomerQueryRs" as
+            // the root and "CustomerRet" as the list element.
+            var root = entity.ToString() + "QueryRs";
+            var listRootElement = entity.ToString() + "Ret";
 
             var xmlRootAttribute = new XmlAttributes
             {
@@ -44,7 +44,7 @@ namespace ImportService.Controller
             };
 
             // The same ReferenceEntity class serves every entity, so these overrides rebind its
-            // member fields ("std", "dt", "tax" and so on) to different element names for each
+            // lists (entityDetails, entityDetails1 and so on) to different element names for each
             // entity. Each member may be added only once per override set.
             var xmlAttributeOverrides = new XmlAttributeOverrides();
 
@@ -70,25 +70,25 @@ namespace ImportService.Controller
 
             // entityType decides whether rows are keyed by RefNumber or by Name; umType is taken
             // from the job's own entity and is used only for unit-of-measure sets.
-            var entityType = EntityMetaData.GetEntityType(entity);
+            var entityType = EntityMetaData.EntityUniqueIdentifier(entity);
             var umType = EntityMetaData.GetEntityType(job.JobContext.Entity);
 
             if (entity == EntityType.Terms)
             {
                 termsRootAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "StdPaymentTermsRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "StandardTermsRet" ) }
                 };
                 // Terms replies hold two element kinds, standard and date-driven, and both land in
                 // ReferenceEntity members.
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "std", termsRootAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", termsRootAttribute);
 
                 termsElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "DateDrivenTermsRet" ) }
                 };
 
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "dt", termsElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails1", termsElementsAttribute);
             }
 
             else if (entity == EntityType.Item)
@@ -97,117 +97,117 @@ namespace ImportService.Controller
                 // item kind by which list it came from.
                 itemRootAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "InventorySiteLocationRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemInventoryRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "dt", itemRootAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", itemRootAttribute);
 
                 entityListRootAttribute = new XmlAttributes
                 {
-                    XmlElements = { new XmlElementAttribute ( @"ItemHAssemblyContentsAdjustMember" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemServiceRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "std", entityListRootAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails1", entityListRootAttribute);
 
                 salesTaxCodeElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "SalesTaxCodeRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemNonInventoryRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "tax", salesTaxCodeElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails2", salesTaxCodeElementsAttribute);
 
                 termsElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "StandardTermsRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemGroupRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "term", termsElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails3", termsElementsAttribute);
 
                 unitOfMeasureSetElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "UnitOfMeasureSetRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemInventoryAssemblyRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "uom", unitOfMeasureSetElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails4", unitOfMeasureSetElementsAttribute);
 
                 itemSitesElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "ItemSitesRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemOtherChargeRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "iloc", itemSitesElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails5", itemSitesElementsAttribute);
 
                 otherNameElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "OtherNameRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemDiscountRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "oname", otherNameElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails6", otherNameElementsAttribute);
 
                 preferredVendorElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "PrefVendorRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemPaymentRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "pvend", preferredVendorElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails7", preferredVendorElementsAttribute);
 
                 iITEMElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "ItemRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemSalesTaxRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "item", iITEMElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails8", iITEMElementsAttribute);
 
                 iITEMGroupElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "ItemGroupRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemSalesTaxGroupRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "igroup", iITEMGroupElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails9", iITEMGroupElementsAttribute);
 
                 iNVENTORYGroupElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "ItemInventoryGroupRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemSubtotalRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "invgroup", iNVENTORYGroupElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails10", iNVENTORYGroupElementsAttribute);
 
                 iNVENTORYAssemblyElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "ItemInventoryAssemblyRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "ItemFixedAssetRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "assembly", iNVENTORYAssemblyElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails11", iNVENTORYAssemblyElementsAttribute);
             }
             else if (entity == EntityType.Entity)
             {
-                // For EntityType.Entity, "dt" receives the generic entity element while employee,
-                // salary-code and time-code elements reuse the "std", "tax" and "term" members.
+                // For EntityType.Entity, customers, employees, vendors and other names each fill
+                // one list.
                 entitiesElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( entity.ToString() + "Ret" ) }
+                    XmlElements = { new XmlElementAttribute ( "CustomerRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "dt", entitiesElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", entitiesElementsAttribute);
 
                 employeeElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "EmployeeRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "std", employeeElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails1", employeeElementsAttribute);
 
                 salarycodeElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "SalarycodeRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "VendorRet" ) }
                 };
 
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "tax", salarycodeElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails2", salarycodeElementsAttribute);
 
                 timeCodesElementsAttribute = new XmlAttributes()
                 {
-                    XmlElements = { new XmlElementAttribute ( "TimecodeRet" ) }
+                    XmlElements = { new XmlElementAttribute ( "OtherNameRet" ) }
                 };
 
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "term", timeCodesElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails3", timeCodesElementsAttribute);
             }
             else
             {
-                // Entities without a specific mapping read their list element into "dt".
+                // Entities without a specific mapping read their list element into entityDetails.
                 entitiesElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( listRootElement ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "dt", entitiesElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", entitiesElementsAttribute);
             }
 
-            // The root override lets the serializer start at "<Entity>Ret" rather than at the
+            // The root override lets the serializer start at "<Entity>QueryRs" rather than at the
             // class's default root name.
             xmlAttributeOverrides.Add(typeof(ReferenceEntity), xmlRootAttribute);
 
@@ -270,7 +270,7 @@ namespace ImportService.Controller
                             // hold service and non-inventory items.
                             x.ItemType = "Inventory";
                         }
-                        var refNumber = entityType == "name" ? x.RefNumber : x.Name;
+                        var refNumber = entityType == QBConstants.NUMBER ? x.RefNumber : x.Name;
                         // A unit-of-measure set is expanded into one row per name and abbreviation
                         // of its base and related units, so a transaction can match on any of
                         // them. Every row carries the set's ListID, and null names are still

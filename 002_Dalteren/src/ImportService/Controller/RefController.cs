@@ -434,9 +434,9 @@ namespace ImportService.Controller
                 else if (refType == "NameFilter" && !string.IsNullOrEmpty(name))
                 {
                     // NameFilter names are trimmed before they are sent, unlike the EntityFilter
-                    // branch.
+                    // branch. Transactions are named by their number.
                     var name1 = name.Trim();
-                    entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, "FullName", name1));
+                    entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, EntityMetaData.EntityUniqueIdentifier(entity) == QBConstants.NUMBER ? "RefNumber" : "FullName", name1));
                 }
             }
 

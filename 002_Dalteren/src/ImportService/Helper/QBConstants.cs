@@ -4,8 +4,8 @@ namespace ImportService
     public static class QBConstants
     {
         public const string GENERAL_JOURNAL_ADD = "GeneralJournalAdd";
-        public const string NAME = "NAME";
-        public const string NUMBER = "Number";
+        public const string NAME = "Name";
+        public const string NUMBER = "TxnID";
         public const string QBC_BANKACCOUNTREF_SHORTNAME = "QbcBankaccountrefShortname";
         public const string QBC_BILL = "QbcBill";
         public const string QBC_BILLPAYMENTITEMADD_SHORTNAME = "QbcBillpaymentitemaddShortname";

@@ -15,7 +15,7 @@ namespace ImportService.Transformer.Field
 
         /// <summary>
         /// The salesLine passed in is changed here: on a modify, an empty TxnLineID is replaced by
-        /// Constants.NEW_ID.
+        /// "-1", which marks a new line.
         /// </summary>
         public static System.Xml.XmlElement BuildElement(ImportJob job, System.Xml.XmlDocument xmlDoc, String elementName, SalesLine salesLine, bool isAdd)
         {
@@ -25,7 +25,7 @@ namespace ImportService.Transformer.Field
             // and custom fields. All rate, price, site and tax fields are skipped for it.
             if (salesLine.Item != null && salesLine.Item.isGroup == true)
             {
-                salesLine.TxnLineID = (!isAdd && String.IsNullOrEmpty(salesLine.TxnLineID)) ? Constants.NEW_ID : salesLine.TxnLineID;
+                salesLine.TxnLineID = (!isAdd && String.IsNullOrEmpty(salesLine.TxnLineID)) ? "-1" : salesLine.TxnLineID;
                 AppendStringWoCheck(xmlDoc, salesLineElement, "TxnLineID", salesLine.TxnLineID, 1, job, Constants.IMPORT_SPL);
 
                 AppendRef(xmlDoc, salesLineElement, "ItemGroupRef", salesLine.Item, 1, job, Constants.IMPORT_SPL);
@@ -41,7 +41,7 @@ namespace ImportService.Transformer.Field
             }
             else
             {
-                salesLine.TxnLineID = (!isAdd && String.IsNullOrEmpty(salesLine.TxnLineID)) ? Constants.NEW_ID : salesLine.TxnLineID;
+                salesLine.TxnLineID = (!isAdd && String.IsNullOrEmpty(salesLine.TxnLineID)) ? "-1" : salesLine.TxnLineID;
                 AppendStringWoCheck(xmlDoc, salesLineElement, "TxnLineID", salesLine.TxnLineID, 1, job, Constants.IMPORT_SPL);
 
                 AppendRef(xmlDoc, salesLineElement, "ItemRef", salesLine.Item, 1, job, Constants.IMPORT_SPL);
