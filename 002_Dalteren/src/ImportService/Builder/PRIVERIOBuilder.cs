@@ -467,8 +467,8 @@ namespace ImportService.Builder
                     element2.AppendChild(element3);
                 }
                 // Billable time queries take the name under PayeeEntityRef; every other query uses
-                // EntityRef.
-                string name = (txnQuery == "BillableTimeFetchRq") ? "PayeeEntityRef" : "EntityRef";
+                // EntityFilter.
+                string name = (txnQuery == "BillableTimeFetchRq") ? "PayeeEntityRef" : "EntityFilter";
                 element2.AppendChild(QbXmlUtils.CreateXmlElementAndAppend(document, name, "FullName", fullName));
                 // This exclusion list is not the same one used by the other finders: it skips
                 // CustomerMsgQuery and includes PayrollDetailQueryRq.

@@ -30,9 +30,9 @@ namespace ImportService.Controller
 
             #region Synchronous Request
 
-            // Distinct keeps one null entry when some bills have no reference, so these lists can
+            // Distinct keeps one null entry when some bills have no number, so these lists can
             // contain null.
-            List<string> names = billEntities.Select(p => p.Vendor).Distinct().ToList();
+            List<string> names = billEntities.Select(p => p.Number).Distinct().ToList();
             result.Add(EntityType.Bill, names);
 
             // With exact-name lookup the vendor names from the bills are used as they stand; any
@@ -130,7 +130,7 @@ namespace ImportService.Controller
 
             #region Synchronous Request
 
-            List<string> names = salesReceiptEntities.Select(p => p.Customer).Distinct().ToList();
+            List<string> names = salesReceiptEntities.Select(p => p.Number).Distinct().ToList();
             result.Add(EntityType.SalesReceipt, names);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)

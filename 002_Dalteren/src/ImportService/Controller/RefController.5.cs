@@ -128,9 +128,9 @@ namespace ImportService.Controller
             List<EntityType> entityTypeDic = new List<EntityType>();
 
             #region currency ref
-            // Check class names are stored under the Check key and again, with footer classes,
-            // under Class.
-            List<string> classRefNames = entityList.Select(p => p.LineClass).Distinct().ToList();
+            // Check numbers are stored under the Check key; the line and footer classes go under
+            // Class.
+            List<string> classRefNames = entityList.Select(p => p.Number).Distinct().ToList();
             entityDic.Add(EntityType.Check, classRefNames);
             #endregion
 

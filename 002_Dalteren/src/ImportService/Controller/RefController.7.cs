@@ -40,9 +40,8 @@ namespace ImportService.Controller
             #region customer
 
 
-            List<string> customerList = tranList.Select(s => s.Customer).Distinct().ToList();
-            // The transaction's own type is the key here, and it carries the customer names
-            // referenced by the estimates.
+            List<string> customerList = tranList.Select(s => s.Number).Distinct().ToList();
+            // The transaction's own type is the key here, and it carries the estimates' numbers.
             refsToCheck.Add(EntityType.Estimate, customerList);
             // Only DEFAULT and EXACT_NAME compare by name. Any other strategy needs the whole
             // customer list, so the type goes to translist rather than the dictionary.

@@ -49,10 +49,9 @@ namespace ImportService.Builder.Transaction
         bool flag2 = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
         // Any strategy other than TXN_ID or BY_REF_NO falls back to matching on transaction date
         // and customer.
-        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("CreditMemo", creditMemoEntity.Id) : (flag2 ? PRIVERIOBuilder.FindTxnByRefNo("CreditMemo", creditMemoEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("CreditMemo", creditMemoEntity.TxnDate, importSetting.DateFormat, creditMemoEntity.Customer));
+        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("CreditMemoQueryRq", creditMemoEntity.Id) : (flag2 ? PRIVERIOBuilder.FindTxnByRefNo("CreditMemoQueryRq", creditMemoEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("CreditMemoQueryRq", creditMemoEntity.TxnDate, importSetting.DateFormat, creditMemoEntity.Customer));
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (CreditMemo));
-        // Two paths are tried because the result may come back under either response shape.
-        System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "QBCDM/Response/RPT/QBXMLMsgsRs/NameOperationRsType/CreditMemoRet", "QBCDM/Response/RPT/QBXMLMsgsRs/CreditMemoQueryRs/CreditMemoRet");
+        System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "CreditMemoQueryRs", "CreditMemoRet");
         // No matching element leaves creditMemo null, which forces the insert branch below.
         creditMemo = xmlReader != null ? (CreditMemo) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : (CreditMemo) null;
         // Runs before the insert or update choice, so a duplicate stops the row even under the

@@ -41,9 +41,9 @@ namespace ImportService.Builder.Transaction
         bool flag1 = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
         // Deposits have no by-ref-number search; any strategy but TXN_ID matches on date and the
         // first row's ReceivedFrom.
-        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("Deposit", depositEntity.Id) : PRIVERIOBuilder.FindTxnByDateAndEntity("Deposit", depositEntity.TxnDate, importSetting.DateFormat, depositEntity.ReceivedFrom);
+        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("DepositQueryRq", depositEntity.Id) : PRIVERIOBuilder.FindTxnByDateAndEntity("DepositQueryRq", depositEntity.TxnDate, importSetting.DateFormat, depositEntity.ReceivedFrom);
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (Deposit));
-        System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "QBCDM/Response/RPT/QBXMLMsgsRs/NameOperationRsType/DepositRet", "QBCDM/Response/RPT/QBXMLMsgsRs/DepositQueryRs/DepositRet");
+        System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "DepositQueryRs", "DepositRet");
         deposit = xmlReader != null ? (Deposit) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : (Deposit) null;
         if (PRIVERIOBuilder.CheckAndAlertDuplicate(job.JobContext, (QBEntity) deposit))
         {

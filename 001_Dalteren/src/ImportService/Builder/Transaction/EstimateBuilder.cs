@@ -42,9 +42,9 @@ namespace ImportService.Builder.Transaction
         bool flag1 = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
         bool flag2 = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
         // Any strategy other than TXN_ID or BY_REF_NO falls back to matching on date and customer.
-        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("Estimate", estimateEntity.Id) : (flag2 ? PRIVERIOBuilder.FindTxnByRefNo("Estimate", estimateEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("Estimate", estimateEntity.TxnDate, importSetting.DateFormat, estimateEntity.Customer));
+        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("EstimateQueryRq", estimateEntity.Id) : (flag2 ? PRIVERIOBuilder.FindTxnByRefNo("EstimateQueryRq", estimateEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("EstimateQueryRq", estimateEntity.TxnDate, importSetting.DateFormat, estimateEntity.Customer));
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (Estimate));
-        System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "QBCDM/Response/RPT/QBXMLMsgsRs/NameOperationRsType/EstimateRet", "QBCDM/Response/RPT/QBXMLMsgsRs/EstimateQueryRs/EstimateRet");
+        System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "EstimateQueryRs", "EstimateRet");
         // No matching element leaves estimate null, which forces the insert branch.
         estimate = xmlReader != null ? (Estimate) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : (Estimate) null;
         // Duplicate detection runs before the insert choice, so it stops the row under CREATE as

@@ -39,7 +39,7 @@ namespace ImportService.Builder.Transaction
                                                  entity.Customer, null);
 
                 var xs = new XmlSerializer(typeof(SalesReceipt));
-                var reader = GetXMLReader(result, "Request/Data", "TxnEntities");
+                var reader = GetXMLReader(result, "SalesReceiptQueryRs", "SalesReceiptRet");
 
                 sales = reader != null ? (SalesReceipt)xs.Deserialize(reader.ReadSubtree()) : null;
 

@@ -43,13 +43,13 @@ namespace ImportService.Builder.Transaction
             {
                 // Search key follows the strategy: transaction id, reference number, or date plus
                 // vendor.
-                string resultXML = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID ? FindTxnById("Bill", billEntity.Id) :
-                importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO ? FindTxnByRefNo("Bill", billEntity.Number) :
-                FindTxnByDateAndEntity("Bill", billEntity.TxnDate, importSetting.DateFormat, billEntity.Vendor, null);
+                string resultXML = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID ? FindTxnById("BillQueryRq", billEntity.Id) :
+                importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO ? FindTxnByRefNo("BillQueryRq", billEntity.Number) :
+                FindTxnByDateAndEntity("BillQueryRq", billEntity.TxnDate, importSetting.DateFormat, billEntity.Vendor, null);
 
                 XmlSerializer deserializer = new XmlSerializer(typeof(BillResponse));
 
-                XmlReader reader = GetXMLReader(resultXML, "BillResponse", "BillResponse");
+                XmlReader reader = GetXMLReader(resultXML, "BillQueryRs", "BillQueryRs");
                 BillResponse billResponse = reader == null ? null : (BillResponse)deserializer.Deserialize(reader.ReadSubtree());
                 if (billResponse?.Entities?.Count > 0)
                     bill = billResponse.Entities.Find(en => en.Equals(billEntity.Vendor, billEntity.TxnDate, importSetting.DateFormat)) ?? billResponse.Entities[0];

@@ -39,11 +39,11 @@ namespace ImportService.Builder.Transaction
                 var isRefNoLookup = setting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // Strategy order: TXN_ID uses the row Id, BY_REF_NO the trimmed number, and any
                 // other strategy falls back to date plus payee.
-                var lookupResponse = isIdLookup ? FindTxnById("check", entity.Id) :
-                    isRefNoLookup ? FindTxnByRefNo("check", entity.Number) : FindTxnByDateAndEntity("check", entity.TxnDate, setting.DateFormat, entity.Payee, null);
+                var lookupResponse = isIdLookup ? FindTxnById("CheckQueryRq", entity.Id) :
+                    isRefNoLookup ? FindTxnByRefNo("CheckQueryRq", entity.Number) : FindTxnByDateAndEntity("CheckQueryRq", entity.TxnDate, setting.DateFormat, entity.Payee, null);
 
                 var serializer = new XmlSerializer(typeof(Check));
-                XmlReader reader = GetXMLReader(lookupResponse, "//soapenv:Envelope/soapenv:Body/txnR/check", "//soapenv:Envelope/soapenv:Body/txnR/check");
+                XmlReader reader = GetXMLReader(lookupResponse, "CheckQueryRs", "CheckRet");
                 // A null reader means no match was found, which leads to the new-Check branch
                 // below.
                 priverio = reader != null ? (Check)serializer.Deserialize(reader.ReadSubtree()) : null;

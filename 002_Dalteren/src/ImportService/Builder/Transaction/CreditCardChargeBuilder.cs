@@ -38,11 +38,11 @@ namespace ImportService.Builder.Transaction
                 var isRefNoLookup = setting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // TXN_ID searches by Id, BY_REF_NO by the trimmed number, and any other strategy
                 // by date and payee.
-                var lookupResponse = isIdLookup ? FindTxnById("creditCardCharge", entity.Id) :
-                    isRefNoLookup ? FindTxnByRefNo("creditCardCharge", entity.Number) : FindTxnByDateAndEntity("creditCardCharge", entity.TxnDate, setting.DateFormat, entity.Payee, null);
+                var lookupResponse = isIdLookup ? FindTxnById("CreditCardChargeQueryRq", entity.Id) :
+                    isRefNoLookup ? FindTxnByRefNo("CreditCardChargeQueryRq", entity.Number) : FindTxnByDateAndEntity("CreditCardChargeQueryRq", entity.TxnDate, setting.DateFormat, entity.Payee, null);
 
                 var serializer = new XmlSerializer(typeof(CreditCardCharge));
-                XmlReader reader = GetXMLReader(lookupResponse, "//soapenv:Envelope/soapenv:Body/txnR/creditCardCharge", "//soapenv:Envelope/soapenv:Body/txnR/creditCardCharge");
+                XmlReader reader = GetXMLReader(lookupResponse, "CreditCardChargeQueryRs", "CreditCardChargeRet");
                 // A null reader means no existing charge was found.
                 priverio = reader != null ? (CreditCardCharge)serializer.Deserialize(reader.ReadSubtree()) : null;
 

@@ -34,11 +34,11 @@ namespace ImportService.Builder.Transaction
                 var isRefNoLookup = setting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // Lookup strategy: TXN_ID by Id, BY_REF_NO by the number as given, and otherwise
                 // by date and payee.
-                var lookupResponse = isIdLookup ? FindTxnById("creditCardCredit", entity.Id) :
-                    isRefNoLookup ? FindTxnByRefNo("creditCardCredit", entity.Number) : FindTxnByDateAndEntity("creditCardCredit", entity.TxnDate, setting.DateFormat, entity.Payee, null);
+                var lookupResponse = isIdLookup ? FindTxnById("CreditCardCreditQueryRq", entity.Id) :
+                    isRefNoLookup ? FindTxnByRefNo("CreditCardCreditQueryRq", entity.Number) : FindTxnByDateAndEntity("CreditCardCreditQueryRq", entity.TxnDate, setting.DateFormat, entity.Payee, null);
 
                 var serializer = new XmlSerializer(typeof(CreditCardCredit));
-                XmlReader reader = GetXMLReader(lookupResponse, "//soapenv:Envelope/soapenv:Body/txnR/creditCardCredit", "//soapenv:Envelope/soapenv:Body/txnR/creditCardCredit");
+                XmlReader reader = GetXMLReader(lookupResponse, "CreditCardCreditQueryRs", "CreditCardCreditRet");
                 priverio = reader != null ? (CreditCardCredit)serializer.Deserialize(reader.ReadSubtree()) : null;
 
                 // Throws before any field is applied, so a duplicate leaves the record unchanged.
