@@ -12,13 +12,13 @@ namespace ImportService.Helper
             if (!string.IsNullOrEmpty(status))
             {
                 // Billable status is case-sensitive for "Billable" and "B". Any text that is not
-                // true-like, including unknown values, becomes "N".
+                // true-like, including unknown values, becomes "NotBillable".
                 if (IsTrue(status) || status == "Billable" || status == "B")
-                    status = "Y";
+                    status = "Billable";
                 else if (status == "No" || status == "Not-Billable")
-                    status = "N";
+                    status = "NotBillable";
                 else
-                    status = "N";
+                    status = "NotBillable";
                 return status;
             }
             return null;

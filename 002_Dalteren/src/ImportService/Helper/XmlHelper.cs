@@ -22,8 +22,8 @@ namespace ImportService.Helper
             doc.AppendChild(xmlRoot);
             XmlElement xmlRequestMsg = doc.CreateElement("QBXMLMsgsRq");
             xmlRoot.AppendChild(xmlRequestMsg);
-            // With stopOnError, processing ends at the first failing request in the message.
-            xmlRequestMsg.SetAttribute("onError", "stopOnError");
+            // With continueOnError, a failing request does not stop the ones after it.
+            xmlRequestMsg.SetAttribute("onError", "continueOnError");
             return xmlRequestMsg;
         }
 

@@ -430,13 +430,13 @@ namespace ImportService.Transformer
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static bool IsQualified(string value, float version, ImportJob job, string region = "ALL")
         {
-            // A field qualifies only when three checks pass. The region must be "ALL" or appear in
+            // A field qualifies only when three checks pass. The region must be "ALL", empty or in
             // the comma list. The session's MaxVersion must be at least the field's version. The
             // value must be neither null nor empty. The list is split on commas with no trimming,
             // so "US, CA" matches "US" but not "CA". A null region throws. MaxVersion is parsed
             // with the invariant culture on every call, so a value that is not a number throws
             // here. Example: a field tagged 13.0 is left out when MaxVersion is "12.0".
-            return (region == "ALL" || Array.IndexOf(region.Split(','), job.JobContext.Region) >= 0)
+            return (region == "ALL" || region == "" || Array.IndexOf(region.Split(','), job.JobContext.Region) >= 0)
                         && (float.Parse(QBSessionManager.MaxVersion, CultureInfo.InvariantCulture) >= version)
                         && !string.IsNullOrEmpty(value);
         }
@@ -446,7 +446,7 @@ namespace ImportService.Transformer
         {
             // Same region and version rules as IsQualified. The value is only tested for null, so
             // an empty string or any other non-null object qualifies.
-            return (region == "ALL" || Array.IndexOf(region.Split(','), job.JobContext.Region) >= 0)
+            return (region == "ALL" || region == "" || Array.IndexOf(region.Split(','), job.JobContext.Region) >= 0)
                         && (float.Parse(QBSessionManager.MaxVersion, CultureInfo.InvariantCulture) >= version)
                         && (reference != null);
         }

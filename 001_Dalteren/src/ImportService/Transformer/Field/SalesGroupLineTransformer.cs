@@ -15,10 +15,10 @@ namespace ImportService.Transformer.Field
         public static XmlElement BuildElement(ImportJob job, XmlDocument xmlDoc, string elementName, SalesGroupLine salesGroupLine)
         {
             var itemSalesTaxGroupLineElem = xmlDoc.CreateElement(elementName);
-            AppendStringWoCheck(xmlDoc, itemSalesTaxGroupLineElem, "txnLineID", salesGroupLine.TxnLineID, 1, job);
-            AppendRef(xmlDoc, itemSalesTaxGroupLineElem, "itemGroupRef", salesGroupLine.Item, 1, job);
+            AppendStringWoCheck(xmlDoc, itemSalesTaxGroupLineElem, "TxnLineID", salesGroupLine.TxnLineID, 1, job);
+            AppendRef(xmlDoc, itemSalesTaxGroupLineElem, "ItemGroupRef", salesGroupLine.Item, 1, job);
             // Quantity is converted with ToString directly, with no null check and no default.
-            AppendNumber(xmlDoc, itemSalesTaxGroupLineElem, "quantity", salesGroupLine.Quantity.ToString(), 1, job);
+            AppendNumber(xmlDoc, itemSalesTaxGroupLineElem, "Quantity", salesGroupLine.Quantity.ToString(), 1, job);
             FieldCFTransformer.AppendCF(job, xmlDoc, itemSalesTaxGroupLineElem, salesGroupLine.CustomFields);
             return itemSalesTaxGroupLineElem;
         }

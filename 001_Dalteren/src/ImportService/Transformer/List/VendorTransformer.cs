@@ -108,8 +108,7 @@ namespace ImportService.Transformer.List
                     LOG.Error("Vendor TaxIDStr TransForm error", e);
                 }
             }
-            // When no 1099 flag is given, "false" is written in its place.
-            AppendString(xmlDoc, VendorAdd, "IsVendorEligibleFor1099", vendor.IsVendorEligibleFor1099, 5, 1, job, "false");
+            AppendString(xmlDoc, VendorAdd, "IsVendorEligibleFor1099", vendor.IsVendorEligibleFor1099, 5, 1, job);
             // Opening balance and its date are only sent on add; a modify request leaves them out.
             if (isAdd)
             {

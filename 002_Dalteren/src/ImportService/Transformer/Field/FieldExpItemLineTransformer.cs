@@ -22,8 +22,8 @@ namespace ImportService.Transformer.Field
                 var txnLineId = isAdd || !string.IsNullOrEmpty(expenseItemLine.TxnLineID) ? expenseItemLine.TxnLineID : "-1";
                 AppendStringWoCheck(xmlDoc, purchaseOrderLine, "TxnLineID", txnLineId, 1, job, VALUE_CANNOT_NULL);
                 AppendRef(xmlDoc, purchaseOrderLine, "ItemGroupRef", expenseItemLine.Item, 1, job, VALUE_CANNOT_NULL);
-                // A group line always writes a quantity, using "0" when none is set.
-                AppendNumber(xmlDoc, purchaseOrderLine, "Quantity", expenseItemLine.Quantity != null ? expenseItemLine.Quantity.ToString() : "0", 1, job, VALUE_CANNOT_NULL);
+                // A group line always writes a quantity, using "1" when none is set.
+                AppendNumber(xmlDoc, purchaseOrderLine, "Quantity", expenseItemLine.Quantity != null ? expenseItemLine.Quantity.ToString() : "1", 1, job, VALUE_CANNOT_NULL);
 
                 if (isAdd)
                     FieldCFTransformer.AppendCF(job, xmlDoc, purchaseOrderLine, expenseItemLine.CustomFields);

@@ -26,10 +26,10 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         {
             var entity = new EntityMapping();
             entity.EntityName = entityItem.Name;
-            // Only "ListEntity" metadata maps to "ListEntities"; every other type maps to
-            // "Transactions". ConvertToEntity throws for names it cannot resolve.
-            entity.TxnOrList = Dalteren.PRIVERIO.EntityMetaData.GetEntityType(Constants.ConvertToEntity(entityItem.Name)) ==
-                "ListEntity"
+            // Types keyed by TxnID map to "Transactions"; every other type maps to
+            // "ListEntities". ConvertToEntity throws for names it cannot resolve.
+            entity.TxnOrList = Dalteren.PRIVERIO.EntityMetaData.EntityUniqueIdentifier(Constants.ConvertToEntity(entityItem.Name)) !=
+                "TxnID"
                 ? "ListEntities"
                 : "Transactions";
             // When the item has no columns, Columns is left unset.

@@ -390,7 +390,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         /// </summary>
         private void HandleNotification(object sender, JobEventArgs e)
         {
-            if (e.Status == "Completed")
+            if (e.Status == "COMPLETED")
             {
                 var job = e.Job;
                 UpdateProcessDetailsExport(job.ProcessedRowsCount);
@@ -445,7 +445,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         /// </summary>
         private void HandleNotificationForRefNoSearch(object sender, JobEventArgs e)
         {
-            if (e.Status == "Completed")
+            if (e.Status == "COMPLETED")
             {
                 var job = e.Job;
                 PollingService.Instance.Subscribers -= HandleNotificationForRefNoSearch;

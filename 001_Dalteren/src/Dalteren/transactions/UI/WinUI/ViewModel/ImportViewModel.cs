@@ -583,10 +583,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private void NotifyUserIfFileAlreadyImported()
         {
-            // Only the file name is compared. Any STORE or UPSSTORE history whose file path
+            // Only the file name is compared. Any IMPORT or UPSSTORE history whose file path
             // contains that name counts as a match, even one from another folder.
             var fileName = FilePath.Split('\\').Last();
-            var histories = ServiceFactory.HistoryManager.GetAll()?.Where(x => x.Action == HistoryAction.STORE || x.Action == HistoryAction.UPSSTORE)
+            var histories = ServiceFactory.HistoryManager.GetAll()?.Where(x => x.Action == HistoryAction.IMPORT || x.Action == HistoryAction.UPSSTORE)
                                           .ToList() ?? new List<History>();
             foreach (var history in histories)
             {

@@ -396,9 +396,9 @@ namespace Dalteren.transactions.UI.WinUI.Manager
             var importJob = e.Job as ImportService.ImportJob;
             if (importJob != null)
             {
-                // Only the "Completed" status ends polling; any other status just refreshes the
+                // Only the "COMPLETED" status ends polling; any other status just refreshes the
                 // progress figures.
-                if (e.Status == "Completed")
+                if (e.Status == "COMPLETED")
                 {
                     this.model.UpdateProcessDetails(importJob.TotalRowsCount, importJob.ProcessedRowsCount);
                     // Unsubscribes before the slow row processing so later polling notifications

@@ -528,7 +528,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         private void HandleNotification(object sender, Dalteren.Platform.JobEventArgs e)
         {
             var job = (DeleteService.PRIVERIO.DeleteJob)e.Job;
-            if (e.Status == "Processed")
+            if (e.Status == "COMPLETED")
                 HandleJobCompleted(job, false);
             else
                 UpdateProcessDetails(job.TotalCount, job.ProcessedCount);
