@@ -89,7 +89,7 @@ namespace Dalteren.Tests
             Assert.True(ConnectionManager.StartQBConnection(null));
             AddItems("Widget", "Gadget");
             string csv = Write("invoices.csv", "Invoice No,Customer,Date,Item,Qty,Rate\nINV-1,Acme Corp,01/15/2024,Widget,2,10.50\nINV-2,Beta LLC,01/16/2024,Gadget,1,99.00\n");
-            string settings = Write("settings.json", "AutoCreateItem=false\nInsertStrategy=Unique(Append)\n");
+            string settings = Write("settings.json", "AutoCreateItem=false\nInsertStrategy=Unique(Append)\nFindTxnStrategy=Ref.No/Order No\n");
             object[] args = { new[] { "-o", "import", "-e", "Invoice", "-d", csv, "-m", "NetSuite", "-s", settings, "-l", logs }, null };
             Assert.True((bool)Call("GetCommands", args), File.Exists(Log.Instance.LogFilePath) ? LogText() : "no log");
             ImportData importData = (ImportData)args[1];
@@ -97,18 +97,24 @@ namespace Dalteren.Tests
             Assert.True(BravoBex.Settings.ValidateAndGetImportSettings(importData, out importSetting));
             Assert.Equal(InsertStrategy.APPEND, importSetting.InsertStrategy);
 
-            List<PRIVERIOEntity> entities = (List<PRIVERIOEntity>)Call("GetPRIVERIOEntities", importData);
-            BravoBex.Import import = new BravoBex.Import();
-            ManualResetEvent done = new ManualResetEvent(false);
-            import.SendtoQB(entities, importData, importSetting);
-            import.ExitEvent += () => done.Set();
-            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+            // The second run finds each invoice by its number and appends its line.
+            for (int run = 0; run < 2; run++)
+            {
+                List<PRIVERIOEntity> entities = (List<PRIVERIOEntity>)Call("GetPRIVERIOEntities", importData);
+                BravoBex.Import import = new BravoBex.Import();
+                ManualResetEvent done = new ManualResetEvent(false);
+                import.SendtoQB(entities, importData, importSetting);
+                import.ExitEvent += () => done.Set();
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+            }
 
             string company = File.ReadAllText(companyFile);
             string log = LogText();
             Assert.True(company.Contains("INV-1") && company.Contains("INV-2"), log);
             Assert.Contains("INV-1", log);
             Assert.Contains("INV-2", log);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(company, "<InvoiceRet>").Count);
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(company, "<InvoiceLineRet>").Count);
         }
 
         [Fact]

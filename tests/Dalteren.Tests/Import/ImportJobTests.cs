@@ -8,6 +8,7 @@ using Dalteren.ExternalStore.Executor;
 using Dalteren.Mapping;
 using Dalteren.Parser;
 using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Helpers;
 using ImportService.PRIVERIO;
 using Xunit;
 
@@ -99,6 +100,20 @@ namespace Dalteren.Tests
             return TestAppFolder.Host(companyFile, requests);
         }
 
+        private static int Count(string xml, string element)
+        {
+            return System.Text.RegularExpressions.Regex.Matches(xml, "<" + element + ">").Count;
+        }
+
+        /// <summary>A mapping of the entity from pairs of field and column.</summary>
+        private static MappingConfig Mapping(EntityType entity, params string[] fieldsAndColumns)
+        {
+            MappingConfig mapping = new MappingConfig { Name = entity.ToString(), Entity = entity, Lines = new List<MappingLine>() };
+            for (int i = 0; i < fieldsAndColumns.Length; i += 2)
+                mapping.Lines.Add(new MappingLine(fieldsAndColumns[i], fieldsAndColumns[i + 1]) { Selected = true });
+            return mapping;
+        }
+
         [Fact]
         public void ImportsThreeInvoicesWithTheirCustomerAndItemAndRecordsTheHistory()
         {
@@ -107,6 +122,7 @@ namespace Dalteren.Tests
             ExternalStore.Executor.Import import = Run("invoices.csv",
                 InvoiceHeader +
                 "INV-1,Oak Bakery,01/05/2024,Baking,2,10\n" +
+                "INV-1,Oak Bakery,01/05/2024,Baking,5,10\n" +
                 "INV-2,Oak Bakery,01/06/2024,Baking,1,10\n" +
                 "INV-3,Oak Bakery,01/07/2024,Baking,3,10\n", Invoices(), Setting());
 
@@ -115,14 +131,108 @@ namespace Dalteren.Tests
                 Assert.Contains("<RefNumber>" + number + "</RefNumber>", invoices);
             Assert.Contains("<FullName>Oak Bakery</FullName>", invoices);
             Assert.Contains("<FullName>Baking</FullName>", invoices);
+            // The two rows of INV-1 make one invoice of two lines.
+            Assert.Equal(3, Count(invoices, "InvoiceRet"));
+            Assert.Equal(4, Count(invoices, "InvoiceLineRet"));
 
             History history = ServiceFactory.HistoryManager.GetAll().Single();
             Assert.Equal(HistoryAction.IMPORT, history.Action);
-            Assert.Equal(3, history.SuccessCount);
+            Assert.Equal(4, history.SuccessCount);
             Assert.Equal(0, history.ErrorCount);
-            Assert.Equal(3, import.SuccessCount);
+            Assert.Equal(4, import.SuccessCount);
+        }
+
+        [Fact]
+        public void TheDebitAndCreditRowsOfAJournalEntryMakeOneEntry()
+        {
+            Host("<AccountAddRq><AccountAdd><Name>Cash</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Sales</Name><AccountType>Income</AccountType></AccountAdd></AccountAddRq>");
+            Run("journal.csv", "No,Date,Account,Debit,Credit\nJ-1,01/05/2024,Cash,10,\nJ-1,01/05/2024,Sales,,10\n",
+                Mapping(EntityType.JournalEntry, "Number", "No", "TxnDate", "Date", "Account", "Account", "Debit", "Debit", "Credit", "Credit"), Setting());
+
+            string entries = Host("<JournalEntryQueryRq></JournalEntryQueryRq>");
+            Assert.Equal(1, Count(entries, "JournalEntryRet"));
+            Assert.Equal(1, Count(entries, "JournalDebitLineRet"));
+            Assert.Equal(1, Count(entries, "JournalCreditLineRet"));
+        }
+
+        [Fact]
+        public void AnItemReachesTheHostWithItsNameAndPrice()
+        {
+            Host("<AccountAddRq><AccountAdd><Name>Sales</Name><AccountType>Income</AccountType></AccountAdd></AccountAddRq>");
+            Assert.Equal(1, Run("items.csv", "Item Name,Type,Price,Account\nPruning,Service,25,Sales\n",
+                Mapping(EntityType.Item, "Name", "Item Name", "ItemType", "Type", "Price", "Price", "IncomeAccount", "Account"), Setting()).SuccessCount);
+
+            string item = Host("<ItemQueryRq><FullName>Pruning</FullName></ItemQueryRq>");
+            Assert.Contains("<Name>Pruning</Name>", item);
+            Assert.Contains("<Price>25.00</Price>", item);
+        }
+
+        [Fact]
+        public void ABillAndASalesReceiptOfAKnownNumberAreUpdated()
+        {
+            AddCustomerAndItem();
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>" +
+                 "<BillAddRq><BillAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><RefNumber>B-1</RefNumber><ExpenseLineAdd><AccountRef><FullName>Rent</FullName></AccountRef><Amount>5.00</Amount></ExpenseLineAdd></BillAdd></BillAddRq>" +
+                 "<SalesReceiptAddRq><SalesReceiptAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><RefNumber>S-1</RefNumber><SalesReceiptLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>1</Quantity></SalesReceiptLineAdd></SalesReceiptAdd></SalesReceiptAddRq>");
+            ImportSetting setting = Setting();
+            setting.InsertStrategy = InsertStrategy.OVERRIDE;
+
+            Run("bills.csv", "No,Vendor,Date,Account,Amount\nB-1,Mill Co,01/05/2024,Rent,7\n",
+                Mapping(EntityType.Bill, "Number", "No", "Vendor", "Vendor", "TxnDate", "Date", "Account", "Account", "ExpAmount", "Amount"), setting);
+            Run("receipts.csv", "No,Customer,Date,Item,Qty\nS-1,Oak Bakery,01/05/2024,Baking,4\n",
+                Mapping(EntityType.SalesReceipt, "Number", "No", "Customer", "Customer", "TxnDate", "Date", "Item", "Item", "Quantity", "Qty"), setting);
+
+            string bills = Host("<BillQueryRq></BillQueryRq>");
+            Assert.Equal(1, Count(bills, "BillRet"));
+            Assert.Contains("<Amount>7.00</Amount>", bills);
+            Assert.DoesNotContain("<Amount>5.00</Amount>", bills);
+            string receipts = Host("<SalesReceiptQueryRq></SalesReceiptQueryRq>");
+            Assert.Equal(1, Count(receipts, "SalesReceiptRet"));
+            Assert.Contains("<Quantity>4</Quantity>", receipts);
+            Assert.DoesNotContain("<Quantity>1</Quantity>", receipts);
         }
     
+        [Fact]
+        public void TheRequestsCarryQbXmlsNamesAndValues()
+        {
+            AddCustomerAndItem();
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>" +
+                 "<ItemGroupAddRq><ItemGroupAdd><Name>Kit</Name><ItemGroupLine><ItemRef><FullName>Baking</FullName></ItemRef></ItemGroupLine></ItemGroupAdd></ItemGroupAddRq>" +
+                 "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><RefNumber>INV-9</RefNumber><InvoiceLineGroupAdd><ItemGroupRef><FullName>Kit</FullName></ItemGroupRef><Quantity>1</Quantity></InvoiceLineGroupAdd></InvoiceAdd></InvoiceAddRq>");
+            ImportSetting append = Setting();
+            append.InsertStrategy = InsertStrategy.APPEND;
+
+            Run("append.csv", InvoiceHeader + "INV-9,Oak Bakery,01/05/2024,Baking,1,10\n", Invoices(), append);
+            Run("bill.csv", "No,Vendor,Date,Account,Amount,Customer,Billable,Item\nB-1,Mill Co,01/05/2024,Rent,5,Oak Bakery,Billable,Kit\n",
+                Mapping(EntityType.Bill, "Number", "No", "Vendor", "Vendor", "TxnDate", "Date", "Account", "Account", "ExpAmount", "Amount",
+                    "ExpCustomer", "Customer", "ExpBillableStatus", "Billable", "Item", "Item"), Setting());
+            Run("vendors.csv", "Vendor,1099\nElm Supply,Yes\n", Mapping(EntityType.Vendor, "Name", "Vendor", "IsVendorEligibleFor1099", "1099"), Setting());
+
+            // A line added by a modify is "-1", and the invoice's group line goes back under qbXML's names.
+            string invoice = Host("<InvoiceQueryRq><RefNumber>INV-9</RefNumber></InvoiceQueryRq>");
+            Assert.DoesNotContain("NewID", invoice);
+            Assert.Equal(1, Count(invoice, "InvoiceLineRet"));
+            Assert.Contains("<ItemGroupRef>", invoice);
+            // A billable expense line, and an item group line with no quantity.
+            string bill = Host("<BillQueryRq></BillQueryRq>");
+            Assert.Contains("<BillableStatus>Billable</BillableStatus>", bill);
+            Assert.Contains("<Quantity>1</Quantity>", bill);
+            Assert.Contains("<IsVendorEligibleFor1099>true</IsVendorEligibleFor1099>", Host("<VendorQueryRq><FullName>Elm Supply</FullName></VendorQueryRq>"));
+            // A message goes on past a failed request.
+            Assert.Equal("continueOnError", ImportService.Helper.XmlHelper.ContructXMLHead(new System.Xml.XmlDocument(), "1").GetAttribute("onError"));
+        }
+
+        [Fact]
+        public void TheImportPageListsListEntitiesApartFromTransactions()
+        {
+            List<Dalteren.transactions.UI.WinUI.Models.EntityMapping> mappings = new[] { "Customer", "PriceLevel", "Invoice" }
+                .Select(name => new Dalteren.transactions.UI.WinUI.Models.EntityItem(name)).ToEntityMapping();
+            Assert.Equal(new[] { "ListEntities", "ListEntities", "Transactions" }, mappings.Select(m => m.TxnOrList));
+        }
+
         private const string InvoiceHeader = "Invoice No,Customer,Date,Item,Qty,Rate\n";
 
         private void AddCustomerAndItem()
