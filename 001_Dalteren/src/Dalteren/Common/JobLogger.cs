@@ -40,7 +40,9 @@ namespace Dalteren.Common
         {
             if (this.Log.IsDebugEnabled)
             {
-                this.Log.Debug(args?.Length > 0 ? string.Format(str, args) : str);
+                // NLog formats the message, so a message that is not a valid format string (such
+                // as a hidden one) is written as it stands instead of failing the job.
+                this.Log.Debug(str, args);
             }
         }
 
