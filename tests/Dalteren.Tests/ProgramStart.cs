@@ -85,6 +85,18 @@ namespace Dalteren.Tests
         }
 
         /// <summary>Sends requests straight to the host stand-in's company file and returns its answer.</summary>
+        /// <summary>
+        /// An ended import job deletes the reference files in the background; the next job of the same
+        /// process starts after that (or after two seconds, when a job left its file), or its new file
+        /// goes with them.
+        /// </summary>
+        public static void WaitForImportCleanUp()
+        {
+            string refs = Path.Combine(ServiceFactory.AppPath, ImportService.Helper.DBHelper.FILE_GROUP);
+            for (int i = 0; i < 20 && Directory.Exists(refs) && Directory.GetFiles(refs).Length > 0; i++)
+                System.Threading.Thread.Sleep(100);
+        }
+
         public static string Host(string companyFile, string requests)
         {
             RequestProcessor2 processor = new RequestProcessor2();

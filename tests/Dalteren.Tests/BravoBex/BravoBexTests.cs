@@ -106,6 +106,7 @@ namespace Dalteren.Tests
                 import.SendtoQB(entities, importData, importSetting);
                 import.ExitEvent += () => done.Set();
                 Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+                TestAppFolder.WaitForImportCleanUp();
             }
 
             string company = File.ReadAllText(companyFile);

@@ -92,6 +92,7 @@ namespace Dalteren.Tests
             ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
             import.SendtoQB(rows, true, setting);
             Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+            TestAppFolder.WaitForImportCleanUp();
             return import;
         }
 
