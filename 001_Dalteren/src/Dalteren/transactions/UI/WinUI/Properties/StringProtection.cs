@@ -1,13 +1,13 @@
 // Stand-in for the obfuscator's string table that Resources.6 reads. The table is not in the source
-// and is not decoded: the number is returned as text, so the ResourceManager finds no such key and
-// the property gives null.
+// and is not decoded: every number gives the one key of Resources.resx whose value is empty
+// ("Blank"), so each hidden property reads as a blank (""), never null.
 namespace Dalteren.transactions.UI.WinUI.Properties
 {
     internal static class StringProtection
     {
         internal static class StringTable
         {
-            internal static string Decode(int id) => id.ToString();
+            internal static string Decode(int id) => "Blank";
         }
     }
 }

@@ -300,8 +300,9 @@ namespace Dalteren.transactions.UI.WinUI.StaticData
         {
             UPSEntities = new List<EntityItem>();
 
-            // Same comma splitting as the import list.
-            foreach (string entity in Resources.UPSEntities?.Split(',') ?? new string[0])
+            // Same comma splitting as the import list, but empty names are dropped, so a blank
+            // resource gives no entities.
+            foreach (string entity in Resources.UPSEntities?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries) ?? new string[0])
             {
                 EntityItem entityItem = new EntityItem(entity);
                 UPSEntities.Add(entityItem);
