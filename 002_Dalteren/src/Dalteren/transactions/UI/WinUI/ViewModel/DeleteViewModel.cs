@@ -65,6 +65,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             entities.Add(itemEntity.ToEntityMapping());
             entities.Add(itemGroupEntity.ToEntityMapping());
             entities.Add(bankTransactionEntity.ToEntityMapping());
+            entities.Add(attachmentEntity.ToEntityMapping());
+            entities.Add(otherEntity1.ToEntityMapping());
+            entities.Add(otherEntity2.ToEntityMapping());
             // The second OrderBy is stable, so entities are grouped by TxnOrList descending and
             // kept alphabetical within each group.
             AllEntities = new ObservableCollection<EntityMapping>(entities.OrderBy(x => x.EntityName).OrderByDescending(y => y.TxnOrList));
