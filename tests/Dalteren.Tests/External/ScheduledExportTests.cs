@@ -129,15 +129,40 @@ namespace Dalteren.Tests
             AssertCustomers(File.ReadAllText(Directory.GetFiles(folder, "Customer_*.csv").Single()));
         }
 
-        private ExportSchedule Schedule(string mode, string exportTo)
+        /// <summary>Schedules as the export page saves them: a preset duration, and picked dates ("Range"), on the page's date types.</summary>
+        [Fact]
+        public void SchedulesFromTheExportPageExportTheRecordsOfTheirRange()
+        {
+            Func<string, int, string> invoice = (number, days) => "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Alpha Ltd</FullName></CustomerRef><TxnDate>"
+                + DateTime.Today.AddDays(days).ToString("yyyy-MM-dd") + "</TxnDate><RefNumber>" + number + "</RefNumber></InvoiceAdd></InvoiceAddRq>";
+            Host(invoice("INV-WEEK", -3) + invoice("INV-MONTH", -20));
+            ExportSchedule week = Schedule("Local", Path.Combine(Work, "week"), "Invoice", "One Week", "Transaction Date");
+            ExportSchedule picked = Schedule("Local", Path.Combine(Work, "picked"), "Invoice", "Range", "Modified Date");
+            picked.DateFrom = DateTime.Today.AddDays(-1);
+            picked.DateTo = DateTime.Today;
+            // A run ends its host session; the next opens the company file that the host has open.
+            TestAppFolder.UseCompanyFile(CompanyFile);
+
+            Export(week);
+            Export(picked);
+
+            string csv = File.ReadAllText(Directory.GetFiles(week.ExportTo, "Invoice_*.csv").Single());
+            Assert.Contains("INV-WEEK", csv);
+            Assert.DoesNotContain("INV-MONTH", csv);
+            csv = File.ReadAllText(Directory.GetFiles(picked.ExportTo, "Invoice_*.csv").Single());
+            Assert.Contains("INV-WEEK", csv);
+            Assert.Contains("INV-MONTH", csv);
+        }
+
+        private ExportSchedule Schedule(string mode, string exportTo, string entity = "Customer", string duration = "Range", string dateType = "Modified Date")
         {
             ExportSchedule schedule = new ExportSchedule
             {
                 ReportName = "Customers " + Guid.NewGuid().ToString("N"),
-                EntityName = "Customer",
-                Template = Template(),
-                Duration = "Range",
-                DateType = "Modified Date",
+                EntityName = entity,
+                Template = entity == "Customer" ? Template() : "Default",
+                Duration = duration,
+                DateType = dateType,
                 DateFrom = DateTime.Today.AddYears(-1),
                 DateTo = DateTime.Today.AddDays(1),
                 FilterEntityCollection = new ObservableCollection<FilterEntity>(),

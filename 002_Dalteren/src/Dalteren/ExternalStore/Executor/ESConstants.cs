@@ -16,7 +16,8 @@ namespace DalteRen.ExternalStore.Executor
 
         public static string DEFAULT_DATE_CONFIG = "DateConfig";
 
-        // Date types handed to GetQBQueryFilter: only "Last modified" filters on modification date.
+        // Date types handed to GetQBQueryFilter: only "Last modified" and the export page's
+        // "Modified Date" filter on modification date.
         public static string DATE_MODIFIED = "Last modified";
         public static string QueryDateRangeModifiedDate = "Last modified";
         public static string ServiceDate = "Service date";
@@ -232,10 +233,10 @@ namespace DalteRen.ExternalStore.Executor
                 case EntityType.BillPaymentCheck:
                 case EntityType.BillPaymentCreditCard:
                     var txnFilter = new TxnFilter();
-                    // Only the exact text "Last modified" filters on modification date. Every
-                    // other date type, including null, filters on transaction date, and only one
-                    // of the two ranges is ever set.
-                    if (selectedDateType == "Last modified")
+                    // Only the exact text "Last modified", or the export page's "Modified Date",
+                    // filters on modification date. Every other date type, including null, filters
+                    // on transaction date, and only one of the two ranges is ever set.
+                    if (selectedDateType == "Last modified" || selectedDateType == "Modified Date")
                         txnFilter.ModifiedDateRangeFilter = new DateRangeFilter(selectedDateFrom, selectedDateTo);
                     else
                         txnFilter.TxnDateRangeFilter = new DateRangeFilter(selectedDateFrom, selectedDateTo);
@@ -310,20 +311,20 @@ namespace DalteRen.ExternalStore.Executor
         public static DateTime GetDateFrom(string duration)
         {
             // Any duration not listed here, including null, leaves the start at today's midnight.
-            // AddMonths and AddYears clamp to the month's last day. For example, "Last 3 months"
-            // on 31 May gives 28 Feb (29 in a leap year), and "Last year" on 29 Feb gives 28 Feb.
+            // AddMonths and AddYears clamp to the month's last day. For example, "Three Months"
+            // on 31 May gives 28 Feb (29 in a leap year), and "One Year" on 29 Feb gives 28 Feb.
             DateTime dtFrom = DateTime.Today;
             if (duration == "Yesterday")
                 dtFrom = DateTime.Today.AddDays(-1);
-            else if (duration == "Last 7 days")
+            else if (duration == "One Week")
                 dtFrom = DateTime.Today.AddDays(-7);
-            else if (duration == "Last 30 days")
+            else if (duration == "One Month")
                 dtFrom = DateTime.Today.AddDays(-30);
-            else if (duration == "Last 3 months")
+            else if (duration == "Three Months")
                 dtFrom = DateTime.Today.AddMonths(-3);
-            else if (duration == "Last 6 months")
+            else if (duration == "Six Months")
                 dtFrom = DateTime.Today.AddMonths(-6);
-            else if (duration == "Last year")
+            else if (duration == "One Year")
                 dtFrom = DateTime.Today.AddYears(-1);
             // The result is always a local date at midnight, never later than today.
             return dtFrom;

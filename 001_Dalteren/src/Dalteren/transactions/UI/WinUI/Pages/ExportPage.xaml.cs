@@ -213,12 +213,12 @@ namespace Dalteren.transactions.UI.WinUI.Pages
         }
 
         /// <summary>
-        /// Picking a date by hand replaces any preset duration, so SelectedDuration is reset to an
-        /// empty string.
+        /// Picking a date by hand replaces any preset duration, so SelectedDuration becomes "Range",
+        /// whose picked dates a saved schedule runs with (ScheduleExecutor).
         /// </summary>
         private void RadDatePicker_DropDownClosed(object sender, System.Windows.RoutedEventArgs e)
         {
-            ((ExportViewModel)this.DataContext).SelectedDuration = "";
+            ((ExportViewModel)this.DataContext).SelectedDuration = "Range";
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // matches EntityName being set to empty below.
             this.AllEntities.Insert(0, new EntityMapping() { EntityName = string.Empty, MappingName = string.Empty });
             this.EntityName =  string.Empty ;
-            SelectedFileFormat = "XLSX";
+            SelectedFileFormat = "EXCEL";
             SelectedDuration = "One Month";
             SelectedDateTo = DateTime.Today;
             // This starts the range 30 days back, the same as the "One Month" branch of
@@ -338,7 +338,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // export.
             var gridView = (controls as List<object>)[0] as RadGridView;
 
-            // The parse ignores case, so "XLSX" matches the enum member regardless of casing. A
+            // The parse ignores case, so "EXCEL" matches the enum member regardless of casing. A
             // format name that is not an enum member throws ArgumentException.
             var selectedFileFormat = (FileFormat)Enum.Parse(typeof(FileFormat), SelectedFileFormat, true);
 
