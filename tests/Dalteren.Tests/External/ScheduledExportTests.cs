@@ -129,6 +129,19 @@ namespace Dalteren.Tests
             AssertCustomers(File.ReadAllText(Directory.GetFiles(folder, "Customer_*.csv").Single()));
         }
 
+        [Fact]
+        public void ABadScheduleDoesNotStopTheOneQueuedBehindIt()
+        {
+            string folder = Path.Combine(Work, "after-bad");
+            ExportSchedule bad = Schedule("Local", folder);
+            // saved without a company file
+            bad.CompanyFilePath = null;
+
+            Export(bad, Schedule("Local", folder));
+
+            AssertCustomers(File.ReadAllText(Directory.GetFiles(folder, "Customer_*.csv").Single()));
+        }
+
         /// <summary>Schedules as the export page saves them: a preset duration, and picked dates ("Range"), on the page's date types.</summary>
         [Fact]
         public void SchedulesFromTheExportPageExportTheRecordsOfTheirRange()
@@ -196,12 +209,12 @@ namespace Dalteren.Tests
             return template.Name;
         }
 
-        /// <summary>Runs the schedule as ExportJob queues it, until its first alert that ends the run.</summary>
-        private static List<KeyValuePair<string, bool>> Export(ExportSchedule schedule)
+        /// <summary>Runs the schedules as ExportJob queues them, until the first alert that ends a run.</summary>
+        private static List<KeyValuePair<string, bool>> Export(params ExportSchedule[] schedules)
         {
             ExportActionExecutor executor = new ExportActionExecutor();
             return RunQueue(executor.ExecuteExportScheduleQueue, () => executor.RunSchedule = false, h => executor.ScheduleAlerted += h,
-                () => executor.AddExportScheduleQueue(schedule), a => !a.Value);
+                () => Array.ForEach(schedules, executor.AddExportScheduleQueue), a => !a.Value);
         }
 
         private static void AssertCustomers(string csv)

@@ -126,9 +126,10 @@ namespace Dalteren.ExternalStore.Executor
             }
             catch (Exception Ex)
             {
-                // Exceptions are logged only. If this happens before the event is set, the caller
-                // is not signalled from here.
+                // The caller is signalled as on every other end of the run, so the schedules
+                // queued behind this one still run.
                 LOG.Error(Ex);
+                m_autoEvent.Set();
             }
         }
 
