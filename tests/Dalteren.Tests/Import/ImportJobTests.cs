@@ -158,6 +158,22 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void ABankStatementReachesTheHostAsACheckAndADeposit()
+        {
+            AddCustomerAndItem();
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>");
+            Assert.Equal(2, Run("statement.csv", "Date,Bank,Payee,Debit,Credit,Account\n01/05/2024,Checking,Mill Co,45.10,,Rent\n01/06/2024,Checking,Oak Bakery,,60,Rent\n",
+                Mapping(EntityType.BankStatement, "TxnDate", "Date", "BankAccount", "Bank", "Payee", "Payee", "Debit", "Debit", "Credit", "Credit", "Account", "Account"), Setting()).SuccessCount);
+
+            string check = Host("<CheckQueryRq></CheckQueryRq>");
+            Assert.Contains("<FullName>Mill Co</FullName>", check);
+            Assert.Contains("<Amount>45.10</Amount>", check);
+            Assert.Contains("<FullName>Oak Bakery</FullName>", Host("<DepositQueryRq><IncludeLineItems>true</IncludeLineItems></DepositQueryRq>"));
+        }
+
+        [Fact]
         public void AnItemReachesTheHostWithItsNameAndPrice()
         {
             Host("<AccountAddRq><AccountAdd><Name>Sales</Name><AccountType>Income</AccountType></AccountAdd></AccountAddRq>");

@@ -213,11 +213,11 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            // Account
-            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Account).Distinct().ToList();
-            // Line account refs are stored under Entity because Account is filled by the parallel
+            // Payee
+            List<string> vcPayees = extfData.Select(item => item.Payee).Distinct().ToList();
+            // Payees are looked up under Entity, as any name; accounts are filled by the parallel
             // query.
-            allRefNames.Add(EntityType.Entity, vcTxnRelateAccounts);
+            allRefNames.Add(EntityType.Entity, vcPayees);
 
             // customer
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
@@ -238,8 +238,6 @@ namespace ImportService.Controller
 
             if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
                 parallelRefQuery.Add(EntityType.Employee);
-
-            parallelRefQuery.Add(EntityType.Account);
 
             parallelRefQuery.Add(EntityType.Account);
 
@@ -281,11 +279,11 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            // Account
-            List<string> vcTxnRelateAccounts = extfData.Select(item => item.Account).Distinct().ToList();
-            // Line account refs are stored under Entity because Account is filled by the parallel
+            // Payee
+            List<string> vcPayees = extfData.Select(item => item.Payee).Distinct().ToList();
+            // Payees are looked up under Entity, as any name; accounts are filled by the parallel
             // query.
-            allRefNames.Add(EntityType.Entity, vcTxnRelateAccounts);
+            allRefNames.Add(EntityType.Entity, vcPayees);
 
             // customer
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
