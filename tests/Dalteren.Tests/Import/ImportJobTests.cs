@@ -174,15 +174,22 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void AnItemReachesTheHostWithItsNameAndPrice()
+        public void AnItemReachesTheHostWithItsNameAndPriceAndIsUpdatedByALaterImport()
         {
             Host("<AccountAddRq><AccountAdd><Name>Sales</Name><AccountType>Income</AccountType></AccountAdd></AccountAddRq>");
-            Assert.Equal(1, Run("items.csv", "Item Name,Type,Price,Account\nPruning,Service,25,Sales\n",
-                Mapping(EntityType.Item, "Name", "Item Name", "ItemType", "Type", "Price", "Price", "IncomeAccount", "Account"), Setting()).SuccessCount);
+            MappingConfig items = Mapping(EntityType.Item, "Name", "Item Name", "ItemType", "Type", "Price", "Price", "IncomeAccount", "Account");
+            Assert.Equal(1, Run("items.csv", "Item Name,Type,Price,Account\nPruning,Service,25,Sales\n", items, Setting()).SuccessCount);
 
             string item = Host("<ItemQueryRq><FullName>Pruning</FullName></ItemQueryRq>");
             Assert.Contains("<Name>Pruning</Name>", item);
             Assert.Contains("<Price>25.00</Price>", item);
+
+            ImportSetting update = Setting();
+            update.ListInsertStrategy = ListInsertStrategy.UPDATE_IF_DUPLICATE;
+            Assert.Equal(1, Run("update.csv", "Item Name,Type,Price,Account\nPruning,Service,30,Sales\n", items, update).SuccessCount);
+            item = Host("<ItemQueryRq></ItemQueryRq>");
+            Assert.Equal(1, Count(item, "ItemServiceRet"));
+            Assert.Contains("<Price>30.00</Price>", item);
         }
 
         [Fact]

@@ -71,7 +71,7 @@ namespace ImportService.Builder.List
             if (!string.IsNullOrEmpty(responseTag))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(ItemResponse));
-                System.Xml.XmlReader subReader = QbXmlUtils.GetXMLReader(responseString, "ItemQueryRsList");
+                System.Xml.XmlReader subReader = QbXmlUtils.GetXMLReader(responseString, "ItemQueryRs");
                 // The response can hold any item subtype; only the first entry is used.
                 var response = subReader != null ? (ItemResponse)serializer.Deserialize(subReader.ReadSubtree()) : null;
                 if (response != null && response.Entities != null && response.Entities.Count > 0)
