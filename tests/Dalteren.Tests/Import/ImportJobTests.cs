@@ -299,13 +299,19 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void AMissingCustomerIsCreatedOrReportedAsTheLookUpSettingsSay()
+        public void AMissingCustomerVendorOrAccountIsCreatedOrReportedAsTheLookUpSettingsSay()
         {
             AddCustomerAndItem();
             ImportSetting setting = Setting();
+            setting.AutoCreateVendor = true;
 
             Assert.Equal(1, Run("create.csv", InvoiceHeader + "INV-1,Elm Cafe,01/05/2024,Baking,1,10\n", Invoices(), setting).SuccessCount);
             Assert.Contains("<Name>Elm Cafe</Name>", Host("<CustomerQueryRq><FullName>Elm Cafe</FullName></CustomerQueryRq>"));
+            Assert.Equal(1, Run("bill.csv", "No,Vendor,Date,Account,Amount\nB-1,Elm Supply,01/05/2024,Rent,5\n",
+                Mapping(EntityType.Bill, "Number", "No", "Vendor", "Vendor", "TxnDate", "Date", "Account", "Account", "ExpAmount", "Amount"), setting).SuccessCount);
+            string bill = Host("<BillQueryRq></BillQueryRq>");
+            Assert.Contains("<FullName>Elm Supply</FullName>", bill);
+            Assert.Contains("<FullName>Rent</FullName>", bill);
 
             setting.AutoCreateCustomer = false;
             ExternalStore.Executor.Import reported = Run("report.csv", InvoiceHeader + "INV-2,Pine Diner,01/06/2024,Baking,1,10\n", Invoices(), setting);

@@ -497,7 +497,7 @@ namespace ImportService.Builder.Field
 
             string entityType = entity + "AddRq";
             string entityAdd = entity + "Add";
-            string entityRet = entity + "Ret";
+            string entityAddRs = entity + "AddRs";
 
             XmlElement entityTypeElement = xmlDocument.CreateElement(entityType);
             XmlElement entityAddElement = xmlDocument.CreateElement(entityAdd);
@@ -578,7 +578,7 @@ namespace ImportService.Builder.Field
                 LOG.Error("Exception while saving {0} : {1} in QB having txn number : {2} ", ex, builderContext.Name, builderContext.TxnNumber, entity.ToString());
             }
 
-            string statusCode = QbXmlUtils.ProcessResponseForTagAttribute(response, entityRet, "statusCode");
+            string statusCode = QbXmlUtils.ProcessResponseForTagAttribute(response, entityAddRs, "statusCode");
 
             // Only OK, duplicate and required-element-missing are handled as known outcomes. An
             // empty status, for example when UpsertRecords threw and the response is null, is
