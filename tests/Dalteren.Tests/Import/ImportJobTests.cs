@@ -158,15 +158,38 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void AnItemReachesTheHostWithItsNameAndPrice()
+        public void ABankStatementReachesTheHostAsACheckAndADeposit()
+        {
+            AddCustomerAndItem();
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>");
+            Assert.Equal(2, Run("statement.csv", "Date,Bank,Payee,Debit,Credit,Account\n01/05/2024,Checking,Mill Co,45.10,,Rent\n01/06/2024,Checking,Oak Bakery,,60,Rent\n",
+                Mapping(EntityType.BankStatement, "TxnDate", "Date", "BankAccount", "Bank", "Payee", "Payee", "Debit", "Debit", "Credit", "Credit", "Account", "Account"), Setting()).SuccessCount);
+
+            string check = Host("<CheckQueryRq></CheckQueryRq>");
+            Assert.Contains("<FullName>Mill Co</FullName>", check);
+            Assert.Contains("<Amount>45.10</Amount>", check);
+            Assert.Contains("<FullName>Oak Bakery</FullName>", Host("<DepositQueryRq><IncludeLineItems>true</IncludeLineItems></DepositQueryRq>"));
+        }
+
+        [Fact]
+        public void AnItemReachesTheHostWithItsNameAndPriceAndIsUpdatedByALaterImport()
         {
             Host("<AccountAddRq><AccountAdd><Name>Sales</Name><AccountType>Income</AccountType></AccountAdd></AccountAddRq>");
-            Assert.Equal(1, Run("items.csv", "Item Name,Type,Price,Account\nPruning,Service,25,Sales\n",
-                Mapping(EntityType.Item, "Name", "Item Name", "ItemType", "Type", "Price", "Price", "IncomeAccount", "Account"), Setting()).SuccessCount);
+            MappingConfig items = Mapping(EntityType.Item, "Name", "Item Name", "ItemType", "Type", "Price", "Price", "IncomeAccount", "Account");
+            Assert.Equal(1, Run("items.csv", "Item Name,Type,Price,Account\nPruning,Service,25,Sales\n", items, Setting()).SuccessCount);
 
             string item = Host("<ItemQueryRq><FullName>Pruning</FullName></ItemQueryRq>");
             Assert.Contains("<Name>Pruning</Name>", item);
             Assert.Contains("<Price>25.00</Price>", item);
+
+            ImportSetting update = Setting();
+            update.ListInsertStrategy = ListInsertStrategy.UPDATE_IF_DUPLICATE;
+            Assert.Equal(1, Run("update.csv", "Item Name,Type,Price,Account\nPruning,Service,30,Sales\n", items, update).SuccessCount);
+            item = Host("<ItemQueryRq></ItemQueryRq>");
+            Assert.Equal(1, Count(item, "ItemServiceRet"));
+            Assert.Contains("<Price>30.00</Price>", item);
         }
 
         [Fact]
@@ -276,13 +299,19 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void AMissingCustomerIsCreatedOrReportedAsTheLookUpSettingsSay()
+        public void AMissingCustomerVendorOrAccountIsCreatedOrReportedAsTheLookUpSettingsSay()
         {
             AddCustomerAndItem();
             ImportSetting setting = Setting();
+            setting.AutoCreateVendor = true;
 
             Assert.Equal(1, Run("create.csv", InvoiceHeader + "INV-1,Elm Cafe,01/05/2024,Baking,1,10\n", Invoices(), setting).SuccessCount);
             Assert.Contains("<Name>Elm Cafe</Name>", Host("<CustomerQueryRq><FullName>Elm Cafe</FullName></CustomerQueryRq>"));
+            Assert.Equal(1, Run("bill.csv", "No,Vendor,Date,Account,Amount\nB-1,Elm Supply,01/05/2024,Rent,5\n",
+                Mapping(EntityType.Bill, "Number", "No", "Vendor", "Vendor", "TxnDate", "Date", "Account", "Account", "ExpAmount", "Amount"), setting).SuccessCount);
+            string bill = Host("<BillQueryRq></BillQueryRq>");
+            Assert.Contains("<FullName>Elm Supply</FullName>", bill);
+            Assert.Contains("<FullName>Rent</FullName>", bill);
 
             setting.AutoCreateCustomer = false;
             ExternalStore.Executor.Import reported = Run("report.csv", InvoiceHeader + "INV-2,Pine Diner,01/06/2024,Baking,1,10\n", Invoices(), setting);
