@@ -62,11 +62,12 @@ namespace ExportService.QueryReqBuilder
                         (listFilter.ModifiedDateRangeFilter.FromDate != DateTime.MinValue || listFilter.ModifiedDateRangeFilter.ToDate != DateTime.MinValue))
                     {
                         // Both bounds are written once either is set; an unset bound still goes
-                        // out as DateTime.MinValue in the session date format.
+                        // out on the day of DateTime.MinValue. The upper bound is the end of its
+                        // day, so a range that ends today takes in what was modified today.
                         entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromModifiedDate",
                             listFilter.ModifiedDateRangeFilter.FromDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
                         entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate",
-                            listFilter.ModifiedDateRangeFilter.ToDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
+                            listFilter.ModifiedDateRangeFilter.ToDate.Date.AddDays(1).AddSeconds(-1).ToString(Constants.DATE_FORMAT_WITH_TIME)));
                     }
 
 
