@@ -71,7 +71,9 @@ namespace DalteRen.ExportService
                     {
                         queryXmlDoc = ReportQueryReqBuilder.PrepareQueryXml(entity, filter);
                     }
-                    else if (Dalteren.PRIVERIO.EntityMetaData.EntityUniqueIdentifier(entity) == "TxnID")
+                    // Charge, time tracking and the statements key on ListID for the import but
+                    // come with a transaction filter, so the filter picks their builder.
+                    else if (Dalteren.PRIVERIO.EntityMetaData.EntityUniqueIdentifier(entity) == "TxnID" || filter is TxnFilter)
                     {
                         queryXmlDoc = TxnQueryReqBuilder.PrepareQueryXml(entity, filter, settings);
                     }
