@@ -1,7 +1,7 @@
 // STAND-IN for the accounting host's company file: one XML file whose root holds CompanyRet, HostRet,
 // PreferencesRet and, under Records, the stored records (*Ret) of every entity type. It answers the requests of a
-// QBXMLMsgsRq in order (Add, Mod, Query, ListDel/TxnDel, DataExt, company/host/preferences queries)
-// and keeps no accounting rules.
+// QBXMLMsgsRq in order (Add, Mod, Query, ListDel/TxnDel, DataExt, company/host/preferences queries).
+// Of the host's accounting it keeps only a transaction's totals, summed from its lines (no sales tax).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,6 +24,26 @@ namespace QBXMLRP2Lib
             "DateDrivenTerms", "Employee", "InventorySite", "JobType", "OtherName", "PaymentMethod", "PayrollItemNonWage",
             "PayrollItemWage", "PriceLevel", "SalesRep", "SalesTaxCode", "ShipMethod", "StandardTerms", "Template", "ToDo",
             "UnitOfMeasureSet", "Vehicle", "Vendor", "VendorType", "WorkersCompCode"
+        };
+        // The totals the host computes from a transaction's lines, by the names qbXML gives them for each type.
+        private static readonly Dictionary<string, string[]> Totals = new Dictionary<string, string[]>
+        {
+            { "Invoice", new[] { "Subtotal", "SalesTaxTotal", "BalanceRemaining" } },
+            { "SalesReceipt", new[] { "Subtotal", "SalesTaxTotal", "TotalAmount" } },
+            { "Estimate", new[] { "Subtotal", "SalesTaxTotal", "TotalAmount" } },
+            { "SalesOrder", new[] { "Subtotal", "SalesTaxTotal", "TotalAmount" } },
+            { "CreditMemo", new[] { "Subtotal", "SalesTaxTotal", "TotalAmount", "CreditRemaining" } },
+            { "PurchaseOrder", new[] { "TotalAmount" } },
+            { "ItemReceipt", new[] { "TotalAmount" } },
+            { "Bill", new[] { "AmountDue", "OpenAmount" } },
+            { "VendorCredit", new[] { "CreditAmount", "OpenAmount" } },
+            { "Check", new[] { "Amount" } },
+            { "CreditCardCharge", new[] { "Amount" } },
+            { "CreditCardCredit", new[] { "Amount" } },
+            { "Deposit", new[] { "DepositTotal" } },
+            { "Charge", new[] { "BalanceRemaining" } },
+            { "BillPaymentCheck", new[] { "Amount" } },
+            { "BillPaymentCreditCard", new[] { "Amount" } },
         };
         private static readonly string[] Versions = { "1.0", "1.1", "2.0", "2.1", "3.0", "4.0", "4.1", "5.0", "6.0", "7.0", "8.0", "10.0", "11.0", "12.0", "13.0" };
 
@@ -144,6 +164,7 @@ namespace QBXMLRP2Lib
             CompleteRefs(ret, type);
             if (isList)
                 SetNames(ret);
+            SetTotals(ret, type);
             Records.Add(ret);
             changed = true;
             return Response(rq, 0, "Info", StatusOk, new XElement(ret));
@@ -179,6 +200,7 @@ namespace QBXMLRP2Lib
             CompleteRefs(ret, type);
             if (idName == "ListID")
                 SetNames(ret);
+            SetTotals(ret, type);
             changed = true;
             return Response(rq, 0, "Info", StatusOk, new XElement(ret));
         }
@@ -258,6 +280,9 @@ namespace QBXMLRP2Lib
 
         private static bool Filter(XElement rq, XElement r, bool isList)
         {
+            // custom-field definitions are asked for by their owners or by the objects they are assigned to
+            if (r.Name == "DataExtDefRet")
+                return Named(rq, "OwnerID", r) && Named(rq, "AssignToObject", r);
             string idName = isList ? "ListID" : "TxnID";
             List<string> ids = rq.Elements(idName).Select(e => e.Value).ToList();
             if (ids.Count > 0)
@@ -288,6 +313,12 @@ namespace QBXMLRP2Lib
                 && HasRef(rq.Element("EntityFilter"), r, n => n.EndsWith("EntityRef") || n == "CustomerRef" || n == "VendorRef" || n == "EmployeeRef")
                 && HasRef(rq.Element("AccountFilter"), r, n => n.EndsWith("AccountRef"))
                 && HasRef(rq.Element("CurrencyFilter"), r, n => n == "CurrencyRef");
+        }
+
+        private static bool Named(XElement rq, string tag, XElement r)
+        {
+            List<string> wanted = rq.Elements(tag).Select(e => e.Value).ToList();
+            return wanted.Count == 0 || r.Elements(tag).Any(e => wanted.Any(w => Same(w, e.Value)));
         }
 
         private static bool Matches(XElement filter, string field, string value)
@@ -378,6 +409,43 @@ namespace QBXMLRP2Lib
                 if (target.Element("FullName") != null)
                     reference.SetElementValue("FullName", target.Element("FullName").Value);
             }
+        }
+
+        /// <summary>Sets the totals of <see cref="Totals"/> to the sum of the lines (or of the payments applied); the sales tax total is 0.</summary>
+        private static void SetTotals(XElement ret, string type)
+        {
+            string[] totals;
+            if (!Totals.TryGetValue(type, out totals))
+                return;
+            List<XElement> lines = ret.Descendants().Where(e => (e.Name.LocalName.EndsWith("LineRet") || e.Name == "AppliedToTxnRet")
+                && !e.Elements().Any(c => c.Name.LocalName.EndsWith("LineRet"))).ToList();
+            decimal sum = (lines.Count > 0 ? lines : new List<XElement> { ret }).Sum(LineAmount);
+            foreach (string total in totals)
+                ret.SetElementValue(total, Money(total == "SalesTaxTotal" ? 0 : sum));
+        }
+
+        /// <summary>A line's Amount (PaymentAmount for an applied payment), else its Quantity (1 when not given) times its Rate or Cost, which the line keeps as its Amount.</summary>
+        private static decimal LineAmount(XElement line)
+        {
+            decimal amount, rate, quantity;
+            if (Number(line.Element("Amount") ?? line.Element("PaymentAmount"), out amount))
+                return amount;
+            if (!Number(line.Element("Rate") ?? line.Element("Cost"), out rate))
+                return 0;
+            amount = (Number(line.Element("Quantity"), out quantity) ? quantity : 1) * rate;
+            line.SetElementValue("Amount", Money(amount));
+            return amount;
+        }
+
+        private static bool Number(XElement e, out decimal value)
+        {
+            value = 0;
+            return e != null && decimal.TryParse(e.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out value);
+        }
+
+        private static string Money(decimal value)
+        {
+            return value.ToString("0.00", CultureInfo.InvariantCulture);
         }
 
         private static void SetNames(XElement ret)

@@ -1,6 +1,6 @@
 // STAND-IN for the accounting host's request processor (QBXMLRP2Lib), which cannot be had here.
 // It is not the host: it keeps the company file as one XML file (see CompanyFile) and answers qbXML
-// requests from it, with no accounting rules.
+// requests from it, with no accounting rules but a transaction's totals summed from its lines.
 using System;
 using System.Collections.Generic;
 using System.IO;

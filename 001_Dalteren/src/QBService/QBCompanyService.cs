@@ -137,8 +137,8 @@ namespace QBService
         }
 
         /// <summary>
-        /// Builds one request holding several OwnerID elements, so definitions for all listed
-        /// owners come back in one reply.
+        /// Builds one request holding several AssignToObject elements, so the definitions assigned
+        /// to any listed object come back in one reply.
         /// </summary>
         public static List<CustomField> FetchCompanyCustomFieldsByObject(EntityType entity)
         {
@@ -146,28 +146,28 @@ namespace QBService
             XmlElement request = QbXmlUtils.PrepareXmlEnvelope(requestDoc, QBSessionManager.MaxVersion);
 
             XmlElement customFieldQuery = requestDoc.CreateElement("DataExtDefQueryRq");
-            // The three transaction groups send the same owners, Item, Vendor and the entity
-            // itself; for example a Bill query carries OwnerID Item, Vendor and Bill. The item
+            // The three transaction groups send the same objects, Item, Vendor and the entity
+            // itself; for example a Bill query carries AssignToObject Item, Vendor and Bill. The item
             // types listed after them send only Item, and any other entity sends just its own
             // name.
             switch(entity)
             {
                 case EntityType.Bill:
                 case EntityType.CreditCardCharge:
-                    // Owner values come from the enum names, so renaming an EntityType member
+                    // Object names come from the enum names, so renaming an EntityType member
                     // changes what is sent.
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", EntityType.Item.ToString()));
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", EntityType.Vendor.ToString()));
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", entity.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", EntityType.Item.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", EntityType.Vendor.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", entity.ToString()));
                     break;
                 case EntityType.Check:
                 case EntityType.Charge:
                 case EntityType.BillPayment:
                 case EntityType.BillPaymentCheck:
                 case EntityType.BillPaymentCreditCard:
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", EntityType.Item.ToString()));
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", EntityType.Vendor.ToString()));
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", entity.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", EntityType.Item.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", EntityType.Vendor.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", entity.ToString()));
                     break;
                 case EntityType.ReceivePayment:
                 case EntityType.Deposit:
@@ -181,9 +181,9 @@ namespace QBService
                 case EntityType.ItemReceipt:
                 case EntityType.Transfer:
                 case EntityType.VehicleMileage:
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", EntityType.Item.ToString()));
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", EntityType.Vendor.ToString()));
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", entity.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", EntityType.Item.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", EntityType.Vendor.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", entity.ToString()));
                     break;
 
                 case EntityType.ItemInventoryAssembly:
@@ -191,11 +191,11 @@ namespace QBService
                 case EntityType.ItemFixedAsset:
                 case EntityType.ItemPayment:
                 case EntityType.ItemGroup:
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", EntityType.Item.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", EntityType.Item.ToString()));
                     break;
 
                 default:
-                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "OwnerID", entity.ToString()));
+                    customFieldQuery.AppendChild(QbXmlUtils.CreateXmlElement(requestDoc, "AssignToObject", entity.ToString()));
                     break;
             }
 
