@@ -138,10 +138,13 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void ExportsVendorsWithTheirCustomFieldThroughTheDefaultMapping()
+        public void ExportsVendorsWithTheirCustomFieldAndAccountsWithNoneThroughTheDefaultMapping()
         {
             TestAppFolder.Host(QBSessionManager.ConnectedCompanyFile(), "<DataExtDefAddRq><DataExtDefAdd><OwnerID>0</OwnerID><DataExtName>Region</DataExtName>" +
                 "<DataExtType>STR255TYPE</DataExtType><AssignToObject>Vendor</AssignToObject></DataExtDefAdd></DataExtDefAddRq>" +
+                "<DataExtDefAddRq><DataExtDefAdd><OwnerID>0</OwnerID><DataExtName>Zone</DataExtName>" +
+                "<DataExtType>STR255TYPE</DataExtType><AssignToObject>Customer</AssignToObject></DataExtDefAdd></DataExtDefAddRq>" +
+                "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
                 "<VendorAddRq><VendorAdd><Name>Mill Co</Name><CompanyName>Mill Company</CompanyName></VendorAdd></VendorAddRq>" +
                 "<VendorAddRq><VendorAdd><Name>Oak Farm</Name></VendorAdd></VendorAddRq>" +
                 "<DataExtAddRq><DataExtAdd><OwnerID>0</OwnerID><DataExtName>Region</DataExtName><ListDataExtType>Vendor</ListDataExtType>" +
@@ -168,6 +171,27 @@ namespace Dalteren.Tests
                 Assert.Equal("Region", sheet.GetRow(0).GetCell(region).StringCellValue);
                 Assert.Contains("North", new[] { 1, 2 }.Select(r => sheet.GetRow(r).GetCell(region).StringCellValue));
             }
+
+            // accounts have no custom field: the customers' and vendors' ones stay out of their mapping
+            mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, EntityType.Account).First();
+            csv = Path.Combine(app.Folder, "accounts.csv");
+            Assert.True(FileExporter.ExportToCSVFile<AccountEntity>(Export(EntityType.Account, new ListFilter()), mapping, csv, true));
+            Assert.StartsWith("Checking,", File.ReadAllLines(csv)[1]);
+        }
+
+        [Fact]
+        public void ExportsStatementChargesAndTheTotalsTheHostComputesFromTheLines()
+        {
+            TestAppFolder.Host(QBSessionManager.ConnectedCompanyFile(), "<ChargeAddRq><ChargeAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-10</TxnDate>" +
+                "<RefNumber>CH-1</RefNumber><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></ChargeAdd></ChargeAddRq>" +
+                "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-12</TxnDate><RefNumber>INV-1</RefNumber>" +
+                "<InvoiceLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>");
+
+            // the export page filters charges, as every transaction, with a transaction filter
+            var charge = (StatementChargeEntity)Assert.Single(Export(EntityType.Charge, January()));
+            Assert.Equal(new[] { "CH-1", "20.00", "20.00" }, new[] { charge.Number, charge.Amount, charge.BalanceRemaining });
+            var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
+            Assert.Equal(new[] { "20", "Open" }, new[] { invoice.TotalAmount, invoice.Status });
         }
 
         [Fact]
@@ -201,13 +225,14 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void PagingWithTheIteratorReturnsEveryRecord()
+        public void PagingWithTheIteratorReturnsEveryRecordOfTheDefaultRange()
         {
             // the list query asks for 100 records a page, so 230 customers take three pages
             Add("Customer", Enumerable.Range(1, 230).Select(i => (Action<XmlDocument, XmlElement>)((doc, add) =>
                 add.AppendChild(QbXmlUtils.CreateXmlElement(doc, "Name", "Customer " + i)))));
 
-            List<PRIVERIOEntity> rows = Export(EntityType.Customer, new ListFilter());
+            // the export page's default range, "One Month", ends today: the customers modified today are in it
+            List<PRIVERIOEntity> rows = Export(EntityType.Customer, new ListFilter { ModifiedDateRangeFilter = new DateRangeFilter(DateTime.Today.AddDays(-30), DateTime.Today) });
 
             Assert.Equal(230, rows.Count);
             Assert.Equal(230, rows.Select(r => r.Id).Distinct().Count());

@@ -49,17 +49,21 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void MigratesClassesCustomersThenTheirInvoicesFromCompanyFileAToB()
+        public void MigratesClassesCustomersThenTheirInvoicesAndBillsFromCompanyFileAToB()
         {
             string a = Path.Combine(app.Folder, "A.qbw"), b = Path.Combine(app.Folder, "B.qbw"), folder = Path.Combine(app.Folder, "Migration");
             Directory.CreateDirectory(folder);
-            TestAppFolder.Host(a, "<ClassAddRq><ClassAdd><Name>Retail</Name></ClassAdd></ClassAddRq><CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName></CustomerAdd></CustomerAddRq>" +
+            TestAppFolder.Host(a, "<ClassAddRq><ClassAdd><Name>Retail</Name></ClassAdd></ClassAddRq><CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName>" +
+                    "<BillAddress><Addr1>1 Mill Lane</Addr1></BillAddress></CustomerAdd></CustomerAddRq><VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>" +
                     "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>" +
                     "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-05</TxnDate><RefNumber>INV-1</RefNumber>" +
-                    "<InvoiceLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>");
+                    "<InvoiceLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>" +
+                    "<BillAddRq><BillAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><TxnDate>2024-01-06</TxnDate><RefNumber>B-1</RefNumber>" +
+                    "<ItemLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>3</Quantity><Cost>10.00</Cost></ItemLineAdd></BillAdd></BillAddRq>");
             AutoResetEvent autoEvent = new AutoResetEvent(false);
             // Named and ordered as the desktop migration lists (MigrationViewModel) name them.
-            string[] entities = { "CLASS", "CUSTOMER", "INVOICE" };
+            // No vendor is migrated: the bills' import creates their vendors.
+            string[] entities = { "CLASS", "CUSTOMER", "INVOICE", "BILL" };
 
             TestAppFolder.UseCompanyFile(a);
             foreach (string name in entities)
@@ -89,9 +93,14 @@ namespace Dalteren.Tests
             Assert.Contains("<Name>Retail</Name>", TestAppFolder.Host(b, "<ClassQueryRq></ClassQueryRq>"));
             string customers = TestAppFolder.Host(b, "<CustomerQueryRq></CustomerQueryRq>");
             Assert.Contains("<CompanyName>Oak Bakery Ltd</CompanyName>", customers);
+            Assert.Contains("<Addr1>1 Mill Lane</Addr1>", customers);
             string invoices = TestAppFolder.Host(b, "<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>");
             Assert.Contains("<RefNumber>INV-1</RefNumber>", invoices);
             Assert.Contains("Oak Bakery", invoices);
+            string bills = TestAppFolder.Host(b, "<BillQueryRq><IncludeLineItems>true</IncludeLineItems></BillQueryRq>");
+            Assert.Contains("<RefNumber>B-1</RefNumber>", bills);
+            Assert.Contains("<FullName>Mill Co</FullName>", bills);
+            Assert.Contains("<AmountDue>30.00</AmountDue>", bills);
 
             // An import that fails (no mappings for a company file of another country) leaves the
             // shared handle unset, so the next entity still waits for its own import.
