@@ -1,6 +1,7 @@
 // Stand-in for the bundled ImageConverter.exe that ImageToExcel runs: ImageConverter "<image>" "<xlsx>".
-// It reads the image's text lines with tesseract (Debian's tesseract-ocr) and writes them to the
-// spreadsheet, one row a line, cells split where the text has a column gap. As its caller reads it,
+// It reads the image's text lines with tesseract (Debian's tesseract-ocr), which keeps the spaces
+// between words, and writes them to the spreadsheet, one row a line, cells split where the text has
+// a column gap. As its caller reads it,
 // any text on standard error means the conversion failed.
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
@@ -19,7 +20,7 @@ namespace ImageConverter
             {
                 if (args.Length != 2)
                     throw new ArgumentException("usage: ImageConverter <image> <xlsx>");
-                Process process = Process.Start(new ProcessStartInfo("tesseract", "\"" + args[0] + "\" stdout --psm 6")
+                Process process = Process.Start(new ProcessStartInfo("tesseract", "\"" + args[0] + "\" stdout --psm 6 -c preserve_interword_spaces=1")
                 {
                     UseShellExecute = false,
                     RedirectStandardOutput = true,

@@ -2,6 +2,7 @@ using Dalteren.Common;
 using Dalteren.PRIVERIO;
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -44,9 +45,18 @@ namespace Dalteren.Tests
             Assert.Equal("30", info.TrialLeft);
             Assert.Equal(DateTime.Today.AddDays(30).ToString("yyyy-MM-dd"), info.EndsOn);
 
-            ServiceFactory.SettingsService.SetProperty("TrialStart", DateTime.Today.AddDays(-31).ToString("yyyy-MM-dd"));
-            Assert.Equal(LicenseStatus.TrialExpired, ServiceFactory.LicenseService.ValidateLicense());
-            Assert.Equal("0", ServiceFactory.LicenseService.GetSubscriptionInfo().TrialLeft);
+            // The start is stored with a check value bound to the machine (made here by the test's own
+            // call). After 30 days the trial has ended, as it has for a start that does not read, was
+            // edited (another day with today's check value) or lies after today.
+            Func<int, string> day = d => DateTime.Today.AddDays(d).ToString("yyyy-MM-dd");
+            Func<string, string> stored = d => (string)typeof(LicenseService).GetMethod("TrialStartValue", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { d });
+            string check = ServiceFactory.SettingsService.GetProperty("TrialStart").Substring(10);
+            foreach (string start in new[] { stored(day(-31)), "not a date", day(-1) + check, stored(day(1)) })
+            {
+                ServiceFactory.SettingsService.SetProperty("TrialStart", start);
+                Assert.Equal(LicenseStatus.TrialExpired, ServiceFactory.LicenseService.ValidateLicense());
+                Assert.Equal("0", ServiceFactory.LicenseService.GetSubscriptionInfo().TrialLeft);
+            }
         }
 
         [Fact]

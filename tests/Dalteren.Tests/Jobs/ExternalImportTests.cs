@@ -1,15 +1,16 @@
-using CommonService.Service;
 using Dalteren.Common;
+using Dalteren.transactions.UI.WinUI.Helpers;
 using System;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Dalteren.Tests
 {
     /// <summary>
     /// The external import hook: another process writes a job id into ExternalImport.txt, and the
-    /// watcher that ExternalImport.Init sets up hands it on. Showing the job's result is WPF.
+    /// watcher that ExternalImport.Init sets up reads it and shows the job's result (WPF).
     /// </summary>
     [Collection("ServiceFactory")]
     public class ExternalImportTests : IDisposable
@@ -22,24 +23,24 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void AJobIdWrittenToExternalImportTxtReachesTheWatcher()
+        public void AJobIdWrittenToExternalImportTxtReachesTheHook()
         {
-            // The folder and file that ExternalImport.Init watches; Mono's watcher needs the
-            // separators of this machine.
-            string folder = (ServiceFactory.AppPath + "\\Dalteren\\Transaction\\").Replace('\\', '/');
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "ExternalImport.txt"), "");
-            FileSystemWatcherService watcher = new FileSystemWatcherService();
-            watcher.CreateEvent(folder, "ExternalImport.txt");
-            string jobId = null;
-            ManualResetEventSlim changed = new ManualResetEventSlim();
-            watcher.Subscribers += (sender, e) => { jobId = File.ReadAllText(e.FullPath).Trim(); changed.Set(); };
-
-            Thread.Sleep(1500);
-            File.WriteAllText(Path.Combine(folder, "ExternalImport.txt"), "job-42\n");
-
-            Assert.True(changed.Wait(TimeSpan.FromSeconds(20)), "the watcher saw no change");
-            Assert.Equal("job-42", jobId);
+            // The handler reads the job id and shows the job, which needs WPF: here that step fails to
+            // load, and the watcher's event task reports the failure as unobserved.
+            bool handled = false;
+            EventHandler<UnobservedTaskExceptionEventArgs> failed = (sender, e) => handled |= e.Exception.ToString().Contains("ExternalImport.OnFileModified");
+            TaskScheduler.UnobservedTaskException += failed;
+            // SplashScreen's first stage: ExcelTransactionsHooksManager.Start runs ExternalImport.Init.
+            ExternalImport.Init();
+            File.WriteAllText((ServiceFactory.AppPath + "\\Temp\\ExternalImport.txt").Replace('\\', '/'), "job-42\n");
+            for (int i = 0; i < 200 && !handled; i++)
+            {
+                Thread.Sleep(100);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
+            TaskScheduler.UnobservedTaskException -= failed;
+            Assert.True(handled, "the hook did not react to the job id");
         }
     }
 }

@@ -40,11 +40,12 @@ namespace Dalteren.Tests
             using (FileStream stream = File.OpenRead(excel))
             {
                 ISheet sheet = new XSSFWorkbook(stream).GetSheetAt(0);
-                string[] rows = Enumerable.Range(0, sheet.LastRowNum + 1)
-                    .Select(r => string.Join(" ", sheet.GetRow(r).Cells.Select(c => c.StringCellValue))).ToArray();
+                string[][] rows = Enumerable.Range(0, sheet.LastRowNum + 1)
+                    .Select(r => sheet.GetRow(r).Cells.Select(c => c.StringCellValue).ToArray()).ToArray();
                 Assert.Equal(2, rows.Length);
-                Assert.Contains("PAYEE", rows[0]);
-                Assert.Contains("125.40", rows[1]);
+                Assert.Equal(new[] { "DATE", "PAYEE", "AMOUNT" }, rows[0]);
+                Assert.Equal(3, rows[1].Length);
+                Assert.Equal("125.40", rows[1][2]);
             }
 
             // A file that holds no image fails on standard error, and ImageToExcel reports the failure.

@@ -143,6 +143,9 @@ namespace Dalteren.Tests
             File.Delete(ServiceFactory.FilePersistenceService.GetSystemFilePath("FileLookups", "ItemSalesTax", "xml").Replace('\\', '/'));
 
             ServiceFactory.FilePersistenceService.UnZipFiles(Constants.UserConfiguration, zip, true);
+            // The running service reads the uploaded file, and its next write keeps it.
+            Assert.Equal("true", ServiceFactory.SettingsService.GetProperty("multiuser"));
+            ServiceFactory.SettingsService.SetProperty("onboardingname", "Ada Lovelace");
             SettingsService restarted = new SettingsService();
             restarted.Start();
             Assert.Equal("true", restarted.GetProperty("multiuser"));

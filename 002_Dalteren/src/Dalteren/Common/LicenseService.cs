@@ -46,7 +46,7 @@ namespace Dalteren.Common
         {
             // The trial starts on the first start of the application.
             if (ServiceFactory.SettingsService.GetProperty(TRIAL_START_KEY) == null)
-                ServiceFactory.SettingsService.SetProperty(TRIAL_START_KEY, DateTime.Today.ToString(DATE_FORMAT, CultureInfo.InvariantCulture));
+                ServiceFactory.SettingsService.SetProperty(TRIAL_START_KEY, TrialStartValue(DateTime.Today.ToString(DATE_FORMAT, CultureInfo.InvariantCulture)));
             licenseInfo = GetTrialInfo();
             // A stored key is not trusted until the licence server has accepted it.
             if (!string.IsNullOrEmpty(ReadLicenseKey()))
@@ -142,9 +142,13 @@ namespace Dalteren.Common
             info.Version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
             info.TrialName = TRIAL_LIMIT_TYPE.ToString();
 
+            // The start is kept with a check value bound to this machine: a start that does not
+            // read, was edited or lies after today ends the trial.
             DateTime start;
-            if (!DateTime.TryParseExact(ServiceFactory.SettingsService.GetProperty(TRIAL_START_KEY), DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out start))
-                start = DateTime.Today;
+            string stored = ServiceFactory.SettingsService.GetProperty(TRIAL_START_KEY) ?? "";
+            string date = stored.Split('|')[0];
+            if (stored != TrialStartValue(date) || !DateTime.TryParseExact(date, DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out start) || start > DateTime.Today)
+                start = DateTime.Today.AddDays(-TRIAL_LIMIT);
             DateTime endsOn = start.AddDays(TRIAL_LIMIT);
             int left = Math.Max(0, (int)(endsOn - DateTime.Today).TotalDays);
             info.EndsOn = endsOn.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
@@ -198,6 +202,13 @@ namespace Dalteren.Common
         private string ReadLicenseKey()
         {
             return File.Exists(LicenseFilePath) ? File.ReadAllText(LicenseFilePath).Trim() : null;
+        }
+
+        /// <summary>The trial start as stored: the date, then an HMAC-SHA256 of it keyed with the hardware id.</summary>
+        private static string TrialStartValue(string date)
+        {
+            using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes(GetHardwareId())))
+                return date + "|" + BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(date))).Replace("-", "");
         }
 
         private static string GetHardwareId()

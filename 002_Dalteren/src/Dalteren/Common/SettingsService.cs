@@ -7,7 +7,8 @@ namespace Dalteren.Common
 {
     /// <summary>
     /// Settings of the application as named text values, kept in a JSON file in the application
-    /// folder. A setting that was never written reads as null.
+    /// folder. A setting that was never written reads as null. Each read or write of a setting
+    /// reads the file first, so a file written from outside (an uploaded settings zip) holds.
     /// </summary>
     public class SettingsService : IBaseService
     {
@@ -42,6 +43,7 @@ namespace Dalteren.Common
         {
             lock (lockObject)
             {
+                Start();
                 string value;
                 return properties.TryGetValue(key, out value) ? value : null;
             }
@@ -54,6 +56,7 @@ namespace Dalteren.Common
         {
             lock (lockObject)
             {
+                Start();
                 properties[key] = value;
                 Directory.CreateDirectory(ServiceFactory.AppPath);
                 File.WriteAllText(FilePath, JsonConvert.SerializeObject(properties, Formatting.Indented));

@@ -23,9 +23,10 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         public static void Init()
         {
             var studioEventService = new FileSystemWatcherService();
-            // The watched folder is the Temp folder under the application path, and the file name
+            // The watched folder is the Temp folder under the application path, in this machine's
+            // separators (a watcher, unlike a file read, does not map others), and the file name
             // is the token plus the temp extension.
-            var importPath = Dalteren.Common.ServiceFactory.AppPath + @"\Temp";
+            var importPath = (Dalteren.Common.ServiceFactory.AppPath + @"\Temp").Replace('\\', Path.DirectorySeparatorChar);
             var importFile = string.Format("{0}{1}", Dalteren.Common.Constants.QboImportFileToken, Dalteren.Common.Constants.TempFileExtention);
             s_filePath = Path.Combine(importPath, importFile);
             studioEventService.CreateEvent(importPath, importFile);

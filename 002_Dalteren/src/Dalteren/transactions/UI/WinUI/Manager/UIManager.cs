@@ -68,7 +68,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 bool MultiUserMode;
                 // MultiUserMode changes only when the setting parses as a bool. Otherwise the
                 // session manager keeps its current value.
-                if (bool.TryParse(Dalteren.Common.ServiceFactory.SettingsService.GetProperty("MultiUserMode"), out MultiUserMode))
+                if (bool.TryParse(Dalteren.Common.ServiceFactory.SettingsService.GetProperty(Helpers.Constants.AlwaysEnableMultiUserMode), out MultiUserMode))
                     QBSessionManager.MultiUserMode = MultiUserMode;
 
                     string status = string.Empty;
