@@ -33,7 +33,7 @@ namespace Dalteren.Tests
 
     /// <summary>
     /// Before every test, crash reports are pointed at this machine (the program's default names the
-    /// vendor's host); a test may then point them at its own report server.
+    /// vendor's host); a test may then point them at its own report server. Sounds go to no device.
     /// </summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     internal sealed class LoopbackCrashReportsAttribute : BeforeAfterTestAttribute
@@ -41,6 +41,14 @@ namespace Dalteren.Tests
         public override void Before(MethodInfo methodUnderTest)
         {
             CrashReportService.CrashReportURL = ProgramStart.CrashReportURL;
+            // The test machine has no sound card: there Mono's player of the beep that ends an import
+            // never ends and keeps a core busy, so the beep plays on ALSA's null device.
+            if (Environment.GetEnvironmentVariable("ALSA_CONFIG_PATH") == null)
+            {
+                string conf = Path.Combine(Path.GetTempPath(), "dalteren-tests-asound.conf");
+                File.WriteAllText(conf, "pcm.!default { type null }\n");
+                Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", conf);
+            }
         }
     }
 
