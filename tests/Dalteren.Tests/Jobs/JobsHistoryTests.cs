@@ -98,11 +98,13 @@ namespace Dalteren.Tests
             ImportService.ImportJob job = Importer.BulkImport(Read("Invoice No,Customer,Date,Service,Qty,Price\nINV-7,Oak Bakery,01/05/2024,Shipping,2,10\n", mapping),
                 new JobContext { Entity = EntityType.Invoice, ImportSetting = Setting() });
             WaitFor(() => job.ProcessedCount >= job.TotalCount);
+            ServiceFactory.HistoryManager.CreateMappingConfig(job.JobId, mapping); // as FileImportGridManager stores the run's mapping
 
-            // SendErrorReportViewModel.WorkOnBackground: CollectData (the job's log by its type),
+            // SendErrorReportViewModel.WorkOnBackground: CollectData (the job's mapping and log by their types),
             // EncryptData, CompressData; then OnUploadCommand.
             string log = ServiceFactory.FilePersistenceService.GetSystemFilePath(ApplicationConstant.Logs, job.JobId, ApplicationConstant.LogFileExtention);
-            IssueReportingService.CollectData(new List<FileInformation> { new FileInformation { FilePath = log, Type = ApplicationConstant.LogFile } },
+            IssueReportingService.CollectData(new List<FileInformation> { new FileInformation { FilePath = log, Type = ApplicationConstant.LogFile },
+                new FileInformation { FilePath = ServiceFactory.HistoryManager.GetHistoryMappingConfigFilePath(job.JobId), Type = ApplicationConstant.HistoryMappingFile } },
                 new History { JobId = job.JobId, Action = HistoryAction.IMPORT }, new HostInfo());
             IssueReportingService.EncryptData();
             string zip = IssueReportingService.CompressData();
@@ -119,6 +121,7 @@ namespace Dalteren.Tests
                     Assert.Contains(UnencryptedFileNames.Key, names);
                     Assert.Contains(UnencryptedFileNames.HostInfoFileName + ".aes", names); // the system info needs Windows calls
                     Assert.Contains(job.JobId + "." + ApplicationConstant.LogFileExtention + ".aes", names);
+                    Assert.Contains(job.JobId + ".bin.aes", names); // the job's mapping
                     MemoryStream history = new MemoryStream();
                     archive.Entries.First(e => e.FileName.EndsWith(UnencryptedFileNames.HistoryFileName + ".aes")).Extract(history);
                     Assert.DoesNotContain(job.JobId, System.Text.Encoding.UTF8.GetString(history.ToArray()));

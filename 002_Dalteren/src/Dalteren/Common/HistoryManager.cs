@@ -82,7 +82,7 @@ namespace Dalteren.Common
 
         public string GetHistoryMappingConfigFilePath(string jobId)
         {
-            return ServiceFactory.FilePersistenceService.GetSystemFilePath(mappingGroup, jobId, ".con");
+            return ServiceFactory.FilePersistenceService.GetSystemFilePath(mappingGroup, jobId, "bin");
         }
 
 

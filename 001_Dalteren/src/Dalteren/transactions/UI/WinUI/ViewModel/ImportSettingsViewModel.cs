@@ -733,7 +733,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
     private void OnSampleTemplateCommand()
     {
-      System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ServiceFactory.InstallationPath + "Templates\\" + string.Format(Resources.LookupSampleTemplatePath, QBSessionManager.Country)));
+      System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ServiceFactory.InstallationPath + "\\Templates\\" + string.Format(Resources.LookupSampleTemplatePath, QBSessionManager.Country)));
     }
 
     private void OnLearnMoreCommand()

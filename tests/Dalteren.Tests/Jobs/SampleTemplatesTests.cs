@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Dalteren.Common;
+using Dalteren.Mapping;
+using Dalteren.Parser;
+using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Manager;
+using Dalteren.transactions.UI.WinUI.Properties;
+using ImportService.PRIVERIO;
+using QBService;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>
+    /// The sample templates that ship beside the program: what Help → Sample Templates, the import page's
+    /// sample link and the import settings' lookup sample open, and the samples imported as the import page does.
+    /// </summary>
+    [Collection("ServiceFactory")]
+    public class SampleTemplatesTests : IDisposable
+    {
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-samples");
+        private readonly string companyFile;
+
+        public SampleTemplatesTests()
+        {
+            ProgramStart.InitParsers();
+            companyFile = app.OpenCompanyFile();
+        }
+
+        public void Dispose()
+        {
+            app.Dispose();
+        }
+
+        [Fact]
+        public void TheSampleTemplatesShipAndTheCustomerAndInvoiceSamplesImportThroughTheirDefaultMappings()
+        {
+            // MainViewModel (SampleTemplate), ImportViewModel and ImportSettingsViewModel (OnSampleTemplateCommand)
+            string samples = ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath;
+            Assert.True(Directory.Exists(samples));
+            Assert.True(Directory.Exists(ServiceFactory.InstallationPath + "/" + Resources.SampleTemplatesPath));
+            Assert.True(File.Exists(ServiceFactory.InstallationPath + "\\Templates\\" + string.Format(Resources.LookupSampleTemplatePath, QBSessionManager.Country)));
+
+            TestAppFolder.Host(companyFile, "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>40.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
+            ImportSetting setting = new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
+                ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
+                ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
+            foreach (EntityType entity in new[] { EntityType.Customer, EntityType.Invoice })
+            {
+                // ImportViewModel: the file's first sheet mapped with the entity's default mapping, then the import job
+                string file = samples + @"\" + entity + ".csv";
+                MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
+                FileParserRequest request = new FileParserRequest { Path = file };
+                FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
+                AutoResetEvent done = new AutoResetEvent(false);
+                ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
+                import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+                TestAppFolder.WaitForImportCleanUp();
+                Assert.Equal(1, import.SuccessCount);
+            }
+
+            Assert.Contains("<Email>jane@example.com</Email>", TestAppFolder.Host(companyFile, "<CustomerQueryRq><FullName>Oak Bakery</FullName></CustomerQueryRq>"));
+            string invoice = TestAppFolder.Host(companyFile, "<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>");
+            Assert.Contains("<RefNumber>INV-1001</RefNumber>", invoice);
+            Assert.Contains("<FullName>Oak Bakery</FullName>", invoice);
+            Assert.Contains("<Amount>80.00</Amount>", invoice);
+        }
+    }
+}
