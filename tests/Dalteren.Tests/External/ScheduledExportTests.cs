@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Properties;
 using DalteRen.ExportService.Manager;
 using DalteRen.ExternalStore.Executor;
 using DalteRen.ExternalStore.Manager;
@@ -165,6 +166,53 @@ namespace Dalteren.Tests
             csv = File.ReadAllText(Directory.GetFiles(picked.ExportTo, "Invoice_*.csv").Single());
             Assert.Contains("INV-WEEK", csv);
             Assert.Contains("INV-MONTH", csv);
+        }
+
+        /// <summary>Schedules saved with the export page's filters, under the names the page stores them.</summary>
+        [Fact]
+        public void SchedulesExportOnlyTheRecordsOfTheirActiveStatusAndRefNoFilters()
+        {
+            Func<string, string> invoice = number => "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Alpha Ltd</FullName></CustomerRef><RefNumber>" + number + "</RefNumber></InvoiceAdd></InvoiceAddRq>";
+            Host("<CustomerAddRq><CustomerAdd><Name>Gamma Old</Name><IsActive>false</IsActive></CustomerAdd></CustomerAddRq>" + invoice("INV-1") + invoice("INV-2") + invoice("INV-3") + invoice("INV-4"));
+            ExportSchedule inactive = Schedule("Local", Path.Combine(Work, "inactive"));
+            inactive.FilterEntityCollection.Add(new FilterEntity { Entity = Resources.ActiveStatus, FilterType = FilterType.Equal, FilterValues = new List<string> { "InactiveOnly" } });
+            ExportSchedule refNo = Schedule("Local", Path.Combine(Work, "refno"), "Invoice");
+            refNo.FilterEntityCollection.Add(new FilterEntity { Entity = Resources.RefNo, FilterType = FilterType.Range, FilterValues = new List<string> { "INV-2", "INV-3" } });
+            TestAppFolder.UseCompanyFile(CompanyFile);
+
+            Export(inactive);
+            Export(refNo);
+
+            string csv = File.ReadAllText(Directory.GetFiles(inactive.ExportTo, "Customer_*.csv").Single());
+            Assert.Contains("Gamma Old", csv);
+            Assert.DoesNotContain("Alpha Ltd", csv);
+            string[] numbers = File.ReadAllLines(Directory.GetFiles(refNo.ExportTo, "Invoice_*.csv").Single()).Skip(1).Select(l => l.Split(',')[0]).ToArray();
+            Assert.Equal(new[] { "INV-2", "INV-3" }, numbers.OrderBy(n => n));
+        }
+
+        /// <summary>With a custom field on Customer and Vendor, the types that carry no custom fields still export their rows.</summary>
+        [Fact]
+        public void TypesWithoutCustomFieldsExportTheirRowsBesideACustomerAndVendorCustomField()
+        {
+            Func<string, string> field = owner => "<DataExtDefAddRq><DataExtDefAdd><OwnerID>0</OwnerID><DataExtName>Region " + owner + "</DataExtName>" +
+                "<DataExtType>STR255TYPE</DataExtType><AssignToObject>" + owner + "</AssignToObject></DataExtDefAdd></DataExtDefAddRq>";
+            Host(field("Customer") + field("Vendor") +
+                "<BillPaymentCheckAddRq><BillPaymentCheckAdd><PayeeEntityRef><FullName>Mill Co</FullName></PayeeEntityRef><Memo>ROW-BillPayment</Memo></BillPaymentCheckAdd></BillPaymentCheckAddRq>" +
+                "<TransferAddRq><TransferAdd><TransferFromAccountRef><FullName>Checking</FullName></TransferFromAccountRef><Amount>5.00</Amount><Memo>ROW-Transfer</Memo></TransferAdd></TransferAddRq>" +
+                "<TransferInventoryAddRq><TransferInventoryAdd><FromInventorySiteRef><FullName>Main</FullName></FromInventorySiteRef><Memo>ROW-TransferInventory</Memo></TransferInventoryAdd></TransferInventoryAddRq>" +
+                "<VehicleMileageAddRq><VehicleMileageAdd><VehicleRef><FullName>Van</FullName></VehicleRef><Notes>ROW-VehicleMileage</Notes></VehicleMileageAdd></VehicleMileageAddRq>" +
+                "<TimeTrackingAddRq><TimeTrackingAdd><EntityRef><FullName>Ann</FullName></EntityRef><Duration>PT1H30M</Duration><Notes>ROW-TimeTracking</Notes></TimeTrackingAdd></TimeTrackingAddRq>");
+            foreach (string type in new[] { "BillPayment", "Transfer", "TransferInventory", "VehicleMileage", "TimeTracking" })
+            {
+                ExportSchedule schedule = Schedule("Local", Path.Combine(Work, type), type);
+                TestAppFolder.UseCompanyFile(CompanyFile);
+
+                Export(schedule);
+
+                string[] lines = File.ReadAllLines(Directory.GetFiles(schedule.ExportTo, type + "_*.csv").Single());
+                Assert.Equal(2, lines.Length);
+                Assert.Contains("ROW-" + type, lines[1]);
+            }
         }
 
         private ExportSchedule Schedule(string mode, string exportTo, string entity = "Customer", string duration = "Range", string dateType = "Modified Date")

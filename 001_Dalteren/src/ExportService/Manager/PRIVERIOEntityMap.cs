@@ -10,7 +10,7 @@ namespace ExportService.Manager
 {
     /// <summary>
     /// Builds CSV columns from the mapping lines, in line order; a column only appears when its key
-    /// names a public property of T or starts with "CustomFields.".
+    /// names a public property of T or starts with "CustomFields." on a T that has CustomFields.
     /// </summary>
     public sealed class PRIVERIOEntityMap<T> : ClassMap<T> where T : PRIVERIOEntity
     {
@@ -52,7 +52,7 @@ namespace ExportService.Manager
                         // no gaps.
                         Map(typeof(T), property).Name(line.FileHeader).Index(m_index++);
                     }
-                    else if (line.Key.ToLower().StartsWith("customfields."))
+                    else if (line.Key.ToLower().StartsWith("customfields.") && properties.Any(x => x.Name == "CustomFields"))
                     {
                         //Special case of CustomFields, map manually
                         var parameterExpression = Expression.Parameter(typeof(T), "x");

@@ -187,8 +187,8 @@ namespace DalteRen.ExternalStore.Executor
                     listFilter.ModifiedDateRangeFilter = new DateRangeFilter(selectedDateFrom, selectedDateTo);
                     // FirstOrDefault takes the first entry with a given name, so duplicate entries
                     // are ignored. A null filterEntityCollection throws ArgumentNullException.
-                    var filterEntity = filterEntityCollection.FirstOrDefault(x => x.Entity == "Status");
-                    // Only the first "Status" entry is used, and it must carry at least one value:
+                    var filterEntity = filterEntityCollection.FirstOrDefault(x => x.Entity == "Active Status");
+                    // Only the first "Active Status" entry is used, and it must carry at least one value:
                     // an empty FilterValues list throws ArgumentOutOfRangeException here.
                     if (filterEntity != null) listFilter.ActiveStatus = filterEntity.FilterValues[0];
                     filterEntity = filterEntityCollection.FirstOrDefault(x => x.Entity == "Class");
@@ -266,10 +266,10 @@ namespace DalteRen.ExternalStore.Executor
                         if (txnFilter.EntityFilter == null) txnFilter.EntityFilter = new EntityFilter { FullNames = new List<string>(filterEntity.FilterValues) };
                         else txnFilter.EntityFilter.FullNames.AddRange(filterEntity.FilterValues);
                     }
-                    filterEntity = filterEntityCollection.FirstOrDefault(x => x.Entity == "PaidStatus");
+                    filterEntity = filterEntityCollection.FirstOrDefault(x => x.Entity == "Status");
                     if (filterEntity != null)
                         txnFilter.PaidStatus = s_paidStatusDict[filterEntity.FilterValues[0]];
-                    filterEntity = filterEntityCollection.FirstOrDefault(x => x.Entity == "RefNumber");
+                    filterEntity = filterEntityCollection.FirstOrDefault(x => x.Entity == "Ref No");
                     if (filterEntity != null)
                         txnFilter.RefRangeFilter = new RefRangeFilter { From = filterEntity.FilterValues[0], To = filterEntity.FilterValues[1] };
                     filter = txnFilter;
