@@ -39,7 +39,7 @@ namespace ImportService.Controller
                 foreach (var kv in batchRecordsDict)
                 {
                     var priverioRecords = kv.Value;
-                    ResponseStatus status = new ResponseStatus(JobStatus.INTERRUPTED, Constants.ImportInterruptedException);
+                    ResponseStatus status = new ResponseStatus(JobStatus.INTERRUPTED, new List<ExecutionError> { new ExecutionError(null, Constants.ImportInterruptedException, null) });
                     ResponseController.UpdateJobWithError(job, null, priverioRecords, status);
                 }
 
@@ -95,13 +95,13 @@ namespace ImportService.Controller
                 {
                     string message = string.Concat(job.JobContext.Entity, ErrorConstants.errors[Constants.DUPLICATE_ENTITY_MSG]);
 
-                    ResponseStatus status = new ResponseStatus(JobStatus.DUPLICATE, message);
+                    ResponseStatus status = new ResponseStatus(JobStatus.DUPLICATE, new List<ExecutionError> { new ExecutionError(null, message, null) });
 
                     ResponseController.UpdateJobWithError(job, null, priverioRecords, status);
                 }
                 catch (ImportService.Helper.ImportInterruptedException)
                 {
-                    ResponseStatus status = new ResponseStatus(JobStatus.INTERRUPTED, Constants.ImportInterruptedException);
+                    ResponseStatus status = new ResponseStatus(JobStatus.INTERRUPTED, new List<ExecutionError> { new ExecutionError(null, Constants.ImportInterruptedException, null) });
 
                     ResponseController.UpdateJobWithError(job, null, priverioRecords, status);
                 }
@@ -109,7 +109,7 @@ namespace ImportService.Controller
                 {
                     string message = e.Operation + ErrorConstants.errors[Constants.NOT_SUPPORTED];
 
-                    ResponseStatus status = new ResponseStatus(JobStatus.ERROR, message);
+                    ResponseStatus status = new ResponseStatus(JobStatus.ERROR, new List<ExecutionError> { new ExecutionError(null, message, null) });
 
                     ResponseController.UpdateJobWithError(job, null, priverioRecords, status);
                 }
@@ -129,7 +129,7 @@ namespace ImportService.Controller
                 catch (Exception e)
                 {
                     LOG.Error("Exception in batch creation", e, batchMessageId, requestId);
-                    ResponseStatus status = new ResponseStatus(JobStatus.ERROR, e.Message);
+                    ResponseStatus status = new ResponseStatus(JobStatus.ERROR, new List<ExecutionError> { new ExecutionError(null, e.Message, null) });
 
                     ResponseController.UpdateJobWithError(job, null, priverioRecords, status);
                 }
