@@ -89,7 +89,7 @@ namespace Dalteren.Tests
             FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
             List<PRIVERIOEntity> rows = MappingService.getEntityList(setting, mapping, file, sheet);
             AutoResetEvent done = new AutoResetEvent(false);
-            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
+            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping, EntityName = mapping.Entity.ToString() }, done, sheet, file);
             import.SendtoQB(rows, true, setting);
             Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
             TestAppFolder.WaitForImportCleanUp();
@@ -174,6 +174,48 @@ namespace Dalteren.Tests
             Assert.Contains("<FullName>Mill Co</FullName>", check);
             Assert.Contains("<Amount>45.10</Amount>", check);
             Assert.Contains("<FullName>Oak Bakery</FullName>", Host("<DepositQueryRq><IncludeLineItems>true</IncludeLineItems></DepositQueryRq>"));
+        }
+
+        [Fact]
+        public void UndoingChargeTimeAndStatementImportsDeletesTheTransactionsTheirRowsCreatedAndNothingElse()
+        {
+            AddCustomerAndItem();
+            string old = System.Text.RegularExpressions.Regex.Match(Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq><AccountAddRq><AccountAdd><Name>Visa</Name><AccountType>CreditCard</AccountType></AccountAdd></AccountAddRq>" +
+                "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq><CheckAddRq><CheckAdd><AccountRef><FullName>Checking</FullName></AccountRef></CheckAdd></CheckAddRq>"), "<TxnID>([^<]+)<").Groups[1].Value;
+            ImportSetting time = Setting();
+            time.DefaultTimeTrackingNameEntity = EntityType.Employee; // the time's employee is created
+            string statement = "Date,Account,Payee,Debit,Credit,Expense\n01/05/2024,{0},Mill Co,45.10,,Rent\n01/06/2024,{0},{1},,60,Rent\n";
+            Func<EntityType, string, MappingConfig> statementMapping = (type, account) => Mapping(type, "TxnDate", "Date", account, "Account", "Payee", "Payee", "Debit", "Debit", "Credit", "Credit", "Account", "Expense");
+            Run("charges.csv", "No,Customer,Date,Item,Qty\nCH-1,Oak Bakery,01/05/2024,Baking,1\nCH-2,Oak Bakery,01/06/2024,Baking,2\n",
+                Mapping(EntityType.Charge, "Number", "No", "Customer", "Customer", "TxnDate", "Date", "Item", "Item", "Quantity", "Qty"), Setting());
+            Run("time.csv", "Date,Employee,Customer,Service,Hours\n01/05/2024,Ann Lee,Oak Bakery,Baking,2\n01/06/2024,Ann Lee,Oak Bakery,Baking,3\n",
+                Mapping(EntityType.TimeTracking, "TxnDate", "Date", "Entity", "Employee", "Customer", "Customer", "ItemService", "Service", "Hours", "Hours"), time);
+            Run("bank.csv", string.Format(statement, "Checking", "Oak Bakery"), statementMapping(EntityType.BankStatement, "BankAccount"), Setting());
+            Run("card.csv", string.Format(statement, "Visa", "Mill Co"), statementMapping(EntityType.CreditCardStatement, "CardAccount"), Setting());
+            string txns = string.Concat(new[] { "StatementCharge", "TimeTracking", "Check", "Deposit", "CreditCardCharge", "CreditCardCredit" }.Select(t => "<" + t + "QueryRq></" + t + "QueryRq>"));
+            Func<IEnumerable<string>> txnIds = () => System.Text.RegularExpressions.Regex.Matches(Host(txns), @"Ret>\s*<TxnID>([^<]+)<").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).OrderBy(id => id);
+            List<string> created = txnIds().Where(id => id != old).ToList();
+            string listQuery = "<CustomerQueryRq></CustomerQueryRq><EmployeeQueryRq></EmployeeQueryRq><VendorQueryRq></VendorQueryRq><AccountQueryRq></AccountQueryRq>", lists = Host(listQuery);
+
+            // ImportViewModel.OnUndoCommand: DeleteViewModel.OnDetail reopens each import's rows that succeeded, and
+            // ProcessDelete deletes their ids, a statement row's as the transaction that it created.
+            List<string> rowIds = new List<string>();
+            foreach (History history in ServiceFactory.HistoryManager.GetAll())
+            {
+                Dictionary<string, PRIVERIOEntity> rows = ((System.Collections.IEnumerable)ServiceFactory.HistoryManager.GetHistoryData(history.JobId)).Cast<PRIVERIOEntity>().Where(r => r.Success).ToDictionary(r => r.Id);
+                rowIds.AddRange(rows.Keys);
+                var undo = DalteRen.DeleteService.Deleter.BulkDelete(history.Entity.ConvertToEntity(), rows.Keys.ToArray(), new JobContext(),
+                    rows.Where(x => x.Value is BankStatementEntity || x.Value is CreditCardStatementEntity).ToDictionary(x => x.Key, x => Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity((object)x.Value)));
+                for (int i = 0; i < 300 && undo.ProcessedCount < undo.TotalCount; i++)
+                    Thread.Sleep(100);
+                Assert.Equal(2, undo.SuccessCount);
+            }
+
+            // Each row kept the TxnID of the transaction that it created; the check from before and the lists stay.
+            Assert.Equal(8, created.Count);
+            Assert.Equal(created, rowIds.OrderBy(id => id));
+            Assert.Equal(new[] { old }, txnIds());
+            Assert.Equal(lists, Host(listQuery));
         }
 
         [Fact]

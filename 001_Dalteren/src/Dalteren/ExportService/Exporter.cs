@@ -71,8 +71,8 @@ namespace DalteRen.ExportService
                     {
                         queryXmlDoc = ReportQueryReqBuilder.PrepareQueryXml(entity, filter);
                     }
-                    // Charge, time tracking and the statements key on ListID for the import but
-                    // come with a transaction filter, so the filter picks their builder.
+                    // A type that comes with a transaction filter goes to the transaction builder
+                    // too.
                     else if (Dalteren.PRIVERIO.EntityMetaData.EntityUniqueIdentifier(entity) == "TxnID" || filter is TxnFilter)
                     {
                         queryXmlDoc = TxnQueryReqBuilder.PrepareQueryXml(entity, filter, settings);

@@ -38,14 +38,15 @@ namespace DeleteService.Controller
 
             XmlElement parentNode = XmlHelper.ContructXMLHead(xmlDoc, messageId);
             // Transactions use TxnDelRq keyed by TxnID; every other type uses ListDelRq keyed by
-            // ListID, with TrialBalance sent as the Account list.
+            // ListID, with TrialBalance sent as the Account list. An id the job names a created
+            // type for (a statement row's check, deposit or card charge or credit) goes as that type.
             var isTxn = "TxnID".Equals(EntityMetaData.EntityUniqueIdentifier(job.EntityType)) && job.EntityType != EntityType.TrialBalance;
             foreach (var id in listIds)
             {
                 var xmlElement = xmlDoc.CreateElement(isTxn ? "TxnDelRq" : "ListDelRq");
                 // requestID echoes the record id so each response item can be matched back to it.
                 xmlElement.SetAttribute("requestID", id);
-                xmlElement.AppendChild(XmlHelper.CreateXmlElement(xmlDoc, isTxn ? "TxnDelType" : "ListDelType", job.EntityType == EntityType.TrialBalance ? "Account" : job.EntityType.ToString()));
+                xmlElement.AppendChild(XmlHelper.CreateXmlElement(xmlDoc, isTxn ? "TxnDelType" : "ListDelType", job.EntityType == EntityType.TrialBalance ? "Account" : (job.TxnTypes != null && job.TxnTypes.TryGetValue(id, out EntityType created) ? created : job.EntityType).ToString()));
                 xmlElement.AppendChild(XmlHelper.CreateXmlElement(xmlDoc, isTxn ? "TxnID" : "ListID", id));
                 parentNode.AppendChild(xmlElement);
             }

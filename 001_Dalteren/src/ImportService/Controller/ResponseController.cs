@@ -48,8 +48,8 @@ namespace ImportService.Controller
                     if (respStatus == Constant.SUCCESS && !isItemReceiptOrPO)
                     {
                         var idName = EntityMetaData.EntityUniqueIdentifier(job.JobContext.Entity) == "TxnID" ? "TxnID" : "ListID";
-                        // A success reply must contain an element named customerCode for customer
-                        // entities, or publicId otherwise.
+                        // A success reply must contain the id element, TxnID for the types keyed on
+                        // it (the created transaction's own comes first) or ListID otherwise.
                         var key = resp.Descendants().Where(p => p.Name.LocalName == idName).FirstOrDefault().Value;
                         status = new ResponseStatus(JobStatus.SUCCESS, key);
                         foreach (var row in rows)

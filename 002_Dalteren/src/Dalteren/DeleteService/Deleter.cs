@@ -19,11 +19,12 @@ namespace DalteRen.DeleteService
 
         private static SystemLogger SYSLOG = SystemLogger.getLogger(typeof(Deleter));
 
-        public static DeleteJob BulkDelete(EntityType entityType, string[] listIds, JobContext jobContext)
+        public static DeleteJob BulkDelete(EntityType entityType, string[] listIds, JobContext jobContext, Dictionary<string, EntityType> txnTypes = null)
         {
             // The job is created first so the returned id can be polled even while batches are
             // still being submitted.
             var deleteJob = DeleteJob.InitJob(listIds.Count(), entityType , jobContext);
+            deleteJob.TxnTypes = txnTypes;
             LOG.Info("Bulk Delete invoked for Job ID : {0} - {1} records : {2}", new Object[] { deleteJob.JobId, listIds.Length, string.Join(",", listIds) });
 
             QBDeleteManager qbDeleteMgr = new QBDeleteManager(QBDeleteService.GetQBDeleteManager().Invoke);

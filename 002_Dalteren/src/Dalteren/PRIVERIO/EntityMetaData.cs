@@ -72,6 +72,10 @@ namespace Dalteren.PRIVERIO
                 entityType == EntityType.BillPaymentCheck ||
                 entityType == EntityType.BillPaymentCreditCard ||
                 entityType == EntityType.BuildAssembly ||
+                entityType == EntityType.Charge ||
+                entityType == EntityType.TimeTracking ||
+                entityType == EntityType.BankStatement ||
+                entityType == EntityType.CreditCardStatement ||
                 entityType == EntityType.TrialBalance)
                 type = "TxnID";
             else if (entityType == EntityType.ItemInventoryAssembly ||
@@ -79,11 +83,7 @@ namespace Dalteren.PRIVERIO
                 entityType == EntityType.PriceLevel ||
                 entityType == EntityType.ItemGroup)
                 type = "Name";
-            else if (entityType == EntityType.Charge ||
-                     entityType == EntityType.TimeTracking ||
-                     entityType == EntityType.BankStatement ||
-                     entityType == EntityType.CreditCardStatement ||
-                     entityType == EntityType.CustomField ||
+            else if (entityType == EntityType.CustomField ||
                      entityType == EntityType.DataExtDef ||
                      entityType == EntityType.Customer ||
                      entityType == EntityType.Item ||

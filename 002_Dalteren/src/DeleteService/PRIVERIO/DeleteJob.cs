@@ -28,6 +28,11 @@ namespace DeleteService.PRIVERIO
 
         public Dictionary<string, ResponseStatus> JobResult { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]private set; }
 
+        /// <summary>
+        /// The type of the transaction each id names where it differs from EntityType, else null.
+        /// </summary>
+        public Dictionary<string, EntityType> TxnTypes { get; set; }
+
         public static MemoryCache _memoryCache = MemoryCache.Default;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
