@@ -390,7 +390,8 @@ namespace QBXMLRP2Lib
             return id != null ? id == (string)record.Element("ListID") : fullName != null && Same(fullName, (string)record.Element("FullName"));
         }
 
-        /// <summary>A reference given by ListID or FullName gets the other one from the record it names.</summary>
+        /// <summary>A reference given by ListID or FullName gets the other one from the record it names; an applied-to
+        /// transaction gets the TxnType, TxnDate and RefNumber of the transaction it names, and keeps its PaymentAmount as Amount.</summary>
         private void CompleteRefs(XElement ret, string type)
         {
             foreach (XElement reference in ret.Descendants().Where(e => e.Name.LocalName.EndsWith("Ref") && (e.Element("ListID") != null || e.Element("FullName") != null)).ToList())
@@ -408,6 +409,14 @@ namespace QBXMLRP2Lib
                     reference.AddFirst(new XElement(target.Element("ListID")));
                 if (target.Element("FullName") != null)
                     reference.SetElementValue("FullName", target.Element("FullName").Value);
+            }
+            foreach (XElement applied in ret.Elements("AppliedToTxnRet").Where(e => e.Element("TxnType") == null))
+            {
+                XElement txn = Records.Elements().FirstOrDefault(r => r.Element("TxnID") != null && (string)r.Element("TxnID") == (string)applied.Element("TxnID"));
+                if (txn != null)
+                    applied.Element("TxnID").AddAfterSelf(new XElement("TxnType", TypeOf(txn)), txn.Elements("TxnDate"), txn.Elements("RefNumber"));
+                foreach (XElement paid in applied.Elements("PaymentAmount"))
+                    paid.Name = "Amount";
             }
         }
 
@@ -465,14 +474,15 @@ namespace QBXMLRP2Lib
                 ret.Add(new XElement("IsActive", "true"));
         }
 
-        /// <summary>Copies a request element as it is stored: XxxAdd/XxxMod blocks become XxxRet, new lines get a TxnLineID.</summary>
+        /// <summary>Copies a request element as it is stored: XxxAdd blocks and XxxMod lines become XxxRet, other XxxMod blocks
+        /// (SalesOrPurchaseMod) the Xxx they replace; new lines get a TxnLineID.</summary>
         private XElement ToRet(XElement e)
         {
             if (!e.HasElements)
                 return new XElement(e);
             string name = e.Name.LocalName;
             if (name.EndsWith("Add") || name.EndsWith("Mod"))
-                name = name.Substring(0, name.Length - 3) + "Ret";
+                name = name.Substring(0, name.Length - 3) + (name.EndsWith("Mod") && !name.Contains("Line") && name != "AppliedToTxnMod" ? "" : "Ret");
             XElement copy = new XElement(name, e.Attributes(), e.Elements().Select(ToRet));
             if (name.EndsWith("LineRet") || name.EndsWith("LineGroupRet"))
             {

@@ -11,6 +11,7 @@ using QBService;
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -53,17 +54,22 @@ namespace Dalteren.Tests
         {
             string a = Path.Combine(app.Folder, "A.qbw"), b = Path.Combine(app.Folder, "B.qbw"), folder = Path.Combine(app.Folder, "Migration");
             Directory.CreateDirectory(folder);
-            TestAppFolder.Host(a, "<ClassAddRq><ClassAdd><Name>Retail</Name></ClassAdd></ClassAddRq><CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName>" +
-                    "<BillAddress><Addr1>1 Mill Lane</Addr1></BillAddress></CustomerAdd></CustomerAddRq><VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>" +
+            TestAppFolder.Host(a, "<StandardTermsAddRq><StandardTermsAdd><Name>Net 30</Name><StdDueDays>30</StdDueDays></StandardTermsAdd></StandardTermsAddRq>" +
+                    "<ClassAddRq><ClassAdd><Name>Retail</Name></ClassAdd></ClassAddRq><CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak Bakery Ltd</CompanyName>" +
+                    "<BillAddress><Addr1>1 Mill Lane</Addr1></BillAddress><TermsRef><FullName>Net 30</FullName></TermsRef></CustomerAdd></CustomerAddRq><VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>" +
                     "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>" +
-                    "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-05</TxnDate><RefNumber>INV-1</RefNumber>" +
+                    "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Oak Bakery</FullName></CustomerRef><TxnDate>2024-01-05</TxnDate><RefNumber>INV-1</RefNumber><TermsRef><FullName>Net 30</FullName></TermsRef>" +
                     "<InvoiceLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>2</Quantity><Rate>10.00</Rate></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>" +
                     "<BillAddRq><BillAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><TxnDate>2024-01-06</TxnDate><RefNumber>B-1</RefNumber>" +
-                    "<ItemLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>3</Quantity><Cost>10.00</Cost></ItemLineAdd></BillAdd></BillAddRq>");
+                    "<ItemLineAdd><ItemRef><FullName>Baking</FullName></ItemRef><Quantity>3</Quantity><Cost>10.00</Cost></ItemLineAdd></BillAdd></BillAddRq>" +
+                    "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>");
+            string bill = Regex.Match(TestAppFolder.Host(a, "<BillQueryRq></BillQueryRq>"), "<TxnID>(.*?)</TxnID>").Groups[1].Value;
+            TestAppFolder.Host(a, "<BillPaymentCheckAddRq><BillPaymentCheckAdd><PayeeEntityRef><FullName>Mill Co</FullName></PayeeEntityRef><TxnDate>2024-01-07</TxnDate>" +
+                    "<BankAccountRef><FullName>Checking</FullName></BankAccountRef><AppliedToTxnAdd><TxnID>" + bill + "</TxnID><PaymentAmount>30.00</PaymentAmount></AppliedToTxnAdd></BillPaymentCheckAdd></BillPaymentCheckAddRq>");
             AutoResetEvent autoEvent = new AutoResetEvent(false);
             // Named and ordered as the desktop migration lists (MigrationViewModel) name them.
             // No vendor is migrated: the bills' import creates their vendors.
-            string[] entities = { "CLASS", "CUSTOMER", "INVOICE", "BILL" };
+            string[] entities = { "CLASS", "CUSTOMER", "INVOICE", "BILL", "BILLPAYMENTITEM" };
 
             TestAppFolder.UseCompanyFile(a);
             foreach (string name in entities)
@@ -101,6 +107,11 @@ namespace Dalteren.Tests
             Assert.Contains("<RefNumber>B-1</RefNumber>", bills);
             Assert.Contains("<FullName>Mill Co</FullName>", bills);
             Assert.Contains("<AmountDue>30.00</AmountDue>", bills);
+            // one Net 30, carried by the customer and the invoice; the payment applied to B's bill
+            Assert.Equal(1, Regex.Matches(TestAppFolder.Host(b, "<TermsQueryRq></TermsQueryRq>"), "<Name>Net 30</Name>").Count);
+            Assert.Contains("<FullName>Net 30</FullName>", customers);
+            Assert.Contains("<FullName>Net 30</FullName>", invoices);
+            Assert.Contains("<RefNumber>B-1</RefNumber>", TestAppFolder.Host(b, "<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
 
             // An import that fails (no mappings for a company file of another country) leaves the
             // shared handle unset, so the next entity still waits for its own import.

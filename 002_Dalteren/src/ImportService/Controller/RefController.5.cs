@@ -305,7 +305,7 @@ namespace ImportService.Controller
             List<string> currencyRef = entityList.Select(p => p.Currency).Distinct().ToList();
             entityDic.Add(EntityType.Currency, currencyRef);
 
-            List<string> entityRef = entityList.Select(p => p.Payee).Distinct().ToList();
+            List<string> entityRef = entityList.Select(p => p.BillNumber).Distinct().ToList();
             entityDic.Add(EntityType.Bill, entityRef);
             #endregion
 

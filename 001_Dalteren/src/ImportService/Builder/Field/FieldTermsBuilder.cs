@@ -29,7 +29,7 @@ namespace ImportService.Builder.Field
         /// <returns></returns>
         internal static Dalteren.PRIVERIO.FieldRefEntity GetField(ImportJob job, BuilderContext builderContext)
         {
-            // Resolution order is: local DB, then a TermsQueryRq by name, then a TermsAddRq. A
+            // Resolution order is: local DB, then a TermsQueryRq by name, then a StandardTermsAddRq. A
             // warning is raised only when all three yield no id.
             Dalteren.PRIVERIO.FieldRefEntity fieldRefEntity = new Dalteren.PRIVERIO.FieldRefEntity();
             if (!string.IsNullOrEmpty(builderContext.Name))
@@ -55,7 +55,7 @@ namespace ImportService.Builder.Field
         /// </summary>
         /// <param name="job">Import Job</param>
         /// <param name="builderContext">BuilderContext</param>
-        /// <returns>Txnid</returns>
+        /// <returns>ListID</returns>
         private static string FetchEntity(ImportJob job, BuilderContext builderContext)
         {
             builderContext.EntityType = Dalteren.PRIVERIO.EntityType.Terms.ToString();
@@ -71,7 +71,7 @@ namespace ImportService.Builder.Field
             XmlDocument doc = new XmlDocument();
             XmlElement requestEnvelope = QbXmlUtils.PrepareXmlEnvelope(doc, QBService.QBSessionManager.MaxVersion);
             XmlElement queryNode = doc.CreateElement(QBTypeRqType.TermsQueryRq);
-            queryNode.AppendChild(Helper.XmlHelper.CreateXmlElement(doc, QBConst.NAME, builderContext.Name));
+            queryNode.AppendChild(Helper.XmlHelper.CreateXmlElement(doc, "FullName", builderContext.Name));
             requestEnvelope.AppendChild(queryNode);
             string responseStr = null;
             // A failed query is only logged. responseStr stays null, the parse yields no id, and
@@ -85,7 +85,7 @@ namespace ImportService.Builder.Field
                 LOG.Error(DebugMessage.D84998_FETCH_EXCEPTION, ex, builderContext.Name);
             }
 
-            string queryTxnID = QbXmlUtils.ProcessResponseForTag(responseStr, QbXmlConst.TXN_ID);
+            string queryTxnID = QbXmlUtils.ProcessResponseForTag(responseStr, QBConst.ListID);
 
             if (!string.IsNullOrEmpty(queryTxnID))
             {
@@ -103,13 +103,13 @@ namespace ImportService.Builder.Field
         /// </summary>
         /// <param name="job">Import Job</param>
         /// <param name="builderContext">BuilderContext</param>
-        /// <returns>Txnid</returns>
+        /// <returns>ListID</returns>
         private static string CreateEntity(ImportJob job, BuilderContext builderContext)
         {
             XmlDocument doc = new XmlDocument();
             XmlElement requestEnvelope = QbXmlUtils.PrepareXmlEnvelope(doc, QBService.QBSessionManager.MaxVersion);
-            XmlElement addRq = doc.CreateElement(QBTypeRqType.TermsAddRq);
-            XmlElement termsAdd = doc.CreateElement("TermsAdd");
+            XmlElement addRq = doc.CreateElement("StandardTermsAddRq");
+            XmlElement termsAdd = doc.CreateElement("StandardTermsAdd");
             // The name is cut to the Terms name length before sending. The cache below still keys
             // on the full name, so later fetches match what the caller passed.
             string truncatedName = Helper.BuilderUtils.ParseString(builderContext.Name, EntityMetaData.NameLength(EntityType.Terms));
@@ -128,7 +128,7 @@ namespace ImportService.Builder.Field
                 LOG.Error(DebugMessage.D84997_INSERT_EXCEPTION, ex, builderContext.Name, builderContext.TxnNumber);
             }
 
-            string statusSeverity = QbXmlUtils.ProcessResponseForTagAttribute(responseStr, QbXmlConst.TERMS_ADD_RESPONSE, QbXmlConst.STATUS_SEVERITY);
+            string statusSeverity = QbXmlUtils.ProcessResponseForTagAttribute(responseStr, "StandardTermsAddRs", QbXmlConst.STATUS_SEVERITY);
 
             // A WARN status counts as accepted but yields no id, so the caller warns that the
             // reference was not found.
@@ -136,7 +136,7 @@ namespace ImportService.Builder.Field
             {
                 if (statusSeverity != QbXmlConst.WARN)
                 {
-                    listId = QbXmlUtils.ProcessResponseForTag(responseStr, QbXmlConst.TXN_ID);
+                    listId = QbXmlUtils.ProcessResponseForTag(responseStr, QBConst.ListID);
 
                     // The created terms are recorded against the transaction number in the job's
                     // execution data.

@@ -33,7 +33,7 @@ namespace ImportService.PRIVERIO.Field
                 string linkedTxnID = FetchEntity(job, EntityType.Bill, builderContext);
                 if (!string.IsNullOrEmpty(linkedTxnID))
                 {
-                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("Bill", builderContext.LinkedTxnNumber);
+                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("BillQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(BillResponse));
                     XmlReader reader = QbXmlUtils.GetXMLReader(XMLResult, "BillQueryRs");
                     BillResponse response = reader != null ? (BillResponse)result_serializer.Deserialize(reader.ReadSubtree()) : null;

@@ -64,7 +64,7 @@ namespace ImportService.Transformer.Transaction
             // element in list order.
             billPayment.AppliedToTxns?.ForEach(appliedTxn =>
             {
-                XmlElement AppliedTxnAdd = xmlDoc.CreateElement(addRq ? "AppliedTxnAdd" : "AppliedTxnMod");
+                XmlElement AppliedTxnAdd = xmlDoc.CreateElement(addRq ? "AppliedToTxnAdd" : "AppliedToTxnMod");
                 AppendStringWoCheck(xmlDoc, AppliedTxnAdd, "TxnID", appliedTxn.TxnID, 1, job);
                 AppendAmount(xmlDoc, AppliedTxnAdd, "PaymentAmount", appliedTxn.Amount, 1, job);
                 // Set-credit elements are placed after the payment amount and before the discount
