@@ -235,6 +235,7 @@ namespace Dalteren.Tests
             item = Host("<ItemQueryRq></ItemQueryRq>");
             Assert.Equal(1, Count(item, "ItemServiceRet"));
             Assert.Contains("<Price>30.00</Price>", item);
+            Assert.DoesNotContain("<Price>25.00</Price>", item);
         }
 
         [Fact]
