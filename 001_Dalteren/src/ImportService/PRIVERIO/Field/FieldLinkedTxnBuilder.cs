@@ -87,7 +87,7 @@ namespace ImportService.PRIVERIO.Field
                 string linkedTxnID = FetchEntity(job, EntityType.Invoice, builderContext);
                 if (!string.IsNullOrEmpty(linkedTxnID))
                 {
-                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("Invoice", builderContext.LinkedTxnNumber);
+                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("InvoiceQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(InvoiceResponse));
                     XmlReader reader = QbXmlUtils.GetXMLReader(XMLResult, "InvoiceQueryRs");
                     InvoiceResponse response = reader != null ? (InvoiceResponse)result_serializer.Deserialize(reader.ReadSubtree()) : null;
@@ -160,7 +160,7 @@ namespace ImportService.PRIVERIO.Field
                 }
                 else
                 {
-                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("Check", builderContext.LinkedTxnNumber);
+                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("CheckQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(Check));
                     // This reader is taken from PRIVERIOBuilder with a record element name, not from
                     // QbXmlUtils with a response name. Only the first matching record is
@@ -199,7 +199,7 @@ namespace ImportService.PRIVERIO.Field
                 }
                 else
                 {
-                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("Charge", builderContext.LinkedTxnNumber);
+                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("ChargeQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(StatementCharge));
                     XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "Charge", "StatementCharge");
                     StatementCharge res = reader != null ? (StatementCharge)result_serializer.Deserialize(reader.ReadSubtree()) : null;
@@ -237,7 +237,7 @@ namespace ImportService.PRIVERIO.Field
                 }
                 else
                 {
-                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("JournalEntry", builderContext.LinkedTxnNumber);
+                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("JournalEntryQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.JournalEntry));
                     XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "JournalEntryRet", "JournalEntry");
                     Dalteren.PRIVERIO.JournalEntry res = reader != null ? (Dalteren.PRIVERIO.JournalEntry)result_serializer.Deserialize(reader.ReadSubtree()) : null;
@@ -276,7 +276,7 @@ namespace ImportService.PRIVERIO.Field
                 }
                 else
                 {
-                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("ReceivePayment", builderContext.LinkedTxnNumber);
+                    string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("ReceivePaymentQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.ReceivePayment));
                     XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "ReceivePaymentRet", "ReceivePayment");
                     Dalteren.PRIVERIO.ReceivePayment res = reader != null ? (Dalteren.PRIVERIO.ReceivePayment)result_serializer.Deserialize(reader.ReadSubtree()) : null;
