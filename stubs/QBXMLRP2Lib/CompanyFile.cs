@@ -209,8 +209,7 @@ namespace QBXMLRP2Lib
         {
             string type = (string)rq.Element(typeTag);
             string id = (string)rq.Element(idTag);
-            // a charge that came in as a StatementChargeAdd is deleted under the host's TxnDelType, Charge
-            XElement ret = Find(type, idTag, id) ?? (type == "Charge" ? Find("StatementCharge", idTag, id) : null);
+            XElement ret = Find(type, idTag, id);
             if (ret == null)
                 return Response(rq, 3120, "Error", "Object \"" + id + "\" specified in the request cannot be found.");
             ret.Remove();

@@ -192,7 +192,7 @@ namespace Dalteren.Tests
                 Mapping(EntityType.TimeTracking, "TxnDate", "Date", "Entity", "Employee", "Customer", "Customer", "ItemService", "Service", "Hours", "Hours"), time);
             Run("bank.csv", string.Format(statement, "Checking", "Oak Bakery"), statementMapping(EntityType.BankStatement, "BankAccount"), Setting());
             Run("card.csv", string.Format(statement, "Visa", "Mill Co"), statementMapping(EntityType.CreditCardStatement, "CardAccount"), Setting());
-            string txns = string.Concat(new[] { "StatementCharge", "TimeTracking", "Check", "Deposit", "CreditCardCharge", "CreditCardCredit" }.Select(t => "<" + t + "QueryRq></" + t + "QueryRq>"));
+            string txns = string.Concat(new[] { "Charge", "TimeTracking", "Check", "Deposit", "CreditCardCharge", "CreditCardCredit" }.Select(t => "<" + t + "QueryRq></" + t + "QueryRq>"));
             Func<IEnumerable<string>> txnIds = () => System.Text.RegularExpressions.Regex.Matches(Host(txns), @"Ret>\s*<TxnID>([^<]+)<").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).OrderBy(id => id);
             List<string> created = txnIds().Where(id => id != old).ToList();
             string listQuery = "<CustomerQueryRq></CustomerQueryRq><EmployeeQueryRq></EmployeeQueryRq><VendorQueryRq></VendorQueryRq><AccountQueryRq></AccountQueryRq>", lists = Host(listQuery);

@@ -219,7 +219,7 @@ namespace ImportService.Controller
             List<EntityType> entityTypeDic = new List<EntityType>();
 
             #region currency ref
-            List<string> classRefNames = entityList.Select(p => p.Class).Distinct().ToList();
+            List<string> classRefNames = entityList.Select(p => p.Number).Distinct().ToList();
             entityDic.Add(EntityType.Charge, classRefNames);
             #endregion
 

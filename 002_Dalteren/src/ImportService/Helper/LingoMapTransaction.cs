@@ -19,12 +19,12 @@ namespace ImportService
         public const string elementNameQBXMLMsgsRqCheckModRq = "CheckModRq";
         public const string elementNameQBXMLMsgsRqItemReceiptAddRq = "ItemReceiptAddRq";
         public const string elementNameQBXMLMsgsRqItemReceiptModRq = "ItemReceiptModRq";
-        public const string elementNameQBXMLMsgsRqStatementChargeAddRq = "StatementChargeAddRq";
-        public const string elementNameQBXMLMsgsRqStatementChargeModRq = "StatementChargeModRq";
+        public const string elementNameQBXMLMsgsRqStatementChargeAddRq = "ChargeAddRq";
+        public const string elementNameQBXMLMsgsRqStatementChargeModRq = "ChargeModRq";
         public const string elementNameRefNumber = "RefNumber";
         public const string elementNameSalesTaxCode = "SalesTaxCodeRef";
-        public const string elementNameStatementChargeAdd = "StatementChargeAdd";
-        public const string elementNameStatementChargeMod = "StatementChargeMod";
+        public const string elementNameStatementChargeAdd = "ChargeAdd";
+        public const string elementNameStatementChargeMod = "ChargeMod";
         public const string elementNameTxnDate = "TxnDate";
     }
 }

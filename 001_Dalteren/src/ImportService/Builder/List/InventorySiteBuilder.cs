@@ -45,7 +45,7 @@ namespace ImportService.Builder.List
 			}
 			builderContext.Init(inventorySiteEntity.Name);
 			string text = Field.FieldEntityRefBuilder.FetchEntityFromQuickBooks(builderContext, EntityType.InventorySite);
-			string text2 = QbXmlUtils.ProcessResponseForTag(text, "QBXMLMsgsRs");
+			string text2 = QbXmlUtils.ProcessResponseForTag(text, "InventorySiteRet");
 			// With strategy 0, a failed lookup by name falls back to a lookup by the entity's Id.
 			if ((int)job.JobContext.ImportSetting.ListInsertStrategy == 0 && string.IsNullOrEmpty(text2))
 			{

@@ -42,7 +42,7 @@ namespace ImportService.Builder.Transaction
                     isFindByRefNumber ? FindTxnByRefNo("ChargeQuery", statementCharge.Number) : FindTxnByDateAndEntity("ChargeQuery", statementCharge.TxnDate, importSetting.DateFormat, statementCharge.Customer);
 
                 XmlSerializer findTxnSerializer = new XmlSerializer(typeof(StatementCharge));
-                var existingTxnReader = GetXMLReader(findTxnResponse, "//QBXML/QBXMLMsgsRs/ChargeQueryRs", "ChargeRet");
+                var existingTxnReader = GetXMLReader(findTxnResponse, "ChargeQueryRs", "ChargeRet");
                 existingStatementCharge = existingTxnReader != null ? (StatementCharge)findTxnSerializer.Deserialize(existingTxnReader.ReadSubtree()) : null;
                 if (CheckAndAlertDuplicate(job.JobContext, existingStatementCharge))
                 {

@@ -26,10 +26,10 @@ namespace ImportService.Transformer.List
             LOG.Debug("BuildXML {0}, RequestID {1}, isAdd {2}", entity.Name, entity.RequestId, isAdd);
             // Element names follow the isAdd choice, so an add and a modify share the same body
             // fields apart from the stock block below.
-            XmlElement ItemAssemblyAddRq = xmlDoc.CreateElement(isAdd ? "ItemAssemblyAddRq" : "ItemAssemblyModRq");
+            XmlElement ItemAssemblyAddRq = xmlDoc.CreateElement(isAdd ? "ItemInventoryAssemblyAddRq" : "ItemInventoryAssemblyModRq");
             ItemAssemblyAddRq.SetAttribute("requestID", entity.RequestId);
 
-            XmlElement ItemAssemblyAdd = xmlDoc.CreateElement(isAdd ? "ItemAssemblyAdd" : "ItemAssemblyMod");
+            XmlElement ItemAssemblyAdd = xmlDoc.CreateElement(isAdd ? "ItemInventoryAssemblyAdd" : "ItemInventoryAssemblyMod");
             ItemAssemblyAddRq.AppendChild(ItemAssemblyAdd);
 
 

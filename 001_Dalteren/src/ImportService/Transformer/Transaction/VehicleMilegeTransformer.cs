@@ -22,10 +22,10 @@ namespace ImportService.Transformer.Transaction
             LOG.Debug("Start building xml for VehicleMilege {0}. RequestID:{1}, addRq:{2}", VehicleMilege.RefNumber, VehicleMilege.RequestId, addRq);
             // The root and inner tag names must switch together, since the Add and Mod element
             // pairs are matched by name.
-            XmlElement rootElement = xmlDoc.CreateElement(addRq ? "VehicleMilegeAddRq" : "VehicleMilegeModRq");
+            XmlElement rootElement = xmlDoc.CreateElement(addRq ? "VehicleMileageAddRq" : "VehicleMileageModRq");
 
             rootElement.SetAttribute("requestID", VehicleMilege.RequestId);
-            XmlElement VehicleMilegeAdd = xmlDoc.CreateElement(addRq ? "VehicleMilegeAdd" : "VehicleMilegeMod");
+            XmlElement VehicleMilegeAdd = xmlDoc.CreateElement(addRq ? "VehicleMileageAdd" : "VehicleMileageMod");
             rootElement.AppendChild(VehicleMilegeAdd);
 
             // TxnID and EditSequence are appended unchecked in both modes, so a new record with a
