@@ -74,6 +74,42 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void UndoOfABillPaymentImportRemovesTheCheckOrCardPaymentThatEachRowCreated()
+        {
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Visa</Name><AccountType>CreditCard</AccountType></AccountAdd></AccountAddRq><AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>" +
+                 string.Concat(new[] { "B-1", "B-2" }.Select(b => "<BillAddRq><BillAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><TxnDate>2024-01-06</TxnDate><RefNumber>" + b +
+                     "</RefNumber><ExpenseLineAdd><AccountRef><FullName>Rent</FullName></AccountRef><Amount>100.00</Amount></ExpenseLineAdd></BillAdd></BillAddRq>")) +
+                 "<BillPaymentCheckAddRq><BillPaymentCheckAdd><PayeeEntityRef><FullName>Mill Co</FullName></PayeeEntityRef><BankAccountRef><FullName>Checking</FullName></BankAccountRef><RefNumber>OLD</RefNumber></BillPaymentCheckAdd></BillPaymentCheckAddRq>");
+            string payments = "<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq><BillPaymentCreditCardQueryRq></BillPaymentCreditCardQueryRq>", before = Host(payments);
+            History history = ImportFromHistory("No,Vendor,Date,Bank,Card,Bill,Amount\nP-1,Mill Co,01/07/2024,Checking,,B-1,30\nP-2,Mill Co,01/08/2024,,Visa,B-2,40\n", Mapping(EntityType.BillPayment,
+                "Number", "No", "Payee", "Vendor", "TxnDate", "Date", "BankAccount", "Bank", "CreditCardAccount", "Card", "BillNumber", "Bill", "Amount", "Amount"));
+            Assert.Contains("<RefNumber>P-1</RefNumber>", Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
+            Assert.Contains("<RefNumber>P-2</RefNumber>", Host("<BillPaymentCreditCardQueryRq></BillPaymentCreditCardQueryRq>"));
+
+            Assert.Equal(2, Undo(history).SuccessCount);
+            Assert.Equal(before, Host(payments)); // the payment from before stays
+        }
+
+        [Fact]
+        public void UndoOfACardStatementWithOneSignedAmountRemovesTheChargeAndTheCreditThatShowTransactionOpens()
+        {
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Visa</Name><AccountType>CreditCard</AccountType></AccountAdd></AccountAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>");
+            History history = ImportFromHistory("Date,Card,Payee,Amount,Expense\n01/05/2024,Visa,Mill Co,420.00,Rent\n01/06/2024,Visa,Mill Co,-50.00,Rent\n", Mapping(EntityType.CreditCardStatement,
+                "TxnDate", "Date", "CardAccount", "Card", "Payee", "Payee", "ExpAmount", "Amount", "Account", "Expense"));
+            string charges = Host("<CreditCardChargeQueryRq></CreditCardChargeQueryRq>"), credits = Host("<CreditCardCreditQueryRq></CreditCardCreditQueryRq>");
+            Assert.Contains("<Amount>420.00</Amount>", charges);
+            Assert.Contains("<Amount>50.00</Amount>", credits);
+
+            // ImportViewModel.OnShowTransaction asks for each row's TxnID as the type that the import created.
+            foreach (PRIVERIOEntity row in ((IEnumerable)ServiceFactory.HistoryManager.GetHistoryData(history.JobId)).Cast<PRIVERIOEntity>())
+                Assert.Contains("<TxnID>" + row.Id + "</TxnID>", Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity((object)row) == EntityType.CreditCardCharge ? charges : credits);
+            Assert.Equal(2, Undo(history).SuccessCount);
+            Assert.DoesNotContain("<TxnID>", Host("<CreditCardChargeQueryRq></CreditCardChargeQueryRq><CreditCardCreditQueryRq></CreditCardCreditQueryRq>"));
+        }
+
+        [Fact]
         public void AUpsStoreFileIsImportedWithTheFixedUpsMapping()
         {
             // UPSStoreViewModel.LoadFileData: the first fixed UPS mapping of the entity, every line
@@ -140,6 +176,33 @@ namespace Dalteren.Tests
                 new MappingLine("Quantity", "Qty") { Selected = true },
                 new MappingLine("Rate", "Price") { Selected = true },
             };
+        }
+
+        private static MappingConfig Mapping(EntityType entity, params string[] fieldsAndColumns)
+        {
+            return new MappingConfig { Name = entity.ToString(), Entity = entity, Lines = Enumerable.Range(0, fieldsAndColumns.Length / 2)
+                .Select(i => new MappingLine(fieldsAndColumns[2 * i], fieldsAndColumns[2 * i + 1]) { Selected = true }).ToList() };
+        }
+
+        /// <summary>Imports the rows as the first test does and gives back the run's history record.</summary>
+        private History ImportFromHistory(string content, MappingConfig mapping)
+        {
+            AutoResetEvent done = new AutoResetEvent(false);
+            new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping, EntityName = mapping.Entity.ToString() }, done, new FileData { Data = "rows" }, Path.Combine(app.Folder, "rows.csv"))
+                .SendtoQB(Read(content, mapping), true, Setting());
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+            return Assert.Single(ServiceFactory.HistoryManager.GetAll());
+        }
+
+        /// <summary>ImportViewModel.OnUndoCommand: DeleteViewModel.ProcessDelete deletes the rows that succeeded,
+        /// a bill payment or statement row's as the transaction that it created.</summary>
+        private static DeleteJob Undo(History history)
+        {
+            Dictionary<string, PRIVERIOEntity> rows = ((IEnumerable)ServiceFactory.HistoryManager.GetHistoryData(history.JobId)).Cast<PRIVERIOEntity>().Where(r => r.Success).ToDictionary(r => r.Id);
+            DeleteJob undo = Deleter.BulkDelete(history.Entity.ConvertToEntity(), rows.Keys.ToArray(), new JobContext(),
+                rows.Where(x => x.Value is BillPaymentEntity || x.Value is BankStatementEntity || x.Value is CreditCardStatementEntity).ToDictionary(x => x.Key, x => Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity((object)x.Value)));
+            WaitFor(() => undo.ProcessedCount == undo.TotalCount);
+            return undo;
         }
 
         private List<PRIVERIOEntity> Read(string content, MappingConfig mapping)

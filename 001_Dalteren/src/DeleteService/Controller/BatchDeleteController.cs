@@ -39,7 +39,8 @@ namespace DeleteService.Controller
             XmlElement parentNode = XmlHelper.ContructXMLHead(xmlDoc, messageId);
             // Transactions use TxnDelRq keyed by TxnID; every other type uses ListDelRq keyed by
             // ListID, with TrialBalance sent as the Account list. An id the job names a created
-            // type for (a statement row's check, deposit or card charge or credit) goes as that type.
+            // type for (a bill payment's check or card payment, a statement row's check, deposit or card
+            // charge or credit) goes as that type.
             var isTxn = "TxnID".Equals(EntityMetaData.EntityUniqueIdentifier(job.EntityType)) && job.EntityType != EntityType.TrialBalance;
             foreach (var id in listIds)
             {

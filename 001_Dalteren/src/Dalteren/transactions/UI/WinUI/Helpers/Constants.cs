@@ -172,10 +172,10 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
 
                 if (!string.IsNullOrEmpty(creditCardStatementEntity.ExpAmount))
                 {
-                    // The sign rule is the reverse of bank statements: a negative amount is a
-                    // charge, and zero or positive is a credit.
+                    // As the import reads it: a negative amount is a credit, and zero or positive
+                    // is a charge.
                     return float.Parse(ImportService.Helper.BuilderUtils.NumberTrim(creditCardStatementEntity.ExpAmount)) < 0 ?
-                        EntityType.CreditCardCharge : EntityType.CreditCardCredit;
+                        EntityType.CreditCardCredit : EntityType.CreditCardCharge;
                 }
                 // Debit is checked only when ExpAmount is empty. Any non-empty Debit text counts
                 // as a charge, whatever its value.

@@ -513,10 +513,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     var jobId = Job.JobId;
                     AsyncManager.RunTaskBackground(() => ServiceFactory.HistoryManager.DeleteHistoryData(jobId));
                 }
-                // A statement row is deleted as the transaction that it created, as Show Transaction opens it.
+                // A bill payment or statement row is deleted as the transaction that it created, as Show Transaction opens it.
                 Job = DalteRen.DeleteService.Deleter.BulkDelete(
                     (EntityName ?? m_entityNameBackup).ConvertToEntity(), idsToBeDeleted, jobContext,
-                    m_deletedEntitiesDic.Where(x => x.Value is BankStatementEntity || x.Value is CreditCardStatementEntity).ToDictionary(x => x.Key, x => Constants.ConvertToEntity((object)x.Value)));
+                    m_deletedEntitiesDic.Where(x => x.Value is BillPaymentEntity || x.Value is BankStatementEntity || x.Value is CreditCardStatementEntity).ToDictionary(x => x.Key, x => Constants.ConvertToEntity((object)x.Value)));
                 // AddHistory relies on Job being the new job returned by BulkDelete, so it must
                 // run after that call and before polling starts. A history record then exists for
                 // UpdateHistory to fetch by JobId.
