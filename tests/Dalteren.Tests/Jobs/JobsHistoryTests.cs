@@ -100,11 +100,12 @@ namespace Dalteren.Tests
             WaitFor(() => job.ProcessedCount >= job.TotalCount);
             ServiceFactory.HistoryManager.CreateMappingConfig(job.JobId, mapping); // as FileImportGridManager stores the run's mapping
 
-            // SendErrorReportViewModel.WorkOnBackground: CollectData (the job's mapping and log by their types),
+            // SendErrorReportViewModel.WorkOnBackground: CollectData (the job's mapping, job file and log by their types),
             // EncryptData, CompressData; then OnUploadCommand.
             string log = ServiceFactory.FilePersistenceService.GetSystemFilePath(ApplicationConstant.Logs, job.JobId, ApplicationConstant.LogFileExtention);
             IssueReportingService.CollectData(new List<FileInformation> { new FileInformation { FilePath = log, Type = ApplicationConstant.LogFile },
-                new FileInformation { FilePath = ServiceFactory.HistoryManager.GetHistoryMappingConfigFilePath(job.JobId), Type = ApplicationConstant.HistoryMappingFile } },
+                new FileInformation { FilePath = ServiceFactory.HistoryManager.GetHistoryMappingConfigFilePath(job.JobId), Type = ApplicationConstant.HistoryMappingFile },
+                new FileInformation { FilePath = ServiceFactory.FilePersistenceService.GetSystemFilePath(ApplicationConstant.Jobs, job.JobId, ApplicationConstant.ConfigFileExtention), Type = ApplicationConstant.JobFile } },
                 new History { JobId = job.JobId, Action = HistoryAction.IMPORT }, new HostInfo());
             IssueReportingService.EncryptData();
             string zip = IssueReportingService.CompressData();
@@ -121,7 +122,9 @@ namespace Dalteren.Tests
                     Assert.Contains(UnencryptedFileNames.Key, names);
                     Assert.Contains(UnencryptedFileNames.HostInfoFileName + ".aes", names); // the system info needs Windows calls
                     Assert.Contains(job.JobId + "." + ApplicationConstant.LogFileExtention + ".aes", names);
-                    Assert.Contains(job.JobId + ".bin.aes", names); // the job's mapping
+                    string[] entries = archive.Entries.Select(e => e.FileName).ToArray(); // both <jobId>.bin, each in its type's folder
+                    Assert.Contains(ApplicationConstant.HistoryMappingFile + "/" + job.JobId + ".bin.aes", entries);
+                    Assert.Contains(ApplicationConstant.JobFile + "/" + job.JobId + ".bin.aes", entries);
                     MemoryStream history = new MemoryStream();
                     archive.Entries.First(e => e.FileName.EndsWith(UnencryptedFileNames.HistoryFileName + ".aes")).Extract(history);
                     Assert.DoesNotContain(job.JobId, System.Text.Encoding.UTF8.GetString(history.ToArray()));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Dalteren.Common;
 using Dalteren.Mapping;
@@ -36,7 +37,7 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void TheSampleTemplatesShipAndTheCustomerAndInvoiceSamplesImportThroughTheirDefaultMappings()
+        public void TheSampleTemplatesShipAndTheCustomerInvoiceJournalEntryAndTrialBalanceSamplesImportThroughTheirDefaultMappings()
         {
             // MainViewModel (SampleTemplate), ImportViewModel and ImportSettingsViewModel (OnSampleTemplateCommand)
             string samples = ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath;
@@ -44,11 +45,12 @@ namespace Dalteren.Tests
             Assert.True(Directory.Exists(ServiceFactory.InstallationPath + "/" + Resources.SampleTemplatesPath));
             Assert.True(File.Exists(ServiceFactory.InstallationPath + "\\Templates\\" + string.Format(Resources.LookupSampleTemplatePath, QBSessionManager.Country)));
 
-            TestAppFolder.Host(companyFile, "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>40.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
+            TestAppFolder.Host(companyFile, "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>40.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>" +
+                "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq><AccountAddRq><AccountAdd><Name>Opening Balance Equity</Name><AccountType>Equity</AccountType></AccountAdd></AccountAddRq>");
             ImportSetting setting = new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
                 ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
                 ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
-            foreach (EntityType entity in new[] { EntityType.Customer, EntityType.Invoice })
+            foreach (EntityType entity in new[] { EntityType.Customer, EntityType.Invoice, EntityType.JournalEntry, EntityType.TrialBalance })
             {
                 // ImportViewModel: the file's first sheet mapped with the entity's default mapping, then the import job
                 string file = samples + @"\" + entity + ".csv";
@@ -60,7 +62,7 @@ namespace Dalteren.Tests
                 import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
                 Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
                 TestAppFolder.WaitForImportCleanUp();
-                Assert.Equal(1, import.SuccessCount);
+                Assert.Equal(File.ReadAllLines(file).Length - 1, import.SuccessCount); // every row of the sample
             }
 
             Assert.Contains("<Email>jane@example.com</Email>", TestAppFolder.Host(companyFile, "<CustomerQueryRq><FullName>Oak Bakery</FullName></CustomerQueryRq>"));
@@ -68,6 +70,18 @@ namespace Dalteren.Tests
             Assert.Contains("<RefNumber>INV-1001</RefNumber>", invoice);
             Assert.Contains("<FullName>Oak Bakery</FullName>", invoice);
             Assert.Contains("<Amount>80.00</Amount>", invoice);
+
+            // each sample's debit row and credit row of 1000.00 make one entry: J-1, and the trial balance's
+            string journal = Regex.Replace(TestAppFolder.Host(companyFile, "<JournalEntryQueryRq></JournalEntryQueryRq>"), @"<(TxnLineID|ListID)>[^<]*</\1>|(?<=>)\s+(?=<)", "");
+            string[] entries = journal.Split(new[] { "<JournalEntryRet>" }, StringSplitOptions.None).Skip(1).ToArray();
+            Assert.Equal(2, entries.Length);
+            Assert.Contains("<RefNumber>J-1</RefNumber>", entries[0]);
+            Assert.All(entries, e =>
+            {
+                Assert.Equal(new[] { "Debit", "Credit" }, Regex.Matches(e, @"<Journal(\w+)LineRet>").Cast<Match>().Select(m => m.Groups[1].Value));
+                Assert.Contains("<JournalDebitLineRet><AccountRef><FullName>Checking</FullName></AccountRef><Amount>1000.00</Amount>", e);
+                Assert.Contains("<JournalCreditLineRet><AccountRef><FullName>Opening Balance Equity</FullName></AccountRef><Amount>1000.00</Amount>", e);
+            });
         }
     }
 }

@@ -170,11 +170,13 @@ namespace Dalteren.Common
                     Array.ForEach(Directory.GetFiles(encryptedFilesFolderPath), File.Delete);
                 }
 
-                // The files of the Type sub folders are encrypted too, next to the others. Every
-                // file is encrypted with the same random key.
+                // The files of the Type sub folders are encrypted into the same sub folders below
+                // the encrypted folder. Every file is encrypted with the same random key.
                 foreach (var file in Directory.GetFiles(unencryptedFilesFolderPath, "*", SearchOption.AllDirectories))
                 {
-                    AESEncryption.FileEncrypt(file, encryptedFilesFolderPath, key);
+                    var outputFolder = encryptedFilesFolderPath + Path.GetDirectoryName(file).Substring(unencryptedFilesFolderPath.Length);
+                    Directory.CreateDirectory(outputFolder);
+                    AESEncryption.FileEncrypt(file, outputFolder, key);
                 }
 
                 // The random key is protected by RSA and stored next to the encrypted files. The
