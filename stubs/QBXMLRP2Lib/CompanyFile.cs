@@ -479,6 +479,12 @@ namespace QBXMLRP2Lib
         /// (SalesOrPurchaseMod) the Xxx they replace; new lines get a TxnLineID.</summary>
         private XElement ToRet(XElement e)
         {
+            // the host answers a duration in hours, minutes and seconds (PT1H0M0S), whatever form it was sent in
+            if (e.Name == "Duration")
+            {
+                TimeSpan span = XmlConvert.ToTimeSpan(e.Value);
+                return new XElement(e.Name, string.Format("PT{0}H{1}M{2}S", (int)span.TotalHours, span.Minutes, span.Seconds));
+            }
             if (!e.HasElements)
                 return new XElement(e);
             string name = e.Name.LocalName;

@@ -182,12 +182,12 @@ namespace ImportService.Builder.Field
                 {
                     string entityRet = entity + "Ret";
 
-                    // For Entity queries, employee and other-name record tags are rewritten toward
-                    // the Entity record name before parsing, so that one descendant search covers
-                    // them.
+                    // For Entity queries, customer, vendor, employee and other-name record tags are
+                    // rewritten to the Entity record name before parsing, so that one descendant
+                    // search covers them.
                     if (entity == EntityType.Entity)
                     {
-                        fetchedResponse = fetchedResponse.Replace("<EmployeeRet>", entityRet).Replace("</EmployeeRet>", entityRet).Replace("<OtherNameRet>", entityRet).Replace("</OtherNameRet>", entityRet);
+                        fetchedResponse = Regex.Replace(fetchedResponse, "(?<=</?)(Customer|Vendor|Employee|OtherName)Ret>", entityRet + ">");
                     }
 
                     var xddDoc = XDocument.Parse(fetchedResponse);
@@ -272,7 +272,7 @@ namespace ImportService.Builder.Field
 
                     if (entity == EntityType.Entity)
                     {
-                        fetchedResponse = fetchedResponse.Replace("<EmployeeRet>", entityRet).Replace("</EmployeeRet>", entityRet).Replace("<OtherNameRet>", entityRet).Replace("</OtherNameRet>", entityRet);
+                        fetchedResponse = Regex.Replace(fetchedResponse, "(?<=</?)(Customer|Vendor|Employee|OtherName)Ret>", entityRet + ">");
                     }
                     var xddDoc = XDocument.Parse(fetchedResponse);
 

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Dalteren.Common;
+using Dalteren.Mapping;
+using Dalteren.Parser;
+using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Manager;
+using Dalteren.transactions.UI.WinUI.Properties;
+using DalteRen.ExportService;
+using DeleteService.PRIVERIO;
+using ExportService;
+using ExportService.Filters;
+using ImportService.PRIVERIO;
+using QBService;
+using Xunit;
+
+namespace Dalteren.Tests
+{
+    /// <summary>Names of the company file found by the import of time entries and card charges, and a time entry's export.</summary>
+    [Collection("ServiceFactory")]
+    public class TimeTrackingTests : IDisposable
+    {
+        private readonly TestAppFolder app = new TestAppFolder("dalteren-timetracking");
+        private readonly string companyFile;
+
+        public TimeTrackingTests()
+        {
+            ProgramStart.InitParsers();
+            companyFile = app.OpenCompanyFile();
+        }
+
+        public void Dispose()
+        {
+            app.Dispose();
+        }
+
+        /// <summary>As the import page: the file mapped with the entity's default mapping, then the import job.</summary>
+        private static void Import(EntityType entity, string file)
+        {
+            ImportSetting setting = new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
+                DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE }, ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
+            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
+            FileParserRequest request = new FileParserRequest { Path = file };
+            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
+            AutoResetEvent done = new AutoResetEvent(false);
+            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
+            import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+            TestAppFolder.WaitForImportCleanUp();
+            Assert.Equal(1, import.SuccessCount);
+        }
+
+        [Fact]
+        public void TheSamplesLandOnTheExistingEmployeeAndVendorAndTheTimeEntryExportsWithItsHours()
+        {
+            TestAppFolder.Host(companyFile, "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>"
+                + "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq>"
+                + "<AccountAddRq><AccountAdd><Name>Visa Card</Name><AccountType>CreditCard</AccountType></AccountAdd></AccountAddRq>"
+                + "<AccountAddRq><AccountAdd><Name>Office Supplies</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>");
+            string samples = ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\";
+            foreach (EntityType entity in new[] { EntityType.Employee, EntityType.TimeTracking, EntityType.CreditCardCharge, EntityType.CreditCardCredit })
+                Import(entity, samples + entity + ".csv");
+            // the sample's time entry again, of 1 hour (sent as PT1H)
+            string hour = Path.Combine(app.Folder, "hour.csv");
+            File.WriteAllText(hour, File.ReadAllText(samples + "TimeTracking.csv").Replace(",3:00,", ",1,"));
+            Import(EntityType.TimeTracking, hour);
+
+            // one employee Ann Lee and one vendor Mill Co, which the time entry and the card charge and credit name
+            string employees = TestAppFolder.Host(companyFile, "<EmployeeQueryRq/>");
+            Assert.Single(Regex.Matches(employees, "<EmployeeRet>"));
+            string employeeId = Regex.Match(employees, "<ListID>(.*?)</ListID>").Groups[1].Value;
+            Assert.Single(Regex.Matches(TestAppFolder.Host(companyFile, "<VendorQueryRq/>"), "<VendorRet>"));
+            Assert.Equal(2, Regex.Matches(TestAppFolder.Host(companyFile, "<TimeTrackingQueryRq/>"), @"<EntityRef>\s*<ListID>" + employeeId + "</ListID>").Count);
+            string cards = TestAppFolder.Host(companyFile, "<CreditCardChargeQueryRq/><CreditCardCreditQueryRq/>");
+            Assert.Equal(2, Regex.Matches(cards, @"<PayeeEntityRef>\s*<ListID>[^<]*</ListID>\s*<FullName>Mill Co</FullName>").Count);
+
+            // the export page: the time entries of January 2024
+            string jobId = Exporter.BulkExport(EntityType.TimeTracking, new TxnFilter { TxnDateRangeFilter = new DateRangeFilter(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)) }, new ExportSettings());
+            for (int i = 0; i < 300 && ExportJob.FetchJob(jobId).SuccessCount != 1; i++)
+                Thread.Sleep(100);
+            var times = Exporter.FetchResults(jobId).Cast<TimeTrackingEntity>();
+            Assert.Equal(new[] { "Ann Lee 01h 00m", "Ann Lee 03h 00m" }, times.Select(t => t.Entity + " " + t.Duration).OrderBy(t => t));
+        }
+    }
+}
