@@ -37,7 +37,7 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void TheSampleTemplatesShipAndTheCustomerInvoiceJournalEntryAndTrialBalanceSamplesImportThroughTheirDefaultMappings()
+        public void TheSampleTemplatesShipAndTheCustomerInvoiceReceivePaymentJournalEntryAndTrialBalanceSamplesImportThroughTheirDefaultMappings()
         {
             // MainViewModel (SampleTemplate), ImportViewModel and ImportSettingsViewModel (OnSampleTemplateCommand)
             string samples = ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath;
@@ -50,7 +50,7 @@ namespace Dalteren.Tests
             ImportSetting setting = new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
                 ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
                 ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
-            foreach (EntityType entity in new[] { EntityType.Customer, EntityType.Invoice, EntityType.JournalEntry, EntityType.TrialBalance })
+            foreach (EntityType entity in new[] { EntityType.Customer, EntityType.Invoice, EntityType.ReceivePayment, EntityType.JournalEntry, EntityType.TrialBalance })
             {
                 // ImportViewModel: the file's first sheet mapped with the entity's default mapping, then the import job
                 string file = samples + @"\" + entity + ".csv";
@@ -70,6 +70,9 @@ namespace Dalteren.Tests
             Assert.Contains("<RefNumber>INV-1001</RefNumber>", invoice);
             Assert.Contains("<FullName>Oak Bakery</FullName>", invoice);
             Assert.Contains("<Amount>80.00</Amount>", invoice);
+            // the payment sample lands applied to INV-1001 (FieldLinkedTxnBuilder's InvoiceQueryRq)
+            Assert.Matches(@"<AppliedToTxnRet>\s*<TxnID>" + Regex.Match(invoice, "<TxnID>([^<]*)</TxnID>").Groups[1].Value + @"</TxnID>\s*<TxnType>Invoice</TxnType>\s*<TxnDate>[^<]*</TxnDate>\s*<RefNumber>INV-1001</RefNumber>\s*<Amount>80.00</Amount>",
+                TestAppFolder.Host(companyFile, "<ReceivePaymentQueryRq><RefNumber>P-1</RefNumber></ReceivePaymentQueryRq>"));
 
             // each sample's debit row and credit row of 1000.00 make one entry: J-1, and the trial balance's
             string journal = Regex.Replace(TestAppFolder.Host(companyFile, "<JournalEntryQueryRq></JournalEntryQueryRq>"), @"<(TxnLineID|ListID)>[^<]*</\1>|(?<=>)\s+(?=<)", "");
