@@ -1,8 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Dalteren.Common;
+using Dalteren.Mapping;
 using Dalteren.Parser;
+using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Manager;
+using Dalteren.transactions.UI.WinUI.Properties;
+using ImportService.PRIVERIO;
 using LicenseServer;
 using QBService;
 using QBXMLRP2Lib;
@@ -92,7 +99,6 @@ namespace Dalteren.Tests
             Environment.SetEnvironmentVariable(RequestProcessor2.CompanyFileVariable, companyFile);
         }
 
-        /// <summary>Sends requests straight to the host stand-in's company file and returns its answer.</summary>
         /// <summary>
         /// An ended import job deletes the reference files in the background; the next job of the same
         /// process starts after that (or after two seconds, when a job left its file), or its new file
@@ -105,6 +111,22 @@ namespace Dalteren.Tests
                 System.Threading.Thread.Sleep(100);
         }
 
+        /// <summary>Imports the shipped sample of the entity (or the file) through its default mapping, as the import page does.</summary>
+        public static ExternalStore.Executor.Import ImportSample(EntityType entity, ImportSetting setting, string file = null)
+        {
+            file = file ?? ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\" + entity + ".csv";
+            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
+            FileParserRequest request = new FileParserRequest { Path = file };
+            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
+            AutoResetEvent done = new AutoResetEvent(false);
+            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
+            import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+            WaitForImportCleanUp();
+            return import;
+        }
+
+        /// <summary>Sends requests straight to the host stand-in's company file and returns its answer.</summary>
         public static string Host(string companyFile, string requests)
         {
             RequestProcessor2 processor = new RequestProcessor2();

@@ -81,7 +81,7 @@ namespace Dalteren.Tests
             Assert.True(done(), "the background job did not finish");
         }
 
-        private static List<PRIVERIOEntity> Export(EntityType entity, QBQueryFilter filter, string dateFormat = "yyyy-MM-dd")
+        internal static List<PRIVERIOEntity> Export(EntityType entity, QBQueryFilter filter, string dateFormat = "yyyy-MM-dd")
         {
             string jobId = Exporter.BulkExport(entity, filter, new ExportSettings { DateFormat = dateFormat });
             WaitFor(() => ExportJob.FetchJob(jobId).SuccessCount == 1);

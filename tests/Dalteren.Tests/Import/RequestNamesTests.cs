@@ -1,20 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.Parser;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;
-using DalteRen.ExportService;
-using DeleteService.PRIVERIO;
-using ExportService;
 using ExportService.Filters;
-using ImportService.PRIVERIO;
-using QBService;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -44,29 +35,6 @@ namespace Dalteren.Tests
                 ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
         }
 
-        /// <summary>Imports the shipped sample of the entity (or the file) through its default mapping, as the import page does.</summary>
-        private ExternalStore.Executor.Import Import(EntityType entity, ImportSetting setting, string file = null)
-        {
-            file = file ?? ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\" + entity + ".csv";
-            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
-            FileParserRequest request = new FileParserRequest { Path = file };
-            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
-            AutoResetEvent done = new AutoResetEvent(false);
-            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
-            import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
-            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
-            TestAppFolder.WaitForImportCleanUp();
-            return import;
-        }
-
-        private static List<PRIVERIOEntity> Export(EntityType entity)
-        {
-            string jobId = Exporter.BulkExport(entity, new TxnFilter(), new ExportSettings { DateFormat = "MM/dd/yyyy" });
-            for (int i = 0; i < 300 && ExportJob.FetchJob(jobId).SuccessCount != 1; i++)
-                Thread.Sleep(100);
-            return Exporter.FetchResults(jobId);
-        }
-
         private string Host(string requests)
         {
             return TestAppFolder.Host(companyFile, requests);
@@ -80,8 +48,8 @@ namespace Dalteren.Tests
         [Fact]
         public void TheInventorySiteSampleAddsANewSiteOnceAndASecondImportFindsIt()
         {
-            Assert.Equal(1, Import(EntityType.InventorySite, Setting()).SuccessCount);
-            Assert.Equal(1, Import(EntityType.InventorySite, Setting()).SuccessCount);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.InventorySite, Setting()).SuccessCount);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.InventorySite, Setting()).SuccessCount);
 
             string sites = Host("<InventorySiteQueryRq></InventorySiteQueryRq>");
             Assert.Equal(1, Count(sites, "InventorySiteRet"));
@@ -97,25 +65,25 @@ namespace Dalteren.Tests
                  .Select(a => "<AccountAddRq><AccountAdd><Name>" + a + "</Name></AccountAdd></AccountAddRq>")));
 
             // a charge is exported, and an append import of its Ref No updates it
-            Assert.Equal(1, Import(EntityType.Charge, Setting()).SuccessCount);
-            Assert.Equal("CH-1", ((StatementChargeEntity)Assert.Single(Export(EntityType.Charge))).Number);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Charge, Setting()).SuccessCount);
+            Assert.Equal("CH-1", ((StatementChargeEntity)Assert.Single(ExportDeleteTests.Export(EntityType.Charge, new TxnFilter(), "MM/dd/yyyy"))).Number);
             string file = Path.Combine(app.Folder, "Charge.csv");
             File.WriteAllText(file, File.ReadAllText(ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\Charge.csv").Replace(",2,40.00,80.00,", ",3,40.00,120.00,"));
-            Assert.Equal(1, Import(EntityType.Charge, Setting(InsertStrategy.APPEND), file).SuccessCount);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Charge, Setting(InsertStrategy.APPEND), file).SuccessCount);
             string charges = Host("<ChargeQueryRq></ChargeQueryRq>");
             Assert.Equal(1, Count(charges, "ChargeRet"));
             Assert.Contains("<Quantity>3</Quantity>", charges);
 
             // the BuildAssembly sample builds the assembly that the ItemInventoryAssembly sample added
-            Assert.Equal(1, Import(EntityType.ItemInventoryAssembly, Setting()).SuccessCount);
-            Assert.Equal(1, Import(EntityType.BuildAssembly, Setting()).SuccessCount);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.ItemInventoryAssembly, Setting()).SuccessCount);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.BuildAssembly, Setting()).SuccessCount);
             string build = Host("<BuildAssemblyQueryRq></BuildAssemblyQueryRq>");
             Assert.Equal(1, Count(build, "BuildAssemblyRet"));
             Assert.Contains("<FullName>Cake Box</FullName>", build);
 
             // a vehicle mileage record is exported
-            Assert.Equal(1, Import(EntityType.VehicleMileage, Setting()).SuccessCount);
-            Assert.Equal("Cake delivery", ((VehicleMilegeEntity)Assert.Single(Export(EntityType.VehicleMileage))).Notes);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.VehicleMileage, Setting()).SuccessCount);
+            Assert.Equal("Cake delivery", ((VehicleMilegeEntity)Assert.Single(ExportDeleteTests.Export(EntityType.VehicleMileage, new TxnFilter(), "MM/dd/yyyy"))).Notes);
         }
     }
 }

@@ -2,19 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.Parser;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;
-using DalteRen.ExportService;
-using DeleteService.PRIVERIO;
-using ExportService;
 using ExportService.Filters;
-using ImportService.PRIVERIO;
-using QBService;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -42,15 +34,7 @@ namespace Dalteren.Tests
         {
             ImportSetting setting = new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
                 DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE }, ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
-            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
-            FileParserRequest request = new FileParserRequest { Path = file };
-            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
-            AutoResetEvent done = new AutoResetEvent(false);
-            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
-            import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
-            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
-            TestAppFolder.WaitForImportCleanUp();
-            Assert.Equal(1, import.SuccessCount);
+            Assert.Equal(1, TestAppFolder.ImportSample(entity, setting, file).SuccessCount);
         }
 
         [Fact]
@@ -78,10 +62,7 @@ namespace Dalteren.Tests
             Assert.Equal(2, Regex.Matches(cards, @"<PayeeEntityRef>\s*<ListID>[^<]*</ListID>\s*<FullName>Mill Co</FullName>").Count);
 
             // the export page: the time entries of January 2024
-            string jobId = Exporter.BulkExport(EntityType.TimeTracking, new TxnFilter { TxnDateRangeFilter = new DateRangeFilter(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)) }, new ExportSettings());
-            for (int i = 0; i < 300 && ExportJob.FetchJob(jobId).SuccessCount != 1; i++)
-                Thread.Sleep(100);
-            var times = Exporter.FetchResults(jobId).Cast<TimeTrackingEntity>();
+            var times = ExportDeleteTests.Export(EntityType.TimeTracking, new TxnFilter { TxnDateRangeFilter = new DateRangeFilter(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)) }).Cast<TimeTrackingEntity>();
             Assert.Equal(new[] { "Ann Lee 01h 00m", "Ann Lee 03h 00m" }, times.Select(t => t.Entity + " " + t.Duration).OrderBy(t => t));
         }
     }

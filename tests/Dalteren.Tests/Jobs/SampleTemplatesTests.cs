@@ -2,14 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Dalteren.Common;
-using Dalteren.Mapping;
-using Dalteren.Parser;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;
-using ImportService.PRIVERIO;
 using QBService;
 using Xunit;
 
@@ -54,14 +49,7 @@ namespace Dalteren.Tests
             {
                 // ImportViewModel: the file's first sheet mapped with the entity's default mapping, then the import job
                 string file = samples + @"\" + entity + ".csv";
-                MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
-                FileParserRequest request = new FileParserRequest { Path = file };
-                FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
-                AutoResetEvent done = new AutoResetEvent(false);
-                ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
-                import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
-                Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
-                TestAppFolder.WaitForImportCleanUp();
+                ExternalStore.Executor.Import import = TestAppFolder.ImportSample(entity, setting, file);
                 Assert.Equal(File.ReadAllLines(file).Length - 1, import.SuccessCount); // every row of the sample
             }
 
