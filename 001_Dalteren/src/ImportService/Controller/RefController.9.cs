@@ -27,10 +27,10 @@ public partial class RefController
 			var receipts = priverioEntities.Cast<ItemReceiptEntity>().ToList();
 
 			List<EntityType> toFetchRefEntityTypes = new List<EntityType>();
-			var accountRefs = receipts.Select(x => x.Account).Distinct().ToList();
-			// Account names go under the ItemReceipt key, not Account, because Account is also
-			// preloaded in full below.
-			referenceNamesByType.Add(EntityType.ItemReceipt, accountRefs);
+			var receiptRefs = receipts.Select(x => x.Number).Distinct().ToList();
+			// Receipt numbers go under the ItemReceipt key; account names need no key, because
+			// Account is preloaded in full below.
+			referenceNamesByType.Add(EntityType.ItemReceipt, receiptRefs);
 
 			// Vendor names are collected only under GET_ALL; any other vendor strategy adds Vendor
 			// to the full preload instead.

@@ -38,11 +38,11 @@ namespace ImportService.Builder.Transaction
             {
                 bool isFindByTxnId = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
                 bool isFindByRefNumber = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
-                var findTxnResponse = isFindByTxnId ? FindTxnById("ItemReceiptQuery", itemReceipt.Id) :
-                    isFindByRefNumber ? FindTxnByRefNo("ItemReceiptQuery", itemReceipt.Number) : FindTxnByDateAndEntity("ItemReceiptQuery", itemReceipt.TxnDate, importSetting.DateFormat, itemReceipt.Vendor);
+                var findTxnResponse = isFindByTxnId ? FindTxnById("ItemReceiptQueryRq", itemReceipt.Id) :
+                    isFindByRefNumber ? FindTxnByRefNo("ItemReceiptQueryRq", itemReceipt.Number) : FindTxnByDateAndEntity("ItemReceiptQueryRq", itemReceipt.TxnDate, importSetting.DateFormat, itemReceipt.Vendor);
 
                 XmlSerializer findTxnSerializer = new XmlSerializer(typeof(ItemReceipt));
-                var existingTxnReader = GetXMLReader(findTxnResponse, "//QBXML/QBXMLMsgsRs/ItemReceiptQueryRs", "ItemReceiptRet");
+                var existingTxnReader = GetXMLReader(findTxnResponse, "ItemReceiptQueryRs", "ItemReceiptRet");
                 existingItemReceipt = existingTxnReader != null ? (ItemReceipt)findTxnSerializer.Deserialize(existingTxnReader.ReadSubtree()) : null;
                 if (CheckAndAlertDuplicate(job.JobContext, existingItemReceipt))
                 {
@@ -95,9 +95,9 @@ namespace ImportService.Builder.Transaction
             // unset and no error is raised here.
             if (!string.IsNullOrEmpty(itemReceipt.PurchaseOrder))
             {
-                var chargefindTxnResponse = FindTxnByRefNo("PurchaseOrderQuery", itemReceipt.PurchaseOrder);
+                var chargefindTxnResponse = FindTxnByRefNo("PurchaseOrderQueryRq", itemReceipt.PurchaseOrder);
                 XmlSerializer chargeFindTxnSerializer = new XmlSerializer(typeof(PurchaseOrder));
-                var chargeExistingTxnReader = GetXMLReader(chargefindTxnResponse, "//QBXML/QBXMLMsgsRs/PurchaseOrderQueryRs", "PurchaseOrderRet");
+                var chargeExistingTxnReader = GetXMLReader(chargefindTxnResponse, "PurchaseOrderQueryRs", "PurchaseOrderRet");
                 var existingChargeTxn = chargeExistingTxnReader != null ? (PurchaseOrder)chargeFindTxnSerializer.Deserialize(chargeExistingTxnReader.ReadSubtree()) : null;
 
                 if (existingChargeTxn != null)
