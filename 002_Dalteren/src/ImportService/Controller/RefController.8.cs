@@ -344,10 +344,10 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            // Account
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Account).Distinct().ToList();
-            // The adjustment account names are stored under InventoryAdjustment, keeping the
-            // Account key free for the parallel query.
+            // Number
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Number).Distinct().ToList();
+            // The adjustments are looked up by their numbers; the Account key is filled by the
+            // parallel query.
             allRefNames.Add(EntityType.InventoryAdjustment, vcTxnRelateAccounts);
 
             // customer
@@ -412,9 +412,11 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.FromInventorySite).Distinct().ToList();
-            // Only the transfer-from site is collected, and it is stored under TransferInventory.
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Number).Distinct().ToList();
+            // The transfers are looked up by their numbers. Only the transfer-from site is
+            // collected, and it is stored under InventorySite.
             allRefNames.Add(EntityType.TransferInventory, vcTxnRelateAccounts);
+            allRefNames.Add(EntityType.InventorySite, vchFrtData.Select(item => item.FromInventorySite).Distinct().ToList());
 
             // ItemSites is always queried here, with no version check.
             parallelRefQuery.Add(EntityType.ItemSites);

@@ -11,7 +11,7 @@ using Environment = System.Environment;
 
 namespace ImportService.Transformer.Transaction {
     /// <summary>
-    /// Builds an InventoryTransferAddRq or InventoryTransferModRq element from one imported
+    /// Builds a TransferInventoryAddRq or TransferInventoryModRq element from one imported
     /// transfer; a null TxnID selects an add.
     /// </summary>
     internal class InventoryTransferTransformer : XMLTransformer {
@@ -22,9 +22,9 @@ namespace ImportService.Transformer.Transaction {
             var addRq = inventoryTransfer.TxnID == null;
             LOG.Debug("E[RefNo:{0} RequestID:{1} AddTxn:{2}] Transforming to qbXML request", inventoryTransfer.RefNumber, inventoryTransfer.RequestId, addRq);
             // start build qbxml request
-            var inventoryTransferRq = xmlDoc.CreateElement(addRq ? "InventoryTransferAddRq" : "InventoryTransferModRq");
+            var inventoryTransferRq = xmlDoc.CreateElement(addRq ? "TransferInventoryAddRq" : "TransferInventoryModRq");
             inventoryTransferRq.SetAttribute("requestID", inventoryTransfer.RequestId);
-            var InventoryTransferAdd = xmlDoc.CreateElement(addRq ? "InventoryTransferAdd" : "InventoryTransferMod");
+            var InventoryTransferAdd = xmlDoc.CreateElement(addRq ? "TransferInventoryAdd" : "TransferInventoryMod");
             inventoryTransferRq.AppendChild(InventoryTransferAdd);
             AppendStringWoCheck(xmlDoc, InventoryTransferAdd, "TxnID", inventoryTransfer.TxnID, 1, job);
             AppendStringWoCheck(xmlDoc, InventoryTransferAdd, "EditSequence", inventoryTransfer.EditSequence, 1, job);
@@ -39,9 +39,8 @@ namespace ImportService.Transformer.Transaction {
 
             // A null line list is skipped, which produces a request with a header but no lines.
             inventoryTransfer.InventoryTransferLine?.ForEach(invTransferLine => {
-                var InventoryTransferLineAdd = xmlDoc.CreateElement(addRq ? "InventoryTransferLineAdd" : "InventoryTransferLineMod");
-                // The line identifier is written under the element name TxnID, not TxnLineID.
-                AppendStringWoCheck(xmlDoc, InventoryTransferLineAdd, "TxnID", invTransferLine.TxnLineID, 1, job);
+                var InventoryTransferLineAdd = xmlDoc.CreateElement(addRq ? "TransferInventoryLineAdd" : "TransferInventoryLineMod");
+                AppendStringWoCheck(xmlDoc, InventoryTransferLineAdd, "TxnLineID", invTransferLine.TxnLineID, 1, job);
                 AppendRef(xmlDoc, InventoryTransferLineAdd, "ItemRef", invTransferLine.Item, 1, job);
                 // Site locations are written with AppendNameRef, unlike the adjustment
                 // transformer, which uses AppendRef for its site locations.

@@ -51,13 +51,13 @@ namespace ImportService.Builder.Transaction
                 
                 // The lookup uses the transaction id, then the reference number, and for any other
                 // strategy the date together with the header customer.
-                String strNode = byId ? FindTxnById("InventoryAdjustmentQueryRs", iventoryAdjustmentEntity.Id) : byRefNumber ? FindTxnByRefNo("InventoryAdjustmentQueryRs", iventoryAdjustmentEntity.Number) : FindTxnByDateAndEntity("InventoryAdjustmentQueryRs", iventoryAdjustmentEntity.TxnDate, importSetting.DateFormat, iventoryAdjustmentEntity.Customer);
+                String strNode = byId ? FindTxnById("InventoryAdjustmentQueryRq", iventoryAdjustmentEntity.Id) : byRefNumber ? FindTxnByRefNo("InventoryAdjustmentQueryRq", iventoryAdjustmentEntity.Number) : FindTxnByDateAndEntity("InventoryAdjustmentQueryRq", iventoryAdjustmentEntity.TxnDate, importSetting.DateFormat, iventoryAdjustmentEntity.Customer);
                 
                 var xmlSerializer = new XmlSerializer(typeof(InventoryAdjustment));
    
                 // A null reader means no matching transaction was found, so qbEntity stays null
                 // and the code falls through to creating a new record.
-                var subtreeReader = GetXMLReader(strNode, "InventoryAdjustmentRet", "IsActive");
+                var subtreeReader = GetXMLReader(strNode, "InventoryAdjustmentQueryRs", "InventoryAdjustmentRet");
 
                 qbEntity = subtreeReader != null ? (InventoryAdjustment)xmlSerializer.Deserialize(subtreeReader.ReadSubtree()) : null;
 

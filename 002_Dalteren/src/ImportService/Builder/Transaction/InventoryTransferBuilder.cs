@@ -48,12 +48,12 @@ namespace ImportService.Builder.Transaction
                 bool byRefNumber = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // When neither the id nor the reference number strategy is chosen, the date lookup
                 // passes the header's LotNumber as its entity value.
-                String strNode = byId ? FindTxnById("InventoryTransferQueryRs", inventoryTransferEntity.Id) : byRefNumber ? FindTxnByRefNo("InventoryTransferQueryRs", inventoryTransferEntity.Number) : FindTxnByDateAndEntity("InventoryTransferQueryRs", inventoryTransferEntity.TxnDate, importSetting.DateFormat, inventoryTransferEntity.LotNumber);
+                String strNode = byId ? FindTxnById("TransferInventoryQueryRq", inventoryTransferEntity.Id) : byRefNumber ? FindTxnByRefNo("TransferInventoryQueryRq", inventoryTransferEntity.Number) : FindTxnByDateAndEntity("TransferInventoryQueryRq", inventoryTransferEntity.TxnDate, importSetting.DateFormat, inventoryTransferEntity.LotNumber);
                 
                 var xmlSerializer = new XmlSerializer(typeof(InventoryTransfer));
    
                 // A null reader means no match, which leads to a new transfer below.
-                var subtreeReader = GetXMLReader(strNode, "InventoryTransferRet", "IsTransferInventory");
+                var subtreeReader = GetXMLReader(strNode, "TransferInventoryQueryRs", "TransferInventoryRet");
 
                 qbEntity = subtreeReader != null ? (InventoryTransfer)xmlSerializer.Deserialize(subtreeReader.ReadSubtree()) : null;
 
