@@ -121,7 +121,8 @@ namespace QBXMLRP2Lib
         private XElement Answer(XElement rq, ref bool changed)
         {
             string name = rq.Name.LocalName;
-            string op = name.EndsWith("Rq") ? name.Substring(0, name.Length - 2) : name;
+            // as the host, a request name without Rq is not supported (3250 below)
+            string op = name.EndsWith("Rq") ? name.Substring(0, name.Length - 2) : "";
             switch (op)
             {
                 case "HostQuery":

@@ -1,11 +1,17 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Dalteren.Common;
 using Dalteren.Mapping;
+using Dalteren.Parser;
 using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI.Manager;
 using Dalteren.transactions.UI.WinUI.Properties;
 using ExportService.Filters;
+using ImportService.PRIVERIO;
+using QBService;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -42,11 +48,11 @@ namespace Dalteren.Tests
 
         private static int Count(string xml, string element)
         {
-            return System.Text.RegularExpressions.Regex.Matches(xml, "<" + element + ">").Count;
+            return Regex.Matches(xml, "<" + element + ">").Count;
         }
 
         [Fact]
-        public void TheInventorySiteSampleAddsANewSiteOnceAndASecondImportFindsIt()
+        public void TheInventorySiteSampleAddsANewSiteOnceAndASecondImportFindsItByNameAndThenByItsId()
         {
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.InventorySite, Setting()).SuccessCount);
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.InventorySite, Setting()).SuccessCount);
@@ -54,6 +60,23 @@ namespace Dalteren.Tests
             string sites = Host("<InventorySiteQueryRq></InventorySiteQueryRq>");
             Assert.Equal(1, Count(sites, "InventorySiteRet"));
             Assert.Contains("<Name>Main Store</Name>", sites);
+
+            // update if duplicate: a row whose Id names the site and whose name is new renames that site
+            string file = Path.Combine(app.Folder, "InventorySite.csv");
+            File.WriteAllText(file, "Name,Id\r\nBack Store," + Regex.Match(sites, "<ListID>(.*?)</ListID>").Groups[1].Value + "\r\n");
+            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, EntityType.InventorySite).First();
+            mapping.Lines.Add(new MappingLine("Id", "Id") { Selected = true });
+            FileParserRequest request = new FileParserRequest { Path = file };
+            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
+            AutoResetEvent done = new AutoResetEvent(false);
+            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
+            import.SendtoQB(MappingService.getEntityList(Setting(), mapping, file, sheet), true, Setting());
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
+            TestAppFolder.WaitForImportCleanUp();
+            Assert.Equal(1, import.SuccessCount);
+            sites = Host("<InventorySiteQueryRq></InventorySiteQueryRq>");
+            Assert.Equal(1, Count(sites, "InventorySiteRet"));
+            Assert.Contains("<Name>Back Store</Name>", sites);
         }
 
         [Fact]
@@ -80,6 +103,13 @@ namespace Dalteren.Tests
             string build = Host("<BuildAssemblyQueryRq></BuildAssemblyQueryRq>");
             Assert.Equal(1, Count(build, "BuildAssemblyRet"));
             Assert.Contains("<FullName>Cake Box</FullName>", build);
+            // update if duplicate: a second import of the assembly modifies it
+            file = Path.Combine(app.Folder, "ItemInventoryAssembly.csv");
+            File.WriteAllText(file, File.ReadAllText(ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\ItemInventoryAssembly.csv").Replace(",25.00,Boxed cake,", ",30.00,Boxed cake,"));
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.ItemInventoryAssembly, Setting(), file).SuccessCount);
+            string assemblies = Host("<ItemInventoryAssemblyQueryRq></ItemInventoryAssemblyQueryRq>");
+            Assert.Equal(1, Count(assemblies, "ItemInventoryAssemblyRet"));
+            Assert.Contains("<SalesPrice>30.00</SalesPrice>", assemblies);
 
             // a vehicle mileage record is exported
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.VehicleMileage, Setting()).SuccessCount);

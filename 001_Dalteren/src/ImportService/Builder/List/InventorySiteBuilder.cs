@@ -49,8 +49,8 @@ namespace ImportService.Builder.List
 			// With strategy 0, a failed lookup by name falls back to a lookup by the entity's Id.
 			if ((int)job.JobContext.ImportSetting.ListInsertStrategy == 0 && string.IsNullOrEmpty(text2))
 			{
-				text = PRIVERIOBuilder.FindListById("InventorySite.Fetch.QBXML", inventorySiteEntity.Id);
-				text2 = QbXmlUtils.ProcessResponseForTag(text, "QBXMLMsgsRs");
+				text = PRIVERIOBuilder.FindListById("InventorySiteQueryRq", inventorySiteEntity.Id);
+				text2 = QbXmlUtils.ProcessResponseForTag(text, "InventorySiteRet");
 			}
 			if (!string.IsNullOrEmpty(text2))
 			{

@@ -38,13 +38,12 @@ namespace ImportService.Builder.List
 			}
 			builderContext.Init(itemAssemblyEntity.Name);
 			string text = Field.FieldEntityRefBuilder.FetchEntityByRegex(builderContext, EntityType.ItemInventoryAssembly);
-			string text2 = QbXmlUtils.ProcessResponseForTag(text, "QBXMLMsgsRs");
-			// With strategy 0, a failed name lookup falls back to an Id lookup against the
-			// combined assembly and local-tax fetch.
+			string text2 = QbXmlUtils.ProcessResponseForTag(text, "ItemInventoryAssemblyRet");
+			// With strategy 0, a failed name lookup falls back to a lookup by the entity's Id.
 			if ((int)job.JobContext.ImportSetting.ListInsertStrategy == 0 && string.IsNullOrEmpty(text2))
 			{
-				text = PRIVERIOBuilder.FindListById("ItemAssemblyOrLocalTax.Fetch.QBXML", itemAssemblyEntity.Id);
-				text2 = QbXmlUtils.ProcessResponseForTag(text, "QBXMLMsgsRs");
+				text = PRIVERIOBuilder.FindListById("ItemInventoryAssemblyQueryRq", itemAssemblyEntity.Id);
+				text2 = QbXmlUtils.ProcessResponseForTag(text, "ItemInventoryAssemblyRet");
 			}
 			if (!string.IsNullOrEmpty(text2))
 			{

@@ -38,8 +38,8 @@ namespace ImportService.Builder.Transaction
                 bool isFindByRefNumber = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // With neither TXN_ID nor BY_REF_NO chosen, the lookup falls back to date plus
                 // customer.
-                var findTxnResponse = isFindByTxnId ? FindTxnById("ChargeQuery", statementCharge.Id) :
-                    isFindByRefNumber ? FindTxnByRefNo("ChargeQuery", statementCharge.Number) : FindTxnByDateAndEntity("ChargeQuery", statementCharge.TxnDate, importSetting.DateFormat, statementCharge.Customer);
+                var findTxnResponse = isFindByTxnId ? FindTxnById("ChargeQueryRq", statementCharge.Id) :
+                    isFindByRefNumber ? FindTxnByRefNo("ChargeQueryRq", statementCharge.Number) : FindTxnByDateAndEntity("ChargeQueryRq", statementCharge.TxnDate, importSetting.DateFormat, statementCharge.Customer);
 
                 XmlSerializer findTxnSerializer = new XmlSerializer(typeof(StatementCharge));
                 var existingTxnReader = GetXMLReader(findTxnResponse, "ChargeQueryRs", "ChargeRet");

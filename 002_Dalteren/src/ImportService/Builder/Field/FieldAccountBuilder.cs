@@ -45,7 +45,7 @@ namespace ImportService.Builder.Field {
             XmlDocument doc = new XmlDocument();
             XmlElement elem = QbXmlUtils.PrepareXmlEnvelope(doc, QBService.QBSessionManager.MaxVersion);
 
-            XmlElement queryElem = doc.CreateElement("AccountQuery");
+            XmlElement queryElem = doc.CreateElement("AccountQueryRq");
             // Queries the Undeposited Funds account restricted to the bank type.
             queryElem.AppendChild(XmlHelper.CreateXmlElement(doc, "FullName", "Undeposited Funds"));
             queryElem.AppendChild(XmlHelper.CreateXmlElement(doc, "AccountType", "Bank"));

@@ -68,7 +68,7 @@ namespace ImportService.Builder.Field {
             XmlDocument doc = new XmlDocument();
             XmlElement elem = QbXmlUtils.PrepareXmlEnvelope(doc, QBService.QBSessionManager.MaxVersion);
 
-            string entity = EntityType.Currency.ToString() + "Query";
+            string entity = EntityType.Currency.ToString() + "QueryRq";
             XmlElement queryElem = doc.CreateElement(entity);
             queryElem.AppendChild(XmlHelper.CreateXmlElement(doc, "FullName", builderContext.Name));
             elem.AppendChild(queryElem);
