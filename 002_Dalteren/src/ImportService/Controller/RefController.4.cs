@@ -231,13 +231,11 @@ namespace ImportService.Controller
             var queryEntities = new List<EntityType>();
 
             #region Synchronous Request
-            List<string> names = payEntities.Select(p => p.Customer).Distinct().ToList();
+            List<string> names = payEntities.Select(p => p.Number).Distinct().ToList();
             result.Add(EntityType.ReceivePayment, names);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                // With exact-name lookup the customer list is identical to the ReceivePayment
-                // entry, since both are built from CustomerRef.
                 List<string> customers = payEntities.Select(p => p.Customer).Distinct().ToList();
                 result.Add(EntityType.Customer, customers);
             }

@@ -177,8 +177,7 @@ namespace ImportService.Controller
 
             #region customer
 
-            List<string> customerList = tranList.Select(s => s.Vendor).Distinct().ToList();
-            // The purchase order key carries the vendor names.
+            List<string> customerList = tranList.Select(s => s.Number).Distinct().ToList();
             refsToCheck.Add(EntityType.PurchaseOrder, customerList);
             // Vendors go by name only under DEFAULT; every other strategy loads the full vendor
             // list.

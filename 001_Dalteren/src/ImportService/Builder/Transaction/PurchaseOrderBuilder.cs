@@ -52,11 +52,11 @@ namespace ImportService.Builder.Transaction
 
                 // The find strategy picks the key: the transaction id, the reference number, or
                 // else the date plus vendor.
-                var responseXML = isTxnIdStrategy ? FindTxnById(EntityType.PurchaseOrder.ToString(), cddEntity.Id)
-                                : isNumberStrategy ? FindTxnByRefNo(EntityType.PurchaseOrder.ToString(), cddEntity.Number)
-                                : FindTxnByDateAndEntity(EntityType.PurchaseOrder.ToString(), cddEntity.TxnDate, setting.DateFormat, cddEntity.Vendor, null);
+                var responseXML = isTxnIdStrategy ? FindTxnById("PurchaseOrderQueryRq", cddEntity.Id)
+                                : isNumberStrategy ? FindTxnByRefNo("PurchaseOrderQueryRq", cddEntity.Number)
+                                : FindTxnByDateAndEntity("PurchaseOrderQueryRq", cddEntity.TxnDate, setting.DateFormat, cddEntity.Vendor, null);
                 XmlSerializer ser = new XmlSerializer(typeof(PurchaseOrder));
-                var reader = GetXMLReader(responseXML, EntityType.PurchaseOrder.ToString() + "Ret", EntityType.PurchaseOrder.ToString());
+                var reader = GetXMLReader(responseXML, "PurchaseOrderQueryRs", "PurchaseOrderRet");
                 txn = (reader == null) ? null : (PurchaseOrder)ser.Deserialize(reader.ReadSubtree());
 
                 // This check runs before any field is set, so a duplicate stops the row without
@@ -194,9 +194,8 @@ namespace ImportService.Builder.Transaction
                     if (txnLine.Item.ItemType != ItemTypeHelper.GROUP)
                     {
                         txnLine.ManufacturePartNo = cddLine.ManufacturerPartNumber;
-                        // Quantity is copied only for items that are not inventory items or
-                        // assemblies, so inventory lines are sent without it.
-                        if (txnLine.Item.ItemType != ItemTypeHelper.INVENTORY_ITEM && txnLine.Item.ItemType != ItemTypeHelper.INVENTORY_ASSEMBLY)
+                        // Discount and subtotal items take no quantity.
+                        if (txnLine.Item.ItemType != ItemTypeHelper.DISCOUNT && txnLine.Item.ItemType != ItemTypeHelper.SUBTOTAL)
                         {
                             txnLine.Quantity = BuilderUtils.NumberTrim(cddLine.Quantity);
                         }

@@ -47,11 +47,11 @@ namespace ImportService.Builder.Transaction
                 bool isTxnIdStrategy = (setting.FindTxnStrategy == FindTxnStrategy.TXN_ID);
                 bool isNumberStrategy = (setting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO);
 
-                var responseXML = isTxnIdStrategy ? FindTxnById(EntityType.ReceivePayment.ToString(), cddEntity.Id)
-                                : isNumberStrategy ? FindTxnByRefNo(EntityType.ReceivePayment.ToString(), cddEntity.Number)
-                                : FindTxnByDateAndEntity(EntityType.ReceivePayment.ToString(), cddEntity.TxnDate, setting.DateFormat, cddEntity.Customer, null);
+                var responseXML = isTxnIdStrategy ? FindTxnById("ReceivePaymentQueryRq", cddEntity.Id)
+                                : isNumberStrategy ? FindTxnByRefNo("ReceivePaymentQueryRq", cddEntity.Number)
+                                : FindTxnByDateAndEntity("ReceivePaymentQueryRq", cddEntity.TxnDate, setting.DateFormat, cddEntity.Customer, null);
                 XmlSerializer ser = new XmlSerializer(typeof(ReceivePayment));
-                var reader = GetXMLReader(responseXML, EntityType.ReceivePayment.ToString() + "Ret", EntityType.ReceivePayment.ToString());
+                var reader = GetXMLReader(responseXML, "ReceivePaymentQueryRs", "ReceivePaymentRet");
                 txn = (reader == null) ? null : (ReceivePayment)ser.Deserialize(reader.ReadSubtree());
 
                 if (CheckAndAlertDuplicate(job.JobContext, txn))
