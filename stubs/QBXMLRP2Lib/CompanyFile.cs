@@ -1,7 +1,8 @@
 // STAND-IN for the accounting host's company file: one XML file whose root holds CompanyRet, HostRet,
 // PreferencesRet and, under Records, the stored records (*Ret) of every entity type. It answers the requests of a
 // QBXMLMsgsRq in order (Add, Mod, Query, ListDel/TxnDel, DataExt, company/host/preferences queries).
-// Of the host's accounting it keeps only a transaction's totals, summed from its lines (no sales tax).
+// Of the host's accounting it keeps only a transaction's totals, summed from its lines (no sales tax), and the open
+// balance of an invoice or a bill, lowered by the payments applied to it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -166,6 +167,7 @@ namespace QBXMLRP2Lib
                 SetNames(ret);
             SetTotals(ret, type);
             Records.Add(ret);
+            SetBalances(ret.Elements("AppliedToTxnRet"));
             changed = true;
             return Response(rq, 0, "Info", StatusOk, new XElement(ret));
         }
@@ -177,6 +179,7 @@ namespace QBXMLRP2Lib
             XElement ret = Find(type, idName, id);
             if (ret == null)
                 return Response(rq, 3120, "Error", "Object \"" + id + "\" specified in the request cannot be found.");
+            List<XElement> applied = ret.Elements("AppliedToTxnRet").ToList();
             HashSet<XName> seen = new HashSet<XName>();
             foreach (XElement child in mod.Elements().Where(c => c.Name != idName && c.Name != "EditSequence"))
             {
@@ -201,6 +204,7 @@ namespace QBXMLRP2Lib
             if (idName == "ListID")
                 SetNames(ret);
             SetTotals(ret, type);
+            SetBalances(applied.Concat(ret.Elements("AppliedToTxnRet")));
             changed = true;
             return Response(rq, 0, "Info", StatusOk, new XElement(ret));
         }
@@ -420,8 +424,9 @@ namespace QBXMLRP2Lib
             }
         }
 
-        /// <summary>Sets the totals of <see cref="Totals"/> to the sum of the lines (or of the payments applied); the sales tax total is 0.</summary>
-        private static void SetTotals(XElement ret, string type)
+        /// <summary>Sets the totals of <see cref="Totals"/> to the sum of the lines (or of the payments applied); the sales tax total is 0.
+        /// The open balance of an invoice (BalanceRemaining) or a bill (OpenAmount) is the sum less the payments applied to it; at 0 it is paid.</summary>
+        private void SetTotals(XElement ret, string type)
         {
             string[] totals;
             if (!Totals.TryGetValue(type, out totals))
@@ -431,6 +436,20 @@ namespace QBXMLRP2Lib
             decimal sum = (lines.Count > 0 ? lines : new List<XElement> { ret }).Sum(LineAmount);
             foreach (string total in totals)
                 ret.SetElementValue(total, Money(total == "SalesTaxTotal" ? 0 : sum));
+            string open = type == "Invoice" ? "BalanceRemaining" : type == "Bill" ? "OpenAmount" : null;
+            if (open == null)
+                return;
+            sum -= Records.Elements().SelectMany(r => r.Elements("AppliedToTxnRet")).Where(a => (string)a.Element("TxnID") == (string)ret.Element("TxnID")).Sum(LineAmount);
+            ret.SetElementValue(open, Money(sum));
+            ret.SetElementValue("IsPaid", sum <= 0 ? "true" : "false");
+        }
+
+        /// <summary>The transactions that a payment was or is applied to get their totals and open balances anew.</summary>
+        private void SetBalances(IEnumerable<XElement> applied)
+        {
+            List<string> ids = applied.Select(a => (string)a.Element("TxnID")).ToList();
+            foreach (XElement txn in Records.Elements().Where(r => r.Element("TxnID") != null && ids.Contains((string)r.Element("TxnID"))).ToList())
+                SetTotals(txn, TypeOf(txn));
         }
 
         /// <summary>A line's Amount (PaymentAmount for an applied payment), else its Quantity (1 when not given) times its Rate or Cost, which the line keeps as its Amount.</summary>

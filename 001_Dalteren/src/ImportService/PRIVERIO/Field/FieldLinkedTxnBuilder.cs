@@ -162,10 +162,8 @@ namespace ImportService.PRIVERIO.Field
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("CheckQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(Check));
-                    // This reader is taken from PRIVERIOBuilder with a record element name, not from
-                    // QbXmlUtils with a response name. Only the first matching record is
-                    // deserialized, with no vendor or customer check.
-                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "Check", "Check");
+                    // Only the first matching record is deserialized, with no vendor or customer check.
+                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "CheckQueryRs", "CheckRet");
                     Check res = reader != null ? (Check)result_serializer.Deserialize(reader.ReadSubtree()) : null;
                     if (res != null)
                     {
@@ -201,7 +199,7 @@ namespace ImportService.PRIVERIO.Field
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("ChargeQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(StatementCharge));
-                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "Charge", "StatementCharge");
+                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "ChargeQueryRs", "ChargeRet");
                     StatementCharge res = reader != null ? (StatementCharge)result_serializer.Deserialize(reader.ReadSubtree()) : null;
                     if (res != null)
                     {
@@ -239,7 +237,7 @@ namespace ImportService.PRIVERIO.Field
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("JournalEntryQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.JournalEntry));
-                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "JournalEntryRet", "JournalEntry");
+                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "JournalEntryQueryRs", "JournalEntryRet");
                     Dalteren.PRIVERIO.JournalEntry res = reader != null ? (Dalteren.PRIVERIO.JournalEntry)result_serializer.Deserialize(reader.ReadSubtree()) : null;
                     if (res != null)
                     {
@@ -278,7 +276,7 @@ namespace ImportService.PRIVERIO.Field
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("ReceivePaymentQueryRq", builderContext.LinkedTxnNumber);
                     XmlSerializer result_serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.ReceivePayment));
-                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "ReceivePaymentRet", "ReceivePayment");
+                    XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "ReceivePaymentQueryRs", "ReceivePaymentRet");
                     Dalteren.PRIVERIO.ReceivePayment res = reader != null ? (Dalteren.PRIVERIO.ReceivePayment)result_serializer.Deserialize(reader.ReadSubtree()) : null;
                     if (res != null)
                     {

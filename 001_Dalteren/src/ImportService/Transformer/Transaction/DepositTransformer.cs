@@ -65,7 +65,7 @@ namespace ImportService.Transformer.Transaction
                 // check number, method, class and amount are then omitted.
                 if (!String.IsNullOrEmpty(depositLine.PaymentTxnID))
                 {
-                    AppendStringWoCheck(xmlDoc, DepositLineAdd, "DepositInfo.PaymentTxnID", depositLine.PaymentTxnID, 1, job, ERROR_MSG_FORMAT);
+                    AppendStringWoCheck(xmlDoc, DepositLineAdd, "PaymentTxnID", depositLine.PaymentTxnID, 1, job, ERROR_MSG_FORMAT);
                 }
                 else
                 {
