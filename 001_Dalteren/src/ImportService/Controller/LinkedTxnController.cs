@@ -67,10 +67,10 @@ namespace ImportService.Controller
                 // The created transaction's id is read from the job result through the request id,
                 // and the invoice is fetched again to get its current balance.
                 job.JobResult.TryGetValue(invoice.RequestId, out responseStatus);
-                string inner = PRIVERIOBuilder.FindTxnById("Invoice", responseStatus.QbId);
+                string inner = PRIVERIOBuilder.FindTxnById("InvoiceQueryRq", responseStatus.QbId);
 
                 XmlSerializer reSerial = new XmlSerializer(typeof(InvoiceResponse));
-                XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(inner, "QBXMLMsgsRs", "QBXMLMsgsRs");
+                XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(inner, "InvoiceQueryRs", "InvoiceQueryRs");
                 InvoiceResponse invResponse = xmlReader != null ? (InvoiceResponse)reSerial.Deserialize(xmlReader.ReadSubtree()) : null;
 
 
@@ -109,10 +109,10 @@ namespace ImportService.Controller
             {
                 ResponseStatus responseStatus;
                 job.JobResult.TryGetValue(bill.RequestId, out responseStatus);
-                string inner = PRIVERIOBuilder.FindTxnById("Bill", responseStatus.QbId);
+                string inner = PRIVERIOBuilder.FindTxnById("BillQueryRq", responseStatus.QbId);
 
                 XmlSerializer reSerial = new XmlSerializer(typeof(BillResponse));
-                XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(inner, "QBXMLMsgsRs", "QBXMLMsgsRs");
+                XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(inner, "BillQueryRs", "BillQueryRs");
                 BillResponse billResponse = xmlReader != null ? (BillResponse)reSerial.Deserialize(xmlReader.ReadSubtree()) : null;
 
 

@@ -24,10 +24,10 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            // Account
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Account).Distinct().ToList();
-            // The transaction account refs are stored under VendorCredit, not Account, because the
-            // Account key is filled later by the parallel query.
+            // Number
+            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Number).Distinct().ToList();
+            // The vendor credits are looked up by their numbers; the Account key is filled by the
+            // parallel query.
             allRefNames.Add(EntityType.VendorCredit, vcTxnRelateAccounts);
 
             // vendor

@@ -55,13 +55,13 @@ namespace ImportService.Builder.List
             // search found nothing; a name match always wins.
             if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(value))
             {
-                response = PRIVERIOBuilder.FindListById("Account", account.Id);
+                response = PRIVERIOBuilder.FindListById("AccountQueryRq", account.Id);
                 value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             }
             if (!string.IsNullOrEmpty(value))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Account));
-                XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "AccountSearchByRegexResponse");
+                XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "AccountRet");
                 // A response with a ListID but no readable account element leaves account2 null,
                 // so the row is imported as new.
                 account2 = ((readerAgnostic == null) ? null : ((Account)serializer.Deserialize(readerAgnostic.ReadSubtree())));

@@ -136,10 +136,10 @@ namespace ImportService.Builder.Transaction
 
             if (!string.IsNullOrEmpty(billEntity.PurchaseOrder))
             {
-                string resultXML = FindTxnByRefNo("PurchaseOrder", billEntity.PurchaseOrder);
+                string resultXML = FindTxnByRefNo("PurchaseOrderQueryRq", billEntity.PurchaseOrder);
                 XmlSerializer deserializer = new XmlSerializer(typeof(PurchaseOrder));
 
-                XmlReader reader = GetXMLReader(resultXML, "PurchaseOrderResponse", "PurchaseOrderRet");
+                XmlReader reader = GetXMLReader(resultXML, "PurchaseOrderQueryRs", "PurchaseOrderRet");
                 PurchaseOrder purchaseOrder = reader == null ? null : (PurchaseOrder)deserializer.Deserialize(reader.ReadSubtree());
                 // A purchase order reference that finds nothing is ignored, leaving the bill
                 // unlinked without an error.

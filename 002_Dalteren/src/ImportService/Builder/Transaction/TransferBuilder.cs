@@ -34,11 +34,11 @@ namespace ImportService.Builder.Transaction
             // otherwise the match is by transaction date, so two transfers on one date can resolve
             // to the same existing record.
             var txns = setting.FindTxnStrategy == PRIVERIOEnume.FindTxnStrategy.TXN_ID && !string.IsNullOrEmpty(txn.Id)
-                ? FindTxnById(PRIVERIOEnume.EntityType.Transfer.ToString(), txn.Id)
-                : FindTxnByDateAndEntity(PRIVERIOEnume.EntityType.Transfer.ToString(), txn.TxnDate, setting.DateFormat, null);
+                ? FindTxnById("TransferQueryRq", txn.Id)
+                : FindTxnByDateAndEntity("TransferQueryRq", txn.TxnDate, setting.DateFormat, null);
 
             XmlSerializer parser = new XmlSerializer(typeof(PRIVERIOEnume.Transfer));
-            var reader = GetXMLReader(txns, Constants.TransferTxnRet, Constants.TransferTxnRet);
+            var reader = GetXMLReader(txns, "TransferQueryRs", "TransferRet");
             // A null reader means no existing transfer was found, which leaves priverio null and forces
             // the insert branch below.
             PRIVERIOEnume.Transfer priverio = reader == null ? null : (PRIVERIOEnume.Transfer)parser.Deserialize(reader.ReadSubtree());

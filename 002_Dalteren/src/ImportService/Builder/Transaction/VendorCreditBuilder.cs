@@ -44,12 +44,12 @@ namespace ImportService.Builder.Transaction
                 var isFindByNumber = setting.FindTxnStrategy == PRIVERIOEnume.FindTxnStrategy.BY_REF_NO;
                 // Lookup order: by id, else by reference number, else by transaction date narrowed
                 // to the vendor.
-                var txns = isFindById ? FindTxnById(PRIVERIOEnume.EntityType.VendorCredit.ToString(), txn.Id)
-                    : (isFindByNumber ? FindTxnByRefNo(PRIVERIOEnume.EntityType.VendorCredit.ToString(), txn.Number)
-                        : FindTxnByDateAndEntity(PRIVERIOEnume.EntityType.VendorCredit.ToString(), txn.TxnDate, setting.DateFormat, txn.Vendor));
+                var txns = isFindById ? FindTxnById("VendorCreditQueryRq", txn.Id)
+                    : (isFindByNumber ? FindTxnByRefNo("VendorCreditQueryRq", txn.Number)
+                        : FindTxnByDateAndEntity("VendorCreditQueryRq", txn.TxnDate, setting.DateFormat, txn.Vendor));
 
                 XmlSerializer parser = new XmlSerializer(typeof(PRIVERIOEnume.VendorCredit));
-                var reader = GetXMLReader(txns, Constants.VendorCreditTxnRet, Constants.VendorCreditTxnRet);
+                var reader = GetXMLReader(txns, "VendorCreditQueryRs", "VendorCreditRet");
                 priverio = reader == null ? null : (PRIVERIOEnume.VendorCredit)parser.Deserialize(reader.ReadSubtree());
 
                 if (CheckAndAlertDuplicate(job.JobContext, priverio))
