@@ -111,11 +111,29 @@ namespace Dalteren.Tests
                 System.Threading.Thread.Sleep(100);
         }
 
-        /// <summary>Imports the shipped sample of the entity (or the file) through its default mapping, as the import page does.</summary>
-        public static ExternalStore.Executor.Import ImportSample(EntityType entity, ImportSetting setting, string file = null)
+        /// <summary>The shipped sample of the entity.</summary>
+        public static string SamplePath(EntityType entity)
         {
-            file = file ?? ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\" + entity + ".csv";
+            return ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\" + entity + ".csv";
+        }
+
+        /// <summary>The import page's settings with transactions found by Ref No, names by full name and no default item type.</summary>
+        public static ImportSetting Setting(InsertStrategy insert = InsertStrategy.DUPLICATE, FindTxnStrategy find = FindTxnStrategy.BY_REF_NO)
+        {
+            return new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = find, InsertStrategy = insert,
+                ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
+                ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
+        }
+
+        /// <summary>
+        /// Imports the shipped sample of the entity (or the file) through its default mapping, with the
+        /// mapping lines given added, as the import page does.
+        /// </summary>
+        public static ExternalStore.Executor.Import ImportSample(EntityType entity, ImportSetting setting, string file = null, params MappingLine[] lines)
+        {
+            file = file ?? SamplePath(entity);
             MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
+            mapping.Lines.AddRange(lines);
             FileParserRequest request = new FileParserRequest { Path = file };
             FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
             AutoResetEvent done = new AutoResetEvent(false);

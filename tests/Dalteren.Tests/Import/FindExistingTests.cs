@@ -2,20 +2,18 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
-using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.Parser;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.transactions.UI.WinUI.Properties;
-using ImportService.PRIVERIO;
-using QBService;
+using ExportService.Filters;
 using Xunit;
 
 namespace Dalteren.Tests
 {
-    /// <summary>Imports find the records that they update or link to with the host's query names.</summary>
+    /// <summary>
+    /// Imports find the records that they update or link to with the host's query names: a second import
+    /// with the same Ref No (or Id) updates the record and a new Ref No adds one; receipts and bills link to
+    /// their purchase orders.
+    /// </summary>
     [Collection("ServiceFactory")]
     public class FindExistingTests : IDisposable
     {
@@ -29,7 +27,7 @@ namespace Dalteren.Tests
             Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><ItemInventoryAddRq><ItemInventoryAdd><Name>Flour</Name></ItemInventoryAdd></ItemInventoryAddRq>" +
                  "<AccountAddRq><AccountAdd><Name>Accounts Payable</Name><AccountType>AccountsPayable</AccountType></AccountAdd></AccountAddRq>" +
                  string.Concat(new[] { "Checking", "Savings" }.Select(a => "<AccountAddRq><AccountAdd><Name>" + a + "</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>")) +
-                 string.Concat(new[] { "Cost of Goods Sold", "Rent" }.Select(a => "<AccountAddRq><AccountAdd><Name>" + a + "</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>")));
+                 string.Concat(new[] { "Cost of Goods Sold", "Rent", "Inventory Adjustments" }.Select(a => "<AccountAddRq><AccountAdd><Name>" + a + "</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>")));
         }
 
         public void Dispose()
@@ -39,9 +37,7 @@ namespace Dalteren.Tests
 
         private static ImportSetting Setting(InsertStrategy insert = InsertStrategy.DUPLICATE, FindTxnStrategy find = FindTxnStrategy.BY_REF_NO)
         {
-            return new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = find, InsertStrategy = insert,
-                ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
-                ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
+            return TestAppFolder.Setting(insert, find);
         }
 
         private string Host(string requests)
@@ -52,7 +48,7 @@ namespace Dalteren.Tests
         /// <summary>The shipped sample of the entity: its header and its row.</summary>
         private static string[] Sample(EntityType entity)
         {
-            return File.ReadAllLines(ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\" + entity + ".csv").Where(l => l != "").ToArray();
+            return File.ReadAllLines(TestAppFolder.SamplePath(entity)).Where(l => l != "").ToArray();
         }
 
         /// <summary>Imports the lines as a file through the entity's default mapping, with the Id column mapped when they have one, as the import page does.</summary>
@@ -60,23 +56,111 @@ namespace Dalteren.Tests
         {
             string file = Path.Combine(app.Folder, entity + ".csv");
             File.WriteAllText(file, string.Join("\n", lines) + "\n");
-            if (!lines[0].StartsWith("Id,"))
-                return TestAppFolder.ImportSample(entity, setting, file);
-            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, entity).First();
-            mapping.Lines.Add(new MappingLine("Id", "Id") { Selected = true });
-            FileParserRequest request = new FileParserRequest { Path = file };
-            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
-            AutoResetEvent done = new AutoResetEvent(false);
-            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
-            import.SendtoQB(MappingService.getEntityList(setting, mapping, file, sheet), true, setting);
-            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
-            TestAppFolder.WaitForImportCleanUp();
-            return import;
+            return lines[0].StartsWith("Id,") ? TestAppFolder.ImportSample(entity, setting, file, new MappingLine("Id", "Id") { Selected = true }) : TestAppFolder.ImportSample(entity, setting, file);
         }
 
         private static string Id(string answer, string tag = "TxnID")
         {
             return Regex.Match(answer, "<" + tag + ">([^<]+)<").Groups[1].Value;
+        }
+
+        private static int Count(string xml, string element)
+        {
+            return Regex.Matches(xml, "<" + element + ">").Count;
+        }
+
+        [Fact]
+        public void ASecondPaymentImportUpdatesP1AndAddsP2()
+        {
+            Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>");
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Invoice, Setting()).SuccessCount);
+            string[] payment = Sample(EntityType.ReceivePayment);
+            Assert.Equal(1, Import(EntityType.ReceivePayment, Setting(), payment).SuccessCount);
+
+            Assert.Equal(2, Import(EntityType.ReceivePayment, Setting(InsertStrategy.APPEND), payment[0], payment[1].Replace(",INV-1001,,Payment of INV-1001,", ",,,Paid by check 5120,"),
+                "P-2,20.00,,Accounts Receivable,,5122,,Oak Bakery,,Undeposited Funds,,,,,,,Advance,Check,20.00,02/20/2024,").SuccessCount);
+            string payments = Host("<ReceivePaymentQueryRq></ReceivePaymentQueryRq>");
+            Assert.Equal(new[] { "P-1", "P-2" }, Regex.Matches(payments, "<RefNumber>(P-[^<]*)</RefNumber>").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("<Memo>Paid by check 5120</Memo>", payments);
+            Assert.Contains("<Memo>Advance</Memo>", payments);
+        }
+
+        [Fact]
+        public void ASecondPurchaseOrderImportUpdatesPO77AndInventoryLinesKeepTheirQuantity()
+        {
+            string[] order = Sample(EntityType.PurchaseOrder);
+            Assert.Equal(1, Import(EntityType.PurchaseOrder, Setting(), order).SuccessCount);
+            Assert.Contains("<Quantity>10</Quantity>", Host("<PurchaseOrderQueryRq></PurchaseOrderQueryRq>"));
+
+            Assert.Equal(1, Import(EntityType.PurchaseOrder, Setting(InsertStrategy.APPEND), order[0], order[1].Replace("Flour for February", "Flour for March")).SuccessCount);
+            string orders = Host("<PurchaseOrderQueryRq></PurchaseOrderQueryRq>");
+            Assert.Equal(1, Count(orders, "PurchaseOrderRet"));
+            Assert.Contains("<Memo>Flour for March</Memo>", orders);
+        }
+
+        [Fact]
+        public void AnAppendImportByRefNoUpdatesTheReceiptAndAddsANewRefNo()
+        {
+            string[] receipt = Sample(EntityType.ItemReceipt);
+            Assert.Equal(1, Import(EntityType.ItemReceipt, Setting(), receipt).SuccessCount);
+            Assert.Equal(2, Import(EntityType.ItemReceipt, Setting(InsertStrategy.APPEND), receipt[0], receipt[1].Replace("Flour delivery,", "Second delivery,"),
+                receipt[1].Replace("R-1,", "R-2,").Replace("Flour delivery,", "New delivery,")).SuccessCount);
+
+            string receipts = Host("<ItemReceiptQueryRq></ItemReceiptQueryRq>");
+            Assert.Equal(2, Count(receipts, "ItemReceiptRet"));
+            Assert.Equal(1, Regex.Matches(receipts, "<RefNumber>R-1</RefNumber>").Count);
+            Assert.Contains("<Memo>Second delivery</Memo>", receipts);
+            Assert.DoesNotContain("<Memo>Flour delivery</Memo>", receipts);
+            Assert.Contains("<RefNumber>R-2</RefNumber>", receipts);
+        }
+
+        [Fact]
+        public void ReceiptsAndBillsLinkToOrdersAddedInTheHostOrImported()
+        {
+            string po7 = Id(Host("<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><RefNumber>PO-7</RefNumber>" +
+                "<PurchaseOrderLineAdd><ItemRef><FullName>Flour</FullName></ItemRef><Quantity>5</Quantity></PurchaseOrderLineAdd></PurchaseOrderAdd></PurchaseOrderAddRq>"));
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.PurchaseOrder, Setting()).SuccessCount);
+            string po77 = Id(Host("<PurchaseOrderQueryRq><RefNumber>PO-77</RefNumber></PurchaseOrderQueryRq>"));
+            Assert.NotEmpty(po77);
+
+            // receipts R-7 and R-77 name the orders in the Purchase Order column of the sample
+            string[] receipt = Sample(EntityType.ItemReceipt);
+            Assert.Equal(2, Import(EntityType.ItemReceipt, Setting(), receipt[0], receipt[1].Replace("R-1,", "R-7,").Replace("Flour delivery,,", ",PO-7,"),
+                receipt[1].Replace("R-1,", "R-77,").Replace("Flour delivery,,", ",PO-77,")).SuccessCount);
+            string receipts = Host("<ItemReceiptQueryRq><RefNumber>R-7</RefNumber></ItemReceiptQueryRq><ItemReceiptQueryRq><RefNumber>R-77</RefNumber></ItemReceiptQueryRq>").Replace("\n", "");
+            Assert.Matches("<RefNumber>R-7</RefNumber>(?:(?!</ItemReceiptRet>).)*<LinkToTxnID>" + po7 + "</LinkToTxnID>", receipts);
+            Assert.Matches("<RefNumber>R-77</RefNumber>(?:(?!</ItemReceiptRet>).)*<LinkToTxnID>" + po77 + "</LinkToTxnID>", receipts);
+
+            string[] bill = Sample(EntityType.Bill), cells = bill[1].Split(',');
+            cells[Array.IndexOf(bill[0].Split(','), "Purchase Order")] = "PO-7";
+            Assert.Equal(1, Import(EntityType.Bill, Setting(), bill[0], string.Join(",", cells)).SuccessCount);
+            Assert.Contains("<LinkToTxnID>" + po7 + "</LinkToTxnID>", Host("<BillQueryRq><RefNumber>B-2001</RefNumber></BillQueryRq>"));
+        }
+
+        [Fact]
+        public void AnAdjustmentAndATransferImportedAgainByRefNoAreUpdatedAndANewRefNoIsAdded()
+        {
+            // IA-1 is updated by its Ref No; IA-2, which the host does not have, is added
+            string[] adjustment = Sample(EntityType.InventoryAdjustment);
+            Assert.Equal(1, Import(EntityType.InventoryAdjustment, Setting(), adjustment).SuccessCount);
+            Assert.Equal(2, Import(EntityType.InventoryAdjustment, Setting(InsertStrategy.APPEND), adjustment[0], adjustment[1].Replace(",Stock count,", ",Recount,"),
+                "IA-2,Inventory Adjustments,01/16/2024,,,,,Spillage,Flour,,,,,-1,,,,,,,,").SuccessCount);
+            string adjustments = Host("<InventoryAdjustmentQueryRq></InventoryAdjustmentQueryRq>");
+            Assert.Equal(2, Count(adjustments, "InventoryAdjustmentRet"));
+            Assert.Contains("<Memo>Recount</Memo>", adjustments);
+            Assert.DoesNotContain("Stock count", adjustments);
+            Assert.Contains("<RefNumber>IA-2</RefNumber>", adjustments);
+
+            // TI-1 goes to the host as a TransferInventory, is exported, and is updated by its Ref No
+            string[] transfer = Sample(EntityType.TransferInventory);
+            Assert.Equal(1, Import(EntityType.TransferInventory, Setting(), transfer).SuccessCount);
+            InventoryTransferEntity exported = (InventoryTransferEntity)Assert.Single(ExportDeleteTests.Export(EntityType.TransferInventory, new TxnFilter(), "MM/dd/yyyy"));
+            Assert.Equal("TI-1", exported.Number);
+            Assert.Equal("Main Store", exported.FromInventorySite);
+            Assert.Equal(1, Import(EntityType.TransferInventory, Setting(InsertStrategy.APPEND), transfer[0], transfer[1].Replace(",Restock shop,", ",Restock cafe,")).SuccessCount);
+            string transfers = Host("<TransferInventoryQueryRq></TransferInventoryQueryRq>");
+            Assert.Equal(1, Count(transfers, "TransferInventoryRet"));
+            Assert.Contains("<Memo>Restock cafe</Memo>", transfers);
         }
 
         [Fact]
@@ -105,17 +189,6 @@ namespace Dalteren.Tests
             string transfers = Host("<TransferQueryRq></TransferQueryRq>");
             Assert.Equal(1, Regex.Matches(transfers, "<TransferRet>").Count);
             Assert.Contains("<Amount>350.00</Amount>", transfers);
-        }
-
-        [Fact]
-        public void ABillLinksToItsPurchaseOrder()
-        {
-            string po = Id(Host("<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><RefNumber>PO-7</RefNumber>" +
-                "<PurchaseOrderLineAdd><ItemRef><FullName>Flour</FullName></ItemRef><Quantity>5</Quantity></PurchaseOrderLineAdd></PurchaseOrderAdd></PurchaseOrderAddRq>"));
-            string[] bill = Sample(EntityType.Bill), cells = bill[1].Split(',');
-            cells[Array.IndexOf(bill[0].Split(','), "Purchase Order")] = "PO-7";
-            Assert.Equal(1, Import(EntityType.Bill, Setting(), bill[0], string.Join(",", cells)).SuccessCount);
-            Assert.Contains("<LinkToTxnID>" + po + "</LinkToTxnID>", Host("<BillQueryRq><RefNumber>B-2001</RefNumber></BillQueryRq>"));
         }
 
         [Fact]

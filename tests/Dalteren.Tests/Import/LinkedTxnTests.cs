@@ -2,15 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
-using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.Parser;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.transactions.UI.WinUI.Properties;
-using ImportService.PRIVERIO;
-using QBService;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -38,9 +31,7 @@ namespace Dalteren.Tests
 
         private static ImportSetting Setting()
         {
-            return new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
-                ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
-                ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
+            return TestAppFolder.Setting();
         }
 
         private string Host(string requests)
@@ -52,7 +43,7 @@ namespace Dalteren.Tests
         private string Sample(EntityType entity, params string[] rows)
         {
             string file = Path.Combine(app.Folder, entity + ".csv");
-            string header = File.ReadAllLines(ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\" + entity + ".csv")[0];
+            string header = File.ReadAllLines(TestAppFolder.SamplePath(entity))[0];
             File.WriteAllLines(file, new[] { header }.Concat(rows));
             return file;
         }
@@ -80,16 +71,7 @@ namespace Dalteren.Tests
             // one deposit of the payment P-5 added in the host and the imported P-6, named in a column mapped to the line's payment (the default mapping has none)
             string file = Sample(EntityType.Deposit, "D-2,Checking,02/15/2024,,,,,,,,,,,,,,,,P-5", "D-2,Checking,02/15/2024,,,,,,,,,,,,,,,,P-6");
             File.WriteAllLines(file, File.ReadAllLines(file).Select((l, i) => i == 0 ? l + ",Payment" : l));
-            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, EntityType.Deposit).First();
-            mapping.Lines.Add(new MappingLine("PaymentTxnID", "Payment") { Selected = true });
-            FileParserRequest request = new FileParserRequest { Path = file };
-            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
-            AutoResetEvent done = new AutoResetEvent(false);
-            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
-            import.SendtoQB(MappingService.getEntityList(Setting(), mapping, file, sheet), true, Setting());
-            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
-            TestAppFolder.WaitForImportCleanUp();
-            Assert.Equal(2, import.SuccessCount); // rows
+            Assert.Equal(2, TestAppFolder.ImportSample(EntityType.Deposit, Setting(), file, new MappingLine("PaymentTxnID", "Payment") { Selected = true }).SuccessCount); // rows
             Assert.Equal(new[] { TxnId(payments, "P-5"), TxnId(payments, "P-6") },
                 Regex.Matches(Host("<DepositQueryRq><IncludeLineItems>true</IncludeLineItems></DepositQueryRq>"), "<PaymentTxnID>([^<]*)</PaymentTxnID>").Cast<Match>().Select(m => m.Groups[1].Value));
         }

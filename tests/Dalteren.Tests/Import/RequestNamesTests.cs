@@ -2,16 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
-using Dalteren.Common;
 using Dalteren.Mapping;
-using Dalteren.Parser;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Manager;
-using Dalteren.transactions.UI.WinUI.Properties;
 using ExportService.Filters;
-using ImportService.PRIVERIO;
-using QBService;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -36,9 +29,7 @@ namespace Dalteren.Tests
 
         private static ImportSetting Setting(InsertStrategy insert = InsertStrategy.DUPLICATE)
         {
-            return new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = insert,
-                ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
-                ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
+            return TestAppFolder.Setting(insert);
         }
 
         private string Host(string requests)
@@ -64,16 +55,7 @@ namespace Dalteren.Tests
             // update if duplicate: a row whose Id names the site and whose name is new renames that site
             string file = Path.Combine(app.Folder, "InventorySite.csv");
             File.WriteAllText(file, "Name,Id\r\nBack Store," + Regex.Match(sites, "<ListID>(.*?)</ListID>").Groups[1].Value + "\r\n");
-            MappingConfig mapping = DefaultMappingManager.GetDefaultMappingWithCustomFields(QBSessionManager.Country, EntityType.InventorySite).First();
-            mapping.Lines.Add(new MappingLine("Id", "Id") { Selected = true });
-            FileParserRequest request = new FileParserRequest { Path = file };
-            FileData sheet = FileParserFactory.GetParser(request).GetSheets(request).First();
-            AutoResetEvent done = new AutoResetEvent(false);
-            ExternalStore.Executor.Import import = new ExternalStore.Executor.Import(new ImportSchedule { MappingConfig = mapping }, done, sheet, file);
-            import.SendtoQB(MappingService.getEntityList(Setting(), mapping, file, sheet), true, Setting());
-            Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the import job did not end");
-            TestAppFolder.WaitForImportCleanUp();
-            Assert.Equal(1, import.SuccessCount);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.InventorySite, Setting(), file, new MappingLine("Id", "Id") { Selected = true }).SuccessCount);
             sites = Host("<InventorySiteQueryRq></InventorySiteQueryRq>");
             Assert.Equal(1, Count(sites, "InventorySiteRet"));
             Assert.Contains("<Name>Back Store</Name>", sites);
@@ -91,7 +73,7 @@ namespace Dalteren.Tests
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Charge, Setting()).SuccessCount);
             Assert.Equal("CH-1", ((StatementChargeEntity)Assert.Single(ExportDeleteTests.Export(EntityType.Charge, new TxnFilter(), "MM/dd/yyyy"))).Number);
             string file = Path.Combine(app.Folder, "Charge.csv");
-            File.WriteAllText(file, File.ReadAllText(ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\Charge.csv").Replace(",2,40.00,80.00,", ",3,40.00,120.00,"));
+            File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.Charge)).Replace(",2,40.00,80.00,", ",3,40.00,120.00,"));
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Charge, Setting(InsertStrategy.APPEND), file).SuccessCount);
             string charges = Host("<ChargeQueryRq></ChargeQueryRq>");
             Assert.Equal(1, Count(charges, "ChargeRet"));
@@ -105,7 +87,7 @@ namespace Dalteren.Tests
             Assert.Contains("<FullName>Cake Box</FullName>", build);
             // update if duplicate: a second import of the assembly modifies it
             file = Path.Combine(app.Folder, "ItemInventoryAssembly.csv");
-            File.WriteAllText(file, File.ReadAllText(ServiceFactory.InstallationPath + @"\" + Resources.SampleTemplatesPath + @"\ItemInventoryAssembly.csv").Replace(",25.00,Boxed cake,", ",30.00,Boxed cake,"));
+            File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.ItemInventoryAssembly)).Replace(",25.00,Boxed cake,", ",30.00,Boxed cake,"));
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.ItemInventoryAssembly, Setting(), file).SuccessCount);
             string assemblies = Host("<ItemInventoryAssemblyQueryRq></ItemInventoryAssemblyQueryRq>");
             Assert.Equal(1, Count(assemblies, "ItemInventoryAssemblyRet"));

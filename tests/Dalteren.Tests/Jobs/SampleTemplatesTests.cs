@@ -42,9 +42,7 @@ namespace Dalteren.Tests
 
             TestAppFolder.Host(companyFile, "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>40.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>" +
                 "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq><AccountAddRq><AccountAdd><Name>Opening Balance Equity</Name><AccountType>Equity</AccountType></AccountAdd></AccountAddRq>");
-            ImportSetting setting = new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
-                ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
-                ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
+            ImportSetting setting = TestAppFolder.Setting();
             foreach (EntityType entity in new[] { EntityType.Customer, EntityType.Invoice, EntityType.ReceivePayment, EntityType.JournalEntry, EntityType.TrialBalance })
             {
                 // ImportViewModel: the file's first sheet mapped with the entity's default mapping, then the import job
