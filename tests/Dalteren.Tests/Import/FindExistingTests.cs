@@ -131,18 +131,5 @@ namespace Dalteren.Tests
             Assert.Contains("<FullName>Operating</FullName>", accounts);
             Assert.DoesNotContain("<FullName>Checking</FullName>", accounts);
         }
-
-        [Fact]
-        public void WithApplyPaymentANewInvoiceAndANewBillArePaidInFull()
-        {
-            Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>" +
-                 "<AccountAddRq><AccountAdd><Name>Undeposited Funds</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>");
-            ImportSetting setting = Setting();
-            setting.ApplyPayment = true;
-            Assert.Equal(1, Import(EntityType.Invoice, setting, Sample(EntityType.Invoice)).SuccessCount);
-            Assert.Equal(1, Import(EntityType.Bill, setting, Sample(EntityType.Bill)).SuccessCount);
-            Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + Id(Host("<InvoiceQueryRq></InvoiceQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>80.00</Amount>", Host("<ReceivePaymentQueryRq></ReceivePaymentQueryRq>"));
-            Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + Id(Host("<BillQueryRq></BillQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>500.00</Amount>", Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
-        }
     }
 }

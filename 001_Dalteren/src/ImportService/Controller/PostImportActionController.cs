@@ -75,17 +75,11 @@ namespace ImportService.Controller
         {
             LOG.Info("Started parsing response for thread {0}", messageId);
 
-            // All double quotes are removed before parsing, so attribute values are handled
-            // without quotes.
-            responseXML = responseXML.Replace("\"", "");
-
             try
             {
                 var auxiliaryDoc = XDocument.Parse(responseXML);
 
-                // The descendant name includes the "xmlns:" prefix text and must match the
-                // response element exactly.
-                foreach (XElement element in auxiliaryDoc.Descendants("xmlns:QBXMLMsgsRs").Nodes())
+                foreach (XElement element in auxiliaryDoc.Descendants(Constant.RESPONSE_NODE_NAME).Nodes())
                 {
                     var status = element.Attribute(XName.Get("statusCode")).Value;
                     var requestId = element.Attribute(XName.Get("requestID")).Value;
@@ -101,10 +95,10 @@ namespace ImportService.Controller
                     {
                         responseStatus = new ResponseStatus();
                     }
-                    bool isCustomElement = currentEntityType == "CustomFieldAddRs" || currentEntityType == "CustomFieldModRs";
+                    bool isCustomElement = currentEntityType == "DataExtAddRs" || currentEntityType == "DataExtModRs";
 
-                    // A successful non-custom-field response must contain a TxnID, which is
-                    // recorded as linked-transaction execution data.
+                    // A successful payment response carries the payment's TxnID, which is recorded
+                    // as linked-transaction execution data; a custom-field response has none.
                     if (status == "0" && !isCustomElement)
                     {
                         LOG.Debug("Thread {0} got success for {1}", messageId, requestId);
