@@ -1,10 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Dalteren.Common;
 using Dalteren.PRIVERIO;
-using Dalteren.transactions.UI.WinUI.Properties;
 using ImportService;
 using ImportService.PRIVERIO;
 using Xunit;
@@ -29,12 +27,6 @@ namespace Dalteren.Tests
             app.Dispose();
         }
 
-        private static ImportSetting Setting()
-        {
-            return new ImportSetting { DateFormat = "MM/dd/yyyy", ApplyTxnNoFromFile = true, FindTxnStrategy = FindTxnStrategy.BY_REF_NO, InsertStrategy = InsertStrategy.DUPLICATE,
-                ItemLookUpStrategy = LookUpStrategy.FULL_NAME, CustomerLookUpStrategy = LookUpStrategy.FULL_NAME, DefaultItemSettings = new ItemSettings { DefaultItemType = ItemType.NONE },
-                ValidationMode = ValidationMode.ContinueOnError, AutoCreatedColumnsSize = 20 };
-        }
 
         private string Host(string requests)
         {
@@ -60,7 +52,7 @@ namespace Dalteren.Tests
             Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>" +
                  "<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Accounts Payable</Name><AccountType>AccountsPayable</AccountType></AccountAdd></AccountAddRq>" +
                  "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq><AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>");
-            ImportSetting setting = Setting();
+            ImportSetting setting = TestAppFolder.Setting();
             setting.ApplyPayment = true;
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Invoice, setting).SuccessCount);
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Bill, setting).SuccessCount);
