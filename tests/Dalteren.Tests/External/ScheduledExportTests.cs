@@ -50,9 +50,12 @@ namespace Dalteren.Tests
             {
                 ExternalStoreSettingsManager.SaveSFTPSetting(new SFTPSetting { Host = "127.0.0.1", Port = server.Port.ToString(), Username = Environment.UserName, PrivateKeyFilePath = key });
                 string remote = Path.Combine(Work, "sftp", "exports");
+                ExportSchedule schedule = Schedule("SFTP", remote);
 
-                Export(Schedule("SFTP", remote));
+                Export(schedule);
 
+                Log log = ExportScheduleManager.Instance.Get(schedule.ReportName).Logs.Last();
+                Assert.True(log.Status == ExportStatus.Exported, log.Notes);
                 AssertCustomers(File.ReadAllText(Directory.GetFiles(remote, "Customer_*.csv").Single()));
             }
         }
