@@ -144,6 +144,18 @@ namespace Dalteren.Tests
             return import;
         }
 
+        /// <summary>How many records <paramref name="element"/> the host's answer holds.</summary>
+        public static int Count(string xml, string element)
+        {
+            return System.Text.RegularExpressions.Regex.Matches(xml, "<" + element + ">").Count;
+        }
+
+        /// <summary>The first <paramref name="tag"/> of the host's answer.</summary>
+        public static string Id(string answer, string tag = "TxnID")
+        {
+            return System.Text.RegularExpressions.Regex.Match(answer, "<" + tag + ">([^<]+)<").Groups[1].Value;
+        }
+
         /// <summary>Sends requests straight to the host stand-in's company file and returns its answer.</summary>
         public static string Host(string companyFile, string requests)
         {

@@ -59,16 +59,6 @@ namespace Dalteren.Tests
             return lines[0].StartsWith("Id,") ? TestAppFolder.ImportSample(entity, setting, file, new MappingLine("Id", "Id") { Selected = true }) : TestAppFolder.ImportSample(entity, setting, file);
         }
 
-        private static string Id(string answer, string tag = "TxnID")
-        {
-            return Regex.Match(answer, "<" + tag + ">([^<]+)<").Groups[1].Value;
-        }
-
-        private static int Count(string xml, string element)
-        {
-            return Regex.Matches(xml, "<" + element + ">").Count;
-        }
-
         [Fact]
         public void ASecondPaymentImportUpdatesP1AndAddsP2()
         {
@@ -94,7 +84,7 @@ namespace Dalteren.Tests
 
             Assert.Equal(1, Import(EntityType.PurchaseOrder, Setting(InsertStrategy.APPEND), order[0], order[1].Replace("Flour for February", "Flour for March")).SuccessCount);
             string orders = Host("<PurchaseOrderQueryRq></PurchaseOrderQueryRq>");
-            Assert.Equal(1, Count(orders, "PurchaseOrderRet"));
+            Assert.Equal(1, TestAppFolder.Count(orders, "PurchaseOrderRet"));
             Assert.Contains("<Memo>Flour for March</Memo>", orders);
         }
 
@@ -107,7 +97,7 @@ namespace Dalteren.Tests
                 receipt[1].Replace("R-1,", "R-2,").Replace("Flour delivery,", "New delivery,")).SuccessCount);
 
             string receipts = Host("<ItemReceiptQueryRq></ItemReceiptQueryRq>");
-            Assert.Equal(2, Count(receipts, "ItemReceiptRet"));
+            Assert.Equal(2, TestAppFolder.Count(receipts, "ItemReceiptRet"));
             Assert.Equal(1, Regex.Matches(receipts, "<RefNumber>R-1</RefNumber>").Count);
             Assert.Contains("<Memo>Second delivery</Memo>", receipts);
             Assert.DoesNotContain("<Memo>Flour delivery</Memo>", receipts);
@@ -117,10 +107,10 @@ namespace Dalteren.Tests
         [Fact]
         public void ReceiptsAndBillsLinkToOrdersAddedInTheHostOrImported()
         {
-            string po7 = Id(Host("<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><RefNumber>PO-7</RefNumber>" +
+            string po7 = TestAppFolder.Id(Host("<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><RefNumber>PO-7</RefNumber>" +
                 "<PurchaseOrderLineAdd><ItemRef><FullName>Flour</FullName></ItemRef><Quantity>5</Quantity></PurchaseOrderLineAdd></PurchaseOrderAdd></PurchaseOrderAddRq>"));
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.PurchaseOrder, Setting()).SuccessCount);
-            string po77 = Id(Host("<PurchaseOrderQueryRq><RefNumber>PO-77</RefNumber></PurchaseOrderQueryRq>"));
+            string po77 = TestAppFolder.Id(Host("<PurchaseOrderQueryRq><RefNumber>PO-77</RefNumber></PurchaseOrderQueryRq>"));
             Assert.NotEmpty(po77);
 
             // receipts name the orders in the Purchase Order column of the sample
@@ -146,7 +136,7 @@ namespace Dalteren.Tests
             Assert.Equal(2, Import(EntityType.InventoryAdjustment, Setting(InsertStrategy.APPEND), adjustment[0], adjustment[1].Replace(",Stock count,", ",Recount,"),
                 "IA-2,Inventory Adjustments,01/16/2024,,,,,Spillage,Flour,,,,,-1,,,,,,,,").SuccessCount);
             string adjustments = Host("<InventoryAdjustmentQueryRq></InventoryAdjustmentQueryRq>");
-            Assert.Equal(2, Count(adjustments, "InventoryAdjustmentRet"));
+            Assert.Equal(2, TestAppFolder.Count(adjustments, "InventoryAdjustmentRet"));
             Assert.Contains("<Memo>Recount</Memo>", adjustments);
             Assert.DoesNotContain("Stock count", adjustments);
             Assert.Contains("<RefNumber>IA-2</RefNumber>", adjustments);
@@ -159,7 +149,7 @@ namespace Dalteren.Tests
             Assert.Equal("Main Store", exported.FromInventorySite);
             Assert.Equal(1, Import(EntityType.TransferInventory, Setting(InsertStrategy.APPEND), transfer[0], transfer[1].Replace(",Restock shop,", ",Restock cafe,")).SuccessCount);
             string transfers = Host("<TransferInventoryQueryRq></TransferInventoryQueryRq>");
-            Assert.Equal(1, Count(transfers, "TransferInventoryRet"));
+            Assert.Equal(1, TestAppFolder.Count(transfers, "TransferInventoryRet"));
             Assert.Contains("<Memo>Restock cafe</Memo>", transfers);
         }
 
@@ -176,7 +166,7 @@ namespace Dalteren.Tests
             Assert.Matches("<RefNumber>VC-1</RefNumber>\\s*<Memo>Torn bags</Memo>", credits);
 
             // override by Txn Id: a row whose Id names VC-2, and one whose Id names the transfer T-1
-            string vc2 = Id(Host("<VendorCreditQueryRq><RefNumber>VC-2</RefNumber></VendorCreditQueryRq>"));
+            string vc2 = TestAppFolder.Id(Host("<VendorCreditQueryRq><RefNumber>VC-2</RefNumber></VendorCreditQueryRq>"));
             Assert.Equal(1, Import(EntityType.VendorCredit, Setting(InsertStrategy.OVERRIDE, FindTxnStrategy.TXN_ID), "Id," + credit[0], vc2 + "," + credit[1].Replace("Damaged bags", "Wet bags")).SuccessCount);
             credits = Host("<VendorCreditQueryRq></VendorCreditQueryRq>");
             Assert.Equal(2, Regex.Matches(credits, "<VendorCreditRet>").Count);
@@ -184,7 +174,7 @@ namespace Dalteren.Tests
 
             string[] transfer = Sample(EntityType.Transfer);
             Assert.Equal(1, Import(EntityType.Transfer, Setting(), transfer).SuccessCount);
-            string t1 = Id(Host("<TransferQueryRq></TransferQueryRq>"));
+            string t1 = TestAppFolder.Id(Host("<TransferQueryRq></TransferQueryRq>"));
             Assert.Equal(1, Import(EntityType.Transfer, Setting(InsertStrategy.OVERRIDE, FindTxnStrategy.TXN_ID), "Id," + transfer[0], t1 + "," + transfer[1].Replace(",300.00,", ",350.00,")).SuccessCount);
             string transfers = Host("<TransferQueryRq></TransferQueryRq>");
             Assert.Equal(1, Regex.Matches(transfers, "<TransferRet>").Count);
@@ -199,7 +189,7 @@ namespace Dalteren.Tests
             Assert.Equal(1, Import(EntityType.Account, Setting(), account).SuccessCount);
             string checking = Host("<AccountQueryRq><FullName>Checking</FullName></AccountQueryRq>");
             Assert.Contains("<AccountNumber>1010</AccountNumber>", checking);
-            Assert.Equal(1, Import(EntityType.Account, Setting(), "Id," + account[0], Id(checking, "ListID") + "," + account[1].Replace("Checking,", "Operating,")).SuccessCount);
+            Assert.Equal(1, Import(EntityType.Account, Setting(), "Id," + account[0], TestAppFolder.Id(checking, "ListID") + "," + account[1].Replace("Checking,", "Operating,")).SuccessCount);
             string accounts = Host("<AccountQueryRq></AccountQueryRq>");
             Assert.Contains("<FullName>Operating</FullName>", accounts);
             Assert.DoesNotContain("<FullName>Checking</FullName>", accounts);

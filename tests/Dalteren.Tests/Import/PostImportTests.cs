@@ -27,15 +27,9 @@ namespace Dalteren.Tests
             app.Dispose();
         }
 
-
         private string Host(string requests)
         {
             return TestAppFolder.Host(companyFile, requests);
-        }
-
-        private static string Id(string answer, string tag = "TxnID")
-        {
-            return Regex.Match(answer, "<" + tag + ">([^<]+)<").Groups[1].Value;
         }
 
         /// <summary>The end-of-job step of each job listed in the history has written its metadata.</summary>
@@ -56,8 +50,8 @@ namespace Dalteren.Tests
             setting.ApplyPayment = true;
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Invoice, setting).SuccessCount);
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Bill, setting).SuccessCount);
-            Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + Id(Host("<InvoiceQueryRq></InvoiceQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>80.00</Amount>", Host("<ReceivePaymentQueryRq></ReceivePaymentQueryRq>"));
-            Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + Id(Host("<BillQueryRq></BillQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>500.00</Amount>", Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
+            Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + TestAppFolder.Id(Host("<InvoiceQueryRq></InvoiceQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>80.00</Amount>", Host("<ReceivePaymentQueryRq></ReceivePaymentQueryRq>"));
+            Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + TestAppFolder.Id(Host("<BillQueryRq></BillQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>500.00</Amount>", Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
             Ended(2);
         }
     }

@@ -37,11 +37,6 @@ namespace Dalteren.Tests
             return TestAppFolder.Host(companyFile, requests);
         }
 
-        private static int Count(string xml, string element)
-        {
-            return Regex.Matches(xml, "<" + element + ">").Count;
-        }
-
         [Fact]
         public void TheInventorySiteSampleAddsANewSiteOnceAndASecondImportFindsItByNameAndThenByItsId()
         {
@@ -49,7 +44,7 @@ namespace Dalteren.Tests
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.InventorySite, Setting()).SuccessCount);
 
             string sites = Host("<InventorySiteQueryRq></InventorySiteQueryRq>");
-            Assert.Equal(1, Count(sites, "InventorySiteRet"));
+            Assert.Equal(1, TestAppFolder.Count(sites, "InventorySiteRet"));
             Assert.Contains("<Name>Main Store</Name>", sites);
 
             // update if duplicate: a row whose Id names the site and whose name is new renames that site
@@ -57,7 +52,7 @@ namespace Dalteren.Tests
             File.WriteAllText(file, "Name,Id\r\nBack Store," + Regex.Match(sites, "<ListID>(.*?)</ListID>").Groups[1].Value + "\r\n");
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.InventorySite, Setting(), file, new MappingLine("Id", "Id") { Selected = true }).SuccessCount);
             sites = Host("<InventorySiteQueryRq></InventorySiteQueryRq>");
-            Assert.Equal(1, Count(sites, "InventorySiteRet"));
+            Assert.Equal(1, TestAppFolder.Count(sites, "InventorySiteRet"));
             Assert.Contains("<Name>Back Store</Name>", sites);
         }
 
@@ -76,21 +71,21 @@ namespace Dalteren.Tests
             File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.Charge)).Replace(",2,40.00,80.00,", ",3,40.00,120.00,"));
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.Charge, Setting(InsertStrategy.APPEND), file).SuccessCount);
             string charges = Host("<ChargeQueryRq></ChargeQueryRq>");
-            Assert.Equal(1, Count(charges, "ChargeRet"));
+            Assert.Equal(1, TestAppFolder.Count(charges, "ChargeRet"));
             Assert.Contains("<Quantity>3</Quantity>", charges);
 
             // the BuildAssembly sample builds the assembly that the ItemInventoryAssembly sample added
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.ItemInventoryAssembly, Setting()).SuccessCount);
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.BuildAssembly, Setting()).SuccessCount);
             string build = Host("<BuildAssemblyQueryRq></BuildAssemblyQueryRq>");
-            Assert.Equal(1, Count(build, "BuildAssemblyRet"));
+            Assert.Equal(1, TestAppFolder.Count(build, "BuildAssemblyRet"));
             Assert.Contains("<FullName>Cake Box</FullName>", build);
             // update if duplicate: a second import of the assembly modifies it
             file = Path.Combine(app.Folder, "ItemInventoryAssembly.csv");
             File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.ItemInventoryAssembly)).Replace(",25.00,Boxed cake,", ",30.00,Boxed cake,"));
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.ItemInventoryAssembly, Setting(), file).SuccessCount);
             string assemblies = Host("<ItemInventoryAssemblyQueryRq></ItemInventoryAssemblyQueryRq>");
-            Assert.Equal(1, Count(assemblies, "ItemInventoryAssemblyRet"));
+            Assert.Equal(1, TestAppFolder.Count(assemblies, "ItemInventoryAssemblyRet"));
             Assert.Contains("<SalesPrice>30.00</SalesPrice>", assemblies);
 
             // a vehicle mileage record is exported
