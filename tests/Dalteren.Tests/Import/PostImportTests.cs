@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Dalteren.Common;
@@ -53,6 +54,25 @@ namespace Dalteren.Tests
             Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + TestAppFolder.Id(Host("<InvoiceQueryRq></InvoiceQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>80.00</Amount>", Host("<ReceivePaymentQueryRq></ReceivePaymentQueryRq>"));
             Assert.Matches("<AppliedToTxnRet>\\s*<TxnID>" + TestAppFolder.Id(Host("<BillQueryRq></BillQueryRq>")) + "</TxnID>(?:(?!</AppliedToTxnRet>)[\\s\\S])*<Amount>500.00</Amount>", Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
             Ended(2);
+        }
+
+        [Fact]
+        public void CustomFieldValuesOfImportedCustomersAndInvoicesReachTheHostAndTheExport()
+        {
+            Host("<DataExtDefAddRq><DataExtDefAdd><OwnerID>0</OwnerID><DataExtName>Region</DataExtName><DataExtType>STR255TYPE</DataExtType><AssignToObject>Customer</AssignToObject></DataExtDefAdd></DataExtDefAddRq>" +
+                 "<DataExtDefAddRq><DataExtDefAdd><OwnerID>0</OwnerID><DataExtName>Project</DataExtName><DataExtType>STR255TYPE</DataExtType><AssignToObject>Invoice</AssignToObject></DataExtDefAdd></DataExtDefAddRq>" +
+                 "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>");
+            ImportSetting setting = TestAppFolder.Setting();
+            setting.EnableCustomFields = true;
+            string customers = Path.Combine(app.Folder, "customers.csv"), invoices = Path.Combine(app.Folder, "invoices.csv");
+            File.WriteAllText(customers, "Customer Name,Region,Colour\nOak Bakery,North,Red\nElm Cafe,South,\nPine Deli,,Blue\n");
+            File.WriteAllText(invoices, "Invoice No,Customer,Date,Item,Qty,Rate,Project\nINV-1,Oak Bakery,01/15/2024,Baking,1,10.00,Apollo\nINV-2,Elm Cafe,01/16/2024,Baking,1,20.00,Gemini\n");
+            Assert.Equal(3, TestAppFolder.ImportSample(EntityType.Customer, setting, customers).SuccessCount);
+            Assert.Equal(2, TestAppFolder.ImportSample(EntityType.Invoice, setting, invoices).SuccessCount);
+            string values = string.Join("|", Regex.Matches(Host("<CustomerQueryRq></CustomerQueryRq><InvoiceQueryRq></InvoiceQueryRq>"), "<(?:Name|RefNumber)>([^<]*)</(?:Name|RefNumber)>|<DataExtName>([^<]*)</DataExtName>\\s*<DataExtType>[^<]*</DataExtType>\\s*<DataExtValue>([^<]*)<")
+                .Cast<Match>().Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value + "=" + m.Groups[3].Value));
+            Assert.Equal("Oak Bakery|Region=North|Elm Cafe|Region=South|Pine Deli|INV-1|Project=Apollo|INV-2|Project=Gemini", values);
+            Assert.Equal(new[] { "North", "South", null }, ExportDeleteTests.Export(EntityType.Customer, new ExportService.Filters.ListFilter()).Select(c => ((Dalteren.Mapping.CustomerEntity)c).CustomFields?.FieldValue1));
         }
     }
 }

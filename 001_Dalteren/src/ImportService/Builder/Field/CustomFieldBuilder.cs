@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Dalteren.PRIVERIO;
 using Dalteren.Common;
@@ -16,9 +17,10 @@ namespace ImportService.Builder.Field
         private readonly static JobLogger LOG = JobLogger.getLogger(typeof(FieldAccountBuilder));
 
         /// <summary>
-        /// Pairs are matched by name; a value is kept only when a defined field has that exact,
-        /// case-sensitive name and is assigned to the job's entity type. Any exception is logged
-        /// and null is returned.
+        /// Pairs are matched by name; a pair with no name column takes the name of the defined field
+        /// at its position, as the default mapping fills FieldValueN in the order of the defined
+        /// fields. A value is kept only when a defined field has that exact, case-sensitive name and
+        /// is assigned to the job's entity type. Any exception is logged and null is returned.
         /// </summary>
         internal static List<CustomField> GetField(ImportJob job, CustomFieldsEntity customFieldEntity, string requestId)
         {
@@ -34,7 +36,7 @@ namespace ImportService.Builder.Field
                     for (int i = 0; i < 30; i++)
                     {
                         string value = FetchValue(i, customFieldEntity);
-                        string name = FetchName(i, customFieldEntity);
+                        string name = FetchName(i, customFieldEntity) ?? customFieldDefined.ElementAtOrDefault(i)?.Name;
 
 
                         if (customFieldDefined != null)
@@ -87,7 +89,7 @@ namespace ImportService.Builder.Field
                     for (int i = 0; i < 30; i++)
                     {
                         string value = FetchValue(i, customFieldEntity);
-                        string name = FetchName(i, customFieldEntity);
+                        string name = FetchName(i, customFieldEntity) ?? customFieldDefined.ElementAtOrDefault(i)?.Name;
 
 
                         if (customFieldDefined != null)
@@ -121,8 +123,8 @@ namespace ImportService.Builder.Field
         }
 
         /// <summary>
-        /// Line-level variant: matches by name only, with no check of the assigned record type and
-        /// no request id on the results.
+        /// Line-level variant: matches by name (or position) only, with no check of the assigned
+        /// record type and no request id on the results.
         /// </summary>
         internal static List<CustomField> GetLineCustomField(ImportJob job, CustomFieldsEntity customFieldEntity)
         {
@@ -136,7 +138,7 @@ namespace ImportService.Builder.Field
                     for (int i = 0; i < 30; i++)
                     {
                         string value = FetchValue(i, customFieldEntity);
-                        string name = FetchName(i, customFieldEntity);
+                        string name = FetchName(i, customFieldEntity) ?? customFieldDefined.ElementAtOrDefault(i)?.Name;
 
 
                         if (customFieldDefined != null)

@@ -34,11 +34,11 @@ namespace ImportService.Transformer.List
             AppendStringWoCheck(xmlDoc, CustomFieldMod, Constant.STR.DataExtOwnerID, Constant.STR.DataExtOwnerIDValue, 1, job);
             AppendString(xmlDoc, CustomFieldMod, Constant.STR.DataExtName, customField.Name, 31, 1, job);
 
-            // List entities identify the target by list type and ID; transactions use the
-            // transaction type plus a line ID instead.
-            if (EntityMetaData.GetEntityType(job.JobContext.Entity) == Constant.STR.ListEntityType)
+            // List entities identify the target by list type and ListObjRef; transactions use the
+            // transaction type plus the TxnID instead.
+            if (EntityMetaData.EntityUniqueIdentifier(job.JobContext.Entity) != "TxnID")
             {
-                AppendStringWoCheck(xmlDoc, CustomFieldMod, Constant.STR.OwnerID, job.JobContext.Entity.ToString(), 1, job);
+                AppendStringWoCheck(xmlDoc, CustomFieldMod, Constant.STR.ListDataExtType, EntityMetaData.CustomFieldType(job.JobContext.Entity), 1, job);
                 // With no linked entity ID, the target is addressed through an ownerID attribute
                 // formed by prefixing the macro ID with the zero-GUID prefix.
                 if (string.IsNullOrEmpty(customField.LinkedEntityID))
@@ -50,7 +50,7 @@ namespace ImportService.Transformer.List
                 }
                 else
                 {
-                    AppendStringWoCheck(xmlDoc, CustomFieldMod, Constant.STR.ListDataExtType, customField.LinkedEntityID, 1, job);
+                    CustomFieldMod.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElementAndAppend(xmlDoc, "ListObjRef", Constant.STR.ListID, customField.LinkedEntityID));
                 }
 
             }
@@ -58,9 +58,7 @@ namespace ImportService.Transformer.List
             {
                 string name = EntityMetaData.CustomFieldType(job.JobContext.Entity);
                 AppendStringWoCheck(xmlDoc, CustomFieldMod, Constant.STR.TxnDataExtType, name, 1, job);
-                // The linked entity ID is written as the ListID of the transaction line, whether
-                // or not it is empty.
-                CustomFieldMod.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElementAndAppend(xmlDoc, Constant.STR.TxnLineDataExt, Constant.STR.ListID, customField.LinkedEntityID));
+                AppendStringWoCheck(xmlDoc, CustomFieldMod, "TxnID", customField.LinkedEntityID, 1, job);
             }
 
             // Values longer than 100 characters are handled by the length check in AppendString.
