@@ -167,8 +167,8 @@ namespace Dalteren.Tests
             ExternalStore.Executor.Import import = Run("statement.csv", "Date,Bank,Payee,Debit,Credit,Account\n01/05/2024,Checking,Mill Co,45.10,,Rent\n01/06/2024,Checking,Oak Bakery,,60,Rent\n01/08/2024,Checking,Mill Co,5,,\n",
                 Mapping(EntityType.BankStatement, "TxnDate", "Date", "BankAccount", "Bank", "Payee", "Payee", "Debit", "Debit", "Credit", "Credit", "Account", "Account"), Setting());
             Assert.Equal(2, import.SuccessCount);
-            // the row without an expense account shows the text of its error
-            Assert.NotEmpty(import.AllFileData.Single(r => r.Error).ErrorMessage.Message);
+            // the row without an expense account shows the builder's own message for it
+            Assert.Equal("Expense account is missing.", import.AllFileData.Single(r => r.Error).ErrorMessage.Message);
 
             string check = Host("<CheckQueryRq></CheckQueryRq>");
             Assert.Contains("<FullName>Mill Co</FullName>", check);

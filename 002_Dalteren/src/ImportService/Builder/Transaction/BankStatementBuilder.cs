@@ -101,7 +101,7 @@ namespace ImportService.Builder.Transaction
             if (expenseAccountLines != null && expenseAccountLines.Count > 0)
                 qbEntity.ExpenseAccountLine = expenseAccountLines[0];
             else
-                context.CreateAndAddError("Error_Expense_account_is_missing", ErrorConstants.errors["Error_Expense_account_is_missing"]);
+                context.CreateAndAddError("Error_Expense_account_is_missing", ErrorConstants.errors["Error_Expense_account_is_missing"], null, true);
 
             qbEntity.Currency = FieldCurrencyBuilder.GetField(job, context.Init(bankStatementEntity.Currency, null, "", false));
             // An exchange rate on the row overrides the rate of the resolved currency.
