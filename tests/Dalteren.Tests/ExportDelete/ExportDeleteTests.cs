@@ -16,6 +16,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Dalteren.Tests
@@ -214,6 +215,23 @@ namespace Dalteren.Tests
             Assert.Equal(2, lines.Length);
             Assert.StartsWith("CHK-1,Mill Co,,01/05/2024,", lines[1]);
             Assert.EndsWith(",VC-1,-50.00", lines[1]);
+        }
+
+        [Fact]
+        public void ExportsTimeEntriesWhoseDurationHasNoMinutesOrNoHours()
+        {
+            string[] durations = { "PT1H", "PT1H30M", "PT45M" };
+            TestAppFolder.Host(QBSessionManager.ConnectedCompanyFile(), string.Concat(durations.Select((d, i) => "<TimeTrackingAddRq><TimeTrackingAdd><TxnDate>2024-01-0" + (5 + i) +
+                "</TxnDate><EntityRef><FullName>Oak Bakery</FullName></EntityRef><Duration>" + d + "</Duration></TimeTrackingAdd></TimeTrackingAddRq>")));
+            // the stand-in stores PTnHnMnS, as the host answers; the records get the short ISO forms in the file
+            XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
+            List<XElement> times = file.Descendants("TimeTrackingRet").ToList();
+            for (int i = 0; i < durations.Length; i++)
+                times[i].SetElementValue("Duration", durations[i]);
+            file.Save(QBSessionManager.ConnectedCompanyFile());
+
+            var rows = Export(EntityType.TimeTracking, January()).Cast<TimeTrackingEntity>();
+            Assert.Equal(new[] { "01h 00m", "01h 30m", "00h 45m" }, rows.OrderBy(t => t.TxnDate).Select(t => t.Duration));
         }
 
         [Fact]

@@ -2082,11 +2082,11 @@ namespace ExportService.Mapper
                     ItemService = time.ItemService?.FullName,
                 };
 
-                // The duration is expected in the form "PT<hours>H<minutes>M". For example
-                // "PT2H5M" splits into ["2","5"] and is shown as "02h 05m". Both the hours part
-                // and the minutes part must be present and numeric: "PT2H" leaves a single element
-                // and indexing array[1] throws. The same happens when Duration is null.
-                string[] array = time.Duration.Split(new string[] { "PT", "H", "M" }, StringSplitOptions.RemoveEmptyEntries);
+                // The duration is an ISO 8601 duration such as "PT2H5M", "PT2H" or "PT45M"; it is
+                // read into hours and minutes, so "PT2H5M" gives ["2","5"] and is shown as "02h 05m".
+                // A null Duration still throws.
+                TimeSpan span = System.Xml.XmlConvert.ToTimeSpan(time.Duration);
+                string[] array = { ((int)span.TotalHours).ToString(), span.Minutes.ToString() };
                 baseEntity.Duration = string.Format("{0:00}h {1:00}m", int.Parse(array[0]), int.Parse(array[1]));
                 baseEntity.Hours = array[0];
                 baseEntity.Minutes = array[1];
