@@ -65,5 +65,19 @@ namespace Dalteren.Tests
             var times = ExportDeleteTests.Export(EntityType.TimeTracking, new TxnFilter { TxnDateRangeFilter = new DateRangeFilter(new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)) }).Cast<TimeTrackingEntity>();
             Assert.Equal(new[] { "Ann Lee 01h 00m", "Ann Lee 03h 00m" }, times.Select(t => t.Entity + " " + t.Duration).OrderBy(t => t));
         }
+
+        [Fact]
+        public void ATimeEntryLandsOnTheExistingTwoWordEmployeeNotOnTheCustomerJobOfThatName()
+        {
+            string employee = TestAppFolder.Id(TestAppFolder.Host(companyFile, "<EmployeeAddRq><EmployeeAdd><FirstName>Jane</FirstName><LastName>Doe</LastName></EmployeeAdd></EmployeeAddRq>"), "ListID");
+            TestAppFolder.Host(companyFile, "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>"
+                + "<CustomerAddRq><CustomerAdd><Name>Jane Doe</Name><ParentRef><FullName>Oak Bakery</FullName></ParentRef></CustomerAdd></CustomerAddRq>");
+            string file = Path.Combine(app.Folder, "jane.csv");
+            File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.TimeTracking)).Replace("Ann Lee,,Oak Bakery", "Jane Doe,,Oak Bakery:Jane Doe"));
+            Import(EntityType.TimeTracking, file);
+
+            Assert.Equal(1, TestAppFolder.Count(TestAppFolder.Host(companyFile, "<EntityQueryRq/>"), "EmployeeRet"));
+            Assert.Matches(@"<EntityRef>\s*<ListID>" + employee + "</ListID>", TestAppFolder.Host(companyFile, "<TimeTrackingQueryRq/>"));
+        }
     }
 }

@@ -133,14 +133,9 @@ namespace ImportService.Controller
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Entity).Distinct().ToList();
-            // Entity refs are stored under TimeTracking so they do not share a key with the
-            // queried types.
-            allRefNames.Add(EntityType.TimeTracking, vcTxnRelateAccounts);
-
-            List<string> vcVendors = vchFrtData.Select(item => item.Customer).Distinct().ToList();
-            // Customer refs are always stored under Entity, separately from the Customer key
-            // below, which is filled only for disabled or exact-name lookup.
+            List<string> vcVendors = vchFrtData.Select(item => item.Entity).Distinct().ToList();
+            // The employee, vendor or other name whose time it is is looked up under Entity, as
+            // any name; a time entry has no number to be found by.
             allRefNames.Add(EntityType.Entity, vcVendors);
 
             // customer
