@@ -74,6 +74,11 @@ namespace Dalteren.Tests
             Assert.Equal(1, TestAppFolder.Count(charges, "ChargeRet"));
             Assert.Contains("<Quantity>3</Quantity>", charges);
 
+            // before the assembly exists, the BuildAssembly sample's row fails with its own message and nothing is built
+            ExternalStore.Executor.Import missing = TestAppFolder.ImportSample(EntityType.BuildAssembly, Setting());
+            Assert.Equal("Item 'Cake Box' not found.", missing.AllFileData.Single(r => r.Error).ErrorMessage.Message);
+            Assert.Equal(0, TestAppFolder.Count(Host("<BuildAssemblyQueryRq></BuildAssemblyQueryRq>"), "BuildAssemblyRet"));
+
             // the BuildAssembly sample builds the assembly that the ItemInventoryAssembly sample added
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.ItemInventoryAssembly, Setting()).SuccessCount);
             Assert.Equal(1, TestAppFolder.ImportSample(EntityType.BuildAssembly, Setting()).SuccessCount);

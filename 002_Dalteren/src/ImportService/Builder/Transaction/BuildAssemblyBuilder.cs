@@ -66,7 +66,7 @@ public static QBEntity GetQBEntity(ImportJob job, String messageId, List<PRIVERI
             BuilderContext builderContext = new BuilderContext {
                 ImportType = importType
             };
-            buildAssembly.ItemInventoryAssembly = FieldItemBuilder.GetExistingField(job, builderContext.Init(buildAssemblyEntity.ItemInventoryAssembly, null, QBConstants.QBC_INVENTASSEMBLYITEMADD_SHORTNAME));
+            buildAssembly.ItemInventoryAssembly = FieldItemBuilder.GetExistingField(job, builderContext.Init(buildAssemblyEntity.ItemInventoryAssembly, null, QBConstants.QBC_INVENTASSEMBLYITEMADD_SHORTNAME, true));
             buildAssembly.InventorySite = FieldInventorySiteBuilder.GetField(job, builderContext.Init( buildAssemblyEntity.InventorySite));
             // The site name is passed as well, since a location is resolved within its site.
             buildAssembly.InventorySiteLocation = FieldInventorySiteLocationBuilder.GetField(job, builderContext.Init(buildAssemblyEntity.InventorySiteLocation), buildAssemblyEntity.InventorySite);
