@@ -96,14 +96,18 @@ namespace Dalteren.Tests
         {
             Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Visa</Name><AccountType>CreditCard</AccountType></AccountAdd></AccountAddRq>" +
                  "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>");
-            History history = ImportFromHistory("Date,Card,Payee,Amount,Expense\n01/05/2024,Visa,Mill Co,420.00,Rent\n01/06/2024,Visa,Mill Co,-50.00,Rent\n", Mapping(EntityType.CreditCardStatement,
+            History history = ImportFromHistory("Date,Card,Payee,Amount,Expense\n01/05/2024,Visa,Mill Co,420.00,Rent\n01/06/2024,Visa,Mill Co,-50.00,Rent\n01/07/2024,Visa,Mill Co,30.00,\n", Mapping(EntityType.CreditCardStatement,
                 "TxnDate", "Date", "CardAccount", "Card", "Payee", "Payee", "ExpAmount", "Amount", "Account", "Expense"));
             string charges = Host("<CreditCardChargeQueryRq></CreditCardChargeQueryRq>"), credits = Host("<CreditCardCreditQueryRq></CreditCardCreditQueryRq>");
             Assert.Contains("<Amount>420.00</Amount>", charges);
             Assert.Contains("<Amount>50.00</Amount>", credits);
+            List<PRIVERIOEntity> rows = ((IEnumerable)ServiceFactory.HistoryManager.GetHistoryData(history.JobId)).Cast<PRIVERIOEntity>().ToList();
+            // the row without an expense account shows the builder's own message and stores nothing
+            Assert.Equal("Account is missing.", rows.Single(r => !r.Success).ErrorMessage.Message);
+            Assert.DoesNotContain("<Amount>30.00</Amount>", charges);
 
             // ImportViewModel.OnShowTransaction asks for each row's TxnID as the type that the import created.
-            foreach (PRIVERIOEntity row in ((IEnumerable)ServiceFactory.HistoryManager.GetHistoryData(history.JobId)).Cast<PRIVERIOEntity>())
+            foreach (PRIVERIOEntity row in rows.Where(r => r.Success))
                 Assert.Contains("<TxnID>" + row.Id + "</TxnID>", Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity((object)row) == EntityType.CreditCardCharge ? charges : credits);
             Assert.Equal(2, Undo(history).SuccessCount);
             Assert.DoesNotContain("<TxnID>", Host("<CreditCardChargeQueryRq></CreditCardChargeQueryRq><CreditCardCreditQueryRq></CreditCardCreditQueryRq>"));

@@ -67,7 +67,7 @@ public static QBEntity GetQBEntity(ImportJob job, String messageId, List<PRIVERI
             var lines = FieldExpenseAccountLineBuilder.GetField(job, new List<PRIVERIOEntity> {ccse}, builderContext);
             if (lines != null && lines.Count>0)
                 creditCardStatement.ExpenseAccountLine = lines[0];
-            else builderContext.CreateAndAddError(ErrorConstants.ACCOUNT_PARAMETER_MISSING, ErrorConstants.errors[ErrorConstants.ACCOUNT_PARAMETER_MISSING], null);
+            else builderContext.CreateAndAddError(ErrorConstants.ACCOUNT_PARAMETER_MISSING, ErrorConstants.errors[ErrorConstants.ACCOUNT_PARAMETER_MISSING], null, true);
 
             creditCardStatement.Currency = FieldCurrencyBuilder.GetField(job, builderContext.Init(creditCardStatementEntity.Currency));
             // A rate given in the row takes precedence over the rate of the currency.
