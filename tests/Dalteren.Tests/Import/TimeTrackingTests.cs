@@ -79,5 +79,21 @@ namespace Dalteren.Tests
             Assert.Equal(1, TestAppFolder.Count(TestAppFolder.Host(companyFile, "<EntityQueryRq/>"), "EmployeeRet"));
             Assert.Matches(@"<EntityRef>\s*<ListID>" + employee + "</ListID>", TestAppFolder.Host(companyFile, "<TimeTrackingQueryRq/>"));
         }
+
+        [Fact]
+        public void ASecondImportOfTheTimeEntryUnderUpdateModifiesTheEntryOfThatDateAndEmployee()
+        {
+            TestAppFolder.Host(companyFile, "<EmployeeAddRq><EmployeeAdd><FirstName>Ann</FirstName><LastName>Lee</LastName></EmployeeAdd></EmployeeAddRq>"
+                + "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>");
+            ImportSetting update = TestAppFolder.Setting(InsertStrategy.OVERRIDE);
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.TimeTracking, update).SuccessCount);
+            string file = Path.Combine(app.Folder, "five.csv");
+            File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.TimeTracking)).Replace(",3:00,", ",5:00,"));
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.TimeTracking, update, file).SuccessCount);
+
+            string times = TestAppFolder.Host(companyFile, "<TimeTrackingQueryRq/>");
+            Assert.Equal(1, TestAppFolder.Count(times, "TimeTrackingRet"));
+            Assert.Contains("<Duration>PT5H0M0S</Duration>", times);
+        }
     }
 }

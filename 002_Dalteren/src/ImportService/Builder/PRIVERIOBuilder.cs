@@ -466,13 +466,13 @@ namespace ImportService.Builder
                     element3.AppendChild(QbXmlUtils.CreateXmlElement(document, "ToTxnDate", string.IsNullOrEmpty(str3) ? str2 : str3));
                     element2.AppendChild(element3);
                 }
-                // Billable time queries take the name under PayeeEntityRef; every other query uses
-                // EntityFilter.
-                string name = (txnQuery == "BillableTimeFetchRq") ? "PayeeEntityRef" : "EntityFilter";
+                // Billable time queries take the name under PayeeEntityRef, time entries under
+                // TimeTrackingEntityFilter; every other query uses EntityFilter.
+                string name = (txnQuery == "BillableTimeFetchRq") ? "PayeeEntityRef" : (txnQuery == "TimeTrackingQueryRq") ? "TimeTrackingEntityFilter" : "EntityFilter";
                 element2.AppendChild(QbXmlUtils.CreateXmlElementAndAppend(document, name, "FullName", fullName));
                 // This exclusion list is not the same one used by the other finders: it skips
-                // CustomerMsgQuery and includes PayrollDetailQueryRq.
-                if ((txnQuery != "TxnDeleteQuery") && (((txnQuery != "BillableTimeFetchRq") && (txnQuery != "ListDeletedQuery")) && (txnQuery != "CustomerMsgQuery")))
+                // CustomerMsgQuery and time entries and includes PayrollDetailQueryRq.
+                if ((txnQuery != "TxnDeleteQuery") && (((txnQuery != "BillableTimeFetchRq") && (txnQuery != "ListDeletedQuery")) && (txnQuery != "CustomerMsgQuery")) && (txnQuery != "TimeTrackingQueryRq"))
                 {
                     element2.AppendChild(Helper.XmlHelper.CreateXmlElement(document, (txnQuery == "CompanyQuery") ? "TxnID" : "Name", "All"));
                 }

@@ -33,7 +33,7 @@ namespace ImportService.Builder.Transaction
                                             importSettings.DateFormat, entity.Entity, null);
 
             var xs = new XmlSerializer(typeof(TimeTracking));
-            var reader = GetXMLReader(result, "Response/Data", "TimeEntries");
+            var reader = GetXMLReader(result, "TimeTrackingQueryRs", "TimeTrackingRet");
 
             time = reader != null ? (TimeTracking)xs.Deserialize(reader.ReadSubtree()) : null;
 
