@@ -315,7 +315,7 @@ namespace QBXMLRP2Lib
                 && InRange(rq.Element("RefNumberRangeFilter"), "FromRefNumber", "ToRefNumber", (string)r.Element("RefNumber"))
                 && InDates(rq, "FromModifiedDate", "ToModifiedDate", (string)r.Element("TimeModified"))
                 && InDates(rq, "FromTxnDate", "ToTxnDate", (string)r.Element("TxnDate"))
-                && HasRef(rq.Element("EntityFilter"), r, n => n.EndsWith("EntityRef") || n == "CustomerRef" || n == "VendorRef" || n == "EmployeeRef")
+                && HasRef(rq.Element("EntityFilter") ?? rq.Element("TimeTrackingEntityFilter"), r, n => n.EndsWith("EntityRef") || n == "CustomerRef" || n == "VendorRef" || n == "EmployeeRef")
                 && HasRef(rq.Element("AccountFilter"), r, n => n.EndsWith("AccountRef"))
                 && HasRef(rq.Element("CurrencyFilter"), r, n => n == "CurrencyRef");
         }
