@@ -353,8 +353,8 @@ namespace Dalteren.Tests
 
             Assert.Equal(1, Run("create.csv", InvoiceHeader + "INV-1,Elm Cafe,01/05/2024,Baking,1,10\n", Invoices(), setting).SuccessCount);
             Assert.Contains("<Name>Elm Cafe</Name>", Host("<CustomerQueryRq><FullName>Elm Cafe</FullName></CustomerQueryRq>"));
-            Assert.Equal(1, Run("bill.csv", "No,Vendor,Date,Account,Amount\nB-1,Elm Supply,01/05/2024,Rent,5\n",
-                Mapping(EntityType.Bill, "Number", "No", "Vendor", "Vendor", "TxnDate", "Date", "Account", "Account", "ExpAmount", "Amount"), setting).SuccessCount);
+            MappingConfig bills = Mapping(EntityType.Bill, "Number", "No", "Vendor", "Vendor", "TxnDate", "Date", "Account", "Account", "ExpAmount", "Amount");
+            Assert.Equal(1, Run("bill.csv", "No,Vendor,Date,Account,Amount\nB-1,Elm Supply,01/05/2024,Rent,5\n", bills, setting).SuccessCount);
             string bill = Host("<BillQueryRq></BillQueryRq>");
             Assert.Contains("<FullName>Elm Supply</FullName>", bill);
             Assert.Contains("<FullName>Rent</FullName>", bill);
@@ -365,6 +365,12 @@ namespace Dalteren.Tests
             Assert.Equal("Not found in the company file", reported.AllFileData.Single().ErrorMessage.Message);
             Assert.DoesNotContain("<Name>Pine Diner</Name>", Host("<CustomerQueryRq></CustomerQueryRq>"));
             Assert.DoesNotContain("INV-2", Host("<InvoiceQueryRq></InvoiceQueryRq>"));
+
+            // a bill row whose account is missing and not created fails, naming the account, and stores no bill
+            setting.AutoCreateAccount = false;
+            ExternalStore.Executor.Import noAccount = Run("fuel.csv", "No,Vendor,Date,Account,Amount\nB-2,Elm Supply,01/06/2024,Fuel,5\n", bills, setting);
+            Assert.Equal("No line could be built for: Fuel.", noAccount.AllFileData.Single().ErrorMessage.Message);
+            Assert.Equal(1, Count(Host("<BillQueryRq></BillQueryRq>"), "BillRet"));
         }
 
         [Fact]

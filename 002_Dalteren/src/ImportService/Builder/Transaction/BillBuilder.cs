@@ -128,10 +128,10 @@ namespace ImportService.Builder.Transaction
                 if (items?.Count > 0)
                 {
                     string msg = string.Format(Helper.ErrorConstants.errors["Error_lines_cannotbe_empty"], string.Join(",", items)); ;
-                    context.CreateAndAddError("Error_lines_cannotbe_empty", msg, "");
+                    context.CreateAndAddError("Error_lines_cannotbe_empty", msg, "", true);
                 }
                 else
-                    context.CreateAndAddError("Error_ExpenseAccountLine_Empty", Helper.ErrorConstants.errors["Error_ExpenseAccountLine_Empty"], "");
+                    context.CreateAndAddError("Error_ExpenseAccountLine_Empty", Helper.ErrorConstants.errors["Error_ExpenseAccountLine_Empty"], "", true);
             }
 
             if (!string.IsNullOrEmpty(billEntity.PurchaseOrder))
