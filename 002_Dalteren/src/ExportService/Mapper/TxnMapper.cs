@@ -2083,13 +2083,12 @@ namespace ExportService.Mapper
                 };
 
                 // The duration is an ISO 8601 duration such as "PT2H5M", "PT2H" or "PT45M"; it is
-                // read into hours and minutes, so "PT2H5M" gives ["2","5"] and is shown as "02h 05m".
+                // read into hours and minutes, so "PT2H5M" gives 2 and 5 and is shown as "02h 05m".
                 // A null Duration still throws.
                 TimeSpan span = System.Xml.XmlConvert.ToTimeSpan(time.Duration);
-                string[] array = { ((int)span.TotalHours).ToString(), span.Minutes.ToString() };
-                baseEntity.Duration = string.Format("{0:00}h {1:00}m", int.Parse(array[0]), int.Parse(array[1]));
-                baseEntity.Hours = array[0];
-                baseEntity.Minutes = array[1];
+                baseEntity.Duration = string.Format("{0:00}h {1:00}m", (int)span.TotalHours, span.Minutes);
+                baseEntity.Hours = ((int)span.TotalHours).ToString();
+                baseEntity.Minutes = span.Minutes.ToString();
                 baseEntity.Class = time.Class?.FullName;
                 baseEntity.PayrollItemWage = time.PayrollItemWage?.FullName;
                 baseEntity.Notes = time.Notes;
