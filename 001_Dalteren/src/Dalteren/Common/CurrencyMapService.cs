@@ -168,7 +168,7 @@ public class CurrencyMapService : IBaseService
 			},
 			{
 				"Croatian Kuna",
-				"CRP"
+				"HRK"
 			},
 			{
 				"Czech Koruna",
@@ -288,15 +288,15 @@ public class CurrencyMapService : IBaseService
 			},
 			{
 				"Singapore Dollars",
-				"SKD"
+				"SGD"
 			},
 			{
 				"Singapore Dollar",
-				"SKD"
+				"SGD"
 			},
 			{
 				"New Singapore Dollar",
-				"SKD"
+				"SGD"
 			},
 			{
 				"South Korean Won",
@@ -316,7 +316,7 @@ public class CurrencyMapService : IBaseService
 			},
 			{
 				"South African Rand",
-				"SAR"
+				"ZAR"
 			},
 			{
 				"Taiwan Dollars",
