@@ -274,13 +274,13 @@ namespace Dalteren.Common
         }
 
         /// <summary>
-        /// Loggers are cached per type. The lock is keyed by the type name, so two threads cannot
+        /// Loggers are cached per type. The lock is on the shared cache, so two threads cannot
         /// both create and add a logger for the same type. A failed Add is only logged, and the
         /// newly created logger is still returned.
         /// </summary>
         private XMLLogger GetLogger(Type type)
         {
-            lock (locks.GetOrAdd(type.ToString(), new object()))
+            lock (xmlLoggers)
             {
                 XMLLogger xmlLogger = null;
                 xmlLoggers.TryGetValue(type, out xmlLogger);
@@ -398,13 +398,13 @@ namespace Dalteren.Common
         }
 
         /// <summary>
-        /// StreamWriter writes UTF-8 by default. The caller owns the returned stream, which is
-        /// rewound to position 0.
+        /// The text is written as UTF-16 with a byte order mark, matching the declaration written
+        /// by AddEncryptFile. The caller owns the returned stream, which is rewound to position 0.
         /// </summary>
         private Stream GenerateStreamFromString(string text)
         {
             MemoryStream stream = new MemoryStream();
-            StreamWriter writer = new StreamWriter(stream);
+            StreamWriter writer = new StreamWriter(stream, new UnicodeEncoding(false, true));
             writer.Write(text);
             writer.Flush();
             stream.Position = 0;
@@ -586,8 +586,8 @@ namespace Dalteren.Common
         }
 
         /// <summary>
-        /// The group is used as given here, without the "Config" stripping and lower-casing done by
-        /// AddBinaryFile.
+        /// The group is normalized the same way as in AddBinaryFile, so names passed to both
+        /// resolve to the same folder.
         /// </summary>
         public object GetBinaryFile(string group, string identifier)
         {
@@ -595,6 +595,7 @@ namespace Dalteren.Common
             object obj = null;
             try
             {
+                group = this.GetSimpleGroupName(group);
                 string path = ServiceFactory.AppPath + "/" + group;
                 if (Directory.Exists(path))
                 {
