@@ -81,7 +81,7 @@ namespace Dalteren.Common
 
             /// <summary>
             /// Sends the same request up to retryCount times, blocking on each attempt. It stops
-            /// early on an OK response or on a fault of another exception type, and waits
+            /// early on a success response or on a fault of another exception type, and waits
             /// RETRY_DELAY between attempts. It returns the last task, so the caller may get a
             /// non-OK response or a faulted task after all attempts are used.
             /// </summary>
@@ -96,26 +96,32 @@ namespace Dalteren.Common
                 {
                     tryTime++;
                     resultTask = base.SendAsync (request, cancellationToken);
-                    resultTask.Wait ();
+                    try {
+                        resultTask.Wait ();
+                    } catch (AggregateException) {
+                    }
                     if (resultTask.IsFaulted)
                     {
-                        Type errorType = resultTask.Exception.GetType ();
+                        Type errorType = resultTask.Exception.InnerException.GetType ();
                         if (typeof(HttpRequestException) == errorType)
                         { // when server down then retry connection
-                            Thread.Sleep (RETRY_DELAY);
+                            if (tryTime <= this.retryCount)
+                                Thread.Sleep (RETRY_DELAY);
                         } else if (typeof(TaskCanceledException) == errorType)
                         {
-                            Thread.Sleep (RETRY_DELAY);
+                            if (tryTime <= this.retryCount)
+                                Thread.Sleep (RETRY_DELAY);
                         } else {
                             break;
                         }
                     }
-                    if (resultTask.IsCompleted)
+                    if (resultTask.Status == TaskStatus.RanToCompletion)
                     {
-                        if (resultTask.Result.StatusCode == System.Net.HttpStatusCode.OK)
+                        if (resultTask.Result.IsSuccessStatusCode)
                             break;
+                        if (tryTime <= this.retryCount)
+                            Thread.Sleep (RETRY_DELAY);
                     }
-                    Thread.Sleep (RETRY_DELAY);
                 }
                 return resultTask;
             }
@@ -211,7 +217,8 @@ namespace Dalteren.Common
                 try {
                     // Headers go onto the shared client's DefaultRequestHeaders, so they also
                     // apply to later requests made with the same client.
-                    populateHeaders (client, headers);
+                    if (trycount == 2)
+                        populateHeaders (client, headers);
                     HttpResponseMessage response = null;
                     StringContent payload = null;
                     if (obj != null) {
