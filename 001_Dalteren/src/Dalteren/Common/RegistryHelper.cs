@@ -109,14 +109,12 @@ namespace Dalteren.Common
         public static byte[] ReadBinarykey(string appName, string key)
         {
             byte[] readValue = null;
-            // The read path appends ServiceFactory.AppName directly to the base path, while the
-            // writers take appName as a subkey name, so the two paths only line up if that name
-            // supplies its own separator.
-            string readKey = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion"+ServiceFactory.AppName;
+            // The read path takes appName as a subkey name below the base path, as the writers do.
+            string readKey = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion\" + appName;
             if (CanReadKey(readKey))
             {
                 Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine
-                 .OpenSubKey(readKey, true);
+                 .OpenSubKey(readKey, false);
                 if (localMachine != null)
                 {
                     // The cast throws if the stored value is not binary.
