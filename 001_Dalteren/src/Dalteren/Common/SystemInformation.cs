@@ -46,6 +46,7 @@ namespace Dalteren.Common
         /// <summary>
         /// win32 API调用
         /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         public struct OSVERSIONINFO
         {
             public int dwOSVersionInfoSize;
