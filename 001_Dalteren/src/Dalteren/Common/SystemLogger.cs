@@ -158,12 +158,12 @@ namespace Dalteren.Common
         }
 
         /// <summary>
-        /// This overload writes at Info level, so such messages are shown only when Info is
+        /// This overload writes at Error level, so such messages are shown whenever Error is
         /// enabled.
         /// </summary>
         public void Error(object Object)
         {
-            Log.Info(Object);
+            Log.Error(Object);
         }
 
         public void Error(Exception e)
