@@ -172,7 +172,7 @@ namespace Dalteren.ExternalStore.Executor
             var job = e.Job as ImportJob;
             // Only the FINISHED notification ends the job; other statuses are ignored and the
             // handler stays subscribed.
-            if (job != null && e.Status == JobStatus.FINISHED)
+            if (job != null && m_job != null && job.JobId == m_job.JobId && e.Status == JobStatus.FINISHED)
             {
                 try
                 {
