@@ -115,7 +115,12 @@ namespace Dalteren.ExternalStore.Executor
                     // timetable import starts.
                     if (m_importRunNowScheduleQueue.Count > 0)
                     {
-                        ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(m_importRunNowScheduleQueue.Dequeue(), DebugEnabled, m_autoEvent);
+                        ImportSchedule nextSchedule;
+                        lock (m_importRunNowScheduleQueue)
+                        {
+                            nextSchedule = m_importRunNowScheduleQueue.Dequeue();
+                        }
+                        ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(nextSchedule, DebugEnabled, m_autoEvent);
                         // Listeners subscribed at this moment get the alerts; later subscribers
                         // miss this import.
                         importScheduleExecutor.ScheduleAlerted += this.ScheduleAlerted;
@@ -126,7 +131,12 @@ namespace Dalteren.ExternalStore.Executor
                     }
                     else if (m_importScheduleQueue.Count > 0)
                     {
-                        ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(m_importScheduleQueue.Dequeue(), DebugEnabled, m_autoEvent);
+                        ImportSchedule nextSchedule;
+                        lock (m_importScheduleQueue)
+                        {
+                            nextSchedule = m_importScheduleQueue.Dequeue();
+                        }
+                        ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(nextSchedule, DebugEnabled, m_autoEvent);
                         importScheduleExecutor.ScheduleAlerted += this.ScheduleAlerted;
                         importScheduleExecutor.ExecuteImportSchedule();
                         m_autoEvent.WaitOne();
@@ -151,7 +161,10 @@ namespace Dalteren.ExternalStore.Executor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddImportScheduleQueue(ImportSchedule importSchedule)
         {
-            m_importScheduleQueue.Enqueue(importSchedule);
+            lock (m_importScheduleQueue)
+            {
+                m_importScheduleQueue.Enqueue(importSchedule);
+            }
             // Wakes the loop if it is waiting on an empty queue; a Set with no waiter stays until
             // the next wait, so the item is not missed.
             m_autoEventForLoop.Set();
@@ -160,7 +173,10 @@ namespace Dalteren.ExternalStore.Executor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddImportRunNowScheduleQueue(ImportSchedule importSchedule)
         {
-            m_importRunNowScheduleQueue.Enqueue(importSchedule);
+            lock (m_importRunNowScheduleQueue)
+            {
+                m_importRunNowScheduleQueue.Enqueue(importSchedule);
+            }
             m_autoEventForLoop.Set();
         }
 
