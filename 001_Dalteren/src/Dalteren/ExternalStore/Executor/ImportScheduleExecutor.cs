@@ -353,7 +353,7 @@ namespace Dalteren.ExternalStore.Executor
         }
 
         /// <summary>
-        /// Creates the destination folder when needed. Any file already at the target is deleted
+        /// Creates the destination folder when needed. Any other file already at the target is deleted
         /// first, because MoveTo fails when the destination exists. A failed move is only logged
         /// and alerted, and the source stays where it was.
         /// </summary>
@@ -364,9 +364,12 @@ namespace Dalteren.ExternalStore.Executor
 
             try
             {
-                if (File.Exists(filePathToMove))
-                    File.Delete(filePathToMove);
-                file.MoveTo(filePathToMove);
+                if (!string.Equals(Path.GetFullPath(filePathToMove), file.FullName, StringComparison.OrdinalIgnoreCase))
+                {
+                    if (File.Exists(filePathToMove))
+                        File.Delete(filePathToMove);
+                    file.MoveTo(filePathToMove);
+                }
             }
             catch (Exception e)
             {
@@ -589,9 +592,12 @@ namespace Dalteren.ExternalStore.Executor
             {
                 // An existing file of the same name is replaced, because MoveTo does not
                 // overwrite.
-                if (File.Exists(destFilePath))
-                    File.Delete(destFilePath);
-                file.MoveTo(destFilePath);
+                if (!string.Equals(Path.GetFullPath(destFilePath), file.FullName, StringComparison.OrdinalIgnoreCase))
+                {
+                    if (File.Exists(destFilePath))
+                        File.Delete(destFilePath);
+                    file.MoveTo(destFilePath);
+                }
             }
             catch (Exception e)
             {
