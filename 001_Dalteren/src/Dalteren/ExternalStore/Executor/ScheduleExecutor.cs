@@ -67,8 +67,8 @@ namespace Dalteren.ExternalStore.Executor
 
         /// <summary>
         /// Starts the export and returns without waiting for it; the rest of the run continues in
-        /// HandleNotification when the job finishes. Any exception is only logged, so the caller
-        /// gets no alert and its event is not set on that path.
+        /// HandleNotification when the job finishes. Any exception is logged, a failure alert is
+        /// raised and the caller's event is set.
         /// </summary>
         public void ExecuteExportSchedule()
         {
@@ -141,6 +141,9 @@ namespace Dalteren.ExternalStore.Executor
             catch (Exception r)
             {
                 LOG.Error(r);
+                m_autoEvent.Set();
+                if (m_scheduleAlerted != null)
+                    m_scheduleAlerted(new KeyValuePair<string, bool>(r.Message, false));
             }
         }
         /// <summary>
@@ -189,15 +192,16 @@ namespace Dalteren.ExternalStore.Executor
             // subscribed until one arrives.
             if (e.Status == Constants.FINISHED)
             {
+                var released = false;
                 try
                 {
                     Job job = e.Job;
 
-                    // Unsubscribes before the job id check, so a finished notification for another
-                    // job also detaches this handler and the result for this job is never handled.
-                    PollingService.Instance.Subscribers -= new EventHandler<JobEventArgs>(HandleNotification);
+                    // Unsubscribes after the job id check, so a finished notification for another
+                    // job leaves this handler attached until this job's result arrives.
                     if (m_jobId != job.JobId)
                         return;
+                    PollingService.Instance.Subscribers -= new EventHandler<JobEventArgs>(HandleNotification);
 
                     // Without a licensed subscription only the first 50 records are exported.
                     List<PRIVERIOEntity> entities = ServiceFactory.LicenseService.GetSubscriptionInfo().Status == LicenseStatus.Licensed ?
@@ -208,6 +212,7 @@ namespace Dalteren.ExternalStore.Executor
                     // The connection is closed and the caller released as soon as results are
                     // fetched; writing and delivering the file do not need the connection.
                     m_autoEvent.Set();
+                    released = true;
 
                     // True only when delivery succeeded; an unknown export mode leaves it false
                     // and no completion alert is sent.
@@ -252,6 +257,11 @@ namespace Dalteren.ExternalStore.Executor
                 catch (Exception r)
                 {
                     LOG.Error(r);
+                    if (!released)
+                        m_autoEvent.Set();
+                    if (m_scheduleAlerted != null)
+                        m_scheduleAlerted(new KeyValuePair<string, bool>(r.Message, false));
+                    AddLog(false, false, null, r.Message);
                 }
             }
         }
@@ -398,8 +408,8 @@ namespace Dalteren.ExternalStore.Executor
             bool isSucess = false;
             // The timestamp uses a 12-hour clock with no AM/PM, e.g. 14:05:09 on 3 Jan 2024 gives
             // "Invoice_03-01-2024 02-05-09"; runs twelve hours apart on the same day give the same
-            // name. Any format other than "CSV" gets the "xslx" extension.
-            m_filePath = string.Format("{0}{1}_{2}_{2:dd-MM-yyyy hh-mm-ss}.{3}", m_folderPath, m_exportSchedule.EntityName, DateTime.Now, m_exportSchedule.FileFormat == "CSV" ? "csv" : "xslx");
+            // name. Any format other than "CSV" gets the "xlsx" extension.
+            m_filePath = string.Format("{0}{1}_{2:dd-MM-yyyy hh-mm-ss}.{3}", m_folderPath, m_exportSchedule.EntityName, DateTime.Now, m_exportSchedule.FileFormat == "CSV" ? "csv" : "xlsx");
 
             EntityType entity = ESConstants.ConvertToEntity(m_exportSchedule.EntityName);
 
