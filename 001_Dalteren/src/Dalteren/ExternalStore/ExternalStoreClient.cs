@@ -202,18 +202,26 @@ namespace DalteRen.ExternalStore
                     FtpWebRequest ftp = (FtpWebRequest)this.Authenticate(subPath);
                     ftp.Method = WebRequestMethods.Ftp.ListDirectory;
                     FtpWebResponse response = (FtpWebResponse)ftp.GetResponse();
-                    return true;
+                    response.Close();
                 }
-                catch (WebException e)
+                catch (WebException)
                 {
-                    LOG.Error(e);
-                    return false;
+                    try
+                    {
+                        FtpWebRequest mkdir = (FtpWebRequest)this.Authenticate(subPath);
+                        mkdir.Method = WebRequestMethods.Ftp.MakeDirectory;
+                        ((FtpWebResponse)mkdir.GetResponse()).Close();
+                    }
+                    catch (WebException e)
+                    {
+                        LOG.Error(e);
+                        return false;
+                    }
                 }
 
             }
-            // Reached only when Split gives no segments, which does not happen for a non-null
-            // string.
-            return false;
+            // Reached once every segment was found or created.
+            return true;
 
         }
     }
