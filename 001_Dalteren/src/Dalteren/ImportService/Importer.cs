@@ -39,7 +39,7 @@ namespace DalteRen.ImportService
                 job.JobId, priverioEntities.Count, groupedTxn.Count, batchRecordsDictArray.Length);
 
             // References are built first so both import modes see the resolved references; the
-            // empty failure callback means a failing step is not reported here.
+            // failure callback logs the error of a failing step.
             AsyncManager.Series(new List<Action> {
                 () => referenceBuilder(job, priverioEntities),
                 () =>
@@ -79,7 +79,13 @@ namespace DalteRen.ImportService
                     }
                 }
             },
-            (exp) => { });
+            (exp) => {
+                if (exp != null)
+                {
+                    SYSLOG.Error(exp);
+                    LOG.Error("Exception occurred while running bulk import job. Please report this error.", exp);
+                }
+            });
             return job;
         }
         
@@ -108,9 +114,9 @@ namespace DalteRen.ImportService
 
             if (files != null && files.Count > 0)
             {
-                var response = "";
                 foreach (XmlDocument xmlDoc in files)
                 {
+                    var response = "";
                     // Each saved file must hold an ERESavedQBXML node carrying the request id,
                     // which pairs the resent response with its original request.
                     var messageId = xmlDoc.SelectSingleNode("//ERESavedQBXML").Attributes[QBConstants.REQUESTID].Value;
