@@ -305,10 +305,10 @@ namespace Dalteren.Mapping {
                 continue;
               }
             } else if (map.CustomFunction == CUSTOM_FUNCTION_SKIP_GREATER_THEN && map.Input1 != null) {
-              // The threshold skip only runs when the cell text contains Input1 as a substring.
-              // With Input1 "5", a cell of "50" is compared (50 >= 5, skipped), while a cell of
-              // "40" is never compared and is not skipped.
-              if (column.Data != null && column.Data.Contains(map.Input1)) {
+              // The threshold skip compares the cell number with Input1 whenever both parse.
+              // With Input1 "5", a cell of "50" is compared (50 >= 5, skipped), and a cell of
+              // "40" is compared the same way (40 >= 5, skipped).
+              if (column.Data != null) {
                 Double number1 = 0.0;
                 Double number2 = 0.0;
                 if (Double.TryParse(column.Data, out number2) && Double.TryParse(map.Input1, out number1)) {
@@ -322,7 +322,7 @@ namespace Dalteren.Mapping {
                 }
               }
             } else if (map.CustomFunction == CUSTOM_FUNCTION_SKIP_SMALLER_THEN && map.Input1 != null) {
-              if (column.Data != null && column.Data.Contains(map.Input1)) {
+              if (column.Data != null) {
                 Double number1 = 0.0;
                 Double number2 = 0.0;
                 if (Double.TryParse(column.Data, out number2) && Double.TryParse(map.Input1, out number1)) {
