@@ -110,27 +110,25 @@ namespace Dalteren.Mapping
                             string incomingDateS = entireVal.Replace('.', '/').Replace('-', '/');
 
                             // Replacing the format date seperators with data slash
-                            string targetFormatS = jobContext.ImportSetting.DateFormat;
-                            // Only dots are swapped to slashes here; a dash in the chosen format
-                            // stays as it is in the second pattern.
+                            string targetFormatS = jobContext.ImportSetting.DateFormat.Replace('.', '/').Replace('-', '/');
+                            // Dots and dashes in the chosen format are both swapped to slashes.
                             string dateFormatS = targetFormatS.Replace('.', '/');
 
                             // for tolerance, accepting both dd/mm/yyyy and mm/dd/yyyy format regardless of other format specified in the import setting
                             if (dateFormatS.IndexOf("m") == -1) // dd/yyyy 
                             {
                                 // A format with no lowercase "m", such as "dd/MM/yyyy", gets
-                                // "mm/dd/yyyy" spliced in for the year, giving "dd/MM/mm/dd/yyyy"
+                                // day and month swapped, giving "MM/dd/yyyy"
                                 // as the second pattern.
-                                dateFormatS = dateFormatS.Replace("yyyy", "mm/dd/yyyy");
+                                dateFormatS = dateFormatS.Replace("dd/MM", "MM/dd");
                             }
 
                             DateTime dt; // this is not actual datetime, just to follow tryparse out parameter
-                            // The user's format is tried first, exactly as entered, with only the
-                            // incoming value's separators turned into slashes, so a format written
-                            // with dots or dashes fails here and relies on the second attempt.
-                            if (!DateTime.TryParseExact(incomingDateS, targetFormatS, null, DateTimeStyles.None, out dt))
+                            // The user's format is tried first, with the separators of both the
+                            // format and the incoming value turned into slashes.
+                            if (!DateTime.TryParseExact(incomingDateS, targetFormatS, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
                             {
-                                if (!DateTime.TryParseExact(incomingDateS, dateFormatS, null, DateTimeStyles.None, out dt))
+                                if (!DateTime.TryParseExact(incomingDateS, dateFormatS, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
                                 {
                                     // The first value that fails both patterns is handed back,
                                     // with its separators already changed to slashes, so the
