@@ -110,7 +110,7 @@ namespace Dalteren.Mapping
                     mappingConfig.Entity = type;
 
                     // Read mapping line coniguration for an entity type
-                    using (FileStream fs = new FileStream(confilePath, FileMode.Open))
+                    using (FileStream fs = new FileStream(confilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
 
                         MappingLines mappingLines = (MappingLines)xmlSerializer.Deserialize(fs);
