@@ -59,18 +59,18 @@ namespace Dalteren.PRIVERIO
 				AssignItemSubtype();
 
 				List<Item> items = new List<Item>();
-				items.AddRange(Entities1);
-				items.AddRange(Entities2);
-				items.AddRange(Entities3);
-				items.AddRange(Entities4);
-				items.AddRange(Entities5);
-				items.AddRange(Entities6);
-				items.AddRange(Entities7);
-				items.AddRange(Entities8);
-				items.AddRange(Entities9);
-				items.AddRange(Entities10);
-				items.AddRange(Entities11);
-				items.AddRange(Entities12);
+				if (Entities1 != null) items.AddRange(Entities1);
+				if (Entities2 != null) items.AddRange(Entities2);
+				if (Entities3 != null) items.AddRange(Entities3);
+				if (Entities4 != null) items.AddRange(Entities4);
+				if (Entities5 != null) items.AddRange(Entities5);
+				if (Entities6 != null) items.AddRange(Entities6);
+				if (Entities7 != null) items.AddRange(Entities7);
+				if (Entities8 != null) items.AddRange(Entities8);
+				if (Entities9 != null) items.AddRange(Entities9);
+				if (Entities10 != null) items.AddRange(Entities10);
+				if (Entities11 != null) items.AddRange(Entities11);
+				if (Entities12 != null) items.AddRange(Entities12);
 
 				return items;
 			}
