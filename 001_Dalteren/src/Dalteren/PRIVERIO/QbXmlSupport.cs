@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Dalteren.PRIVERIO
@@ -127,9 +128,9 @@ namespace Dalteren.PRIVERIO
             // Trimming lets padded version strings such as " 13.0 " parse. A null argument throws
             // here, before the parse runs.
             currentQbxmlVersion = currentQbxmlVersion.Trim();
-            // Parsing uses the current culture, so the decimal separator must match that culture.
+            // Parsing uses the invariant culture, so the decimal separator is always a dot.
             // On success the parsed value is returned as is, even when it is above 13.0.
-            if (!double.TryParse(currentQbxmlVersion, out maxVersion))
+            if (!double.TryParse(currentQbxmlVersion, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out maxVersion))
                 maxVersion = 13.0;
             return maxVersion;
         }
