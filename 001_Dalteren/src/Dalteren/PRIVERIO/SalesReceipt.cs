@@ -126,6 +126,7 @@ namespace Dalteren.PRIVERIO
             // equal.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate)
                 && this.TxnDate.Equals(txnDate)
+                && this.Customer != null
                 && this.Customer.FullName == customer)
                 return true;
             else
