@@ -33,7 +33,8 @@ namespace Dalteren.Parser
             var headers = new List<FileData>();
             try
             {
-                var csv = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (var csv = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
                 // The first record is read as ordinary data, so it can be returned here as the
                 // header cells.
                 csv.Configuration.HasHeaderRecord = false;
@@ -55,6 +56,7 @@ namespace Dalteren.Parser
                         headers.Add(fd);
                     }
                 }
+                }
             }
             catch (Exception e)
             {
@@ -67,7 +69,8 @@ namespace Dalteren.Parser
         {
             try
             {
-                var csv = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (var csv = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
                 csv.Configuration.HasHeaderRecord = false;
                 csv.Configuration.IgnoreBlankLines = true;
                 csv.Configuration.AllowComments = true;
@@ -106,6 +109,7 @@ namespace Dalteren.Parser
                         fileDataList.RemoveAt(0);
                     return fileDataList;
                 }
+                }
             }
             catch (Exception e)
             {
@@ -119,7 +123,8 @@ namespace Dalteren.Parser
             List<List<FileData>> data = new List<List<FileData>>();
             try
             {
-                var csv = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (var csv = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
                 // With AllRowsData the first record is returned as data; otherwise the reader
                 // consumes it as a header and only the rows after it come back.
                 if (request.AllRowsData)
@@ -161,6 +166,7 @@ namespace Dalteren.Parser
                         }
                         data.Add(fileDataList);
                     }
+                }
                 }
 
             }
