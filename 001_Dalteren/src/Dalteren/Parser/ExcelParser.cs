@@ -78,9 +78,9 @@ namespace Dalteren.Parser
                                     }
                                     else if (curType == TIMESPAN_TYPE)
                                     {
-                                        // TIMESPAN_TYPE cells are read with GetDateTime as well,
-                                        // giving the same text as a date cell.
-                                        fd.Data = reader.GetDateTime(i).ToString();
+                                        // TIMESPAN_TYPE cells hold a TimeSpan, so they are
+                                        // formatted by their own number format.
+                                        fd.Data = GetFormattedValue(reader, i, culture);
                                         fd.Format = reader.GetNumberFormatString(i);
                                     }
                                     data.Add(fd);
@@ -194,7 +194,7 @@ namespace Dalteren.Parser
                                         }
                                         else if (curType == TIMESPAN_TYPE)
                                         {
-                                            fd.Data = reader.GetDateTime(i).ToString();
+                                            fd.Data = GetFormattedValue(reader, i, culture);
                                             fd.Format = reader.GetNumberFormatString(i);
                                         }
                                         headers.Add(fd);
@@ -266,20 +266,17 @@ namespace Dalteren.Parser
                                     {
                                         fd.Format = reader.GetNumberFormatString(i);
                                         // A request-wide date format takes precedence; without one
-                                        // the cell's own number format string is passed to
-                                        // DateTime.ToString.
+                                        // the cell's own number format string is applied through
+                                        // ExcelNumberFormat.
                                         if(request.DateFormat != null)
                                             fd.Data = reader.GetDateTime(i).ToString(request.DateFormat);
                                         else
-                                            fd.Data = reader.GetDateTime(i).ToString(fd.Format);
+                                            fd.Data = GetFormattedValue(reader, i, culture);
                                     }
                                     else if (curType == TIMESPAN_TYPE)
                                     {
                                         fd.Format = reader.GetNumberFormatString(i);
-                                        if (request.DateFormat != null)
-                                            fd.Data = reader.GetDateTime(i).ToString(request.DateFormat);
-                                        else
-                                            fd.Data = reader.GetDateTime(i).ToString(fd.Format);
+                                        fd.Data = GetFormattedValue(reader, i, culture);
                                     }
                                     rows.Add(fd);
                                 }
