@@ -75,7 +75,8 @@ namespace Dalteren.Parser
                 List<FileData> listOfFileData = new List<FileData>();
                 try
                 {
-                    CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) );
+                    using ( CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) ) )
+                    {
                     csv.Configuration.HasHeaderRecord = false;
                     csv.Configuration.IgnoreBlankLines = true;
                     csv.Configuration.AllowComments = true;
@@ -132,6 +133,7 @@ namespace Dalteren.Parser
                             }
                         }
                     }
+                    }
                 }
                 catch ( Exception ex )
                 {
@@ -145,7 +147,8 @@ namespace Dalteren.Parser
             List<FileData> listOfFileData = new List<FileData>();
             try
             {
-                CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) );
+                using ( CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) ) )
+                {
                 csv.Configuration.HasHeaderRecord = false;
                 csv.Configuration.IgnoreBlankLines = true;
                 csv.Configuration.AllowComments = true;
@@ -176,6 +179,7 @@ namespace Dalteren.Parser
                         return listOfFileData;
                     }
                 }
+                }
             }
             catch ( Exception ex )
             {
@@ -201,7 +205,8 @@ namespace Dalteren.Parser
         {
             try
             {
-                CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) );
+                using ( CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) ) )
+                {
                 csv.Configuration.HasHeaderRecord = false;
                 csv.Configuration.IgnoreBlankLines = true;
                 csv.Configuration.AllowComments = true;
@@ -255,6 +260,7 @@ namespace Dalteren.Parser
                         }
                     }
                 }
+                }
             }
             catch ( Exception ex )
             {
@@ -291,7 +297,8 @@ namespace Dalteren.Parser
                 List<List<FileData>> listOfFileData = new List<List<FileData>>();
                 try
                 {
-                    CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) );
+                    using ( CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) ) )
+                    {
                     // When the header flag is on, the reader takes its first record as the header
                     // and not as data.
                     if ( request.AllRowsData )
@@ -499,6 +506,7 @@ namespace Dalteren.Parser
                             }
                         }
                     }
+                    }
                 }
                 catch ( Exception ex )
                 {
@@ -522,7 +530,8 @@ namespace Dalteren.Parser
             List<List<FileData>> listOfFileData = new List<List<FileData>>();
             try
             {
-                CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) );
+                using ( CsvReader csv = new CsvReader( new StreamReader( FileUtil.Open( request.Path , FileMode.Open , FileAccess.Read ) ) ) )
+                {
                 if ( request.AllRowsData )
                 {
                     csv.Configuration.HasHeaderRecord = false;
@@ -537,13 +546,14 @@ namespace Dalteren.Parser
                 csv.Configuration.SkipEmptyRecords = true;
                 List<FileData> transData = null;
                 var newColumnIndex = 0;
-                var keyWord = string.Format( "{0}" , m_listKeyWordDictionary[ request.Entity ] );
+                // Data lines start with the list keyword without its "!", which marks the header line.
+                var keyWord = string.Format( "{0}" , m_listKeyWordDictionary[ request.Entity ] ).TrimStart( '!' );
                 while ( csv.Read() )
                 {
                     var currentRecord = csv.CurrentRecord;
                     if ( currentRecord != null && currentRecord[ 0 ] == keyWord )
                     {
-                        // Every line read directly after the keyword line becomes a row until a
+                        // This line and every line read directly after it becomes a row until a
                         // line starts with something other than the keyword or the file runs out;
                         // lines after that are not read.
                         while ( currentRecord[ 0 ] == keyWord )
@@ -565,6 +575,7 @@ namespace Dalteren.Parser
                         }
                         break;
                     }
+                }
                 }
             }
             catch ( Exception ex )
