@@ -22,6 +22,7 @@ namespace Dalteren.Parser {
                 } else {
                     selectCommand = "select top 1 * from [" + reqeust.SheetName + "]";
                 }
+                using (connection)
                 using (OleDbCommand cmd = new OleDbCommand(selectCommand, connection)) {
                     // create data reader
                     using (OleDbDataReader reader = cmd.ExecuteReader()) {
@@ -56,6 +57,7 @@ namespace Dalteren.Parser {
                 } else {
                     selectCommand = "select * from [" + reqeust.SheetName + "]";
                 }
+                using (connection)
                 using (OleDbCommand cmd = new OleDbCommand(selectCommand, connection)) {
                     // create data reader
                     using (OleDbDataReader reader = cmd.ExecuteReader()) {
@@ -144,6 +146,7 @@ namespace Dalteren.Parser {
                 } else {
                     selectCommand = "select * from [" + reqeust.SheetName + "]";
                 }
+                using (connection)
                 using (OleDbCommand cmd = new OleDbCommand(selectCommand, connection)) {
                     // create data reader
                     using (OleDbDataReader reader = cmd.ExecuteReader()) {
@@ -179,7 +182,7 @@ namespace Dalteren.Parser {
                 if (ioe.Message.Contains("Microsoft.Jet.OLEDB.4.0") && !connectionProvider.Equals("Microsoft.ACE.OLEDB.12.0")) {
                     return GetConnection(reqeust, "Microsoft.ACE.OLEDB.12.0");
                 }
-                if (ioe.Message.Contains("Microsoft.Jet.OLEDB.4.0")) {
+                if (ioe.Message.Contains("Microsoft.Jet.OLEDB.4.0") || ioe.Message.Contains("Microsoft.ACE.OLEDB.12.0")) {
                     throw new Exception("Microsoft 2010 Access Database drivers need to be installed for MS Access connection support.");
                 }
             }
