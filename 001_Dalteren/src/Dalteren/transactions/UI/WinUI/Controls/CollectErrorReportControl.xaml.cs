@@ -34,14 +34,18 @@ namespace Dalteren.transactions.UI.WinUI.Controls
             (issueGridView.ItemsSource as List<History>).ForEach(
                 history =>
                 {
-                    ((issueGridView.GetRowForItem(history) as GridViewRowItem).Cells[0].Content as GridViewCheckBox).
-                        IsChecked = false;
+                    var row = issueGridView.GetRowForItem(history) as GridViewRowItem;
+                    if (row != null)
+                        (row.Cells[0].Content as GridViewCheckBox).IsChecked = false;
                     //set IsSelected to false for other rows, since it has prop change notification hence the UI is updated.
                     history.IsSelected = false;
                 }
                 );
-            ((issueGridView.GetRowForItem(issueGridView.SelectedItem) as GridViewRowItem).Cells[0].Content as
-                GridViewCheckBox).IsChecked = true;
+            if (issueGridView.SelectedItem == null)
+                return;
+            var selectedRow = issueGridView.GetRowForItem(issueGridView.SelectedItem) as GridViewRowItem;
+            if (selectedRow != null)
+                (selectedRow.Cells[0].Content as GridViewCheckBox).IsChecked = true;
             (issueGridView.SelectedItem as History).IsSelected = true;
         }
 
