@@ -17,9 +17,9 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
         public ImportSettingsControl()
         {
-            // Matches any run of characters outside 1-9, so "0", "-" or a letter counts as a hit
-            // and gets rejected; "12" passes.
-            m_regex = new Regex("[^1-9]+");
+            // Matches any run of characters outside 0-9, so "-" or a letter counts as a hit
+            // and gets rejected; "10" passes.
+            m_regex = new Regex("[^0-9]+");
             this.InitializeComponent();
         }
 
@@ -39,7 +39,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
-            // Setting Handled drops the typed character, so only 1-9 reach the text box.
+            // Setting Handled drops the typed character, so only 0-9 reach the text box.
             e.Handled = m_regex.IsMatch(e.Text);
         }
 
