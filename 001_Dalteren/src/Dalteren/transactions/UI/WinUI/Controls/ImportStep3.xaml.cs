@@ -103,7 +103,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                 }
             }
 
-            if (value != null)
+            if (value != null && gridErrorView.Columns[value] != null)
             {
 
                 // The Columns indexer finds the column by UniqueName. It requires a column for
@@ -121,8 +121,8 @@ namespace Dalteren.transactions.UI.WinUI.Controls
             }
             else
             {
-                // This message appears when there is no mapping, no error on the record, or no
-                // mapping line for the error's field.
+                // This message appears when there is no mapping, no error on the record, no
+                // mapping line for the error's field, or no error-grid column for that line.
                 MessageBox.Show(Properties.Resources.NoSuggestion);
             }
         }
@@ -237,7 +237,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                         // This rewrites Display on the shared MappingLine itself. The error and
                         // success grids and SelectCell later see the rewritten name, so their
                         // UniqueName lookups depend on this having run first.
-                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"\s\[.*\\d+\]", string.Empty);
+                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"\s\[.*\d+\]", string.Empty);
                     }
 
                     // In a multi-line, multi-column mapping, lines of the same group share one
@@ -312,7 +312,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
                     if (addColumn && !string.IsNullOrEmpty(line.LineGroup) && line.LineGroup == "ADDTNL_INFO")
                     {
-                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"\s\[.*\\d+\]", string.Empty);
+                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"\s\[.*\d+\]", string.Empty);
                     }
                     
                     if (!found)
@@ -379,7 +379,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
                     if (addColumn && !string.IsNullOrEmpty(line.LineGroup) && line.LineGroup == "ADDTNL_INFO")
                     {
-                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"\s\[.*\\d+\]", string.Empty);
+                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"\s\[.*\d+\]", string.Empty);
                     }
 
                     if (!found)
@@ -417,7 +417,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
                     if (context.SuccessFileData != null || context.ErrorFileData != null)
                     {
-                        if (context.SuccessFileData.Count > 0 || context.ErrorFileData.Count > 0)
+                        if ((context.SuccessFileData != null && context.SuccessFileData.Count > 0) || (context.ErrorFileData != null && context.ErrorFileData.Count > 0))
                         {
                             DataGrid = gridErrorView;
                         }
