@@ -114,6 +114,10 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                 // Setting IsChecked raises OnCheckBoxChecked, which adds the day again. Clearing
                 // first lets the list refill with each saved day once; without it, "Mon" would end
                 // up stored twice.
+                foreach (var dayCheckBox in new[] { SunCheckBox, MonCheckBox, TueCheckBox, WedCheckBox, ThuCheckBox, FriCheckBox, SatCheckBox })
+                {
+                    dayCheckBox.IsChecked = false;
+                }
                 viewModel.ScheduleExport.DaysOfWeek.Clear();
                 if (tempList.Contains("Sun"))
                 {
