@@ -249,6 +249,11 @@ namespace Dalteren.transactions.UI.WinUI.Controls
             {
                 if (line.Selected)
                 {
+                    if (isMultiLineRow && String.IsNullOrEmpty(line.LineGroup) == false && line.LineGroup == "Header")
+                    {
+                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"(\(\d+\))", String.Empty);
+                    }
+
                     bool contains = false;
                     foreach (Telerik.Windows.Controls.GridViewColumn column in this.gridSuccessView.Columns)
                     {
@@ -264,11 +269,6 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                     if (isMultiLineRow && String.IsNullOrEmpty(line.LineGroup) == false && line.LineGroup != "Header")
                     {
                         contains = true;
-                    }
-
-                    if (isMultiLineRow && String.IsNullOrEmpty(line.LineGroup) == false && line.LineGroup == "Header")
-                    {
-                        line.Display = System.Text.RegularExpressions.Regex.Replace(line.Display, @"(\(\d+\))", String.Empty);
                     }
 
 
@@ -303,7 +303,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
                             if (dataContext.SuccessFileData != null || dataContext.ErrorFileData != null)
                             {
-                                if (dataContext.SuccessFileData.Count > 0 || dataContext.ErrorFileData.Count > 0)
+                                if ((dataContext.SuccessFileData != null && dataContext.SuccessFileData.Count > 0) || (dataContext.ErrorFileData != null && dataContext.ErrorFileData.Count > 0))
                                 {
                                     this.DataGrid = gridErrorView;
                                 }
