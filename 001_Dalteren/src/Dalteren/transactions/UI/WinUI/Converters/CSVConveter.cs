@@ -14,7 +14,7 @@ namespace Dalteren.transactions.UI.WinUI.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             List<string> list = value as List<string>;
-            return string.Join(",", list);
+            return list == null ? string.Empty : string.Join(",", list);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
