@@ -185,6 +185,8 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                         // chosen file stream.
                         viewModel.RunTaskInUIBackground(200, () =>
                         {
+                            try
+                            {
                             using (var stream = dialog.OpenFile())
                             {
                                 gridView.Export(stream, new GridViewExportOptions
@@ -195,8 +197,11 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                                     ShowGroupFooters = false,
                                     Items = gridView.Items as System.Collections.Generic.IEnumerable<object>
                                 });
-                                // Busy is cleared inside the using block, so it stays set if the
-                                // export throws.
+                            }
+                            }
+                            finally
+                            {
+                                // Busy is cleared once the export ends, whether or not it throws.
                                 viewModel.ShowBusy = false;
                             }
                         });
