@@ -21,13 +21,13 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         }
 
         /// <summary>
-        /// Forwards each new bound value to the base Document; a null value is passed through
-        /// unchanged.
+        /// Forwards each new bound value to the base Document; a null value is replaced with
+        /// an empty document.
         /// </summary>
         public static void OnDocumentChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
             var richTextBox = (RichTextBox)obj;
-            richTextBox.Document = (FlowDocument)args.NewValue;
+            richTextBox.Document = (FlowDocument)args.NewValue ?? new FlowDocument();
         }
     }
 }
