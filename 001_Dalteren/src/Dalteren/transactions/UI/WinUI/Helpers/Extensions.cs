@@ -56,12 +56,13 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
             {
                 // Column 0 must hold a bool selection flag, and only checked rows are written. A
                 // DBNull or non-bool value there throws InvalidCastException. The flag column is
-                // written too, and values go out as their ToString() text.
+                // written too, and values go out as their ToString() text, quoted when they hold the
+                // separator, a quote or a line break.
                 if ((bool)dr[0])
                 {
                     for (int i = 0; i < datatable.Columns.Count; i++)
                     {
-                        sb.Append(dr[i].ToString());
+                        sb.Append(EscapeCsvValue(dr[i].ToString(), seperator));
                         if (i < datatable.Columns.Count - 1)
                             sb.Append(seperator);
                     }
@@ -70,6 +71,13 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                 
             }
             return sb.ToString();
+        }
+
+        private static string EscapeCsvValue(string value, char seperator)
+        {
+            if (value.IndexOf(seperator) < 0 && value.IndexOf('"') < 0 && value.IndexOf('\n') < 0 && value.IndexOf('\r') < 0)
+                return value;
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }
