@@ -27,7 +27,17 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         private static void OnFileModified(object sender, FileSystemEventArgs e)
         {
             // The whole file content, trimmed, is taken as the job id; an empty file does nothing.
-            ShowSuccessErrorDetails(File.ReadAllText(s_filePath).Trim());
+            string content;
+            try
+            {
+                content = File.ReadAllText(s_filePath);
+            }
+            catch (IOException)
+            {
+                // The file is still in use by the writer; a later change notification reads it again.
+                return;
+            }
+            ShowSuccessErrorDetails(content.Trim());
         }
 
         public static void ShowSuccessErrorDetails(string jobId)
