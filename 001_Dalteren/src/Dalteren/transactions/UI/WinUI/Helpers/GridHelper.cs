@@ -92,12 +92,22 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                     // This throws while ShowBusy is still true and the pager is still unpaged.
                     if (model.MappingConfig == null)
                         throw new NullReferenceException(Resources.Error_MappingConfig_NotLoaded);
-                    // The Excel file is written on a worker thread; the pager is not restored on
-                    // this path, so the grid stays on one unpaged page after the export.
+                    // The Excel file is written on a worker thread; the pager is restored on the
+                    // UI thread once the export ends.
                     Task.Factory.StartNew(() =>
                     {
-                        ExportToExcelFile(itemSource, model.MappingConfig, dialog.FileName, AppConstants.INVALID_SHEET_NAME);
-                        model.ShowBusy = false;
+                        bool exported = ExportToExcelFile(itemSource, model.MappingConfig, dialog.FileName, AppConstants.INVALID_SHEET_NAME);
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            if (dataPager != null)
+                            {
+                                dataPager.PageSize = originalPageSize;
+                                dataPager.PageIndex = originalPageIndex;
+                            }
+                            model.ShowBusy = false;
+                            if (!exported)
+                                MessageBox.Show("The Excel file could not be written.");
+                        }));
                     });
                 }
                 else
