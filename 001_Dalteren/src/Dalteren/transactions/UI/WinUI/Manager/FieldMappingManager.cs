@@ -87,7 +87,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     // It is followed by 35 generated names, "TestHeader_A" at Index 0 through
                     // "TestHeader_AI" at Index 34.
                     Headers = new ObservableCollection<FileData>();
-                    Headers.Add(new FileData());
+                    Headers.Add(new FileData { Data = string.Empty });
                     for (int i = 0; i < staticHeaders.Length; i++)
                     {
                         string header = staticHeaders[i];
@@ -97,6 +97,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
 
                         Headers.Add(fileData);
                     }
+                    RaisePropertyChanged(() => Headers);
                 }
                 else
                 {
@@ -442,9 +443,9 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                         {
                             ExecuteForUI(() =>
                             {
-                                // The reselect looks up the name passed in, not the possibly
-                                // renamed savedMappingConfig.Name.
-                                this.SelectedMapping = this.ApplicableSavedMappings.FirstOrDefault(x => x.Name == MappingName);
+                                // The reselect looks up the name the template was saved under,
+                                // savedMappingConfig.Name.
+                                this.SelectedMapping = this.ApplicableSavedMappings.FirstOrDefault(x => x.Name == savedMappingConfig.Name);
                                 this.RaisePropertyChanged(() => this.SelectedMapping);
                             });
 
