@@ -273,10 +273,11 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     var jobMetaData = ImportService.JobMetaData.FetchJobMetaData(job.JobId);
                     if (jobMetaData == null)
                     {
-                        // Blocks the calling thread, polling every 200 ms, until job metadata
-                        // appears; there is no upper bound, so a job whose metadata is never
-                        // written hangs here.
-                        while (jobMetaData == null)
+                        // Blocks the calling thread, polling every 200 ms for up to one polling
+                        // interval (2000 ms), until job metadata appears; if it never does, the
+                        // rows are reported as timed out below.
+                        var attempts = 0;
+                        while (jobMetaData == null && attempts++ < 10)
                         {
                             jobMetaData = ImportService.JobMetaData.FetchJobMetaData(job.JobId);
                             if (jobMetaData == null)
