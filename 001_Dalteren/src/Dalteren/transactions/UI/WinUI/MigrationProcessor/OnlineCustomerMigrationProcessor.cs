@@ -50,15 +50,36 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 customer.Parent = GetNameWithoutHierarchy(customer.Parent);
             });
 
-            // The sort key is the parent's name for a child and the customer's own name for a
-            // top-level customer, which groups each family together. Within a group, false sorts
-            // before true, so the parent row (null Parent) comes first. For example, with A, A's
-            // child B and C, the order is A, B, C.
-            var csvCustomers = customers.Select(x => new { key = (x.Parent ?? x.Name), item = x })
+            // The sort key is the top-level ancestor's name, which groups each family together.
+            // Within a group, rows are ordered by depth, so every parent comes before its children.
+            // For example, with A, A's child B and C, the order is A, B, C.
+            var parentByName = customers.Where(c => c.Name != null)
+                                        .GroupBy(c => c.Name)
+                                        .ToDictionary(g => g.Key, g => g.First().Parent);
+            var csvCustomers = customers.Select(x =>
+                                        {
+                                            int depth;
+                                            var root = GetRootName(x.Name, x.Parent, parentByName, out depth);
+                                            return new { key = root, depth = depth, item = x };
+                                        })
                                         .OrderBy(x => x.key)
-                                        .ThenBy(x => x.item.Parent != null)
+                                        .ThenBy(x => x.depth)
                                         .Select(x => x.item).ToList();
             return csvCustomers.Cast<PRIVERIOEntity>().ToList();
+        }
+
+        private static string GetRootName(string name, string parent, Dictionary<string, string> parentByName, out int depth)
+        {
+            depth = 0;
+            // A loop of names (such as a sub-customer named as its parent) stops after as many
+            // steps as there are names.
+            while (parent != null && depth <= parentByName.Count)
+            {
+                depth++;
+                name = parent;
+                if (!parentByName.TryGetValue(name, out parent)) break;
+            }
+            return name;
         }
 
         protected override QBQueryFilter GetQueryFilter()
