@@ -102,9 +102,8 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             if (entities != null)
             {
-                // Compared against the string "NonInventoryParts", while ChangeTypeForItems
-                // compares with ItemType.NonInventoryParts.
-                var inventoryItems = entities.Cast<ItemEntity>().Where(x => x.ItemType == "NonInventoryParts");
+                // Compared against "Inventory Part", the type the export gives inventory items.
+                var inventoryItems = entities.Cast<ItemEntity>().Where(x => x.ItemType == "Inventory Part");
                 // No file is written when no item matches.
                 if (inventoryItems.Count() > 0)
                 {
