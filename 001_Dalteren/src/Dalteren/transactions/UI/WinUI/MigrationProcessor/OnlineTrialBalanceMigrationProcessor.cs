@@ -96,10 +96,10 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 {
                     var invoiceEntitiesForAccount = invoiceEntities.Where(x => x.Id == invoiceEntity.Id).ToList();
                     // Only the first matching invoice row with a total is used for a voided
-                    // invoice; if none has a total this is null and the status check throws.
+                    // invoice; if none has a total this is null and the lines are kept as they are.
                     var invoiceEntityForAccount = invoiceEntitiesForAccount.FirstOrDefault(x => x.TotalAmount != null);
 
-                    if (invoiceEntityForAccount.Status == "Voided")
+                    if (invoiceEntityForAccount != null && invoiceEntityForAccount.Status == "Voided")
                     {
                         // A voided invoice is written as a single line with the aging amount and
                         // no quantity, rate or tax code.
