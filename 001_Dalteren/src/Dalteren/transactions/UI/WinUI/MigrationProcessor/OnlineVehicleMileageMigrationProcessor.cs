@@ -36,12 +36,13 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             var mappingConfig = GetMappingConfig();
             var fileCount = 0;
+            var success = true;
             // Each chunk from Split gets its own file; fileCount++ gives "VehicleMileage-0.csv",
             // "VehicleMileage-1.csv" and so on, in chunk order.
-            Split(entities).ForEach(entitiesPerFile => FileExporter.ExportToCSVFile<VehicleMilegeEntity>(entitiesPerFile, mappingConfig,
+            Split(entities).ForEach(entitiesPerFile => success &= FileExporter.ExportToCSVFile<VehicleMilegeEntity>(entitiesPerFile, mappingConfig,
                 System.IO.Path.Combine(m_exportDetails.MigrationFolder, $@"{m_entityType}-{fileCount++}.csv")));
-            // Always reports success; a failure inside the export surfaces only as an exception.
-            return true;
+            // Reports success only if every chunk was exported.
+            return success;
         }
     }
 }
