@@ -78,14 +78,14 @@ namespace Dalteren.transactions.UI.WinUI.Pages
         private void LoadDataColumns(Action<Action> populateExportGridViewAction)
         {
             // Previous job state, entities and export progress are reset before the mapping check,
-            // so a search without a user mapping still clears the screen and leaves ShowBusy on.
+            // so a search without a user mapping still clears the screen.
             DeleteViewModel? model = (DeleteViewModel)this.DataContext!;
             model!.ClearPreviousJob();
             model!.ClearPRIVERIOEntitites();
             model!.UpdateProcessDetailsExport(0);
-            model!.ShowBusy = true;
             if (model is not null && model!.UserMapping is not null)
             {
+                model!.ShowBusy = true;
                 model!.DataTabVisibility = Visibility.Visible;
                 model!.ErrorTabVisibility = Visibility.Collapsed;
                 model!.SuccessTabVisibility = Visibility.Collapsed;
@@ -111,9 +111,17 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                     GridHelper.PopulateColumns(entityType, this.gridSuccessView, model!.UserMapping!.Lines!, MappingDisplayMode.Export, 2);
                 }));
 
-                // The error callback is empty, so a failure in either step is not reported here.
+                // A failure in either step clears the busy state and is shown to the user.
                 Dalteren.Common.AsyncManager.Series(actions, (exp) =>
                 {
+                    if (exp is not null)
+                    {
+                        this.Dispatcher.Invoke(() =>
+                        {
+                            model!.ShowBusy = false;
+                            MessageBox.Show(exp.Message);
+                        });
+                    }
                 });
 
                 // Set right after queuing the actions, not after they finish.
