@@ -87,7 +87,7 @@ namespace Dalteren.transactions.UI.WinUI.Pages
             {
                 // The two actions are handed over in order so that the grid columns are created
                 // before PopulateExportGridView fills rows into them. Without a user mapping
-                // nothing is loaded, yet ShowBusy is already true.
+                // nothing is loaded and ShowBusy is reset below.
                 AsyncManager.Series(
                     // Populate Options
                     new List<Action>
@@ -119,6 +119,10 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                     (exp) =>
                     {
                     });
+            }
+            else
+            {
+                model.ShowBusy = false;
             }
         }
 
