@@ -27,6 +27,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         public AdditionalFilterViewModel()
         {
+            LoadFilterValues();
 
         }      
 
