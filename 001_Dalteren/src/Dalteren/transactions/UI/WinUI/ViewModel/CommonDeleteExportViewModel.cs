@@ -321,6 +321,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             var entityType = EntityName.ConvertToEntity();
             var filter = GetQBQueryFilterForRefNoSearch(entityType, RefNoChunk);
             UIManager.MakeCurrentConnectionAlive();
+            this.ExportSettings.Type = this.UserMapping.SourceSystem;
             this.m_jobId = Exporter.BulkExport(entityType, filter, ExportSettings);
             // Each chunk subscribes again. HandleNotificationForRefNoSearch unsubscribes on
             // "Completed" before it starts the next chunk, so only one subscription is active at a
@@ -366,6 +367,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         public void ActionCancelled()
         {
             PollingService.Instance.Subscribers -= HandleNotification;
+            PollingService.Instance.Subscribers -= HandleNotificationForRefNoSearch;
             if (!string.IsNullOrEmpty(this.m_jobId))
             {
                 PollingService.Instance.StopPoll(this.m_jobId);
@@ -419,7 +421,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         {
                             this.ClearPRIVERIOEntitites();
                         }
-                        this.PriverioEntitiesCount = this.PRIVERIOEntities.Count;
+                        this.PriverioEntitiesCount = (entities != null && entities.Count > 0) ? this.PRIVERIOEntities.Count : 0;
 
                         this.ShowBusy = false;
                         this.ClearProcessDetails();
