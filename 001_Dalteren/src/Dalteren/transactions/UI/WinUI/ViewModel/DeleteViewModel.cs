@@ -792,7 +792,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     priveRioEntity.Success = false;
                     // Only the first execution error's message is kept; null-conditional access
                     // yields a null message when there are no errors.
-                    priveRioEntity.ErrorMessage = new ErrorMessage(status.ExecutionErrors?[0]?.Message);
+                    priveRioEntity.ErrorMessage = new ErrorMessage(status.ExecutionErrors?.FirstOrDefault()?.Message);
                     ErrorFileData.Add(priveRioEntity);
                 }
 
