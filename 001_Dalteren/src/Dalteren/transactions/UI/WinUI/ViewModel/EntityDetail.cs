@@ -45,8 +45,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             if (m_status?.Contains(Constants.DEFAULT_UI_COLUMN_STATUS_READY_WITH_ERRORS) ?? false)
             {
                 // The format string has no {0} placeholder for the status, so {0} takes the status
-                // and {1} the error count, which is never shown.
-                return string.Format(Constants.DEFAULT_UI_COLUMN_STATUS_READY_ERRORS + "({0})",m_status, m_importErrorCount);
+                // unused and {1} shows the error count.
+                return string.Format(Constants.DEFAULT_UI_COLUMN_STATUS_READY_ERRORS + "({1})",m_status, m_importErrorCount);
             }
             return m_status;
         }
