@@ -303,10 +303,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private List<QBEntity> GetSelectedQBEntities(List<QBEntity> currentQBEntities, ExportService.Filters.FilterEntity filterEntity)
         {
-            // This matches on Name, while OnAddFilterCommand stores FullName in FilterValues. The
-            // two agree only where Name and FullName are equal, as UpdateFullNameForVendors makes
-            // them for vendors.
-            return currentQBEntities.Where(x => filterEntity.FilterValues.Contains((x as ListEntity).Name)).ToList();
+            // This matches on FullName, which is what OnAddFilterCommand stores in FilterValues.
+            return currentQBEntities.Where(x => filterEntity.FilterValues.Contains((x as ListEntity).FullName)).ToList();
         }
 
 
@@ -428,7 +426,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             if (m_vendors != null)
             {
                 // FullName is copied from Name so that the FullName stored by OnAddFilterCommand
-                // matches the Name-based lookup in GetSelectedQBEntities.
+                // equals the vendor's Name.
                 m_vendors.ForEach(v => (v as Vendor).FullName = (v as Vendor).Name);
             }
         }
@@ -482,14 +480,14 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 if (AmountFiterType == FilterType.Equal || AmountFiterType == FilterType.GreaterThanEqual || AmountFiterType == FilterType.LessThanEqual)
                 {
                     // Amounts are stored with two decimals, so "12.5" becomes "12.50", and an
-                    // empty box becomes "0.00". float.Parse uses the current culture and throws on
-                    // text that is not a number.
-                    tempFilterEntity.FilterValues.Add(string.Format("{0:0.00}", string.IsNullOrEmpty(SingleAmountValue) ? 0 : float.Parse(SingleAmountValue)));
+                    // empty box becomes "0.00". decimal.Parse uses the current culture; text that
+                    // is not a number is rejected by Validate.
+                    tempFilterEntity.FilterValues.Add(string.Format("{0:0.00}", string.IsNullOrEmpty(SingleAmountValue) ? 0 : decimal.Parse(SingleAmountValue)));
                 }
                 else
                 {
-                    tempFilterEntity.FilterValues.Add(string.Format("{0:0.00}", string.IsNullOrEmpty(FromRangeValue) ? 0 : float.Parse(FromRangeValue)));
-                    tempFilterEntity.FilterValues.Add(string.Format("{0:0.00}", string.IsNullOrEmpty(ToRangeValue) ? 0 : float.Parse(ToRangeValue)));
+                    tempFilterEntity.FilterValues.Add(string.Format("{0:0.00}", string.IsNullOrEmpty(FromRangeValue) ? 0 : decimal.Parse(FromRangeValue)));
+                    tempFilterEntity.FilterValues.Add(string.Format("{0:0.00}", string.IsNullOrEmpty(ToRangeValue) ? 0 : decimal.Parse(ToRangeValue)));
                 }
             }
             else if (selectedValue == "Status")
@@ -517,8 +515,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         }
 
         /// <summary>
-        /// Amount, Active Status and Pending Status are never rejected here, because only list
-        /// selections, reference numbers and Status are checked.
+        /// Active Status and Pending Status are never rejected here, because only list
+        /// selections, reference numbers, amounts and Status are checked.
         /// </summary>
         private bool Validate(string selectedValue)
         {
@@ -550,7 +548,24 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     valid = false;
                 }
             }
+            else if (selectedValue == "Amount")
+            {
+                if (AmountFiterType == FilterType.Equal || AmountFiterType == FilterType.GreaterThanEqual || AmountFiterType == FilterType.LessThanEqual)
+                {
+                    valid = IsAmountValue(this.SingleAmountValue);
+                }
+                else
+                {
+                    valid = IsAmountValue(this.FromRangeValue) && IsAmountValue(this.ToRangeValue);
+                }
+            }
             return valid;
+        }
+
+        private static bool IsAmountValue(string value)
+        {
+            decimal parsed;
+            return string.IsNullOrEmpty(value) || decimal.TryParse(value, out parsed);
         }
 
         private void NotifyUser()
