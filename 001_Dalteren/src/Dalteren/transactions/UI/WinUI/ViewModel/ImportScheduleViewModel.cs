@@ -84,16 +84,17 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 if (!string.IsNullOrEmpty(m_entityName))
                 {
                     Visibility mappingVisibility;
-                    // The mapping list is reloaded for the new entity, but SelectedMapping is not
-                    // cleared. A mapping picked for the previous entity stays selected until the
-                    // user picks another.
+                    // The mapping list is reloaded for the new entity, and SelectedMapping is
+                    // cleared so a mapping picked for the previous entity is not kept.
                     ApplicableSavedMappings = FieldMappingManager.GetApplicableSavedMappings(m_entityName, true, out mappingVisibility);
                     RaisePropertyChanged(() => ApplicableSavedMappings);
+                    SelectedMapping = null;
                     m_importSchedule.EntityName = m_entityName;
-                    // The name is rebuilt from entity and frequency, with every space replaced by
+                    // When creating, the name is rebuilt from entity and frequency, with every space replaced by
                     // the separator. For example, entity "Sales Receipt" with DAILY becomes "Sales
                     // Receipt - DAILY", and then has each space swapped for the separator.
-                    m_importSchedule.AutomationName = string.Format("{0} - {1}", m_importSchedule.EntityName, m_importSchedule.Frequency).Replace(" ", Constants.DIRECTORYWATCHER_NAME_SEPERATOR);
+                    if (m_isCreate)
+                        m_importSchedule.AutomationName = string.Format("{0} - {1}", m_importSchedule.EntityName, m_importSchedule.Frequency).Replace(" ", Constants.DIRECTORYWATCHER_NAME_SEPERATOR);
                     RaisePropertyChanged(() => ImportSchedule);
                 }
             }
