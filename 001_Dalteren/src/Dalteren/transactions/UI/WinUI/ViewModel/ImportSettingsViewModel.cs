@@ -223,9 +223,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     {
       get
       {
-        // Accounts of type Income and CostOfGoodsSold are also offered as expense accounts,
+        // Accounts of type Expense and CostOfGoodsSold are also offered as expense accounts,
         // alongside OtherExpense.
-        return m_accounts?.FindAll(x => x.AccountType == "OtherExpense" || x.AccountType == "Income" || x.AccountType == "CostOfGoodsSold" || x.Name == string.Empty);
+        return m_accounts?.FindAll(x => x.AccountType == "OtherExpense" || x.AccountType == "Expense" || x.AccountType == "CostOfGoodsSold" || x.Name == string.Empty);
       }
     }
 
