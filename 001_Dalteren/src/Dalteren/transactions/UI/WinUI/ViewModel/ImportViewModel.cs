@@ -546,8 +546,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     {
                         // Only workbook and database formats show a sheet picker when there are
                         // several sheets. Other formats hide it.
-                        if (fileInfo.Extension == "."+FileType.XLSX.GetDescription() || fileInfo.Extension == "."+FileType.XLS.GetDescription()
-                           || fileInfo.Extension == "."+FileType.ODS.GetDescription() || fileInfo.Extension == "."+FileType.MS_ACCESS.GetDescription())
+                        if (currentExtension == "."+FileType.XLSX.GetDescription() || currentExtension == "."+FileType.XLS.GetDescription()
+                           || currentExtension == "."+FileType.ODS.GetDescription() || currentExtension == "."+FileType.MS_ACCESS.GetDescription())
                         {
                             SheetControlsVisibility = Visibility.Visible;
                         }
