@@ -479,6 +479,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         protected virtual void OnStartExport()
         {
             SetMigrationFolder();
+            m_isExportCancelled = false;
 
             // A HACK IS USED HERE
             // Sometimes invisible rows without any values are appearing at the end of the export file - 07/12/2012
@@ -554,6 +555,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         /// </summary>
         public void StartMigration()
         {
+            m_isImportCancelled = false;
             int rowRumber = 1;
             m_selectedMigrationEntities.ToList().ForEach(x =>
             {
@@ -724,8 +726,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private void OnNewMigration()
         {
-            // Both cancel flags are set and never reset in the code shown. Any export or import
-            // task still running stops at its next entity.
+            // Both cancel flags are set here and reset when the next export or import starts. Any
+            // export or import task still running stops at its next entity.
             OnCancelExport();
             OnCancelImport();
 
@@ -795,9 +797,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         #region Public Methods
         public void OnDetail(History history)
         {
-            // Page 4 is the fifth step, with pages counted from 0. The stored entities are
-            // appended without clearing the collection first, so viewing a second history record
-            // adds its rows to those already shown.
+            // Page 4 is the fifth step, with pages counted from 0. The collection is cleared
+            // before the stored entities are added, so only the rows of this record are shown.
             CurrentPage = 4;
 
             List<EntityDetail> entityDetails = null;
@@ -809,6 +810,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 entityDetails = (obj as IEnumerable).Cast<EntityDetail>().ToList();
             }
 
+            m_selectedMigrationEntities.Clear();
             if (entityDetails != null)
             {
                 entityDetails.ForEach(x =>
