@@ -100,12 +100,19 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                             IsTrialBalanceFromTheStart = m_isTrialBalanceFromTheStart,
                         };
 
-                        var processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor( ESConstants.ConvertToEntity( x.Name ) , exportDetails );
-                        // An exception here ends the task and leaves this and all later rows
-                        // unfinished, since nothing catches it.
-                        processor.Process();
+                        try
+                        {
+                            var processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor( ESConstants.ConvertToEntity( x.Name ) , exportDetails );
+                            // An exception here marks this row as failed and the loop goes on
+                            // with later rows.
+                            processor.Process();
 
-                        x.Status = string.Format( "Completed, {0} Record(s) Downloaded Successfully", processor.RowCount );
+                            x.Status = string.Format( "Completed, {0} Record(s) Downloaded Successfully", processor.RowCount );
+                        }
+                        catch( Exception ex )
+                        {
+                            x.Status = "Failed: " + ex.Message;
+                        }
                     }
                     else
                     {
