@@ -97,10 +97,15 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private void ConvertToExcelHandler()
         {
-            // If the conversion throws, ShowBusy stays true because the next line is never
-            // reached.
-            PDFToExcel.ConvertPDFToExcel( m_pdfFilePath, m_downloadToPath );
-            ShowBusy = false;
+            // ShowBusy is cleared even if the conversion throws.
+            try
+            {
+                PDFToExcel.ConvertPDFToExcel( m_pdfFilePath, m_downloadToPath );
+            }
+            finally
+            {
+                ShowBusy = false;
+            }
         }
     }
 }
