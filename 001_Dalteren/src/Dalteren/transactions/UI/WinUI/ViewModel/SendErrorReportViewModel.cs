@@ -315,7 +315,17 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                WorkOnBackground();
+                try
+                {
+                    WorkOnBackground();
+                }
+                catch (Exception ex)
+                {
+                    if (CollectDataCheckBoxChecked == null) { CollectDataCheckBoxChecked = false; }
+                    if (EncryptCheckBoxChecked == null) { EncryptCheckBoxChecked = false; }
+                    if (ZipDataCheckBoxChecked == null) { ZipDataCheckBoxChecked = false; }
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => UIManager.ShowPopupAlert(Properties.Resources.SendReport, ex.Message, null));
+                }
             });
         }
 
