@@ -90,6 +90,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // Owner is read when the dialog opens, so CenterOwner centres it on whatever is the
             // main window at that moment.
             dialog.Owner = System.Windows.Application.Current.MainWindow;
+            ThirdOptionSelected = false;
             // The header is copied once here, so changing Header while the dialog is open does not
             // update the window title.
             dialog.Header = Header;
