@@ -159,8 +159,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         /// <summary>
         /// The session is opened only when one is requested and no ticket exists yet. Every other
-        /// call, including an open request while a ticket exists, clears IsSessionRequested
-        /// instead.
+        /// call clears IsSessionRequested instead; an open request while a ticket exists still
+        /// runs the callback.
         /// </summary>
         public void RequestSessionWindow(bool open, Action action, string companyFileName = null)
         {
@@ -193,6 +193,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             else
             {
                 ServiceLocator.Current.GetInstance<MainViewModel>().IsSessionRequested = false;
+                if (open && action != null)
+                {
+                    action();
+                }
             }
         }
 
