@@ -22,11 +22,12 @@ namespace Dalteren.transactions.UI.WinUI
                 {
                     var xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
                     // FileMode.Open takes an exclusive-read lock by default; the stream is closed
-                    // only on the success path, so a deserialize failure leaves it open until
-                    // finalized.
-                    var fileStreamObj = new System.IO.FileStream(FilePath, System.IO.FileMode.Open);
-                    result.Result = (T)xmlSerializer.Deserialize(fileStreamObj);
-                    fileStreamObj.Close();
+                    // on every path, including a deserialize failure.
+                    using (var fileStreamObj = new System.IO.FileStream(FilePath, System.IO.FileMode.Open))
+                    {
+                        result.Result = (T)xmlSerializer.Deserialize(fileStreamObj);
+                        fileStreamObj.Close();
+                    }
                     result.IsSucess = true;
                 }
             }
