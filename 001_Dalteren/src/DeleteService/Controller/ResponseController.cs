@@ -31,7 +31,7 @@ namespace DeleteService.Controller
                 var xDoc = XDocument.Parse(response);
                 // Only ListDelRs results are read, so TermsDelRq batches land in the no-response
                 // branch and are all marked failed.
-                var qbResponses = xDoc.Descendants("ListDelRs").Nodes();
+                var qbResponses = xDoc.Descendants("ListDelRs");
                 // An empty result marks every id in the batch as an error with one shared status.
                 if (qbResponses != null && qbResponses.Count() > 0)
                 {
@@ -47,9 +47,8 @@ namespace DeleteService.Controller
                             
                             ResponseStatus responseStatus = new ResponseStatus(JobStatus.SUCCESS, "");
                             job.IncrementSuccessCount(1);
-                            // Dictionary.Add throws on a repeated id; once counts for earlier
-                            // records are taken, the catch adds the batch again and may count some
-                            // records twice.
+                            // Dictionary.Add throws on a repeated id; the catch then records only
+                            // the ids not yet recorded.
                             job.JobResult.Add(name, responseStatus);
                             LOG.Info("Batch Import - Batch Import - Assigned DeleteSTatus Code  (MessageSetID:{0})", messageId);
                         }
@@ -81,14 +80,17 @@ namespace DeleteService.Controller
                 LOG.Error("Batch Import - Bad Request Exception Occured (MessageSetID:{0})", ex, messageId);
                 List<ExecutionError> executionErrors = new List<ExecutionError> { new ExecutionError(null, ex.Message, null) };
                 ResponseStatus responseStatus = new ResponseStatus(JobStatus.ERROR, executionErrors);
-                // Every id in the batch is counted as an error even if some were already recorded
-                // above.
-                job.IncrementErrorCount(listIds.Length);
+                // Only ids not already recorded above are counted as errors.
+                int unrecorded = listIds.Count(l => !job.JobResult.ContainsKey(l));
 
                 foreach (string l in listIds)
                 {
-                    job.JobResult.Add(l, responseStatus);
+                    if (!job.JobResult.ContainsKey(l))
+                    {
+                        job.JobResult.Add(l, responseStatus);
+                    }
                 }
+                job.IncrementErrorCount(unrecorded);
             }
             LOG.Debug("Demo CSV Import - Job Summary (ProcessedCount :{0}, Succeed :{1},Error :{2}) ", job.ProcessedCount, job.SuccessCount, job.ErrorCount);
         }
