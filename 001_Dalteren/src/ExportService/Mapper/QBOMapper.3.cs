@@ -57,13 +57,13 @@ namespace ExportService.Mapper
                 case "Income":
                     return "OtherIncome";
                 case "Other Income":
-                    return GetDetailType(accountName, "AccountsPayable", s_accountsPayableDict);
+                    return GetDetailType(accountName, "Income", s_otherIncomeDict);
                 case "Bank":
                     return GetDetailType(accountName, "Bank", s_bankAccountsDict);
                 case "Credit Card":
                     return "CreditCard";
                 case "COGS":
-                    return GetDetailType(accountName, "Income", s_incomeDict);
+                    return GetDetailType(accountName, "CostOfGoodsSold", s_costOfGoodsSoldDict);
                 case "Cost of Goods Sold":
                     return GetDetailType(accountName, "CostOfGoodsSold", s_costOfGoodsSoldDict);
                 case "Other Expense":
@@ -99,7 +99,7 @@ namespace ExportService.Mapper
                 case "Income":
                     return "OtherIncome";
                 case "Other Income":
-                    return "AccountsPayable";
+                    return "Other Income";
                 case "Bank":
                     return "Bank";
                 case "Credit Card":
