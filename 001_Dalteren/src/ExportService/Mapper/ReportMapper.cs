@@ -39,7 +39,7 @@ namespace ExportService.Mapper
                 // GetAccountName only strips numbers when this is exactly true.
                 bool? isAccountAsNumber = qbCompanyPreferences?.AccountingPreferences?.IsUsingAccountNumbers;
 
-                foreach (Datarow row in report.ReportData?.DataRowList)
+                foreach (Datarow row in report.ReportData?.DataRowList ?? Enumerable.Empty<Datarow>())
                 {
                     TrialBalanceEntity trialBalanceEntity = new TrialBalanceEntity();
                     trialBalanceEntity.Number = "ACCOUNT";
@@ -132,13 +132,13 @@ namespace ExportService.Mapper
             if (accountPayable != null && accountPayableAccount != null)
             {
                 accountPayable.Number = "OPENBALANCEAP";
-                float apCredit = 0, apDebit = 0, apAccCreditValue = 0;
+                decimal apCredit = 0, apDebit = 0, apAccCreditValue = 0;
                 // If the credit does not parse, apCredit stays 0.
-                float.TryParse(accountPayable.Credit, out apCredit);
+                decimal.TryParse(accountPayable.Credit, out apCredit);
                 // The payable row's debit is subtracted from the liability credit. For example,
                 // credit 500 and debit 200 give a difference of 300, written as credit "300.00". A
                 // difference of 0 or less goes to debit, so 0 gives debit "0.00".
-                if (float.TryParse(accountPayableAccount.Debit, out apAccCreditValue))
+                if (decimal.TryParse(accountPayableAccount.Debit, out apAccCreditValue))
                 {
                     var difference = apCredit - apAccCreditValue;
                     if (difference > 0)
@@ -152,7 +152,7 @@ namespace ExportService.Mapper
                         accountPayableAccount.Credit = null;
                     }
                 }
-                else if (float.TryParse(accountPayableAccount.Credit, out apDebit))
+                else if (decimal.TryParse(accountPayableAccount.Credit, out apDebit))
                 {
                     accountPayableAccount.Credit = (apCredit + apDebit).ToString("F2");
                     accountPayableAccount.Debit = null;
