@@ -172,8 +172,8 @@ namespace ExportService.Mapper
                     entities.Add(line);
                 }
 
-                // Group lines carry only item, description, quantity and unit of measure here; no
-                // custom fields are merged for them.
+                // Group lines carry item, description, quantity, unit of measure and total amount
+                // here; no custom fields are merged for them.
                 for (int i = 0; i < countG; i++)
                 {
                     SalesGroupLine expenseGroup = check.ExpenseItemGroupLines[i];
@@ -182,6 +182,7 @@ namespace ExportService.Mapper
                     line.Description = expenseGroup.Description;
                     line.Quantity = expenseGroup.Quantity;
                     line.UnitOfMeasure = expenseGroup.UnitOfMeasure;
+                    line.LineAmount = expenseGroup.TotalAmount;
                     entities.Add(line);
                 }
             }
