@@ -49,7 +49,7 @@ namespace ExportService.Mapper {
 						entity.Class = depositLine.Class?.FullName;
 						entity.Name = depositLine.EntityRef?.FullName;
 
-						entities.Add(entity);
+						entities.Add((DepositEntity)entity.Clone());
 					}
 				);
 
@@ -189,7 +189,7 @@ namespace ExportService.Mapper {
 						entity.CustomField30 = salesLine.CustomFields != null && salesLine.CustomFields.Count > 29 ? salesLine.CustomFields[29].Value : null;
 
 						counter++;
-						entities.Add(entity);
+						entities.Add((EstimateEntity)entity.Clone());
 					}
 				);
 
@@ -206,7 +206,7 @@ namespace ExportService.Mapper {
 						entity.IsPrintItemsInGroup = salesGroupLine.IsPrintItemsInGroup;
 
 						counter++;
-						entities.Add(entity);
+						entities.Add((EstimateEntity)entity.Clone());
 					}
 				);
 
@@ -261,7 +261,7 @@ namespace ExportService.Mapper {
 						entity.SerialNo = inventoryAdjustmentLine.SerialNo;
 						entity.LotNo = inventoryAdjustmentLine.LotNo;
 
-						entities.Add(entity);
+						entities.Add((InventoryAdjustmentEntity)entity.Clone());
 					}
 				);
 
@@ -301,7 +301,7 @@ namespace ExportService.Mapper {
 						entity.SerialNo = inventoryTransferLine.SerialNo;
 						entity.LotNo = inventoryTransferLine.LotNo;
 
-						entities.Add(entity);
+						entities.Add((InventoryTransferEntity)entity.Clone());
 					}
 				);
 
