@@ -423,7 +423,7 @@ namespace ExportService.Mapper
                                 m_accountsDict.Add(lookupkey, account.AccountNumber);
                             else if (account.FullName.Contains("::") == false)
                             {
-                                m_accountsDict.Add(lookupkey, account.FullName + ":" + account.AccountNumber);
+                                m_accountsDict.Add(lookupkey, account.FullName);
                             }
                             else
                             {
