@@ -139,8 +139,8 @@ namespace ExportService.Mapper
 
                     // With SubTotal 100 and TotalTax 8: a balance of 0 gives "Paid", 108 gives
                     // "Pending", and any other value, such as 50, gives "Partial". The values are
-                    // compared as doubles with exact equality.
-                    csv.Status = balance == 0 ? "Paid" : balance == (subTotal + totalTax) ? "Pending" : "Partial";
+                    // converted to decimals and compared with exact equality.
+                    csv.Status = balance == 0 ? "Paid" : (decimal)balance == ((decimal)subTotal + (decimal)totalTax) ? "Pending" : "Partial";
                     csv.TotalAmount = (subTotal + totalTax).ToString();
                 }
                 catch (Exception exp)
@@ -154,8 +154,8 @@ namespace ExportService.Mapper
                 csv.CreatedDate = MapHelper.FormatDateTime(invoice.TimeCreated, settings.DateFormat);
                 csv.ModifiedDate = MapHelper.FormatDateTime(invoice.TimeModified, settings.DateFormat);
 
-                // Counts only SalesLines rows and decides below whether the bare header row is
-                // emitted.
+                // Counts SalesLines and SalesGroupLines rows and decides below whether the bare
+                // header row is emitted.
                 int counter = 0;
 
                 invoice.SalesLines?.ForEach(a =>
@@ -168,7 +168,7 @@ namespace ExportService.Mapper
                     // Uses the item's parent name when it has one. Otherwise it reads the item
                     // name from m_accountsDict, which PopulateAllAccounts fills, so that call has
                     // to run before this loop.
-                    temp.ItemCategory = a.Item?.ParentRef?.FullName ?? m_accountsDict[a.Item?.FullName];
+                    temp.ItemCategory = a.Item?.ParentRef?.FullName ?? (a.Item?.FullName != null && m_accountsDict.TryGetValue(a.Item.FullName, out var category) ? category : null);
                     temp.Description = a.Description;
                     temp.Rate = a.Rate;
                     temp.Quantity = a.Quantity;
@@ -206,6 +206,7 @@ namespace ExportService.Mapper
                         temp.CustomFields = CFMapper.GetCustomFields(customFields, a.CustomFields);
 
                     entities.Add(temp);
+                    counter++;
 
                     var lines = a.Lines;
                     if (lines != null)
