@@ -135,8 +135,8 @@ namespace ExportService.QueryReqBuilder
         }
 
         /// <summary>
-        /// Appends its own EntireYear period after any period from the filter, so a filtered
-        /// request can carry two period elements.
+        /// Appends its own EntireYear period only when the filter supplied none, so a request
+        /// carries a single period element.
         /// </summary>
         private static void PopulateCustomDetailReport(XmlDocument xmlDoc, XmlElement entityQueryRq)
         {
@@ -153,7 +153,8 @@ namespace ExportService.QueryReqBuilder
             entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "SummarizeRowBy", "Ref"));
             entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "SummarizeRowBy", "Txndate"));
             entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "SummarizeRowBy", "Vendor"));
-            entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "IntuitReportPeriod", "EntireYear"));
+            if (entityQueryRq["ReportDate"] == null && entityQueryRq["IntuitReportPeriod"] == null)
+                entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "IntuitReportPeriod", "EntireYear"));
             entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "SummarizeRowsBy", "Total"));
         }
     }
