@@ -41,14 +41,15 @@ namespace ExportService.QueryReqBuilder
                     entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "MaxReturned", "9999"));
 
                     // A range counts as set when either end differs from MinValue; the unset end
-                    // is still written, as 0001-01-01.
+                    // is still written, as 0001-01-01, except an unset modified To end, which is left out.
                     if (txnFilter.ModifiedDateRangeFilter != null
                         && (txnFilter.ModifiedDateRangeFilter.FromDate != System.DateTime.MinValue
                         || txnFilter.ModifiedDateRangeFilter.ToDate != System.DateTime.MinValue))
                     {
                         var modifiedDtFilter = xmlDoc.CreateElement("ModifiedDateRangeFilter");
                         modifiedDtFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromModifiedDate", txnFilter.ModifiedDateRangeFilter.FromDate.ToString("yyyy-MM-dd")));
-                        modifiedDtFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate", txnFilter.ModifiedDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
+                        if (txnFilter.ModifiedDateRangeFilter.ToDate != System.DateTime.MinValue)
+                            modifiedDtFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate", txnFilter.ModifiedDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
                         entityQueryRq.AppendChild(modifiedDtFilter);
                     }
                     else if(txnFilter.TxnDateRangeFilter != null
