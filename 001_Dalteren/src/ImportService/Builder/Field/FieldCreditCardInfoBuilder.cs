@@ -56,9 +56,9 @@ namespace ImportService.Builder.Field
                 fieldCreditCardTxn.CreditCardTransID = txnId;
                 fieldCreditCardTxn.MerchantAccountNumber = accountNumber;
                 fieldCreditCardTxn.PaymentStatus = PaymentStatus(paymentStatus);
-                // With no authorization time given, the current local time formatted for the
-                // current culture is used.
-                fieldCreditCardTxn.TxnAuthorizationTime = authTime ?? DateTime.Now.ToString();
+                // With no authorization time given, the current local time formatted as an
+                // XML date-time is used.
+                fieldCreditCardTxn.TxnAuthorizationTime = authTime ?? DateTime.Now.ToString("s");
             }
 
             return fieldCreditCardTxn;
