@@ -40,8 +40,8 @@ namespace ImportService.Builder.Field
                 {
                     currencyEntity = FetchCurrencyEntity(job, builderContext);
                     // Creates the currency only when the session's qbXML version supports adding
-                    // it; otherwise the entity stays null and a warning follows.
-                    if (currencyEntity == null && QbXmlSupport.IsAddSupported(Dalteren.PRIVERIO.EntityType.Currency,
+                    // it; otherwise the entity stays without a ListID and a warning follows.
+                    if ((currencyEntity == null || string.IsNullOrEmpty(currencyEntity.ListID)) && QbXmlSupport.IsAddSupported(Dalteren.PRIVERIO.EntityType.Currency,
                         QbXmlSupport.GetMaxVersion(QBSessionManager.MaxVersion)))//MULTICURRENCY ENTITY ADD
                     {
                         currencyEntity = new FieldRefEntity();
