@@ -143,8 +143,8 @@ namespace ImportService.Builder.Field
                     newBuilderContext.Email = builderContext.Email;
                     newBuilderContext.Phone = builderContext.Phone;
                     newBuilderContext.Name = fqnHierarchy[index];
-                    // If creation fails, parentRef becomes null and the following levels are
-                    // created without a parent. The result then carries a null ListID, which
+                    // If creation fails, parentRef becomes null and no further levels are
+                    // created. The result then carries a null ListID, which
                     // GetField reports as a lookup failure.
                     parentRef = CreateEntity(job, newBuilderContext);
                 }
@@ -154,6 +154,8 @@ namespace ImportService.Builder.Field
                 // Errors raised for each level are copied up to the caller's context so they reach
                 // the transaction being imported.
                 builderContext.AppendExecutionError(newBuilderContext.ExecutionErrors);
+                if (string.IsNullOrEmpty(parentRef))
+                    break;
             }
 
             return new FieldRefEntity
