@@ -64,14 +64,13 @@ namespace ImportService.Builder.Field
             {
                 try
                 {
-                    // The reference takes TxnID from the entity, but the warning is decided by
-                    // ListID. A result with a ListID but no TxnID therefore returns an empty id
-                    // without a warning.
+                    // The reference takes ListID from the entity, and the warning is decided by
+                    // ListID as well.
                     Dalteren.PRIVERIO.GenericEntityDetail entityDetail = FieldEntityRefBuilder.FetchCompleteEntity(job, builderContext, Dalteren.PRIVERIO.EntityType.UnitOfMeasureSet, Dalteren.PRIVERIO.LookUpStrategy.FULL_NAME);
 
                     if (entityDetail != null)
                     {
-                        fieldRefEntity.ListID = entityDetail.TxnID;
+                        fieldRefEntity.ListID = entityDetail.ListID;
                     }
                     if (entityDetail == null || string.IsNullOrEmpty(entityDetail.ListID))
                     {
