@@ -240,8 +240,8 @@ namespace ImportService.Builder.List
 		/// <summary>
 		/// Maps free text onto an Ethnicity enum name by keyword. Spaces are removed and the text
 		/// is lower-cased first. The order of checks matters: "Asian Indian" matches "indian" first
-		/// and becomes AmericanIndianorAlaskaNative. "Native Hawaiian" reaches "native" only
-		/// because it contains neither "indian" nor "pacific". "Hispanic" alone matches nothing and
+		/// and becomes AmericanIndianorAlaskaNative. Text containing "hawaiian" is matched before the
+		/// "islander" and "pacific" checks. "Hispanic" alone matches nothing and
 		/// returns null.
 		/// </summary>
 		public static string Ethnicity(string str)
@@ -257,6 +257,10 @@ namespace ImportService.Builder.List
 				else if (str.Contains("indian"))
 				{
 					result = "AmericanIndianorAlaskaNative";
+				}
+				else if (str.Contains("hawaiian"))
+				{
+					result = "NativeHawaiianorOtherPacificIslander";
 				}
 				else if (str.Contains("islander"))
 				{
