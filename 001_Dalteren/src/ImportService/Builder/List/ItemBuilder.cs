@@ -106,8 +106,8 @@ namespace ImportService.Builder.List
                     }
                     else
                     {
-                        // Any other stored subtype is treated as non-inventory.
-                        item.ItemType = ItemType.NonInventory.ToString();
+                        // Any other stored subtype keeps its class name, like payment items.
+                        item.ItemType = item.GetType().Name;
                     }
                 }
             }
@@ -154,8 +154,7 @@ namespace ImportService.Builder.List
             {
                 ItemType type;
                 // Normalises the casing of the kind so the string comparisons below match exactly.
-                Enum.TryParse(ctx.ItemType, true, out type);
-                ctx.ItemType = type.ToString();
+                ctx.ItemType = Enum.TryParse(ctx.ItemType, true, out type) ? type.ToString() : ctx.ItemType;
             }
             // The name and parent come from the full name, so each branch stores the last segment
             // as Name and the rest as Parent.
@@ -260,7 +259,7 @@ namespace ImportService.Builder.List
             else
             {
                 // Subtotal and payment kinds land here and are built as an other-charge item.
-                ItemOtherCharge otherCharge = (ItemOtherCharge)item ?? new ItemOtherCharge();
+                ItemOtherCharge otherCharge = item as ItemOtherCharge ?? new ItemOtherCharge();
                 otherCharge.Name = nameField.Name;
                 otherCharge.BarCode = FieldBarCodeBuilder.GetField(ctx, entity.BarCode, entity.AssignEvenIfUsed, entity.AllowOverride);
                 otherCharge.ItemType = ctx.ItemType;
