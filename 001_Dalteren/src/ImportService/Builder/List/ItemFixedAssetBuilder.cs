@@ -54,7 +54,7 @@ namespace ImportService.Builder.List
             // Init must point the context at the name before the lookup, because the fetch reads
             // its search value from the context.
             builderContext.Init(itemFixedAssetEntity.Name, null, "", false);
-            string query = FieldEntityRefBuilder.FetchEntityByRegex(builderContext, EntityType.ItemFixedAsset);
+            string query = FieldEntityRefBuilder.FetchEntityFromQuickBooks(builderContext, EntityType.ItemFixedAsset);
             // Only a response that carries the response tag is deserialized; an empty or tagless
             // reply leaves fixedAsset null and the row is treated as a new record.
             if (!string.IsNullOrEmpty(QbXmlUtils.ProcessResponseForTag(query, Constants.RS_TAG)))
