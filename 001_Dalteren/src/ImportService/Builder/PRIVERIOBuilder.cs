@@ -384,12 +384,11 @@ namespace ImportService.Builder
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static string TruncateAndEncode(string value, int maxLength)
         {
-            // Only values longer than maxLength are cut and XML-escaped. Shorter values are
-            // returned unchanged and unescaped. Escaping after the cut can make the result longer
-            // than maxLength again, for example when "&" becomes "&amp;".
+            // Only values longer than maxLength are cut. No value is XML-escaped here; escaping
+            // is left to the XML element helpers, so the result never exceeds maxLength.
             if (!string.IsNullOrEmpty(value) && value.Length > maxLength)
             {
-                return System.Security.SecurityElement.Escape(value.Substring(0, maxLength));
+                return value.Substring(0, maxLength);
             }
             return value;
         }
