@@ -102,8 +102,8 @@ namespace ImportService.Builder.Report
                 creditLines = new List<JournalLine>();
             }
 
-            double debitTotal = 0;
-            double creditTotal = 0;
+            decimal debitTotal = 0;
+            decimal creditTotal = 0;
 
             foreach (TrialBalanceEntity trialBalanceEntity in priverioEntities)
             {
@@ -160,18 +160,18 @@ namespace ImportService.Builder.Report
                 }
                 if (isDebit)
                 {
-                    debitTotal += BuilderUtils.ParseDoubleExact(line.Amount);
+                    debitTotal += (decimal)BuilderUtils.ParseDoubleExact(line.Amount);
                     debitLines.Add(line);
                 }
                 else
                 {
-                    creditTotal += BuilderUtils.ParseDoubleExact(line.Amount);
+                    creditTotal += (decimal)BuilderUtils.ParseDoubleExact(line.Amount);
                     creditLines.Add(line);
                 }
             }
 
-            // Exact comparison of double sums: totals like 0.1 + 0.2 against 0.3 can differ
-            // slightly and still raise 10074. The imbalance is stored as a validation message on
+            // The totals are summed as decimals, so fractional amounts compare without binary
+            // rounding error. The imbalance is stored as a validation message on
             // the request, not as an execution error, so it alone does not throw.
             if (debitTotal != creditTotal)
             {
