@@ -187,6 +187,10 @@ namespace ImportService.Builder.Transaction
                     }
                 }
             }
+            else
+            {
+                payment = priverioEntities.Sum(e => BuilderUtils.ConvertToDoubleNumber(((ReceivePaymentEntity)e).Amount));
+            }
             txn.AppliedToTxns = appliedtoList;
 
             // With nothing to apply, including when the customer did not resolve, the payment is
