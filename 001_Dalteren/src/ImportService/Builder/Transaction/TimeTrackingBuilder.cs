@@ -129,27 +129,23 @@ namespace ImportService.Builder.Transaction
                 float differenceHrs = 0;
                 float differenceMins = 0;
 
-                if (toHrFinal > fromHrFinal)
+                if (toHrFinal >= fromHrFinal)
                 {
                     differenceHrs = toHrFinal - fromHrFinal;
                 }
                 else
                 {
                     differenceHrs = 24 - fromHrFinal + toHrFinal;
-                    if (fromHrFinal > 0)
-                        differenceHrs = differenceHrs - 1;
                 }
 
-                if (differenceHrs < 1)
+                differenceMins = toMinFinal - fromMinFinal;
+                if (differenceMins < 0)
                 {
-                    differenceMins = toMinFinal - fromMinFinal;
+                    differenceMins = differenceMins + 60;
+                    differenceHrs = differenceHrs - 1;
                 }
-                else
-                {
-                    differenceMins = 60 - fromMinFinal + toMinFinal;
-                    if (differenceMins > 60)
-                        differenceMins = differenceMins - 60;
-                }
+                if (differenceHrs < 0)
+                    differenceHrs = differenceHrs + 24;
                 return differenceHrs + ":" + differenceMins;
             }
             catch (Exception e)
