@@ -66,7 +66,10 @@ namespace ImportService.Controller
                 ResponseStatus responseStatus;
                 // The created transaction's id is read from the job result through the request id,
                 // and the invoice is fetched again to get its current balance.
-                job.JobResult.TryGetValue(invoice.RequestId, out responseStatus);
+                if (!job.JobResult.TryGetValue(invoice.RequestId, out responseStatus) || responseStatus == null)
+                {
+                    return reXmlElement;
+                }
                 string inner = PRIVERIOBuilder.FindTxnById("InvoiceQueryRq", responseStatus.QbId);
 
                 XmlSerializer reSerial = new XmlSerializer(typeof(InvoiceResponse));
@@ -108,7 +111,10 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.ApplyPayment && string.IsNullOrEmpty(bill.TxnID))
             {
                 ResponseStatus responseStatus;
-                job.JobResult.TryGetValue(bill.RequestId, out responseStatus);
+                if (!job.JobResult.TryGetValue(bill.RequestId, out responseStatus) || responseStatus == null)
+                {
+                    return billPaymentXmlElement;
+                }
                 string inner = PRIVERIOBuilder.FindTxnById("BillQueryRq", responseStatus.QbId);
 
                 XmlSerializer reSerial = new XmlSerializer(typeof(BillResponse));
