@@ -365,8 +365,8 @@ namespace ImportService.Controller
         /// <summary>
         /// Collects every distinct reference name used by the invoices as keys with empty values,
         /// ready to be filled in later. Values are added to a single dictionary across all fields,
-        /// so a name that appears in two different fields (for example, a customer also used as a
-        /// class) throws ArgumentException on Add. A null value also throws, because Dictionary
+        /// so a name that appears in two different fields (for example, an order number also used
+        /// as a customer) throws ArgumentException on Add. A null value also throws, because Dictionary
         /// does not accept null keys. A null array returns an empty dictionary.
         /// </summary>
         private Dictionary<string, string> SortInvoiceContents(InvoiceEntity[] invoiceRecord)
@@ -391,13 +391,19 @@ namespace ImportService.Controller
                 var classRef = invoiceRecord.Select(s => s.Class).Distinct();
                 foreach (var item in classRef)
                 {
-                    lookupDic.Add(item, string.Empty);
+                    if (item != null && !lookupDic.ContainsKey(item))
+                    {
+                        lookupDic.Add(item, string.Empty);
+                    }
                 }
 
                 var classNameRef = invoiceRecord.Select(s => s.ClassName).Distinct();
                 foreach (var item in classNameRef)
                 {
-                    lookupDic.Add(item, string.Empty);
+                    if (item != null && !lookupDic.ContainsKey(item))
+                    {
+                        lookupDic.Add(item, string.Empty);
+                    }
                 }
 
                 // This reads Customer a second time, so every non-null value is already a key. The
@@ -514,13 +520,19 @@ namespace ImportService.Controller
                 var expCustomerRef = billRecord.Select(s => s.ExpCustomer).Distinct();
                 foreach (var item in expCustomerRef)
                 {
-                    lookupDic.Add(item, string.Empty);
+                    if (item != null && !lookupDic.ContainsKey(item))
+                    {
+                        lookupDic.Add(item, string.Empty);
+                    }
                 }
 
                 var lineCustomerRef = billRecord.Select(s => s.LineCustomer).Distinct();
                 foreach (var item in lineCustomerRef)
                 {
-                    lookupDic.Add(item, string.Empty);
+                    if (item != null && !lookupDic.ContainsKey(item))
+                    {
+                        lookupDic.Add(item, string.Empty);
+                    }
                 }
 
                 var itemTaxRef = billRecord.Select(s => s.Item).Distinct();
@@ -918,7 +930,10 @@ namespace ImportService.Controller
 
                 foreach (var debitRef in debitRefAccounts)
                 {
-                    lookupDic.Add(debitRef, string.Empty);
+                    if (!lookupDic.ContainsKey(debitRef))
+                    {
+                        lookupDic.Add(debitRef, string.Empty);
+                    }
                 }
             }
 
@@ -955,7 +970,10 @@ namespace ImportService.Controller
 
                 foreach (var debitRef in debitRefAccounts)
                 {
-                    lookupDic.Add(debitRef, string.Empty);
+                    if (!lookupDic.ContainsKey(debitRef))
+                    {
+                        lookupDic.Add(debitRef, string.Empty);
+                    }
                 }
             }
 
@@ -1003,8 +1021,8 @@ namespace ImportService.Controller
         #region InventoryTransfer
 
         /// <summary>
-        /// Collects the source and destination sites. If the same site appears as both source and
-        /// destination, Add throws on the second insert.
+        /// Collects the source and destination sites. A site that appears as both source and
+        /// destination is added once.
         /// </summary>
         private Dictionary<string, string> SortInventoryTransferContents(InventoryTransferEntity[] inventoryTransferRecord)
         {
@@ -1023,7 +1041,10 @@ namespace ImportService.Controller
 
                 foreach (var inventoryTransferTransferSite in inventoryTransferTransferSiteRef)
                 {
-                    lookupDic.Add(inventoryTransferTransferSite, string.Empty);
+                    if (!lookupDic.ContainsKey(inventoryTransferTransferSite))
+                    {
+                        lookupDic.Add(inventoryTransferTransferSite, string.Empty);
+                    }
                 }
             }
 
@@ -1078,8 +1099,7 @@ namespace ImportService.Controller
         #region Transfer
 
         /// <summary>
-        /// Collects from and to accounts. An account that appears on both sides throws on the
-        /// second Add.
+        /// Collects from and to accounts. An account that appears on both sides is added once.
         /// </summary>
         private Dictionary<string, string> SortTransferContents(TransferEntity[] transferRecord)
         {
@@ -1098,7 +1118,10 @@ namespace ImportService.Controller
 
                 foreach (var toAccount in transferToAccount)
                 {
-                    lookupDic.Add(toAccount, string.Empty);
+                    if (!lookupDic.ContainsKey(toAccount))
+                    {
+                        lookupDic.Add(toAccount, string.Empty);
+                    }
                 }
 
             }
@@ -1146,8 +1169,8 @@ namespace ImportService.Controller
                     // case. For example, after "USD" is stored, the check looks for "usd", misses,
                     // and the next Add of "USD" would throw. A second distinct value is needed for
                     // that to happen, because Distinct has already removed exact repeats. A null
-                    // currency throws on ToLower.
-                    if (!lookupDic.ContainsKey(item.ToLower()))
+                    // currency is skipped.
+                    if (item != null && !lookupDic.ContainsKey(item.ToLower()) && !lookupDic.ContainsKey(item))
                     {
                         lookupDic.Add(item, string.Empty);
                     }
@@ -1177,10 +1200,9 @@ namespace ImportService.Controller
         #region Items
                 
         /// <summary>
-        /// IsActive and cost account skip nulls, but income and asset accounts call ToLower without
-        /// a check, so a null in those fields throws. The ContainsKey check uses lower case while
-        /// keys are stored in their original case, so a value that is not all lower case repeated
-        /// from an earlier field throws on Add.
+        /// IsActive, cost, income and asset accounts all skip nulls. The ContainsKey check uses
+        /// lower case while keys are stored in their original case; for income and asset accounts
+        /// the original text is also checked, so a repeat from an earlier field is skipped.
         /// </summary>
         private Dictionary<string, string> SortItemContents(ItemEntity[] itemRecordArray)
         {
@@ -1195,10 +1217,10 @@ namespace ImportService.Controller
                 foreach (var item in costAccount) { if (item != null) { if (!lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } } }
 
                 var incomeAccount = itemRecordArray.Select(s => s.IncomeAccount).Distinct();
-                foreach (var item in incomeAccount) { if (!lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
+                foreach (var item in incomeAccount) { if (item != null && !lookupDic.ContainsKey(item.ToLower()) && !lookupDic.ContainsKey(item)) { lookupDic.Add(item, string.Empty); } }
                 
                 var assetAccount = itemRecordArray.Select(s => s.AssetAccount).Distinct();
-                foreach (var item in assetAccount) { if (!lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
+                foreach (var item in assetAccount) { if (item != null && !lookupDic.ContainsKey(item.ToLower()) && !lookupDic.ContainsKey(item)) { lookupDic.Add(item, string.Empty); } }
                 
             }
 
@@ -1209,8 +1231,8 @@ namespace ImportService.Controller
         #region Accounts
 
         /// <summary>
-        /// Every field calls ToLower without a null check, so a null in any of them throws
-        /// NullReferenceException. The same lower-case lookup with original-case storage applies
+        /// Tax line and parent skip nulls; every other field calls ToLower without a null check, so
+        /// a null in any of them throws NullReferenceException. The same lower-case lookup with original-case storage applies
         /// here as in items.
         /// </summary>
         private Dictionary<string, string> SortAccountContents(AccountEntity[] accountRecordArray)
@@ -1223,10 +1245,10 @@ namespace ImportService.Controller
                 foreach (var item in isActiveRecord) { if (!lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
 
                 var taxLineRecord = accountRecordArray.Select(s => s.Tax).Distinct();
-                foreach (var item in taxLineRecord) { if (!lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
+                foreach (var item in taxLineRecord) { if (item != null && !lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
 
                 var parentRefRecord = accountRecordArray.Select(s => s.SubAccount).Distinct();
-                foreach (var item in parentRefRecord) { if (!lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
+                foreach (var item in parentRefRecord) { if (item != null && !lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
 
                 var accountTypeRecord = accountRecordArray.Select(s => s.Type).Distinct();
                 foreach (var item in accountTypeRecord) { if (!lookupDic.ContainsKey(item.ToLower())) { lookupDic.Add(item, string.Empty); } }
