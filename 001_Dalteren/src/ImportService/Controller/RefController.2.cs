@@ -101,7 +101,7 @@ namespace ImportService.Controller
 				xmlAttributes19.XmlElements.Add(new XmlElementAttribute("EmployeeRet"));
 				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "CustomerRet", xmlAttributes19);
 				XmlAttributes xmlAttributes20 = new XmlAttributes();
-				xmlAttributes20.XmlElements.Add(new XmlElementAttribute("VehicleRet"));
+				xmlAttributes20.XmlElements.Add(new XmlElementAttribute("CustomerRet"));
 				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "SalesRepRet", xmlAttributes20);
 				XmlAttributes xmlAttributes21 = new XmlAttributes();
 				xmlAttributes21.XmlElements.Add(new XmlElementAttribute("VehicleRet"));
@@ -128,15 +128,15 @@ namespace ImportService.Controller
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(ReferenceEntity), xmlAttributeOverrides);
 				referenceEntity = ((xmlReader == null) ? null : (xmlSerializer.Deserialize(xmlReader.ReadSubtree()) as ReferenceEntity));
 			}
-			catch (XmlException ex)
+			catch (Exception ex) when (ex is XmlException || ex is InvalidOperationException)
 			{
 				LOG.Error("[HandleResponse] Failed to deserialize RefEntity of Response: {0}", ex, new object[]
 					{
 						entity,
 						response
 					});
-				// Only XmlException is caught here, so other deserialization errors propagate to
-				// the caller.
+				// Only XmlException and InvalidOperationException are caught here, so other errors
+				// propagate to the caller.
 				return false;
 			}
 			List<GenericEntityDetail> entityList = new List<GenericEntityDetail>();
