@@ -112,7 +112,7 @@ namespace ImportService.Controller
                 // Dictionary.Add throws ArgumentException on a repeated key, so an EntityType must
                 // land in refNames at most once, either from the name lists above or from this
                 // loop.
-                refNames.Add(entityType, refs);
+                lock (refNames) { refNames.Add(entityType, refs); }
             });
 
             return refNames;
@@ -227,7 +227,7 @@ namespace ImportService.Controller
             Parallel.ForEach(refEnities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
             {
                 List<String> refs = GenericXmlDataReader.Instance.GetRefNames(entityType);
-                refNames.Add(entityType, refs);
+                lock (refNames) { refNames.Add(entityType, refs); }
             });
 
             return refNames;
@@ -273,7 +273,7 @@ namespace ImportService.Controller
             Parallel.ForEach(refEnities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
             {
                 List<String> refs = GenericXmlDataReader.Instance.GetRefNames(entityType);
-                refNames.Add(entityType, refs);
+                lock (refNames) { refNames.Add(entityType, refs); }
             });
 
             return refNames;
@@ -332,7 +332,7 @@ namespace ImportService.Controller
             Parallel.ForEach(refEnities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
             {
                 List<String> refs = GenericXmlDataReader.Instance.GetRefNames(entityType);
-                refNames.Add(entityType, refs);
+                lock (refNames) { refNames.Add(entityType, refs); }
             });
 
             return refNames;
