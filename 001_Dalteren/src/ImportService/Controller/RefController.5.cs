@@ -205,7 +205,7 @@ namespace ImportService.Controller
             List<string> listCheckEntityIems = listCheckEntity.Select(curr => curr.ChargeItem).Distinct().ToList();
             retVal.Add(EntityType.Item, listCheckEntityIems);
 
-            List<string> listCheckEntityCurrency = listCheckEntity.Select(curr => curr.ChargeCurrency).Distinct().ToList();
+            List<string> listCheckEntityCurrency = listCheckEntity.Select(curr => curr.EntityName).Distinct().ToList();
             retVal.Add(EntityType.Entity, listCheckEntityCurrency);
 
             parallelEntityList.Add(EntityType.Account);
