@@ -42,8 +42,7 @@ namespace ImportService.Controller
 
             #region customer
             // With DEFAULT or EXACT_NAME the customer names themselves are the lookup keys. Any
-            // other strategy queues Customer for a RefChecker query, but this method has no
-            // Customer branch in the parallel loop.
+            // other strategy queues Customer for a RefChecker query in the parallel loop.
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.DEFAULT || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
                 var Customers = entities.Select(p => p.CustomerName).Distinct().ToList();
@@ -137,6 +136,13 @@ namespace ImportService.Controller
                     // between threads.
                     RefChecker refChecker = new RefChecker(job);
                     List<string> tempList = new List<string>();
+
+                    //Customer
+                    if (refType == EntityType.Customer)
+                    {
+                        var customers = entities.Select(p => p.CustomerName).Distinct().ToList();
+                        refChecker.PopulateCustomerRefNames(customers);
+                    }
 
                     //Item
                     if (refType == EntityType.Item)
@@ -526,6 +532,13 @@ namespace ImportService.Controller
                     // One checker per iteration, not shared between threads.
                     RefChecker refChecker = new RefChecker(job);
                     List<string> tempList = new List<string>();
+
+                    //Customer
+                    if (refType == EntityType.Customer)
+                    {
+                        var customers = entities.Select(p => p.CustomerName).Distinct().ToList();
+                        refChecker.PopulateCustomerRefNames(customers);
+                    }
 
                     //Item
                     if (refType == EntityType.Item)
