@@ -117,6 +117,8 @@ namespace ImportService.Controller
                 {
                     job.AddToJobResult(row, res);
                 }
+                // Each request of the batch is keyed in RequestMap by its first row.
+                job.IncrementErrorCount(job.MessageDictionary[messageId].Count(job.RequestMap.ContainsKey), job.MessageDictionary[messageId].Count());
             }
 
             LOG.Info("Processed messageId {0}", messageId);
