@@ -137,6 +137,7 @@ namespace ImportService.Controller
                     string transactionId = batchDict.Key;
                     List<QBEntity> entities = batchDict.Value;
                     List<string> transactionDetails = job.MessageDictionary[transactionId];
+                    bool counted = false;
 
                     try
                     {
@@ -222,6 +223,7 @@ namespace ImportService.Controller
                             if (!string.IsNullOrEmpty(response))
                             {
                                 ResponseController.ProcessResponse(job, response, transactionId);
+                                counted = true;
                                 LOG.Info(StringConstantsUtil.UPSERT_RESPONSE_PROCESSED_MESSAGE, new object[] { transactionId });
                                 PostImportActionController.OrchestratePostImportActions(job, entities);
                                 LOG.Info(StringConstantsUtil.POST_ACTION_MESSAGE, new object[] { transactionId });
@@ -239,8 +241,21 @@ namespace ImportService.Controller
 
                     catch (Exception e)
                     {
-                        // Errors here are only logged, so rows in this batch may get no new
-                        // result.
+                        // Errors before the response was processed mark every row in this batch
+                        // with the error and count them; rows the response processing counted keep
+                        // their results.
+                        if (!counted)
+                        {
+                            ResponseStatus status = new ResponseStatus(JobStatus.ERROR, e.Message);
+
+                            foreach (String rowNumber in job.MessageDictionary[transactionId])
+                            {
+                                job.AddToJobResult(rowNumber, status);
+                            }
+
+                            job.IncrementErrorCount(batchDict.Value.Count, transactionDetails.Count);
+                        }
+
                         LOG.Error(StringConstantsUtil.STRICT_VALIDATION_ERROR_MESSAGE, e, null);
                     }
                 });
