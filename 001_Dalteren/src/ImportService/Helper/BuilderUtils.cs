@@ -288,7 +288,7 @@ namespace ImportService.Helper
            
             DateTime convertedDate;
 
-            if (DateTime.TryParseExact(sdate[0], dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out convertedDate) == true)
+            if (dateFormats != null && DateTime.TryParseExact(sdate[0], dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out convertedDate) == true)
             {
                 // Output is always normalised to YMD_NUMERIC_FORMAT; null is returned when no
                 // format matches.
