@@ -316,9 +316,9 @@ namespace ImportService.Helper
 			var trimmedName = BuilderUtils.TrimString(builderContext.Name);
 			if (!String.IsNullOrEmpty(trimmedName))
 			{
-				// Returns a non-null sequence here because FullName is checked on its own path;
+				// Returns null when FullName is blank, so an empty sequence stands in for it;
 				// that sequence is then tested with Count.
-				entities = FetchEntityByFullName(builderContext);
+				entities = FetchEntityByFullName(builderContext) ?? Enumerable.Empty<GenericEntityDetail>();
 
 				trimmedName = trimmedName.ToLower();
 
