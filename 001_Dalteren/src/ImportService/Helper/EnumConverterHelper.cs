@@ -13,11 +13,11 @@ namespace ImportService.Helper
 				// Checked in order: true-like words and the billable phrases first, then the
 				// non-billable phrases; any other non-empty text, including "no", becomes
 				// HasBeenBilled.
-				if (IsTrue(status) || status == "yes policy" || status == "billable")
+				if (IsTrue(status) || string.Equals(status, "yes policy", StringComparison.OrdinalIgnoreCase) || string.Equals(status, "billable", StringComparison.OrdinalIgnoreCase))
 				{
 					status = "Billable";
 				}
-				else if (status == "nonbillable" || status == "not billable")
+				else if (string.Equals(status, "nonbillable", StringComparison.OrdinalIgnoreCase) || string.Equals(status, "not billable", StringComparison.OrdinalIgnoreCase))
 				{
 					status = "NonBillable";
 				}
