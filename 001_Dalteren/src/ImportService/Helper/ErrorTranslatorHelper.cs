@@ -209,7 +209,7 @@ namespace ImportService.Helper
       }
       else
       {
-        message = errorParams[2];
+        message = errorParams.Length > 2 ? errorParams[2] : errorParams[1];
       }
 
       return new ExecutionError(code, message, errorParams[0]);
