@@ -36,8 +36,8 @@ namespace ImportService.Helper
     {
       var xmlElement = xmlDoc.CreateElement(refName);
       var xmlElement1 = xmlDoc.CreateElement(tagName);
-      // The value is HTML-encoded before being assigned to InnerText.
-      xmlElement1.InnerText = System.Net.WebUtility.HtmlEncode(tagVal);
+      // The value is assigned to InnerText, which escapes it when the document is written.
+      xmlElement1.InnerText = tagVal;
       xmlElement.AppendChild(xmlElement1);
       return xmlElement;
     }
@@ -45,7 +45,7 @@ namespace ImportService.Helper
     public static XmlElement CreateXmlElement(XmlDocument xmlDoc, string tagName, string tagVal)
     {
       var xmlElement1 = xmlDoc.CreateElement(tagName);
-      xmlElement1.InnerText = System.Net.WebUtility.HtmlEncode(tagVal);
+      xmlElement1.InnerText = tagVal;
       return xmlElement1;
     }
   }
