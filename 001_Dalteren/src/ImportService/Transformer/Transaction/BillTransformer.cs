@@ -87,9 +87,8 @@ namespace ImportService.Transformer.Transaction
 
             qbObject.ExpenseItemGroupLines?.ForEach(itemGroupLine =>
             {
-                // These group lines always use the modify element name, even inside an add
-                // request.
-                var ItemGroupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, "ItemGroupLineMod", itemGroupLine);
+                // These group lines use the add or modify element name to match the request.
+                var ItemGroupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "ItemGroupLineAdd" : "ItemGroupLineMod", itemGroupLine);
                 BillAdd.AppendChild(ItemGroupLineElement);
             });
 
