@@ -59,7 +59,7 @@ namespace ImportService.Transformer.Transaction {
                     bool hasQuantityDifference = !string.IsNullOrEmpty(inventoryAdjLine.QuantityDifference);
                     bool hasValueDifference = !string.IsNullOrEmpty(inventoryAdjLine.ValueDifference);
                     // NewValue counts as present when either NewValue or ValueDifference is filled
-                    // in; it is computed here but no branch below reads it.
+                    // in; it decides whether a quantity line also carries a value.
                     bool hasNewValue = (string.IsNullOrEmpty(inventoryAdjLine.NewValue) ? !string.IsNullOrEmpty(inventoryAdjLine.ValueDifference) : true);
                     // The branches are tried in order and only the first match is written, so a
                     // line that has both a lot number and a count adjustment is always sent as a
@@ -72,7 +72,7 @@ namespace ImportService.Transformer.Transaction {
                         AppendRef(xmlDoc, InventoryAdjustmentLineAddLotNumber, "InventorySiteLocationRef", inventoryAdjLine.InventorySiteLocation, 12, job);
                         InventoryAdjustmentLineAdd.AppendChild(InventoryAdjustmentLineAddLotNumber);
                     }
-                    else if ((hasNewQuantity || hasQuantityDifference) && !hasValueDifference) {
+                    else if ((hasNewQuantity || hasQuantityDifference) && !hasNewValue) {
                         XmlElement InventoryAdjustmentLineAddQuantityDifference = xmlDoc.CreateElement("InventoryAdjustmentLineAddQuantityDifference");
                         AppendNumber(xmlDoc, InventoryAdjustmentLineAddQuantityDifference, "NewQuantity", inventoryAdjLine.NewQuantity, 1, job);
                         if (string.IsNullOrEmpty(inventoryAdjLine.NewQuantity))
@@ -83,13 +83,13 @@ namespace ImportService.Transformer.Transaction {
                         AppendRef(xmlDoc, InventoryAdjustmentLineAddQuantityDifference, "InventorySiteLocationRef", inventoryAdjLine.InventorySiteLocation, 12, job);
                         InventoryAdjustmentLineAdd.AppendChild(InventoryAdjustmentLineAddQuantityDifference);
                     }
-                    else if (hasNewQuantity && hasQuantityDifference && hasValueDifference) {
+                    else if ((hasNewQuantity || hasQuantityDifference) && hasNewValue) {
                         XmlElement InventoryAdjustmentLineAddQVDifference = xmlDoc.CreateElement("InventoryAdjustmentLineAddQVDifference");
                         AppendNumber(xmlDoc, InventoryAdjustmentLineAddQVDifference, "NewQuantity", inventoryAdjLine.NewQuantity, 1, job);
                         if (string.IsNullOrEmpty(inventoryAdjLine.NewQuantity))
                             AppendNumber(xmlDoc, InventoryAdjustmentLineAddQVDifference, "QuantityDifference", inventoryAdjLine.QuantityDifference, 10, job);
                         AppendAmount(xmlDoc, InventoryAdjustmentLineAddQVDifference, "NewValue", inventoryAdjLine.NewValue, 1, job);
-                        if (string.IsNullOrEmpty(inventoryAdjLine.ValueDifference))
+                        if (string.IsNullOrEmpty(inventoryAdjLine.NewValue))
                             AppendAmount(xmlDoc, InventoryAdjustmentLineAddQVDifference, "ValueDifference", inventoryAdjLine.ValueDifference, 10, job);
                         InventoryAdjustmentLineAdd.AppendChild(InventoryAdjustmentLineAddQVDifference);
                     }
