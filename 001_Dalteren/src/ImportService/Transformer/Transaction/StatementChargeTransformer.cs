@@ -42,8 +42,8 @@ namespace ImportService.Transformer.Transaction {
             AppendNameRef(xmlDoc, StatementChargeAdd, QB.F.InventorySiteLocationRef, charge.InventorySiteLocation);
 
             AppendNumber(xmlDoc, StatementChargeAdd, QB.F.Quantity, charge.Quantity);
-            // UnitOfMeasure goes through the numeric appender, like Quantity and Rate.
-            AppendNumber(xmlDoc, StatementChargeAdd, QB.F.UnitOfMeasure, charge.UnitOfMeasure);
+            // UnitOfMeasure is a name, so it goes through the string appender.
+            AppendStringWoCheck(xmlDoc, StatementChargeAdd, QB.F.UnitOfMeasure, charge.UnitOfMeasure);
             AppendNumber(xmlDoc, StatementChargeAdd, QB.F.Rate, charge.Rate);
             AppendString(xmlDoc, StatementChargeAdd, QB.F.OptionForPriceRuleConflict, charge.OptionForPriceRuleConflict, QBL.OptionForPriceRuleConflict);
                 
