@@ -79,9 +79,9 @@ namespace ImportService.Transformer.Transaction
                 VendorCreditAdd.AppendChild(itemLineElement);
             });
 
-            // Group lines always use the Mod tag, even inside an add request.
+            // Group lines take the Add or Mod tag to match the request.
             vendorCredit.ExpenseItemGroupLines?.ForEach(itemGroupLine => {
-                XmlElement itemGroupLineElement = SalesGroupLineTransformer.BuildElement(job,xmlDoc, "ItemGroupLineMod", itemGroupLine);
+                XmlElement itemGroupLineElement = SalesGroupLineTransformer.BuildElement(job,xmlDoc, addRq ? "ItemGroupLineAdd" : "ItemGroupLineMod", itemGroupLine);
                 VendorCreditAdd.AppendChild(itemGroupLineElement);
             });
             
