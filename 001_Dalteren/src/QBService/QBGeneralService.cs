@@ -52,7 +52,7 @@ namespace QBService
         public static List<QBEntity> FetchEntityList(EntityType entity, List<string> additionalFields = null)
         {
             //--- Iterate and fetch all entity instances
-            var queryResponses = IterateAndFetch(entity, new List<QueryResponse>(), "Other", "", additionalFields);
+            var queryResponses = IterateAndFetch(entity, new List<QueryResponse>(), "Start", "", additionalFields);
 
             //--- Convert into QBEntity list and return
             var objList = QBQueryResponse.GetQBList(entity, queryResponses);
@@ -78,7 +78,7 @@ namespace QBService
                 entityQueryRq.SetAttribute("iterator", iteratorPosition);
                 // Only continuation requests carry the iteratorID; the first page is requested
                 // with just the iterator position.
-                if (iteratorPosition == Cstr.RS)
+                if (iteratorPosition == "Continue")
                 {
                     entityQueryRq.SetAttribute("iteratorID", iteratorId);
                 }
@@ -135,7 +135,7 @@ namespace QBService
                     // Each further page recurses and appends to the same shared list, so the
                     // returned list holds every page in request order and the recursion depth
                     // grows with the number of 200-record pages.
-                    IterateAndFetch(entity, queryResponses, Cstr.RS, iteratorId, additionalFields);
+                    IterateAndFetch(entity, queryResponses, "Continue", iteratorId, additionalFields);
                 }
             }
             return queryResponses;
