@@ -336,6 +336,18 @@ namespace QBService
                         // not in the table. Only the result of the last attempt is returned.
                         result = TranslateConnectionError(e1.Message);
                         --i;
+                        if (ticket != null)
+                        {
+                            try
+                            {
+                                requestProcessor.EndSession(ticket);
+                            }
+                            catch (Exception e2)
+                            {
+                                LOG.Error(e2);
+                            }
+                            ticket = null;
+                        }
                         requestProcessor.CloseConnection();
                         Thread.Sleep(TimeSpan.FromSeconds(2));
                     }
