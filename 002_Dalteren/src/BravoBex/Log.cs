@@ -55,7 +55,7 @@ namespace BravoBex
                 DirectoryInfo directoryInfo = null;
                 FileInfo fileInfo = null;
                 // A path counts as a directory when it exists as one, or when it does not exist
-                // and ends in .txt or .log or has no extension.
+                // and has no extension.
                 if (IsPathDirectory(logFilePath))
                 {
                     directoryInfo = new DirectoryInfo(logFilePath);
@@ -115,7 +115,7 @@ namespace BravoBex
                 // let’s add .txt,.log as unknown file extensions in the below array
                 if (new string[] { ".txt", ".log" }.Any(x => path.EndsWith(x)))
                 {
-                    return true;
+                    return false;
                 }
                 else
                 {
