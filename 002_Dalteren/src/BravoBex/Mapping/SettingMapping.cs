@@ -42,7 +42,7 @@ namespace BravoBex.Mapping
                                 continue;
                             }
 
-                            var fileHeader = segs[0].ToLower();
+                            var fileHeader = segs[0].Trim().ToLower();
                             // The key is matched against either header name, case-insensitively;
                             // only the first matching line of the config is changed.
                             var mappingFile = mappingConfig.Lines.FirstOrDefault(x => (x.FileHeader?.ToLower() == fileHeader || x.FileHeader2?.ToLower() == fileHeader));
@@ -50,7 +50,7 @@ namespace BravoBex.Mapping
                             {
                                 // The value keeps its original case and untrimmed inner spaces,
                                 // and a later line for the same key overwrites an earlier one.
-                                mappingFile.FileHeader = segs[1];
+                                mappingFile.FileHeader = segs[1].Trim();
                                 mappingFile.Selected = true;
                             }
                         }
