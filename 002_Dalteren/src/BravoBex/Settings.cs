@@ -71,8 +71,15 @@ namespace BravoBex
                             }
                             string property;
                             object propertyValue;
-                            GetActualPropertyAndValue(parts[0].Trim(), parts[1].Trim(), importSetting, importSettingType, out property, out propertyValue);
-                            SetProperty(importSetting, importSettingType, property, propertyValue);
+                            try
+                            {
+                                GetActualPropertyAndValue(parts[0].Trim(), parts[1].Trim(), importSetting, importSettingType, out property, out propertyValue);
+                                SetProperty(importSetting, importSettingType, property, propertyValue);
+                            }
+                            catch (Exception ex)
+                            {
+                                Log.Instance.WriteLog(ex);
+                            }
                         }
                     }
                 }
@@ -317,9 +324,9 @@ namespace BravoBex
             }
             if (importSetting.AutoCreateItem)
             {
-                // DefaultItemSettings is dereferenced without a null check. It is non-null here
-                // only if the base settings or an item key in the file set it.
-                if (importSetting.DefaultItemSettings.DefaultItemType == ItemType.NONE)
+                // DefaultItemSettings is null unless the base settings or an item key in the file
+                // set it; then no item type is set either.
+                if (importSetting.DefaultItemSettings == null || importSetting.DefaultItemSettings.DefaultItemType == ItemType.NONE)
                 {
                     validationMessage = string.Format(reqFieldValidationMessageFormat, "Item.DefaultItemType");
                     return false;
@@ -332,7 +339,7 @@ namespace BravoBex
             }
             // The inventory accounts and quantity are required whenever the item type is
             // Inventory, even when AutoCreateItem is off.
-            if (importSetting.DefaultItemSettings.DefaultItemType == ItemType.Inventory)
+            if (importSetting.DefaultItemSettings != null && importSetting.DefaultItemSettings.DefaultItemType == ItemType.Inventory)
             {
 
                 if (string.IsNullOrEmpty(importSetting.DefaultItemSettings.DefaultCOGSAccount))
