@@ -19,6 +19,7 @@ namespace Dalteren.Common
         /// the handle without closing the first one.
         /// </summary>
         private static StreamWriter writer;
+        private static readonly object writeLock = new object();
 
         /// <summary>
         /// Records system activity events.
@@ -54,8 +55,11 @@ namespace Dalteren.Common
             // and are not reported to the caller.
             Task.Factory.StartNew(() => {
                 // Write the string to the file.
-                writer.WriteLine(builder.ToString());
-                writer.Flush();
+                lock (writeLock)
+                {
+                    writer.WriteLine(builder.ToString());
+                    writer.Flush();
+                }
 
                 if (Log.IsDebugEnabled) Log.Debug("EXIT-writeActivity");
             });
