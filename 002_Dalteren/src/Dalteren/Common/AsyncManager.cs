@@ -20,7 +20,8 @@ namespace Dalteren.Common
         {
             Task.Factory.StartNew(() =>
             {
-                Thread.CurrentThread.Name = "Series";
+                if (Thread.CurrentThread.Name == null)
+                    Thread.CurrentThread.Name = "Series";
                 Exception es = null;
                 while (list != null && list.Count > 0)
                 {
@@ -100,9 +101,10 @@ namespace Dalteren.Common
                 // Stopping first keeps the elapsed handler from firing again while dowork is still
                 // running.
                 timer.Stop();
-                // Setting Name on a thread that already has one throws, so this fails on a pooled
-                // thread reused from an earlier run.
-                Thread.CurrentThread.Name = "RunTaskBackground";
+                // Setting Name on a thread that already has one throws, so it is only set on an
+                // unnamed thread.
+                if (Thread.CurrentThread.Name == null)
+                    Thread.CurrentThread.Name = "RunTaskBackground";
                 try
                 {
                     dowork();
