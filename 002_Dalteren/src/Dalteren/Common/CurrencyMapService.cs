@@ -20,7 +20,7 @@ namespace Dalteren.Common
             { "EUR", "EUR" },
             { "€", "EUR" },
             { "euro", "EUR" },
-            { "eur", "eur" },
+            { "eur", "EUR" },
             { "u", "EUR" },
             { "zl", "PLN" },
             { "ł", "PLN" },
