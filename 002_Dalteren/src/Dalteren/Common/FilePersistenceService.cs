@@ -300,12 +300,12 @@ namespace Dalteren.Common
 
         private XMLLogger GetLogger(Type type)
         {
-            // Keyed by the type's name in the same locks map that also holds path keys, so that
-            // two callers do not both build and add a logger for one type.
-            lock (locks.GetOrAdd(type.ToString(), new object()))
+            // Locks on the logger map itself, so that two callers do not both build and add a
+            // logger for one type.
+            lock (xmlLoggers)
             {
                 XMLLogger logger = null;
-                // The map is a plain Dictionary, and it is only touched under the per-type lock.
+                // The map is a plain Dictionary, and it is only touched under its own lock.
                 xmlLoggers.TryGetValue(type, out logger);
 
                 if (logger == null)
