@@ -262,13 +262,17 @@ namespace Dalteren.Common
                 values = new List<string>();
                 try
                 {
-                    while (reader.Read())
+                    while (!reader.EOF)
                     {
                         // ReadInnerXml moves the reader past the element, so a matching tag nested
                         // inside an element already read is not collected separately.
-                        if (Array.IndexOf(tags, reader.Name) > -1)
+                        if (reader.NodeType == XmlNodeType.Element && Array.IndexOf(tags, reader.Name) > -1)
                         {
                             values.Add(reader.ReadInnerXml());
+                        }
+                        else
+                        {
+                            reader.Read();
                         }
                     }
                 }
