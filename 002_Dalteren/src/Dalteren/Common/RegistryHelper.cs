@@ -104,9 +104,8 @@ namespace Dalteren.Common
             string path = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\" + ServiceFactory.AppName;
             if (RegistryHelper.CanReadKey(path))
             {
-                // This path includes the HKEY_LOCAL_MACHINE prefix although it is opened relative
-                // to LocalMachine.
-                Microsoft.Win32.RegistryKey rkSubKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(path, true);
+                // The key is opened relative to LocalMachine, so the root prefix is left out here.
+                Microsoft.Win32.RegistryKey rkSubKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\" + ServiceFactory.AppName, true);
                 if (rkSubKey != null)
                 {
                     // The cast throws if the stored value is not binary.
