@@ -230,6 +230,7 @@ namespace Dalteren.Common
             public static extern int GetSystemMetrics(int smIndex);
         }
 
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         public struct OSVERSIONINFO
         {
             public int dwOSVersionInfoSize;
