@@ -218,14 +218,18 @@ namespace DalteRen.ExportService
             }
             catch (Exception ex)
             {
-                // Errors are logged and swallowed so one failed page ends this entity type without
-                // failing the task.
+                // Errors are logged and recorded on the job, and the job is stopped so later
+                // entity types are not fetched.
                 LOG.Error(ex);
+                if (!(ex is QBException) || !(ex as QBException).QBErrorMessage.Contains("Timeout"))
+                {
+                    job.StopExport();
+                    job.SetErrorMessage(ex.Message);
+                }
                 if (ex is QBException)
                     if ((ex as QBException).QBErrorMessage.Contains("Timeout"))
                     {
-                        // Only a timeout message stops the job and records an error; other
-                        // failures leave the job running for the next entity type.
+                        // A timeout message stops the job and records the time-out error.
                         job.StopExport();
                         var timeOutMessage = ErrorConstants.errors["TIME_OUT"];
                         job.SetErrorMessage(timeOutMessage);
