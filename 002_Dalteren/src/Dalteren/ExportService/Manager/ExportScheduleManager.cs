@@ -26,6 +26,7 @@ namespace DalteRen.ExportService.Manager
         /// </summary>
         static string group = "dalteren_tds";
         private static volatile ExportScheduleManager instance;
+        private static readonly object instanceLock = new object();
 
         #endregion
 
@@ -48,13 +49,16 @@ namespace DalteRen.ExportService.Manager
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                // This check is not locked, so two threads reaching it at once can each construct
-                // an instance and open the database file.
+                // The check is repeated under a lock so only one instance opens the database file.
                 if (instance == null)
                 {                                      
+                    lock (instanceLock)
+                    {
                         // The constructor opens the database, so the first Instance access does
                         // file I/O.
-                        instance = new ExportScheduleManager();                                       
+                        if (instance == null)
+                            instance = new ExportScheduleManager();                                       
+                    }
                 }
                 return instance;
             }
