@@ -191,9 +191,10 @@ namespace Dalteren.ExternalStore.Executor
                     var metaData = JobMetaData.FetchJobMetaData(job.JobId);
                      if (metaData == null)
                      {
-                        // Retries every 200 ms with no limit, so this blocks the polling callback
-                        // until metadata for the job appears.
-                        while (metaData == null)
+                        // Retries every 200 ms for up to one polling interval (2000 ms); if no
+                        // metadata appears by then, the rows are marked failed below.
+                        var retryUntil = DateTime.Now.AddMilliseconds(2000);
+                        while (metaData == null && DateTime.Now < retryUntil)
                         {
                             metaData = JobMetaData.FetchJobMetaData(job.JobId);
                             if(metaData == null)
