@@ -31,8 +31,10 @@ namespace Dalteren.ExternalStore.Executor
         m_runSchedule = value;
         if (!m_runSchedule)
         {
-          m_importRunNowScheduleQueue.Clear();
-          m_importScheduleQueue.Clear();
+          lock (m_importRunNowScheduleQueue)
+            m_importRunNowScheduleQueue.Clear();
+          lock (m_importScheduleQueue)
+            m_importScheduleQueue.Clear();
           m_autoEvent.Set();
           m_autoEventForLoop.Set();
           m_scheduleAtExecution = new KeyValuePair<string, bool>(string.Empty, false);
@@ -77,18 +79,19 @@ namespace Dalteren.ExternalStore.Executor
       {
         try
         {
-          if (m_importRunNowScheduleQueue.Count > 0)
+          ImportSchedule importSchedule;
+          if (TryDequeueLocked(m_importRunNowScheduleQueue, out importSchedule))
           {
-            ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(m_importRunNowScheduleQueue.Dequeue(), DebugEnabled, m_autoEvent);
+            ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(importSchedule, DebugEnabled, m_autoEvent);
             importScheduleExecutor.ScheduleAlerted += ScheduleAlerted;
             importScheduleExecutor.ExecuteImportSchedule();
             // If the executor never sets m_autoEvent, the loop stalls here and no further schedule
             // runs.
             m_autoEvent.WaitOne();
           }
-          else if (m_importScheduleQueue.Count > 0)
+          else if (TryDequeueLocked(m_importScheduleQueue, out importSchedule))
           {
-            ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(m_importScheduleQueue.Dequeue(), DebugEnabled, m_autoEvent);
+            ImportScheduleExecutor importScheduleExecutor = new ImportScheduleExecutor(importSchedule, DebugEnabled, m_autoEvent);
             importScheduleExecutor.ScheduleAlerted += ScheduleAlerted;
             importScheduleExecutor.ExecuteImportSchedule();
             m_autoEvent.WaitOne();
@@ -109,16 +112,32 @@ namespace Dalteren.ExternalStore.Executor
 
     public void AddImportScheduleQueue(ImportSchedule importSchedule)
     {
-      // Queue<T> is not thread-safe, yet Quartz threads enqueue here while the loop thread
-      // dequeues.
-      m_importScheduleQueue.Enqueue(importSchedule);
+      // Queue<T> is not thread-safe and Quartz threads enqueue here while the loop thread
+      // dequeues, so access is locked.
+      lock (m_importScheduleQueue)
+        m_importScheduleQueue.Enqueue(importSchedule);
       m_autoEventForLoop.Set();
     }
 
     public void AddImportRunNowScheduleQueue(ImportSchedule importSchedule)
     {
-      m_importRunNowScheduleQueue.Enqueue(importSchedule);
+      lock (m_importRunNowScheduleQueue)
+        m_importRunNowScheduleQueue.Enqueue(importSchedule);
       m_autoEventForLoop.Set();
+    }
+
+    private static bool TryDequeueLocked(Queue<ImportSchedule> queue, out ImportSchedule importSchedule)
+    {
+      lock (queue)
+      {
+        if (queue.Count > 0)
+        {
+          importSchedule = queue.Dequeue();
+          return true;
+        }
+        importSchedule = default(ImportSchedule);
+        return false;
+      }
     }
 
     public void Stop()
