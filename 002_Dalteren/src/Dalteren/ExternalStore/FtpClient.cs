@@ -115,7 +115,7 @@ namespace DalteRen.ExternalStore
 			string dir = "";
 			foreach (var d in dirset)
             {
-				// Each pass adds one level, e.g. "a/b" yields "a/" first and would then yield
+				// Each pass adds one level, e.g. "a/b" yields "a/" first and then yields
 				// "a/b/".
 				dir += d + "/";
 
@@ -124,17 +124,23 @@ namespace DalteRen.ExternalStore
 					var request = (FtpWebRequest)Authenticate(dir);
 					request.Method = WebRequestMethods.Ftp.MakeDirectory;
 					FtpWebResponse response = (FtpWebResponse)request.GetResponse();
-					return true;
+					response.Close();
 				}
 				catch (WebException ex)
 				{
+					var exResponse = ex.Response as FtpWebResponse;
+					if (exResponse != null && exResponse.StatusCode == FtpStatusCode.ActionNotTakenFileUnavailable)
+					{
+						exResponse.Close();
+						continue;
+					}
 					LOG.Error(ex);
 
 					return false;
 				}
             }
-			// Reached only when Split yields no segments.
-			return false;
+			// Reached once every level has been created or already exists.
+			return true;
 		}
         #endregion
     }
