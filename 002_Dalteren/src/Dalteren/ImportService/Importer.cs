@@ -63,6 +63,11 @@ namespace DalteRen.ImportService
                 }
             }, exp => 
             { 
+                if (exp != null)
+                {
+                    SYSLOG.Error(exp);
+                    LOG.Error(Labels.IMPORT_ERROR, exp, null);
+                }
             });
             return job;
 
