@@ -416,7 +416,7 @@ namespace Dalteren.Mapping
                         {
                             if (null != column.Data)
                             {
-                                if (column.Data.Contains(mapLine.Input1))
+                                if (!string.IsNullOrEmpty(column.Data))
                                 {
                                     double d1 = 0;
                                     double d2 = 0;
@@ -438,7 +438,7 @@ namespace Dalteren.Mapping
                         {
                             if (null != column.Data)
                             {
-                                if (column.Data.Contains(mapLine.Input1))
+                                if (!string.IsNullOrEmpty(column.Data))
                                 {
                                     double d1 = 0;
                                     double d2 = 0;
