@@ -58,7 +58,7 @@ namespace Dalteren.PRIVERIO
         {
             // The date must match dateFormat exactly under the current culture and equal TxnDate
             // including time. Payee is read only once the date matches.
-            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None,out DateTime finalDate) && TxnDate.Equals(finalDate) && Payee.FullName == payee) return true;
+            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None,out DateTime finalDate) && TxnDate.Equals(finalDate) && Payee != null && Payee.FullName == payee) return true;
             return false;
         }
     }
