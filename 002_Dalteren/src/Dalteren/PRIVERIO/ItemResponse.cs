@@ -244,18 +244,18 @@ namespace Dalteren.PRIVERIO
                 // The order follows kind, not the document. With 2 services and 3 inventory items,
                 // the two services come first whatever their order in the XML.
                 List<Item> Entities = new List<Item>();
-                Entities.AddRange(this.Entities1);
-                Entities.AddRange(this.Entities2);
-                Entities.AddRange(this.Entities3);
-                Entities.AddRange(this.Entities4);
-                Entities.AddRange(this.Entities5);
-                Entities.AddRange(this.Entities6);
-                Entities.AddRange(this.Entities7);
-                Entities.AddRange(this.Entities8);
-                Entities.AddRange(this.Entities9);
-                Entities.AddRange(this.Entities10);
-                Entities.AddRange(this.Entities11);
-                Entities.AddRange(this.Entities12);
+                if (this.Entities1 != null) Entities.AddRange(this.Entities1);
+                if (this.Entities2 != null) Entities.AddRange(this.Entities2);
+                if (this.Entities3 != null) Entities.AddRange(this.Entities3);
+                if (this.Entities4 != null) Entities.AddRange(this.Entities4);
+                if (this.Entities5 != null) Entities.AddRange(this.Entities5);
+                if (this.Entities6 != null) Entities.AddRange(this.Entities6);
+                if (this.Entities7 != null) Entities.AddRange(this.Entities7);
+                if (this.Entities8 != null) Entities.AddRange(this.Entities8);
+                if (this.Entities9 != null) Entities.AddRange(this.Entities9);
+                if (this.Entities10 != null) Entities.AddRange(this.Entities10);
+                if (this.Entities11 != null) Entities.AddRange(this.Entities11);
+                if (this.Entities12 != null) Entities.AddRange(this.Entities12);
                 return Entities;
             }
         }
