@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 
 namespace Dalteren.PRIVERIO
@@ -86,9 +87,9 @@ namespace Dalteren.PRIVERIO
 			double maxVersion = 13.0;
 
 			currentQbxmlVersion = currentQbxmlVersion.Trim();
-			// TryParse uses the current culture, so "13.0" may fail to parse where a comma is the
-			// decimal separator and yield 13.0 through the fallback rather than the parsed value.
-			if ( !Double.TryParse( currentQbxmlVersion, out maxVersion ) )
+			// TryParse uses the invariant culture, so a dot is read as the decimal separator
+			// whatever the current culture is.
+			if ( !Double.TryParse( currentQbxmlVersion, NumberStyles.Float, CultureInfo.InvariantCulture, out maxVersion ) )
 				maxVersion = 13.0;
 
 			return ( maxVersion );
