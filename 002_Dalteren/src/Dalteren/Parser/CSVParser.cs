@@ -27,9 +27,10 @@ namespace Dalteren.Parser
         public List<FileData> GetHeaders(FileParserRequest request)
         {
             List<FileData> dataList = new List<FileData>();
+            CsvReader reader = null;
             try
             {
-                var reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)))
+                reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)))
                 {
                     Configuration = {
                         HasHeaderRecord = false,
@@ -59,14 +60,20 @@ namespace Dalteren.Parser
             {
                 LOG.Error(e);
             }
+            finally
+            {
+                if (reader != null)
+                    reader.Dispose();
+            }
             return dataList;
         }
 
         public List<FileData> GetRow(FileParserRequest request, int Number)
         {
+            CsvReader reader = null;
             try
             {
-                var reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
                 reader.Configuration.HasHeaderRecord = false;
                 reader.Configuration.IgnoreBlankLines = true;
                 reader.Configuration.AllowComments = true;
@@ -107,15 +114,21 @@ namespace Dalteren.Parser
             {
                 LOG.Error(e);
             }
+            finally
+            {
+                if (reader != null)
+                    reader.Dispose();
+            }
             return null;
         }
 
         public List<List<FileData>> GetRows(FileParserRequest request)
         {
             var rows = new List<List<FileData>>();
+            CsvReader reader = null;
             try
             {
-                var reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
                 if (request.AllRowsData)
                     reader.Configuration.HasHeaderRecord =  false;
                 else
@@ -152,6 +165,11 @@ namespace Dalteren.Parser
             catch (System.Exception e)
             {
                 LOG.Error(e);
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Dispose();
             }
             return rows;
         }
