@@ -87,7 +87,7 @@ namespace Dalteren.Parser
                                     }
                                     else if (type == TIMESPAN_TYPE)
                                     {
-                                        fileHeaderMeta.Data = excelReader.GetDateTime(i).ToString();
+                                        fileHeaderMeta.Data = ((TimeSpan)excelReader.GetValue(i)).ToString();
                                         fileHeaderMeta.Format = excelReader.GetNumberFormatString(i);
                                     }
                                     FileHeaderMetas.Add(fileHeaderMeta);
@@ -200,7 +200,7 @@ namespace Dalteren.Parser
                                         }
                                         else if (type == TIMESPAN_TYPE)
                                         {
-                                            fileData.Data = excelReader.GetDateTime(i).ToString();
+                                            fileData.Data = ((TimeSpan)excelReader.GetValue(i)).ToString();
                                             fileData.Format = excelReader.GetNumberFormatString(i);
                                         }
                                         fileDataList.Add(fileData);
@@ -290,18 +290,10 @@ namespace Dalteren.Parser
                                     }
                                     else if (type == TIMESPAN_TYPE)
                                     {
-                                        // Time cells are read through GetDateTime just like date
-                                        // cells, so the DateFormat rule for dates applies here
-                                        // too.
+                                        // Time cells hold a TimeSpan, so they are formatted by
+                                        // their own number format.
                                         fileData.Format = excelReader.GetNumberFormatString(i);
-                                        if (request.DateFormat != null)
-                                        {
-                                            fileData.Data = excelReader.GetDateTime(i).ToString(request.DateFormat);
-                                        }
-                                        else
-                                        {
-                                            fileData.Data = excelReader.GetDateTime(i).ToString(fileData.Format);
-                                        }
+                                        fileData.Data = GetFormattedValue(excelReader, i, usCulture);
                                     }
                                     FileDatas.Add(fileData);
                                 }
