@@ -25,6 +25,7 @@ namespace Dalteren.Parser
                     selectCommand = reqeust.SheetName.Substring(6);
                 else
                     selectCommand = "SELECT * FROM [" + reqeust.SheetName.Replace("]", "]]") + "]";
+                using (connection)
                 using (OleDbCommand command = new OleDbCommand(selectCommand, connection))
                 {
                     using (OleDbDataReader reader = command.ExecuteReader())
@@ -64,6 +65,7 @@ namespace Dalteren.Parser
                     selectCommand = reqeust.SheetName.Substring(6);
                 else
                     selectCommand = "SELECT * FROM [" + reqeust.SheetName.Replace("]", "]]") + "]";
+                using (connection)
                 using (OleDbCommand command = new OleDbCommand(selectCommand, connection))
                 {
                     using (OleDbDataReader reader = command.ExecuteReader())
@@ -128,6 +130,7 @@ namespace Dalteren.Parser
                             fileDatas.Add(fileData);
                             break;
                         case TypeCode.String:
+                        default:
                             fileData.Data = reader.GetValue(i).ToString();
                             fileDatas.Add(fileData);
                             break;
@@ -153,6 +156,7 @@ namespace Dalteren.Parser
                     selectCommand = reqeust.SheetName.Substring(6);
                 else
                     selectCommand = "SELECT * FROM [" + reqeust.SheetName.Replace("]", "]]") + "]";
+                using (connection)
                 using (OleDbCommand command = new OleDbCommand(selectCommand, connection))
                 {
                     using (OleDbDataReader reader = command.ExecuteReader())
