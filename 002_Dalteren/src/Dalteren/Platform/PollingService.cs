@@ -72,34 +72,43 @@ namespace Dalteren.Platform
         /// </summary>
         public void Poll(string jobId, JobType type, int milliSeconds)
         {
-            if (this.timerList.ContainsKey(jobId))
-                return;
-            Timer timer1 = new Timer((double)milliSeconds);
-            timer1.Enabled = true;
-            Timer timer2 = timer1;
-            timer2.Elapsed += (ElapsedEventHandler)((source, e) => this.OnTimedEvent(source, e, jobId, type));
-            timer2.Start();
-            this.timerList.Add(jobId, timer2);
+            lock (this.timerList)
+            {
+                if (this.timerList.ContainsKey(jobId))
+                    return;
+                Timer timer1 = new Timer((double)milliSeconds);
+                timer1.Enabled = true;
+                Timer timer2 = timer1;
+                timer2.Elapsed += (ElapsedEventHandler)((source, e) => this.OnTimedEvent(source, e, jobId, type));
+                timer2.Start();
+                this.timerList.Add(jobId, timer2);
+            }
         }
 
         public void StopPoll(string jobId)
         {
-            if (!this.timerList.ContainsKey(jobId))
-                return;
-            Timer timer;
-            this.timerList.TryGetValue(jobId, out timer);
-            if (timer == null)
-                return;
-            timer.Stop();
-            timer.Dispose();
-            this.timerList.Remove(jobId);
+            lock (this.timerList)
+            {
+                if (!this.timerList.ContainsKey(jobId))
+                    return;
+                Timer timer;
+                this.timerList.TryGetValue(jobId, out timer);
+                if (timer == null)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                this.timerList.Remove(jobId);
+            }
         }
 
         public void StopAllJobs()
         {
             // Keys are copied first because StopPoll removes entries while looping.
-            foreach (string jobId in this.timerList.Keys.ToList<string>())
-                this.StopPoll(jobId);
+            lock (this.timerList)
+            {
+                foreach (string jobId in this.timerList.Keys.ToList<string>())
+                    this.StopPoll(jobId);
+            }
         }
 
         private void OnTimedEvent(
@@ -109,14 +118,18 @@ namespace Dalteren.Platform
           JobType type)
         {
             // The timer is stopped during the fetch so ticks do not overlap on a slow fetch.
+            Timer timer = (Timer)null;
+            bool flag = false;
             try
             {
-                Timer timer = (Timer)null;
-                if (this.timerList.ContainsKey(jobId))
+                lock (this.timerList)
                 {
-                    this.timerList.TryGetValue(jobId, out timer);
-                    if (timer != null)
-                        timer.Stop();
+                    if (this.timerList.ContainsKey(jobId))
+                    {
+                        this.timerList.TryGetValue(jobId, out timer);
+                        if (timer != null)
+                            timer.Stop();
+                    }
                 }
                 global::PRIVERIO.Job.Job job = (global::PRIVERIO.Job.Job)null;
                 if (type == JobType.IMPORT)
@@ -125,7 +138,6 @@ namespace Dalteren.Platform
                     job = DeleteJob.FetchJob(jobId);
                 else if (type == JobType.EXPORT)
                     job = ExportJob.FetchJob(jobId);
-                bool flag = false;
                 // A job that cannot be fetched is reported as in progress.
                 if (job != null)
                 {
@@ -161,6 +173,8 @@ namespace Dalteren.Platform
             catch (Exception ex)
             {
                 PollingService.LOG.Error((object)ex);
+                if (timer != null && !flag)
+                    timer.Start();
             }
         }
 
