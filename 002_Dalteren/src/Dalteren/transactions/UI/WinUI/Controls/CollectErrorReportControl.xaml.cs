@@ -22,16 +22,21 @@ namespace Dalteren.transactions.UI.WinUI.Controls
 
         /// <summary>
         /// Enforces single selection: every row's checkbox and IsSelected flag is cleared, then
-        /// only the selected item is checked. Assumes ItemsSource is a List of History and every
-        /// row is realised; otherwise a null cast throws.
+        /// only the selected item is checked. Assumes ItemsSource is a List of History; rows that
+        /// are not realised skip the checkbox update, and an empty selection checks nothing.
         /// </summary>
         private void OnIssueGridViewSelectionChanged(object sender, SelectionChangeEventArgs e)
         {
             (issueGridView.ItemsSource as List<PRIVERIO.History>).ForEach(u => 
             {
-                (((GridViewRowItem)issueGridView.GetRowForItem(u)).Cells[0].Content as GridViewCheckBox).IsChecked = false;
+                var row = (GridViewRowItem)issueGridView.GetRowForItem(u);
+                if (row != null)
+                    (row.Cells[0].Content as GridViewCheckBox).IsChecked = false;
                 u.IsSelected = false;
             });
+
+            if (issueGridView.SelectedItem == null)
+                return;
 
             (((ContentControl)((GridViewRowItem)issueGridView.GetRowForItem(issueGridView.SelectedItem)).Cells[0]).Content as GridViewCheckBox).IsChecked = true;
             (issueGridView.SelectedItem as PRIVERIO.History).IsSelected = true;
