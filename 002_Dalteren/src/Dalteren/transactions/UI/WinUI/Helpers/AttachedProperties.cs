@@ -170,10 +170,12 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                     if (dialog.ShowDialog() == true)
                     {
                         viewModel.ShowBusy = true;
-                        // The busy flag is cleared only after a successful export; if Export or
-                        // OpenFile throws, it stays set.
+                        // The busy flag is cleared once the export finishes, whether or not it
+                        // succeeds.
                         viewModel.RunTaskInUIBackground(200, () =>
                         {
+                            try
+                            {
                             using (var stream = dialog.OpenFile())
                             {
                                 step5.gridView.Export(stream, new GridViewExportOptions()
@@ -184,7 +186,10 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                                     ShowGroupFooters = false,
                                     Items = step5.gridView.Items as System.Collections.Generic.IEnumerable<object>
                                 });
-
+                            }
+                            }
+                            finally
+                            {
                                 viewModel.ShowBusy = false;
                             }
                         });
