@@ -37,8 +37,8 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < datatable.Columns.Count; i++)
             {
-                // Appends the column name through ToString. Values are not quoted or escaped, so a
-                // value containing the separator or a line break shifts the columns.
+                // Appends the column name through ToString. Column names are not quoted or escaped, so a
+                // name containing the separator or a line break shifts the columns.
                 sb.Append(datatable.Columns[i]);
                 if (i < datatable.Columns.Count - 1)
                     sb.Append(seperator);
@@ -50,7 +50,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                 {
                     for (int i = 0; i < datatable.Columns.Count; i++)
                     {
-                        sb.Append(dr[i].ToString());
+                        sb.Append(CsvField(dr[i].ToString(), seperator));
                         if (i < datatable.Columns.Count - 1)
                             sb.Append(seperator);
                     }
@@ -59,6 +59,13 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
             }
 
             return sb.ToString();
+        }
+
+        private static string CsvField(string value, char seperator)
+        {
+            if (value.IndexOf(seperator) >= 0 || value.IndexOf('"') >= 0 || value.IndexOf('\r') >= 0 || value.IndexOf('\n') >= 0)
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            return value;
         }
     }
 }
