@@ -43,8 +43,16 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         private static void OnFileModified(object sender, FileSystemEventArgs e)
         {
             // Reads the whole file as the job id, trimmed. If the writer still has the file
-            // locked, ReadAllText throws inside the watcher callback.
-            var jobId = File.ReadAllText(s_filePath).Trim();
+            // locked, this event is skipped and the writer's later change event reads it.
+            string jobId;
+            try
+            {
+                jobId = File.ReadAllText(s_filePath).Trim();
+            }
+            catch (IOException)
+            {
+                return;
+            }
             ShowSuccessErrorDetails(jobId);
         }
 
