@@ -75,10 +75,17 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                     itemSource = itemSource.Where(x => x.Selected)?.ToList();
                 }
 
-                // Leaving here keeps ShowBusy true and paging off, because nothing restores them
-                // on this path.
+                // Leaving here puts the saved paging back and clears the busy flag.
                 if (itemSource == null || itemSource.Count == 0)
+                {
+                    if (dataPager != null)
+                    {
+                        dataPager.PageSize = originalPageSize;
+                        dataPager.PageIndex = originalPageIndex;
+                    }
+                    model.ShowBusy = false;
                     return;
+                }
 
                 if (fileFormat == FileFormat.EXCEL)
                 {
@@ -87,11 +94,19 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                     if (model.MappingConfig == null)
                         throw new NullReferenceException(Resources.Unable_To_Download_File_No_Mapping);
 
-                    // Runs on a worker thread; paging is not restored on this path, and the busy
+                    // Runs on a worker thread; paging is restored on the UI thread, and the busy
                     // flag is cleared even when the export fails.
                     Task.Factory.StartNew(() =>
                     {
                         ExportToExcelFile(itemSource, model.MappingConfig, dialog.FileName, Resources.Sheet1);
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            if (dataPager != null)
+                            {
+                                dataPager.PageSize = originalPageSize;
+                                dataPager.PageIndex = originalPageIndex;
+                            }
+                        }));
                         model.ShowBusy = false;
                     });
                 }
@@ -251,9 +266,8 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                         }
                     }
 
-                    // OpenWrite does not truncate, so overwriting a longer existing file can leave
-                    // its trailing bytes in place.
-                    using (var stream = System.IO.File.OpenWrite(filePath))
+                    // Create truncates an existing file, so no old bytes remain.
+                    using (var stream = System.IO.File.Create(filePath))
                     {
                         // Create a new workbook, the default workbook format is XLSX.
                         using (IWorkbookExporter workbookExporter = SpreadExporter.CreateWorkbookExporter(SpreadDocumentFormat.Xlsx, stream))
