@@ -43,7 +43,10 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     DateTime lc = DateTime.ParseExact(lastCheck, GlobalConstants.DATE_FORMAT_DB, null);
                     //days between last check date and today
                     int interval = (DateTime.Today - lc).Days;
-                    CheckUpdate();
+                    if (interval > 0)
+                    {
+                        CheckUpdate();
+                    }
                 }
                 else //never gets a chance to be checked
                 {
