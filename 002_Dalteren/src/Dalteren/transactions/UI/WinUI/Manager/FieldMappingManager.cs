@@ -132,6 +132,8 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                         csv.Data = STATIC_HEADER_PREFIX + header;
                         Headers.Add(csv);
                     }
+
+                    RaisePropertyChanged(() => Headers);
                 }
                 else
                 {
@@ -551,6 +553,8 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 // Falls through to the next candidate by score order; the first call passes index
                 // 0, so the top scorer is examined again even if the tie-break had picked the
                 // second.
+                if (index >= scoreList.Count)
+                    return scoreList[0].Mapping;
                 return GetBestFileMapping(scoreList[index].Mapping, scoreList, index + 1);
             }
 
