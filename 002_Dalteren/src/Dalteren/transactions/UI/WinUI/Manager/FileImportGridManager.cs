@@ -441,12 +441,14 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     if (metaData == null)
                     {
                         // Blocks the calling thread, retrying every 200 ms until the job's
-                        // metadata becomes available; if it never appears this loop does not exit.
-                        while (metaData == null)
+                        // metadata becomes available or the attempts run out.
+                        int attempts = 0;
+                        while (metaData == null && attempts < 50)
                         {
                             metaData = ImportService.JobMetaData.FetchJobMetaData(job.JobId);
                             if (metaData == null)
                             {
+                                attempts++;
                                 Thread.Sleep(200);
                             }
                         }
