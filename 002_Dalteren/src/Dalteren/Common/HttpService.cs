@@ -202,7 +202,8 @@ namespace Dalteren.Common
                 {
                     // Headers go onto the client's default headers, so they apply to every request
                     // this client sends.
-                    populateHeaders(client, headers);
+                    if (attempts_made == 2)
+                        populateHeaders(client, headers);
                     HttpResponseMessage response = null;
                     StringContent content = null;
                     if (obj != null)
@@ -535,27 +536,41 @@ namespace Dalteren.Common
                 {
                     attempts_made++;
                     response = base.SendAsync(request, cancellationToken);
-                    response.Wait();
+                    try
+                    {
+                        response.Wait();
+                    }
+                    catch (AggregateException)
+                    {
+                    }
                     if (response.IsFaulted)
                     {
                         // Only these two exception types lead to another attempt. Any other fault
                         // leaves the loop at once.
-                        Type exceptionType = response.Exception.GetType();
+                        Type exceptionType = response.Exception.InnerException.GetType();
                         if (typeof (HttpRequestException) == exceptionType )
-                            Thread.Sleep(RETRY_DELAY);
+                        {
+                            if (attempts_made <= retryCount)
+                                Thread.Sleep(RETRY_DELAY);
+                        }
                         else if (typeof(TaskCanceledException) == exceptionType)
-                            Thread.Sleep(RETRY_DELAY);
+                        {
+                            if (attempts_made <= retryCount)
+                                Thread.Sleep(RETRY_DELAY);
+                        }
                         else
                             break;
                     }
 
-                    // Only 200 ends the loop. Any other status, including other 2xx codes, waits
-                    // RETRY_DELAY and sends again.
-                    if (response.IsCompleted && response.Result.StatusCode == HttpStatusCode.OK)
+                    // A success status ends the loop. Any other status waits RETRY_DELAY and
+                    // sends again.
+                    if (response.Status == TaskStatus.RanToCompletion)
                     {
-                        break;
+                        if (response.Result.IsSuccessStatusCode)
+                            break;
+                        if (attempts_made <= retryCount)
+                            Thread.Sleep(RETRY_DELAY);
                     }
-                    Thread.Sleep(RETRY_DELAY);
                 }
                 return response;
             }
