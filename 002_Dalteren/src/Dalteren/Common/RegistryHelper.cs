@@ -95,17 +95,17 @@ namespace Dalteren.Common
         }
 
         /// <summary>
-        /// Ignores appName and reads under ServiceFactory.AppName instead. Returns null when the
-        /// key or value is missing or the read check fails.
+        /// Reads under appName, as WriteKey stores it. Returns null when the key or value is
+        /// missing or the read check fails.
         /// </summary>
         public static byte[] ReadBinarykey(string appName, string key)
         {
             byte[] result = null;
-            string path = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\" + ServiceFactory.AppName;
+            string path = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\" + appName;
             if (RegistryHelper.CanReadKey(path))
             {
                 // The key is opened relative to LocalMachine, so the root prefix is left out here.
-                Microsoft.Win32.RegistryKey rkSubKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\" + ServiceFactory.AppName, true);
+                Microsoft.Win32.RegistryKey rkSubKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\" + appName, false);
                 if (rkSubKey != null)
                 {
                     // The cast throws if the stored value is not binary.
