@@ -352,6 +352,19 @@ namespace QBService
                         // returned if the attempts run out.
                         status = TranslateConnectionError(this_exception.Message);
                         retryTime--;
+                        // A session begun before the failure is ended, so no stale ticket stays.
+                        if (ticket != null)
+                        {
+                            try
+                            {
+                                requestProcessor.EndSession(ticket);
+                            }
+                            catch (Exception e2)
+                            {
+                                LOG.Error(e2);
+                            }
+                            ticket = null;
+                        }
                         // The connection is closed before retrying because the next attempt calls
                         // OpenConnection2 again. The two-second pause gives QuickBooks time before
                         // the retry.
