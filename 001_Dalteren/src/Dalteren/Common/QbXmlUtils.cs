@@ -292,12 +292,17 @@ namespace Dalteren.Common
                 returnLst = new List<String>();
                 try
                 {
-                    while (xReader.Read())
+                    while (!xReader.EOF)
                     {
                         // The comparison is an exact match against the node name, prefix included.
-                        if (Array.IndexOf(tags, xReader.Name) > -1)
+                        // ReadInnerXml already moves to the next node, so Read runs only otherwise.
+                        if (xReader.NodeType == XmlNodeType.Element && Array.IndexOf(tags, xReader.Name) > -1)
                         {
                             returnLst.Add(xReader.ReadInnerXml());
+                        }
+                        else
+                        {
+                            xReader.Read();
                         }
                     }
                 }
