@@ -113,30 +113,36 @@ namespace Dalteren.Platform
         {
             // A second Poll for the same job id does nothing, even with a different type or
             // interval.
-            if (!timerList.ContainsKey(jobId))
+            lock (timerList)
             {
-                Timer timer = new Timer(milliSeconds);
-                timer.Enabled = true;
-                // Elapsed runs on a thread-pool thread, so subscribers are called off the UI
-                // thread.
-                timer.Elapsed += (sender, e) => OnTimedEvent(sender, e, jobId, type);
-                timer.Start();
-                timerList.Add(jobId, timer);
+                if (!timerList.ContainsKey(jobId))
+                {
+                    Timer timer = new Timer(milliSeconds);
+                    timer.Enabled = true;
+                    // Elapsed runs on a thread-pool thread, so subscribers are called off the UI
+                    // thread.
+                    timer.Elapsed += (sender, e) => OnTimedEvent(sender, e, jobId, type);
+                    timer.Start();
+                    timerList.Add(jobId, timer);
+                }
             }
         }
 
 
         public void StopPoll(string jobId)
         {
-            if (timerList.ContainsKey(jobId))
+            lock (timerList)
             {
-                Timer mTimer = null;
-                timerList.TryGetValue(jobId, out mTimer);
-                if (mTimer != null)
+                if (timerList.ContainsKey(jobId))
                 {
-                    mTimer.Stop();
-                    mTimer.Dispose();
-                    timerList.Remove(jobId);
+                    Timer mTimer = null;
+                    timerList.TryGetValue(jobId, out mTimer);
+                    if (mTimer != null)
+                    {
+                        mTimer.Stop();
+                        mTimer.Dispose();
+                        timerList.Remove(jobId);
+                    }
                 }
             }
 
@@ -146,26 +152,33 @@ namespace Dalteren.Platform
         {
             // The keys are copied to a list first because StopPoll removes entries while the loop
             // runs.
-            foreach (string j in timerList.Keys.ToList())
+            lock (timerList)
             {
-                StopPoll(j);
+                foreach (string j in timerList.Keys.ToList())
+                {
+                    StopPoll(j);
+                }
             }
         }
 
         private void OnTimedEvent(object source, ElapsedEventArgs e, string jobId, Dalteren.PRIVERIO.JobType type)
         {
 
+            Timer mTimer = null;
+            bool completed = false;
             try
             {
-                Timer mTimer = null;
-                if (timerList.ContainsKey(jobId))
+                lock (timerList)
                 {
-                    timerList.TryGetValue(jobId, out mTimer);
-                    if (mTimer != null)
+                    if (timerList.ContainsKey(jobId))
                     {
-                        // The timer is paused while the job is fetched, so a slow fetch cannot
-                        // overlap the next tick.
-                        mTimer.Stop();
+                        timerList.TryGetValue(jobId, out mTimer);
+                        if (mTimer != null)
+                        {
+                            // The timer is paused while the job is fetched, so a slow fetch cannot
+                            // overlap the next tick.
+                            mTimer.Stop();
+                        }
                     }
                 }
 
@@ -185,7 +198,6 @@ namespace Dalteren.Platform
                 }
 
 
-                bool completed = false;
                 if (job != null)
                 {
                     // An export counts as done by its status; imports and deletes count as done by
@@ -244,9 +256,13 @@ namespace Dalteren.Platform
             }
             catch (Exception ex)
             {
-            	// Any failure is logged and swallowed, so the timer stays stopped if it had
-            	// already been paused.
+            	// Any failure is logged and swallowed, and the paused timer of an unfinished job
+            	// starts again.
             	LOG.Error(ex);
+            	if (mTimer != null && !completed)
+            	{
+            		mTimer.Start();
+            	}
             }
         }
         #endregion
