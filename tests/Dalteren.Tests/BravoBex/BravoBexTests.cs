@@ -173,5 +173,18 @@ namespace Dalteren.Tests
 
             Assert.True(Validate("-o import -e Invoice -d " + csv + " -mapping " + mapping));
         }
+
+        [Fact]
+        public void ALogPathEndingInLogIsTheLogFile()
+        {
+            string csv = Write("c.csv", "Invoice No\n1\n");
+            string folder = Path.Combine(app.Folder, "out");
+            Dictionary<string, string> commands = ArgumentParserService.Parse(new List<string> { "d", "l", "e", "m" }, "-o import -e Invoice -d " + csv + " -m NetSuite -l " + Path.Combine(folder, "run.log"));
+            Log.Instance.GetLogFilePath(commands);
+
+            Assert.Equal(folder, Path.GetDirectoryName(Log.Instance.LogFilePath));
+            Assert.StartsWith("run_", Path.GetFileName(Log.Instance.LogFilePath));
+            Assert.False(Directory.Exists(Path.Combine(folder, "run.log")));
+        }
     }
 }
