@@ -186,5 +186,17 @@ namespace Dalteren.Tests
             Assert.StartsWith("run_", Path.GetFileName(Log.Instance.LogFilePath));
             Assert.False(Directory.Exists(Path.Combine(folder, "run.log")));
         }
+
+        [Fact]
+        public void AMappingLineWithSpacesAroundTheEqualsSignIsUsed()
+        {
+            string csv = Write("d.csv", "Number\n1\n");
+            string mapping = Write("spaced.txt", "Invoice No = Number\n");
+            Dictionary<string, string> commands = Commands("-o import -e Invoice -d " + csv + " -mapping " + mapping);
+            ImportData importData;
+            Assert.True(ConsoleValidator.ValidateData(commands, out importData), LogText());
+
+            Assert.Contains(importData.MappingConfig.Lines, line => line.FileHeader == "Number" && line.Selected);
+        }
     }
 }
