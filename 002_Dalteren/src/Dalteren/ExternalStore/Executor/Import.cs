@@ -145,7 +145,7 @@ namespace Dalteren.ExternalStore.Executor
         private void HandleNotification(object sender, JobEventArgs e)
         {
             ImportJob job = e.Job as ImportService.ImportJob;
-            if ((job != null) && e.Status == "COMPLETED")
+            if ((job != null) && m_job != null && job.JobId == m_job.JobId && e.Status == "COMPLETED")
             {
                 try
                 {
