@@ -212,13 +212,14 @@ namespace Dalteren.ExternalStore.Executor
                 var rowNo = 1;
                 Dictionary<String, ResponseStatus> responseLines = null;
                 // When the job carries no result, metadata is polled every 200 ms until it
-                // appears; this loop has no time limit.
+                // appears or one polling interval (2000 ms) passes.
                 if (job.JobResult == null)
                 {
                     var jobMetaData = JobMetaData.FetchJobMetaData(job.JobId);
                     if (jobMetaData == null)
                     {
-                        while (jobMetaData == null)
+                        var retryUntil = DateTime.Now.AddMilliseconds(2000);
+                        while (jobMetaData == null && DateTime.Now < retryUntil)
                         {
                             jobMetaData = JobMetaData.FetchJobMetaData(job.JobId);
                             if (jobMetaData == null)
