@@ -51,8 +51,14 @@ namespace DalteRen.ExternalStore.Executor
                 // either wait can wake, see the flag and exit.
                 if (!m_runSchedule)
                 {
-                    m_exportRunNowScheduleQueue.Clear();
-                    m_exportScheduleQueue.Clear();
+                    lock (m_exportRunNowScheduleQueue)
+                    {
+                        m_exportRunNowScheduleQueue.Clear();
+                    }
+                    lock (m_exportScheduleQueue)
+                    {
+                        m_exportScheduleQueue.Clear();
+                    }
 
                     m_autoEvent.Set();
                     m_autoEventForLoop.Set();
@@ -100,19 +106,20 @@ namespace DalteRen.ExternalStore.Executor
                 {
                     // Checked first on every pass, so a run-now job queued while a timed job runs
                     // goes next, ahead of all waiting timed jobs.
-                    if (m_exportRunNowScheduleQueue.Count > 0)
+                    ExportSchedule nextSchedule;
+                    if ((nextSchedule = TryDequeue(m_exportRunNowScheduleQueue)) != null)
                     {
-                        ScheduleExecutor exportExecutor = new ScheduleExecutor(m_exportRunNowScheduleQueue.Dequeue(), m_autoEvent);
+                        ScheduleExecutor exportExecutor = new ScheduleExecutor(nextSchedule, m_autoEvent);
                         exportExecutor.ScheduleAlerted += this.ScheduleAlerted;
                         exportExecutor.ExecuteExportSchedule();
                         // Blocks until the executor sets the event; a job that never sets it
                         // stalls the whole queue.
                         m_autoEvent.WaitOne();
                     }
-                    else if(m_exportScheduleQueue.Count> 0)
+                    else if((nextSchedule = TryDequeue(m_exportScheduleQueue)) != null)
                     {
                         
-                        ScheduleExecutor exportExecutor = new ScheduleExecutor(m_exportScheduleQueue.Dequeue(), m_autoEvent);
+                        ScheduleExecutor exportExecutor = new ScheduleExecutor(nextSchedule, m_autoEvent);
                         exportExecutor.ScheduleAlerted += this.ScheduleAlerted;
                         exportExecutor.ExecuteExportSchedule();
                         m_autoEvent.WaitOne();
@@ -143,9 +150,20 @@ namespace DalteRen.ExternalStore.Executor
 
         }
 
+        private static ExportSchedule TryDequeue(Queue<ExportSchedule> queue)
+        {
+            lock (queue)
+            {
+                return queue.Count > 0 ? queue.Dequeue() : null;
+            }
+        }
+
         public void AddExportScheduleQueue(ExportSchedule exportSchedule)
         {
-            m_exportScheduleQueue.Enqueue(exportSchedule);
+            lock (m_exportScheduleQueue)
+            {
+                m_exportScheduleQueue.Enqueue(exportSchedule);
+            }
 
             // Several enqueues can collapse into one signal; the loop still drains all of them
             // because it only waits when both queues are empty.
@@ -154,7 +172,10 @@ namespace DalteRen.ExternalStore.Executor
 
         public void AddExportRunNowScheduleQueue(ExportSchedule exportSchedule)
         {
-            m_exportRunNowScheduleQueue.Enqueue(exportSchedule);
+            lock (m_exportRunNowScheduleQueue)
+            {
+                m_exportRunNowScheduleQueue.Enqueue(exportSchedule);
+            }
             m_autoEventForLoop.Set();
         }
         
