@@ -175,15 +175,15 @@ namespace Dalteren.ExternalStore.Executor
         {
             if (e.Status == "COMPLETED")
             {
+                var released = false;
                 try
                 {
                     var job = e.Job;
-                    // The handler unsubscribes on the first COMPLETE notification, before the job
-                    // id is checked. So a completion for some other job ends listening for this
-                    // one.
-                    PollingService.Instance.Subscribers -= HandleNotification;
+                    // The handler unsubscribes only after the job id matches, so a completion for
+                    // some other job leaves it listening for this one.
                     if (m_jobId != job.JobId)
                         return;
+                    PollingService.Instance.Subscribers -= HandleNotification;
 
                     List<PRIVERIOEntity> entities;
 
@@ -198,6 +198,7 @@ namespace Dalteren.ExternalStore.Executor
                     // reconnect when the default mapping looks up custom fields.
                     QBSessionManager.CloseQBConnection();
                     m_autoEvent.Set();
+                    released = true;
                     Boolean isCompleted = false;
                     // An empty result writes no file. It is logged as a failure and sent to
                     // listeners.
@@ -247,6 +248,11 @@ namespace Dalteren.ExternalStore.Executor
                 catch (Exception Ex)
                 {
                     LOG.Error(Ex);
+                    if (!released)
+                        m_autoEvent.Set();
+                    AddLog(false, false, null, Ex.Message);
+                    if (m_scheduleAlerted != null)
+                        m_scheduleAlerted(new KeyValuePair<string, bool>(Ex.Message, false));
                 }
             }
         }
