@@ -15,10 +15,11 @@ namespace DalteRen.ExportService.Manager
         private static readonly SystemLogger Log = SystemLogger.getLogger(typeof(ExportScheduleManager));
         private static string group = "ExportSchedules";
         /// <summary>
-        /// Created lazily on first access without locking, so two threads racing here can each
-        /// build a manager and open the database.
+        /// Created lazily on first access; the check is repeated under a lock so only one manager
+        /// opens the database.
         /// </summary>
         private static volatile ExportScheduleManager instance;
+        private static readonly object instanceLock = new object();
         private LiteDatabase _db;
         private ILiteCollection<ExportSchedule> _exportScheduleCollection;
 
@@ -34,7 +35,11 @@ namespace DalteRen.ExportService.Manager
             {
                 if (instance == null)
                 {
-                    instance = new ExportScheduleManager();
+                    lock (instanceLock)
+                    {
+                        if (instance == null)
+                            instance = new ExportScheduleManager();
+                    }
                 }
 
                 return instance;
