@@ -202,6 +202,11 @@ namespace DalteRen.ExportService
             catch (Exception error)
             {
                 LOG.Error(error);
+                if (!(error is QBException) || !(error as QBException).QBErrorMessage.Contains(" quota has been reached"))
+                {
+                    job.StopExport();
+                    job.SetErrorMessage(error.Message);
+                }
 
                 if (error is QBException)
                 {
