@@ -95,9 +95,9 @@ namespace DalteRen.ImportService
             var responseXMLs = fileService.GetFiles(QBSessionManager.ERFileGroupId, xmlDocument.GetType());
             if (responseXMLs != null && responseXMLs.Count > 0)
             {
-                var response = "";
                 foreach(System.Xml.XmlDocument xmlDoc in responseXMLs) 
                 {
+                    var response = "";
                     // Each stored document must have a qbxml/qbxmlmsgsrq node with a requestID
                     // attribute, or this throws and the loop ends.
                     string messageId = xmlDoc.SelectSingleNode("qbxml/qbxmlmsgsrq").Attributes["requestID"].Value;
