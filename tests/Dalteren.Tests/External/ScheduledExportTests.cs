@@ -76,6 +76,21 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void ExportToANestedFtpFolderThatDoesNotExistYet()
+        {
+            string root = Path.Combine(Work, "ftp-nested");
+            Directory.CreateDirectory(root);
+            using (LoopbackServer server = LoopbackServer.Ftp(root, "dalteren", "secret"))
+            {
+                ExternalStoreSettingsManager.SaveFTPSetting(new FTPSetting { Host = "127.0.0.1", Port = server.Port.ToString(), Username = "dalteren", Password = "secret" });
+
+                Export(Schedule("FTP", "exports/daily"));
+
+                AssertCustomers(File.ReadAllText(Directory.GetFiles(Path.Combine(root, "exports", "daily"), "Customer_*.csv").Single()));
+            }
+        }
+
+        [Fact]
         public void ExportAsAnEmailAttachment()
         {
             string maildir = Path.Combine(Work, "mail");
