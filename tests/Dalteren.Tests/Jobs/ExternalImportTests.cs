@@ -1,4 +1,6 @@
 using Dalteren.Common;
+using Dalteren.Mapping;
+using Dalteren.PRIVERIO;
 using Dalteren.transactions.UI.WinUI.Helpers;
 using System;
 using System.IO;
@@ -41,6 +43,22 @@ namespace Dalteren.Tests
             }
             TaskScheduler.UnobservedTaskException -= failed;
             Assert.True(handled, "the hook did not react to the job id");
+        }
+
+        [Fact]
+        public void ASkipIfGreaterRuleSkipsARowAboveItsThreshold()
+        {
+            ProgramStart.InitParsers();
+            string companyFile = app.OpenCompanyFile();
+            string file = Path.Combine(app.Folder, "limits.csv");
+            File.WriteAllText(file, "Customer Name,Credit Limit\nZeta Co,250\nEta Co,40\n");
+
+            TestAppFolder.ImportSample(EntityType.Customer, TestAppFolder.Setting(), file,
+                new MappingLine("CreditLimit", "Credit Limit") { Selected = true, CustomFunction = "Skip if Greater then", Input1 = "100" });
+
+            string customers = TestAppFolder.Host(companyFile, "<CustomerQueryRq></CustomerQueryRq>");
+            Assert.Contains("<Name>Eta Co</Name>", customers);
+            Assert.DoesNotContain("Zeta Co", customers);
         }
     }
 }
