@@ -276,15 +276,15 @@ namespace Dalteren.Parser
                                     {
                                         fileData.Format = excelReader.GetNumberFormatString(i);
                                         // A caller-given DateFormat overrides the cell's own
-                                        // format. Without one, the Excel number format string goes
-                                        // straight to DateTime.ToString.
+                                        // format. Without one, the Excel number format string is
+                                        // applied through ExcelNumberFormat.
                                         if (request.DateFormat != null)
                                         {
                                             fileData.Data = excelReader.GetDateTime(i).ToString(request.DateFormat);
                                         }
                                         else
                                         {
-                                            fileData.Data = excelReader.GetDateTime(i).ToString(fileData.Format);
+                                            fileData.Data = GetFormattedValue(excelReader, i, usCulture);
                                         }
                                         
                                     }
