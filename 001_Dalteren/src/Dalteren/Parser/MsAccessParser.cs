@@ -121,10 +121,9 @@ namespace Dalteren.Parser {
                             fileData.Add(fileParameter);
                             break;
                         case TypeCode.String:
+                        default:
                             fileParameter.Data = reader.GetValue(i).ToString();
                             fileData.Add(fileParameter);
-                            break;
-                        default:
                             break;
                     }
                 }
