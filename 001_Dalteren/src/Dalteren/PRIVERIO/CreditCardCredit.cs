@@ -50,11 +50,12 @@ namespace Dalteren.PRIVERIO
     public bool Equals(string payee, string txnStrDate, string dateFormat)
     {
       // A null provider makes the parse follow the current culture. Unparsable text returns false
-      // rather than throwing. The payee is checked only after the date matches, so a null Payee
-      // throws only when the date matches.
+      // rather than throwing. The payee is checked only after the date matches, and a null Payee
+      // returns false.
       if (DateTime.TryParseExact(txnStrDate, dateFormat, null,
         DateTimeStyles.None, out var txnDate)
         && TxnDate.Equals(txnDate)
+        && Payee != null
         && Payee.FullName == payee)
       {
         return true;
