@@ -141,10 +141,9 @@ namespace Dalteren.PRIVERIO
             if (DateTime.TryParseExact(txnStrDate, dateFormat,null, System.Globalization.DateTimeStyles.None, out DateTime txtDateResult))
             {
                 // TxnDate is compared as a whole DateTime, so a format without a time part parses
-                // to midnight and only matches a TxnDate whose time is also midnight. Customer
-                // must be set, or this line throws when the date parses; the name comparison is
-                // ordinal and case-sensitive.
-                if (this.TxnDate.Equals(txtDateResult) && this.Customer.FullName == customer)
+                // to midnight and only matches a TxnDate whose time is also midnight. A missing
+                // Customer gives false; the name comparison is ordinal and case-sensitive.
+                if (this.TxnDate.Equals(txtDateResult) && this.Customer != null && this.Customer.FullName == customer)
                     return true;
             }
 
