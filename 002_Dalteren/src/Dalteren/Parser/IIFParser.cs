@@ -60,7 +60,8 @@ namespace Dalteren.Parser
 
             try
             {
-                CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
 
                 reader.Configuration.HasHeaderRecord = false;
                 reader.Configuration.IgnoreBlankLines = true;
@@ -121,6 +122,7 @@ namespace Dalteren.Parser
                         }
                     }
                 }
+                }
             }
             catch (Exception ex)
             {
@@ -136,7 +138,8 @@ namespace Dalteren.Parser
 
             try
             {
-                CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
 
                 reader.Configuration.HasHeaderRecord = false;
                 reader.Configuration.IgnoreBlankLines = true;
@@ -172,6 +175,7 @@ namespace Dalteren.Parser
                         break;
                     }
                 }
+                }
             }
             catch (Exception ex)
             {
@@ -191,7 +195,8 @@ namespace Dalteren.Parser
         {
             try
             {
-                CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
 
                 reader.Configuration.HasHeaderRecord = false;
                 reader.Configuration.IgnoreBlankLines = true;
@@ -256,6 +261,7 @@ namespace Dalteren.Parser
                 }
 
                 return null;
+                }
             }
 
             catch (Exception ex)
@@ -281,7 +287,8 @@ namespace Dalteren.Parser
             List<List<FileData>> listListHeaders = new List<List<FileData>>();
             try
             {
-                CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
                 // When HasHeaderRecord is true, CsvHelper consumes the first record as a header,
                 // so the loop never sees that line.
                 if (request.AllRowsData)
@@ -460,6 +467,7 @@ namespace Dalteren.Parser
                         }
                     }
                 }
+                }
             }
             catch (Exception ex)
             {
@@ -481,7 +489,8 @@ namespace Dalteren.Parser
             List<List<FileData>> listListHeaders = new List<List<FileData>>();
             try
             {
-                CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read)));
+                using (CsvReader reader = new CsvReader(new StreamReader(FileUtil.Open(request.Path, FileMode.Open, FileAccess.Read))))
+                {
                 if (request.AllRowsData)
                     reader.Configuration.HasHeaderRecord = false;
                 else
@@ -523,6 +532,7 @@ namespace Dalteren.Parser
                         }
                         break;
                     }
+                }
                 }
             }
             catch (Exception ex)
