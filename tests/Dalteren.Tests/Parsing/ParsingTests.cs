@@ -118,5 +118,26 @@ namespace Dalteren.Tests
             List<string> names = ImportNames(".ofx", ofx, "NAME");
             Assert.Equal(new[] { "Acme", "Beta" }, names);
         }
+
+        [Fact]
+        public void CsvFileIsFreeAfterItsRowsAreRead()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            File.WriteAllText(path, "Customer Name,Phone\nAcme,555-0100\n");
+            try
+            {
+                FileParserRequest request = new FileParserRequest { Path = path };
+                IFileParser parser = FileParserFactory.GetParser(FileType.CSV);
+                parser.GetHeaders(request);
+                parser.GetRows(request);
+                using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
