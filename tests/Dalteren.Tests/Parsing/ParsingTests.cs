@@ -41,16 +41,26 @@ namespace Dalteren.Tests
             }
         }
 
-        private static void WriteWorkbook(string path)
+        private static void WriteWorkbook(string path, string numberFormat = null)
         {
             XSSFWorkbook workbook = new XSSFWorkbook();
             var sheet = workbook.CreateSheet("Customers");
             string[][] cells = { new[] { "Customer Name", "Phone" }, new[] { "Acme", "555-0100" }, new[] { "Beta", "555-0101" } };
+            var style = workbook.CreateCellStyle();
+            if (numberFormat != null)
+                style.DataFormat = workbook.CreateDataFormat().GetFormat(numberFormat);
             for (int r = 0; r < cells.Length; r++)
             {
                 var row = sheet.CreateRow(r);
                 for (int c = 0; c < cells[r].Length; c++)
                     row.CreateCell(c).SetCellValue(cells[r][c]);
+                // A number cell in the given format, such as a date or a duration, after the text.
+                if (numberFormat != null && r > 0)
+                {
+                    var cell = row.CreateCell(cells[r].Length);
+                    cell.SetCellValue(43845.5);
+                    cell.CellStyle = style;
+                }
             }
             using (FileStream stream = File.Create(path))
                 workbook.Write(stream);
@@ -133,6 +143,23 @@ namespace Dalteren.Tests
                 using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
                 {
                 }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ExcelDurationCellKeepsTheRowsRead()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
+            WriteWorkbook(path, "[h]:mm:ss");
+            try
+            {
+                FileParserRequest request = new FileParserRequest { Path = path, SheetName = "Customers", DateFormat = "MM/dd/yyyy" };
+                List<List<FileData>> rows = FileParserFactory.GetParser(request).GetRows(request);
+                Assert.Equal(new[] { "Acme", "Beta" }, rows.Select(x => x[0].Data));
             }
             finally
             {
