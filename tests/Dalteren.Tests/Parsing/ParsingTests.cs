@@ -166,5 +166,22 @@ namespace Dalteren.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void ExcelDateCellWithoutDateFormatKeepsItsMonth()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
+            WriteWorkbook(path, "m/d/yyyy");
+            try
+            {
+                FileParserRequest request = new FileParserRequest { Path = path, SheetName = "Customers" };
+                List<List<FileData>> rows = FileParserFactory.GetParser(request).GetRows(request);
+                Assert.Equal("1/15/2020", rows[0][2].Data);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
