@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Dalteren.Mapping;
 using Dalteren.Parser;
 using Dalteren.PRIVERIO;
@@ -181,6 +183,21 @@ namespace Dalteren.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void HostVersionWithADotReadsTheSameUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(13.0, QbXmlSupport.GetMaxVersion("13.0"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
     }
