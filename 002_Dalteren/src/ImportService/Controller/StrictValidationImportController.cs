@@ -125,6 +125,7 @@ namespace ImportService.Controller
                     string batchId = batchDict.Key;
                     List<QBEntity> batchRecord = batchDict.Value;
                     List<string> batchRowIds = job.MessageDictionary[batchId];
+                    bool counted = false;
                     try
                     {
                         if (!job.IsStopped)
@@ -186,6 +187,7 @@ namespace ImportService.Controller
                             if (!string.IsNullOrEmpty(importResponse))
                             {
                                 ResponseController.ProcessResponse(job, importResponse, batchId);
+                                counted = true;
                                 LOG.Info("Processed Import response for {0}!", new object[] { batchId });
                                 // Post-import actions run only for batches that returned a
                                 // non-empty response.
@@ -213,7 +215,17 @@ namespace ImportService.Controller
                     catch (Exception ex)
                     {
                         // Catches any error that escapes the batch processing, so one batch cannot
-                        // fault the parallel loop. Row results are not updated here.
+                        // fault the parallel loop. Rows not yet counted by the response processing
+                        // are marked with the error and counted.
+                        if (!counted)
+                        {
+                            ResponseStatus rs = new ResponseStatus(JobStatus.ERROR, ex.Message);
+                            foreach (string msgKey in job.MessageDictionary[batchId])
+                            {
+                                job.AddToJobResult(msgKey, rs);
+                            }
+                            job.IncrementErrorCount(batchDict.Value.Count, batchRowIds.Count);
+                        }
                         LOG.Error("Unknown error while processing batch {0}!", ex, null);
                     }
                 });
