@@ -110,12 +110,13 @@ namespace ImportService.Controller
             {
                 LOG.Error("Status: ERROR in processing response {}",e, messageId);
                 // When parsing fails, the whole raw reply is translated as the error. Every row
-                // sent under this message id is marked failed, but the error count is not
-                // increased here.
+                // sent under this message id is marked failed and counted; each request is keyed
+                // in RequestMap by its first row.
                 List<ExecutionError> executionErrors = Helper.ErrorTranslatorHelper.TranslateError(job, responseXML, null);
                 var responseStatus = new ResponseStatus(Dalteren.PRIVERIO.JobStatus.ERROR, executionErrors);
                 foreach (var rowNumber in job.MessageDictionary[messageId])
                     job.AddToJobResult(rowNumber, responseStatus);
+                job.IncrementErrorCount(job.MessageDictionary[messageId].Count(job.RequestMap.ContainsKey), job.MessageDictionary[messageId].Count);
             }
             LOG.Info(Constants.RESPONSE_PROCESSED_MESSAGE + " messageId {}", messageId);
         }
