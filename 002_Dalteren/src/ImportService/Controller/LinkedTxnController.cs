@@ -66,9 +66,9 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.ApplyPayment && string.IsNullOrEmpty(invoice.TxnID))
             {
                 Dalteren.PRIVERIO.ResponseStatus status;
-                // The lookup result is not checked: if no status is recorded for this RequestId,
-                // status stays null and reading status.QbId below throws.
-                job.JobResult.TryGetValue(invoice.RequestId, out status);
+                // If no status is recorded for this RequestId, no payment is built.
+                if (!job.JobResult.TryGetValue(invoice.RequestId, out status) || status == null)
+                    return element;
 
                 //query quickbooks invoice
                 string resultXml = Builder.PRIVERIOBuilder.FindTxnById(Constants.INVOICE, status.QbId);
@@ -126,8 +126,9 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.ApplyPayment && string.IsNullOrEmpty(bill.TxnID))
             {
                 Dalteren.PRIVERIO.ResponseStatus status;
-                // A missing status leaves status null, and status.QbId below would then throw.
-                job.JobResult.TryGetValue(bill.RequestId, out status);
+                // A missing status builds no payment.
+                if (!job.JobResult.TryGetValue(bill.RequestId, out status) || status == null)
+                    return element;
 
                 //query quickbooks bill
                 string resultXml = Builder.PRIVERIOBuilder.FindTxnById(Constants.BILL, status.QbId);
