@@ -221,10 +221,10 @@ namespace ImportService.Controller
                 var serializer = new XmlSerializer(typeof(ReferenceEntity), xmlAttributeOverrides);
                 referenceEntity = xmlReader != null ? (ReferenceEntity)serializer.Deserialize(xmlReader.ReadSubtree()) : null;
             }
-            catch (XmlException e)
+            catch (Exception e) when (e is XmlException || e is InvalidOperationException)
             {
-                // Only XmlException is caught; any other exception from the serializer propagates
-                // to the caller.
+                // XmlException and the serializer's InvalidOperationException are caught; any
+                // other exception propagates to the caller.
                 LOG.Error("The element {0} does not exist in the response {1}", e, entity, response);
                 return false;
             }
