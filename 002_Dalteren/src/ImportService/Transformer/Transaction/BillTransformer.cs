@@ -87,10 +87,9 @@ namespace ImportService.Transformer.Transaction
                     BillAdd.AppendChild(elItemLine);
                 });
 
-            // Group lines are always written as ItemGroupLineMod, whichever request kind is being
-            // built.
+            // Group lines are written as ItemGroupLineAdd or ItemGroupLineMod to match the request.
             quickBookEntity.ExpenseItemGroupLines?.ForEach(itemGroupLine => {
-                XmlElement eItemGroupLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, "ItemGroupLineMod", itemGroupLine);
+                XmlElement eItemGroupLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "ItemGroupLineAdd" : "ItemGroupLineMod", itemGroupLine);
                 BillAdd.AppendChild(eItemGroupLine);
             });
 
