@@ -67,10 +67,10 @@ namespace ImportService.Transformer.Transaction
 				VendorCreditAdd.AppendChild(itemLineElement);
 			});
 
-			// Entries in this list are always wrapped as ItemGroupLineMod, even on an add request.
+			// Entries in this list are wrapped as ItemGroupLineAdd or ItemGroupLineMod to match the request.
 			m_VendorCredit.ExpenseItemGroupLines?.ForEach(itemGroupLine =>
 			{
-				var itemGroupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, "ItemGroupLineMod", itemGroupLine);
+				var itemGroupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "ItemGroupLineAdd" : "ItemGroupLineMod", itemGroupLine);
 				VendorCreditAdd.AppendChild(itemGroupLineElement);
 			});
 
