@@ -65,6 +65,7 @@ namespace ImportService.Transformer.Transaction
                     var isNewQuantity = !string.IsNullOrEmpty(inventoryAdjLine.NewQuantity);
                     var isQuantityDifference = !string.IsNullOrEmpty(inventoryAdjLine.QuantityDifference);
                     var isValueDifference = !string.IsNullOrEmpty(inventoryAdjLine.ValueDifference);
+                    var isNewValue = !string.IsNullOrEmpty(inventoryAdjLine.NewValue) || isValueDifference;
                     // Lot-number counts take priority. If both LotNumber and CountAdjustment are
                     // present, every other quantity and value field on the line is ignored.
                     if (!string.IsNullOrEmpty(inventoryAdjLine.LotNumber) && !string.IsNullOrEmpty(inventoryAdjLine.CountAdjustment))
@@ -76,7 +77,7 @@ namespace ImportService.Transformer.Transaction
                         AppendRef(xmlDoc, xmlQtyTypeLotNumber, "InventorySiteLocationRef", inventoryAdjLine.InventorySiteLocation, 12, job);
                         xmlInventoryAdjLine.AppendChild(xmlQtyTypeLotNumber);
                     }
-                    else if ((isNewQuantity || isQuantityDifference) && !isValueDifference)
+                    else if ((isNewQuantity || isQuantityDifference) && !isNewValue)
                     {
                         var xmlQtyTypeNormal = xmlDoc.CreateElement("QuantityTypeNormal");
                         AppendNumber(xmlDoc, xmlQtyTypeNormal, "NewQuantity", inventoryAdjLine.NewQuantity, 1, job);
@@ -88,14 +89,14 @@ namespace ImportService.Transformer.Transaction
                         AppendRef(xmlDoc, xmlQtyTypeNormal, "InventorySiteLocationRef", inventoryAdjLine.InventorySiteLocation, 12, job);
                         xmlInventoryAdjLine.AppendChild(xmlQtyTypeNormal);
                     }
-                    else if (isNewQuantity && isQuantityDifference && isValueDifference)
+                    else if ((isNewQuantity || isQuantityDifference) && isNewValue)
                     {
                         var xmlQtyValueTypeNormal = xmlDoc.CreateElement("QuantityValueTypeNormal");
                         AppendNumber(xmlDoc, xmlQtyValueTypeNormal, "NewQuantity", inventoryAdjLine.NewQuantity, 1, job);
                         if (string.IsNullOrEmpty(inventoryAdjLine.NewQuantity))
                         { AppendNumber(xmlDoc, xmlQtyValueTypeNormal, "QuantityDifference", inventoryAdjLine.QuantityDifference, 10, job); }
                         AppendAmount(xmlDoc, xmlQtyValueTypeNormal, "NewValue", inventoryAdjLine.NewValue, 1, job);
-                        if (string.IsNullOrEmpty(inventoryAdjLine.ValueDifference))
+                        if (string.IsNullOrEmpty(inventoryAdjLine.NewValue))
                         { AppendAmount(xmlDoc, xmlQtyValueTypeNormal, "ValueDifference", inventoryAdjLine.ValueDifference, 10, job); }
                         xmlInventoryAdjLine.AppendChild(xmlQtyValueTypeNormal);
                     }
