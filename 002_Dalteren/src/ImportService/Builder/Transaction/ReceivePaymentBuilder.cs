@@ -82,7 +82,7 @@ namespace ImportService.Builder.Transaction
             double txnAmount = 0;
             ReceivePaymentElem.ARAccount = FieldAccountBuilder.GetField(job, context.Init(entity.ARAccount, null, "", false));
             // Applications are built only when the customer resolves. Without one, no application
-            // is added, but the amounts are still not summed and TotalAmount stays 0.
+            // is added, and TotalAmount is the sum of the row amounts.
             if (ReceivePaymentElem.Customer != null && !string.IsNullOrEmpty(ReceivePaymentElem.Customer.ListID))
             {
 
@@ -157,6 +157,8 @@ namespace ImportService.Builder.Transaction
                         AppliedToTxns.AddRange(values);
                 }
             }
+            else
+                txnAmount = priverioEntities.Sum(e => BuilderUtils.ConvertToDoubleNumber(((ReceivePaymentEntity)e).Amount));
             ReceivePaymentElem.AppliedToTxns = AppliedToTxns;
             // Auto-apply is turned off only when nothing was applied.
             if (ReceivePaymentElem.AppliedToTxns == null || ReceivePaymentElem.AppliedToTxns.Count == 0)
