@@ -89,7 +89,7 @@ namespace ImportService.Builder.Report
                 debits = new List<PRIVERIOEnume.JournalLine>();
                 credits = new List<PRIVERIOEnume.JournalLine>();
             }
-            double debitSum = 0, creditSum = 0;
+            decimal debitSum = 0, creditSum = 0;
             foreach (Mapping.TrialBalanceEntity t in priverioEntities)
             {
                 var item = t.GetJournalEntryEntity();
@@ -139,12 +139,12 @@ namespace ImportService.Builder.Report
 
                 if (isDebit == true)
                 {
-                    debitSum += BuilderUtils.ParseDoubleExact(line.Amount);
+                    debitSum += (decimal)BuilderUtils.ParseDoubleExact(line.Amount);
                     debits.Add(line);
                 }
                 else
                 {
-                    creditSum += BuilderUtils.ParseDoubleExact(line.Amount);
+                    creditSum += (decimal)BuilderUtils.ParseDoubleExact(line.Amount);
                     credits.Add(line);
                 }
             }
