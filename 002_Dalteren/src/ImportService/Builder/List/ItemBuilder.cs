@@ -83,7 +83,7 @@ namespace ImportService.Builder.List
                     LOG.Debug(LogMessage.DEBUG_UPDATING, new object[] { itemEntity.Name, item.GetType().Name, itemEntity.RowNumber });
                     context.ImportType = ImportActions.UPDATE;
                     // The kind comes from the deserialized runtime class because the response may
-                    // not carry a type field. Any unrecognised class falls back to non-inventory.
+                    // not carry a type field. Any unrecognised class keeps its class name.
                     if (item.GetType().Name == QBConstants.CLASS_ITEM_INVENTORY) //sometimes response does not return a type
                         item.ItemType = QBConstants.TYPE_INVENTORY;
                     else if (item.GetType().Name == QBConstants.CLASS_ITEM_NON_INVENTORY)
@@ -95,7 +95,7 @@ namespace ImportService.Builder.List
                     else if (item.GetType().Name == QBConstants.CLASS_ITEM_GROUP)
                         item.ItemType = QBConstants.CLASS_ITEM_GROUP;
                     else
-                        item.ItemType = QBConstants.TYPE_NON_INVENTORY;
+                        item.ItemType = item.GetType().Name;
                 }
             }
 
@@ -133,10 +133,8 @@ namespace ImportService.Builder.List
             if (!String.IsNullOrEmpty(context.ItemType))
             {
                 ItemType result;
-                // The TryParse result is ignored. A value that does not parse becomes the enum
-                // default, and that default then decides which branch below runs.
-                Enum.TryParse(context.ItemType, true, out result);
-                context.ItemType = result.ToString();
+                // A value that does not parse is kept as it is and is built as other-charge below.
+                context.ItemType = Enum.TryParse(context.ItemType, true, out result) ? result.ToString() : context.ItemType;
             }
 
             RefField fqn = FieldItemBuilder.CreateFqnEntityNMinus1(job, context.Init(itemEntity.Name), itemEntity);
@@ -232,7 +230,7 @@ namespace ImportService.Builder.List
             }
             else
             {
-                ItemOtherCharge itemOtherCharge = (ItemOtherCharge)item ?? new ItemOtherCharge();
+                ItemOtherCharge itemOtherCharge = item as ItemOtherCharge ?? new ItemOtherCharge();
                 itemOtherCharge.Name = fqn.Name;
                 itemOtherCharge.BarCode = FieldBarCodeBuilder.GetField(context, itemEntity.BarCode, itemEntity.AssignEvenIfUsed, itemEntity.AllowOverride);
                 itemOtherCharge.ItemType = context.ItemType;
