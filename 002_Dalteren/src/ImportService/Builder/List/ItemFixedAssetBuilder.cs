@@ -48,7 +48,7 @@ namespace ImportService.Builder.List
 
             context.Init(entity.Name);
 
-            var qbResponse = FieldEntityRefBuilder.FetchEntityByRegex(context, EntityType.ItemFixedAsset, null);
+            var qbResponse = FieldEntityRefBuilder.FetchEntityFromQuickBooks(context, EntityType.ItemFixedAsset);
 
             // Deserialize response from endpoint
             if (!string.IsNullOrEmpty(QbXmlUtils.ProcessResponseForTag(qbResponse, BaseFieldType.MessageResponse)))
