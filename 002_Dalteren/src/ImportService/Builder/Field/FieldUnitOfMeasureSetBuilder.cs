@@ -62,7 +62,7 @@ namespace ImportService.Builder.Field
                     // This variant needs the complete stored entity rather than just its id.
                     var entity = FetchCompleteEntity(job, builderContext, EntityType.UnitOfMeasureSet, LookUpStrategy.FULL_NAME);
                     if (entity != null)
-                        field.ListID = entity.TxnID;
+                        field.ListID = entity.ListID;
                     if (entity == null || string.IsNullOrEmpty(entity.ListID))
                     {
                         string errorMsg = string.Format(ErrorConstants.errors[IMPORT_CONSTANTS.ERROR_NOT_IN_SYSTEM], ErrorConstants.ENTITY_NAMES[EntityType.UnitOfMeasureSet], builderContext.Name);
