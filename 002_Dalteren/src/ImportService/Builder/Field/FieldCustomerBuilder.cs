@@ -168,8 +168,7 @@ namespace ImportService.Builder.Field
                     // Only the short segment is sent as the name; the parent link supplies the
                     // hierarchy.
                     builderCtx.Name = customerNames[count];
-                    // If creation fails, listId becomes null and the next level is created without
-                    // a parent.
+                    // If creation fails, listId becomes null and no further level is created.
                     listId = CreateEntity(job, builderCtx);
                 }
                 else
@@ -179,6 +178,8 @@ namespace ImportService.Builder.Field
                 // Errors of every level, found or created, are copied back to the caller's
                 // context.
                 builderContext.AppendExecutionError(builderCtx.ExecutionErrors);
+                if (string.IsNullOrEmpty(listId))
+                    break;
             }
             // Only the last level's ListID is returned; email and price level are not carried
             // over.
