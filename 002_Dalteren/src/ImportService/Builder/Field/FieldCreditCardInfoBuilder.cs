@@ -39,9 +39,9 @@ namespace ImportService.Builder.Field
                 cardTxnResultInfo.CreditCardTransID = txnId;
                 cardTxnResultInfo.MerchantAccountNumber = accountNumber;
                 cardTxnResultInfo.PaymentStatus = PaymentStatus(paymentStatus);
-                // With no authorization time given, the current local time in the machine's
-                // culture format is used.
-                cardTxnResultInfo.TxnAuthorizationTime = authTime ?? DateTime.Now.ToString();
+                // With no authorization time given, the current local time formatted as an XML
+                // date-time is used.
+                cardTxnResultInfo.TxnAuthorizationTime = authTime ?? DateTime.Now.ToString("s");
             }
             return cardTxnResultInfo;
         }
