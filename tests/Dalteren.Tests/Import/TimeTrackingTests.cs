@@ -95,5 +95,17 @@ namespace Dalteren.Tests
             Assert.Equal(1, TestAppFolder.Count(times, "TimeTrackingRet"));
             Assert.Contains("<Duration>PT5H0M0S</Duration>", times);
         }
+
+        [Fact]
+        public void ATimeEntryGivenByStartAndEndTimeLastsTheTimeBetweenThem()
+        {
+            TestAppFolder.Host(companyFile, "<EmployeeAddRq><EmployeeAdd><FirstName>Ann</FirstName><LastName>Lee</LastName></EmployeeAdd></EmployeeAddRq>"
+                + "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>");
+            string file = Path.Combine(app.Folder, "span.csv");
+            File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.TimeTracking)).Replace(",3:00,", ",,").Replace("Billable,,,,,,", "Billable,,,,,9:30,11:15"));
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.TimeTracking, TestAppFolder.Setting(), file).SuccessCount);
+
+            Assert.Contains("<Duration>PT1H45M0S</Duration>", TestAppFolder.Host(companyFile, "<TimeTrackingQueryRq/>"));
+        }
     }
 }
