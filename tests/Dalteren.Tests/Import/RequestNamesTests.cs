@@ -57,6 +57,22 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AFixedAssetIsFoundByItsOwnNameNotByAnAssetOfTheSameLettersWithoutTheSpace()
+        {
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Equipment</Name><AccountType>FixedAsset</AccountType></AccountAdd></AccountAddRq>" +
+                 "<ItemFixedAssetAddRq><ItemFixedAssetAdd><Name>BigOven</Name><AcquiredAs>New</AcquiredAs><PurchaseDesc>Old oven</PurchaseDesc><PurchaseDate>2020-01-15</PurchaseDate><PurchaseCost>900.00</PurchaseCost>" +
+                 "<AssetAccountRef><FullName>Equipment</FullName></AssetAccountRef></ItemFixedAssetAdd></ItemFixedAssetAddRq>");
+            string file = Path.Combine(app.Folder, "ItemFixedAsset.csv");
+            File.WriteAllText(file, File.ReadAllText(TestAppFolder.SamplePath(EntityType.ItemFixedAsset)).Replace("\nOven,", "\nBig Oven,"));
+            Assert.Equal(1, TestAppFolder.ImportSample(EntityType.ItemFixedAsset, Setting(), file).SuccessCount);
+
+            string assets = Host("<ItemFixedAssetQueryRq></ItemFixedAssetQueryRq>");
+            Assert.Equal(2, TestAppFolder.Count(assets, "ItemFixedAssetRet"));
+            Assert.Contains("<Name>BigOven</Name>", assets);
+            Assert.Contains("<Name>Big Oven</Name>", assets);
+        }
+
+        [Fact]
         public void ChargesAssembliesAndMileageReachTheHostUnderItsNamesAndAreFoundAgain()
         {
             Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><VehicleAddRq><VehicleAdd><Name>Delivery Van</Name></VehicleAdd></VehicleAddRq>" +
