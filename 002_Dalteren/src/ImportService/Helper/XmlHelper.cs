@@ -33,9 +33,8 @@ namespace ImportService.Helper
         {
             XmlElement head = xmlDoc.CreateElement(refName);
             XmlElement xmlName = xmlDoc.CreateElement(tagName);
-            // The value is HTML-encoded before InnerText escapes it again for XML, so "&" is
-            // written as "&amp;amp;".
-            xmlName.InnerText = WebUtility.HtmlEncode(tagVal);
+            // The value is assigned to InnerText, which escapes it when the document is written.
+            xmlName.InnerText = tagVal;
             head.AppendChild(xmlName);
             return head;
         }
@@ -44,7 +43,7 @@ namespace ImportService.Helper
         public static XmlElement CreateXmlElement(XmlDocument xmlDoc, string tagName, string tagVal)
         {
             XmlElement xmlElement = xmlDoc.CreateElement(tagName);
-            xmlElement.InnerText = WebUtility.HtmlEncode(tagVal);
+            xmlElement.InnerText = tagVal;
             return xmlElement;
         }
     }
