@@ -326,6 +326,16 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void ACustomerNameWithAnApostropheAndAnAccentReachesTheHostAsTyped()
+        {
+            Assert.Equal(1, Run("names.csv", "Customer Name,Company\nO'Brien & Sons,Caf\u00e9 <Nord>\n", Customers(), Setting()).SuccessCount);
+
+            string stored = Host("<CustomerQueryRq></CustomerQueryRq>");
+            Assert.Contains("<Name>O'Brien &amp; Sons</Name>", stored);
+            Assert.Contains("<CompanyName>Caf\u00e9 &lt;Nord&gt;</CompanyName>", stored);
+        }
+
+        [Fact]
         public void AnExistingCustomerIsUpdatedOrSkippedAsTheInsertStrategySays()
         {
             Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><CompanyName>Oak</CompanyName></CustomerAdd></CustomerAddRq>");
