@@ -41,7 +41,7 @@ namespace ExportService.QueryReqBuilder
                     entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "MaxReturned", "9999"));
 
                     // A range counts as set when either end differs from MinValue; the unset end
-                    // is still written, as 0001-01-01, except an unset modified To end, which is left out.
+                    // is still written, as 0001-01-01, except an unset To end, which is left out.
                     if (txnFilter.ModifiedDateRangeFilter != null
                         && (txnFilter.ModifiedDateRangeFilter.FromDate != System.DateTime.MinValue
                         || txnFilter.ModifiedDateRangeFilter.ToDate != System.DateTime.MinValue))
@@ -58,7 +58,8 @@ namespace ExportService.QueryReqBuilder
                     {
                         var txndtnFilter = xmlDoc.CreateElement("TxnDateRangeFilter");
                         txndtnFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromTxnDate", txnFilter.TxnDateRangeFilter.FromDate.ToString("yyyy-MM-dd")));
-                        txndtnFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToTxnDate", txnFilter.TxnDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
+                        if (txnFilter.TxnDateRangeFilter.ToDate != System.DateTime.MinValue)
+                            txndtnFilter.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToTxnDate", txnFilter.TxnDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
                         entityQueryRq.AppendChild(txndtnFilter);
                     }                    
 
