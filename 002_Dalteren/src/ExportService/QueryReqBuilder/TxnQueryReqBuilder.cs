@@ -52,8 +52,9 @@ namespace ExportService.QueryReqBuilder
                         XmlElement reportPeriod = xmlDoc.CreateElement("ModifiedDateRangeFilter");
                         reportPeriod.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromModifiedDate",
                             transactionFilter.ModifiedDateRangeFilter.FromDate.ToString("yyyy-MM-dd")));
-                        reportPeriod.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate",
-                            transactionFilter.ModifiedDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
+                        if (transactionFilter.ModifiedDateRangeFilter.ToDate != DateTime.MinValue)
+                            reportPeriod.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate",
+                                transactionFilter.ModifiedDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
                         entityQueryRq.AppendChild(reportPeriod);
                     }
                     else if (transactionFilter.TxnDateRangeFilter != null &&
@@ -63,8 +64,9 @@ namespace ExportService.QueryReqBuilder
                         XmlElement reportPeriod = xmlDoc.CreateElement("TxnDateRangeFilter");
                         reportPeriod.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromTxnDate",
                             transactionFilter.TxnDateRangeFilter.FromDate.ToString("yyyy-MM-dd")));
-                        reportPeriod.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToTxnDate",
-                            transactionFilter.TxnDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
+                        if (transactionFilter.TxnDateRangeFilter.ToDate != DateTime.MinValue)
+                            reportPeriod.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToTxnDate",
+                                transactionFilter.TxnDateRangeFilter.ToDate.ToString("yyyy-MM-dd")));
                         entityQueryRq.AppendChild(reportPeriod);
                     }
 
