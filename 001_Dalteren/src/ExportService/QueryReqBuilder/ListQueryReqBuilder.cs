@@ -61,13 +61,15 @@ namespace ExportService.QueryReqBuilder
                     if (listFilter.ModifiedDateRangeFilter != null && 
                         (listFilter.ModifiedDateRangeFilter.FromDate != DateTime.MinValue || listFilter.ModifiedDateRangeFilter.ToDate != DateTime.MinValue))
                     {
-                        // Both bounds are written once either is set; an unset bound still goes
-                        // out on the day of DateTime.MinValue. The upper bound is the end of its
-                        // day, so a range that ends today takes in what was modified today.
+                        // The lower bound is written once either is set, and an unset one goes out
+                        // on the day of DateTime.MinValue; an unset upper bound is left out. The upper
+                        // bound is the end of its day, so a range that ends today takes in what was
+                        // modified today.
                         entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromModifiedDate",
                             listFilter.ModifiedDateRangeFilter.FromDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
-                        entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate",
-                            listFilter.ModifiedDateRangeFilter.ToDate.Date.AddDays(1).AddSeconds(-1).ToString(Constants.DATE_FORMAT_WITH_TIME)));
+                        if (listFilter.ModifiedDateRangeFilter.ToDate != DateTime.MinValue)
+                            entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate",
+                                listFilter.ModifiedDateRangeFilter.ToDate.Date.AddDays(1).AddSeconds(-1).ToString(Constants.DATE_FORMAT_WITH_TIME)));
                     }
 
 
