@@ -52,13 +52,14 @@ namespace ExportService.QueryReqBuilder
                         entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ActiveStatus", listFilter.ActiveStatus));
                     }
 
-                    // DateTime.MinValue means a bound was not set. Both bounds are written once
-                    // either one is set.
+                    // DateTime.MinValue means a bound was not set. The lower bound is written once
+                    // either one is set; an unset upper bound is left out.
                     if (listFilter.ModifiedDateRangeFilter != null &&
                         (listFilter.ModifiedDateRangeFilter.FromDate != System.DateTime.MinValue || listFilter.ModifiedDateRangeFilter.ToDate != System.DateTime.MinValue))
                     {
                         entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "FromModifiedDate", listFilter.ModifiedDateRangeFilter.FromDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
-                        entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate", listFilter.ModifiedDateRangeFilter.ToDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
+                        if (listFilter.ModifiedDateRangeFilter.ToDate != System.DateTime.MinValue)
+                            entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "ToModifiedDate", listFilter.ModifiedDateRangeFilter.ToDate.ToString(Constants.DATE_FORMAT_WITH_TIME)));
                     }
 
                     // The operator and amount are written exactly as given, with no checking.
