@@ -73,16 +73,18 @@ namespace DeleteService.Controller
             }
             catch (Exception ex)
             {
-                // If this catch runs after some records were already counted, those records are
-                // counted twice and ProcessedCount can overshoot TotalCount.
+                // Records already counted above are left as they are; only the rest are counted
+                // here, so each id is counted once.
                 LOG.Error("Exception: {0}", ex, new object[] { messageId });
                 var error = new List<ExecutionError> { new ExecutionError(null, ex.Message, null) };
                 var status = new ResponseStatus(JobStatus.ERROR, error);
-                job.IncrementErrorCount(listIds.Length);
+                int unrecorded = listIds.Count(id => !job.JobResult.ContainsKey(id));
                 foreach (var id in listIds)
                 {
-                    job.JobResult.Add(id, status);
+                    if (!job.JobResult.ContainsKey(id))
+                        job.JobResult.Add(id, status);
                 }
+                job.IncrementErrorCount(unrecorded);
             }
             LOG.Debug("Job Processed {0}, Success {1}, Failed {2}", new object[] { job.ProcessedCount, job.SuccessCount, job.ErrorCount });
         }
