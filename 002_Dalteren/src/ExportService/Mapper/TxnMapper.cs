@@ -133,9 +133,9 @@ namespace ExportService.Mapper
                     double totalTax = ParseDouble(NumberTrim(invoice.TotalTax));
                     // Status is worked out from parsed doubles. Example: subtotal 100 and tax 8
                     // give a total of 108. A balance of 108 gives "Open", 0 gives "Paid", and 40
-                    // gives "PartiallyPaid". The equality is exact, so any balance that differs
-                    // from subtotal + tax by even a fraction counts as partial.
-                    baseEntity.Status = balanceRemaining == 0 ? "Paid" : balanceRemaining == subTotal + totalTax ? "Open" : "PartiallyPaid";
+                    // gives "PartiallyPaid". The values are converted to decimals and compared
+                    // with exact equality.
+                    baseEntity.Status = balanceRemaining == 0 ? "Paid" : (decimal)balanceRemaining == (decimal)subTotal + (decimal)totalTax ? "Open" : "PartiallyPaid";
                     baseEntity.TotalAmount = (subTotal + totalTax).ToString();
                 }
                 catch (Exception e)
