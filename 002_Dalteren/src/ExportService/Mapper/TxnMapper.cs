@@ -617,6 +617,7 @@ namespace ExportService.Mapper
                     entity1.Description = salesGroupLine.Description;
                     entity1.Quantity = salesGroupLine.Quantity;
                     entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    entity1.LineAmount = salesGroupLine.TotalAmount;
 
                     entities.Add(entity1);
                 }
