@@ -281,6 +281,18 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnInvoiceChosenTwiceForDeletingIsDeletedAndTheJobEnds()
+        {
+            List<string> ids = AddInvoices(new[] { "INV-1", "2024-01-05" });
+
+            DeleteJob job = Delete(EntityType.Invoice, ids[0], ids[0]);
+
+            Assert.Equal(2, job.ProcessedCount);
+            Assert.Equal(JobStatus.SUCCESS, job.JobResult[ids[0]].Status);
+            Assert.Empty(Export(EntityType.Invoice, January()));
+        }
+
+        [Fact]
         public void UndoesAnImportByDeletingWhatItsHistoryRecordCreated()
         {
             List<string> imported = AddInvoices(new[] { "INV-1", "2024-01-05" }, new[] { "INV-2", "2024-01-06" });
