@@ -235,6 +235,22 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnUnpaidInvoiceWhoseSubtotalAndTaxHaveCentsIsOpen()
+        {
+            AddInvoices(new[] { "INV-1", "2024-01-05" });
+            // the host's totals: 10.10 and 0.20 of tax, nothing paid
+            XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
+            XElement ret = file.Descendants("InvoiceRet").Single();
+            ret.SetElementValue("Subtotal", "10.10");
+            ret.SetElementValue("SalesTaxTotal", "0.20");
+            ret.SetElementValue("BalanceRemaining", "10.30");
+            file.Save(QBSessionManager.ConnectedCompanyFile());
+
+            var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
+            Assert.Equal("Open", invoice.Status);
+        }
+
+        [Fact]
         public void AFilterThatMatchesNothingGivesAnEmptyExport()
         {
             AddInvoices(new[] { "INV-9", "2024-03-01" });
