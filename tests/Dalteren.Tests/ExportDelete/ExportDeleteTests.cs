@@ -251,6 +251,15 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AModifiedDateFilterWithOnlyAStartDateExportsWhatChangedSince()
+        {
+            AddInvoices(new[] { "INV-1", "2024-01-05" });
+
+            var filter = new TxnFilter { ModifiedDateRangeFilter = new DateRangeFilter { FromDate = DateTime.Today.AddDays(-1) } };
+            Assert.Equal(new[] { "INV-1" }, Export(EntityType.Invoice, filter).Select(r => r.Number));
+        }
+
+        [Fact]
         public void AFilterThatMatchesNothingGivesAnEmptyExport()
         {
             AddInvoices(new[] { "INV-9", "2024-03-01" });
