@@ -37,11 +37,12 @@ namespace Dalteren.transactions.UI.WinUI.Manager
             {
                 if (localVersion != null)
                 {
-                    // ParseExact throws if the stored version text is not yyyy-MM-dd. The computed
-                    // days value does not affect whether the check runs.
+                    // ParseExact throws if the stored version text is not yyyy-MM-dd. A check
+                    // runs at most once a day.
                     DateTime time = DateTime.ParseExact(localVersion, "yyyy-MM-dd", null);
                     int days = (DateTime.Today - time).Days;
-                    CheckUpdate();
+                    if (days > 0)
+                        CheckUpdate();
                     return;
                 }
                 CheckUpdate();
