@@ -122,7 +122,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     Headers = new ObservableCollection<FileData>();
                     // The first entry is an empty header, matching LoadHeaders, so a field can be
                     // left without a column.
-                    Headers.Add(new FileData());
+                    Headers.Add(new FileData { Data = "" });
                     for (int i = 0; i < staticHeaders.Length; i++)
                     {
                         string header = staticHeaders[i];
