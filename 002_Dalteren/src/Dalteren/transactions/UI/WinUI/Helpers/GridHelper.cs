@@ -98,7 +98,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                     // flag is cleared even when the export fails.
                     Task.Factory.StartNew(() =>
                     {
-                        ExportToExcelFile(itemSource, model.MappingConfig, dialog.FileName, Resources.Sheet1);
+                        bool exported = ExportToExcelFile(itemSource, model.MappingConfig, dialog.FileName, Resources.Sheet1);
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
                             if (dataPager != null)
@@ -106,6 +106,8 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                                 dataPager.PageSize = originalPageSize;
                                 dataPager.PageIndex = originalPageIndex;
                             }
+                            if (!exported)
+                                MessageBox.Show("The Excel file could not be written.");
                         }));
                         model.ShowBusy = false;
                     });
