@@ -31,11 +31,11 @@ namespace Dalteren.transactions.UI.WinUI
                 if (File.Exists(FilePath))
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
-                    FileStream fileStream = new FileStream(FilePath, FileMode.Open);
-                    result.Result = (T)xmlSerializer.Deserialize(fileStream);
-                    // The stream is closed only on success; if Deserialize throws, the file handle
-                    // stays open until collected.
-                    fileStream.Close();
+                    // The stream is closed on every path, including a deserialize failure.
+                    using (FileStream fileStream = new FileStream(FilePath, FileMode.Open))
+                    {
+                        result.Result = (T)xmlSerializer.Deserialize(fileStream);
+                    }
                     result.IsSucess = true;
                 }
             }
