@@ -12,6 +12,7 @@ using PdfConverterServer;
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using UpdateServer;
 using Xunit;
@@ -48,6 +49,40 @@ namespace Dalteren.Tests
                 ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusFalse);
                 ExcelTransactionsUpdateManager.Init();
                 Assert.Equal(DateTime.Today.ToString(GlobalConstants.DATE_FORMAT_DB), ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
+            }
+        }
+
+        /// <summary>The versions stand-in, counting the update checks it answers.</summary>
+        private sealed class CountingUpdateServer : VersionsUpdateServer
+        {
+            public int Checks;
+
+            public CountingUpdateServer(string versionsFile) : base(versionsFile) { }
+
+            protected override void Answer(HttpListenerContext context)
+            {
+                Interlocked.Increment(ref Checks);
+                base.Answer(context);
+            }
+        }
+
+        [Fact]
+        public void TheStartupUpdateCheckRunsAtMostOnceADay()
+        {
+            string versions = Path.Combine(app.Folder, "versions.txt");
+            File.WriteAllText(versions, "DalterenTests\t0.0.1.0\t2020-01-01\thttp://127.0.0.1/old.exe\tOld\n");
+            using (CountingUpdateServer server = new CountingUpdateServer(versions))
+            {
+                ServiceFactory.SettingsService.SetProperty(Settings.UPDATE_SERVER_KEY, server.Url);
+                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusFalse);
+                // A check already ran today: the next start does not check again.
+                ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK, DateTime.Today.ToString(GlobalConstants.DATE_FORMAT_DB));
+                ExcelTransactionsUpdateManager.Init();
+                Assert.Equal(0, server.Checks);
+
+                ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK, DateTime.Today.AddDays(-1).ToString(GlobalConstants.DATE_FORMAT_DB));
+                ExcelTransactionsUpdateManager.Init();
+                Assert.Equal(1, server.Checks);
             }
         }
 
