@@ -67,6 +67,8 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                     exp => { }
                 );
             }
+            else
+                model.ShowBusy = false;
         }
 
         void OnSearchButtonClick(object sender, RoutedEventArgs e)
