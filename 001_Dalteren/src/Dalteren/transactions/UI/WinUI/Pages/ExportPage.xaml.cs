@@ -109,8 +109,8 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                         // Populate mapped rows
                         () => 
                         {
-                            // The completion callback and the error handler below are empty, so
-                            // this method leaves ShowBusy and any failure to the view model.
+                            // The completion callback is empty, so this method leaves ShowBusy
+                            // to the view model; a failure clears it in the error handler below.
                             model.PopulateExportGridView(() =>
                                 {
                                 });
@@ -118,6 +118,14 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                     },
                     (exp) =>
                     {
+                        if (exp != null)
+                        {
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                model.ShowBusy = false;
+                                MessageBox.Show(exp.Message);
+                            }));
+                        }
                     });
             }
             else
