@@ -34,8 +34,8 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         {
             RichTextBox richTextBox = (RichTextBox)obj;
             // The cast to RichTextBox makes the assignment go to the base Document, which shows
-            // the new document.
-            richTextBox.Document = (FlowDocument)args.NewValue;
+            // the new document; the base rejects null, so null shows an empty document.
+            richTextBox.Document = (FlowDocument)args.NewValue ?? new FlowDocument();
         }
     }
 }
