@@ -252,6 +252,14 @@ namespace Dalteren.transactions.UI.WinUI.Controls
             {
                 if (item.Selected)
                 {
+                    if (isMultiColumn)
+                    {
+                        if (!string.IsNullOrEmpty(item.LineGroup) && item.LineGroup.Equals(UPSStoreViewModel.PAYMENT_TYPE_MAPPING))
+                        {
+                            item.Display = Regex.Replace(item.Display, @"\s\[(\d+)\]", string.Empty);
+                        }
+                    }
+
                     bool colAlreadyExists = false;
                     foreach (var column in this.gridSuccessView.Columns)
                     {
@@ -267,14 +275,6 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                         if (!string.IsNullOrEmpty(item.LineGroup) && !item.LineGroup.Equals(UPSStoreViewModel.PAYMENT_TYPE_MAPPING))
                         {
                             colAlreadyExists = true;
-                        }
-                    }
-
-                    if (isMultiColumn)
-                    {
-                        if (!string.IsNullOrEmpty(item.LineGroup) && item.LineGroup.Equals(UPSStoreViewModel.PAYMENT_TYPE_MAPPING))
-                        {
-                            item.Display = Regex.Replace(item.Display, @"\s\[(\d+)\]", string.Empty);
                         }
                     }
 
@@ -304,11 +304,9 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                     UPSStoreViewModel uPSStoreViewModel = (UPSStoreViewModel)this.DataContext;
                     LoadSuccessColumns();
                     LoadErrorColumns();
-                    // If only one of the two collections is non-null, the Count check on the other
-                    // one throws. The catch block below absorbs that.
                     if (uPSStoreViewModel.SuccessFileData != null || uPSStoreViewModel.ErrorFileData != null)
                     {
-                        if (uPSStoreViewModel.SuccessFileData.Count > 0 || uPSStoreViewModel.ErrorFileData.Count > 0)
+                        if ((uPSStoreViewModel.SuccessFileData != null && uPSStoreViewModel.SuccessFileData.Count > 0) || (uPSStoreViewModel.ErrorFileData != null && uPSStoreViewModel.ErrorFileData.Count > 0))
                         {
                             this.DataGrid = this.gridErrorView;
                         }
