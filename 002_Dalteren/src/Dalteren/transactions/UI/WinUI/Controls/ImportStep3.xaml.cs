@@ -90,7 +90,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                     }
                 }
             }
-            if (toval != null)
+            if (toval != null && gridErrorView.Columns[toval] != null)
             {
                 // Select the cell you want to trigger
 
@@ -112,8 +112,8 @@ namespace Dalteren.transactions.UI.WinUI.Controls
             }
             else
             {
-                // Shown when there is no mapping, the row has no ErrorMessage, or no mapping line
-                // matches the error's field.
+                // Shown when there is no mapping, the row has no ErrorMessage, no mapping line
+                // matches the error's field, or the error grid has no column for that line.
                 MessageBox.Show(Properties.Resources.NoSuggestion);
             }
         }
@@ -332,7 +332,7 @@ namespace Dalteren.transactions.UI.WinUI.Controls
                 
                     // DataGrid is switched to the error grid when either result set has rows.
                     if (ivm.SuccessFileData != null || ivm.ErrorFileData != null)
-                        if (ivm.SuccessFileData.Count > 0 || ivm.ErrorFileData.Count > 0)
+                        if ((ivm.SuccessFileData != null && ivm.SuccessFileData.Count > 0) || (ivm.ErrorFileData != null && ivm.ErrorFileData.Count > 0))
                             DataGrid = gridErrorView;
                 
                     // Tab priority is parsed data first, then errors, then successes. If all three
