@@ -59,6 +59,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         protected override void OnStartExport()
         {
             SetMigrationFolder();
+            m_isExportCancelled = false;
 
             // Row numbers start at 1 and follow the order of selected rows only, so unselected
             // rows leave no gaps.
