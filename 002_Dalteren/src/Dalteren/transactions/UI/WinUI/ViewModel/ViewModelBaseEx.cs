@@ -124,7 +124,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         /// <summary>
         /// Only starts a connection when opening and no ticket exists yet; any other call clears
-        /// IsSessionRequested instead.
+        /// IsSessionRequested instead, and an open request still runs the action.
         /// </summary>
         public void RequestSessionWindow(bool open, Action action, string companyFileName = null)
         {
@@ -148,6 +148,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             else
             {
                 ServiceLocator.Current.GetInstance<MainViewModel>().IsSessionRequested = false;
+                if (open && action != null) action();
             }
         }
 
