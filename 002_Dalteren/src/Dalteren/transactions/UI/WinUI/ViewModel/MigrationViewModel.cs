@@ -380,6 +380,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 		protected virtual void OnStartExport()
 		{
 			SetMigrationFolder();
+			m_isExportCancelled = false;
 			m_selectedMigrationEntities.Clear();
 
 			int rowRumber = 1;
@@ -446,6 +447,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 		/// </summary>
 		public void StartMigration()
 		{
+			m_isImportCancelled = false;
 			int rowRumber = 1;
 			m_selectedMigrationEntities.ToList().ForEach(x =>
 			{
@@ -601,8 +603,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private void OnNewMigration()
 		{
-			// A new migration first raises both cancel flags. Nothing shown here clears them, so
-			// on this instance later exports and imports would skip every entity.
+			// A new migration first raises both cancel flags; the next export or import clears
+			// them when it starts.
 			OnCancelExport();
 			OnCancelImport();
 			NavigateToPage(NavigationType.MigrationDesktop);
@@ -662,8 +664,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 			if (entitiesData != null)
 				exportEntityData = (entitiesData as System.Collections.IEnumerable).Cast<EntityDetail>().ToList();
 
-			// Historical entities are appended without clearing first, so repeated calls add
-			// duplicate rows.
+			// The collection is cleared first, so only the rows of this record are shown.
+			m_selectedMigrationEntities.Clear();
 			if(exportEntityData != null) exportEntityData.ForEach(x => m_selectedMigrationEntities.Add(x));
 		}
 		#endregion
