@@ -69,6 +69,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         protected override void OnStartExport()
         {
             SetMigrationFolder();
+            m_isExportCancelled = false;
             m_selectedMigrationEntities.Clear();
             // Row numbers count only selected entities, starting at 1; for three selected out of
             // ten they get 1, 2 and 3, used to scroll the progress view.
@@ -110,11 +111,19 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     AutoEvent = m_autoEvent,
                     IsTrialBalanceFromTheStart = m_isTrialBalanceFromTheStart
                 };
-                OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(
-                    DalteRen.ExternalStore.Executor.ESConstants.ConvertToEntity(entity.Name), exportDetails);
-                processor.Process();
-                // The status shows the row count the processor reports after Process returns.
-                entity.Status = string.Format("", processor.RowCount);
+                try
+                {
+                    OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(
+                        DalteRen.ExternalStore.Executor.ESConstants.ConvertToEntity(entity.Name), exportDetails);
+                    processor.Process();
+                    // The status shows the row count the processor reports after Process returns.
+                    entity.Status = string.Format("", processor.RowCount);
+                }
+                catch (Exception ex)
+                {
+                    // A failing row shows the error, and the later rows still run.
+                    entity.Status = ex.Message;
+                }
             }
             else
             {
