@@ -89,6 +89,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // Needs a running Application with a MainWindow, so that the dialog can be centred on
             // it.
             dialog.Owner = Application.Current.MainWindow;
+            ThirdOptionSelected = false;
             // The header is copied once when the dialog opens, so changing Header while the window
             // is showing does not update its title.
             dialog.Header = Header;
