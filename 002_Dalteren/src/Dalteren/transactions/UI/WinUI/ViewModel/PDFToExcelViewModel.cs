@@ -118,10 +118,15 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private void ConvertInBackground()
         {
-            // Runs off the UI thread; ShowBusy is reset only if the conversion returns, so an
-            // exception leaves nothing here to clear it.
-            PDFToExcel.ConvertPDFToExcel(m_pdfFilePath, m_downloadToPath);
-            ShowBusy = false;
+            // Runs off the UI thread; ShowBusy is cleared even if the conversion throws.
+            try
+            {
+                PDFToExcel.ConvertPDFToExcel(m_pdfFilePath, m_downloadToPath);
+            }
+            finally
+            {
+                ShowBusy = false;
+            }
         }
 
         #endregion        
