@@ -580,9 +580,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 else if (response.Status == JobStatus.ERROR)
                 {
                     entity.Success = false;
-                  // Only the first execution error's message is shown. A null ExecutionErrors list
-                  // gives a null message.
-                  entity.ErrorMessage = new ErrorMessage(response.ExecutionErrors?[0]?.Message);
+                  // Only the first execution error's message is shown. A null or empty
+                  // ExecutionErrors list gives a null message.
+                  entity.ErrorMessage = new ErrorMessage(response.ExecutionErrors?.FirstOrDefault()?.Message);
                     ErrorFileData.Add(entity);
                 }
             }
