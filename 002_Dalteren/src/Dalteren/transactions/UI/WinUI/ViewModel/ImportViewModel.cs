@@ -724,7 +724,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         if (FieldMappingManager.ApplicableSavedMappings.Count == 1)
                             CurrentPage = 1;
                     }
-                    else if (AllSheets.Count > 1 && (fileInfo.Extension == FILETYPE.EXT_XLS || fileInfo.Extension == FILETYPE.EXT_XLSX || fileInfo.Extension == FILETYPE.EXT_ACCESS_1 || fileInfo.Extension == FILETYPE.EXT_ACCESS_2))
+                    else if (AllSheets.Count > 1 && (ext == FILETYPE.EXT_XLS || ext == FILETYPE.EXT_XLSX || ext == FILETYPE.EXT_ACCESS_1 || ext == FILETYPE.EXT_ACCESS_2))
                     {
                         SheetControlsVisibility = Visibility.Visible;
                     }
