@@ -54,8 +54,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             else
             {
                 // This must run after ImportSchedule is assigned, because the EntityName setter
-                // writes into m_importSchedule. It also rebuilds AutomationName from the entity
-                // and the frequency.
+                // writes into m_importSchedule. The stored AutomationName is kept.
                 EntityName = importSchedule.EntityName;
                 // The match is by Name rather than by reference because the list is freshly loaded
                 // for the entity. If no saved mapping has that name, the selection stays null and
@@ -101,13 +100,15 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 {
                     // fetch all stored mappings for the selected entity name.
                     Visibility visibility;
-                    // The mapping list is reloaded for each entity, so a mapping chosen earlier
-                    // may no longer be in the list.
+                    // The mapping list is reloaded for each entity, and a mapping chosen earlier
+                    // is cleared.
                     ApplicableSavedMappings = FieldMappingManager.GetApplicableSavedMappings(m_entityName, true, out visibility);
                     RaisePropertyChanged(() => ApplicableSavedMappings);
+                    SelectedMapping = null;
 
                     m_importSchedule.EntityName = m_entityName;
-                    m_importSchedule.AutomationName = string.Format(j7NW8LujceM6v8itNj.a8eUucFe72reepvMve.tLlK7Q2CE(154930), m_importSchedule.EntityName, m_importSchedule.Frequency).Replace(j7NW8LujceM6v8itNj.a8eUucFe72reepvMve.tLlK7Q2CE(1152), j7NW8LujceM6v8itNj.a8eUucFe72reepvMve.tLlK7Q2CE(56));
+                    if (m_isCreate)
+                        m_importSchedule.AutomationName = string.Format(j7NW8LujceM6v8itNj.a8eUucFe72reepvMve.tLlK7Q2CE(154930), m_importSchedule.EntityName, m_importSchedule.Frequency).Replace(j7NW8LujceM6v8itNj.a8eUucFe72reepvMve.tLlK7Q2CE(1152), j7NW8LujceM6v8itNj.a8eUucFe72reepvMve.tLlK7Q2CE(56));
 
                     RaisePropertyChanged(() => ImportSchedule);
                 }
