@@ -14,10 +14,11 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     {
         public AdditionalFilterViewModel()
         {
+            LoadFilterValues();
         }
 
         /// <summary>
-        /// Stays null unless LoadFilterValues runs, so a binding to it shows an empty list.
+        /// Filled by LoadFilterValues when the view model is created.
         /// </summary>
         public ObservableCollection<string> AllFilterValues { get; set; }
 
