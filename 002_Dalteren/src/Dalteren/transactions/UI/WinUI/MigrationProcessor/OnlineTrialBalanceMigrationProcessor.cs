@@ -93,8 +93,9 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                     var refundEntity = childEntities.FirstOrDefault(x => x.TotalAmount != null);
                     // Only refunds are cut down to one line carrying the open balance.
                     // FirstOrDefault returns null when no line of the invoice has a TotalAmount,
-                    // or when the aging row's Id has no match in allInvoices.
-                    if (refundEntity.Status == "Refund")
+                    // or when the aging row's Id has no match in allInvoices; the lines are then
+                    // kept as they are.
+                    if (refundEntity != null && refundEntity.Status == "Refund")
                     {
                         refundEntity.SalesTaxCode = refundEntity.Rate = refundEntity.Quantity = null;
                         double balanceAmount = 0;
