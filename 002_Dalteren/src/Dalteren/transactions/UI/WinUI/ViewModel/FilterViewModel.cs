@@ -393,13 +393,12 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         }
 
         /// <summary>
-        /// Matches on Name, while OnAddFilterCommand stores FullName for list filters. Vendors copy
-        /// Name into FullName when loaded, so both match for them.
+        /// Matches on FullName, which is what OnAddFilterCommand stores for list filters.
         /// </summary>
         private List<QBEntity> GetSelectedQBEntities(List<QBEntity> currentQBEntities, FilterEntity filterEntity)
         {
 
-            return currentQBEntities.Where(x => filterEntity.FilterValues.Contains((x as ListEntity).Name)).ToList();
+            return currentQBEntities.Where(x => filterEntity.FilterValues.Contains((x as ListEntity).FullName)).ToList();
         }
 
         #region On List View Selected Commnad
@@ -600,11 +599,11 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 if (AmountFiterType == FilterType.Equal
                     || AmountFiterType == FilterType.GreaterThanEqual
                     || AmountFiterType == FilterType.LessThanEqual)
-                    filterEntity.FilterValues.Add(string.Format($"{(String.IsNullOrEmpty(SingleAmountValue) ? 0: Single.Parse(SingleAmountValue))}"));
+                    filterEntity.FilterValues.Add(string.Format($"{(String.IsNullOrEmpty(SingleAmountValue) ? 0: Decimal.Parse(SingleAmountValue))}"));
                 else
                 {
-                    filterEntity.FilterValues.Add(string.Format($"{(String.IsNullOrEmpty(FromRangeValue) ? 0 : Single.Parse(FromRangeValue))}"));
-                    filterEntity.FilterValues.Add(string.Format($"{(String.IsNullOrEmpty(ToRangeValue) ? 0 : Single.Parse(ToRangeValue))}"));
+                    filterEntity.FilterValues.Add(string.Format($"{(String.IsNullOrEmpty(FromRangeValue) ? 0 : Decimal.Parse(FromRangeValue))}"));
+                    filterEntity.FilterValues.Add(string.Format($"{(String.IsNullOrEmpty(ToRangeValue) ? 0 : Decimal.Parse(ToRangeValue))}"));
                 }
             }
             else if (selectedValue == Resources.Status)
@@ -675,6 +674,15 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             else if (selectedValue == Resources.Status)
             {
                 if (string.IsNullOrEmpty(Status)) validate = false;
+            }
+            else if (selectedValue == Resources.Amount)
+            {
+                // Only the boxes that the filter type reads must hold a number or be empty.
+                bool single = AmountFiterType == FilterType.Equal
+                    || AmountFiterType == FilterType.GreaterThanEqual
+                    || AmountFiterType == FilterType.LessThanEqual;
+                foreach (string value in single ? new[] { SingleAmountValue } : new[] { FromRangeValue, ToRangeValue })
+                    if (!string.IsNullOrEmpty(value) && !decimal.TryParse(value, out decimal amount)) validate = false;
             }
 
             return validate;
