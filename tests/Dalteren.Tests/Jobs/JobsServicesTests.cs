@@ -1,6 +1,11 @@
 using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
+using Dalteren.transactions.UI.WinUI;
+using Dalteren.transactions.UI.WinUI.MigrationProcessor;
+using Dalteren.transactions.UI.WinUI.ViewModel;
+using DalteRen.ExternalStore.Executor;
+using QBService;
 using Constants = Dalteren.transactions.UI.WinUI.Helpers.Constants;
 using ReportServer;
 using System;
@@ -218,6 +223,45 @@ namespace Dalteren.Tests
                 Thread.Sleep(100);
             }
             return true;
+        }
+
+        [Fact]
+        public void TheOnlineBackupOfItemsWritesTheInventoryItemsToTheirOwnFile()
+        {
+            // OnlineMigrationViewModel.OnStartExport for the item list of the backup.
+            string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
+            Directory.CreateDirectory(folder);
+            ProgramStart.InitParsers();
+            TestAppFolder.Host(a, "<ItemInventoryAddRq><ItemInventoryAdd><Name>Flour</Name></ItemInventoryAdd></ItemInventoryAddRq>" +
+                    "<ItemNonInventoryAddRq><ItemNonInventoryAdd><Name>Paper Bags</Name></ItemNonInventoryAdd></ItemNonInventoryAddRq>");
+            TestAppFolder.UseCompanyFile(a);
+            OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(ESValidConstants.OBJ_XST_ITEM),
+                new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = new AutoResetEvent(false) });
+            Assert.True(System.Threading.Tasks.Task.Run(() => processor.Process()).Wait(TimeSpan.FromSeconds(120)), "the job did not end");
+
+            string inventory = File.ReadAllText(Path.Combine(folder, "ItemInventory.csv"));
+            Assert.Contains("Flour", inventory);
+            Assert.DoesNotContain("Paper Bags", inventory);
+        }
+
+        [Fact]
+        public void TheOnlineBackupOfCustomersWritesEachParentBeforeItsSubCustomers()
+        {
+            // A sub-customer whose name sorts before its top-level parent, and its own sub-customer.
+            string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
+            Directory.CreateDirectory(folder);
+            ProgramStart.InitParsers();
+            TestAppFolder.Host(a, "<CustomerAddRq><CustomerAdd><Name>Zed Foods</Name></CustomerAdd></CustomerAddRq>" +
+                    "<CustomerAddRq><CustomerAdd><Name>Bakery</Name><ParentRef><FullName>Zed Foods</FullName></ParentRef></CustomerAdd></CustomerAddRq>" +
+                    "<CustomerAddRq><CustomerAdd><Name>Counter</Name><ParentRef><FullName>Zed Foods:Bakery</FullName></ParentRef></CustomerAdd></CustomerAddRq>");
+            TestAppFolder.UseCompanyFile(a);
+            OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(ESValidConstants.OBJ_XST_CUSTOMER),
+                new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = new AutoResetEvent(false) });
+            Assert.True(System.Threading.Tasks.Task.Run(() => processor.Process()).Wait(TimeSpan.FromSeconds(120)), "the job did not end");
+
+            List<string> lines = File.ReadAllLines(Path.Combine(folder, "Customer-0.csv")).ToList();
+            int zed = lines.FindIndex(l => l.Contains("Zed Foods")), bakery = lines.FindIndex(l => l.Contains("Bakery")), counter = lines.FindIndex(l => l.Contains("Counter"));
+            Assert.True(zed >= 0 && zed < bakery && bakery < counter, string.Join("\n", lines));
         }
     }
 }
