@@ -369,6 +369,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             PRIVERIO.EntityType entity = Constants.ConvertToEntity(EntityName);
             QBQueryFilter filter = GetQBQueryFilterForRefNoSearch(entity, curRefNoList);
             UIManager.MakeCurrentConnectionAlive();
+            ExportSettings.Type = UserMapping.SourceSystem;
             m_jobId = Exporter.BulkExport(entity, filter, ExportSettings);
             PollingService.Instance.Subscribers += HandleNotificationForRefNoSearch;
             PollingService.Instance.Poll(m_jobId, PRIVERIO.JobType.EXPORT);
@@ -401,6 +402,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         public void ActionCancelled()
         {
             PollingService.Instance.Subscribers -= HandleNotification;
+            PollingService.Instance.Subscribers -= HandleNotificationForRefNoSearch;
             // The job is stopped only if one has been started. Without a job id, only the busy
             // state and the message are cleared.
             if (!string.IsNullOrEmpty(m_jobId))
@@ -452,9 +454,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         else
                             ClearPRIVERIOEntitites();
 
-                        // When the grid is cleared through ClearPRIVERIOEntitites, that replacement is
-                        // deferred, so this count can still reflect the previous collection.
-                        PriverioEntitiesCount = PRIVERIOEntities.Count;
+                        // When the grid is cleared, the count is 0, not the previous collection's.
+                        PriverioEntitiesCount = (entities != null && entities.Count > 0) ? PRIVERIOEntities.Count : 0;
                         ShowBusy = false;
                         ClearProcessDetails();
 
