@@ -299,7 +299,20 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             var sendErrorReportControl = new SendErrorReportControl();
             sendErrorReportControl.DataContext = this;
             dialog.Content = sendErrorReportControl;
-            Task.Factory.StartNew(() => WorkOnBackground());
+            Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    WorkOnBackground();
+                }
+                catch (Exception ex)
+                {
+                    if (CollectDataCheckBoxChecked == null) { CollectDataCheckBoxChecked = false; }
+                    if (EncryptCheckBoxChecked == null) { EncryptCheckBoxChecked = false; }
+                    if (ZipDataCheckBoxChecked == null) { ZipDataCheckBoxChecked = false; }
+                    Application.Current.Dispatcher.Invoke(() => UIManager.ShowPopupAlert(Resources.SendReport, ex.Message, null));
+                }
+            });
         }
 
         /// <summary>
