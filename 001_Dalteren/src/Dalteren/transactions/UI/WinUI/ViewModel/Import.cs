@@ -250,18 +250,20 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 m_errorCount = job.ErrorRowsCount;
                 int rowNo = 1;
                 Dictionary<string, ResponseStatus> responseStatusMap = null;
-                // When the job carries no result map, poll the stored metadata every 200 ms; this
-                // loop has no limit and waits until metadata appears.
+                // When the job carries no result map, poll the stored metadata every 200 ms until
+                // it appears or the attempts run out.
                 if (job.JobResult == null)
                 {
                     JobMetaData jobMetaData = JobMetaData.FetchJobMetaData(job.JobId);
                     if (jobMetaData == null)
                     {
-                        while (jobMetaData == null)
+                        int attempts = 0;
+                        while (jobMetaData == null && attempts < 50)
                         {
                             jobMetaData = JobMetaData.FetchJobMetaData(job.JobId);
                             if (jobMetaData == null)
                             {
+                                attempts++;
                                 Thread.Sleep(200);
                             }
                         }
