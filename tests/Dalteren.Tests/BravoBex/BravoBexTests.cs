@@ -173,5 +173,30 @@ namespace Dalteren.Tests
 
             Assert.True(Validate("-o import -e Invoice -d " + csv + " -mapping " + mapping));
         }
+
+        [Fact]
+        public void ALogPathEndingInLogIsTheLogFile()
+        {
+            string csv = Write("c.csv", "Invoice No\n1\n");
+            string folder = Path.Combine(app.Folder, "out");
+            Dictionary<string, string> commands = ArgumentParserService.Parse(new List<string> { "d", "l", "e", "m" }, "-o import -e Invoice -d " + csv + " -m NetSuite -l " + Path.Combine(folder, "run.log"));
+            Log.Instance.GetLogFilePath(commands);
+
+            Assert.Equal(folder, Path.GetDirectoryName(Log.Instance.LogFilePath));
+            Assert.StartsWith("run_", Path.GetFileName(Log.Instance.LogFilePath));
+            Assert.False(Directory.Exists(Path.Combine(folder, "run.log")));
+        }
+
+        [Fact]
+        public void AMappingLineWithSpacesAroundTheEqualsSignIsUsed()
+        {
+            string csv = Write("d.csv", "Number\n1\n");
+            string mapping = Write("spaced.txt", "Invoice No = Number\n");
+            Dictionary<string, string> commands = Commands("-o import -e Invoice -d " + csv + " -mapping " + mapping);
+            ImportData importData;
+            Assert.True(ConsoleValidator.ValidateData(commands, out importData), LogText());
+
+            Assert.Contains(importData.MappingConfig.Lines, line => line.FileHeader == "Number" && line.Selected);
+        }
     }
 }

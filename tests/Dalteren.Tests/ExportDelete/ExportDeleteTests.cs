@@ -235,6 +235,31 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnUnpaidInvoiceWhoseSubtotalAndTaxHaveCentsIsOpen()
+        {
+            AddInvoices(new[] { "INV-1", "2024-01-05" });
+            // the host's totals: 10.10 and 0.20 of tax, nothing paid
+            XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
+            XElement ret = file.Descendants("InvoiceRet").Single();
+            ret.SetElementValue("Subtotal", "10.10");
+            ret.SetElementValue("SalesTaxTotal", "0.20");
+            ret.SetElementValue("BalanceRemaining", "10.30");
+            file.Save(QBSessionManager.ConnectedCompanyFile());
+
+            var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
+            Assert.Equal("Open", invoice.Status);
+        }
+
+        [Fact]
+        public void AModifiedDateFilterWithOnlyAStartDateExportsWhatChangedSince()
+        {
+            AddInvoices(new[] { "INV-1", "2024-01-05" });
+
+            var filter = new TxnFilter { ModifiedDateRangeFilter = new DateRangeFilter { FromDate = DateTime.Today.AddDays(-1) } };
+            Assert.Equal(new[] { "INV-1" }, Export(EntityType.Invoice, filter).Select(r => r.Number));
+        }
+
+        [Fact]
         public void AFilterThatMatchesNothingGivesAnEmptyExport()
         {
             AddInvoices(new[] { "INV-9", "2024-03-01" });
@@ -278,6 +303,18 @@ namespace Dalteren.Tests
             Assert.Equal(1, job.ErrorCount);
             Assert.Equal(JobStatus.SUCCESS, job.JobResult[ids[0]].Status);
             Assert.Equal(JobStatus.ERROR, job.JobResult["NO-SUCH-TXN"].Status);
+        }
+
+        [Fact]
+        public void AnInvoiceChosenTwiceForDeletingIsDeletedAndTheJobEnds()
+        {
+            List<string> ids = AddInvoices(new[] { "INV-1", "2024-01-05" });
+
+            DeleteJob job = Delete(EntityType.Invoice, ids[0], ids[0]);
+
+            Assert.Equal(2, job.ProcessedCount);
+            Assert.Equal(JobStatus.SUCCESS, job.JobResult[ids[0]].Status);
+            Assert.Empty(Export(EntityType.Invoice, January()));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Dalteren.Mapping;
 using Dalteren.Parser;
 using Dalteren.PRIVERIO;
@@ -41,16 +43,26 @@ namespace Dalteren.Tests
             }
         }
 
-        private static void WriteWorkbook(string path)
+        private static void WriteWorkbook(string path, string numberFormat = null)
         {
             XSSFWorkbook workbook = new XSSFWorkbook();
             var sheet = workbook.CreateSheet("Customers");
             string[][] cells = { new[] { "Customer Name", "Phone" }, new[] { "Acme", "555-0100" }, new[] { "Beta", "555-0101" } };
+            var style = workbook.CreateCellStyle();
+            if (numberFormat != null)
+                style.DataFormat = workbook.CreateDataFormat().GetFormat(numberFormat);
             for (int r = 0; r < cells.Length; r++)
             {
                 var row = sheet.CreateRow(r);
                 for (int c = 0; c < cells[r].Length; c++)
                     row.CreateCell(c).SetCellValue(cells[r][c]);
+                // A number cell in the given format, such as a date or a duration, after the text.
+                if (numberFormat != null && r > 0)
+                {
+                    var cell = row.CreateCell(cells[r].Length);
+                    cell.SetCellValue(43845.5);
+                    cell.CellStyle = style;
+                }
             }
             using (FileStream stream = File.Create(path))
                 workbook.Write(stream);
@@ -117,6 +129,76 @@ namespace Dalteren.Tests
                 + "</BANKTRANLIST><LEDGERBAL><BALAMT>87.50<DTASOF>20200131</LEDGERBAL></STMTRS></STMTTRNRS></BANKMSGSRSV1></OFX>\n";
             List<string> names = ImportNames(".ofx", ofx, "NAME");
             Assert.Equal(new[] { "Acme", "Beta" }, names);
+        }
+
+        [Fact]
+        public void CsvFileIsFreeAfterItsRowsAreRead()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            File.WriteAllText(path, "Customer Name,Phone\nAcme,555-0100\n");
+            try
+            {
+                FileParserRequest request = new FileParserRequest { Path = path };
+                IFileParser parser = FileParserFactory.GetParser(FileType.CSV);
+                parser.GetHeaders(request);
+                parser.GetRows(request);
+                using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ExcelDurationCellKeepsTheRowsRead()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
+            WriteWorkbook(path, "[h]:mm:ss");
+            try
+            {
+                FileParserRequest request = new FileParserRequest { Path = path, SheetName = "Customers", DateFormat = "MM/dd/yyyy" };
+                List<List<FileData>> rows = FileParserFactory.GetParser(request).GetRows(request);
+                Assert.Equal(new[] { "Acme", "Beta" }, rows.Select(x => x[0].Data));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ExcelDateCellWithoutDateFormatKeepsItsMonth()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
+            WriteWorkbook(path, "m/d/yyyy");
+            try
+            {
+                FileParserRequest request = new FileParserRequest { Path = path, SheetName = "Customers" };
+                List<List<FileData>> rows = FileParserFactory.GetParser(request).GetRows(request);
+                Assert.Equal("1/15/2020", rows[0][2].Data);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void HostVersionWithADotReadsTheSameUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(13.0, QbXmlSupport.GetMaxVersion("13.0"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }

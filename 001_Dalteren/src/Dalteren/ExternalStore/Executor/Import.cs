@@ -172,7 +172,7 @@ namespace Dalteren.ExternalStore.Executor
             var job = e.Job as ImportJob;
             // Only the FINISHED notification ends the job; other statuses are ignored and the
             // handler stays subscribed.
-            if (job != null && e.Status == JobStatus.FINISHED)
+            if (job != null && m_job != null && job.JobId == m_job.JobId && e.Status == JobStatus.FINISHED)
             {
                 try
                 {
@@ -212,13 +212,14 @@ namespace Dalteren.ExternalStore.Executor
                 var rowNo = 1;
                 Dictionary<String, ResponseStatus> responseLines = null;
                 // When the job carries no result, metadata is polled every 200 ms until it
-                // appears; this loop has no time limit.
+                // appears or one polling interval (2000 ms) passes.
                 if (job.JobResult == null)
                 {
                     var jobMetaData = JobMetaData.FetchJobMetaData(job.JobId);
                     if (jobMetaData == null)
                     {
-                        while (jobMetaData == null)
+                        var retryUntil = DateTime.Now.AddMilliseconds(2000);
+                        while (jobMetaData == null && DateTime.Now < retryUntil)
                         {
                             jobMetaData = JobMetaData.FetchJobMetaData(job.JobId);
                             if (jobMetaData == null)

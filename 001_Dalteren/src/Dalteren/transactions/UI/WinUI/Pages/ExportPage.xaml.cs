@@ -87,7 +87,7 @@ namespace Dalteren.transactions.UI.WinUI.Pages
             {
                 // The two actions are handed over in order so that the grid columns are created
                 // before PopulateExportGridView fills rows into them. Without a user mapping
-                // nothing is loaded, yet ShowBusy is already true.
+                // nothing is loaded and ShowBusy is reset below.
                 AsyncManager.Series(
                     // Populate Options
                     new List<Action>
@@ -109,8 +109,8 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                         // Populate mapped rows
                         () => 
                         {
-                            // The completion callback and the error handler below are empty, so
-                            // this method leaves ShowBusy and any failure to the view model.
+                            // The completion callback is empty, so this method leaves ShowBusy
+                            // to the view model; a failure clears it in the error handler below.
                             model.PopulateExportGridView(() =>
                                 {
                                 });
@@ -118,7 +118,19 @@ namespace Dalteren.transactions.UI.WinUI.Pages
                     },
                     (exp) =>
                     {
+                        if (exp != null)
+                        {
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                model.ShowBusy = false;
+                                MessageBox.Show(exp.Message);
+                            }));
+                        }
                     });
+            }
+            else
+            {
+                model.ShowBusy = false;
             }
         }
 

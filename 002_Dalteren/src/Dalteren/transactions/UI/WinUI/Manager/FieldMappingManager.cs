@@ -122,7 +122,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     Headers = new ObservableCollection<FileData>();
                     // The first entry is an empty header, matching LoadHeaders, so a field can be
                     // left without a column.
-                    Headers.Add(new FileData());
+                    Headers.Add(new FileData { Data = "" });
                     for (int i = 0; i < staticHeaders.Length; i++)
                     {
                         string header = staticHeaders[i];
@@ -132,6 +132,8 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                         csv.Data = STATIC_HEADER_PREFIX + header;
                         Headers.Add(csv);
                     }
+
+                    RaisePropertyChanged(() => Headers);
                 }
                 else
                 {
@@ -551,6 +553,8 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 // Falls through to the next candidate by score order; the first call passes index
                 // 0, so the top scorer is examined again even if the tie-break had picked the
                 // second.
+                if (index >= scoreList.Count)
+                    return scoreList[0].Mapping;
                 return GetBestFileMapping(scoreList[index].Mapping, scoreList, index + 1);
             }
 
