@@ -225,19 +225,30 @@ namespace Dalteren.Tests
             return true;
         }
 
+        /// <summary>
+        /// Runs the online backup's processor for one record type on a company file that holds the
+        /// given records, and returns the folder it wrote to.
+        /// </summary>
+        private string RunOnlineBackup(string entity, string requests)
+        {
+            string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
+            Directory.CreateDirectory(folder);
+            ProgramStart.InitParsers();
+            TestAppFolder.Host(a, requests);
+            TestAppFolder.UseCompanyFile(a);
+            OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(entity),
+                new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = new AutoResetEvent(false) });
+            Assert.True(System.Threading.Tasks.Task.Run(() => processor.Process()).Wait(TimeSpan.FromSeconds(120)), "the job did not end");
+            return folder;
+        }
+
         [Fact]
         public void TheOnlineBackupOfItemsWritesTheInventoryItemsToTheirOwnFile()
         {
             // OnlineMigrationViewModel.OnStartExport for the item list of the backup.
-            string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
-            Directory.CreateDirectory(folder);
-            ProgramStart.InitParsers();
-            TestAppFolder.Host(a, "<ItemInventoryAddRq><ItemInventoryAdd><Name>Flour</Name></ItemInventoryAdd></ItemInventoryAddRq>" +
-                    "<ItemNonInventoryAddRq><ItemNonInventoryAdd><Name>Paper Bags</Name></ItemNonInventoryAdd></ItemNonInventoryAddRq>");
-            TestAppFolder.UseCompanyFile(a);
-            OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(ESValidConstants.OBJ_XST_ITEM),
-                new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = new AutoResetEvent(false) });
-            Assert.True(System.Threading.Tasks.Task.Run(() => processor.Process()).Wait(TimeSpan.FromSeconds(120)), "the job did not end");
+            string folder = RunOnlineBackup(ESValidConstants.OBJ_XST_ITEM,
+                "<ItemInventoryAddRq><ItemInventoryAdd><Name>Flour</Name></ItemInventoryAdd></ItemInventoryAddRq>" +
+                "<ItemNonInventoryAddRq><ItemNonInventoryAdd><Name>Paper Bags</Name></ItemNonInventoryAdd></ItemNonInventoryAddRq>");
 
             string inventory = File.ReadAllText(Path.Combine(folder, "ItemInventory.csv"));
             Assert.Contains("Flour", inventory);
@@ -248,16 +259,10 @@ namespace Dalteren.Tests
         public void TheOnlineBackupOfCustomersWritesEachParentBeforeItsSubCustomers()
         {
             // A sub-customer whose name sorts before its top-level parent, and its own sub-customer.
-            string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
-            Directory.CreateDirectory(folder);
-            ProgramStart.InitParsers();
-            TestAppFolder.Host(a, "<CustomerAddRq><CustomerAdd><Name>Zed Foods</Name></CustomerAdd></CustomerAddRq>" +
-                    "<CustomerAddRq><CustomerAdd><Name>Bakery</Name><ParentRef><FullName>Zed Foods</FullName></ParentRef></CustomerAdd></CustomerAddRq>" +
-                    "<CustomerAddRq><CustomerAdd><Name>Counter</Name><ParentRef><FullName>Zed Foods:Bakery</FullName></ParentRef></CustomerAdd></CustomerAddRq>");
-            TestAppFolder.UseCompanyFile(a);
-            OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(ESValidConstants.OBJ_XST_CUSTOMER),
-                new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = new AutoResetEvent(false) });
-            Assert.True(System.Threading.Tasks.Task.Run(() => processor.Process()).Wait(TimeSpan.FromSeconds(120)), "the job did not end");
+            string folder = RunOnlineBackup(ESValidConstants.OBJ_XST_CUSTOMER,
+                "<CustomerAddRq><CustomerAdd><Name>Zed Foods</Name></CustomerAdd></CustomerAddRq>" +
+                "<CustomerAddRq><CustomerAdd><Name>Bakery</Name><ParentRef><FullName>Zed Foods</FullName></ParentRef></CustomerAdd></CustomerAddRq>" +
+                "<CustomerAddRq><CustomerAdd><Name>Counter</Name><ParentRef><FullName>Zed Foods:Bakery</FullName></ParentRef></CustomerAdd></CustomerAddRq>");
 
             List<string> lines = File.ReadAllLines(Path.Combine(folder, "Customer-0.csv")).ToList();
             int zed = lines.FindIndex(l => l.Contains("Zed Foods")), bakery = lines.FindIndex(l => l.Contains("Bakery")), counter = lines.FindIndex(l => l.Contains("Counter"));

@@ -33,25 +33,6 @@ namespace Dalteren.Tests
             app.Dispose();
         }
 
-        [Fact]
-        public void TheStartupUpdateCheckRunsUnlessTurnedOffAndAnOlderVersionIsNoUpdate()
-        {
-            string versions = Path.Combine(app.Folder, "versions.txt");
-            File.WriteAllText(versions, "DalterenTests\t0.0.1.0\t2020-01-01\thttp://127.0.0.1/old.exe\tOld\n");
-            using (VersionsUpdateServer server = new VersionsUpdateServer(versions))
-            {
-                ServiceFactory.SettingsService.SetProperty(Settings.UPDATE_SERVER_KEY, server.Url);
-                // MainViewModel.DisableUdpateChecks stores "true" when the checks are turned off.
-                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusTrue);
-                ExcelTransactionsUpdateManager.Init();
-                Assert.Null(ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
-
-                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusFalse);
-                ExcelTransactionsUpdateManager.Init();
-                Assert.Equal(DateTime.Today.ToString(GlobalConstants.DATE_FORMAT_DB), ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
-            }
-        }
-
         /// <summary>The versions stand-in, counting the update checks it answers.</summary>
         private sealed class CountingUpdateServer : VersionsUpdateServer
         {
@@ -67,22 +48,30 @@ namespace Dalteren.Tests
         }
 
         [Fact]
-        public void TheStartupUpdateCheckRunsAtMostOnceADay()
+        public void TheStartupUpdateCheckRunsAtMostOnceADayUnlessTurnedOffAndAnOlderVersionIsNoUpdate()
         {
             string versions = Path.Combine(app.Folder, "versions.txt");
             File.WriteAllText(versions, "DalterenTests\t0.0.1.0\t2020-01-01\thttp://127.0.0.1/old.exe\tOld\n");
             using (CountingUpdateServer server = new CountingUpdateServer(versions))
             {
                 ServiceFactory.SettingsService.SetProperty(Settings.UPDATE_SERVER_KEY, server.Url);
-                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusFalse);
-                // A check already ran today: the next start does not check again.
-                ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK, DateTime.Today.ToString(GlobalConstants.DATE_FORMAT_DB));
+                // MainViewModel.DisableUdpateChecks stores "true" when the checks are turned off.
+                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusTrue);
                 ExcelTransactionsUpdateManager.Init();
-                Assert.Equal(0, server.Checks);
+                Assert.Null(ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
+
+                ServiceFactory.SettingsService.SetProperty(Constants.AlwaysEnableCheckForUpdate, Constants.StatusFalse);
+                ExcelTransactionsUpdateManager.Init();
+                Assert.Equal(DateTime.Today.ToString(GlobalConstants.DATE_FORMAT_DB), ServiceFactory.SettingsService.GetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK));
+                Assert.Equal(1, server.Checks);
+
+                // A check already ran today: the next start does not check again.
+                ExcelTransactionsUpdateManager.Init();
+                Assert.Equal(1, server.Checks);
 
                 ServiceFactory.SettingsService.SetProperty(GlobalConstants.SETTINGS_UPDATE_LAST_CHECK, DateTime.Today.AddDays(-1).ToString(GlobalConstants.DATE_FORMAT_DB));
                 ExcelTransactionsUpdateManager.Init();
-                Assert.Equal(1, server.Checks);
+                Assert.Equal(2, server.Checks);
             }
         }
 

@@ -152,16 +152,15 @@ namespace Dalteren.Tests
             }
         }
 
-        [Fact]
-        public void ExcelDurationCellKeepsTheRowsRead()
+        /// <summary>Reads the rows of a workbook whose third column holds numbers in the given format.</summary>
+        private static List<List<FileData>> ReadWorkbookRows(string numberFormat, string dateFormat)
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
-            WriteWorkbook(path, "[h]:mm:ss");
+            WriteWorkbook(path, numberFormat);
             try
             {
-                FileParserRequest request = new FileParserRequest { Path = path, SheetName = "Customers", DateFormat = "MM/dd/yyyy" };
-                List<List<FileData>> rows = FileParserFactory.GetParser(request).GetRows(request);
-                Assert.Equal(new[] { "Acme", "Beta" }, rows.Select(x => x[0].Data));
+                FileParserRequest request = new FileParserRequest { Path = path, SheetName = "Customers", DateFormat = dateFormat };
+                return FileParserFactory.GetParser(request).GetRows(request);
             }
             finally
             {
@@ -170,20 +169,15 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void ExcelDurationCellKeepsTheRowsRead()
+        {
+            Assert.Equal(new[] { "Acme", "Beta" }, ReadWorkbookRows("[h]:mm:ss", "MM/dd/yyyy").Select(x => x[0].Data));
+        }
+
+        [Fact]
         public void ExcelDateCellWithoutDateFormatKeepsItsMonth()
         {
-            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
-            WriteWorkbook(path, "m/d/yyyy");
-            try
-            {
-                FileParserRequest request = new FileParserRequest { Path = path, SheetName = "Customers" };
-                List<List<FileData>> rows = FileParserFactory.GetParser(request).GetRows(request);
-                Assert.Equal("1/15/2020", rows[0][2].Data);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            Assert.Equal("1/15/2020", ReadWorkbookRows("m/d/yyyy", null)[0][2].Data);
         }
 
         [Fact]
