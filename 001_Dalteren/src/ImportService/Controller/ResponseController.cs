@@ -113,12 +113,13 @@ namespace ImportService.Controller
                 LOG.Error("Exception For messageId {0}", ex, messageId);
                 var translatedError = ImportService.Helper.ErrorTranslatorHelper.TranslateError(job, responseXML, null);
                 var res = new ResponseStatus(JobStatus.ERROR, translatedError);
-                foreach (var row in job.MessageDictionary[messageId])
+                List<string> batchRows = job.MessageDictionary[messageId];
+                foreach (var row in batchRows)
                 {
                     job.AddToJobResult(row, res);
                 }
                 // Each request of the batch is keyed in RequestMap by its first row.
-                job.IncrementErrorCount(job.MessageDictionary[messageId].Count(job.RequestMap.ContainsKey), job.MessageDictionary[messageId].Count());
+                job.IncrementErrorCount(batchRows.Count(job.RequestMap.ContainsKey), batchRows.Count);
             }
 
             LOG.Info("Processed messageId {0}", messageId);
