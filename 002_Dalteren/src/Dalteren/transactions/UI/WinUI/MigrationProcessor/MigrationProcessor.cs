@@ -102,15 +102,15 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             if (e.Status == ExportJobStatus.PROCESSING)
             {
+                if (this.m_jobId != e.Job.JobId)
+                    return;
+
                 try
                 {
                     Job job = e.Job;
-                    // Unsubscribes before the job id check, so a notification for another job also
-                    // removes this handler.
+                    // Unsubscribes after the job id check, so a notification for another job leaves
+                    // this handler subscribed.
                     PollingService.Instance.Subscribers -= new EventHandler<JobEventArgs>(HandleNotification);
-
-                    if (this.m_jobId != job.JobId)
-                        return;
 
                     List<Dalteren.Mapping.PRIVERIOEntity> priverioEntities = Exporter.FetchResults( job.JobId );
                     // Sorting by Id gives a stable row order in the CSV; a null result stays null
