@@ -43,15 +43,30 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 customer.Name = GetNameWithoutHierarchy(customer.Name);
                 customer.Parent = GetNameWithoutHierarchy(customer.Parent);
             });
-            // Each customer is grouped under its parent's name, or its own name if it has none.
-            // Within a group, false sorts before true, so the parentless customer leads. For
+            var parentsByName = new Dictionary<string, string>();
+            castedCustomers.Where(c => c.Name != null).ToList().ForEach(c => parentsByName[c.Name] = c.Parent);
+            // Each customer is grouped under its top ancestor's name, or its own name if it has none.
+            // Within a group, shallower levels sort first, so the parentless customer leads. For
             // example, Acme (no parent) and Acme Shop (parent Acme) both key on Acme, and Acme
             // comes first. The sort is stable, so siblings keep their fetched order.
             return ((from customer in castedCustomers
-                     select new { key = customer.Parent ?? customer.Name, item = customer })
+                     let ancestry = GetAncestry(customer.Parent, parentsByName)
+                     select new { key = ancestry.Count > 0 ? ancestry[ancestry.Count - 1] : customer.Name, depth = ancestry.Count, item = customer })
                 .OrderBy(x => x.key)
-                .ThenBy(x => x.item.Parent != null)
+                .ThenBy(x => x.depth)
                 .Select(x => x.item).ToList()).Cast<PRIVERIOEntity>().ToList();
+        }
+
+        private static List<string> GetAncestry(string parent, Dictionary<string, string> parentsByName)
+        {
+            var ancestry = new List<string>();
+            while (parent != null && !ancestry.Contains(parent))
+            {
+                ancestry.Add(parent);
+                string next;
+                parent = parentsByName.TryGetValue(parent, out next) ? next : null;
+            }
+            return ancestry;
         }
 
         protected override QBQueryFilter GetQueryFilter()
