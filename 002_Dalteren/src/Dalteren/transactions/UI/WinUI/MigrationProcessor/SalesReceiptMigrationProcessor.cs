@@ -26,9 +26,9 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 
         protected override List<PRIVERIOEntity> AdjustEntities( List<PRIVERIOEntity> entities )
         {
-            // Returns null unchanged when the fetch gave no results, and the base class then
-            // throws when it reads Count.
-            return entities;
+            // Returns an empty list when the fetch gave no results, so the base class
+            // can read Count.
+            return entities ?? new List<PRIVERIOEntity>();
         }
 
         protected override QBQueryFilter GetQueryFilter()
