@@ -94,6 +94,9 @@ namespace Dalteren.transactions.UI.WinUI
             {
                 Console.WriteLine(ex);
                 if (logger != null) logger.Error(ex);
+                // A failed step 0 is not rerun, so Init and the crash handlers run only once; a
+                // later step that fails is retried on the next tick.
+                if (counter == 0) counter++;
             }
         }
     }
