@@ -635,7 +635,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         /// </summary>
         public void ClearAccountsNotInQB()
         {
-            // Replaces an account name that no longer matches an account's FullName with null.
+            // Replaces an account name that no longer matches an account's FullName with null,
+            // unless the account list is empty.
             // Null input stays null. The account list is fetched on first use if LoadData has not
             // filled it yet.
             Func<string, string> findAccount = account =>
@@ -645,7 +646,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         m_accounts = m_accounts ?? GetAccounts();
                         // An empty string is kept because the blank first entry has an empty Name,
                         // and presumably an empty FullName.
-                        if (this.m_accounts.Find(x => x.FullName == account) == null)
+                        if (this.m_accounts.Count > 0 && this.m_accounts.Find(x => x.FullName == account) == null)
                             account = null;
                     }
                     return account;
