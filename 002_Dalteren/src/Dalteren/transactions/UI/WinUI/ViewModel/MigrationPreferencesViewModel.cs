@@ -261,7 +261,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             if (name.EndsWith("Preferences"))
                 name = name.Remove(name.LastIndexOf("Preferences"));
 
-            return Regex.Replace(name, "(\\B[A-Z])", m => $" {m.Value[0]}{m.Value[1]}");
+            return Regex.Replace(name, "(\\B[A-Z])", m => $" {m.Value[0]}");
         }
 
         private void OnContinueAnyway()
