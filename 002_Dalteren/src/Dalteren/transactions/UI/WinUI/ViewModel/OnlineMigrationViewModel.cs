@@ -85,7 +85,19 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             });
             // Entities export one after another on one background task, in row order; a snapshot
             // of the list is iterated so changes to the shared list do not disturb the loop.
-            Task.Factory.StartNew(() => m_selectedMigrationEntities.ToList().ForEach(ExportEntity));
+            Task.Factory.StartNew(() => m_selectedMigrationEntities.ToList().ForEach(entity =>
+            {
+                try
+                {
+                    ExportEntity(entity);
+                }
+                catch (Exception ex)
+                {
+                    entity.Status = ex.Message;
+                    entity.IsProcessed = true;
+                    entity.CompletedAt = DateTime.Now.ToString("");
+                }
+            }));
         }
 
         private void ExportEntity(EntityDetail entity)
