@@ -82,16 +82,20 @@ namespace DeleteService.PRIVERIO
         public static ExportJob InitJob(EntityType entityType, ExportSettings exportSettings)
         {
             ExportJob exportJob = new ExportJob();
-            // The id has one-second resolution, so two jobs started in the same second share an
-            // id.
-            exportJob.JobId = DateTime.Now.ToString("yyyyMMddHHmmss");
+            // The id has one-second resolution; a numbered suffix is appended when another job
+            // started in the same second already holds that id.
+            string baseJobId = DateTime.Now.ToString("yyyyMMddHHmmss");
+            exportJob.JobId = baseJobId;
             exportJob.EntityType = entityType;
             exportJob.Entities = new List<PRIVERIOEntity>();
             exportJob.ProcessedCount = 1;
             exportJob.ExportSettings = exportSettings;
-            // MemoryCache.Add keeps an existing entry for the same key, so a second job in that
-            // second is not stored while its id is still returned.
-            _memoryCache.Add(exportJob.JobId, exportJob, null);
+            // MemoryCache.Add keeps an existing entry for the same key, so further suffixes are
+            // tried until the job is stored under an id of its own.
+            for (int suffix = 1; !_memoryCache.Add(exportJob.JobId, exportJob, null); suffix++)
+            {
+                exportJob.JobId = baseJobId + "-" + suffix;
+            }
             return exportJob;
         }
 
