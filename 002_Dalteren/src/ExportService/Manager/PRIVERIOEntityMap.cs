@@ -19,6 +19,7 @@ namespace ExportService.Manager
         {
             var propertyType = typeof (T);
             var properties = propertyType.GetProperties();
+            bool customFieldsMapped = false;
 
             foreach (MappingLine line in mappingConfig.Lines)
             {
@@ -41,16 +42,17 @@ namespace ExportService.Manager
 
                     Map(expression).Name(line.FileHeader).Index(m_index++);
                 }
-                else if (line.Key.ToLower().StartsWith(Strings.CUSTOM_FIELD_KEY))
+                else if (!customFieldsMapped && line.Key.ToLower().StartsWith(Strings.CUSTOM_FIELD_KEY))
                 {
                     var parameter = System.Linq.Expressions.Expression.Parameter(typeof(T), "x");
                     var propertyOrField = System.Linq.Expressions.Expression.PropertyOrField(parameter, Strings.CUSTOM_FIELD_MEMBERS);
                     var convert = System.Linq.Expressions.Expression.Convert(propertyOrField, typeof(object));
                     var expression = System.Linq.Expressions.Expression.Lambda<Func<T, object>>(convert, parameter);
 
-                    // A reference map is registered for each custom field line. These lines take
+                    // A single reference map is registered, at the first custom field line. These lines take
                     // no m_index here, so their positions come from CustomFieldsEntityMap.
                     this.References<CustomFieldsEntityMap>(expression, mappingConfig);
+                    customFieldsMapped = true;
                 }
             }
         }
