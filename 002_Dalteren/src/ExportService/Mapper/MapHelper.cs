@@ -34,13 +34,16 @@ namespace ExportService.Mapper
             float amountNum = 0;
             if (!string.IsNullOrEmpty(amount)) {                
                 // Strips currency symbols, commas and spaces, so "$1,234.50" becomes "1234.50"; a
-                // minus sign is kept, so "(12)" becomes 12, not -12.
+                // minus sign is kept, and an amount in parentheses such as "(12)" becomes -12.
+                bool negative = amount.Contains("(") && amount.Contains(")");
                 amount = Regex.Replace(amount, @"[^0-9.-]+", "");
+                if (negative && !amount.StartsWith("-"))
+                    amount = "-" + amount;
                 try
                 {
-                    // Parsing uses the current culture, and only FormatException is caught, so an
+                    // Parsing uses the invariant culture, and only FormatException is caught, so an
                     // overflowing value still throws.
-                    amountNum = float.Parse(amount);
+                    amountNum = float.Parse(amount, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (FormatException)
                 {
