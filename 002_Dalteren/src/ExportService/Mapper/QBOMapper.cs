@@ -676,7 +676,7 @@ namespace ExportService.Mapper
                 }
             }
             //Replace SalesTax Id for Taxable Boolean value in Canada
-            else if (QBService.QBSessionManager.Country == "CA")
+            if (QBService.QBSessionManager.Country == "CA")
             {
                 if (priverioEntity is SalesLineEntity && lookupMap != null)
                 {
