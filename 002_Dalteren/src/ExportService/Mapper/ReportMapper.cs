@@ -23,6 +23,7 @@ namespace ExportService.Mapper
                 var accounts = QBService.QBGeneralService.FetchEntityList(EntityType.Account, new List<string> { "TotalBalance" }).Cast<Account>().ToList();
                 var preferences = QBService.QBCompanyService.FetchCompanyPreference();
                 var isUsingAccountNumbers = preferences?.AccountingPreferences?.IsUsingAccountNumbers;
+                if (report.ReportData?.DataRowList == null) continue;
 
                 foreach (Datarow datarow in report.ReportData?.DataRowList)
                 {
@@ -249,6 +250,7 @@ namespace ExportService.Mapper
                 var totalColumId = GetColumnId("Total", report.ColDescList);
                 var idColumId = "LinkTxnTypeID";
 
+                if (report.ReportData?.DataRowList == null) continue;
                 foreach (Datarow datarow in report.ReportData?.DataRowList)
                 {
                     // The row type is read once for each branch. A row matching neither value
@@ -302,6 +304,7 @@ namespace ExportService.Mapper
                 var totalColumId = GetColumnId("Total", report.ColDescList);
                 var idColumId = "LinkTxnTypeID";
 
+                if (report.ReportData?.DataRowList == null) continue;
                 foreach (Datarow datarow in report.ReportData?.DataRowList)
                 {
                     if (GetColumnValue(rowTypeColumId, datarow) == "AgingTransaction")
@@ -351,6 +354,7 @@ namespace ExportService.Mapper
                 var debitColumId = GetColumnId("Debit", report.ColDescList);
                 var creditColumId = GetColumnId("Credit", report.ColDescList);
                 var invoiceNoColumId = GetColumnId("TxnNumber", report.ColDescList);
+                if (report.ReportData?.DataRowList == null) continue;
 
                 foreach (Datarow datarow in report.ReportData?.DataRowList)
                 {
