@@ -183,7 +183,7 @@ namespace ExportService.QueryReqBuilder
                 // Each field name becomes its own element, in the order of the list.
                 additionalFields.ForEach(additionalField =>
                 {
-                    entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "OwnerID", additionalField));
+                    entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "IncludeRetElement", additionalField));
                 });
             }         
         }
