@@ -56,8 +56,8 @@ namespace ImportService.Builder.Field
 
                     normalField.SalesTaxCode = entityObj.SalesTaxCodeRef?.ListID;
                 }
-                else if ((job.JobContext.ImportSetting.AutoCreateItem && job.JobContext.ImportSetting.ItemLookUpStrategy == 0) ||
-                    job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+                else if (job.JobContext.ImportSetting.AutoCreateItem && (job.JobContext.ImportSetting.ItemLookUpStrategy == 0 ||
+                    job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME))
                 {
                     normalField.ListID = CreateFullEntity(job, builderContext);
                 }
@@ -190,7 +190,7 @@ namespace ImportService.Builder.Field
             // Colons at either end are trimmed first. Runs of the characters in the class are then
             // collapsed to a single underscore, so for example "a*?b" becomes "a_b".
             errorMessageWithName = errorMessageWithName.Trim(new char[] { ':' });
-            errorMessageWithName = Regex.Replace(errorMessageWithName, "[\\/:\"/*/?/|/<>]+", "_");
+            errorMessageWithName = Regex.Replace(errorMessageWithName, "[\\/\"/*/?/|/<>]+", "_");
 
             var names = errorMessageWithName.Split(new char[] { ':' });
             var builderContexts = FqnHierarchyIndex(errorMessageWithName);
