@@ -6,6 +6,7 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace ImportService.Builder.Field
@@ -196,7 +197,7 @@ namespace ImportService.Builder.Field
             {
                 // Fixed-percentage levels scale the row rate, e.g. rate 10 and factor 0.9 give 9.
                 if (!string.IsNullOrEmpty(priceLevel.PriceLevelFixedPercentage) && !string.IsNullOrEmpty(rate))
-                    empty = (double.Parse(rate) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
+                    empty = (double.Parse(BuilderUtils.NumberTrim(rate), CultureInfo.InvariantCulture) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
                 else if (priceLevel.PriceLevelPerItem != null)
                 {
                     // The last matching per-item entry wins.
