@@ -223,7 +223,7 @@ namespace ImportService.Builder.List
                     status = ConstantStrings.JobStatusAwardedFormatted;
                 else if (str == ConstantStrings.JobStatusClosed)
                     status = ConstantStrings.JobStatusClosedFormatted;
-                else if (str.Contains(ConstantStrings.In))
+                else if (str.Contains(ConstantStrings.In) && str != ConstantStrings.JobStatusPending)
                     status = ConstantStrings.JobStatusInProgress;
                 else if (str == ConstantStrings.JobStatusNone)
                     status = ConstantStrings.NoneFormatted;
