@@ -59,9 +59,9 @@ namespace ImportService.Builder.List
             //name from FirstName + Middle Name + LastName
             if (string.IsNullOrEmpty(entity.Name))
             {
-                // Each part that is present is followed by a space, so "Ann" and "Lee" give "Ann
-                // Lee " with a trailing space. That value is also used to look up an existing
-                // employee.
+                // Each part that is present is followed by a space and the trailing space is
+                // removed, so "Ann" and "Lee" give "Ann Lee". That value is also used to look up
+                // an existing employee.
                 StringBuilder namebuilder = new StringBuilder();
 
                 if (!string.IsNullOrEmpty(entity.FirstName))
@@ -82,7 +82,7 @@ namespace ImportService.Builder.List
 
                 // If every name part is empty, Name stays empty and the lookup below is skipped,
                 // so a new employee is built with no name.
-                if (namebuilder.Length > 0) entity.Name = namebuilder.ToString();
+                if (namebuilder.Length > 0) entity.Name = namebuilder.ToString().TrimEnd(' ');
             }
 
             builderContext.Init(entity.Name, null, string.Empty, false);
