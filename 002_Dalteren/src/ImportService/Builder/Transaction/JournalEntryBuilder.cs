@@ -104,7 +104,7 @@ namespace ImportService.Builder.Transaction
                 debitLines = new List<JournalLine>();
                 creditLines = new List<JournalLine>();
             }
-            double creditSum = 0; double debitSum = 0;
+            decimal creditSum = 0; decimal debitSum = 0;
             foreach (JournalEntryEntity item in priverioEntities)
             {
                 bool isDebitLine = true;
@@ -142,12 +142,12 @@ namespace ImportService.Builder.Transaction
                 {
                     // The sums cover only the rows of this import, not lines already present when
                     // appending.
-                    debitSum += BuilderUtils.ParseDoubleExact(journalLine.Amount);
+                    debitSum += (decimal)BuilderUtils.ParseDoubleExact(journalLine.Amount);
                     debitLines.Add(journalLine);
                 }
                 else
                 {
-                    creditSum += BuilderUtils.ParseDoubleExact(journalLine.Amount);
+                    creditSum += (decimal)BuilderUtils.ParseDoubleExact(journalLine.Amount);
                     creditLines.Add(journalLine);
                 }
             }
