@@ -52,7 +52,7 @@ namespace ImportService.Builder.Transaction
                 var xmlSerializer = new XmlSerializer(typeof(StatementCharge));
    
                 // A null reader means no match, which leads to a new charge.
-                var subtreeReader = GetXMLReader(strNode, "ChargeRet", "IsPaid");
+                var subtreeReader = GetXMLReader(strNode, "ChargeQueryRs", "ChargeRet");
 
                 qbEntity = subtreeReader != null ? (StatementCharge)xmlSerializer.Deserialize(subtreeReader.ReadSubtree()) : null;
 
