@@ -103,7 +103,7 @@ namespace ImportService.Builder.Transaction
             }
 
             //txn requires at least one line
-            if (priverio.ExpenseAccountLines?.Count + priverio.ExpenseItemLines?.Count < 1)
+            if ((priverio.ExpenseAccountLines?.Count ?? 0) + (priverio.ExpenseItemLines?.Count ?? 0) < 1)
             {
                 // When rows named accounts or items that produced no lines, the error lists those
                 // names one per line; otherwise a generic no-lines error is used.
