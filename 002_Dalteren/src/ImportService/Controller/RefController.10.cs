@@ -33,9 +33,9 @@ namespace ImportService.Controller
 
             // Populate Parent Item Part Number names
             List<string> refItemIds = itemAssemblies.Select(item => item.PartNumber).Distinct().ToList();
-            // The parent part numbers are stored under EntityType.Class, not EntityType.Item, so
-            // whatever reads this dictionary finds them under the Class key.
-            names.Add(EntityType.Class, refItemIds);
+            // The parent part numbers are stored under EntityType.Item, so whatever reads this
+            // dictionary finds them under the Item key.
+            names.Add(EntityType.Item, refItemIds);
 
             // Populate Customer/Vendor names
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.EXACT_ID)
