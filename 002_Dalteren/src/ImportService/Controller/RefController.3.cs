@@ -235,6 +235,9 @@ namespace ImportService.Controller
                     case EntityType.Terms:
                         refNames = responses.Cast<TermsEntity>().Select(e => e.Name).ToList();
                         break;
+                    case EntityType.Account:
+                        refNames = responses.Cast<AccountEntity>().Select(e => e.RefName).ToList();
+                        break;
                     case EntityType.Customer:
                         refNames = responses.Cast<CustomerEntity>().Select(e => e.RefName).ToList();
                         break;
