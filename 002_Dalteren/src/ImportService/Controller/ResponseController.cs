@@ -46,9 +46,8 @@ namespace ImportService.Controller
                     if (status == Constants.XML_RESPONSE_STATUS_SUCCESS && !isARecord)
                     {
                         var idName = Dalteren.PRIVERIO.EntityMetaData.GetEntityType(job.JobContext.Entity) == Constants.IMPORT_ENTITY_TRANSACTION ? Constants.XML_TAG_INVTRANSID : Constants.XML_TAG_ID;
-                        // Here a missing id element throws NullReferenceException, while the
-                        // warning branch below uses ?. and gets a null id instead.
-                        var id = result.Descendants().Where(p => p.Name.LocalName == idName).FirstOrDefault().Value;
+                        // Here a missing id element gives a null id, as in the warning branch below.
+                        var id = result.Descendants().Where(p => p.Name.LocalName == idName).FirstOrDefault()?.Value;
 
                         responseStatus = new ResponseStatus(Dalteren.PRIVERIO.JobStatus.SUCCESS, id);
                         foreach (var rowNumber in job.RequestMap[contentId].RowNumbers)
