@@ -93,7 +93,7 @@ namespace ImportService.Helper
 				try
 				{
 					var name = builderContext.Name.Trim();
-					var nameLowerCase = builderContext.Name.ToLower();
+					var nameLowerCase = name.ToLower();
 					// Spaces are removed to match the trimmed-name fields, e.g. "Acme Corp"
 					// becomes "acmecorp".
 					var trimmedNameLowerCase = nameLowerCase.Replace(" ", "");
