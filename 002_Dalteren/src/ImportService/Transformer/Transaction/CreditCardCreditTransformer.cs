@@ -65,8 +65,8 @@ namespace ImportService.Transformer.Transaction
 
             creditCardCreditEntity.ExpenseItemGroupLines?.ForEach(itemGroupLine =>
             {
-                // The modify group tag is passed here whether the request is an add or a modify.
-                System.Xml.XmlElement element = SalesGroupLineTransformer.BuildElement(job, xmlDoc, RqTypeE.CreditCardCreditLineGroupMod, itemGroupLine);
+                // The group tag follows the request type, as for the other lines.
+                System.Xml.XmlElement element = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? RqTypeE.CreditCardCreditLineGroup : RqTypeE.CreditCardCreditLineGroupMod, itemGroupLine);
                 CreditCardCreditAdd.AppendChild(element);
             });
 
