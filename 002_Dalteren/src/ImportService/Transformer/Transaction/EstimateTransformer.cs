@@ -84,10 +84,10 @@ namespace ImportService.Transformer.Transaction
                 }
             });
 
-            // Group lines are always emitted with the modify group-line name, even on an add
+            // Group lines are emitted with the add or modify group-line name to match the
             // request, and nulls are not filtered here.
             Estimate.SalesGroupLines?.ForEach(salesGroupLine => {
-                var invLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, QBUtils.EstimateLineGroupMod, salesGroupLine);
+                var invLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? QBUtils.EstimateLineGroupAdd : QBUtils.EstimateLineGroupMod, salesGroupLine);
                 // Append
                 EstimateAdd.AppendChild(invLine);
             });
