@@ -61,7 +61,7 @@ namespace ImportService.Transformer.Transaction
                     // All debit lines are appended before any credit line, so the two kinds never
                     // interleave in the request.
                     XmlElement journalDebitLine = FieldJournalDrCrTransformer.BuildElement(
-                        job, xmlDoc, (addRq ? XMLConstants.ELEMENT_JournalDebitLineAdd : XMLConstants.ELEMENT_JournalCreditLineMod), debitLine, addRq, true);
+                        job, xmlDoc, (addRq ? XMLConstants.ELEMENT_JournalDebitLineAdd : XMLConstants.ELEMENT_JournalDebitLineMod), debitLine, addRq, true);
                     JournalEntryAdd.AppendChild(journalDebitLine);
                 });
 
