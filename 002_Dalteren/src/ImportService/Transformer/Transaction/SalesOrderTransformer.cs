@@ -94,10 +94,10 @@ namespace ImportService.Transformer.Transaction
                 SalesOrderAdd.AppendChild(e);
             });
 
-            // Every separate group line is always written as "SalesOrderLineGroupMod", even on an
-            // add request, and comes after all ordinary lines.
+            // Every separate group line is written as a line-group element that switches between add
+            // and modify, and comes after all ordinary lines.
             salesOrder.SalesItemGroupLines?.ForEach(delegate (SalesGroupLine salesGroupLine) {
-                XmlElement e = SalesGroupLineTransformer.BuildElement(job, xmlDoc, "SalesOrderLineGroupMod", salesGroupLine);
+                XmlElement e = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod", salesGroupLine);
                 SalesOrderAdd.AppendChild(e);
             });
             
