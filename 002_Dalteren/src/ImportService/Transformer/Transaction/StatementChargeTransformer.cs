@@ -48,8 +48,8 @@ namespace ImportService.Transformer.Transaction
             AppendRef(xmlDoc, StatementChargeAddOrMod, LingoMapStatementCharge.elementNameInventorySite, stmCharge.InventorySite, 10, job);
             AppendNameRef(xmlDoc, StatementChargeAddOrMod, LingoMapStatementCharge.elementNameInventorySiteLocation, stmCharge.InventorySiteLocation, 12, job);
             AppendNumber(xmlDoc, StatementChargeAddOrMod, LingoMapStatementCharge.elementNameQuantity, stmCharge.Quantity, 1, job);
-            // UnitOfMeasure goes through the numeric helper like Quantity and Rate.
-            AppendNumber(xmlDoc, StatementChargeAddOrMod, LingoMapStatementCharge.elementNameUnitOfMeasure, stmCharge.UnitOfMeasure, 1, job);
+            // UnitOfMeasure is a name, so it is written as text rather than as a number.
+            AppendStringWoCheck(xmlDoc, StatementChargeAddOrMod, LingoMapStatementCharge.elementNameUnitOfMeasure, stmCharge.UnitOfMeasure, 1, job);
             AppendNumber(xmlDoc, StatementChargeAddOrMod, LingoMapStatementCharge.elementNameRate, stmCharge.Rate, 1, job);
             // The price-rule conflict option is limited to 40 characters and needs level 13.
             AppendString(xmlDoc, StatementChargeAddOrMod, LingoMapStatementCharge.elementNameOptionForPriceRuleConflict, stmCharge.OptionForPriceRuleConflict, 40, 13, job);
