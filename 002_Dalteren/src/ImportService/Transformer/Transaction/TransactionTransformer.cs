@@ -112,13 +112,13 @@ namespace ImportService.Transformer.Transaction
                 });
             }
 
-            // Group lines from this list are always built with the modify group line name, even
-            // inside an add request.
+            // Group lines from this list use the group line element name in its add or modify
+            // form, to match the request.
             if (creditMemo.SalesItemGroupLines != null)
             {
                 creditMemo.SalesItemGroupLines.ForEach(delegate (SalesGroupLine salesGroupLine)
                 {
-                    XmlElement SalesGroupLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, TransformerConstants.TRAN_LINE_GROUP_MOD, salesGroupLine);
+                    XmlElement SalesGroupLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? TransformerConstants.TRAN_LINE_GROUP_ADD : TransformerConstants.TRAN_LINE_GROUP_MOD, salesGroupLine);
                     CreditMemoAdd.AppendChild(SalesGroupLine);
 
                 });
