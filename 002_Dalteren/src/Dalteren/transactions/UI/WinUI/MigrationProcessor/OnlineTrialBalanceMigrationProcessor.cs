@@ -163,17 +163,16 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 if ((detailedEntity = entity as BillEntity) != null)
                 {
                     List<BillEntity> childEntities = allBills.Where(x => x.Id == detailedEntity.Id).ToList();
-                    // childEntities[0] throws when no bill in allBills has the aging row's Id.
-                    var refundEntity = childEntities[0];
-                    if (refundEntity.HasLinkedTxns)
+                    // FirstOrDefault returns null when no bill in allBills has the aging row's Id.
+                    var refundEntity = childEntities.FirstOrDefault();
+                    if (refundEntity != null && refundEntity.HasLinkedTxns)
                     {
-                        // This branch edits the aging row (detailedEntity) but adds the bill line
-                        // (refundEntity) to the output, so the cleared fields and the rewritten
-                        // LineAmount do not reach Bill_ResidualItems.csv.
-                        detailedEntity.LineSalesTaxCode = detailedEntity.Rate = detailedEntity.Quantity = null;
+                        // This branch clears fields on the bill line (refundEntity) and rewrites its
+                        // LineAmount from the aging row's open balance before adding it to the output.
+                        refundEntity.LineSalesTaxCode = refundEntity.Rate = refundEntity.Quantity = null;
                         double balanceAmount = 0;
                         double.TryParse(detailedEntity.AmountInHomeCurrency, out balanceAmount);
-                        detailedEntity.LineAmount = balanceAmount.ToString("0.00");
+                        refundEntity.LineAmount = balanceAmount.ToString("0.00");
                         residualEntities.Add(refundEntity);
                     }
                     else
