@@ -167,12 +167,12 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 if (billEntity != null)
                 {
                     var billEntitiesForAccount = billEntities.Where(x => x.Id == billEntity.Id).ToList();
-                    // Throws if the bill list has no bill with this id.
-                    var billEntityForAccount = billEntitiesForAccount[0];
+                    // Null if the bill list has no bill with this id; no line is then written.
+                    var billEntityForAccount = billEntitiesForAccount.FirstOrDefault();
 
                     // A bill with linked transactions collapses to one line carrying the
                     // home-currency aging amount; other bills keep all their lines.
-                    if (billEntityForAccount.HasLinkedTxns)
+                    if (billEntityForAccount != null && billEntityForAccount.HasLinkedTxns)
                     {
                         billEntityForAccount.Quantity = billEntityForAccount.Rate = billEntityForAccount.LineSalesTaxCode = null;
 
