@@ -95,17 +95,17 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         {
             if (e.Status == AppConstants.JOB_STATUS_COMPLETED)
             {
+                if (this.m_jobId != e.Job.JobId)
+                {
+                    return;
+                }
+
                 try
                 {
                     Job job = e.Job;
-                    // Unsubscribes before the job id check, so a completion for another job also
-                    // detaches this handler.
+                    // Unsubscribes after the job id check, so a completion for another job leaves
+                    // this handler subscribed.
                     PollingService.Instance.Subscribers -= HandleNotification;
-
-                    if (this.m_jobId != job.JobId)
-                    {
-                        return;
-                    }
 
                     // FetchResults may give null; rows are sorted by Id so file output order is
                     // stable. A null list reaches AdjustEntities as is.
