@@ -226,19 +226,21 @@ namespace Dalteren.Tests
         }
 
         /// <summary>
-        /// Runs the online backup's processor for one record type on a company file that holds the
-        /// given records, and returns the folder it wrote to.
+        /// Runs the online backup's processor for one record type (and for the other types given, each
+        /// one second after the one before, so their export jobs overlap) on a company file that holds
+        /// the given records, and returns the folder it wrote to.
         /// </summary>
-        private string RunOnlineBackup(string entity, string requests)
+        private string RunOnlineBackup(string entity, string requests, params string[] others)
         {
             string a = Path.Combine(app.Folder, "A.qbw"), folder = Path.Combine(app.Folder, "Backup");
             Directory.CreateDirectory(folder);
             ProgramStart.InitParsers();
             TestAppFolder.Host(a, requests);
             TestAppFolder.UseCompanyFile(a);
-            OnlineMigrationProcessor processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(entity),
-                new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = new AutoResetEvent(false) });
-            Assert.True(System.Threading.Tasks.Task.Run(() => processor.Process()).Wait(TimeSpan.FromSeconds(120)), "the job did not end");
+            System.Threading.Tasks.Task[] jobs = new[] { entity }.Concat(others).Select(type => OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor(ESConstants.ConvertToEntity(type),
+                new ExportDetails { StartDate = new DateTime(2000, 1, 1), EndDate = DateTime.Now.AddDays(1), MigrationFolder = folder, AutoEvent = new AutoResetEvent(false) }))
+                .Select((processor, i) => System.Threading.Tasks.Task.Factory.StartNew(() => { Thread.Sleep(1000 * i); return processor.Process(); }, System.Threading.Tasks.TaskCreationOptions.LongRunning)).ToArray();
+            Assert.True(System.Threading.Tasks.Task.WaitAll(jobs, TimeSpan.FromSeconds(120)), "the job did not end");
             return folder;
         }
 
@@ -267,6 +269,18 @@ namespace Dalteren.Tests
             List<string> lines = File.ReadAllLines(Path.Combine(folder, "Customer-0.csv")).ToList();
             int zed = lines.FindIndex(l => l.Contains("Zed Foods")), bakery = lines.FindIndex(l => l.Contains("Bakery")), counter = lines.FindIndex(l => l.Contains("Counter"));
             Assert.True(zed >= 0 && zed < bakery && bakery < counter, string.Join("\n", lines));
+        }
+
+        [Fact]
+        public void TwoOnlineBackupsRunningAtOnceEachWriteTheirOwnFile()
+        {
+            // The customers' export job ends while the vendors' processor still waits for its own.
+            string folder = RunOnlineBackup(ESValidConstants.OBJ_XST_CUSTOMER,
+                "<CustomerAddRq><CustomerAdd><Name>Zed Foods</Name></CustomerAdd></CustomerAddRq>" +
+                "<VendorAddRq><VendorAdd><Name>Mill Supply</Name></VendorAdd></VendorAddRq>", ESValidConstants.OBJ_XST_VENDOR);
+
+            Assert.Contains("Zed Foods", File.ReadAllText(Path.Combine(folder, "Customer-0.csv")));
+            Assert.Contains("Mill Supply", File.ReadAllText(Path.Combine(folder, "Vendor_export_0.csv")));
         }
     }
 }
