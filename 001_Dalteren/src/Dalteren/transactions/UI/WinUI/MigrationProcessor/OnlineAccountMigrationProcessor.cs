@@ -68,10 +68,25 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
             //Remove hierarchy from account names
             acctEntities.ForEach(RemoveHierarchyFromAccountNameAndParent);
 
-            //Handle parent child relationship
-            return acctEntities.Select(x => new { key = x.Parent ?? x.Name, item = x })
-                .OrderBy(x => x.key).ThenBy(x => x.item.Parent != null)
+            //Handle parent child relationship: each account is keyed by its top-level parent and
+            //ordered by depth, so every parent precedes its sub-accounts
+            var parentByName = acctEntities.Where(x => x.Name != null).GroupBy(x => x.Name).ToDictionary(g => g.Key, g => g.First().Parent);
+            return acctEntities.Select(x => { int depth; var key = GetRootName(x.Name, x.Parent, parentByName, out depth); return new { key, depth, item = x }; })
+                .OrderBy(x => x.key).ThenBy(x => x.depth)
                 .Select(x => x.item).ToList().Cast<PRIVERIOEntity>().ToList();
+        }
+
+        private static string GetRootName(string name, string parent, Dictionary<string, string> parentByName, out int depth)
+        {
+            depth = 0;
+            // A loop of names stops after as many steps as there are names.
+            while (parent != null && depth <= parentByName.Count)
+            {
+                depth++;
+                name = parent;
+                if (!parentByName.TryGetValue(name, out parent)) break;
+            }
+            return name;
         }
 
         private void RemoveHierarchyFromAccountNameAndParent(AccountEntity account)
