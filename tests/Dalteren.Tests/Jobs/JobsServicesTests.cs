@@ -272,6 +272,20 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void TheOnlineBackupOfAccountsWritesEachParentBeforeItsSubAccounts()
+        {
+            // A sub-account whose name sorts before its top-level parent, and its own sub-account.
+            string folder = RunOnlineBackup(ESValidConstants.OBJ_ACCOUNT,
+                "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>" +
+                "<AccountAddRq><AccountAdd><Name>Bakery</Name><ParentRef><FullName>Rent</FullName></ParentRef><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>" +
+                "<AccountAddRq><AccountAdd><Name>Counter</Name><ParentRef><FullName>Rent:Bakery</FullName></ParentRef><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>");
+
+            List<string> lines = File.ReadAllLines(Path.Combine(folder, "Migration_Account0.csv")).ToList();
+            int rent = lines.FindIndex(l => l.Contains("Rent")), bakery = lines.FindIndex(l => l.Contains("Bakery")), counter = lines.FindIndex(l => l.Contains("Counter"));
+            Assert.True(rent >= 0 && rent < bakery && bakery < counter, string.Join("\n", lines));
+        }
+
+        [Fact]
         public void TwoOnlineBackupsRunningAtOnceEachWriteTheirOwnFile()
         {
             // The customers' export job ends while the vendors' processor still waits for its own.
