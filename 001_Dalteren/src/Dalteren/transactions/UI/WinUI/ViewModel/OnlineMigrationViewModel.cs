@@ -91,18 +91,19 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     {
                         x.Status = "Downloading...";
 
-                        var exportDetails = new ExportDetails()
-                        {
-                            EntityDetail        = x,
-                            StartDate           = m_startDate.Value,
-                            EndDate             = m_endDate.Value,
-                            MigrationFolder     = m_migrationFolder,
-                            AutoEvent           = m_autoEvent,
-                            IsTrialBalanceFromTheStart = m_isTrialBalanceFromTheStart,
-                        };
-
                         try
                         {
+                            // An unset date throws here and fails only this row.
+                            var exportDetails = new ExportDetails()
+                            {
+                                EntityDetail        = x,
+                                StartDate           = m_startDate.Value,
+                                EndDate             = m_endDate.Value,
+                                MigrationFolder     = m_migrationFolder,
+                                AutoEvent           = m_autoEvent,
+                                IsTrialBalanceFromTheStart = m_isTrialBalanceFromTheStart,
+                            };
+
                             var processor = OnlineMigrationProcessorFactory.GetOnlineMigrationProcessor( ESConstants.ConvertToEntity( x.Name ) , exportDetails );
                             // An exception here marks this row as failed and the loop goes on
                             // with later rows.
