@@ -499,10 +499,11 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     public void ClearAccountsNotInQB()
     {
       // Replaces any account name not found by FullName with null. The account list is fetched
-      // lazily here if LoadData has not filled it yet. A null name is kept as null.
+      // lazily here if LoadData has not filled it yet. A null name is kept as null, and every
+      // name is kept when the list is empty because the fetch failed.
       System.Func<string, string> func = account =>
       {
-        if (account != null && (m_accounts ?? (m_accounts = GetAccounts())).Find(x => x.FullName == account) == null)
+        if (account != null && (m_accounts ?? (m_accounts = GetAccounts())).Count > 0 && m_accounts.Find(x => x.FullName == account) == null)
           account = null;
         return account;
       };
