@@ -718,9 +718,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     TxnFilter txnFilter = new TxnFilter();
 
                     if (SelectedDateType == Properties.Resources.TransactionDate)
-                        txnFilter.ModifiedDateRangeFilter = new DateRangeFilter(SelectedDateFrom.Value, SelectedDateTo.Value);
-                    else
                         txnFilter.TxnDateRangeFilter = new DateRangeFilter(SelectedDateFrom.Value, SelectedDateTo.Value);
+                    else
+                        txnFilter.ModifiedDateRangeFilter = new DateRangeFilter(SelectedDateFrom.Value, SelectedDateTo.Value);
 
                     var account = FilterViewModel.FilterEntityCollection.FirstOrDefault(x => x.Entity == "Account");
                     if (account != null)
