@@ -492,7 +492,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         else
                         {
                             this.ClearPRIVERIOEntitites();
-                        } this.PriverioEntitiesCount = this.PRIVERIOEntities.Count;
+                        } this.PriverioEntitiesCount = (entities != null && entities.Count > 0) ? this.PRIVERIOEntities.Count : 0;
 
                         this.ShowBusy = false;
                         this.ClearProcessDetails();
