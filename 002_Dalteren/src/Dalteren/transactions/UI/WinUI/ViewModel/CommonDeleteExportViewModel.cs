@@ -529,7 +529,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         else
                             ClearPRIVERIOEntitites();
 
-                        PriverioEntitiesCount = PRIVERIOEntities.Count;
+                        PriverioEntitiesCount = (entities != null && entities.Count > 0) ? PRIVERIOEntities.Count : 0;
                         ShowBusy = false;
                         ClearProcessDetails();
                     });
