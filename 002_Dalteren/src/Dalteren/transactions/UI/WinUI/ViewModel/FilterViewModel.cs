@@ -644,7 +644,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         }
 
         /// <summary>
-        /// Only list kinds, reference number and status are checked; amount and the two statuses
+        /// Only list kinds, reference number, status and amount are checked; the two statuses
         /// always pass, since their inputs have defaults.
         /// </summary>
         private bool Validate(string selectedValue)
