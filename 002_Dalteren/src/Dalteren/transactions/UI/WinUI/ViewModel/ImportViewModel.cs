@@ -1184,9 +1184,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                         if (oldFileLookups != null && oldFileLookups.Count > 0)
                             lookupTaxCodeList = oldFileLookups.Select(x => x.FileText).ToList();
                         List<string> allMappedTaxItems = qbTaxCodeList.Concat(lookupTaxCodeList).ToList();
-                        // Intersect returns distinct values. The counts match only when every file
-                        // value is known and the list has no repeats; otherwise the mapping dialog
-                        // opens.
+                        // Intersect returns distinct values, so the file values are made distinct
+                        // first. The counts match only when every file value is known; otherwise
+                        // the mapping dialog opens.
+                        allTaxList = allTaxList.Distinct().ToList();
                         if (allMappedTaxItems.Intersect(allTaxList).Count() != allTaxList.Count())
                         {
                             List<FileLookup> fileLookups = new List<FileLookup>();
