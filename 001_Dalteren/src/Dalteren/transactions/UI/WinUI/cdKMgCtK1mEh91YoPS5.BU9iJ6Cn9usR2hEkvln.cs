@@ -87,8 +87,8 @@ public partial class SplashScreen : Window
 				dispatcherTimer.Stop();
 				Close();
 			}
-			// Incremented only when no exception is thrown, so a failing stage is retried on the
-			// next tick.
+			// Incremented here only when no exception is thrown, so a failing stage after stage 0
+			// is retried on the next tick.
 			counter++;
 		}
 		catch (Exception ex)
@@ -97,6 +97,11 @@ public partial class SplashScreen : Window
 			if (logger != null)
 			{
 				logger.Error(ex);
+			}
+			// A failed stage 0 is not rerun, so Init and the crash handlers run only once.
+			if (counter == 0)
+			{
+				counter++;
 			}
 		}
 	}
