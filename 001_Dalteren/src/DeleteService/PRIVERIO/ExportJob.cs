@@ -53,9 +53,10 @@ namespace DeleteService.PRIVERIO
         {
             ExportJob exportJob = new ExportJob();
             // JobId is the local time down to the microsecond digits, e.g. 2024-03-05
-            // 14:07:09.1234567 gives "20240305140709123456"; two jobs started in the same tick get
-            // the same id.
-            exportJob.JobId = DateTime.Now.ToString("yyyyMMddHHmmssffffff");
+            // 14:07:09.1234567 gives "20240305140709123456"; a job started in the same tick as
+            // another gets a numbered suffix below.
+            string baseJobId = DateTime.Now.ToString("yyyyMMddHHmmssffffff");
+            exportJob.JobId = baseJobId;
             exportJob.EntityType = entityType;
             exportJob.Entities = new List<PRIVERIOEntity>();
             // Count starts at 1, not 0.
@@ -63,9 +64,12 @@ namespace DeleteService.PRIVERIO
             exportJob.ExportSettings = exportSettings;
 
             // Added with no cache policy; MemoryCache.Add returns false and keeps the existing
-            // entry when the key is already present, so a duplicate id leaves the earlier job in
-            // the cache.
-            _memoryCache.Add(exportJob.JobId, exportJob, null);
+            // entry when the key is already present, so suffixes are tried until the job is stored
+            // under an id of its own.
+            for (int suffix = 1; !_memoryCache.Add(exportJob.JobId, exportJob, null); suffix++)
+            {
+                exportJob.JobId = baseJobId + "-" + suffix;
+            }
             return exportJob;
         }
 
