@@ -52,8 +52,11 @@ namespace ExportService.Mapper
             if (!string.IsNullOrEmpty(amount))
             {
                 // Everything but digits, '.' and '-' is removed, so negative amounts keep their
-                // sign. A value such as "$1,234.50" becomes "1234.50".
+                // sign. A value such as "$1,234.50" becomes "1234.50", and "(12)" becomes -12.
+                bool negative = amount.Contains("(") && amount.Contains(")");
                 amount = Regex.Replace(amount, "[^.0-9-]", "");
+                if (negative && !amount.StartsWith("-"))
+                    amount = "-" + amount;
                 try
                 {
                     // Input left empty or with two dots (e.g. "1.2.3") throws FormatException and
