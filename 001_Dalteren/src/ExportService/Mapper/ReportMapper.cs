@@ -224,7 +224,7 @@ namespace ExportService.Mapper
                     totalAmountColumnId = GetColumnId("Subtotal", report.ColDescList),
                     invoiceIdColumnId = "Num";
 
-                foreach (Datarow row in report.ReportData?.DataRowList)
+                foreach (Datarow row in report.ReportData?.DataRowList ?? Enumerable.Empty<Datarow>())
                 {
                     if (GetColumnValue(txnTypeColumnId, row) == "Invoice")
                     {
@@ -279,7 +279,7 @@ namespace ExportService.Mapper
                     totalAmountColumnId = GetColumnId("Subtotal", report.ColDescList),
                     invoiceIdColumnId = "Num";
 
-                foreach (Datarow row in report.ReportData?.DataRowList)
+                foreach (Datarow row in report.ReportData?.DataRowList ?? Enumerable.Empty<Datarow>())
                 {
                     if (GetColumnValue(txnTypeColumnId, row) == "Bill")
                     {
@@ -330,7 +330,7 @@ namespace ExportService.Mapper
                     numberColumnId = GetColumnId("Number", report.ColDescList),
                     txnIdColumnId = "Id";
 
-                foreach (Datarow row in report.ReportData?.DataRowList)
+                foreach (Datarow row in report.ReportData?.DataRowList ?? Enumerable.Empty<Datarow>())
                 {
                     JournalEntryEntity journalEntryEntity = new JournalEntryEntity();
                     journalEntryEntity.TxnDate = GetColumnValue(txnDateColumnId, row);
