@@ -41,7 +41,7 @@ namespace ExportService.QueryReqBuilder
                 }
                 else
                 {
-                    entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "MetaData", "NoMetaData"));
+                    entityQueryRq.SetAttribute("metaData", "NoMetaData");
 
                     // Modified date wins over transaction date; the transaction date range is used
                     // only when no modified date is set.
@@ -130,10 +130,10 @@ namespace ExportService.QueryReqBuilder
                     entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "IncludeLinkedTxns", "true"));
                 }
 
-                // Custom field values come back only when DataExtRet is requested explicitly.
+                // Custom field values come back only when an OwnerID is requested explicitly.
                 if (EntityMetaData.HasCustomFields(entityType))
                 {
-                    entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "IncludeRetElement", "DataExtRet"));
+                    entityQueryRq.AppendChild(QbXmlUtils.CreateXmlElement(xmlDoc, "OwnerID", "0"));
                 }
             }
 
