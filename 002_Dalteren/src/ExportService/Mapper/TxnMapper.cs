@@ -127,10 +127,11 @@ namespace ExportService.Mapper
                 try
                 {
                     // Each amount is cleaned by NumberTrim and then parsed. A value NumberTrim
-                    // rejects becomes null, and ParseDouble turns that null into -1000.
+                    // rejects becomes null. For the balance, ParseDouble turns that null into -1000,
+                    // while a missing subtotal or tax counts as 0.
                     double balanceRemaining = ParseDouble(NumberTrim(invoice.BalanceRemaining));
-                    double subTotal = ParseDouble(NumberTrim(invoice.SubTotal));
-                    double totalTax = ParseDouble(NumberTrim(invoice.TotalTax));
+                    double subTotal = ParseDouble(NumberTrim(invoice.SubTotal) ?? "0");
+                    double totalTax = ParseDouble(NumberTrim(invoice.TotalTax) ?? "0");
                     // Status is worked out from parsed doubles. Example: subtotal 100 and tax 8
                     // give a total of 108. A balance of 108 gives "Open", 0 gives "Paid", and 40
                     // gives "PartiallyPaid". The values are converted to decimals and compared
