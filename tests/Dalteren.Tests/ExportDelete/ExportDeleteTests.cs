@@ -251,6 +251,22 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnUnpaidInvoiceWithNoTaxTotalIsOpenForItsSubtotal()
+        {
+            AddInvoices(new[] { "INV-1", "2024-01-05" });
+            // the host's totals: 10.00, no sales tax total, nothing paid
+            XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
+            XElement ret = file.Descendants("InvoiceRet").Single();
+            ret.SetElementValue("Subtotal", "10.00");
+            ret.SetElementValue("SalesTaxTotal", null);
+            ret.SetElementValue("BalanceRemaining", "10.00");
+            file.Save(QBSessionManager.ConnectedCompanyFile());
+
+            var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
+            Assert.Equal(new[] { "10", "Open" }, new[] { invoice.TotalAmount, invoice.Status });
+        }
+
+        [Fact]
         public void AModifiedDateFilterWithOnlyAStartDateExportsWhatChangedSince()
         {
             AddInvoices(new[] { "INV-1", "2024-01-05" });
