@@ -134,8 +134,8 @@ namespace ExportService.Mapper
                 try
                 {
                     var balance = ParseDouble(NumberTrim(invoice.BalanceRemaining));
-                    var subTotal = ParseDouble(NumberTrim(invoice.SubTotal));
-                    var totalTax = ParseDouble(NumberTrim(invoice.TotalTax));
+                    var subTotal = ParseDouble(NumberTrim(invoice.SubTotal) ?? "0");
+                    var totalTax = ParseDouble(NumberTrim(invoice.TotalTax) ?? "0");
 
                     // With SubTotal 100 and TotalTax 8: a balance of 0 gives "Paid", 108 gives
                     // "Pending", and any other value, such as 50, gives "Partial". The values are
