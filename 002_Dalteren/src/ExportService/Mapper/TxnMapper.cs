@@ -41,7 +41,7 @@ namespace ExportService.Mapper
             value = doubleRegex.Replace(value, string.Empty);
 
             double result = 0;
-            return double.TryParse(value, out result) ? result : -1000;
+            return double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result) ? result : -1000;
         }
 
         public static List<PRIVERIOEntity> GetInvoices(List<QBEntity> list, ExportSettings settings)
@@ -2525,7 +2525,7 @@ namespace ExportService.Mapper
                     // The parse only checks the cleaned text. The method returns the cleaned
                     // string, not the float. Only FormatException is caught here: an
                     // OverflowException from a very long digit run reaches the caller.
-                    var a = float.Parse(amount);
+                    var a = float.Parse(amount, System.Globalization.CultureInfo.InvariantCulture);
                     value = amount.ToString();
                 }
                 catch (FormatException e)
