@@ -251,6 +251,30 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnUnpaidInvoiceIsOpenOnAMachineWhoseDecimalSeparatorIsAComma()
+        {
+            AddInvoices(new[] { "INV-1", "2024-01-05" });
+            XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
+            XElement ret = file.Descendants("InvoiceRet").Single();
+            ret.SetElementValue("Subtotal", "10.10");
+            ret.SetElementValue("SalesTaxTotal", "0.20");
+            ret.SetElementValue("BalanceRemaining", "10.30");
+            file.Save(QBSessionManager.ConnectedCompanyFile());
+
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+                var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
+                Assert.Equal("Open", invoice.Status);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void AnUnpaidInvoiceWithNoTaxTotalIsOpenForItsSubtotal()
         {
             AddInvoices(new[] { "INV-1", "2024-01-05" });
