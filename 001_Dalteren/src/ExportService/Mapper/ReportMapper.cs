@@ -134,11 +134,11 @@ namespace ExportService.Mapper
                 accountPayable.Number = "OPENBALANCEAP";
                 decimal apCredit = 0, apDebit = 0, apAccCreditValue = 0;
                 // If the credit does not parse, apCredit stays 0.
-                decimal.TryParse(accountPayable.Credit, out apCredit);
+                decimal.TryParse(accountPayable.Credit, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out apCredit);
                 // The payable row's debit is subtracted from the liability credit. For example,
                 // credit 500 and debit 200 give a difference of 300, written as credit "300.00". A
                 // difference of 0 or less goes to debit, so 0 gives debit "0.00".
-                if (decimal.TryParse(accountPayableAccount.Debit, out apAccCreditValue))
+                if (decimal.TryParse(accountPayableAccount.Debit, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out apAccCreditValue))
                 {
                     var difference = apCredit - apAccCreditValue;
                     if (difference > 0)
@@ -152,7 +152,7 @@ namespace ExportService.Mapper
                         accountPayableAccount.Credit = null;
                     }
                 }
-                else if (decimal.TryParse(accountPayableAccount.Credit, out apDebit))
+                else if (decimal.TryParse(accountPayableAccount.Credit, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out apDebit))
                 {
                     accountPayableAccount.Credit = (apCredit + apDebit).ToString("F2");
                     accountPayableAccount.Debit = null;
