@@ -104,16 +104,16 @@ namespace ImportService.Builder.Field
                 XmlSerializer serializer = new XmlSerializer(typeof(Customer));
 
                 XmlReader reader = QbXmlUtils.GetXMLReader(response, RuntimeConstants.QB_CUSTOMER_NODE);
-                // When the response has no customer node, customer is null and the Email read
-                // below throws.
+                // When the response has no customer node, customer is null and email and price
+                // level stay unset.
                 Customer customer = reader != null ? (Customer)serializer.Deserialize(reader.ReadSubtree()) : null;
 
                 // Insert the value to the datastore.
                 ImportService.Helper.DBHelper.Insert(new GenericEntityDetail(listId, EntityType.Customer.ToString(), builderContext.Name, builderContext.Name, null));
 
                 field.ListID = listId;
-                field.EmailAddr = customer.Email;
-                field.PriceLevelRef = customer.PriceLevel?.ListID;
+                field.EmailAddr = customer?.Email;
+                field.PriceLevelRef = customer?.PriceLevel?.ListID;
             }
             else
             {
@@ -133,9 +133,9 @@ namespace ImportService.Builder.Field
             // Leading and trailing colons are dropped so "A:B:" does not yield an empty last
             // level.
             name = name.Trim(':');
-            // Replace : with :: to implicitly escape the : character.
-            // However, do not escape the :: character.
-            name = Regex.Replace(name, @"(::|:)", @"::");
+            // Replace :: with : so that each colon separates one level.
+            // A single : is left as it is.
+            name = Regex.Replace(name, @"(::|:)", @":");
 
             string listId = "";
             // The split length must match FqnHierarchyIndex's array, since both are indexed by the
