@@ -84,8 +84,8 @@ namespace ImportService.Builder.Field
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.Customer));
                 XmlReader reader = QbXmlUtils.GetXMLReader(response, ElementConstants.CUSTOMER_RET_ELEMENT);
-                // qbCustomer is null when the response has no customer element, and the next lines
-                // then dereference it even though a ListID was found.
+                // qbCustomer is null when the response has no customer element; email and price
+                // level then stay unset even though a ListID was found.
                 Dalteren.PRIVERIO.Customer qbCustomer = reader != null ? serializer.Deserialize(reader.ReadSubtree()) as Dalteren.PRIVERIO.Customer : null;
 
                 // The cache is written before the fields are copied, so the ListID is stored
@@ -93,8 +93,8 @@ namespace ImportService.Builder.Field
                 DBHelper.Insert(new GenericEntityDetail(listID, EntityType.Customer.ToString(), builderContext.Name, builderContext.Name, null));
 
                 customerRef.ListID = listID;
-                customerRef.EmailAddr = qbCustomer.Email;
-                customerRef.PriceLevelRef = qbCustomer.PriceLevel != null ? qbCustomer.PriceLevel.ListID : null;
+                customerRef.EmailAddr = qbCustomer?.Email;
+                customerRef.PriceLevelRef = qbCustomer?.PriceLevel != null ? qbCustomer.PriceLevel.ListID : null;
 
             }
             else
