@@ -59,7 +59,7 @@ namespace ImportService.Builder.Field
                     fieldItem.SalesTaxCode = item.SalesTaxCodeRef?.ListID;
 
                 }
-                else if ((job.JobContext.ImportSetting.AutoCreateItem && job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME) || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
+                else if (job.JobContext.ImportSetting.AutoCreateItem && (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.FULL_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME))
                 {
 
                     fieldItem.ListID = CreateFullEntity(job, builderContext);
