@@ -234,7 +234,7 @@ namespace ImportService.Builder.Field
                     // A fixed-percentage level multiplies the rate by the stored value; with rate
                     // 10 and value 0.9, the price is 9. A rate or value that is not a number makes
                     // double.Parse throw.
-                    price = (double.Parse(rate) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
+                    price = (double.Parse(BuilderUtils.NumberTrim(rate), System.Globalization.CultureInfo.InvariantCulture) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
                 }
                 else if (priceLevel.PriceLevelPerItem != null)
                 {
