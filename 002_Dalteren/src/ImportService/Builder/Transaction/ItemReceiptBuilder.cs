@@ -54,7 +54,7 @@ namespace ImportService.Builder.Transaction
                 var xmlSerializer = new XmlSerializer(typeof(ItemReceipt));
 
                 // A null reader means no match was found, so a new receipt is built.
-                var subtreeReader = GetXMLReader(strNode, "ItemReceiptRet", "IsPaid");
+                var subtreeReader = GetXMLReader(strNode, "ItemReceiptQueryRs", "ItemReceiptRet");
 
                 qbEntity = subtreeReader != null ? (ItemReceipt)xmlSerializer.Deserialize(subtreeReader.ReadSubtree()) : null;
 
@@ -119,7 +119,7 @@ namespace ImportService.Builder.Transaction
                 // LinkToTxnID is left unchanged and no error is raised here.
                 String poStrNode = FindTxnByRefNo("PurchaseOrderQueryRs", itemReceiptEntity.PurchaseOrder);
                 var poXmlSerializer = new XmlSerializer(typeof(PurchaseOrder));
-                var poSubtreeReader = GetXMLReader(poStrNode, "PurchaseOrderRet", "IsManuallyClosed");
+                var poSubtreeReader = GetXMLReader(poStrNode, "PurchaseOrderQueryRs", "PurchaseOrderRet");
                 var po = poSubtreeReader != null ? (PurchaseOrder)poXmlSerializer.Deserialize(poSubtreeReader.ReadSubtree()) : null;
                 // A receipt with no account or item lines (0 + 0) and no linked order gets the
                 // ItemReceiptLinesRequired error.
