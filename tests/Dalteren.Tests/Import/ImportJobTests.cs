@@ -384,6 +384,20 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnUnknownItemIsNotCreatedUnderTheExactNameLookUpWhenAutoCreateIsOff()
+        {
+            AddCustomerAndItem();
+            ImportSetting setting = Setting();
+            setting.ItemLookUpStrategy = LookUpStrategy.EXACT_NAME;
+            setting.AutoCreateItem = false;
+
+            ExternalStore.Executor.Import import = Run("exact.csv", InvoiceHeader + "INV-1,Oak Bakery,01/05/2024,Pastry,1,10\n", Invoices(), setting);
+            Assert.Equal(1, import.ErrorCount);
+            Assert.DoesNotContain("Pastry", Host("<ItemQueryRq></ItemQueryRq>"));
+            Assert.DoesNotContain("INV-1", Host("<InvoiceQueryRq></InvoiceQueryRq>"));
+        }
+
+        [Fact]
         public void CustomersAreImportedFromXlsxAndARowWithoutANameGoesToTheErrorRows()
         {
             string file = Path.Combine(app.Folder, "customers.xlsx");
