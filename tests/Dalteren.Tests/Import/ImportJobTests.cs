@@ -303,6 +303,19 @@ namespace Dalteren.Tests
             Assert.Equal(new[] { "ListEntities", "ListEntities", "Transactions" }, mappings.Select(m => m.TxnOrList));
         }
 
+        [Fact]
+        public void ARateWithACurrencySymbolIsImportedForACustomerWithAPriceLevel()
+        {
+            Host("<PriceLevelAddRq><PriceLevelAdd><Name>Trade</Name><PriceLevelFixedPercentage>-10.0</PriceLevelFixedPercentage></PriceLevelAdd></PriceLevelAddRq>" +
+                 "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><PriceLevelRef><FullName>Trade</FullName></PriceLevelRef></CustomerAdd></CustomerAddRq>" +
+                 "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
+            ImportSetting setting = Setting();
+            setting.ApplyCustomerPriceLevel = true;
+
+            Assert.Equal(1, Run("levels.csv", InvoiceHeader + "INV-1,Oak Bakery,01/05/2024,Baking,1,\"$1,200.00\"\n", Invoices(), setting).SuccessCount);
+            Assert.Contains("<RefNumber>INV-1</RefNumber>", Host("<InvoiceQueryRq></InvoiceQueryRq>"));
+        }
+
         private const string InvoiceHeader = "Invoice No,Customer,Date,Item,Qty,Rate\n";
 
         private void AddCustomerAndItem()
