@@ -238,14 +238,15 @@ namespace QBService
                     {
                         requestProcessor.OpenConnection2(appID, ServiceFactory.AppName, QBXMLRPConnectionType.localQBD);
                         // BeginSession runs on a worker task so the wait below can be bounded. On
-                        // timeout the task is not cancelled and may still assign the ticket later.
-                        Task openConnectionTask = Task.Factory.StartNew(() => ticket = requestProcessor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare));
+                        // timeout the task is not cancelled, but its result is not kept as the ticket.
+                        Task<string> openConnectionTask = Task.Factory.StartNew(() => requestProcessor.BeginSession(companyFile, QBFileMode.qbFileOpenDoNotCare));
 
                         // 120000 ms is two minutes.
                         if (!openConnectionTask.Wait(120000))
                         {
                             throw new QBException("Connection timed out waiting for ticket.  Response may have been too large to deliver. Please  refine at least one of the report filters.");
                         }
+                        ticket = openConnectionTask.Result;
                         #region 
 
                         Dalteren.PRIVERIO.HostInfo info = null;
