@@ -224,14 +224,15 @@ namespace QBService
                         requestProcessor.OpenConnection2(appID, ServiceFactory.AppName, QBXMLRPConnectionType.localQBD);
 
                         // BeginSession runs on a separate task so the wait below can put a bound
-                        // on it. The ticket is assigned from inside that task.
-                        Task t = Task.Factory.StartNew(() => ticket = requestProcessor.BeginSession(companyFile, 
+                        // on it. The ticket is taken from its result only after the wait succeeds.
+                        Task<string> t = Task.Factory.StartNew(() => requestProcessor.BeginSession(companyFile, 
                             QBXMLRP2Lib.QBFileMode.qbFileOpenDoNotCare));
                         // 120000 ms is a 2-minute limit. Exceeding it throws, and the exception is
                         // handled by the retry catch below.
                         if (!t.Wait(120000))
                             throw new QBException("Waiting for connection session timeout,"
                                  + "check if QuickBooks is running with correct company file");
+                        ticket = t.Result;
 
                         //different quickbooks can accept different quickbooks version
                         if (string.IsNullOrEmpty(userMaxVersion))
