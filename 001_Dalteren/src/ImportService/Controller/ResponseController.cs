@@ -48,9 +48,9 @@ namespace ImportService.Controller
                     if (respStatus == Constant.SUCCESS && !isItemReceiptOrPO)
                     {
                         var idName = EntityMetaData.EntityUniqueIdentifier(job.JobContext.Entity) == "TxnID" ? "TxnID" : "ListID";
-                        // A success reply must contain the id element, TxnID for the types keyed on
-                        // it (the created transaction's own comes first) or ListID otherwise.
-                        var key = resp.Descendants().Where(p => p.Name.LocalName == idName).FirstOrDefault().Value;
+                        // The id element is TxnID for the types keyed on it (the created transaction's own
+                        // comes first) or ListID otherwise; a missing one gives a null key.
+                        var key = resp.Descendants().Where(p => p.Name.LocalName == idName).FirstOrDefault()?.Value;
                         status = new ResponseStatus(JobStatus.SUCCESS, key);
                         foreach (var row in rows)
                         {
@@ -79,8 +79,8 @@ namespace ImportService.Controller
                         catch { }
 
                         // A reply whose approval status contains the pending-approval marker
-                        // counts as a success that also carries the translated error; here a
-                        // missing id element leaves the key null instead of throwing.
+                        // counts as a success that also carries the translated error; a
+                        // missing id element leaves the key null.
                         if (!string.IsNullOrEmpty(approvalstatus) && approvalstatus.ToLower().Contains(Constant.PENDINGAPP))
                         {
                             var idName = EntityMetaData.EntityUniqueIdentifier(job.JobContext.Entity) == "TxnID" ? "TxnID" : "ListID";
