@@ -211,7 +211,7 @@ namespace ImportService.Helper
 			if (str.StartsWith("(") && str.EndsWith(")"))
 			{
 				str = str.Replace("(", "").Replace(")", "");
-				str = "-" + str;
+				str = str.StartsWith("-") ? str : "-" + str;
 			}
 
 			return str;
