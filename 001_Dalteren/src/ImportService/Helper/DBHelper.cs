@@ -116,9 +116,9 @@ namespace ImportService.Helper
 				{
 
 					var name = builderContext.Name.Trim();
-					// Lower-cased but not trimmed, so stored keys must be lower case for any
-					// match; the untrimmed original only feeds the second LookupDict try.
-					var lower_name = builderContext.Name.ToLower();
+					// Trimmed and lower-cased, so stored keys must be lower case for any
+					// match; the trimmed original only feeds the second LookupDict try.
+					var lower_name = name.ToLower();
 					// Removes every space, e.g. "Acme Supply Co" becomes "acmesupplyco".
 					var trimmed_name = lower_name.Replace(" ", "");
 
