@@ -64,8 +64,8 @@ namespace ImportService.Transformer.Transaction
 
             creditCardChargeEntity.ExpenseItemGroupLines?.ForEach(itemGroupLine =>
             {
-                // Group lines always use the modify group tag, even when the request is an add.
-                System.Xml.XmlElement element = SalesGroupLineTransformer.BuildElement(job, xmlDoc, RqTypeE.CreditCardChargeLineGroupMod, itemGroupLine);
+                // The group tag follows the request type, as for the other lines.
+                System.Xml.XmlElement element = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? RqTypeE.CreditCardChargeLineGroup : RqTypeE.CreditCardChargeLineGroupMod, itemGroupLine);
                 CreditCardChargeAdd.AppendChild(element);
             });
 
