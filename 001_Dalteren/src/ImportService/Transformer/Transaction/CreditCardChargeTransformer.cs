@@ -86,9 +86,9 @@ namespace ImportService.Transformer.Transaction
             #region ItemGroupLine
             creditCardChargePRIVERIO.ExpenseItemGroupLines?.ForEach(itemGroupLine =>
             {
-                // Group lines from this list always use the modify element name, whether the
-                // request is an add or a modify.
-                XmlElement itemGroupLineAdd = Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, "ItemGroupLineMod", itemGroupLine);
+                // Group lines from this list use the add or modify element name to match the
+                // request.
+                XmlElement itemGroupLineAdd = Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "ItemGroupLineAdd" : "ItemGroupLineMod", itemGroupLine);
 
                 CreditCardChargeAdd.AppendChild(itemGroupLineAdd);
             });
