@@ -86,9 +86,8 @@ namespace ImportService.Transformer.Transaction
             #region ItemGroupLine
             creditCreditPRIVERIO.ExpenseItemGroupLines?.ForEach(itemGroupLine =>
             {
-                // The modify element name is used here even on add requests, unlike the item lines
-                // above.
-                XmlElement itemGroupLineAdd = Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, "ItemGroupLineMod", itemGroupLine);
+                // The element name follows the request type, as for the item lines above.
+                XmlElement itemGroupLineAdd = Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "ItemGroupLineAdd" : "ItemGroupLineMod", itemGroupLine);
 
                 CreditCardCreditAdd.AppendChild(itemGroupLineAdd);
             });
