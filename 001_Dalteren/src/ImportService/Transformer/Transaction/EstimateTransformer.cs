@@ -111,11 +111,11 @@ namespace ImportService.Transformer.Transaction
                     EstimateAdd.AppendChild(xSalesLine);
                 }
             });
-            // Existing group lines always use the modify group tag, whatever the value of addRq.
+            // Existing group lines use the add or modify group tag to match addRq.
             // This loop does not skip null entries.
             estimate.SalesGroupLines?.ForEach(salesGroupLine =>
             {
-                var xSalesLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, TagNames.ESTIMATEGROUP_LINE_MOD, salesGroupLine);
+                var xSalesLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? TagNames.ESTIMATEGROUP_LINE_ADD : TagNames.ESTIMATEGROUP_LINE_MOD, salesGroupLine);
                 EstimateAdd.AppendChild(xSalesLine);
             });
 
