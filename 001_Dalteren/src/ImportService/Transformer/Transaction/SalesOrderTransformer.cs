@@ -104,11 +104,11 @@ namespace ImportService.Transformer.Transaction
             // SalesItemGroupLineAdd
             if (entity.SalesItemGroupLines != null)
             {
-                // Group lines here always use the Mod element name, even on add requests, and are
+                // Group lines here use the Add or Mod element name to match the request, and are
                 // appended after all sales lines.
                 entity.SalesItemGroupLines.ForEach(delegate(SalesGroupLine salesGroupLine)
                 {
-                    XmlElement SalesItemGroupLineAdd = Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, Qbxml.SalesOrderLineGroupMod, salesGroupLine);
+                    XmlElement SalesItemGroupLineAdd = Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? Qbxml.SalesOrderLineGroupAdd : Qbxml.SalesOrderLineGroupMod, salesGroupLine);
                     SalesOrderAdd.AppendChild(SalesItemGroupLineAdd);
                 });
             }
