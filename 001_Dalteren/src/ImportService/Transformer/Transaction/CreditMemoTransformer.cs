@@ -111,10 +111,10 @@ namespace ImportService.Transformer.Transaction
                 CreditMemoAdd.AppendChild(eleLine);
             });
 
-            // Group lines are built with the mod element name whatever the value of addRq.
+            // Group lines are built with the add or mod element name following addRq.
             creditMemo.SalesItemGroupLines?.ForEach(delegate (SalesGroupLine salesGroupLine)
             {
-                XmlElement eleLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, "CreditMemoLineGroupMod", salesGroupLine);
+                XmlElement eleLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "CreditMemoLineGroupAdd" : "CreditMemoLineGroupMod", salesGroupLine);
                 CreditMemoAdd.AppendChild(eleLine);
             });
 
