@@ -70,7 +70,7 @@ namespace ImportService.Transformer.Transaction
                     // present, every other quantity and value field on the line is ignored.
                     if (!string.IsNullOrEmpty(inventoryAdjLine.LotNumber) && !string.IsNullOrEmpty(inventoryAdjLine.CountAdjustment))
                     {
-                        var xmlQtyTypeLotNumber = xmlDoc.CreateElement("NameValue");
+                        var xmlQtyTypeLotNumber = xmlDoc.CreateElement("QuantityTypeLotNumber");
                         AppendString(xmlDoc, xmlQtyTypeLotNumber, "LotNumber", inventoryAdjLine.LotNumber, 40, 1, job);
                         AppendNumber(xmlDoc, xmlQtyTypeLotNumber, "CountAdjustment", inventoryAdjLine.CountAdjustment, 1, job);
                         AppendDate(xmlDoc, xmlQtyTypeLotNumber, "ExpirationDateForSerialLotNumber", inventoryAdjLine.ExpirationDateForSerialLotNumber, 16, job);
