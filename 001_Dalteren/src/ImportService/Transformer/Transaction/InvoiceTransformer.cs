@@ -121,7 +121,7 @@ namespace ImportService.Transformer.Transaction
                     InvoiceAdd.AppendChild(xSalesLine);
                 }
             });
-            // Existing group lines always use the modify group tag, whatever the value of addRq.
+            // Existing group lines use the add or modify group tag to match addRq.
             // Null entries are skipped here.
             invoice.SalesGroupLines?.ForEach(salesGroupLine =>
             {
@@ -129,7 +129,7 @@ namespace ImportService.Transformer.Transaction
                 {
                     // Group lines are appended after all plain sales lines, so lines from the two
                     // lists are never interleaved.
-                    var xSalesLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, TagNames.INVOICEGROUP_LINE_MOD, salesGroupLine);
+                    var xSalesLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? TagNames.INVOICEGROUP_LINE_ADD : TagNames.INVOICEGROUP_LINE_MOD, salesGroupLine);
                     InvoiceAdd.AppendChild(xSalesLine);
                 }
             });
