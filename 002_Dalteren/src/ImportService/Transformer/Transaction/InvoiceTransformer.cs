@@ -88,12 +88,12 @@ namespace ImportService.Transformer.Transaction
                     InvoiceAdd.AppendChild(invLine);
                 }
             });
-            // Group lines always use the modify group-line element name regardless of addRq. Null
+            // Group lines use the add or modify group-line element name to match addRq. Null
             // entries are skipped, and they follow all plain sales lines.
             Invoice.SalesGroupLines?.ForEach(salesGroupLine => {
                 if (salesGroupLine != null)
                 {
-                    var invLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, QBUtils.InvoiceLineGroupMod, salesGroupLine);
+                    var invLine = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? QBUtils.InvoiceLineGroupAdd : QBUtils.InvoiceLineGroupMod, salesGroupLine);
                     // Append
                     InvoiceAdd.AppendChild(invLine);
                 }
