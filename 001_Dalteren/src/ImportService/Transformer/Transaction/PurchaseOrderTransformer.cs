@@ -133,13 +133,13 @@ namespace ImportService.Transformer.Transaction
                 });
             }
 
-            // Every group line in this list uses the modify group line element name, on add as
-            // well as modify.
+            // Every group line in this list uses the add or modify group line element name to
+            // match the request.
             if (purchaseOrder.ExpenseItemGroupLines != null)
             {
                 purchaseOrder.ExpenseItemGroupLines.ForEach(itemGroupLine =>
                 {
-                    var ItemGroupLineAdd = SalesGroupLineTransformer.BuildElement(job, xmlDoc, QBConst.PurchaseOrderModGroupLineXML, itemGroupLine);
+                    var ItemGroupLineAdd = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? QBConst.PurchaseOrderAddGroupLineXML : QBConst.PurchaseOrderModGroupLineXML, itemGroupLine);
                     PurchaseOrderAdd.AppendChild(ItemGroupLineAdd);
                 });
             }
