@@ -126,10 +126,10 @@ namespace ImportService.Transformer.Transaction
         SalesReceiptAdd.AppendChild(salesLineElement);
       });
 
-      // Existing group lines are always written as modify elements, even inside an add request.
+      // Existing group lines are written as add or modify elements to match the request.
       obj.SalesItemGroupLines?.ForEach((salesGroupLine) =>
       {
-        XmlElement salesGroupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, "SalesReceiptLineGroupMod", salesGroupLine);
+        XmlElement salesGroupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "SalesReceiptLineGroupAdd" : "SalesReceiptLineGroupMod", salesGroupLine);
         SalesReceiptAdd.AppendChild(salesGroupLineElement);
       });
 
