@@ -218,12 +218,12 @@ namespace ImportService.Transformer.Transaction
 				});
 			}
 
-			// These group lines always use the modify group-line element name, even when this is
-			// an add request.
+			// These group lines use the add or modify group-line element name to match the
+			// request.
 			if (salesReceipt.SalesItemGroupLines != null) {
 				salesReceipt.SalesItemGroupLines.ForEach(salesGroupLine =>
 				{
-					XmlElement SalesGroupNode = SalesGroupLineTransformer.BuildElement(job, xmlDoc, Messages.XML_MOD_SALESLINEGROUP, salesGroupLine);
+					XmlElement SalesGroupNode = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? Messages.XML_ADD_SALESLINEGROUP : Messages.XML_MOD_SALESLINEGROUP, salesGroupLine);
 					SalesReceiptAdd.AppendChild(SalesGroupNode);
 				});
 			}
