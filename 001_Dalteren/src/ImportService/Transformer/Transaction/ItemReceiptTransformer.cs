@@ -71,8 +71,8 @@ namespace ImportService.Transformer.Transaction {
             });
 
             r.ExpenseItemGroupLines?.ForEach(itemGroupLine => {
-                // Group lines always use the Mod tag, even inside an add request.
-                XmlElement elem = SalesGroupLineTransformer.BuildElement(job, xmlDoc, QB.F.ItemGroupLineMod, itemGroupLine);
+                // Group lines take the Add or Mod tag to match the request.
+                XmlElement elem = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? QB.F.ItemGroupLineAdd : QB.F.ItemGroupLineMod, itemGroupLine);
                 ItemReceiptAdd.AppendChild(elem);
             });
             LOG.Debug("Completed row.id: {0}", r.RefNumber);
