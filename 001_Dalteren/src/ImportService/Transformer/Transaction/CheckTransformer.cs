@@ -74,8 +74,8 @@ namespace ImportService.Transformer.Transaction {
             });
 
             c.ExpenseItemGroupLines?.ForEach(itemGroupLine => {
-                // Group lines always use the Mod tag, even when the check itself is being added.
-                XmlElement elem = SalesGroupLineTransformer.BuildElement(job, xmlDoc, QB.F.ItemGroupLineMod, itemGroupLine);
+                // Group lines take the Add or Mod tag to match the request.
+                XmlElement elem = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? QB.F.ItemGroupLineAdd : QB.F.ItemGroupLineMod, itemGroupLine);
                 CheckAdd.AppendChild(elem);
             });
 
