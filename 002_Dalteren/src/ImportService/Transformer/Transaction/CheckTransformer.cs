@@ -94,10 +94,10 @@ namespace ImportService.Transformer.Transaction
             {
                 check.ExpenseItemGroupLines.ForEach(itemGroupLine =>
                 {
-                    // Group lines from this list always use the modify element name, even when the
-                    // cheque itself is being added.
+                    // Group lines from this list use the add or modify element name to match the
+                    // request.
                     XmlElement itemGroupLineElement =
-                        ImportService.Transformer.Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, LingoMapTransaction.elementNameItemGroupLineMod, itemGroupLine);
+                        ImportService.Transformer.Field.SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? LingoMapTransaction.elementNameItemGroupLineAdd : LingoMapTransaction.elementNameItemGroupLineMod, itemGroupLine);
                     CheckAddOrMod.AppendChild(itemGroupLineElement);
                 });
             }
