@@ -303,6 +303,19 @@ namespace Dalteren.Tests
             Assert.Equal(new[] { "ListEntities", "ListEntities", "Transactions" }, mappings.Select(m => m.TxnOrList));
         }
 
+        [Fact]
+        public void ARateWithACurrencySymbolIsImportedForACustomerWithAPriceLevel()
+        {
+            Host("<PriceLevelAddRq><PriceLevelAdd><Name>Trade</Name><PriceLevelFixedPercentage>-10.0</PriceLevelFixedPercentage></PriceLevelAdd></PriceLevelAddRq>" +
+                 "<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name><PriceLevelRef><FullName>Trade</FullName></PriceLevelRef></CustomerAdd></CustomerAddRq>" +
+                 "<ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name><SalesOrPurchase><Price>10.00</Price><AccountRef><FullName>Sales</FullName></AccountRef></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
+            ImportSetting setting = Setting();
+            setting.ApplyCustomerPriceLevel = true;
+
+            Assert.Equal(1, Run("levels.csv", InvoiceHeader + "INV-1,Oak Bakery,01/05/2024,Baking,1,\"$1,200.00\"\n", Invoices(), setting).SuccessCount);
+            Assert.Contains("<RefNumber>INV-1</RefNumber>", Host("<InvoiceQueryRq></InvoiceQueryRq>"));
+        }
+
         private const string InvoiceHeader = "Invoice No,Customer,Date,Item,Qty,Rate\n";
 
         private void AddCustomerAndItem()
@@ -381,6 +394,20 @@ namespace Dalteren.Tests
             ExternalStore.Executor.Import noAccount = Run("fuel.csv", "No,Vendor,Date,Account,Amount\nB-2,Elm Supply,01/06/2024,Fuel,5\n", bills, setting);
             Assert.Equal("No line could be built for: Fuel.", noAccount.AllFileData.Single().ErrorMessage.Message);
             Assert.Equal(1, Count(Host("<BillQueryRq></BillQueryRq>"), "BillRet"));
+        }
+
+        [Fact]
+        public void AnUnknownItemIsNotCreatedUnderTheExactNameLookUpWhenAutoCreateIsOff()
+        {
+            AddCustomerAndItem();
+            ImportSetting setting = Setting();
+            setting.ItemLookUpStrategy = LookUpStrategy.EXACT_NAME;
+            setting.AutoCreateItem = false;
+
+            ExternalStore.Executor.Import import = Run("exact.csv", InvoiceHeader + "INV-1,Oak Bakery,01/05/2024,Pastry,1,10\n", Invoices(), setting);
+            Assert.Equal(1, import.ErrorCount);
+            Assert.DoesNotContain("Pastry", Host("<ItemQueryRq></ItemQueryRq>"));
+            Assert.DoesNotContain("INV-1", Host("<InvoiceQueryRq></InvoiceQueryRq>"));
         }
 
         [Fact]

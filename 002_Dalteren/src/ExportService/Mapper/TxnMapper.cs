@@ -41,7 +41,7 @@ namespace ExportService.Mapper
             value = doubleRegex.Replace(value, string.Empty);
 
             double result = 0;
-            return double.TryParse(value, out result) ? result : -1000;
+            return double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result) ? result : -1000;
         }
 
         public static List<PRIVERIOEntity> GetInvoices(List<QBEntity> list, ExportSettings settings)
@@ -127,10 +127,11 @@ namespace ExportService.Mapper
                 try
                 {
                     // Each amount is cleaned by NumberTrim and then parsed. A value NumberTrim
-                    // rejects becomes null, and ParseDouble turns that null into -1000.
+                    // rejects becomes null. For the balance, ParseDouble turns that null into -1000,
+                    // while a missing subtotal or tax counts as 0.
                     double balanceRemaining = ParseDouble(NumberTrim(invoice.BalanceRemaining));
-                    double subTotal = ParseDouble(NumberTrim(invoice.SubTotal));
-                    double totalTax = ParseDouble(NumberTrim(invoice.TotalTax));
+                    double subTotal = ParseDouble(NumberTrim(invoice.SubTotal) ?? "0");
+                    double totalTax = ParseDouble(NumberTrim(invoice.TotalTax) ?? "0");
                     // Status is worked out from parsed doubles. Example: subtotal 100 and tax 8
                     // give a total of 108. A balance of 108 gives "Open", 0 gives "Paid", and 40
                     // gives "PartiallyPaid". The values are converted to decimals and compared
@@ -2524,7 +2525,7 @@ namespace ExportService.Mapper
                     // The parse only checks the cleaned text. The method returns the cleaned
                     // string, not the float. Only FormatException is caught here: an
                     // OverflowException from a very long digit run reaches the caller.
-                    var a = float.Parse(amount);
+                    var a = float.Parse(amount, System.Globalization.CultureInfo.InvariantCulture);
                     value = amount.ToString();
                 }
                 catch (FormatException e)
