@@ -70,23 +70,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 
             //Handle parent child relationship: each account is keyed by its top-level parent and
             //ordered by depth, so every parent precedes its sub-accounts
-            var parentByName = acctEntities.Where(x => x.Name != null).GroupBy(x => x.Name).ToDictionary(g => g.Key, g => g.First().Parent);
-            return acctEntities.Select(x => { int depth; var key = GetRootName(x.Name, x.Parent, parentByName, out depth); return new { key, depth, item = x }; })
-                .OrderBy(x => x.key).ThenBy(x => x.depth)
-                .Select(x => x.item).ToList().Cast<PRIVERIOEntity>().ToList();
-        }
-
-        private static string GetRootName(string name, string parent, Dictionary<string, string> parentByName, out int depth)
-        {
-            depth = 0;
-            // A loop of names stops after as many steps as there are names.
-            while (parent != null && depth <= parentByName.Count)
-            {
-                depth++;
-                name = parent;
-                if (!parentByName.TryGetValue(name, out parent)) break;
-            }
-            return name;
+            return OrderParentsFirst(acctEntities, x => x.Name, x => x.Parent);
         }
 
         private void RemoveHierarchyFromAccountNameAndParent(AccountEntity account)

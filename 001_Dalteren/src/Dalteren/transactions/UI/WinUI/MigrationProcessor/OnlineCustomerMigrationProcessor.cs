@@ -50,36 +50,8 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 customer.Parent = GetNameWithoutHierarchy(customer.Parent);
             });
 
-            // The sort key is the top-level ancestor's name, which groups each family together.
-            // Within a group, rows are ordered by depth, so every parent comes before its children.
-            // For example, with A, A's child B and C, the order is A, B, C.
-            var parentByName = customers.Where(c => c.Name != null)
-                                        .GroupBy(c => c.Name)
-                                        .ToDictionary(g => g.Key, g => g.First().Parent);
-            var csvCustomers = customers.Select(x =>
-                                        {
-                                            int depth;
-                                            var root = GetRootName(x.Name, x.Parent, parentByName, out depth);
-                                            return new { key = root, depth = depth, item = x };
-                                        })
-                                        .OrderBy(x => x.key)
-                                        .ThenBy(x => x.depth)
-                                        .Select(x => x.item).ToList();
-            return csvCustomers.Cast<PRIVERIOEntity>().ToList();
-        }
-
-        private static string GetRootName(string name, string parent, Dictionary<string, string> parentByName, out int depth)
-        {
-            depth = 0;
-            // A loop of names (such as a sub-customer named as its parent) stops after as many
-            // steps as there are names.
-            while (parent != null && depth <= parentByName.Count)
-            {
-                depth++;
-                name = parent;
-                if (!parentByName.TryGetValue(name, out parent)) break;
-            }
-            return name;
+            // Every parent comes before its children.
+            return OrderParentsFirst(customers, c => c.Name, c => c.Parent);
         }
 
         protected override QBQueryFilter GetQueryFilter()

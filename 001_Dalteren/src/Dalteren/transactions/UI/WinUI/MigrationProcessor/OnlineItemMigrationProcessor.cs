@@ -91,25 +91,8 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 item.Name = GetNameWithoutHierarchy(item.Name);
                 item.Parent = GetNameWithoutHierarchy(item.Parent);
             });
-            // Sorting by the top-level parent's name groups each family; ThenBy puts shallower
-            // levels first, so every parent precedes its children. E.g. parent A, child B with
-            // Parent A and B's child C all get key A, in the order A, B, C.
-            var parentByName = list.Where(x => x.Name != null).GroupBy(x => x.Name).ToDictionary(g => g.Key, g => g.First().Parent);
-            return list.Select(x => { int depth; var key = GetRootName(x.Name, x.Parent, parentByName, out depth); return new { key, depth, item = x }; })
-            .OrderBy(x => x.key).ThenBy(x => x.depth).Select(x => x.item).ToList().Cast<PRIVERIOEntity>().ToList();
-        }
-
-        private static string GetRootName(string name, string parent, Dictionary<string, string> parentByName, out int depth)
-        {
-            depth = 0;
-            // A loop of names stops after as many steps as there are names.
-            while (parent != null && depth <= parentByName.Count)
-            {
-                depth++;
-                name = parent;
-                if (!parentByName.TryGetValue(name, out parent)) break;
-            }
-            return name;
+            // Every parent precedes its children.
+            return OrderParentsFirst(list, x => x.Name, x => x.Parent);
         }
 
         private void HandleInventoryItem(List<PRIVERIOEntity> entities)
