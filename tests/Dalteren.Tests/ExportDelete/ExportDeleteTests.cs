@@ -237,36 +237,18 @@ namespace Dalteren.Tests
         [Fact]
         public void AnUnpaidInvoiceWhoseSubtotalAndTaxHaveCentsIsOpen()
         {
-            AddInvoices(new[] { "INV-1", "2024-01-05" });
             // the host's totals: 10.10 and 0.20 of tax, nothing paid
-            XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
-            XElement ret = file.Descendants("InvoiceRet").Single();
-            ret.SetElementValue("Subtotal", "10.10");
-            ret.SetElementValue("SalesTaxTotal", "0.20");
-            ret.SetElementValue("BalanceRemaining", "10.30");
-            file.Save(QBSessionManager.ConnectedCompanyFile());
-
-            var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
-            Assert.Equal("Open", invoice.Status);
+            Assert.Equal("Open", ExportOneInvoiceWithTotals("10.10", "0.20", "10.30").Status);
         }
 
         [Fact]
         public void AnUnpaidInvoiceIsOpenOnAMachineWhoseDecimalSeparatorIsAComma()
         {
-            AddInvoices(new[] { "INV-1", "2024-01-05" });
-            XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
-            XElement ret = file.Descendants("InvoiceRet").Single();
-            ret.SetElementValue("Subtotal", "10.10");
-            ret.SetElementValue("SalesTaxTotal", "0.20");
-            ret.SetElementValue("BalanceRemaining", "10.30");
-            file.Save(QBSessionManager.ConnectedCompanyFile());
-
             var culture = System.Globalization.CultureInfo.CurrentCulture;
             try
             {
                 System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
-                var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
-                Assert.Equal("Open", invoice.Status);
+                Assert.Equal("Open", ExportOneInvoiceWithTotals("10.10", "0.20", "10.30").Status);
             }
             finally
             {
@@ -277,17 +259,22 @@ namespace Dalteren.Tests
         [Fact]
         public void AnUnpaidInvoiceWithNoTaxTotalIsOpenForItsSubtotal()
         {
-            AddInvoices(new[] { "INV-1", "2024-01-05" });
             // the host's totals: 10.00, no sales tax total, nothing paid
+            var invoice = ExportOneInvoiceWithTotals("10.00", null, "10.00");
+            Assert.Equal(new[] { "10", "Open" }, new[] { invoice.TotalAmount, invoice.Status });
+        }
+
+        /// <summary>Adds one January invoice, gives it the host's subtotal, tax total (null: none) and balance, and exports it.</summary>
+        private InvoiceEntity ExportOneInvoiceWithTotals(string subtotal, string tax, string balance)
+        {
+            AddInvoices(new[] { "INV-1", "2024-01-05" });
             XDocument file = XDocument.Load(QBSessionManager.ConnectedCompanyFile());
             XElement ret = file.Descendants("InvoiceRet").Single();
-            ret.SetElementValue("Subtotal", "10.00");
-            ret.SetElementValue("SalesTaxTotal", null);
-            ret.SetElementValue("BalanceRemaining", "10.00");
+            ret.SetElementValue("Subtotal", subtotal);
+            ret.SetElementValue("SalesTaxTotal", tax);
+            ret.SetElementValue("BalanceRemaining", balance);
             file.Save(QBSessionManager.ConnectedCompanyFile());
-
-            var invoice = (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
-            Assert.Equal(new[] { "10", "Open" }, new[] { invoice.TotalAmount, invoice.Status });
+            return (InvoiceEntity)Assert.Single(Export(EntityType.Invoice, January()));
         }
 
         [Fact]
