@@ -62,30 +62,11 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 account.Parent = GetNameWithoutHierarchy(account.Parent);
             });
 
-            var parentsByName = new Dictionary<string, string>();
-            accounts.Where(x => x.Name != null).ToList().ForEach(x => parentsByName[x.Name] = x.Parent);
             // Each account is grouped under its top ancestor's name, or its own name if it has none.
             // Within a group shallower levels sort first, so the parent (Parent null) leads. For
             // example, Bank, then Bank with parent Assets, sit in the groups "Bank" and "Assets"
             // respectively.
-            return accounts.Select(x => new { ancestry = GetAncestry(x.Parent, parentsByName), item = x })
-                                .Select(x => new { key = x.ancestry.Count > 0 ? x.ancestry[x.ancestry.Count - 1] : x.item.Name, depth = x.ancestry.Count, x.item })
-                                .OrderBy(x => x.key)
-                                .ThenBy(x => x.depth)
-                                .Select(x => x.item)
-                                .ToList().Cast<PRIVERIOEntity>().ToList();
-        }
-
-        private static List<string> GetAncestry(string parent, Dictionary<string, string> parentsByName)
-        {
-            var ancestry = new List<string>();
-            while (parent != null && !ancestry.Contains(parent))
-            {
-                ancestry.Add(parent);
-                string next;
-                parent = parentsByName.TryGetValue(parent, out next) ? next : null;
-            }
-            return ancestry;
+            return OrderParentsFirst(accounts, x => x.Name, x => x.Parent);
         }
 
         /// <summary>

@@ -43,30 +43,11 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 customer.Name = GetNameWithoutHierarchy(customer.Name);
                 customer.Parent = GetNameWithoutHierarchy(customer.Parent);
             });
-            var parentsByName = new Dictionary<string, string>();
-            castedCustomers.Where(c => c.Name != null).ToList().ForEach(c => parentsByName[c.Name] = c.Parent);
             // Each customer is grouped under its top ancestor's name, or its own name if it has none.
             // Within a group, shallower levels sort first, so the parentless customer leads. For
             // example, Acme (no parent) and Acme Shop (parent Acme) both key on Acme, and Acme
             // comes first. The sort is stable, so siblings keep their fetched order.
-            return ((from customer in castedCustomers
-                     let ancestry = GetAncestry(customer.Parent, parentsByName)
-                     select new { key = ancestry.Count > 0 ? ancestry[ancestry.Count - 1] : customer.Name, depth = ancestry.Count, item = customer })
-                .OrderBy(x => x.key)
-                .ThenBy(x => x.depth)
-                .Select(x => x.item).ToList()).Cast<PRIVERIOEntity>().ToList();
-        }
-
-        private static List<string> GetAncestry(string parent, Dictionary<string, string> parentsByName)
-        {
-            var ancestry = new List<string>();
-            while (parent != null && !ancestry.Contains(parent))
-            {
-                ancestry.Add(parent);
-                string next;
-                parent = parentsByName.TryGetValue(parent, out next) ? next : null;
-            }
-            return ancestry;
+            return OrderParentsFirst(castedCustomers, c => c.Name, c => c.Parent);
         }
 
         protected override QBQueryFilter GetQueryFilter()
