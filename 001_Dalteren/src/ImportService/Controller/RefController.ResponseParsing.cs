@@ -29,11 +29,11 @@ namespace ImportService.Controller
 			LOG.Debug("[EntityType] : {0}", new object[] { entity.ToString() });
 			// The root element is built from the enum name, so an entity named Account expects an
 			// AccountQueryRs element; renaming an enum member changes which element is read.
-			string text = $"{entity.ToString()}QueryRs";
-			string text2 = $"{entity.ToString()}RetList";
-			XmlAttributes xmlAttributes = new XmlAttributes
+			string rootElementName = $"{entity.ToString()}QueryRs";
+			string retListElementName = $"{entity.ToString()}RetList";
+			XmlAttributes rootAttributes = new XmlAttributes
 			{
-			    XmlRoot = new XmlRootAttribute(text)
+			    XmlRoot = new XmlRootAttribute(rootElementName)
 			};
 			// One override set per call, because the element names mapped onto the shared
 			// ReferenceEntity members differ by entity type.
@@ -44,87 +44,87 @@ namespace ImportService.Controller
 			string umType = GetEntityType(job.JobContext.Entity);
 			if (entity == EntityType.Terms)
 			{
-				XmlAttributes xmlAttributes2 = new XmlAttributes();
-				xmlAttributes2.XmlElements.Add(new XmlElementAttribute("StandardTermsRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "StandardTermsRet", xmlAttributes2);
-				XmlAttributes xmlAttributes3 = new XmlAttributes();
-				xmlAttributes3.XmlElements.Add(new XmlElementAttribute("DateDrivenTermsRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "DateDrivenTermsRet", xmlAttributes3);
+				XmlAttributes standardTermsAttributes = new XmlAttributes();
+				standardTermsAttributes.XmlElements.Add(new XmlElementAttribute("StandardTermsRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "StandardTermsRet", standardTermsAttributes);
+				XmlAttributes dateDrivenTermsAttributes = new XmlAttributes();
+				dateDrivenTermsAttributes.XmlElements.Add(new XmlElementAttribute("DateDrivenTermsRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "DateDrivenTermsRet", dateDrivenTermsAttributes);
 			}
 			else if (entity == EntityType.Item)
 			{
-				XmlAttributes xmlAttributes4 = new XmlAttributes();
-				xmlAttributes4.XmlElements.Add(new XmlElementAttribute("InventorySiteLocationRet"));
+				XmlAttributes inventorySiteLocationAttributes = new XmlAttributes();
+				inventorySiteLocationAttributes.XmlElements.Add(new XmlElementAttribute("InventorySiteLocationRet"));
 				// For items, the DataExtRet member is mapped to InventorySiteLocationRet elements
 				// rather than custom-field data.
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "DataExtRet", xmlAttributes4);
-				XmlAttributes xmlAttributes5 = new XmlAttributes();
-				xmlAttributes5.XmlElements.Add(new XmlElementAttribute("ItemServiceRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemServiceRet", xmlAttributes5);
-				XmlAttributes xmlAttributes6 = new XmlAttributes();
-				xmlAttributes6.XmlElements.Add(new XmlElementAttribute("ItemNonInventoryRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemNonInventoryRet", xmlAttributes6);
-				XmlAttributes xmlAttributes7 = new XmlAttributes();
-				xmlAttributes7.XmlElements.Add(new XmlElementAttribute("ItemInventoryRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemInventoryRet", xmlAttributes7);
-				XmlAttributes xmlAttributes8 = new XmlAttributes();
-				xmlAttributes8.XmlElements.Add(new XmlElementAttribute("ItemSalesTaxRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemSalesTaxRet", xmlAttributes8);
-				XmlAttributes xmlAttributes9 = new XmlAttributes();
-				xmlAttributes9.XmlElements.Add(new XmlElementAttribute("ItemPaymentRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemPaymentRet", xmlAttributes9);
-				XmlAttributes xmlAttributes10 = new XmlAttributes();
-				xmlAttributes10.XmlElements.Add(new XmlElementAttribute("ItemGroupRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemGroupRet", xmlAttributes10);
-				XmlAttributes xmlAttributes11 = new XmlAttributes();
-				xmlAttributes11.XmlElements.Add(new XmlElementAttribute("ItemDiscountRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemDiscountRet", xmlAttributes11);
-				XmlAttributes xmlAttributes12 = new XmlAttributes();
-				xmlAttributes12.XmlElements.Add(new XmlElementAttribute("ItemOtherChargeRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemOtherChargeRet", xmlAttributes12);
-				XmlAttributes xmlAttributes13 = new XmlAttributes();
-				xmlAttributes13.XmlElements.Add(new XmlElementAttribute("ItemSubtotalRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemSubtotalRet", xmlAttributes13);
-				XmlAttributes xmlAttributes14 = new XmlAttributes();
-				xmlAttributes14.XmlElements.Add(new XmlElementAttribute("ItemFixedAssetRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemFixedAssetRet", xmlAttributes14);
-				XmlAttributes xmlAttributes15 = new XmlAttributes();
-				xmlAttributes15.XmlElements.Add(new XmlElementAttribute("ItemInventoryAssemblyRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemInventoryAssemblyRet", xmlAttributes15);
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "DataExtRet", inventorySiteLocationAttributes);
+				XmlAttributes itemServiceAttributes = new XmlAttributes();
+				itemServiceAttributes.XmlElements.Add(new XmlElementAttribute("ItemServiceRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemServiceRet", itemServiceAttributes);
+				XmlAttributes itemNonInventoryAttributes = new XmlAttributes();
+				itemNonInventoryAttributes.XmlElements.Add(new XmlElementAttribute("ItemNonInventoryRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemNonInventoryRet", itemNonInventoryAttributes);
+				XmlAttributes itemInventoryAttributes = new XmlAttributes();
+				itemInventoryAttributes.XmlElements.Add(new XmlElementAttribute("ItemInventoryRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemInventoryRet", itemInventoryAttributes);
+				XmlAttributes itemSalesTaxAttributes = new XmlAttributes();
+				itemSalesTaxAttributes.XmlElements.Add(new XmlElementAttribute("ItemSalesTaxRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemSalesTaxRet", itemSalesTaxAttributes);
+				XmlAttributes itemPaymentAttributes = new XmlAttributes();
+				itemPaymentAttributes.XmlElements.Add(new XmlElementAttribute("ItemPaymentRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemPaymentRet", itemPaymentAttributes);
+				XmlAttributes itemGroupAttributes = new XmlAttributes();
+				itemGroupAttributes.XmlElements.Add(new XmlElementAttribute("ItemGroupRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemGroupRet", itemGroupAttributes);
+				XmlAttributes itemDiscountAttributes = new XmlAttributes();
+				itemDiscountAttributes.XmlElements.Add(new XmlElementAttribute("ItemDiscountRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemDiscountRet", itemDiscountAttributes);
+				XmlAttributes itemOtherChargeAttributes = new XmlAttributes();
+				itemOtherChargeAttributes.XmlElements.Add(new XmlElementAttribute("ItemOtherChargeRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemOtherChargeRet", itemOtherChargeAttributes);
+				XmlAttributes itemSubtotalAttributes = new XmlAttributes();
+				itemSubtotalAttributes.XmlElements.Add(new XmlElementAttribute("ItemSubtotalRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemSubtotalRet", itemSubtotalAttributes);
+				XmlAttributes itemFixedAssetAttributes = new XmlAttributes();
+				itemFixedAssetAttributes.XmlElements.Add(new XmlElementAttribute("ItemFixedAssetRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemFixedAssetRet", itemFixedAssetAttributes);
+				XmlAttributes itemInventoryAssemblyAttributes = new XmlAttributes();
+				itemInventoryAssemblyAttributes.XmlElements.Add(new XmlElementAttribute("ItemInventoryAssemblyRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "ItemInventoryAssemblyRet", itemInventoryAssemblyAttributes);
 			}
 			else if (entity == EntityType.Entity)
 			{
-				XmlAttributes xmlAttributes18 = new XmlAttributes();
-				xmlAttributes18.XmlElements.Add(new XmlElementAttribute("OtherNameRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "AccountRet", xmlAttributes18);
-				XmlAttributes xmlAttributes19 = new XmlAttributes();
-				xmlAttributes19.XmlElements.Add(new XmlElementAttribute("EmployeeRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "CustomerRet", xmlAttributes19);
-				XmlAttributes xmlAttributes20 = new XmlAttributes();
-				xmlAttributes20.XmlElements.Add(new XmlElementAttribute("CustomerRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "SalesRepRet", xmlAttributes20);
-				XmlAttributes xmlAttributes21 = new XmlAttributes();
-				xmlAttributes21.XmlElements.Add(new XmlElementAttribute("VehicleRet"));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "VendorRet", xmlAttributes21);
+				XmlAttributes otherNameAttributes = new XmlAttributes();
+				otherNameAttributes.XmlElements.Add(new XmlElementAttribute("OtherNameRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "AccountRet", otherNameAttributes);
+				XmlAttributes employeeAttributes = new XmlAttributes();
+				employeeAttributes.XmlElements.Add(new XmlElementAttribute("EmployeeRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "CustomerRet", employeeAttributes);
+				XmlAttributes customerAttributes = new XmlAttributes();
+				customerAttributes.XmlElements.Add(new XmlElementAttribute("CustomerRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "SalesRepRet", customerAttributes);
+				XmlAttributes vehicleAttributes = new XmlAttributes();
+				vehicleAttributes.XmlElements.Add(new XmlElementAttribute("VehicleRet"));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "VendorRet", vehicleAttributes);
 			}
 			else
 			{
 				// For all other entities, the DataExtRet member is mapped to the entity's RetList
 				// element name, e.g. AccountRetList.
-				XmlAttributes xmlAttributes22 = new XmlAttributes();
-				xmlAttributes22.XmlElements.Add(new XmlElementAttribute(text2));
-				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "DataExtRet", xmlAttributes22);
+				XmlAttributes retListAttributes = new XmlAttributes();
+				retListAttributes.XmlElements.Add(new XmlElementAttribute(retListElementName));
+				xmlAttributeOverrides.Add(typeof(ReferenceEntity), "DataExtRet", retListAttributes);
 			}
 			// The root override is added last and applies to the type itself, whereas the entries
 			// above apply to individual members.
-			xmlAttributeOverrides.Add(typeof(ReferenceEntity), xmlAttributes);
+			xmlAttributeOverrides.Add(typeof(ReferenceEntity), rootAttributes);
 			ReferenceEntity referenceEntity = null;
 			try
 			{
 				XmlReader xmlReader = XmlReader.Create(new StringReader(response));
 				// Moves the reader to the QueryRs element so that the envelope around it is
 				// skipped; the subtree read below then starts at that element.
-				xmlReader.ReadToDescendant(text);
+				xmlReader.ReadToDescendant(rootElementName);
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(ReferenceEntity), xmlAttributeOverrides);
 				referenceEntity = ((xmlReader == null) ? null : (xmlSerializer.Deserialize(xmlReader.ReadSubtree()) as ReferenceEntity));
 			}
@@ -141,12 +141,12 @@ namespace ImportService.Controller
 			}
 			List<GenericEntityDetail> entityList = new List<GenericEntityDetail>();
 			ImportSetting importSetting = job.JobContext.ImportSetting;
-			bool flag = entity == EntityType.Customer && importSetting.CustomerLookUpStrategy == LookUpStrategy.CUSTOM_FIELD;
-			bool flag2 = entity == EntityType.Vendor && importSetting.VendorLookUpStrategy== LookUpStrategy.CUSTOM_FIELD;
-			bool flag3 = entity == EntityType.Item && importSetting.ItemLookUpStrategy== LookUpStrategy.CUSTOM_FIELD;
+			bool isCustomerLookUpField = entity == EntityType.Customer && importSetting.CustomerLookUpStrategy == LookUpStrategy.CUSTOM_FIELD;
+			bool isVendorLookUpField = entity == EntityType.Vendor && importSetting.VendorLookUpStrategy== LookUpStrategy.CUSTOM_FIELD;
+			bool isItemLookUpField = entity == EntityType.Item && importSetting.ItemLookUpStrategy== LookUpStrategy.CUSTOM_FIELD;
 			// At most one of the three flags can be true, since each requires a different entity,
 			// so this picks a single configured field name or null.
-			string customFieldName = (flag ? importSetting.FindCustomerByCustomFieldName : (flag2 ? importSetting.FindVendorByCustomFieldName : (flag3 ? importSetting.FindItemByCustomFieldName : null)));
+			string customFieldName = (isCustomerLookUpField ? importSetting.FindCustomerByCustomFieldName : (isVendorLookUpField ? importSetting.FindVendorByCustomFieldName : (isItemLookUpField ? importSetting.FindItemByCustomFieldName : null)));
 			if (referenceEntity != null && referenceEntity.entityDetails != null && referenceEntity.entityDetails.Count > 0)
 			{
 				LOG.Debug("[Entity Type]: {0}, [RefEntity.entityDetails.Count]: {1}", new object[]
@@ -179,7 +179,7 @@ namespace ImportService.Controller
 					}
 					// Record key for the non-empty check below: the reference number in the qbXML
 					// context, otherwise the name. Records with an empty key are dropped.
-					string text3 = (entityType == JOB_CONTEXT_QBXML) ? entityDetail.RefNumber : entityDetail.Name;
+					string recordKey = (entityType == JOB_CONTEXT_QBXML) ? entityDetail.RefNumber : entityDetail.Name;
 					// Unit-of-measure sets are never added as themselves. Each set becomes several
 					// entries sharing one key, so that the set name, the base unit name and
 					// abbreviation, and each related unit's name and abbreviation all resolve to
@@ -188,20 +188,20 @@ namespace ImportService.Controller
 					{
 						// In the qbXML context the shared key is the base unit name; otherwise it
 						// is the set's ListID.
-						string text4 = (umType == JOB_CONTEXT_QBXML) ? entityDetail.BaseUnit?.Name : entityDetail.ListID;
-						entityList.Add(new GenericEntityDetail(text4, entity.ToString(), null, entityDetail.Name, entityDetail.ListID) { });
-						entityList.Add(new GenericEntityDetail(text4, entity.ToString(), null, entityDetail.BaseUnit?.Name, entityDetail.ListID) { });
-						entityList.Add(new GenericEntityDetail(text4, entity.ToString(), null, entityDetail.BaseUnit?.Abbreviation, entityDetail.ListID) { });
+						string unitSetKey = (umType == JOB_CONTEXT_QBXML) ? entityDetail.BaseUnit?.Name : entityDetail.ListID;
+						entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, entityDetail.Name, entityDetail.ListID) { });
+						entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, entityDetail.BaseUnit?.Name, entityDetail.ListID) { });
+						entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, entityDetail.BaseUnit?.Abbreviation, entityDetail.ListID) { });
 						entityDetail.RelatedUnit?.ForEach(delegate (Unit ent)
 						{
-							entityList.Add(new GenericEntityDetail(text4, entity.ToString(), null, ent.Name, ent.ListID) { });
-							entityList.Add(new GenericEntityDetail(text4, entity.ToString(), null, ent.Abbreviation, ent.ListID) { });
+							entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, ent.Name, ent.ListID) { });
+							entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, ent.Abbreviation, ent.ListID) { });
 						});
 					}
-					else if (!string.IsNullOrEmpty(text3))
+					else if (!string.IsNullOrEmpty(recordKey))
 					{
 						entityDetail.EntityType = entity.ToString();
-						if (flag | flag2 | flag3)
+						if (isCustomerLookUpField | isVendorLookUpField | isItemLookUpField)
 						{
 							if (!string.IsNullOrEmpty(customFieldName))
 							{
@@ -234,7 +234,7 @@ namespace ImportService.Controller
 							genericEntityDetail.ItemType = "Discount Group";
 						}
 						genericEntityDetail.EntityType = entity.ToString();
-						if (flag | flag2 | flag3)
+						if (isCustomerLookUpField | isVendorLookUpField | isItemLookUpField)
 						{
 							if (!string.IsNullOrEmpty(customFieldName))
 							{
@@ -261,7 +261,7 @@ namespace ImportService.Controller
 							genericEntityDetail2.ItemType = "Payment Method";
 						}
 						genericEntityDetail2.EntityType = entity.ToString();
-						if (flag | flag2 | flag3)
+						if (isCustomerLookUpField | isVendorLookUpField | isItemLookUpField)
 						{
 							if (!string.IsNullOrEmpty(customFieldName))
 							{
@@ -287,7 +287,7 @@ namespace ImportService.Controller
 						// type.
 						genericEntityDetail3.IsGroup = true;
 						genericEntityDetail3.EntityType = entity.ToString();
-						if (flag | flag2 | flag3)
+						if (isCustomerLookUpField | isVendorLookUpField | isItemLookUpField)
 						{
 							if (!string.IsNullOrEmpty(customFieldName))
 							{
@@ -302,7 +302,7 @@ namespace ImportService.Controller
 			{
 				// Collects the remaining item subtypes into one sequence; the trailing nulls are
 				// empty slots in AppendList's argument list.
-				IEnumerable<GenericEntityDetail> items = AppendList(referenceEntity.entityDetails4, referenceEntity.entityDetails5, referenceEntity.entityDetails6, referenceEntity.entityDetails7, referenceEntity.entityDetails8, referenceEntity.entityDetails9, referenceEntity.entityDetails10, referenceEntity.entityDetails11, null, null, null, null) as IEnumerable<GenericEntityDetail>;
+				IEnumerable<GenericEntityDetail> items = AppendList(referenceEntity.entityDetails4, referenceEntity.entityDetails5, referenceEntity.entityDetails6, referenceEntity.entityDetails7, referenceEntity.entityDetails8, referenceEntity.entityDetails9, referenceEntity.entityDetails10, referenceEntity.entityDetails11, null, null, null, null);
 				LOG.Debug("[Entity Type]: {0}, [RefEntity.entityDetails.Count]: {1}", new object[]
 					{
 						entity,
@@ -315,7 +315,7 @@ namespace ImportService.Controller
 						genericEntityDetail4.EntityType = entity.ToString();
 						// Only the item flag is checked here, since these lists are only processed
 						// for items.
-						if (flag3)
+						if (isItemLookUpField)
 						{
 							if (!string.IsNullOrEmpty(customFieldName))
 							{

@@ -48,25 +48,25 @@ namespace ImportService.Controller
             // entity. Each member may be added only once per override set.
             var xmlAttributeOverrides = new XmlAttributeOverrides();
 
-            XmlAttributes termsRootAttribute;
-            XmlAttributes itemRootAttribute;
-            XmlAttributes entityListRootAttribute;
+            XmlAttributes standardTermsElementsAttribute;
+            XmlAttributes itemInventoryElementsAttribute;
+            XmlAttributes itemServiceElementsAttribute;
 
             XmlAttributes entitiesElementsAttribute;
             XmlAttributes termsElementsAttribute;
             XmlAttributes employeeElementsAttribute;
-            XmlAttributes salarycodeElementsAttribute;
-            XmlAttributes timeCodesElementsAttribute;
-
-            XmlAttributes iITEMElementsAttribute;
-            XmlAttributes iITEMGroupElementsAttribute;
-            XmlAttributes iNVENTORYGroupElementsAttribute;
-            XmlAttributes iNVENTORYAssemblyElementsAttribute;
-            XmlAttributes salesTaxCodeElementsAttribute;
-            XmlAttributes unitOfMeasureSetElementsAttribute;
+            XmlAttributes vendorElementsAttribute;
             XmlAttributes otherNameElementsAttribute;
-            XmlAttributes itemSitesElementsAttribute;
-            XmlAttributes preferredVendorElementsAttribute;
+
+            XmlAttributes itemSalesTaxElementsAttribute;
+            XmlAttributes itemSalesTaxGroupElementsAttribute;
+            XmlAttributes itemSubtotalElementsAttribute;
+            XmlAttributes itemFixedAssetElementsAttribute;
+            XmlAttributes itemNonInventoryElementsAttribute;
+            XmlAttributes itemInventoryAssemblyElementsAttribute;
+            XmlAttributes itemDiscountElementsAttribute;
+            XmlAttributes itemOtherChargeElementsAttribute;
+            XmlAttributes itemPaymentElementsAttribute;
 
             // entityType decides whether rows are keyed by RefNumber or by Name; umType is taken
             // from the job's own entity and is used only for unit-of-measure sets.
@@ -75,13 +75,13 @@ namespace ImportService.Controller
 
             if (entity == EntityType.Terms)
             {
-                termsRootAttribute = new XmlAttributes()
+                standardTermsElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "StandardTermsRet" ) }
                 };
                 // Terms replies hold two element kinds, standard and date-driven, and both land in
                 // ReferenceEntity members.
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", termsRootAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", standardTermsElementsAttribute);
 
                 termsElementsAttribute = new XmlAttributes()
                 {
@@ -95,23 +95,23 @@ namespace ImportService.Controller
             {
                 // For items, each element kind gets its own member so the loops below can tag the
                 // item kind by which list it came from.
-                itemRootAttribute = new XmlAttributes()
+                itemInventoryElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemInventoryRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", itemRootAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails", itemInventoryElementsAttribute);
 
-                entityListRootAttribute = new XmlAttributes
+                itemServiceElementsAttribute = new XmlAttributes
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemServiceRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails1", entityListRootAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails1", itemServiceElementsAttribute);
 
-                salesTaxCodeElementsAttribute = new XmlAttributes()
+                itemNonInventoryElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemNonInventoryRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails2", salesTaxCodeElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails2", itemNonInventoryElementsAttribute);
 
                 termsElementsAttribute = new XmlAttributes()
                 {
@@ -119,53 +119,53 @@ namespace ImportService.Controller
                 };
                 xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails3", termsElementsAttribute);
 
-                unitOfMeasureSetElementsAttribute = new XmlAttributes()
+                itemInventoryAssemblyElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemInventoryAssemblyRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails4", unitOfMeasureSetElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails4", itemInventoryAssemblyElementsAttribute);
 
-                itemSitesElementsAttribute = new XmlAttributes()
+                itemOtherChargeElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemOtherChargeRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails5", itemSitesElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails5", itemOtherChargeElementsAttribute);
 
-                otherNameElementsAttribute = new XmlAttributes()
+                itemDiscountElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemDiscountRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails6", otherNameElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails6", itemDiscountElementsAttribute);
 
-                preferredVendorElementsAttribute = new XmlAttributes()
+                itemPaymentElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemPaymentRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails7", preferredVendorElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails7", itemPaymentElementsAttribute);
 
-                iITEMElementsAttribute = new XmlAttributes()
+                itemSalesTaxElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemSalesTaxRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails8", iITEMElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails8", itemSalesTaxElementsAttribute);
 
-                iITEMGroupElementsAttribute = new XmlAttributes()
+                itemSalesTaxGroupElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemSalesTaxGroupRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails9", iITEMGroupElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails9", itemSalesTaxGroupElementsAttribute);
 
-                iNVENTORYGroupElementsAttribute = new XmlAttributes()
+                itemSubtotalElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemSubtotalRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails10", iNVENTORYGroupElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails10", itemSubtotalElementsAttribute);
 
-                iNVENTORYAssemblyElementsAttribute = new XmlAttributes()
+                itemFixedAssetElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "ItemFixedAssetRet" ) }
                 };
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails11", iNVENTORYAssemblyElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails11", itemFixedAssetElementsAttribute);
             }
             else if (entity == EntityType.Entity)
             {
@@ -183,19 +183,19 @@ namespace ImportService.Controller
                 };
                 xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails1", employeeElementsAttribute);
 
-                salarycodeElementsAttribute = new XmlAttributes()
+                vendorElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "VendorRet" ) }
                 };
 
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails2", salarycodeElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails2", vendorElementsAttribute);
 
-                timeCodesElementsAttribute = new XmlAttributes()
+                otherNameElementsAttribute = new XmlAttributes()
                 {
                     XmlElements = { new XmlElementAttribute ( "OtherNameRet" ) }
                 };
 
-                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails3", timeCodesElementsAttribute);
+                xmlAttributeOverrides.Add(typeof(ReferenceEntity), "entityDetails3", otherNameElementsAttribute);
             }
             else
             {
@@ -270,26 +270,26 @@ namespace ImportService.Controller
                             // hold service and non-inventory items.
                             x.ItemType = "Inventory";
                         }
-                        var refNumber = entityType == QBConstants.NUMBER ? x.RefNumber : x.Name;
+                        var recordKey = entityType == QBConstants.NUMBER ? x.RefNumber : x.Name;
                         // A unit-of-measure set is expanded into one row per name and abbreviation
                         // of its base and related units, so a transaction can match on any of
                         // them. Every row carries the set's ListID, and null names are still
                         // added.
                         if (entity == EntityType.UnitOfMeasureSet)
                         {
-                            var refNumber2 = umType == "name" ? x.BaseUnit?.Name : x.ListID;
-                            entityList.Add(new GenericEntityDetail(refNumber2, entity.ToString(), null, x.Name, x.ListID));
-                            entityList.Add(new GenericEntityDetail(refNumber2, entity.ToString(), null, x.BaseUnit?.Name, x.ListID));
-                            entityList.Add(new GenericEntityDetail(refNumber2, entity.ToString(), null, x.BaseUnit?.Abbreviation, x.ListID));
+                            var unitSetKey = umType == "name" ? x.BaseUnit?.Name : x.ListID;
+                            entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, x.Name, x.ListID));
+                            entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, x.BaseUnit?.Name, x.ListID));
+                            entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, x.BaseUnit?.Abbreviation, x.ListID));
                             x.RelatedUnit?.ForEach(u =>
                             {
-                                entityList.Add(new GenericEntityDetail(refNumber2, entity.ToString(), null, u.Name, x.ListID));
-                                entityList.Add(new GenericEntityDetail(refNumber2, entity.ToString(), null, u.Abbreviation, x.ListID));
+                                entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, u.Name, x.ListID));
+                                entityList.Add(new GenericEntityDetail(unitSetKey, entity.ToString(), null, u.Abbreviation, x.ListID));
                             });
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(refNumber))
+                            if (!string.IsNullOrEmpty(recordKey))
                             {
                                 x.EntityType = entity.ToString();
                                 // Only this first list compares custom-field names and values
