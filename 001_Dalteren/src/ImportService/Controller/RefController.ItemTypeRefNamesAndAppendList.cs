@@ -14,76 +14,76 @@ namespace ImportService.Controller
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulateItemAssemblyRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
             // Cast throws if any entity is not an ItemAssemblyEntity, so this method is only for
             // assembly rows.
-            List<ItemAssemblyEntity> list = priverioEntities.Cast<ItemAssemblyEntity>().ToList<ItemAssemblyEntity>();
-            List<EntityType> entityTypes1 = new List<EntityType>();
+            List<ItemAssemblyEntity> itemAssemblies = priverioEntities.Cast<ItemAssemblyEntity>().ToList<ItemAssemblyEntity>();
+            List<EntityType> entityTypes = new List<EntityType>();
             // Class names are taken straight from the rows. Distinct keeps one entry per name and
             // keeps a null name if any row has one.
-            List<string> list1 = (
-                from priverioEntity in list
+            List<string> refClasses = (
+                from priverioEntity in itemAssemblies
                 select priverioEntity.Class).Distinct<string>().ToList<string>();
-            entityTypes.Add(EntityType.Class, list1);
+            names.Add(EntityType.Class, refClasses);
             // With no vendor lookup strategy, the vendor names written in the rows are used as
             // they are. With any other strategy, the full vendor list is downloaded below.
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> strs = (
-                    from priverioEntity in list
+                List<string> refVendors = (
+                    from priverioEntity in itemAssemblies
                     select priverioEntity.PrefVendor).Distinct<string>().ToList<string>();
-                entityTypes.Add(EntityType.Vendor, strs);
+                names.Add(EntityType.Vendor, refVendors);
             }
             else
             {
-                entityTypes1.Add(EntityType.Vendor);
+                entityTypes.Add(EntityType.Vendor);
             }
             // Accounts and unit of measure sets are always downloaded in full, whatever the
             // settings are.
-            entityTypes1.Add(EntityType.Account);
-            entityTypes1.Add(EntityType.UnitOfMeasureSet);
+            entityTypes.Add(EntityType.Account);
+            entityTypes.Add(EntityType.UnitOfMeasureSet);
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> list2 = (
-                    from priverioEntity in list
+                List<string> refTaxCodes = (
+                    from priverioEntity in itemAssemblies
                     select priverioEntity.SalesTax).Distinct<string>().ToList<string>();
-                entityTypes.Add(EntityType.SalesTaxCode, list2);
+                names.Add(EntityType.SalesTaxCode, refTaxCodes);
             }
             else
             {
-                entityTypes1.Add(EntityType.SalesTaxCode);
+                entityTypes.Add(EntityType.SalesTaxCode);
             }
             var refThreadCount = job.JobContext.RefThreadCount;
             // Kinds that cannot be resolved from the rows' own names are downloaded here, with at
             // most RefThreadCount downloads running at once.
-            Parallel.ForEach<EntityType>(entityTypes1, new ParallelOptions()
+            Parallel.ForEach<EntityType>(entityTypes, new ParallelOptions()
             {
                 MaxDegreeOfParallelism = refThreadCount
             }, entityType =>
             {
                 PaginateAndFetchAll(job, entityType);
             });
-            return entityTypes;
+            return names;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulateItemDiscountRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
-            List<ItemDiscountEntity> list = priverioEntities.Cast<ItemDiscountEntity>().ToList<ItemDiscountEntity>();
-            List<string> list1 = (
-                from priverioEntity in list
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
+            List<ItemDiscountEntity> itemDiscounts = priverioEntities.Cast<ItemDiscountEntity>().ToList<ItemDiscountEntity>();
+            List<string> refClasses = (
+                from priverioEntity in itemDiscounts
                 select priverioEntity.Class).Distinct<string>().ToList<string>();
-            entityTypes.Add(EntityType.Class, list1);
+            names.Add(EntityType.Class, refClasses);
             // The full account list is fetched through the lookup file path for accounts. It adds
             // nothing to the returned dictionary.
             RefController.PaginateAndFetchAll(job, EntityType.Account);
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> strs = (
-                    from priverioEntity in list
+                List<string> refTaxCodes = (
+                    from priverioEntity in itemDiscounts
                     select priverioEntity.SalesTax).Distinct<string>().ToList<string>();
-                entityTypes.Add(EntityType.SalesTaxCode, strs);
+                names.Add(EntityType.SalesTaxCode, refTaxCodes);
             }
             else
             {
@@ -91,100 +91,100 @@ namespace ImportService.Controller
                 // adding names from the rows, so the dictionary then has no SalesTaxCode entry.
                 RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode);
             }
-            return entityTypes;
+            return names;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulateIFARefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
-            List<string> list = (
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
+            List<string> refClasses = (
                 from priverioEntity in priverioEntities.Cast<ItemFixedAssetEntity>().ToList<ItemFixedAssetEntity>()
                 select priverioEntity.Class).Distinct<string>().ToList<string>();
-            entityTypes.Add(EntityType.Class, list);
+            names.Add(EntityType.Class, refClasses);
             // Accounts are always fetched in full. Only class names are returned.
             RefController.PaginateAndFetchAll(job, EntityType.Account);
-            return entityTypes;
+            return names;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulateISTRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
-            List<ItemSalesTaxEntity> list = priverioEntities.Cast<ItemSalesTaxEntity>().ToList<ItemSalesTaxEntity>();
-            List<string> list1 = (
-                from priverioEntity in list
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
+            List<ItemSalesTaxEntity> itemSalesTaxEntities = priverioEntities.Cast<ItemSalesTaxEntity>().ToList<ItemSalesTaxEntity>();
+            List<string> refClasses = (
+                from priverioEntity in itemSalesTaxEntities
                 select priverioEntity.Class).Distinct<string>().ToList<string>();
-            entityTypes.Add(EntityType.Class, list1);
+            names.Add(EntityType.Class, refClasses);
             // With no tax code lookup strategy, the rows' TaxCode values are used as the tax code
             // names.
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> strs = (
-                    from priverioEntity in list
+                List<string> refTaxCodes = (
+                    from priverioEntity in itemSalesTaxEntities
                     select priverioEntity.Name).Distinct<string>().ToList<string>();
-                entityTypes.Add(EntityType.SalesTaxCode, strs);
+                names.Add(EntityType.SalesTaxCode, refTaxCodes);
             }
             else
             {
                 RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode);
             }
-            return entityTypes;
+            return names;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulateISTGRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
-            List<ItemSalesTaxGroupEntity> list = priverioEntities.Cast<ItemSalesTaxGroupEntity>().ToList<ItemSalesTaxGroupEntity>();
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
+            List<ItemSalesTaxGroupEntity> itemSalesTaxGroupEntities = priverioEntities.Cast<ItemSalesTaxGroupEntity>().ToList<ItemSalesTaxGroupEntity>();
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> strs = (
-                    from priverioEntity in list
+                List<string> refTaxCodes = (
+                    from priverioEntity in itemSalesTaxGroupEntities
                     select priverioEntity.ItemSalesTax).Distinct<string>().ToList<string>();
                 // Here the rows' tax codes are stored under ItemSalesTax, not SalesTaxCode.
-                entityTypes.Add(EntityType.ItemSalesTax, strs);
+                names.Add(EntityType.ItemSalesTax, refTaxCodes);
             }
             else
             {
                 RefController.PaginateAndFetchAll(job, EntityType.SalesTaxCode);
             }
-            return entityTypes;
+            return names;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulateONRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
             // The cast only checks that every entity is an OtherNameEntity. No names are gathered,
             // so the result is always empty.
             priverioEntities.Cast<OtherNameEntity>().ToList<OtherNameEntity>();
-            return entityTypes;
+            return names;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulateItemPaymentRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
-            List<ItemPaymentEntity> list = priverioEntities.Cast<ItemPaymentEntity>().ToList<ItemPaymentEntity>();
-            List<string> list1 = (
-                from priverioEntity in list
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
+            List<ItemPaymentEntity> itemPaymentEntities = priverioEntities.Cast<ItemPaymentEntity>().ToList<ItemPaymentEntity>();
+            List<string> refClasses = (
+                from priverioEntity in itemPaymentEntities
                 select priverioEntity.Class).Distinct<string>().ToList<string>();
-            entityTypes.Add(EntityType.Class, list1);
+            names.Add(EntityType.Class, refClasses);
             RefController.PaginateAndFetchAll(job, EntityType.Account);
             // Payment method names always come from the rows, whatever the lookup settings are.
-            List<string> strs = (
-                from priverioEntity in list
+            List<string> refPaymentMethods = (
+                from priverioEntity in itemPaymentEntities
                 select priverioEntity.PaymentMethod).Distinct<string>().ToList<string>();
-            entityTypes.Add(EntityType.PaymentMethod, strs);
-            return entityTypes;
+            names.Add(EntityType.PaymentMethod, refPaymentMethods);
+            return names;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Dictionary<EntityType, List<string>> PopulatePriceLevelRefNames(ImportJob job, List<PRIVERIOEntity> priverioEntities)
         {
-            Dictionary<EntityType, List<string>> entityTypes = new Dictionary<EntityType, List<string>>();
-            List<PriceLevelEntity> list = priverioEntities.Cast<PriceLevelEntity>().ToList<PriceLevelEntity>();
+            Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, List<string>>();
+            List<PriceLevelEntity> priceLevelEntities = priverioEntities.Cast<PriceLevelEntity>().ToList<PriceLevelEntity>();
             // Only a strategy other than NONE or EXACT_NAME needs the full item list. For those
             // two, the item names written in the rows are used as they are.
             if (job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.NONE && job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.EXACT_NAME)
@@ -193,17 +193,17 @@ namespace ImportService.Controller
             }
             else
             {
-                List<string> strs = (
-                    from priverioEntity in list
+                List<string> items = (
+                    from priverioEntity in priceLevelEntities
                     select priverioEntity.Item).Distinct<string>().ToList<string>();
-                entityTypes.Add(EntityType.Item, strs);
+                names.Add(EntityType.Item, items);
             }
             // Currency names always come from the rows, and no currency list is downloaded.
-            List<string> list1 = (
-                from priverioEntity in list
+            List<string> currencies = (
+                from priverioEntity in priceLevelEntities
                 select priverioEntity.Currency).Distinct<string>().ToList<string>();
-            entityTypes.Add(EntityType.Currency, list1);
-            return entityTypes;
+            names.Add(EntityType.Currency, currencies);
+            return names;
         }
 
         /// <summary>
@@ -219,66 +219,66 @@ namespace ImportService.Controller
             {
                 // ItemType is set on the caller's own objects, not on copies, so the tag stays on
                 // them after this method returns.
-                foreach (GenericEntityDetail genericEntityDetail in list1)
+                foreach (GenericEntityDetail item in list1)
                 {
-                    genericEntityDetail.ItemType = "ITEM";
-                    genericEntityDetails.Add(genericEntityDetail);
+                    item.ItemType = "ITEM";
+                    genericEntityDetails.Add(item);
                 }
             }
             if (list2 != null && list2.Count > 0)
             {
-                foreach (GenericEntityDetail genericEntityDetail1 in list2)
+                foreach (GenericEntityDetail item in list2)
                 {
-                    genericEntityDetail1.ItemType = "FIXED_ASSET";
-                    genericEntityDetails.Add(genericEntityDetail1);
+                    item.ItemType = "FIXED_ASSET";
+                    genericEntityDetails.Add(item);
                 }
             }
             if (list3 != null && list3.Count > 0)
             {
-                foreach (GenericEntityDetail genericEntityDetail2 in list3)
+                foreach (GenericEntityDetail item in list3)
                 {
-                    genericEntityDetail2.ItemType = "INVENTORIABLE_ITEM";
-                    genericEntityDetails.Add(genericEntityDetail2);
+                    item.ItemType = "INVENTORIABLE_ITEM";
+                    genericEntityDetails.Add(item);
                 }
             }
             if (list4 != null && list4.Count > 0)
             {
-                foreach (GenericEntityDetail genericEntityDetail3 in list4)
+                foreach (GenericEntityDetail item in list4)
                 {
-                    genericEntityDetail3.ItemType = "ITEM_SALES_TAX";
-                    genericEntityDetails.Add(genericEntityDetail3);
+                    item.ItemType = "ITEM_SALES_TAX";
+                    genericEntityDetails.Add(item);
                 }
             }
             if (list5 != null && list5.Count > 0)
             {
-                foreach (GenericEntityDetail genericEntityDetail4 in list5)
+                foreach (GenericEntityDetail item in list5)
                 {
-                    genericEntityDetail4.ItemType = "ITEM_SALES_TAX_GROUP";
-                    genericEntityDetails.Add(genericEntityDetail4);
+                    item.ItemType = "ITEM_SALES_TAX_GROUP";
+                    genericEntityDetails.Add(item);
                 }
             }
             if (list6 != null && list6.Count > 0)
             {
-                foreach (GenericEntityDetail genericEntityDetail5 in list6)
+                foreach (GenericEntityDetail item in list6)
                 {
-                    genericEntityDetail5.ItemType = "ITEM_ASSEMBLY";
-                    genericEntityDetails.Add(genericEntityDetail5);
+                    item.ItemType = "ITEM_ASSEMBLY";
+                    genericEntityDetails.Add(item);
                 }
             }
             if (list7 != null && list7.Count > 0)
             {
-                foreach (GenericEntityDetail genericEntityDetail6 in list7)
+                foreach (GenericEntityDetail item in list7)
                 {
-                    genericEntityDetail6.ItemType = "DISCOUNT";
-                    genericEntityDetails.Add(genericEntityDetail6);
+                    item.ItemType = "DISCOUNT";
+                    genericEntityDetails.Add(item);
                 }
             }
             if (list8 != null && list8.Count > 0)
             {
-                foreach (GenericEntityDetail genericEntityDetail7 in list8)
+                foreach (GenericEntityDetail item in list8)
                 {
-                    genericEntityDetail7.ItemType = "ITEM_PAYMENT";
-                    genericEntityDetails.Add(genericEntityDetail7);
+                    item.ItemType = "ITEM_PAYMENT";
+                    genericEntityDetails.Add(item);
                 }
             }
             // Lists 9 to 12 keep whatever ItemType they already had.

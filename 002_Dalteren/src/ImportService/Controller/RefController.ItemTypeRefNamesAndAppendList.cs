@@ -204,7 +204,7 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, System.Collections.Generic.List<string>>();
 
-            List<ItemSalesTaxGroupEntity> itemSalesTaxEntities = priverioEntities.Cast<ItemSalesTaxGroupEntity>().ToList();
+            List<ItemSalesTaxGroupEntity> itemSalesTaxGroupEntities = priverioEntities.Cast<ItemSalesTaxGroupEntity>().ToList();
 
             // Populate Tax Code names
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.EXACT_ID)
@@ -212,7 +212,7 @@ namespace ImportService.Controller
                 // The item sales tax names are stored under EntityType.ItemSalesTax, while the
                 // fallback fetch below loads EntityType.SalesTaxCode, so the two branches fill
                 // different kinds.
-                List<string> refTaxCodes = itemSalesTaxEntities.Select(item => item.ItemSalesTax).Distinct().ToList();
+                List<string> refTaxCodes = itemSalesTaxGroupEntities.Select(item => item.ItemSalesTax).Distinct().ToList();
                 names.Add(EntityType.ItemSalesTax, refTaxCodes);
             }
             else
@@ -234,7 +234,7 @@ namespace ImportService.Controller
             // names.
             Dictionary<EntityType, List<string>> names = new Dictionary<EntityType, System.Collections.Generic.List<string>>();
 
-            List<OtherNameEntity> itemSalesTaxEntities = priverioEntities.Cast<OtherNameEntity>().ToList();
+            List<OtherNameEntity> otherNameEntities = priverioEntities.Cast<OtherNameEntity>().ToList();
 
             return names;
         }

@@ -379,13 +379,13 @@ namespace ImportService.Controller
                         // 41 characters each are allowed, which matches the 209 FullName limit (5
                         // × 41 + 4 colons). For example, "Acme:Job1" has two levels and passes. A
                         // name that breaks either limit is skipped, not truncated.
-                        var names2 = name.Split(':');
-                        if (names2.Length > 5)
+                        var nameLevels = name.Split(':');
+                        if (nameLevels.Length > 5)
                             continue;
 
                         // FullName max length = 209
                         // Name max length 41
-                        if (names2.Where(x => x.Length >41).Count() > 0)
+                        if (nameLevels.Where(x => x.Length >41).Count() > 0)
                             continue;
                     }
                     else if (entity == EntityType.Currency)
@@ -417,13 +417,13 @@ namespace ImportService.Controller
                     {
                         // This is the default rule for other list types: up to 5 levels of 31
                         // characters, which gives the 159 FullName limit (5 × 31 + 4 colons).
-                        var names2 = name.Split(':');
-                        if (names2.Length > 5)
+                        var nameLevels = name.Split(':');
+                        if (nameLevels.Length > 5)
                             continue;
 
                         // FullName max length = 159
                         // Name max length 31
-                        if (names2.Where(x => x.Length > 31).Count() > 0)
+                        if (nameLevels.Where(x => x.Length > 31).Count() > 0)
                             continue;
                     }
 
@@ -435,8 +435,8 @@ namespace ImportService.Controller
                 {
                     // NameFilter names are trimmed before they are sent, unlike the EntityFilter
                     // branch. Transactions are named by their number.
-                    var name1 = name.Trim();
-                    entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, EntityMetaData.EntityUniqueIdentifier(entity) == QBConstants.NUMBER ? "RefNumber" : "FullName", name1));
+                    var trimmedName = name.Trim();
+                    entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, EntityMetaData.EntityUniqueIdentifier(entity) == QBConstants.NUMBER ? "RefNumber" : "FullName", trimmedName));
                 }
             }
 
