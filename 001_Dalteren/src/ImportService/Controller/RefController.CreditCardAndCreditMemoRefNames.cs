@@ -25,20 +25,20 @@ namespace ImportService.Controller
             List<EntityType> lstType = new List<EntityType>();
 
             // The card accounts are stored under the transaction's own type, not under Account.
-            List<string> list = ccChargeList.Select(a => a.CreditCardAccountRef).Distinct().ToList();
-            dict.Add(EntityType.CreditCardCharge, list);
+            List<string> lstAccountRef = ccChargeList.Select(a => a.CreditCardAccountRef).Distinct().ToList();
+            dict.Add(EntityType.CreditCardCharge, lstAccountRef);
 
             // Under NONE or EXACT_NAME only the literal names are needed, so they are collected
             // here. Under any other strategy no names are gathered, and Customer is queued for a
             // refresh instead.
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> lstCC = ccChargeList.Select(a => a.RefName_Customer).Distinct().ToList();
+                List<string> lstCustomer = ccChargeList.Select(a => a.RefName_Customer).Distinct().ToList();
                 // Each list is made distinct on its own before the two are joined. A name used
                 // both as customer and bill-to name therefore appears twice, for example ["A","B"]
                 // + ["A"] gives ["A","B","A"].
-                lstCC.AddRange(ccChargeList.Select(a => a.RefName_BillToAddress).Distinct().ToList());
-                dict.Add(EntityType.Customer, lstCC);
+                lstCustomer.AddRange(ccChargeList.Select(a => a.RefName_BillToAddress).Distinct().ToList());
+                dict.Add(EntityType.Customer, lstCustomer);
             }
             else
             {
@@ -156,16 +156,16 @@ namespace ImportService.Controller
             List<CreditCardCreditEntity> ccCreditList = priverioEntities.Cast<CreditCardCreditEntity>().ToList();
             List<EntityType> lstType = new List<EntityType>();
 
-            List<string> list = ccCreditList.Select(a => a.CreditCardAccountRef).Distinct().ToList();
-            dict.Add(EntityType.CreditCardCredit, list);
+            List<string> lstAccountRef = ccCreditList.Select(a => a.CreditCardAccountRef).Distinct().ToList();
+            dict.Add(EntityType.CreditCardCredit, lstAccountRef);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> lstCC = ccCreditList.Select(a => a.RefName_Customer).Distinct().ToList();
+                List<string> lstCustomer = ccCreditList.Select(a => a.RefName_Customer).Distinct().ToList();
                 // Joined after separate Distinct calls, so a name present in both sources is
                 // listed twice.
-                lstCC.AddRange(ccCreditList.Select(a => a.RefName_BillToAddress).Distinct().ToList());
-                dict.Add(EntityType.Customer, lstCC);
+                lstCustomer.AddRange(ccCreditList.Select(a => a.RefName_BillToAddress).Distinct().ToList());
+                dict.Add(EntityType.Customer, lstCustomer);
             }
             else
             {
@@ -272,8 +272,8 @@ namespace ImportService.Controller
             List<EntityType> lstType = new List<EntityType>();
 
             // The memo account names are stored under CreditMemo, not under Account.
-            List<string> list = memoList.Select(a => a.CreditMemoAccountRef).Distinct().ToList();
-            dict.Add(EntityType.CreditMemo, list);
+            List<string> lstAccountRef = memoList.Select(a => a.CreditMemoAccountRef).Distinct().ToList();
+            dict.Add(EntityType.CreditMemo, lstAccountRef);
 
             // Only the line-level customer names are used here. Customer is queued for a refresh
             // when the strategy is neither NONE nor EXACT_NAME.
@@ -287,11 +287,11 @@ namespace ImportService.Controller
                 lstType.Add(EntityType.Customer);
             }
 
-            List<string> lstClasss = memoList.Select(a => a.LineItem_Class).Distinct().ToList();
-            List<string> lstClasss2 = memoList.Select(a => a.ClassRef).Distinct().ToList();
+            List<string> lstLineClass = memoList.Select(a => a.LineItem_Class).Distinct().ToList();
+            List<string> lstHeaderClass = memoList.Select(a => a.ClassRef).Distinct().ToList();
 
             // Line and header class names are combined into one list by BuilderUtils.AppendList.
-            dict.Add(EntityType.Class, BuilderUtils.AppendList(lstClasss, lstClasss2));
+            dict.Add(EntityType.Class, BuilderUtils.AppendList(lstLineClass, lstHeaderClass));
             lstType.Add(EntityType.Account);
 
             List<string> lstCustomerMsg = memoList.Select(a => a.CustomerMessageRef).Distinct().ToList();

@@ -53,11 +53,11 @@ namespace ImportService.Controller
                 refTypeQuerys.Add(EntityType.Customer);
             }
 
-            var Classs = entities.Select(p => p.LineClassName).Distinct().ToList();
-            var LineClasss = entities.Select(p => p.ClassName).Distinct().ToList();
+            var LinesClasses = entities.Select(p => p.LineClassName).Distinct().ToList();
+            var Classes = entities.Select(p => p.ClassName).Distinct().ToList();
             // Header and line class names are merged into one Class entry, because both refer to
             // the same class list.
-            refNamesDictionary.Add(EntityType.Class, BuilderUtils.AppendList(Classs, LineClasss));
+            refNamesDictionary.Add(EntityType.Class, BuilderUtils.AppendList(LinesClasses, Classes));
 
             var CustomerMsg = entities.Select(p => p.CustomerMsg).Distinct().ToList();
             refNamesDictionary.Add(EntityType.CustomerMsg, CustomerMsg);
@@ -456,10 +456,10 @@ namespace ImportService.Controller
                 refTypeQuerys.Add(EntityType.Customer);
             }
 
-            var Classs = entities.Select(p => p.LineClassName).Distinct().ToList();
-            var LineClasss = entities.Select(p => p.ClassName).Distinct().ToList();
+            var LinesClasses = entities.Select(p => p.LineClassName).Distinct().ToList();
+            var Classes = entities.Select(p => p.ClassName).Distinct().ToList();
             // Line and header class names are merged, as for estimates.
-            refNamesDictionary.Add(EntityType.Class, BuilderUtils.AppendList(Classs, LineClasss));
+            refNamesDictionary.Add(EntityType.Class, BuilderUtils.AppendList(LinesClasses, Classes));
 
             var CustomerMsg = entities.Select(p => p.CustomerMsg).Distinct().ToList();
             refNamesDictionary.Add(EntityType.CustomerMsg, CustomerMsg);

@@ -202,11 +202,11 @@ namespace ImportService.Controller
                 parallelEntityList.Add(EntityType.Employee);
             }
 
-            List<string> listCheckEntityIems = listCheckEntity.Select(curr => curr.ChargeItem).Distinct().ToList();
-            retVal.Add(EntityType.Item, listCheckEntityIems);
+            List<string> listCheckEntityItems = listCheckEntity.Select(curr => curr.ChargeItem).Distinct().ToList();
+            retVal.Add(EntityType.Item, listCheckEntityItems);
 
-            List<string> listCheckEntityCurrency = listCheckEntity.Select(curr => curr.EntityName).Distinct().ToList();
-            retVal.Add(EntityType.Entity, listCheckEntityCurrency);
+            List<string> listCheckEntityNames = listCheckEntity.Select(curr => curr.EntityName).Distinct().ToList();
+            retVal.Add(EntityType.Entity, listCheckEntityNames);
 
             parallelEntityList.Add(EntityType.Account);
             parallelEntityList.Add(EntityType.SalesRep);
@@ -284,8 +284,8 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.OFF
                 || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var listCheckEntityCustomers = listStatementChargeEntity.Select(curr => curr.EntityName).Distinct().ToList();
-                retVal.Add(EntityType.Customer, listCheckEntityCustomers);
+                var listChargeEntityCustomers = listStatementChargeEntity.Select(curr => curr.EntityName).Distinct().ToList();
+                retVal.Add(EntityType.Customer, listChargeEntityCustomers);
             }
             else
             {
@@ -297,8 +297,8 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.OFF
                 || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var listCheckEntityItems = listStatementChargeEntity.Select(curr => curr.ChargeItem).Distinct().ToList();
-                retVal.Add(EntityType.Item, listCheckEntityItems);
+                var listChargeEntityItems = listStatementChargeEntity.Select(curr => curr.ChargeItem).Distinct().ToList();
+                retVal.Add(EntityType.Item, listChargeEntityItems);
             }
             else
             {
