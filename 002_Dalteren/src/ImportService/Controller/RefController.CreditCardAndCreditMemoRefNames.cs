@@ -69,8 +69,8 @@ namespace ImportService.Controller
             // The filter keeps only lines whose QtyUnit is non-empty and passes IsMasterQty, but
             // it collects PriceLevelName values. Only whether the list is non-empty is used: one
             // such line is enough to queue the unit-of-measure sets.
-            List<string> unretUnitList = ccChargeItems.Where((CreditCardChargeEntity item) => !string.IsNullOrEmpty(item.UnitOfMeasure)).Select((CreditCardChargeEntity item) => item.Item).Distinct().ToList();
-            if (unretUnitList != null && unretUnitList.Count > 0)
+            List<string> itemsWithUnits = ccChargeItems.Where((CreditCardChargeEntity item) => !string.IsNullOrEmpty(item.UnitOfMeasure)).Select((CreditCardChargeEntity item) => item.Item).Distinct().ToList();
+            if (itemsWithUnits != null && itemsWithUnits.Count > 0)
             {
                 refTypes.Add(EntityType.UnitOfMeasureSet);
             }
@@ -102,14 +102,14 @@ namespace ImportService.Controller
 
             // RefThreadCount caps the loop's degree of parallelism. ParallelOptions throws if it
             // is 0 or below -1; -1 means no cap.
-            var ParallelConfig = new ParallelOptions
+            var parallelOptions = new ParallelOptions
             {
                 MaxDegreeOfParallelism = job.JobContext.RefThreadCount
             };
             // Every loop body takes the same lock, so at most one Populate call runs at a time
             // whatever RefThreadCount is; the parallel loop mostly changes which thread does each
             // load and in what order. Removing the lock would let Populate calls overlap.
-            Parallel.ForEach(refTypes, ParallelConfig, (refType) =>
+            Parallel.ForEach(refTypes, parallelOptions, (refType) =>
             {
                 lock (DataUtils.PopulateEntityLock)
                 {
@@ -191,11 +191,11 @@ namespace ImportService.Controller
                 }
             }
 
-            var ParallelConfig = new ParallelOptions
+            var parallelOptions = new ParallelOptions
             {
                 MaxDegreeOfParallelism = job.JobContext.RefThreadCount
             };
-            Parallel.ForEach(refTypes, ParallelConfig, (refType) =>
+            Parallel.ForEach(refTypes, parallelOptions, (refType) =>
             {
                 lock (DataUtils.PopulateEntityLock)
                 {
@@ -280,8 +280,8 @@ namespace ImportService.Controller
 
             // Only OrdQtyUnit decides here, and item names are collected just to test whether the
             // list is non-empty.
-            List<string> ordUnitList = creditMemoItems.Where((CreditMemoEntity item) => !string.IsNullOrEmpty(item.UnitOfMeasure)).Select((CreditMemoEntity item) => item.Item).Distinct().ToList();
-            if (ordUnitList != null && ordUnitList.Count > 0)
+            List<string> itemsWithUnits = creditMemoItems.Where((CreditMemoEntity item) => !string.IsNullOrEmpty(item.UnitOfMeasure)).Select((CreditMemoEntity item) => item.Item).Distinct().ToList();
+            if (itemsWithUnits != null && itemsWithUnits.Count > 0)
             {
                 refTypes.Add(EntityType.UnitOfMeasureSet);
             }
@@ -302,11 +302,11 @@ namespace ImportService.Controller
                 }
             }
 
-            var ParallelConfig = new ParallelOptions
+            var parallelOptions = new ParallelOptions
             {
                 MaxDegreeOfParallelism = job.JobContext.RefThreadCount
             };
-            Parallel.ForEach(refTypes, ParallelConfig, (refType) =>
+            Parallel.ForEach(refTypes, parallelOptions, (refType) =>
             {
                 lock (DataUtils.PopulateEntityLock)
                 {

@@ -110,7 +110,7 @@ namespace ImportService.Controller
             // Maps each reference type to its names: names taken from the invoices for types
             // listed directly, or names of records read from the company file for types queried
             // below.
-            Dictionary<EntityType, List<String>> dic = new Dictionary<EntityType, List<string>>();
+            Dictionary<EntityType, List<String>> refNamesByType = new Dictionary<EntityType, List<string>>();
            
             //get distinct refnames
             var invoiceEntities = priverioEntities.Cast<InvoiceEntity>().ToList();
@@ -119,14 +119,14 @@ namespace ImportService.Controller
             // The CM or INV prefix keeps a credit memo and an invoice that share a DocNumber
             // apart, so DocNumber 1001 used by both yields two entries rather than one.
             var invoices = invoiceEntities.Select(ie => (ie.IsCreditMemo ? "CM" : "INV") + TheObffuscatorItem(28) + ie.DocNumber).Distinct().ToList();
-            dic.Add(EntityType.Invoice, invoices);
+            refNamesByType.Add(EntityType.Invoice, invoices);
            
             // With an exact lookup strategy the invoice's own names are kept; any other strategy
             // queries the company file for its existing customers instead.
             if ((job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_ID) || (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME))
             {
                 var custRefNames = invoiceEntities.Select(ie => ie.CustomerRefName).Distinct().ToList();
-                dic.Add(EntityType.Customer, custRefNames);
+                refNamesByType.Add(EntityType.Customer, custRefNames);
 
             }
             else
@@ -135,18 +135,18 @@ namespace ImportService.Controller
             var classNames = invoiceEntities.Select(ie => ie.ClassRefName1).Distinct().ToList();
             var classNames1 = invoiceEntities.Select(ie => ie.ClassRefName2).Distinct().ToList();
             // Names from both class fields are combined under the one Class key.
-            dic.Add(EntityType.Class, ImportService.Helper.BuilderUtils.AppendList(classNames, classNames1));
+            refNamesByType.Add(EntityType.Class, ImportService.Helper.BuilderUtils.AppendList(classNames, classNames1));
 
             entityTypes.Add(EntityType.Account);
 
             var msgRefNames = invoiceEntities.Select(ie => ie.MessageRefName).Distinct().ToList();
-            dic.Add(EntityType.CustomerMsg, msgRefNames);
+            refNamesByType.Add(EntityType.CustomerMsg, msgRefNames);
 
             if ((job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_ID) || (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME))
             {
                 List<string> refNames = null;
                 refNames = invoiceEntities.Select(ie => ie.ItemRefName).Distinct().ToList();
-                dic.Add(EntityType.Item, refNames);
+                refNamesByType.Add(EntityType.Item, refNames);
             }
             else
             {
@@ -158,7 +158,7 @@ namespace ImportService.Controller
                 entityTypes.Add(EntityType.PriceLevel);
 
             List<string> taxCodeRefNames = invoiceEntities.Select(ie => ie.TxnLineSalesTaxCodeRefName).Distinct().ToList();
-            dic.Add(EntityType.ItemSalesTax, taxCodeRefNames);
+            refNamesByType.Add(EntityType.ItemSalesTax, taxCodeRefNames);
 
             List<string> repNames = invoiceEntities.Select(ie => ie.SalesRepRefName).Distinct().ToList();
             // Distinct keeps a single null when invoices carry no rep, so the count is zero only
@@ -173,7 +173,7 @@ namespace ImportService.Controller
             {
                 List<string> refNames = null;
                 refNames = invoiceEntities.Select(ie => ie.SalesTaxCodeRefName).Distinct().ToList();
-                dic.Add(EntityType.SalesTaxCode, refNames);
+                refNamesByType.Add(EntityType.SalesTaxCode, refNames);
             }
             else
             {
@@ -182,7 +182,7 @@ namespace ImportService.Controller
 
 
             var shipMethods = invoiceEntities.Select(ie => ie.ShipMethodRefName).Distinct().ToList();
-            dic.Add(EntityType.ShipMethod, shipMethods);
+            refNamesByType.Add(EntityType.ShipMethod, shipMethods);
 
             entityTypes.Add(EntityType.Template);
 
@@ -192,11 +192,11 @@ namespace ImportService.Controller
                 entityTypes.Add(EntityType.UnitOfMeasureSet);
 
             List<string> termRefNames = invoiceEntities.Select(ie => ie.TermRefName).Distinct().ToList();
-            dic.Add(EntityType.Terms, termRefNames);
+            refNamesByType.Add(EntityType.Terms, termRefNames);
 
             // InventorySite and ItemSites both draw on ItemSiteRefName.
             List<string> InventorySiteRefNames = invoiceEntities.Select(ie => ie.ItemSiteRefName).Distinct().ToList();
-            dic.Add(EntityType.InventorySite, InventorySiteRefNames);
+            refNamesByType.Add(EntityType.InventorySite, InventorySiteRefNames);
 
             List<string> itemSiteRefNames = invoiceEntities.Select(ie => ie.ItemSiteRefName).Distinct().ToList();
             // ItemSites is queried only when the highest qbXML version of the session supports
@@ -290,14 +290,14 @@ namespace ImportService.Controller
                     // goes through this lock. Add still throws on a duplicate key; the code above
                     // keeps this holding by putting each type either in dic or in entityTypes,
                     // never both.
-                    lock (dic)
+                    lock (refNamesByType)
                     {
-                        dic.Add(entityType, refNames);
+                        refNamesByType.Add(entityType, refNames);
                     }
                 }
             });
 
-            return dic;
+            return refNamesByType;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace ImportService.Controller
             if (nameCollection == null || nameCollection.Count == 0)
                 return;
 
-            Type _type = Helper.Common.GetEntityType(entity);
+            Type entityClassType = Helper.Common.GetEntityType(entity);
 
             XmlElement rootElement;
             XmlDocument xmlDoc;
@@ -58,11 +58,11 @@ namespace ImportService.Controller
             entityQueryRq.SetAttribute("iteratorID", "201");
 
             // Adds one FullName filter element per name in the list, keeping the list's order.
-            foreach (var v in nameCollection)
-                entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, "FullName", v));
+            foreach (var name in nameCollection)
+                entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, "FullName", name));
 
             int countFetched = 0;
-            GenericEntityDetail[] outputEntities = DownloadController.BuildElements(DownloadController.FetchData(DownloadController.PostRequest(job.qbCon, xmlDoc.OuterXml), entity), ref countFetched, _type);
+            GenericEntityDetail[] outputEntities = DownloadController.BuildElements(DownloadController.FetchData(DownloadController.PostRequest(job.qbCon, xmlDoc.OuterXml), entity), ref countFetched, entityClassType);
         }
     }
 }

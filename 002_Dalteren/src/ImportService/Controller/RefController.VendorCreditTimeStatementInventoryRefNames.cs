@@ -20,20 +20,20 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
 
-            var vchFrtData = priverioEntities.Cast<VendorCreditEntity>().ToList();
+            var vendorCredits = priverioEntities.Cast<VendorCreditEntity>().ToList();
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Number
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Number).Distinct().ToList();
+            List<string> vcNumbers = vendorCredits.Select(item => item.Number).Distinct().ToList();
             // The vendor credits are looked up by their numbers; the Account key is filled by the
             // parallel query.
-            allRefNames.Add(EntityType.VendorCredit, vcTxnRelateAccounts);
+            allRefNames.Add(EntityType.VendorCredit, vcNumbers);
 
             // vendor
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> vcVendors = vchFrtData.Select(item => item.Vendor).Distinct().ToList();
+                List<string> vcVendors = vendorCredits.Select(item => item.Vendor).Distinct().ToList();
                 allRefNames.Add(EntityType.Vendor, vcVendors);
             }
             else
@@ -45,11 +45,11 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE
                 || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = vchFrtData.Select(item => item.LineCustomer).Distinct().ToList();
+                List<string> vcCustomer = vendorCredits.Select(item => item.LineCustomer).Distinct().ToList();
                 // Customer refs and override AR account refs are de-duplicated separately, so a
                 // name found in both appears twice: customers {A, B} and overrides {B} give [A, B,
                 // B].
-                vcCustomer.AddRange(vchFrtData.Select(item => item.APAccount).Distinct().ToList());
+                vcCustomer.AddRange(vendorCredits.Select(item => item.APAccount).Distinct().ToList());
                 allRefNames.Add(EntityType.Customer, vcCustomer);
             }
             else
@@ -63,8 +63,8 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE
                 || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.Item).Distinct().ToList();
-                allRefNames.Add(EntityType.Item, vcItemRole);
+                var vcItems = vendorCredits.Select(item => item.Item).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, vcItems);
             }
             else
             {
@@ -74,33 +74,33 @@ namespace ImportService.Controller
 
             // Distinct uses the default case-sensitive comparer, so "usd" and "USD" are kept as
             // two codes. A null ref is kept as a null entry.
-            var currencyCodes = vchFrtData.Select(item => item.Currency).Distinct().ToList();
+            var currencyCodes = vendorCredits.Select(item => item.Currency).Distinct().ToList();
             allRefNames.Add(EntityType.Currency, currencyCodes);
 
             // SalesRep is always fetched, whatever the rows contain.
             parallelRefQuery.Add(EntityType.SalesRep);
 
             //UOM
-            var uomRefLineLst = vchFrtData.Where(lstLine => !string.IsNullOrWhiteSpace(lstLine.UnitOfMeasure)).Select(item => item.UnitOfMeasure).Distinct().ToList();
+            var uomRefLineLst = vendorCredits.Where(lstLine => !string.IsNullOrWhiteSpace(lstLine.UnitOfMeasure)).Select(item => item.UnitOfMeasure).Distinct().ToList();
             if (uomRefLineLst != null && uomRefLineLst.Count > 0)
                 parallelRefQuery.Add(EntityType.UnitOfMeasureSet);
 
-            var invSiteCodes = vchFrtData.Select(item => item.InventorySite).Distinct().ToList();
+            var invSiteCodes = vendorCredits.Select(item => item.InventorySite).Distinct().ToList();
             allRefNames.Add(EntityType.InventorySite, invSiteCodes);
 
             // A Distinct list from one or more rows always has at least one element, even if it is
             // null. This test therefore passes whenever there are rows, provided the session's max
             // version supports an ItemSites query.
-            if (vchFrtData.Select(item => item.InventorySite).Distinct().ToList()?.Count > 0
+            if (vendorCredits.Select(item => item.InventorySite).Distinct().ToList()?.Count > 0
                 && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBService.QBSessionManager.MaxVersion)))
                 parallelRefQuery.Add(EntityType.ItemSites);
 
-            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+            var refThreadCount = job.JobContext.RefThreadCount;
 
             // RefThreadCount caps the number of concurrent lookups. A value of -1 means no limit,
             // and 0 makes ParallelOptions throw ArgumentOutOfRangeException.
             Parallel.ForEach(parallelRefQuery,
-                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                new ParallelOptions { MaxDegreeOfParallelism = refThreadCount },
                 entityType =>
                 {
                     PaginateAndFetchAll(job, entityType);
@@ -129,20 +129,20 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
 
-            var vchFrtData = priverioEntities.Cast<TimeTrackingEntity>().ToList();
+            var timeEntries = priverioEntities.Cast<TimeTrackingEntity>().ToList();
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            List<string> vcVendors = vchFrtData.Select(item => item.Entity).Distinct().ToList();
+            List<string> ttEntities = timeEntries.Select(item => item.Entity).Distinct().ToList();
             // The employee, vendor or other name whose time it is is looked up under Entity, as
             // any name; a time entry has no number to be found by.
-            allRefNames.Add(EntityType.Entity, vcVendors);
+            allRefNames.Add(EntityType.Entity, ttEntities);
 
             // customer
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = vchFrtData.Select(item => item.Customer).Distinct().ToList();
-                allRefNames.Add(EntityType.Customer, vcCustomer);
+                List<string> ttCustomers = timeEntries.Select(item => item.Customer).Distinct().ToList();
+                allRefNames.Add(EntityType.Customer, ttCustomers);
             }
             else
             {
@@ -161,25 +161,25 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE
                 || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.ItemService).Distinct().ToList();
-                allRefNames.Add(EntityType.Item, vcItemRole);
+                var ttItems = timeEntries.Select(item => item.ItemService).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, ttItems);
             }
             else
             {
                 parallelRefQuery.Add(EntityType.Item);
             }
 
-            var classCodes = vchFrtData.Select(item => item.Class).Distinct().ToList();
+            var classCodes = timeEntries.Select(item => item.Class).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
-            var payrollItemCodes = vchFrtData.Select(item => item.PayrollItemWage).Distinct().ToList();
+            var payrollItemCodes = timeEntries.Select(item => item.PayrollItemWage).Distinct().ToList();
             // Payroll item refs are keyed as PayrollItemWage.
             allRefNames.Add(EntityType.PayrollItemWage, payrollItemCodes);
 
-            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+            var refThreadCount = job.JobContext.RefThreadCount;
 
             Parallel.ForEach(parallelRefQuery,
-                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                new ParallelOptions { MaxDegreeOfParallelism = refThreadCount },
                 entityType =>
                 {
                     PaginateAndFetchAll(job, entityType);
@@ -204,24 +204,24 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
 
-            var extfData = priverioEntities.Cast<BankStatementEntity>().ToList();
+            var bankStatements = priverioEntities.Cast<BankStatementEntity>().ToList();
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Payee
-            List<string> vcPayees = extfData.Select(item => item.Payee).Distinct().ToList();
+            List<string> payees = bankStatements.Select(item => item.Payee).Distinct().ToList();
             // Payees are looked up under Entity, as any name; accounts are filled by the parallel
             // query.
-            allRefNames.Add(EntityType.Entity, vcPayees);
+            allRefNames.Add(EntityType.Entity, payees);
 
             // customer
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = extfData.Select(item => item.LineCustomer).Distinct().ToList();
+                List<string> customers = bankStatements.Select(item => item.LineCustomer).Distinct().ToList();
                 // Override AR account refs are appended to the customer list; a name present in
                 // both lists appears twice.
-                vcCustomer.AddRange(extfData.Select(item => item.Account).Distinct().ToList());
-                allRefNames.Add(EntityType.Customer, vcCustomer);
+                customers.AddRange(bankStatements.Select(item => item.Account).Distinct().ToList());
+                allRefNames.Add(EntityType.Customer, customers);
             }
             else
             {
@@ -236,16 +236,16 @@ namespace ImportService.Controller
 
             parallelRefQuery.Add(EntityType.Account);
 
-            var classCodes = extfData.Select(item => item.LineClass).Distinct().ToList();
+            var classCodes = bankStatements.Select(item => item.LineClass).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
-            var currencyCodes = extfData.Select(item => item.Currency).Distinct().ToList();
+            var currencyCodes = bankStatements.Select(item => item.Currency).Distinct().ToList();
             allRefNames.Add(EntityType.Currency, currencyCodes);
 
-            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+            var refThreadCount = job.JobContext.RefThreadCount;
 
             Parallel.ForEach(parallelRefQuery,
-                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                new ParallelOptions { MaxDegreeOfParallelism = refThreadCount },
                 entityType =>
                 {
                     PaginateAndFetchAll(job, entityType);
@@ -270,22 +270,22 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
 
-            var extfData = priverioEntities.Cast<CreditCardStatementEntity>().ToList();
+            var ccStatements = priverioEntities.Cast<CreditCardStatementEntity>().ToList();
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Payee
-            List<string> vcPayees = extfData.Select(item => item.Payee).Distinct().ToList();
+            List<string> payees = ccStatements.Select(item => item.Payee).Distinct().ToList();
             // Payees are looked up under Entity, as any name; accounts are filled by the parallel
             // query.
-            allRefNames.Add(EntityType.Entity, vcPayees);
+            allRefNames.Add(EntityType.Entity, payees);
 
             // customer
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = extfData.Select(item => item.LineCustomer).Distinct().ToList();
-                vcCustomer.AddRange(extfData.Select(item => item.Account).Distinct().ToList());
-                allRefNames.Add(EntityType.Customer, vcCustomer);
+                List<string> customers = ccStatements.Select(item => item.LineCustomer).Distinct().ToList();
+                customers.AddRange(ccStatements.Select(item => item.Account).Distinct().ToList());
+                allRefNames.Add(EntityType.Customer, customers);
             }
             else
             {
@@ -301,16 +301,16 @@ namespace ImportService.Controller
             // Account is always fetched from the company file, whatever the lookup settings.
             parallelRefQuery.Add(EntityType.Account);
 
-            var classCodes = extfData.Select(item => item.LineClass).Distinct().ToList();
+            var classCodes = ccStatements.Select(item => item.LineClass).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
-            var currencyCodes = extfData.Select(item => item.Currency).Distinct().ToList();
+            var currencyCodes = ccStatements.Select(item => item.Currency).Distinct().ToList();
             allRefNames.Add(EntityType.Currency, currencyCodes);
 
-            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+            var refThreadCount = job.JobContext.RefThreadCount;
 
             Parallel.ForEach(parallelRefQuery,
-                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                new ParallelOptions { MaxDegreeOfParallelism = refThreadCount },
                 entityType =>
                 {
                     PaginateAndFetchAll(job, entityType);
@@ -335,21 +335,21 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
 
-            var vchFrtData = priverioEntities.Cast<InventoryAdjustmentEntity>().ToList();
+            var adjustments = priverioEntities.Cast<InventoryAdjustmentEntity>().ToList();
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
             // Number
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Number).Distinct().ToList();
+            List<string> adjustmentNumbers = adjustments.Select(item => item.Number).Distinct().ToList();
             // The adjustments are looked up by their numbers; the Account key is filled by the
             // parallel query.
-            allRefNames.Add(EntityType.InventoryAdjustment, vcTxnRelateAccounts);
+            allRefNames.Add(EntityType.InventoryAdjustment, adjustmentNumbers);
 
             // customer
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<string> vcCustomer = vchFrtData.Select(item => item.Customer).Distinct().ToList();
-                allRefNames.Add(EntityType.Customer, vcCustomer);
+                List<string> customers = adjustments.Select(item => item.Customer).Distinct().ToList();
+                allRefNames.Add(EntityType.Customer, customers);
             }
             else
             {
@@ -361,24 +361,24 @@ namespace ImportService.Controller
             // item
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.Item).Distinct().ToList();
-                allRefNames.Add(EntityType.Item, vcItemRole);
+                var items = adjustments.Select(item => item.Item).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, items);
             }
             else
             {
                 parallelRefQuery.Add(EntityType.Item);
             }
 
-            var classCodes = vchFrtData.Select(item => item.Class).Distinct().ToList();
+            var classCodes = adjustments.Select(item => item.Class).Distinct().ToList();
             allRefNames.Add(EntityType.Class, classCodes);
 
             // ItemSites is always queried here, with no version check.
             parallelRefQuery.Add(EntityType.ItemSites);
 
-            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+            var refThreadCount = job.JobContext.RefThreadCount;
 
             Parallel.ForEach(parallelRefQuery,
-                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                new ParallelOptions { MaxDegreeOfParallelism = refThreadCount },
                 entityType =>
                 {
                     PaginateAndFetchAll(job, entityType);
@@ -403,15 +403,15 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> allRefNames = new Dictionary<EntityType, List<string>>();
 
-            var vchFrtData = priverioEntities.Cast<InventoryTransferEntity>().ToList();
+            var transfers = priverioEntities.Cast<InventoryTransferEntity>().ToList();
 
             List<EntityType> parallelRefQuery = new List<EntityType>();
 
-            List<string> vcTxnRelateAccounts = vchFrtData.Select(item => item.Number).Distinct().ToList();
+            List<string> transferNumbers = transfers.Select(item => item.Number).Distinct().ToList();
             // The transfers are looked up by their numbers. Only the transfer-from site is
             // collected, and it is stored under InventorySite.
-            allRefNames.Add(EntityType.TransferInventory, vcTxnRelateAccounts);
-            allRefNames.Add(EntityType.InventorySite, vchFrtData.Select(item => item.FromInventorySite).Distinct().ToList());
+            allRefNames.Add(EntityType.TransferInventory, transferNumbers);
+            allRefNames.Add(EntityType.InventorySite, transfers.Select(item => item.FromInventorySite).Distinct().ToList());
 
             // ItemSites is always queried here, with no version check.
             parallelRefQuery.Add(EntityType.ItemSites);
@@ -419,18 +419,18 @@ namespace ImportService.Controller
             // item
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.NONE || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                var vcItemRole = vchFrtData.Select(item => item.Item).Distinct().ToList();
-                allRefNames.Add(EntityType.Item, vcItemRole);
+                var items = transfers.Select(item => item.Item).Distinct().ToList();
+                allRefNames.Add(EntityType.Item, items);
             }
             else
             {
                 parallelRefQuery.Add(EntityType.Item);
             }
 
-            var RefQueryThreadsSyn = job.JobContext.RefThreadCount;
+            var refThreadCount = job.JobContext.RefThreadCount;
 
             Parallel.ForEach(parallelRefQuery,
-                new ParallelOptions { MaxDegreeOfParallelism = RefQueryThreadsSyn },
+                new ParallelOptions { MaxDegreeOfParallelism = refThreadCount },
                 entityType =>
                 {
                     PaginateAndFetchAll(job, entityType);
