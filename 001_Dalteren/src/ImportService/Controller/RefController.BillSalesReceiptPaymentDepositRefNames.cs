@@ -24,9 +24,9 @@ namespace ImportService.Controller
         {
             List<BillEntity> Bills = priverioEntities.Cast<BillEntity>().ToList();
             Dictionary<EntityType, List<String>> refNames = new Dictionary<EntityType, List<string>>();
-            List<EntityType> refEnities = new List<EntityType>();
-            List<String> invoices = Bills.Select(x => x.DOC_NUMBER).Distinct().ToList();
-            refNames.Add(EntityType.Bill, invoices);
+            List<EntityType> refEntities = new List<EntityType>();
+            List<String> billNumbers = Bills.Select(x => x.DOC_NUMBER).Distinct().ToList();
+            refNames.Add(EntityType.Bill, billNumbers);
             // Exact-name lookup only needs the names used in the file. Any other strategy needs
             // the whole vendor list to match against, so Vendor is queued for a full load instead.
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.EXACT_NAME)
@@ -36,7 +36,7 @@ namespace ImportService.Controller
             }
             else
             {
-                refEnities.Add(EntityType.Vendor);
+                refEntities.Add(EntityType.Vendor);
             }
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
@@ -50,11 +50,11 @@ namespace ImportService.Controller
             }
             else
             {
-                refEnities.Add(EntityType.Customer);
+                refEntities.Add(EntityType.Customer);
             }
 
             // Accounts are always loaded in full, whatever the lookup settings.
-            refEnities.Add(EntityType.Account);
+            refEntities.Add(EntityType.Account);
 
             if (job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.ItemLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
@@ -63,7 +63,7 @@ namespace ImportService.Controller
             }
             else
             {
-                refEnities.Add(EntityType.Item);
+                refEntities.Add(EntityType.Item);
             }
 
             List<String> currencies = Bills.Select(x => x.CUSTOMER_CURRENCY_CODE).Distinct().ToList();
@@ -76,7 +76,7 @@ namespace ImportService.Controller
             List<String> brokers = Bills.Select(x => x.BROKER_CODE).Distinct().ToList();
             if ((agents != null && agents.Count > 0) || (brokers != null && brokers.Count > 0))
             {
-                refEnities.Add(EntityType.SalesRep);
+                refEntities.Add(EntityType.SalesRep);
             }
 
             // Only lines with a positive SHIP_QTY count toward unit-of-measure use. Distinct keeps
@@ -84,7 +84,7 @@ namespace ImportService.Controller
             List<String> uoms = Bills.Where(x => x.SHIP_QTY > 0).Select(x => x.SHIP_UOM).Distinct().ToList();
             if (uoms != null && uoms.Count > 0)
             {
-                refEnities.Add(EntityType.UnitOfMeasureSet);
+                refEntities.Add(EntityType.UnitOfMeasureSet);
             }
 
             List<String> sites = Bills.Select(x => x.LOC_CODE).Distinct().ToList();
@@ -98,7 +98,7 @@ namespace ImportService.Controller
                 QbXmlVersion version = QbXmlSupport.GetMaxVersion(QBSessionManager.MaxVersion);
                 if (QbXmlSupport.IsQuerySupported(EntityType.ItemSites, version))
                 {
-                    refEnities.Add(EntityType.ItemSites);
+                    refEntities.Add(EntityType.ItemSites);
                 }
             }
 
@@ -106,7 +106,7 @@ namespace ImportService.Controller
             // Each type in refEnities is loaded as a full list rather than by name. At most
             // RefThreadCount loads run at once; -1 means no limit, and 0 or less than -1 makes
             // ParallelOptions throw ArgumentOutOfRangeException.
-            Parallel.ForEach(refEnities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
+            Parallel.ForEach(refEntities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
             {
                 List<String> refs = GenericXmlDataReader.Instance.GetRefNames(entityType);
                 // Dictionary.Add throws ArgumentException on a repeated key, so an EntityType must
@@ -127,9 +127,9 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<String>> refNames = new Dictionary<EntityType, List<string>>();
             List<SalesReceiptEntity> SRs = priverioEntities.Cast<SalesReceiptEntity>().ToList();
-            List<EntityType> refEnities = new List<EntityType>();
-            List<String> invoices = SRs.Select(x => x.DOC_NUMBER).Distinct().ToList();
-            refNames.Add(EntityType.SalesReceipt, invoices);
+            List<EntityType> refEntities = new List<EntityType>();
+            List<String> receiptNumbers = SRs.Select(x => x.DOC_NUMBER).Distinct().ToList();
+            refNames.Add(EntityType.SalesReceipt, receiptNumbers);
 
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME || job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
@@ -140,7 +140,7 @@ namespace ImportService.Controller
             }
             else
             {
-                refEnities.Add(EntityType.Customer);
+                refEntities.Add(EntityType.Customer);
             }
 
             List<String> classesMain = SRs.Select(x => x.LOCATION_CODE).Distinct().ToList();
@@ -150,7 +150,7 @@ namespace ImportService.Controller
             refNames.Add(EntityType.Class, ImportService.Helper.BuilderUtils.AppendList(classesMain, classesSub));
 
             
-            refEnities.Add(EntityType.Account);
+            refEntities.Add(EntityType.Account);
 
             List<String> customerMessages = SRs.Select(x => x.MESSAGE).Distinct().ToList();
             refNames.Add(EntityType.CustomerMsg, customerMessages);
@@ -162,14 +162,14 @@ namespace ImportService.Controller
             }
             else
             {
-                refEnities.Add(EntityType.Item);
+                refEntities.Add(EntityType.Item);
             }
 
             // Price levels are needed only when customer price levels are applied, so the list is
             // skipped otherwise.
             if (job.JobContext.ImportSetting.ApplyCustomerPriceLevel)
             {
-                refEnities.Add(EntityType.PriceLevel);
+                refEntities.Add(EntityType.PriceLevel);
             }
             
 
@@ -177,7 +177,7 @@ namespace ImportService.Controller
             refNames.Add(EntityType.ItemSalesTax, salesTax);
 
             // Sales reps and templates are always loaded in full for sales receipts.
-            refEnities.Add(EntityType.SalesRep);
+            refEntities.Add(EntityType.SalesRep);
             if (job.JobContext.ImportSetting.TaxCodeLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
                 List<String> taxCodes = SRs.Select(x => x.TAXABLE_CODE).Distinct().ToList();
@@ -185,20 +185,20 @@ namespace ImportService.Controller
             }
             else
             {
-                refEnities.Add(EntityType.SalesTaxCode);
+                refEntities.Add(EntityType.SalesTaxCode);
             }
 
 
             List<String> shipMethods = SRs.Select(x => x.VIA).Distinct().ToList();
             refNames.Add(EntityType.ShipMethod, shipMethods);
 
-            refEnities.Add(EntityType.Template);
+            refEntities.Add(EntityType.Template);
             
 
             List<String> uoms = SRs.Where(x => x.SHIP_QTY > 0).Select(x => x.SHIP_UOM).Distinct().ToList();
             if (uoms != null && uoms.Count > 0)
             {
-                refEnities.Add(EntityType.UnitOfMeasureSet);
+                refEntities.Add(EntityType.UnitOfMeasureSet);
             }
 
             // TERMS on a sales receipt is collected under PaymentMethod, not Terms.
@@ -217,14 +217,14 @@ namespace ImportService.Controller
                 QbXmlVersion version = QbXmlSupport.GetMaxVersion(QBSessionManager.MaxVersion);
                 if (QbXmlSupport.IsQuerySupported(EntityType.ItemSites, version))
                 {
-                    refEnities.Add(EntityType.ItemSites);
+                    refEntities.Add(EntityType.ItemSites);
                 }
             }
 
             int maxDegreeOfParallelism = job.JobContext.RefThreadCount;
             // Same bounded parallel load as for bills. A type added here must not also have a name
             // list above.
-            Parallel.ForEach(refEnities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
+            Parallel.ForEach(refEntities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
             {
                 List<String> refs = GenericXmlDataReader.Instance.GetRefNames(entityType);
                 lock (refNames) { refNames.Add(entityType, refs); }
@@ -242,7 +242,7 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<String>> refNames = new Dictionary<EntityType, List<string>>();
             List<ReceivePaymentEntity> rpEntities = priverioEntities.Cast<ReceivePaymentEntity>().ToList();
-            List<EntityType> refEnities = new List<EntityType>();
+            List<EntityType> refEntities = new List<EntityType>();
             List<String> paymentNumbers = rpEntities.Select(x => x.DOC_NUMBER).Distinct().ToList();
             refNames.Add(EntityType.ReceivePayment, paymentNumbers);
 
@@ -254,9 +254,9 @@ namespace ImportService.Controller
             }
             else
             {
-                refEnities.Add(EntityType.Customer);
+                refEntities.Add(EntityType.Customer);
             }
-            refEnities.Add(EntityType.Account);
+            refEntities.Add(EntityType.Account);
 
 
             List<String> invoices = rpEntities.Select(x => x.DOC_NUMBER).Distinct().ToList();
@@ -270,7 +270,7 @@ namespace ImportService.Controller
 
             // Only Customer (when not exact-name) and Account are loaded in full for payments.
             int maxDegreeOfParallelism = job.JobContext.RefThreadCount;
-            Parallel.ForEach(refEnities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
+            Parallel.ForEach(refEntities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
             {
                 List<String> refs = GenericXmlDataReader.Instance.GetRefNames(entityType);
                 lock (refNames) { refNames.Add(entityType, refs); }
@@ -289,30 +289,30 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<String>> refNames = new Dictionary<EntityType, List<string>>();
             List<DepositEntity> deposits = priverioEntities.Cast<DepositEntity>().ToList();
-            List<EntityType> refEnities = new List<EntityType>();
+            List<EntityType> refEntities = new List<EntityType>();
 
             List<String> jobCodes = deposits.Select(x => x.JOB_CODE).Distinct().ToList();
             // JOB_CODE on a deposit is treated as a class name.
             refNames.Add(EntityType.Class, jobCodes);
 
             // Load list dependencies
-            refEnities.Add(EntityType.Account);
+            refEntities.Add(EntityType.Account);
 
             
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.EXACT_NAME)
             {
-                refEnities.Add(EntityType.Customer);
+                refEntities.Add(EntityType.Customer);
             }
 
             if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.EXACT_NAME)
             {
-                refEnities.Add(EntityType.Vendor);
+                refEntities.Add(EntityType.Vendor);
             }
 
             if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.EXACT_NAME)
             {
-                refEnities.Add(EntityType.Employee);
+                refEntities.Add(EntityType.Employee);
             }
 
 
@@ -329,7 +329,7 @@ namespace ImportService.Controller
 
             int maxDegreeOfParallelism = job.JobContext.RefThreadCount;
             // With exact-name lookups for all three payee kinds, only Account is loaded here.
-            Parallel.ForEach(refEnities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
+            Parallel.ForEach(refEntities, new ParallelOptions { MaxDegreeOfParallelism = maxDegreeOfParallelism }, entityType =>
             {
                 List<String> refs = GenericXmlDataReader.Instance.GetRefNames(entityType);
                 lock (refNames) { refNames.Add(entityType, refs); }

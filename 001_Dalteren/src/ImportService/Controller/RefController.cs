@@ -372,17 +372,17 @@ namespace ImportService.Controller
                         entity == EntityType.OtherName ||
                         entity == EntityType.Entity)
                     {
-                        string[] nameSplit = name.Split(':');
+                        string[] nameLevels = name.Split(':');
                         // Names with more than five colon-separated segments are skipped. For
                         // example, "A:B:C:D:E:F" splits into six parts and is never sent.
-                        if (nameSplit.Length > 5)
+                        if (nameLevels.Length > 5)
                         {
                             continue;
                         }
                         // Names with any colon-separated segment starting with the keyword are
                         // dropped here, just as in the general branch below, only written with the
                         // test inverted.
-                        if (nameSplit.Where(s => s.StartsWith(Constants.ANT_WEB_SERVICE_KEYWORD)).Count() <= 0)
+                        if (nameLevels.Where(s => s.StartsWith(Constants.ANT_WEB_SERVICE_KEYWORD)).Count() <= 0)
                         {
                             entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, Constants.COMPLETE_NAME_ELEMENT, name));
                         }
@@ -421,12 +421,12 @@ namespace ImportService.Controller
                     }
                     else
                     {
-                        string[] nameSplit = name.Split(':');
-                        if (nameSplit.Length > 5)
+                        string[] nameLevels = name.Split(':');
+                        if (nameLevels.Length > 5)
                         {
                             continue;
                         }
-                        if (nameSplit.Where(s => s.StartsWith(Constants.ANT_WEB_SERVICE_KEYWORD)).Count() > 0)
+                        if (nameLevels.Where(s => s.StartsWith(Constants.ANT_WEB_SERVICE_KEYWORD)).Count() > 0)
                         {
                             continue;
                         }
@@ -437,8 +437,8 @@ namespace ImportService.Controller
                 {
                     // List ids are trimmed before use, so surrounding whitespace from the source
                     // data does not cause a failed match.
-                    string tempName = name.Trim();
-                    entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, Constants.QBXML_LIST_ID, tempName));
+                    string trimmedName = name.Trim();
+                    entityQueryRq.AppendChild(ImportService.Helper.XmlHelper.CreateXmlElement(xmlDoc, Constants.QBXML_LIST_ID, trimmedName));
                 }
             }
 
