@@ -20,7 +20,7 @@ namespace ImportService.Controller
             // Cast throws InvalidCastException if any entity is not a journal entry, so callers
             // must pass a list of one transaction type only.
             List<JournalEntryEntity> entityList = priverioEntities.Cast<JournalEntryEntity>().ToList();
-            List<EntityType> entityTypeDic = new List<EntityType>();
+            List<EntityType> entityTypesToFetch = new List<EntityType>();
 
             #region currency ref
             // Distinct keeps one null if some entries have no currency. The same currency names
@@ -32,16 +32,16 @@ namespace ImportService.Controller
             #region other ref
             // Accounts are always fetched. Customers, vendors and employees are fetched only when
             // their lookup strategy is not DISABLED.
-            entityTypeDic.Add(EntityType.Account);
+            entityTypesToFetch.Add(EntityType.Account);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Customer);
+                entityTypesToFetch.Add(EntityType.Customer);
 
             if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Vendor);
+                entityTypesToFetch.Add(EntityType.Vendor);
 
             if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Employee);
+                entityTypesToFetch.Add(EntityType.Employee);
 
             List<string> currencyRef = entityList.Select(p => p.Currency).Distinct().ToList();
             entityDic.Add(EntityType.Currency, currencyRef);
@@ -59,7 +59,7 @@ namespace ImportService.Controller
             // Parallel.ForEach returns only after every list has been fetched, so the dictionary
             // is returned with all lookups complete. A thread count of -1 means no limit, and 0
             // throws.
-            Parallel.ForEach(entityTypeDic,
+            Parallel.ForEach(entityTypesToFetch,
                new ParallelOptions
                {
                    MaxDegreeOfParallelism = refThreadCount
@@ -78,26 +78,26 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> entityDic = new Dictionary<EntityType, List<string>>();
             List<TrialBalanceEntity> entityList = priverioEntities.Cast<TrialBalanceEntity>().ToList();
-            List<EntityType> entityTypeDic = new List<EntityType>();
+            List<EntityType> entityTypesToFetch = new List<EntityType>();
 
             #region currency ref
             // Class names of the trial balance rows are stored under the JournalEntry key. Only
             // lists are fetched for the other kinds, with no names collected.
-            List<string> classRefNames = entityList.Select(p => p.AccountName).Distinct().ToList();
-            entityDic.Add(EntityType.JournalEntry, classRefNames);
+            List<string> accountNames = entityList.Select(p => p.AccountName).Distinct().ToList();
+            entityDic.Add(EntityType.JournalEntry, accountNames);
             #endregion
 
             #region other ref
-            entityTypeDic.Add(EntityType.Account);
+            entityTypesToFetch.Add(EntityType.Account);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Customer);
+                entityTypesToFetch.Add(EntityType.Customer);
 
             if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Vendor);
+                entityTypesToFetch.Add(EntityType.Vendor);
 
             if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Employee);
+                entityTypesToFetch.Add(EntityType.Employee);
 
             #endregion
 
@@ -105,7 +105,7 @@ namespace ImportService.Controller
             // fetch query
             int refThreadCount = job.JobContext.RefThreadCount;
             // This blocks until all fetches finish, with at most RefThreadCount running at once.
-            Parallel.ForEach(entityTypeDic,
+            Parallel.ForEach(entityTypesToFetch,
                new ParallelOptions
                {
                    MaxDegreeOfParallelism = refThreadCount
@@ -125,13 +125,13 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> entityDic = new Dictionary<EntityType, List<string>>();
             List<CheckEntity> entityList = priverioEntities.Cast<CheckEntity>().ToList();
-            List<EntityType> entityTypeDic = new List<EntityType>();
+            List<EntityType> entityTypesToFetch = new List<EntityType>();
 
             #region currency ref
             // Check numbers are stored under the Check key; the line and footer classes go under
             // Class.
-            List<string> classRefNames = entityList.Select(p => p.Number).Distinct().ToList();
-            entityDic.Add(EntityType.Check, classRefNames);
+            List<string> checkNumbers = entityList.Select(p => p.Number).Distinct().ToList();
+            entityDic.Add(EntityType.Check, checkNumbers);
             #endregion
 
             #region other ref
@@ -139,7 +139,7 @@ namespace ImportService.Controller
             // EXACT_NAME. In those two cases the names come from the checks themselves.
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE
                 && job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.EXACT_NAME)
-                entityTypeDic.Add(EntityType.Customer);
+                entityTypesToFetch.Add(EntityType.Customer);
             else
             {
                 List<string> customerNames = entityList.Select(p => p.Payee).Distinct().ToList();
@@ -149,10 +149,10 @@ namespace ImportService.Controller
                 entityDic.Add(EntityType.Customer, customerNames);
             }
             if (job.JobContext.ImportSetting.VendorLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Vendor);
+                entityTypesToFetch.Add(EntityType.Vendor);
 
             if (job.JobContext.ImportSetting.EmployeeLookUpStrategy != LookUpStrategy.NONE)
-                entityTypeDic.Add(EntityType.Employee);
+                entityTypesToFetch.Add(EntityType.Employee);
 
             List<string> itemRefs = entityList.Select(p => p.Item).Distinct().ToList();
             entityDic.Add(EntityType.Item, itemRefs);
@@ -162,14 +162,14 @@ namespace ImportService.Controller
 
             // Accounts and sales reps are fetched for every check import, whatever the lookup
             // settings.
-            entityTypeDic.Add(EntityType.Account);
-            entityTypeDic.Add(EntityType.SalesRep);
+            entityTypesToFetch.Add(EntityType.Account);
+            entityTypesToFetch.Add(EntityType.SalesRep);
 
             // Unit of measure sets are fetched only if at least one check has item lines. ToList
             // never returns null, so only the count matters.
             List<string> unitRefList = entityList.Where(p => p.Item != null && p.Item.Any()).Select(p => p.Item).Distinct().ToList();
             if (unitRefList != null && unitRefList.Count > 0)
-                entityTypeDic.Add(EntityType.UnitOfMeasureSet);
+                entityTypesToFetch.Add(EntityType.UnitOfMeasureSet);
 
             List<string> currencyRef = entityList.Select(p => p.Currency).Distinct().ToList();
             entityDic.Add(EntityType.Currency, currencyRef);
@@ -188,7 +188,7 @@ namespace ImportService.Controller
             // query.
             if (entityList.Select(p => p.InventorySite).Distinct().ToList()?.Count > 0
                 && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBService.QBSessionManager.MaxVersion)))
-                entityTypeDic.Add(EntityType.ItemSites);
+                entityTypesToFetch.Add(EntityType.ItemSites);
 
             #endregion
 
@@ -197,7 +197,7 @@ namespace ImportService.Controller
             int refThreadCount = job.JobContext.RefThreadCount;
             // Every kind queued above is fetched concurrently, and the method returns only after
             // all of them complete.
-            Parallel.ForEach(entityTypeDic,
+            Parallel.ForEach(entityTypesToFetch,
                new ParallelOptions
                {
                    MaxDegreeOfParallelism = refThreadCount
@@ -216,11 +216,11 @@ namespace ImportService.Controller
         {
             Dictionary<EntityType, List<string>> entityDic = new Dictionary<EntityType, List<string>>();
             List<StatementChargeEntity> entityList = priverioEntities.Cast<StatementChargeEntity>().ToList();
-            List<EntityType> entityTypeDic = new List<EntityType>();
+            List<EntityType> entityTypesToFetch = new List<EntityType>();
 
             #region currency ref
-            List<string> classRefNames = entityList.Select(p => p.Number).Distinct().ToList();
-            entityDic.Add(EntityType.Charge, classRefNames);
+            List<string> chargeNumbers = entityList.Select(p => p.Number).Distinct().ToList();
+            entityDic.Add(EntityType.Charge, chargeNumbers);
             #endregion
 
             #region other ref
@@ -228,19 +228,19 @@ namespace ImportService.Controller
             // which use the charges' own reference names.
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.NONE
                 && job.JobContext.ImportSetting.CustomerLookUpStrategy != LookUpStrategy.EXACT_NAME)
-                entityTypeDic.Add(EntityType.Customer);
+                entityTypesToFetch.Add(EntityType.Customer);
             else
             {
                 List<string> customerNames = entityList.Select(p => p.Customer).Distinct().ToList();
                 entityDic.Add(EntityType.Customer, customerNames);
             }
-            entityTypeDic.Add(EntityType.Account);
+            entityTypesToFetch.Add(EntityType.Account);
 
             // Items follow the same rule as customers. Either the whole item list is fetched, or
             // the charges' item names are returned under Item.
             if (job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.NONE
                && job.JobContext.ImportSetting.ItemLookUpStrategy != LookUpStrategy.EXACT_NAME)
-                entityTypeDic.Add(EntityType.Item);
+                entityTypesToFetch.Add(EntityType.Item);
             else
             {
                 List<string> itemRefNames = entityList.Select(p => p.Item).Distinct().ToList();
@@ -254,19 +254,19 @@ namespace ImportService.Controller
             // site name still counts as one distinct null entry.
             if (entityList.Select(p => p.InventorySite).Distinct().ToList()?.Count > 0
                 && QbXmlSupport.IsQuerySupported(EntityType.ItemSites, QbXmlSupport.GetMaxVersion(QBService.QBSessionManager.MaxVersion)))
-                entityTypeDic.Add(EntityType.ItemSites);
+                entityTypesToFetch.Add(EntityType.ItemSites);
 
             // Unit of measure sets are fetched only if some charge has item lines.
             List<string> unitRefList = entityList.Where(p => p.Item != null && p.Item.Any()).Select(p => p.Item).Distinct().ToList();
             if (unitRefList != null && unitRefList.Count > 0)
-                entityTypeDic.Add(EntityType.UnitOfMeasureSet);
+                entityTypesToFetch.Add(EntityType.UnitOfMeasureSet);
             #endregion
 
 
             // fetch query
             int refThreadCount = job.JobContext.RefThreadCount;
             // This blocks until all queued lists have been fetched.
-            Parallel.ForEach(entityTypeDic,
+            Parallel.ForEach(entityTypesToFetch,
                new ParallelOptions
                {
                    MaxDegreeOfParallelism = refThreadCount
@@ -290,8 +290,8 @@ namespace ImportService.Controller
             // vendor list is fetched and no Vendor key is returned.
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.NONE)
             {
-                List<string> classRefNames = entityList.Select(p => p.Payee).Distinct().ToList();
-                entityDic.Add(EntityType.Vendor, classRefNames);
+                List<string> payeeNames = entityList.Select(p => p.Payee).Distinct().ToList();
+                entityDic.Add(EntityType.Vendor, payeeNames);
             }
             else
                 PaginateAndFetchAll(job, EntityType.Vendor, "FullName", "");

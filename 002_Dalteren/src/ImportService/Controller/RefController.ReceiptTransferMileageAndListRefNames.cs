@@ -311,8 +311,8 @@ namespace ImportService.Controller
             // FULLY_QUALIFIED, while accounts and unit of measure sets are always fetched.
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.FULLY_QUALIFIED)
             {
-                var itemVendor = items.Select(e => e.Item_Vendor_Name).Distinct().ToList();
-                result.Add(EntityType.Vendor, itemVendor);
+                var vendorRefs = items.Select(e => e.Item_Vendor_Name).Distinct().ToList();
+                result.Add(EntityType.Vendor, vendorRefs);
             }
             else
             {
@@ -373,8 +373,8 @@ namespace ImportService.Controller
             // names of the rows, stored under the Account key.
             if (job.JobContext.ImportSetting.AccountLookUpStartegy == LookUpStrategy.EXACT_NAME)
             {
-                var reforeseRefAccounts = accounts.Select(e => e.Account_ParentName).Distinct().ToList();
-                result.Add(EntityType.Account, reforeseRefAccounts);
+                var parentAccountRefs = accounts.Select(e => e.Account_ParentName).Distinct().ToList();
+                result.Add(EntityType.Account, parentAccountRefs);
             }
             else
             {
