@@ -37,8 +37,8 @@ namespace ImportService.Controller
             // queued for preload instead.
             if (job.JobContext.ImportSetting.VendorLookUpStrategy == LookUpStrategy.EXACT_NAME)
             {
-                List<String> vRefNameList = entityList.Select(e => e.VendorRefName).Distinct().ToList();
-                refNameDictionary.Add(EntityType.Vendor, vRefNameList);
+                List<String> vendorRefNameList = entityList.Select(e => e.VendorRefName).Distinct().ToList();
+                refNameDictionary.Add(EntityType.Vendor, vendorRefNameList);
             }
             else
                 entityTypeList.Add(EntityType.Vendor);
@@ -46,12 +46,12 @@ namespace ImportService.Controller
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME ||
                 job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME_WITH_HIERARCHY)
             {
-                List<String> cRefNameList = entityList.Select(e => e.CustomerRefName).Distinct().ToList();
+                List<String> custRefNameList = entityList.Select(e => e.CustomerRefName).Distinct().ToList();
                 // The project customer names are appended after Distinct, so a name found as both
                 // customer and project customer appears twice in this list. Readers must not rely
                 // on it being unique.
-                cRefNameList.AddRange(entityList.Select(e => e.ProjectCustomerRefName).Distinct().ToList());
-                refNameDictionary.Add(EntityType.Customer, cRefNameList);
+                custRefNameList.AddRange(entityList.Select(e => e.ProjectCustomerRefName).Distinct().ToList());
+                refNameDictionary.Add(EntityType.Customer, custRefNameList);
             }
             else
                 entityTypeList.Add(EntityType.Customer);
@@ -168,8 +168,8 @@ namespace ImportService.Controller
             List<String> classRefNameList = entityList.Select(e => e.ClassRefName).Distinct().ToList();
             refNameDictionary.Add(EntityType.Class, classRefNameList);
 
-            List<String> pwRefNameList = entityList.Select(e => e.WageRefName).Distinct().ToList();
-            refNameDictionary.Add(EntityType.PayrollItemWage, pwRefNameList);
+            List<String> wageRefNameList = entityList.Select(e => e.WageRefName).Distinct().ToList();
+            refNameDictionary.Add(EntityType.PayrollItemWage, wageRefNameList);
 
             int threadCount = job.JobContext.RefThreadCount;
             Parallel.ForEach(entityTypeList, new ParallelOptions { MaxDegreeOfParallelism = threadCount },
@@ -190,8 +190,8 @@ namespace ImportService.Controller
             List<EntityType> entityTypeList = new List<EntityType>();
 
             // The record names go under the generic Entity key, not under a statement type.
-            List<String> ttRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
-            refNameDictionary.Add(EntityType.Entity, ttRefNameList);
+            List<String> entityRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
+            refNameDictionary.Add(EntityType.Entity, entityRefNameList);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME ||
                 job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME_WITH_HIERARCHY)
@@ -244,8 +244,8 @@ namespace ImportService.Controller
             List<EntityType> entityTypeList = new List<EntityType>();
 
             // As with bank statements, the record names go under the Entity key.
-            List<String> ttRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
-            refNameDictionary.Add(EntityType.Entity, ttRefNameList);
+            List<String> entityRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
+            refNameDictionary.Add(EntityType.Entity, entityRefNameList);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME ||
                 job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME_WITH_HIERARCHY)
@@ -295,8 +295,8 @@ namespace ImportService.Controller
             var entityList = priverioEntities.Cast<InventoryAdjustmentEntity>().ToList();
             List<EntityType> entityTypeList = new List<EntityType>();
 
-            List<String> ttRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
-            refNameDictionary.Add(EntityType.InventoryAdjustment, ttRefNameList);
+            List<String> adjustmentRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
+            refNameDictionary.Add(EntityType.InventoryAdjustment, adjustmentRefNameList);
 
             if (job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME ||
                 job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME_WITH_HIERARCHY)
@@ -345,8 +345,8 @@ namespace ImportService.Controller
             var entityList = priverioEntities.Cast<InventoryTransferEntity>().ToList();
             List<EntityType> entityTypeList = new List<EntityType>();
 
-            List<String> ttRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
-            refNameDictionary.Add(EntityType.TransferInventory, ttRefNameList);
+            List<String> transferRefNameList = entityList.Select(e => e.RefName).Distinct().ToList();
+            refNameDictionary.Add(EntityType.TransferInventory, transferRefNameList);
 
             // Transfers always queue ItemSites, with no version check, before the item rule is
             // applied.

@@ -141,11 +141,11 @@ namespace ImportService.Controller
             else
                 queryEntities.Add(EntityType.Customer);
 
-            List<string> customerRef = salesReceiptEntities.Select(p => p.Class).Distinct().ToList();
+            List<string> classNames = salesReceiptEntities.Select(p => p.Class).Distinct().ToList();
             List<string> classRef = salesReceiptEntities.Select(p => p.Class).Distinct().ToList();
             // Both class reference columns are merged into the single Class entry, so Class is
             // added only once.
-            result.Add(EntityType.Class, BuilderUtils.AppendList(customerRef, classRef));
+            result.Add(EntityType.Class, BuilderUtils.AppendList(classNames, classRef));
 
             #endregion
 
@@ -247,8 +247,8 @@ namespace ImportService.Controller
 
             queryEntities.Add(EntityType.Account);
 
-            List<string> createInvoiceRef = payEntities.Select(p => p.InvoiceNumber).Distinct().ToList();
-            result.Add(EntityType.Invoice, createInvoiceRef);
+            List<string> invoiceNumbers = payEntities.Select(p => p.InvoiceNumber).Distinct().ToList();
+            result.Add(EntityType.Invoice, invoiceNumbers);
 
             List<string> paymentMethodRefs = payEntities.Select(p => p.PaymentMethod).Distinct().ToList();
             result.Add(EntityType.PaymentMethod, paymentMethodRefs);
