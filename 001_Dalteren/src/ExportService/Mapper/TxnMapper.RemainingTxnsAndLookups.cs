@@ -593,7 +593,7 @@ namespace ExportService.Mapper
                     // The parse is only a check. The cleaned string is returned as it is, not the
                     // parsed float, so no float rounding reaches the output.
                     float.Parse(amount);
-                    numberResult = amount.ToString();
+                    numberResult = amount;
                 }
                 catch (FormatException)
                 { }

@@ -163,25 +163,25 @@ namespace ExportService.Mapper
                 int counter = 0;
                 invoice.SalesLines?.ForEach(salesLine =>
                 {
-                    InvoiceEntity entity1 = (InvoiceEntity)baseEntity.Clone();
-                    entity1.Item = salesLine.Item?.FullName;
-                    entity1.InventorySite = salesLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = salesLine.UnitOfMeasure;
-                    entity1.Description = salesLine.Description;
+                    InvoiceEntity lineEntity = (InvoiceEntity)baseEntity.Clone();
+                    lineEntity.Item = salesLine.Item?.FullName;
+                    lineEntity.InventorySite = salesLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = salesLine.UnitOfMeasure;
+                    lineEntity.Description = salesLine.Description;
                     // Rate falls back to the percentage rate, with a '%' suffix added: a
                     // RatePercent of "10" becomes "10%". If both are null or empty, Rate is the
                     // empty string.
-                    entity1.Rate = salesLine.Rate ?? (string.IsNullOrEmpty(salesLine.RatePercent) ? string.Empty : $"{salesLine.RatePercent}%");
-                    entity1.Quantity = salesLine.Quantity;
-                    entity1.Amount = salesLine.Amount;
-                    entity1.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
-                    entity1.Class = salesLine.FieldClass?.FullName;
-                    entity1.ServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
-                    entity1.Other1 = salesLine.Other1;
-                    entity1.Other2 = salesLine.Other2;
-                    entity1.LotNumber = salesLine.LotNo;
-                    entity1.SerialNumber = salesLine.SerialNo;
+                    lineEntity.Rate = salesLine.Rate ?? (string.IsNullOrEmpty(salesLine.RatePercent) ? string.Empty : $"{salesLine.RatePercent}%");
+                    lineEntity.Quantity = salesLine.Quantity;
+                    lineEntity.Amount = salesLine.Amount;
+                    lineEntity.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
+                    lineEntity.Class = salesLine.FieldClass?.FullName;
+                    lineEntity.ServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
+                    lineEntity.Other1 = salesLine.Other1;
+                    lineEntity.Other2 = salesLine.Other2;
+                    lineEntity.LotNumber = salesLine.LotNo;
+                    lineEntity.SerialNumber = salesLine.SerialNo;
 
                     // Header custom fields go in first and line custom fields after them. CFMapper
                     // then receives the company's defined fields for invoices along with this
@@ -193,32 +193,32 @@ namespace ExportService.Mapper
                     if (salesLine.CustomFields != null)
                         lineCustomFieldList.AddRange(salesLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
                     // Invoice-level totals are kept on the first line row only, so that summing
                     // TotalAmount or TotalTax across rows counts each invoice once.
                     if (counter > 0)
                     {
-                        entity1.TotalTax = null;
-                        entity1.TaxPersentage = null;
-                        entity1.TotalAmount = null;
+                        lineEntity.TotalTax = null;
+                        lineEntity.TaxPersentage = null;
+                        lineEntity.TotalAmount = null;
                     }
 
                     // For a "qbo" export this post-processes the row, using the US sales-tax
                     // lookup when one was built. Group-line rows below skip this step.
-                    FormateEntitiesForQBO(settings, entity1, invoice, lookupMap);
-                    entities.Add(entity1);
+                    FormateEntitiesForQBO(settings, lineEntity, invoice, lookupMap);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
                 invoice.SalesGroupLines?.ForEach(salesGroupLine =>
                 {
-                    InvoiceEntity entity1 = (InvoiceEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.Amount = salesGroupLine.TotalAmount;
+                    InvoiceEntity lineEntity = (InvoiceEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.Amount = salesGroupLine.TotalAmount;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
@@ -338,16 +338,16 @@ namespace ExportService.Mapper
 
                 for (int i = 0; i < accountsCount; i++)
                 {
-                    BillEntity entity1 = (BillEntity)baseEntity.Clone();
+                    BillEntity lineEntity = (BillEntity)baseEntity.Clone();
                     var accountLine = bill.ExpenseAccountLines[i];
-                    entity1.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
-                    entity1.ExpAmount = accountLine.Amount;
-                    entity1.ExpMemo = accountLine.Memo;
-                    entity1.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
-                    entity1.ExpCustomer = accountLine.Customer?.FullName;
-                    entity1.ExpBillableStatus = accountLine.BillableStatus;
-                    entity1.ExpSalesRep = accountLine.SalesRep?.FullName;
-                    entity1.ExpClass = accountLine.Class?.FullName;
+                    lineEntity.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
+                    lineEntity.ExpAmount = accountLine.Amount;
+                    lineEntity.ExpMemo = accountLine.Memo;
+                    lineEntity.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
+                    lineEntity.ExpCustomer = accountLine.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = accountLine.BillableStatus;
+                    lineEntity.ExpSalesRep = accountLine.SalesRep?.FullName;
+                    lineEntity.ExpClass = accountLine.Class?.FullName;
 
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (bill.CustomFields != null)
@@ -356,30 +356,30 @@ namespace ExportService.Mapper
                     if (accountLine.CustomFields != null)
                         lineCustomFieldList.AddRange(accountLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemLinesCount; i++)
                 {
-                    BillEntity entity1 = (BillEntity)baseEntity.Clone();
+                    BillEntity lineEntity = (BillEntity)baseEntity.Clone();
                     var itemLine = bill.ExpenseItemLines[i];
-                    entity1.Item = itemLine.Item?.FullName;
-                    entity1.InventorySite = itemLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
-                    entity1.Description = itemLine.Description;
-                    entity1.Rate = itemLine.Rate;
-                    entity1.Quantity = itemLine.Quantity;
-                    entity1.LineAmount = itemLine.Amount;
-                    entity1.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
-                    entity1.LineClass = itemLine.FieldClass?.FullName;
-                    entity1.LineCustomer = itemLine.Customer?.FullName;
-                    entity1.LineBillableStatus = itemLine.BillableStatus;
-                    entity1.LineSalesRep = itemLine.SalesRep?.FullName;
-                    entity1.SerialNumber = itemLine.SerialNo;
-                    entity1.LotNumber = itemLine.LotNo;
-                    entity1.UnitOfMeasure = itemLine.UnitOfMeasure;
+                    lineEntity.Item = itemLine.Item?.FullName;
+                    lineEntity.InventorySite = itemLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
+                    lineEntity.Description = itemLine.Description;
+                    lineEntity.Rate = itemLine.Rate;
+                    lineEntity.Quantity = itemLine.Quantity;
+                    lineEntity.LineAmount = itemLine.Amount;
+                    lineEntity.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = itemLine.FieldClass?.FullName;
+                    lineEntity.LineCustomer = itemLine.Customer?.FullName;
+                    lineEntity.LineBillableStatus = itemLine.BillableStatus;
+                    lineEntity.LineSalesRep = itemLine.SalesRep?.FullName;
+                    lineEntity.SerialNumber = itemLine.SerialNo;
+                    lineEntity.LotNumber = itemLine.LotNo;
+                    lineEntity.UnitOfMeasure = itemLine.UnitOfMeasure;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
 
                     if (bill.CustomFields != null)
@@ -388,22 +388,22 @@ namespace ExportService.Mapper
                     if (itemLine.CustomFields != null)
                         lineCustomFieldList.AddRange(itemLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     var salesGroupLine = bill.ExpenseItemGroupLines[i];
-                    BillEntity entity1 = (BillEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Description = salesGroupLine.Description;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.LineAmount = salesGroupLine.TotalAmount;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    BillEntity lineEntity = (BillEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Description = salesGroupLine.Description;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.LineAmount = salesGroupLine.TotalAmount;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -418,44 +418,44 @@ namespace ExportService.Mapper
             Dictionary<string, ListEntity> entityDic = new Dictionary<string, ListEntity>();
             if (settings.CustomerAccountNumber || settings.VendorAccountNumber)
             {
-                var billList = list.Cast<BillPayment>().ToList();
-                var nameList = billList.Select(s => s.Payee?.FullName).Distinct().ToList();
+                var billPaymentList = list.Cast<BillPayment>().ToList();
+                var nameList = billPaymentList.Select(s => s.Payee?.FullName).Distinct().ToList();
                 entityDic = NameEntityMap(nameList);
             }
 
             PopulateAllAccounts(settings);
             foreach (var entity in list)
             {
-                var check = entity as BillPayment;
+                var billPayment = entity as BillPayment;
                 BillPaymentEntity baseEntity = new BillPaymentEntity()
                 {
-                    Id = check.TxnID,
-                    Number = check.RefNumber,
-                    Payee = check.Payee?.FullName,
-                    PayeeAccountNumber = FetchPayeeLookup(settings, check.Payee, entityDic),
-                    TxnDate = MapHelper.FormatDate(check.TxnDate, settings.DateFormat),
-                    APAccount = GetAccountNameAndNumber(check.APAccount, settings.ShowAccountNumber),
-                    PaymentMethod = check.BankAccount != null ? ConstantHelper.PaymentMethodCheck : (check.CreditCardAccount != null ? ConstantHelper.PaymentMethodCreditCard : ""),
-                    CreditCardAccount = GetAccountNameAndNumber(check.CreditCardAccount, settings.ShowAccountNumber),
-                    BankAccount = GetAccountNameAndNumber(check.BankAccount, settings.ShowAccountNumber),
-                    Currency = GetCurrencyCode(check.Currency?.FullName),
-                    ExchangeRate = check.ExchangeRate,
-                    AmountInHomeCurrency = check.AmountInHomeCurrency,
-                    Memo = check.Memo,
-                    TotalAmount = check.TotalAmount,
-                    IsToBePrinted = check.IsToBePrinted,
-                    AddressLine1 = check.Address?.AddrLine1,
-                    AddressLine2 = check.Address?.AddrLine2,
-                    AddressLine3 = check.Address?.AddrLine3,
-                    AddressCity = check.Address?.AddrCity,
-                    AddressState = check.Address?.AddrState,
-                    AddressCountry = check.Address?.AddrCountry,
-                    AddressPostalCode = check.Address?.AddrPostalCode,
-                    CreatedDate = MapHelper.FormatDateTime(check.TimeCreated, settings.DateFormat),
-                    ModifiedDate = MapHelper.FormatDateTime(check.TimeModified, settings.DateFormat),
+                    Id = billPayment.TxnID,
+                    Number = billPayment.RefNumber,
+                    Payee = billPayment.Payee?.FullName,
+                    PayeeAccountNumber = FetchPayeeLookup(settings, billPayment.Payee, entityDic),
+                    TxnDate = MapHelper.FormatDate(billPayment.TxnDate, settings.DateFormat),
+                    APAccount = GetAccountNameAndNumber(billPayment.APAccount, settings.ShowAccountNumber),
+                    PaymentMethod = billPayment.BankAccount != null ? ConstantHelper.PaymentMethodCheck : (billPayment.CreditCardAccount != null ? ConstantHelper.PaymentMethodCreditCard : ""),
+                    CreditCardAccount = GetAccountNameAndNumber(billPayment.CreditCardAccount, settings.ShowAccountNumber),
+                    BankAccount = GetAccountNameAndNumber(billPayment.BankAccount, settings.ShowAccountNumber),
+                    Currency = GetCurrencyCode(billPayment.Currency?.FullName),
+                    ExchangeRate = billPayment.ExchangeRate,
+                    AmountInHomeCurrency = billPayment.AmountInHomeCurrency,
+                    Memo = billPayment.Memo,
+                    TotalAmount = billPayment.TotalAmount,
+                    IsToBePrinted = billPayment.IsToBePrinted,
+                    AddressLine1 = billPayment.Address?.AddrLine1,
+                    AddressLine2 = billPayment.Address?.AddrLine2,
+                    AddressLine3 = billPayment.Address?.AddrLine3,
+                    AddressCity = billPayment.Address?.AddrCity,
+                    AddressState = billPayment.Address?.AddrState,
+                    AddressCountry = billPayment.Address?.AddrCountry,
+                    AddressPostalCode = billPayment.Address?.AddrPostalCode,
+                    CreatedDate = MapHelper.FormatDateTime(billPayment.TimeCreated, settings.DateFormat),
+                    ModifiedDate = MapHelper.FormatDateTime(billPayment.TimeModified, settings.DateFormat),
                 };
-                FormateEntitiesForQBO(settings, baseEntity, check);
-                check.AppliedToTxns?.ForEach(line =>
+                FormateEntitiesForQBO(settings, baseEntity, billPayment);
+                billPayment.AppliedToTxns?.ForEach(line =>
                 {
                     BillPaymentEntity lineEntity = (BillPaymentEntity)baseEntity.Clone();
                     lineEntity.BillNumber = line.RefNumber;
@@ -465,13 +465,13 @@ namespace ExportService.Mapper
                     // the bill-level row.
                     line.LinkedTxns?.Where(x => x.TxnType == TxnTypeEnum.VendorCredit).ToList().ForEach(vendorCreditLine =>
                     {
-                        BillPaymentEntity lineEntity2 = (BillPaymentEntity)lineEntity.Clone();
-                        lineEntity2.VendorCreditNo = vendorCreditLine.RefNumber;
+                        BillPaymentEntity vendorCreditEntity = (BillPaymentEntity)lineEntity.Clone();
+                        vendorCreditEntity.VendorCreditNo = vendorCreditLine.RefNumber;
                         // The credit amount is re-formatted through ConvertToNumber and the shared
                         // amount format, so it is exported in a consistent number style rather
                         // than as the raw string.
-                        lineEntity2.VendorCreditAmount = MapHelper.ConvertToNumber(vendorCreditLine.Amount).ToString(Dalteren.PRIVERIO.Utility.NumberHelper.AmountValueFormat);
-                        vendorCreditLines.Add(lineEntity2);
+                        vendorCreditEntity.VendorCreditAmount = MapHelper.ConvertToNumber(vendorCreditLine.Amount).ToString(Dalteren.PRIVERIO.Utility.NumberHelper.AmountValueFormat);
+                        vendorCreditLines.Add(vendorCreditEntity);
                     });
                     // Applied amount, balance and discount go on the first vendor-credit row only.
                     // The other credit rows for the same bill carry just their credit number and
@@ -498,7 +498,7 @@ namespace ExportService.Mapper
                 });
 
                 // A payment with no applied bills is still exported as a single header row.
-                if (check.AppliedToTxns == null || check.AppliedToTxns.Count == 0)
+                if (billPayment.AppliedToTxns == null || billPayment.AppliedToTxns.Count == 0)
                     entities.Add(baseEntity);
             }
 
@@ -558,16 +558,16 @@ namespace ExportService.Mapper
 
                 for (int i = 0; i < accountsCount; i++)
                 {
-                    CheckEntity entity1 = (CheckEntity)baseEntity.Clone();
+                    CheckEntity lineEntity = (CheckEntity)baseEntity.Clone();
                     var accountLine = check.ExpenseAccountLines[i];
-                    entity1.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
-                    entity1.ExpAmount = accountLine.Amount;
-                    entity1.ExpMemo = accountLine.Memo;
-                    entity1.ExpCustomer = accountLine.Customer?.FullName;
-                    entity1.ExpBillableStatus = accountLine.BillableStatus;
-                    entity1.ExpSalesRep = accountLine.SalesRep?.FullName;
-                    entity1.ExpClass = accountLine.Class?.FullName;
-                    entity1.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
+                    lineEntity.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
+                    lineEntity.ExpAmount = accountLine.Amount;
+                    lineEntity.ExpMemo = accountLine.Memo;
+                    lineEntity.ExpCustomer = accountLine.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = accountLine.BillableStatus;
+                    lineEntity.ExpSalesRep = accountLine.SalesRep?.FullName;
+                    lineEntity.ExpClass = accountLine.Class?.FullName;
+                    lineEntity.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (check.CustomFields != null)
                         lineCustomFieldList.AddRange(check.CustomFields);
@@ -575,29 +575,29 @@ namespace ExportService.Mapper
                     if (accountLine.CustomFields != null)
                         lineCustomFieldList.AddRange(accountLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemLinesCount; i++)
                 {
-                    CheckEntity entity1 = (CheckEntity)baseEntity.Clone();
+                    CheckEntity lineEntity = (CheckEntity)baseEntity.Clone();
                     var itemLine = check.ExpenseItemLines[i];
-                    entity1.Item = itemLine.Item?.FullName;
-                    entity1.InventorySite = itemLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = itemLine.UnitOfMeasure;
-                    entity1.Description = itemLine.Description;
-                    entity1.Rate = itemLine.Rate;
-                    entity1.Quantity = itemLine.Quantity;
-                    entity1.LineAmount = itemLine.Amount;
-                    entity1.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
-                    entity1.LineClass = itemLine.FieldClass?.FullName;
-                    entity1.LineCustomer = itemLine.Customer?.FullName;
-                    entity1.LineBillableStatus = itemLine.BillableStatus;
-                    entity1.LineSalesRep = itemLine.SalesRep?.FullName;
-                    entity1.SerialNumber = itemLine.SerialNo;
-                    entity1.LotNumber = itemLine.LotNo;
+                    lineEntity.Item = itemLine.Item?.FullName;
+                    lineEntity.InventorySite = itemLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = itemLine.UnitOfMeasure;
+                    lineEntity.Description = itemLine.Description;
+                    lineEntity.Rate = itemLine.Rate;
+                    lineEntity.Quantity = itemLine.Quantity;
+                    lineEntity.LineAmount = itemLine.Amount;
+                    lineEntity.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = itemLine.FieldClass?.FullName;
+                    lineEntity.LineCustomer = itemLine.Customer?.FullName;
+                    lineEntity.LineBillableStatus = itemLine.BillableStatus;
+                    lineEntity.LineSalesRep = itemLine.SalesRep?.FullName;
+                    lineEntity.SerialNumber = itemLine.SerialNo;
+                    lineEntity.LotNumber = itemLine.LotNo;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
 
                     if (check.CustomFields != null)
@@ -606,21 +606,21 @@ namespace ExportService.Mapper
                     if (itemLine.CustomFields != null)
                         lineCustomFieldList.AddRange(itemLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     var salesGroupLine = check.ExpenseItemGroupLines[i];
-                    CheckEntity entity1 = (CheckEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Description = salesGroupLine.Description;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.LineAmount = salesGroupLine.TotalAmount;
+                    CheckEntity lineEntity = (CheckEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Description = salesGroupLine.Description;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.LineAmount = salesGroupLine.TotalAmount;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -636,8 +636,8 @@ namespace ExportService.Mapper
             Dictionary<string, ListEntity> entityDic = new Dictionary<string, ListEntity>();
             if (settings.CustomerAccountNumber || settings.VendorAccountNumber)
             {
-                var checkList = list.Cast<CreditCardCharge>().ToList();
-                var nameList = checkList.Select(s => s.Payee?.FullName).Distinct().ToList();
+                var chargeList = list.Cast<CreditCardCharge>().ToList();
+                var nameList = chargeList.Select(s => s.Payee?.FullName).Distinct().ToList();
                 entityDic = NameEntityMap(nameList);
             }
 
@@ -645,98 +645,98 @@ namespace ExportService.Mapper
 
             foreach (var entity in list)
             {
-                var check = entity as CreditCardCharge;
+                var charge = entity as CreditCardCharge;
                 CreditCardChargeEntity baseEntity = new CreditCardChargeEntity()
                 {
-                    Id = check.TxnID,
-                    Number = check.RefNumber,
-                    CreditCardAccount = GetAccountNameAndNumber(check.Account, settings.ShowAccountNumber),
-                    Payee = check.Payee?.FullName,
-                    PayeeAccountNumber = FetchPayeeLookup(settings, check.Payee, entityDic),
-                    TxnDate = MapHelper.FormatDate(check.TxnDate, settings.DateFormat),
-                    TxnAmount = check.Amount,
-                    Currency = GetCurrencyCode(check.Currency?.FullName),
-                    ExchangeRate = check.ExchangeRate,
-                    AmountInHomeCurrency = check.AmountInHomeCurrency,
-                    Memo = check.Memo,
-                    IsTaxIncluded = FormateTaxIncluded(check.IsTaxIncluded),
-                    VendorSalesTaxCode = check.SalesTaxCode?.FullName,
-                    CreatedDate = MapHelper.FormatDateTime(check.TimeCreated, settings.DateFormat),
-                    ModifiedDate = MapHelper.FormatDateTime(check.TimeModified, settings.DateFormat),
+                    Id = charge.TxnID,
+                    Number = charge.RefNumber,
+                    CreditCardAccount = GetAccountNameAndNumber(charge.Account, settings.ShowAccountNumber),
+                    Payee = charge.Payee?.FullName,
+                    PayeeAccountNumber = FetchPayeeLookup(settings, charge.Payee, entityDic),
+                    TxnDate = MapHelper.FormatDate(charge.TxnDate, settings.DateFormat),
+                    TxnAmount = charge.Amount,
+                    Currency = GetCurrencyCode(charge.Currency?.FullName),
+                    ExchangeRate = charge.ExchangeRate,
+                    AmountInHomeCurrency = charge.AmountInHomeCurrency,
+                    Memo = charge.Memo,
+                    IsTaxIncluded = FormateTaxIncluded(charge.IsTaxIncluded),
+                    VendorSalesTaxCode = charge.SalesTaxCode?.FullName,
+                    CreatedDate = MapHelper.FormatDateTime(charge.TimeCreated, settings.DateFormat),
+                    ModifiedDate = MapHelper.FormatDateTime(charge.TimeModified, settings.DateFormat),
                 };
-                FormateEntitiesForQBO(settings, baseEntity, check);
-                int accountsCount = check.ExpenseAccountLines?.Count ?? 0;
-                int itemLinesCount = check.ExpenseItemLines?.Count ?? 0;
-                int itemGroupLinesCount = check.ExpenseItemGroupLines?.Count ?? 0;
+                FormateEntitiesForQBO(settings, baseEntity, charge);
+                int accountsCount = charge.ExpenseAccountLines?.Count ?? 0;
+                int itemLinesCount = charge.ExpenseItemLines?.Count ?? 0;
+                int itemGroupLinesCount = charge.ExpenseItemGroupLines?.Count ?? 0;
                 int totalCount = accountsCount + itemLinesCount + itemGroupLinesCount;
                 if (totalCount == 0)
                     entities.Add(baseEntity);
 
                 for (int i = 0; i < accountsCount; i++)
                 {
-                    CreditCardChargeEntity entity1 = (CreditCardChargeEntity)baseEntity.Clone();
-                    var accountLine = check.ExpenseAccountLines[i];
-                    entity1.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
-                    entity1.ExpAmount = accountLine.Amount;
-                    entity1.ExpMemo = accountLine.Memo;
-                    entity1.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
-                    entity1.ExpCustomer = accountLine.Customer?.FullName;
-                    entity1.ExpBillableStatus = accountLine.BillableStatus;
-                    entity1.ExpSalesRep = accountLine.SalesRep?.FullName;
-                    entity1.ExpClass = accountLine.Class?.FullName;
+                    CreditCardChargeEntity lineEntity = (CreditCardChargeEntity)baseEntity.Clone();
+                    var accountLine = charge.ExpenseAccountLines[i];
+                    lineEntity.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
+                    lineEntity.ExpAmount = accountLine.Amount;
+                    lineEntity.ExpMemo = accountLine.Memo;
+                    lineEntity.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
+                    lineEntity.ExpCustomer = accountLine.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = accountLine.BillableStatus;
+                    lineEntity.ExpSalesRep = accountLine.SalesRep?.FullName;
+                    lineEntity.ExpClass = accountLine.Class?.FullName;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
-                    if (check.CustomFields != null)
-                        lineCustomFieldList.AddRange(check.CustomFields);
+                    if (charge.CustomFields != null)
+                        lineCustomFieldList.AddRange(charge.CustomFields);
 
                     if (accountLine.CustomFields != null)
                         lineCustomFieldList.AddRange(accountLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemLinesCount; i++)
                 {
-                    CreditCardChargeEntity entity1 = (CreditCardChargeEntity)baseEntity.Clone();
-                    var itemLine = check.ExpenseItemLines[i];
-                    entity1.Item = itemLine.Item?.FullName;
-                    entity1.InventorySite = itemLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
-                    entity1.Description = itemLine.Description;
-                    entity1.Rate = itemLine.Rate;
-                    entity1.Quantity = itemLine.Quantity;
-                    entity1.LineAmount = itemLine.Amount;
-                    entity1.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
-                    entity1.LineClass = itemLine.FieldClass?.FullName;
-                    entity1.LineCustomer = itemLine.Customer?.FullName;
-                    entity1.LineBillableStatus = itemLine.BillableStatus;
-                    entity1.LineSalesRep = itemLine.SalesRep?.FullName;
-                    entity1.SerialNumber = itemLine.SerialNo;
-                    entity1.LotNumber = itemLine.LotNo;
-                    entity1.UnitOfMeasure = itemLine.UnitOfMeasure;
+                    CreditCardChargeEntity lineEntity = (CreditCardChargeEntity)baseEntity.Clone();
+                    var itemLine = charge.ExpenseItemLines[i];
+                    lineEntity.Item = itemLine.Item?.FullName;
+                    lineEntity.InventorySite = itemLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
+                    lineEntity.Description = itemLine.Description;
+                    lineEntity.Rate = itemLine.Rate;
+                    lineEntity.Quantity = itemLine.Quantity;
+                    lineEntity.LineAmount = itemLine.Amount;
+                    lineEntity.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = itemLine.FieldClass?.FullName;
+                    lineEntity.LineCustomer = itemLine.Customer?.FullName;
+                    lineEntity.LineBillableStatus = itemLine.BillableStatus;
+                    lineEntity.LineSalesRep = itemLine.SalesRep?.FullName;
+                    lineEntity.SerialNumber = itemLine.SerialNo;
+                    lineEntity.LotNumber = itemLine.LotNo;
+                    lineEntity.UnitOfMeasure = itemLine.UnitOfMeasure;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
 
-                    if (check.CustomFields != null)
-                        lineCustomFieldList.AddRange(check.CustomFields);
+                    if (charge.CustomFields != null)
+                        lineCustomFieldList.AddRange(charge.CustomFields);
 
                     if (itemLine.CustomFields != null)
                         lineCustomFieldList.AddRange(itemLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemGroupLinesCount; i++)
                 {
-                    var salesGroupLine = check.ExpenseItemGroupLines[i];
-                    CreditCardChargeEntity entity1 = (CreditCardChargeEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Description = salesGroupLine.Description;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.LineAmount = salesGroupLine.TotalAmount;
+                    var salesGroupLine = charge.ExpenseItemGroupLines[i];
+                    CreditCardChargeEntity lineEntity = (CreditCardChargeEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Description = salesGroupLine.Description;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.LineAmount = salesGroupLine.TotalAmount;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -751,8 +751,8 @@ namespace ExportService.Mapper
             Dictionary<string, ListEntity> entityDic = new Dictionary<string, ListEntity>();
             if (settings.CustomerAccountNumber || settings.VendorAccountNumber)
             {
-                var checkList = list.Cast<CreditCardCredit>().ToList();
-                var nameList = checkList.Select(s => s.Payee?.FullName).Distinct().ToList();
+                var creditList = list.Cast<CreditCardCredit>().ToList();
+                var nameList = creditList.Select(s => s.Payee?.FullName).Distinct().ToList();
                 entityDic = NameEntityMap(nameList);
             }
 
@@ -760,97 +760,97 @@ namespace ExportService.Mapper
 
             foreach (var entity in list)
             {
-                var check = entity as CreditCardCredit;
+                var credit = entity as CreditCardCredit;
                 CreditCardCreditEntity baseEntity = new CreditCardCreditEntity()
                 {
-                    Id = check.TxnID,
-                    Number = check.RefNumber,
-                    CreditCardAccount = GetAccountNameAndNumber(check.Account, settings.ShowAccountNumber),
-                    Payee = check.Payee?.FullName,
-                    PayeeAccountNumber = FetchPayeeLookup(settings, check.Payee, entityDic),
-                    TxnDate = MapHelper.FormatDate(check.TxnDate, settings.DateFormat),
-                    TxnAmount = check.Amount,
-                    Currency = GetCurrencyCode(check.Currency?.FullName),
-                    ExchangeRate = check.ExchangeRate,
-                    AmountInHomeCurrency = check.AmountInHomeCurrency,
-                    Memo = check.Memo,
-                    IsTaxIncluded = FormateTaxIncluded(check.IsTaxIncluded),
-                    VendorSalesTaxCode = check.SalesTaxCode?.FullName,
-                    CreatedDate = MapHelper.FormatDateTime(check.TimeCreated, settings.DateFormat),
-                    ModifiedDate = MapHelper.FormatDateTime(check.TimeModified, settings.DateFormat),
+                    Id = credit.TxnID,
+                    Number = credit.RefNumber,
+                    CreditCardAccount = GetAccountNameAndNumber(credit.Account, settings.ShowAccountNumber),
+                    Payee = credit.Payee?.FullName,
+                    PayeeAccountNumber = FetchPayeeLookup(settings, credit.Payee, entityDic),
+                    TxnDate = MapHelper.FormatDate(credit.TxnDate, settings.DateFormat),
+                    TxnAmount = credit.Amount,
+                    Currency = GetCurrencyCode(credit.Currency?.FullName),
+                    ExchangeRate = credit.ExchangeRate,
+                    AmountInHomeCurrency = credit.AmountInHomeCurrency,
+                    Memo = credit.Memo,
+                    IsTaxIncluded = FormateTaxIncluded(credit.IsTaxIncluded),
+                    VendorSalesTaxCode = credit.SalesTaxCode?.FullName,
+                    CreatedDate = MapHelper.FormatDateTime(credit.TimeCreated, settings.DateFormat),
+                    ModifiedDate = MapHelper.FormatDateTime(credit.TimeModified, settings.DateFormat),
 
                 };
-                FormateEntitiesForQBO(settings, baseEntity, check);
-                int accountsCount = check.ExpenseAccountLines?.Count ?? 0;
-                int itemLinesCount = check.ExpenseItemLines?.Count ?? 0;
-                int itemGroupLinesCount = check.ExpenseItemGroupLines?.Count ?? 0;
+                FormateEntitiesForQBO(settings, baseEntity, credit);
+                int accountsCount = credit.ExpenseAccountLines?.Count ?? 0;
+                int itemLinesCount = credit.ExpenseItemLines?.Count ?? 0;
+                int itemGroupLinesCount = credit.ExpenseItemGroupLines?.Count ?? 0;
                 int totalCount = accountsCount + itemLinesCount + itemGroupLinesCount;
                 if (totalCount == 0)
                     entities.Add(baseEntity);
 
                 for (int i = 0; i < accountsCount; i++)
                 {
-                    CreditCardCreditEntity entity1 = (CreditCardCreditEntity)baseEntity.Clone();
-                    var accountLine = check.ExpenseAccountLines[i];
-                    entity1.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
-                    entity1.ExpAmount = accountLine.Amount;
-                    entity1.ExpMemo = accountLine.Memo;
-                    entity1.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
-                    entity1.ExpCustomer = accountLine.Customer?.FullName;
-                    entity1.ExpBillableStatus = accountLine.BillableStatus;
-                    entity1.ExpSalesRep = accountLine.SalesRep?.FullName;
-                    entity1.ExpClass = accountLine.Class?.FullName;
+                    CreditCardCreditEntity lineEntity = (CreditCardCreditEntity)baseEntity.Clone();
+                    var accountLine = credit.ExpenseAccountLines[i];
+                    lineEntity.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
+                    lineEntity.ExpAmount = accountLine.Amount;
+                    lineEntity.ExpMemo = accountLine.Memo;
+                    lineEntity.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
+                    lineEntity.ExpCustomer = accountLine.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = accountLine.BillableStatus;
+                    lineEntity.ExpSalesRep = accountLine.SalesRep?.FullName;
+                    lineEntity.ExpClass = accountLine.Class?.FullName;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
-                    if (check.CustomFields != null)
-                        lineCustomFieldList.AddRange(check.CustomFields);
+                    if (credit.CustomFields != null)
+                        lineCustomFieldList.AddRange(credit.CustomFields);
 
                     if (accountLine.CustomFields != null)
                         lineCustomFieldList.AddRange(accountLine.CustomFields);
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemLinesCount; i++)
                 {
-                    CreditCardCreditEntity entity1 = (CreditCardCreditEntity)baseEntity.Clone();
-                    var itemLine = check.ExpenseItemLines[i];
-                    entity1.Item = itemLine.Item?.FullName;
-                    entity1.InventorySite = itemLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = itemLine.UnitOfMeasure;
-                    entity1.Description = itemLine.Description;
-                    entity1.Rate = itemLine.Rate;
-                    entity1.Quantity = itemLine.Quantity;
-                    entity1.LineAmount = itemLine.Amount;
-                    entity1.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
-                    entity1.LineClass = itemLine.FieldClass?.FullName;
-                    entity1.LineCustomer = itemLine.Customer?.FullName;
-                    entity1.LineBillableStatus = itemLine.BillableStatus;
-                    entity1.LineSalesRep = itemLine.SalesRep?.FullName;
-                    entity1.SerialNumber = itemLine.SerialNo;
-                    entity1.LotNumber = itemLine.LotNo;
+                    CreditCardCreditEntity lineEntity = (CreditCardCreditEntity)baseEntity.Clone();
+                    var itemLine = credit.ExpenseItemLines[i];
+                    lineEntity.Item = itemLine.Item?.FullName;
+                    lineEntity.InventorySite = itemLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = itemLine.UnitOfMeasure;
+                    lineEntity.Description = itemLine.Description;
+                    lineEntity.Rate = itemLine.Rate;
+                    lineEntity.Quantity = itemLine.Quantity;
+                    lineEntity.LineAmount = itemLine.Amount;
+                    lineEntity.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = itemLine.FieldClass?.FullName;
+                    lineEntity.LineCustomer = itemLine.Customer?.FullName;
+                    lineEntity.LineBillableStatus = itemLine.BillableStatus;
+                    lineEntity.LineSalesRep = itemLine.SalesRep?.FullName;
+                    lineEntity.SerialNumber = itemLine.SerialNo;
+                    lineEntity.LotNumber = itemLine.LotNo;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
 
-                    if (check.CustomFields != null)
-                        lineCustomFieldList.AddRange(check.CustomFields);
+                    if (credit.CustomFields != null)
+                        lineCustomFieldList.AddRange(credit.CustomFields);
 
                     if (itemLine.CustomFields != null)
                         lineCustomFieldList.AddRange(itemLine.CustomFields);
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemGroupLinesCount; i++)
                 {
-                    var salesGroupLine = check.ExpenseItemGroupLines[i];
-                    CreditCardCreditEntity entity1 = (CreditCardCreditEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Description = salesGroupLine.Description;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.LineAmount = salesGroupLine.TotalAmount;
+                    var salesGroupLine = credit.ExpenseItemGroupLines[i];
+                    CreditCardCreditEntity lineEntity = (CreditCardCreditEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Description = salesGroupLine.Description;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.LineAmount = salesGroupLine.TotalAmount;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -932,22 +932,22 @@ namespace ExportService.Mapper
                 int counter = 0;
                 creditMemo.SalesLines?.ForEach(salesLine =>
                 {
-                    CreditMemoEntity entity1 = (CreditMemoEntity)baseEntity.Clone();
-                    entity1.Item = salesLine.Item?.FullName;
-                    entity1.Description = salesLine.Description;
-                    entity1.UnitOfMeasure = salesLine.UnitOfMeasure;
-                    entity1.InventorySite = salesLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
-                    entity1.SerialNumber = salesLine.SerialNo;
-                    entity1.LotNumber = salesLine.LotNo;
-                    entity1.Rate = salesLine.Rate ?? (string.IsNullOrEmpty(salesLine.RatePercent) ? string.Empty : $"{salesLine.RatePercent}%");
-                    entity1.Quantity = salesLine.Quantity;
-                    entity1.Amount = salesLine.Amount;
-                    entity1.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
-                    entity1.Class = salesLine.FieldClass?.FullName;
-                    entity1.ServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
-                    entity1.Other1 = salesLine.Other1;
-                    entity1.Other2 = salesLine.Other2;
+                    CreditMemoEntity lineEntity = (CreditMemoEntity)baseEntity.Clone();
+                    lineEntity.Item = salesLine.Item?.FullName;
+                    lineEntity.Description = salesLine.Description;
+                    lineEntity.UnitOfMeasure = salesLine.UnitOfMeasure;
+                    lineEntity.InventorySite = salesLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
+                    lineEntity.SerialNumber = salesLine.SerialNo;
+                    lineEntity.LotNumber = salesLine.LotNo;
+                    lineEntity.Rate = salesLine.Rate ?? (string.IsNullOrEmpty(salesLine.RatePercent) ? string.Empty : $"{salesLine.RatePercent}%");
+                    lineEntity.Quantity = salesLine.Quantity;
+                    lineEntity.Amount = salesLine.Amount;
+                    lineEntity.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
+                    lineEntity.Class = salesLine.FieldClass?.FullName;
+                    lineEntity.ServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
+                    lineEntity.Other1 = salesLine.Other1;
+                    lineEntity.Other2 = salesLine.Other2;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (creditMemo.CustomFields != null)
                         lineCustomFieldList.AddRange(creditMemo.CustomFields);
@@ -955,58 +955,58 @@ namespace ExportService.Mapper
                     if (salesLine.CustomFields != null)
                         lineCustomFieldList.AddRange(salesLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
                     // Each sales-line row gets its own card object, so the values filled in below
                     // never leak between rows that share the cloned header.
-                    entity1.CreditCardEnity = new CreditCardEnity();
+                    lineEntity.CreditCardEnity = new CreditCardEnity();
                     if (salesLine.CreditCardTxnInfo != null && salesLine.CreditCardTxnInfo.CreditCardTxnInputInfo != null)
                     {
-                        var creditCardEnity = salesLine.CreditCardTxnInfo.CreditCardTxnInputInfo;
-                        entity1.CreditCardEnity.CreditCardNumber = creditCardEnity.CreditCardNumber;
-                        entity1.CreditCardEnity.ExpirationMonth = creditCardEnity.ExpirationMonth;
-                        entity1.CreditCardEnity.ExpirationYear = creditCardEnity.ExpirationYear;
-                        entity1.CreditCardEnity.NameOnCard = creditCardEnity.NameOnCard;
-                        entity1.CreditCardEnity.CreditCardAddress = creditCardEnity.CreditCardAddress;
-                        entity1.CreditCardEnity.TransactionMode = creditCardEnity.TransactionMode;
+                        var txnInputInfo = salesLine.CreditCardTxnInfo.CreditCardTxnInputInfo;
+                        lineEntity.CreditCardEnity.CreditCardNumber = txnInputInfo.CreditCardNumber;
+                        lineEntity.CreditCardEnity.ExpirationMonth = txnInputInfo.ExpirationMonth;
+                        lineEntity.CreditCardEnity.ExpirationYear = txnInputInfo.ExpirationYear;
+                        lineEntity.CreditCardEnity.NameOnCard = txnInputInfo.NameOnCard;
+                        lineEntity.CreditCardEnity.CreditCardAddress = txnInputInfo.CreditCardAddress;
+                        lineEntity.CreditCardEnity.TransactionMode = txnInputInfo.TransactionMode;
                     }
 
                     if (salesLine.CreditCardTxnInfo != null && salesLine.CreditCardTxnInfo.CreditCardTxnResultInfo != null)
                     {
                         var resultInfo = salesLine.CreditCardTxnInfo.CreditCardTxnResultInfo;
-                        entity1.CreditCardEnity.ResultMessage = resultInfo.ResultMessage;
-                        entity1.CreditCardEnity.CreditCardTransID = resultInfo.CreditCardTransID;
-                        entity1.CreditCardEnity.MerchantAccountNumber = resultInfo.MerchantAccountNumber;
-                        entity1.CreditCardEnity.AuthorizationCode = resultInfo.AuthorizationCode;
-                        entity1.CreditCardEnity.PaymentStatus = resultInfo.PaymentStatus;
+                        lineEntity.CreditCardEnity.ResultMessage = resultInfo.ResultMessage;
+                        lineEntity.CreditCardEnity.CreditCardTransID = resultInfo.CreditCardTransID;
+                        lineEntity.CreditCardEnity.MerchantAccountNumber = resultInfo.MerchantAccountNumber;
+                        lineEntity.CreditCardEnity.AuthorizationCode = resultInfo.AuthorizationCode;
+                        lineEntity.CreditCardEnity.PaymentStatus = resultInfo.PaymentStatus;
                     }
                     if (counter > 0)
                     {
-                        entity1.TotalTax = null;
-                        entity1.TaxPersentage = null;
-                        entity1.TotalAmount = null;
+                        lineEntity.TotalTax = null;
+                        lineEntity.TaxPersentage = null;
+                        lineEntity.TotalAmount = null;
                     }
-                    FormateEntitiesForQBO(settings, entity1, creditMemo, lookupMap);
-                    entities.Add(entity1);
+                    FormateEntitiesForQBO(settings, lineEntity, creditMemo, lookupMap);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
                 creditMemo.SalesItemGroupLines?.ForEach(salesGroupLine =>
                 {
-                    CreditMemoEntity entity1 = (CreditMemoEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.Amount = salesGroupLine.TotalAmount;
+                    CreditMemoEntity lineEntity = (CreditMemoEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.Amount = salesGroupLine.TotalAmount;
                     // Unlike the other sales types, credit memos also clear the repeated totals on
                     // group-line rows. Totals therefore appear only on the very first row,
                     // whichever kind of line it comes from.
                     if (counter > 0)
                     {
-                        entity1.TotalTax = null;
-                        entity1.TaxPersentage = null;
-                        entity1.TotalAmount = null;
+                        lineEntity.TotalTax = null;
+                        lineEntity.TaxPersentage = null;
+                        lineEntity.TotalAmount = null;
                     }
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
@@ -1046,15 +1046,15 @@ namespace ExportService.Mapper
 
                 deposit.DepositLines?.ForEach(depositLine =>
                 {
-                    DepositEntity entity1 = (DepositEntity)baseEntity.Clone();
-                    entity1.DepositFromAccount = GetAccountNameAndNumber(depositLine.Account, settings.ShowAccountNumber);
-                    entity1.ReceivedFrom = depositLine.Entity?.FullName;
-                    entity1.LineMemo = depositLine.Memo;
-                    entity1.TxnClass = depositLine.Class?.FullName;
-                    entity1.CheckNumber = depositLine.CheckNumber;
-                    entity1.PaymentMethod = depositLine.PaymentMethod?.FullName;
-                    entity1.Amount = depositLine.Amount;
-                    entities.Add(entity1);
+                    DepositEntity lineEntity = (DepositEntity)baseEntity.Clone();
+                    lineEntity.DepositFromAccount = GetAccountNameAndNumber(depositLine.Account, settings.ShowAccountNumber);
+                    lineEntity.ReceivedFrom = depositLine.Entity?.FullName;
+                    lineEntity.LineMemo = depositLine.Memo;
+                    lineEntity.TxnClass = depositLine.Class?.FullName;
+                    lineEntity.CheckNumber = depositLine.CheckNumber;
+                    lineEntity.PaymentMethod = depositLine.PaymentMethod?.FullName;
+                    lineEntity.Amount = depositLine.Amount;
+                    entities.Add(lineEntity);
                 });
 
                 if (deposit.DepositLines == null || deposit.DepositLines.Count == 0)
@@ -1142,21 +1142,21 @@ namespace ExportService.Mapper
                 int counter = 0;
                 estimate.SalesLines?.ForEach(saleLine =>
                 {
-                    EstimateEntity entity1 = (EstimateEntity)baseEntity.Clone();
-                    entity1.Item = saleLine.Item?.FullName;
-                    entity1.InventorySite = saleLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = saleLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = saleLine.UnitOfMeasure;
-                    entity1.Description = saleLine.Description;
-                    entity1.Rate = saleLine.Rate ?? (string.IsNullOrEmpty(saleLine.RatePercent) ? string.Empty : $"{saleLine.RatePercent}%");
-                    entity1.Quantity = saleLine.Quantity;
-                    entity1.Amount = saleLine.Amount;
-                    entity1.SalesTaxCode = saleLine.FieldSalesTaxCode?.FullName;
-                    entity1.Class = saleLine.FieldClass?.FullName;
-                    entity1.Other1 = saleLine.Other1;
-                    entity1.Other2 = saleLine.Other2;
-                    entity1.MarkupPrice = saleLine.MarkupPrice;
-                    entity1.MarkupPercent = saleLine.MarkupPercent;
+                    EstimateEntity lineEntity = (EstimateEntity)baseEntity.Clone();
+                    lineEntity.Item = saleLine.Item?.FullName;
+                    lineEntity.InventorySite = saleLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = saleLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = saleLine.UnitOfMeasure;
+                    lineEntity.Description = saleLine.Description;
+                    lineEntity.Rate = saleLine.Rate ?? (string.IsNullOrEmpty(saleLine.RatePercent) ? string.Empty : $"{saleLine.RatePercent}%");
+                    lineEntity.Quantity = saleLine.Quantity;
+                    lineEntity.Amount = saleLine.Amount;
+                    lineEntity.SalesTaxCode = saleLine.FieldSalesTaxCode?.FullName;
+                    lineEntity.Class = saleLine.FieldClass?.FullName;
+                    lineEntity.Other1 = saleLine.Other1;
+                    lineEntity.Other2 = saleLine.Other2;
+                    lineEntity.MarkupPrice = saleLine.MarkupPrice;
+                    lineEntity.MarkupPercent = saleLine.MarkupPercent;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (estimate.CustomFields != null)
                         lineCustomFieldList.AddRange(estimate.CustomFields);
@@ -1164,26 +1164,26 @@ namespace ExportService.Mapper
                     if (saleLine.CustomFields != null)
                         lineCustomFieldList.AddRange(saleLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
                     if (counter > 0)
                     {
-                        entity1.TotalTax = null;
-                        entity1.TaxPersentage = null;
-                        entity1.TotalAmount = null;
+                        lineEntity.TotalTax = null;
+                        lineEntity.TaxPersentage = null;
+                        lineEntity.TotalAmount = null;
                     }
-                    FormateEntitiesForQBO(settings, entity1, estimate, lookupMap);
-                    entities.Add(entity1);
+                    FormateEntitiesForQBO(settings, lineEntity, estimate, lookupMap);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
                 estimate.SalesGroupLines?.ForEach(salesGroupLine =>
                 {
-                    EstimateEntity entity1 = (EstimateEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.Amount = salesGroupLine.TotalAmount;
-                    entities.Add(entity1);
+                    EstimateEntity lineEntity = (EstimateEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.Amount = salesGroupLine.TotalAmount;
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
@@ -1232,24 +1232,24 @@ namespace ExportService.Mapper
 
                 invAdj.InventoryAdjustmentLine?.ForEach(adjLine =>
                 {
-                    InventoryAdjustmentEntity entity1 = (InventoryAdjustmentEntity)baseEntity.Clone();
-                    entity1.Item = adjLine.Item?.FullName;
-                    entity1.SerialNumber = adjLine.SerialNumber;
+                    InventoryAdjustmentEntity lineEntity = (InventoryAdjustmentEntity)baseEntity.Clone();
+                    lineEntity.Item = adjLine.Item?.FullName;
+                    lineEntity.SerialNumber = adjLine.SerialNumber;
                     // The exported flag is lower-cased and trimmed. The comparison below uses the
                     // raw value, and any value that does not equal the remove marker, null
                     // included, puts the serial number in AddSerialNumber.
-                    entity1.SerialNumberAddedOrRemoved = adjLine.SerialNumberAddedOrRemoved?.ToLower().Trim();
+                    lineEntity.SerialNumberAddedOrRemoved = adjLine.SerialNumberAddedOrRemoved?.ToLower().Trim();
                     if (adjLine.SerialNumberAddedOrRemoved == ConstantHelper.RemoveString)
-                        entity1.RemoveSerialNumber = entity1.SerialNumber;
+                        lineEntity.RemoveSerialNumber = lineEntity.SerialNumber;
                     else
-                        entity1.AddSerialNumber = entity1.SerialNumber;
-                    entity1.LotNumber = adjLine.LotNumber;
-                    entity1.InventorySiteLocation = adjLine.InventorySiteLocation?.FullName;
-                    entity1.QuantityDifference = adjLine.QuantityDifference;
-                    entity1.ValueDifference = adjLine.ValueDifference;
-                    entity1.NewQuantity = adjLine.NewQuantity;
-                    entity1.NewValue = adjLine.NewValue;
-                    entities.Add(entity1);
+                        lineEntity.AddSerialNumber = lineEntity.SerialNumber;
+                    lineEntity.LotNumber = adjLine.LotNumber;
+                    lineEntity.InventorySiteLocation = adjLine.InventorySiteLocation?.FullName;
+                    lineEntity.QuantityDifference = adjLine.QuantityDifference;
+                    lineEntity.ValueDifference = adjLine.ValueDifference;
+                    lineEntity.NewQuantity = adjLine.NewQuantity;
+                    lineEntity.NewValue = adjLine.NewValue;
+                    entities.Add(lineEntity);
                 });
 
                 // With a null line list, "?.Count == 0" is false. Such an adjustment therefore
@@ -1268,35 +1268,35 @@ namespace ExportService.Mapper
             PopulateAllAccounts(settings);
             foreach (var entity in list)
             {
-                var trans = entity as InventoryTransfer;
+                var transfer = entity as InventoryTransfer;
                 InventoryTransferEntity baseEntity = new InventoryTransferEntity()
                 {
-                    Id = trans.TxnID,
-                    Number = trans.RefNumber,
-                    TxnDate = MapHelper.FormatDate(trans.TxnDate, settings.DateFormat),
-                    FromInventorySite = trans.FromInventorySite?.FullName,
-                    ToInventorySite = trans.ToInventorySite?.FullName,
-                    Memo = trans.Memo,
-                    CreatedDate = MapHelper.FormatDateTime(trans.TimeCreated, settings.DateFormat),
-                    ModifiedDate = MapHelper.FormatDateTime(trans.TimeModified, settings.DateFormat),
+                    Id = transfer.TxnID,
+                    Number = transfer.RefNumber,
+                    TxnDate = MapHelper.FormatDate(transfer.TxnDate, settings.DateFormat),
+                    FromInventorySite = transfer.FromInventorySite?.FullName,
+                    ToInventorySite = transfer.ToInventorySite?.FullName,
+                    Memo = transfer.Memo,
+                    CreatedDate = MapHelper.FormatDateTime(transfer.TimeCreated, settings.DateFormat),
+                    ModifiedDate = MapHelper.FormatDateTime(transfer.TimeModified, settings.DateFormat),
                 };
 
                 // InventoryTransferLine is dereferenced without a null check, so every transfer
                 // must carry a non-null line list. The empty-list check further down only ever
                 // fires for an empty list.
-                trans.InventoryTransferLine.ForEach(invTransferLine =>
+                transfer.InventoryTransferLine.ForEach(invTransferLine =>
                 {
-                    InventoryTransferEntity entity1 = (InventoryTransferEntity)baseEntity.Clone();
-                    entity1.Item = invTransferLine.Item?.FullName;
-                    entity1.FromInventorySiteLocation = invTransferLine.FromInventorySiteLocation?.FullName;
-                    entity1.ToInventorySiteLocation = invTransferLine.ToInventorySiteLocation?.FullName;
-                    entity1.QuantityTransferred = invTransferLine.QuantityTransferred;
-                    entity1.SerialNumber = invTransferLine.SerialNumber;
-                    entity1.LotNumber = invTransferLine.LotNumber;
-                    entities.Add(entity1);
+                    InventoryTransferEntity lineEntity = (InventoryTransferEntity)baseEntity.Clone();
+                    lineEntity.Item = invTransferLine.Item?.FullName;
+                    lineEntity.FromInventorySiteLocation = invTransferLine.FromInventorySiteLocation?.FullName;
+                    lineEntity.ToInventorySiteLocation = invTransferLine.ToInventorySiteLocation?.FullName;
+                    lineEntity.QuantityTransferred = invTransferLine.QuantityTransferred;
+                    lineEntity.SerialNumber = invTransferLine.SerialNumber;
+                    lineEntity.LotNumber = invTransferLine.LotNumber;
+                    entities.Add(lineEntity);
                 });
 
-                if (trans.InventoryTransferLine?.Count == 0)
+                if (transfer.InventoryTransferLine?.Count == 0)
                     entities.Add(baseEntity);
             }
 
@@ -1353,45 +1353,45 @@ namespace ExportService.Mapper
 
                 for (int i = 0; i < accountsCount; i++)
                 {
-                    ItemReceiptEntity entity1 = (ItemReceiptEntity)baseEntity.Clone();
+                    ItemReceiptEntity lineEntity = (ItemReceiptEntity)baseEntity.Clone();
                     var accountLine = itemReceipt.ExpenseAccountLines[i];
-                    entity1.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
-                    entity1.ExpAmount = accountLine.Amount;
-                    entity1.ExpMemo = accountLine.Memo;
-                    entity1.ExpCustomer = accountLine.Customer?.FullName;
-                    entity1.ExpBillableStatus = accountLine.BillableStatus;
-                    entity1.ExpSalesRep = accountLine.SalesRep?.FullName;
-                    entity1.ExpClass = accountLine.Class?.FullName;
-                    entity1.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
+                    lineEntity.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
+                    lineEntity.ExpAmount = accountLine.Amount;
+                    lineEntity.ExpMemo = accountLine.Memo;
+                    lineEntity.ExpCustomer = accountLine.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = accountLine.BillableStatus;
+                    lineEntity.ExpSalesRep = accountLine.SalesRep?.FullName;
+                    lineEntity.ExpClass = accountLine.Class?.FullName;
+                    lineEntity.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (itemReceipt.CustomFields != null)
                         lineCustomFieldList.AddRange(itemReceipt.CustomFields);
 
                     if (accountLine.CustomFields != null)
                         lineCustomFieldList.AddRange(accountLine.CustomFields);
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemLinesCount; i++)
                 {
-                    ItemReceiptEntity entity1 = (ItemReceiptEntity)baseEntity.Clone();
+                    ItemReceiptEntity lineEntity = (ItemReceiptEntity)baseEntity.Clone();
                     var itemLine = itemReceipt.ExpenseItemLines[i];
-                    entity1.Item = itemLine.Item?.FullName;
-                    entity1.InventorySite = itemLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = itemLine.UnitOfMeasure;
-                    entity1.Description = itemLine.Description;
-                    entity1.Rate = itemLine.Rate;
-                    entity1.Quantity = itemLine.Quantity;
-                    entity1.LineAmount = itemLine.Amount;
-                    entity1.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
-                    entity1.LineClass = itemLine.FieldClass?.FullName;
-                    entity1.LineCustomer = itemLine.Customer?.FullName;
-                    entity1.LineBillableStatus = itemLine.BillableStatus;
-                    entity1.LineSalesRep = itemLine.SalesRep?.FullName;
-                    entity1.SerialNumber = itemLine.SerialNo;
-                    entity1.LotNumber = itemLine.LotNo;
+                    lineEntity.Item = itemLine.Item?.FullName;
+                    lineEntity.InventorySite = itemLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = itemLine.UnitOfMeasure;
+                    lineEntity.Description = itemLine.Description;
+                    lineEntity.Rate = itemLine.Rate;
+                    lineEntity.Quantity = itemLine.Quantity;
+                    lineEntity.LineAmount = itemLine.Amount;
+                    lineEntity.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = itemLine.FieldClass?.FullName;
+                    lineEntity.LineCustomer = itemLine.Customer?.FullName;
+                    lineEntity.LineBillableStatus = itemLine.BillableStatus;
+                    lineEntity.LineSalesRep = itemLine.SalesRep?.FullName;
+                    lineEntity.SerialNumber = itemLine.SerialNo;
+                    lineEntity.LotNumber = itemLine.LotNo;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
 
                     if (itemReceipt.CustomFields != null)
@@ -1400,21 +1400,21 @@ namespace ExportService.Mapper
                     if (itemLine.CustomFields != null)
                         lineCustomFieldList.AddRange(itemLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     var salesGroupLine = itemReceipt.ExpenseItemGroupLines[i];
-                    ItemReceiptEntity entity1 = (ItemReceiptEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Description = salesGroupLine.Description;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.LineAmount = salesGroupLine.TotalAmount;
+                    ItemReceiptEntity lineEntity = (ItemReceiptEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Description = salesGroupLine.Description;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.LineAmount = salesGroupLine.TotalAmount;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -1452,39 +1452,39 @@ namespace ExportService.Mapper
 
                 for (int i = 0; i < creditLinesCount; i++)
                 {
-                    JournalEntryEntity entity1 = (JournalEntryEntity)baseEntity.Clone();
+                    JournalEntryEntity lineEntity = (JournalEntryEntity)baseEntity.Clone();
                     var creditLine = journal.CreditLines[i];
-                    entity1.Account = GetAccountNameAndNumber(creditLine.Account, settings.ShowAccountNumber);
+                    lineEntity.Account = GetAccountNameAndNumber(creditLine.Account, settings.ShowAccountNumber);
                     // Credit lines are signed by prefixing the negative operator to the raw amount
                     // string, while Credit keeps the unsigned value. Debit lines keep a positive
                     // Amount, so all of a journal's Amount values can be summed directly.
-                    entity1.Amount = ConstantHelper.NegativeOperator + creditLine.Amount;
-                    entity1.TaxItem = creditLine.ItemSalesTax?.FullName;
-                    entity1.BillableStatus = creditLine.BillableStatus;
-                    entity1.Credit = creditLine.Amount;
-                    entity1.Class = creditLine.Class?.FullName;
-                    entity1.Memo = creditLine.Memo;
-                    entity1.Entity = creditLine.Entity?.FullName;
+                    lineEntity.Amount = ConstantHelper.NegativeOperator + creditLine.Amount;
+                    lineEntity.TaxItem = creditLine.ItemSalesTax?.FullName;
+                    lineEntity.BillableStatus = creditLine.BillableStatus;
+                    lineEntity.Credit = creditLine.Amount;
+                    lineEntity.Class = creditLine.Class?.FullName;
+                    lineEntity.Memo = creditLine.Memo;
+                    lineEntity.Entity = creditLine.Entity?.FullName;
                     // Lines with no account name are dropped, so a journal can export fewer rows
                     // than it has lines.
-                    if (!string.IsNullOrEmpty(entity1.Account))
-                        entities.Add(entity1);
+                    if (!string.IsNullOrEmpty(lineEntity.Account))
+                        entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < debitLinesCount; i++)
                 {
-                    JournalEntryEntity entity1 = (JournalEntryEntity)baseEntity.Clone();
+                    JournalEntryEntity lineEntity = (JournalEntryEntity)baseEntity.Clone();
                     var debitLine = journal.DebitLines[i];
-                    entity1.Account = GetAccountNameAndNumber(debitLine.Account, settings.ShowAccountNumber);
-                    entity1.Amount = debitLine.Amount;
-                    entity1.BillableStatus = debitLine.BillableStatus;
-                    entity1.Class = debitLine.Class?.FullName;
-                    entity1.TaxItem = debitLine.ItemSalesTax?.FullName;
-                    entity1.Memo = debitLine.Memo;
-                    entity1.Debit = debitLine.Amount;
-                    entity1.Entity = debitLine.Entity?.FullName;
-                    if (!string.IsNullOrEmpty(entity1.Account))
-                        entities.Add(entity1);
+                    lineEntity.Account = GetAccountNameAndNumber(debitLine.Account, settings.ShowAccountNumber);
+                    lineEntity.Amount = debitLine.Amount;
+                    lineEntity.BillableStatus = debitLine.BillableStatus;
+                    lineEntity.Class = debitLine.Class?.FullName;
+                    lineEntity.TaxItem = debitLine.ItemSalesTax?.FullName;
+                    lineEntity.Memo = debitLine.Memo;
+                    lineEntity.Debit = debitLine.Amount;
+                    lineEntity.Entity = debitLine.Entity?.FullName;
+                    if (!string.IsNullOrEmpty(lineEntity.Account))
+                        entities.Add(lineEntity);
                 }
             }
 
@@ -1573,25 +1573,25 @@ namespace ExportService.Mapper
                 int counter = 0;
                 purchaseOrder.ExpenseItemLines?.ForEach(itemLine =>
                 {
-                    PurchaseOrderEntity entity1 = (PurchaseOrderEntity)baseEntity.Clone();
-                    entity1.Item = itemLine.Item?.FullName;
-                    entity1.Description = itemLine.Description;
-                    entity1.Rate = itemLine.ProductRate;
-                    entity1.Quantity = itemLine.Quantity;
-                    entity1.LineAmount = itemLine.Amount;
-                    entity1.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
-                    entity1.LineClass = itemLine.FieldClass?.FullName;
-                    entity1.LineCustomer = itemLine.Customer?.FullName;
-                    entity1.ManufacturerPartNumber = itemLine.ManufacturePartNo;
+                    PurchaseOrderEntity lineEntity = (PurchaseOrderEntity)baseEntity.Clone();
+                    lineEntity.Item = itemLine.Item?.FullName;
+                    lineEntity.Description = itemLine.Description;
+                    lineEntity.Rate = itemLine.ProductRate;
+                    lineEntity.Quantity = itemLine.Quantity;
+                    lineEntity.LineAmount = itemLine.Amount;
+                    lineEntity.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = itemLine.FieldClass?.FullName;
+                    lineEntity.LineCustomer = itemLine.Customer?.FullName;
+                    lineEntity.ManufacturerPartNumber = itemLine.ManufacturePartNo;
                     // Line Other1 and Other2 are copied only when set, so that null does not
                     // overwrite whatever the cloned header carried in these fields.
-                    if (itemLine.Other1 != null) entity1.Other1 = itemLine.Other1;
-                    if (itemLine.Other2 != null) entity1.Other2 = itemLine.Other2;
-                    entity1.UnitOfMeasure = itemLine.UnitOfMeasure;
-                    entity1.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
+                    if (itemLine.Other1 != null) lineEntity.Other1 = itemLine.Other1;
+                    if (itemLine.Other2 != null) lineEntity.Other2 = itemLine.Other2;
+                    lineEntity.UnitOfMeasure = itemLine.UnitOfMeasure;
+                    lineEntity.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
                     // ServiceDate is formatted as a date-time here, while the sales transactions
                     // format it as a date.
-                    entity1.ServiceDate = MapHelper.FormatDateTime(itemLine.ServiceDate, settings.DateFormat);
+                    lineEntity.ServiceDate = MapHelper.FormatDateTime(itemLine.ServiceDate, settings.DateFormat);
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (purchaseOrder.CustomFields != null)
                         lineCustomFieldList.AddRange(purchaseOrder.CustomFields);
@@ -1599,20 +1599,20 @@ namespace ExportService.Mapper
                     if (itemLine.CustomFields != null)
                         lineCustomFieldList.AddRange(itemLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
                 purchaseOrder.ExpenseItemGroupLines?.ForEach(itemGroupLine =>
                 {
-                    PurchaseOrderEntity entity1 = (PurchaseOrderEntity)baseEntity.Clone();
-                    entity1.Item = itemGroupLine.Item?.FullName;
-                    entity1.Quantity = itemGroupLine.Quantity;
-                    entity1.UnitOfMeasure = itemGroupLine.UnitOfMeasure;
-                    entity1.LineAmount = itemGroupLine.TotalAmount;
+                    PurchaseOrderEntity lineEntity = (PurchaseOrderEntity)baseEntity.Clone();
+                    lineEntity.Item = itemGroupLine.Item?.FullName;
+                    lineEntity.Quantity = itemGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = itemGroupLine.UnitOfMeasure;
+                    lineEntity.LineAmount = itemGroupLine.TotalAmount;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
@@ -1641,23 +1641,23 @@ namespace ExportService.Mapper
 
             foreach (var entity in list)
             {
-                var pay = entity as ReceivePayment;
+                var payment = entity as ReceivePayment;
                 ReceivePaymentEntity baseEntity = new ReceivePaymentEntity()
                 {
-                    Id = pay.TxnID,
-                    Number = pay.RefNumber,
-                    Customer = pay.Customer?.FullName,
-                    ARAccount = GetAccountNameAndNumber(pay.ARAccount, settings.ShowAccountNumber),
-                    TxnDate = MapHelper.FormatDate(pay.TxnDate, settings.DateFormat),
-                    TotalAmount = pay.TotalAmount,
-                    Currency = GetCurrencyCode(pay.Currency?.FullName),
-                    ExchangeRate = pay.ExchangeRate,
-                    AmountInHomeCurrency = pay.AmountInHomeCurrency,
-                    PaymentMethod = pay.PaymentMethod?.FullName,
-                    DepositToAccount = GetAccountNameAndNumber(pay.DepositToAccount, settings.ShowAccountNumber),
-                    Memo = pay.Memo,
-                    CreatedDate = MapHelper.FormatDateTime(pay.TimeCreated, settings.DateFormat),
-                    ModifiedDate = MapHelper.FormatDateTime(pay.TimeModified, settings.DateFormat),
+                    Id = payment.TxnID,
+                    Number = payment.RefNumber,
+                    Customer = payment.Customer?.FullName,
+                    ARAccount = GetAccountNameAndNumber(payment.ARAccount, settings.ShowAccountNumber),
+                    TxnDate = MapHelper.FormatDate(payment.TxnDate, settings.DateFormat),
+                    TotalAmount = payment.TotalAmount,
+                    Currency = GetCurrencyCode(payment.Currency?.FullName),
+                    ExchangeRate = payment.ExchangeRate,
+                    AmountInHomeCurrency = payment.AmountInHomeCurrency,
+                    PaymentMethod = payment.PaymentMethod?.FullName,
+                    DepositToAccount = GetAccountNameAndNumber(payment.DepositToAccount, settings.ShowAccountNumber),
+                    Memo = payment.Memo,
+                    CreatedDate = MapHelper.FormatDateTime(payment.TimeCreated, settings.DateFormat),
+                    ModifiedDate = MapHelper.FormatDateTime(payment.TimeModified, settings.DateFormat),
                 };
                 // For check payments the payment's reference number doubles as the check number.
                 if (baseEntity.PaymentMethod == ConstantHelper.PaymentMethodCheck)
@@ -1667,7 +1667,7 @@ namespace ExportService.Mapper
 
                 // Header-level reference numbers come from linked transactions. For each type
                 // (invoice, journal, charge), the last one linked wins.
-                foreach (var lt in pay.LinkedTxns)
+                foreach (var lt in payment.LinkedTxns)
                 {
                     if (lt.TxnType == TxnTypeEnum.Invoice)
                     {
@@ -1686,20 +1686,20 @@ namespace ExportService.Mapper
                 // A fresh card object is always attached, even when no card data exists, so
                 // consumers never see null here.
                 baseEntity.CreditCardEnity = new CreditCardEnity();
-                if (pay.CreditCardTxnInfo != null && pay.CreditCardTxnInfo.CreditCardTxnInputInfo != null)
+                if (payment.CreditCardTxnInfo != null && payment.CreditCardTxnInfo.CreditCardTxnInputInfo != null)
                 {
-                    var creditCardEnity = pay.CreditCardTxnInfo.CreditCardTxnInputInfo;
-                    baseEntity.CreditCardEnity.CreditCardNumber = creditCardEnity.CreditCardNumber;
-                    baseEntity.CreditCardEnity.ExpirationMonth = creditCardEnity.ExpirationMonth;
-                    baseEntity.CreditCardEnity.ExpirationYear = creditCardEnity.ExpirationYear;
-                    baseEntity.CreditCardEnity.NameOnCard = creditCardEnity.NameOnCard;
-                    baseEntity.CreditCardEnity.CreditCardAddress = creditCardEnity.CreditCardAddress;
-                    baseEntity.CreditCardEnity.TransactionMode = creditCardEnity.TransactionMode;
+                    var txnInputInfo = payment.CreditCardTxnInfo.CreditCardTxnInputInfo;
+                    baseEntity.CreditCardEnity.CreditCardNumber = txnInputInfo.CreditCardNumber;
+                    baseEntity.CreditCardEnity.ExpirationMonth = txnInputInfo.ExpirationMonth;
+                    baseEntity.CreditCardEnity.ExpirationYear = txnInputInfo.ExpirationYear;
+                    baseEntity.CreditCardEnity.NameOnCard = txnInputInfo.NameOnCard;
+                    baseEntity.CreditCardEnity.CreditCardAddress = txnInputInfo.CreditCardAddress;
+                    baseEntity.CreditCardEnity.TransactionMode = txnInputInfo.TransactionMode;
                 }
 
-                if (pay.CreditCardTxnInfo != null && pay.CreditCardTxnInfo.CreditCardTxnResultInfo != null)
+                if (payment.CreditCardTxnInfo != null && payment.CreditCardTxnInfo.CreditCardTxnResultInfo != null)
                 {
-                    var resultInfo = pay.CreditCardTxnInfo.CreditCardTxnResultInfo;
+                    var resultInfo = payment.CreditCardTxnInfo.CreditCardTxnResultInfo;
                     baseEntity.CreditCardEnity.ResultMessage = resultInfo.ResultMessage;
                     baseEntity.CreditCardEnity.CreditCardTransID = resultInfo.CreditCardTransID;
                     baseEntity.CreditCardEnity.MerchantAccountNumber = resultInfo.MerchantAccountNumber;
@@ -1707,42 +1707,42 @@ namespace ExportService.Mapper
                     baseEntity.CreditCardEnity.PaymentStatus = resultInfo.PaymentStatus;
                 }
 
-                if (ValidLookUp(settings.CustomerAccountNumber, pay.Customer) && customerDic.ContainsKey(pay.Customer.ListID))
+                if (ValidLookUp(settings.CustomerAccountNumber, payment.Customer) && customerDic.ContainsKey(payment.Customer.ListID))
                 {
-                    baseEntity.Customer = customerDic[pay.Customer.ListID].AccountNumber;
+                    baseEntity.Customer = customerDic[payment.Customer.ListID].AccountNumber;
                 }
 
                 // Each applied transaction becomes its own row, and its reference number overrides
                 // the header value for the matching type.
-                pay.AppliedToTxns?.ForEach(line =>
+                payment.AppliedToTxns?.ForEach(line =>
                 {
-                    ReceivePaymentEntity entity1 = (ReceivePaymentEntity)baseEntity.Clone();
+                    ReceivePaymentEntity lineEntity = (ReceivePaymentEntity)baseEntity.Clone();
                     if (line.TxnType == TxnTypeEnum.Invoice)
                     {
-                        entity1.InvoiceNumber = line.RefNumber;
+                        lineEntity.InvoiceNumber = line.RefNumber;
                     }
                     else if (line.TxnType == TxnTypeEnum.Journal)
                     {
-                        entity1.JournalNumber = line.RefNumber;
+                        lineEntity.JournalNumber = line.RefNumber;
                     }
                     else if (line.TxnType == TxnTypeEnum.Charge)
                     {
-                        entity1.ChargeNumber = line.RefNumber;
+                        lineEntity.ChargeNumber = line.RefNumber;
                     }
-                    entity1.TxnType = line.TxnType;
-                    entity1.TxnID = line.TxnID;
-                    entity1.Amount = line.Amount;
-                    entity1.DiscountAccount = GetAccountNameAndNumber(line.DiscountAccount, settings.ShowAccountNumber);
-                    entity1.DiscountAmount = line.DiscountAmount;
-                    entity1.DiscountClass = line.DiscountClass?.FullName;
-                    entities.Add(entity1);
+                    lineEntity.TxnType = line.TxnType;
+                    lineEntity.TxnID = line.TxnID;
+                    lineEntity.Amount = line.Amount;
+                    lineEntity.DiscountAccount = GetAccountNameAndNumber(line.DiscountAccount, settings.ShowAccountNumber);
+                    lineEntity.DiscountAmount = line.DiscountAmount;
+                    lineEntity.DiscountClass = line.DiscountClass?.FullName;
+                    entities.Add(lineEntity);
                 });
 
                 // A payment with nothing applied is exported only when ShowUnappliedPayments is
                 // on. Otherwise it is silently left out.
                 if (settings.ShowUnappliedPayments)
                 {
-                    if (pay.AppliedToTxns == null || pay.AppliedToTxns.Count == 0)
+                    if (payment.AppliedToTxns == null || payment.AppliedToTxns.Count == 0)
                         entities.Add(baseEntity);
                 }
             }
@@ -1825,19 +1825,19 @@ namespace ExportService.Mapper
 
                 salesOrder.SalesLines?.ForEach(salesLine =>
                 {
-                    SalesOrderEntity entity1 = (SalesOrderEntity)baseEntity.Clone();
-                    entity1.Item = salesLine.Item?.FullName;
-                    entity1.InventorySite = salesLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = salesLine.UnitOfMeasure;
-                    entity1.Description = salesLine.Description;
-                    entity1.Rate = salesLine.Rate;
-                    entity1.Quantity = salesLine.Quantity;
-                    entity1.Amount = salesLine.Amount;
-                    entity1.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
-                    entity1.Class = salesLine.FieldClass?.FullName;
-                    entity1.Other1 = salesLine.Other1;
-                    entity1.Other2 = salesLine.Other2;
+                    SalesOrderEntity lineEntity = (SalesOrderEntity)baseEntity.Clone();
+                    lineEntity.Item = salesLine.Item?.FullName;
+                    lineEntity.InventorySite = salesLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = salesLine.UnitOfMeasure;
+                    lineEntity.Description = salesLine.Description;
+                    lineEntity.Rate = salesLine.Rate;
+                    lineEntity.Quantity = salesLine.Quantity;
+                    lineEntity.Amount = salesLine.Amount;
+                    lineEntity.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
+                    lineEntity.Class = salesLine.FieldClass?.FullName;
+                    lineEntity.Other1 = salesLine.Other1;
+                    lineEntity.Other2 = salesLine.Other2;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (salesOrder.CustomFields != null)
                         lineCustomFieldList.AddRange(salesOrder.CustomFields);
@@ -1845,26 +1845,26 @@ namespace ExportService.Mapper
                     if (salesLine.CustomFields != null)
                         lineCustomFieldList.AddRange(salesLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                     if (counter > 0)
                     {
-                        entity1.TotalTax = null;
-                        entity1.TaxPercentage = null;
-                        entity1.TotalAmount = null;
+                        lineEntity.TotalTax = null;
+                        lineEntity.TaxPercentage = null;
+                        lineEntity.TotalAmount = null;
                     }
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
                 salesOrder.SalesItemGroupLines?.ForEach(salesGroupLine =>
                 {
-                    SalesOrderEntity entity1 = (SalesOrderEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.Amount = salesGroupLine.TotalAmount;
-                    entities.Add(entity1);
+                    SalesOrderEntity lineEntity = (SalesOrderEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.Amount = salesGroupLine.TotalAmount;
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
@@ -1950,20 +1950,20 @@ namespace ExportService.Mapper
                 int counter = 0;
                 receipt.SalesLines?.ForEach(salesLine =>
                 {
-                    SalesReceiptEntity entity1 = (SalesReceiptEntity)baseEntity.Clone();
-                    entity1.Item = salesLine.Item?.FullName;
-                    entity1.InventorySite = salesLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = salesLine.UnitOfMeasure;
-                    entity1.Description = salesLine.Description;
-                    entity1.Rate = salesLine.Rate ?? (string.IsNullOrEmpty(salesLine.RatePercent) ? string.Empty : $"{salesLine.RatePercent}%");
-                    entity1.Quantity = salesLine.Quantity;
-                    entity1.Amount = salesLine.Amount;
-                    entity1.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
-                    entity1.Class = salesLine.FieldClass?.FullName;
-                    entity1.ServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
-                    entity1.Other1 = salesLine.Other1;
-                    entity1.Other2 = salesLine.Other2;
+                    SalesReceiptEntity lineEntity = (SalesReceiptEntity)baseEntity.Clone();
+                    lineEntity.Item = salesLine.Item?.FullName;
+                    lineEntity.InventorySite = salesLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = salesLine.UnitOfMeasure;
+                    lineEntity.Description = salesLine.Description;
+                    lineEntity.Rate = salesLine.Rate ?? (string.IsNullOrEmpty(salesLine.RatePercent) ? string.Empty : $"{salesLine.RatePercent}%");
+                    lineEntity.Quantity = salesLine.Quantity;
+                    lineEntity.Amount = salesLine.Amount;
+                    lineEntity.SalesTaxCode = salesLine.FieldSalesTaxCode?.FullName;
+                    lineEntity.Class = salesLine.FieldClass?.FullName;
+                    lineEntity.ServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
+                    lineEntity.Other1 = salesLine.Other1;
+                    lineEntity.Other2 = salesLine.Other2;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (receipt.CustomFields != null)
                         lineCustomFieldList.AddRange(receipt.CustomFields);
@@ -1971,41 +1971,41 @@ namespace ExportService.Mapper
                     if (salesLine.CustomFields != null)
                         lineCustomFieldList.AddRange(salesLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entity1.CreditCardEnity = new CreditCardEnity();
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    lineEntity.CreditCardEnity = new CreditCardEnity();
                     if (salesLine.CreditCardTxnInfo != null && salesLine.CreditCardTxnInfo.CreditCardTxnInputInfo != null)
                     {
-                        var creditCardEnity = salesLine.CreditCardTxnInfo.CreditCardTxnInputInfo;
-                        entity1.CreditCardEnity.CreditCardNumber = creditCardEnity.CreditCardNumber;
-                        entity1.CreditCardEnity.ExpirationMonth = creditCardEnity.ExpirationMonth;
-                        entity1.CreditCardEnity.ExpirationYear = creditCardEnity.ExpirationYear;
-                        entity1.CreditCardEnity.NameOnCard = creditCardEnity.NameOnCard;
-                        entity1.CreditCardEnity.CreditCardAddress = creditCardEnity.CreditCardAddress;
-                        entity1.CreditCardEnity.TransactionMode = creditCardEnity.TransactionMode;
+                        var txnInputInfo = salesLine.CreditCardTxnInfo.CreditCardTxnInputInfo;
+                        lineEntity.CreditCardEnity.CreditCardNumber = txnInputInfo.CreditCardNumber;
+                        lineEntity.CreditCardEnity.ExpirationMonth = txnInputInfo.ExpirationMonth;
+                        lineEntity.CreditCardEnity.ExpirationYear = txnInputInfo.ExpirationYear;
+                        lineEntity.CreditCardEnity.NameOnCard = txnInputInfo.NameOnCard;
+                        lineEntity.CreditCardEnity.CreditCardAddress = txnInputInfo.CreditCardAddress;
+                        lineEntity.CreditCardEnity.TransactionMode = txnInputInfo.TransactionMode;
                     }
 
                     if (salesLine.CreditCardTxnInfo != null && salesLine.CreditCardTxnInfo.CreditCardTxnResultInfo != null)
                     {
                         var resultInfo = salesLine.CreditCardTxnInfo.CreditCardTxnResultInfo;
-                        entity1.CreditCardEnity.ResultMessage = resultInfo.ResultMessage;
-                        entity1.CreditCardEnity.CreditCardTransID = resultInfo.CreditCardTransID;
-                        entity1.CreditCardEnity.MerchantAccountNumber = resultInfo.MerchantAccountNumber;
-                        entity1.CreditCardEnity.AuthorizationCode = resultInfo.AuthorizationCode;
-                        entity1.CreditCardEnity.PaymentStatus = resultInfo.PaymentStatus;
+                        lineEntity.CreditCardEnity.ResultMessage = resultInfo.ResultMessage;
+                        lineEntity.CreditCardEnity.CreditCardTransID = resultInfo.CreditCardTransID;
+                        lineEntity.CreditCardEnity.MerchantAccountNumber = resultInfo.MerchantAccountNumber;
+                        lineEntity.CreditCardEnity.AuthorizationCode = resultInfo.AuthorizationCode;
+                        lineEntity.CreditCardEnity.PaymentStatus = resultInfo.PaymentStatus;
                     }
-                    FormateEntitiesForQBO(settings, entity1, receipt, lookupMap);
-                    entities.Add(entity1);
+                    FormateEntitiesForQBO(settings, lineEntity, receipt, lookupMap);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
                 receipt.SalesItemGroupLines?.ForEach(salesGroupLine =>
                 {
-                    SalesReceiptEntity entity1 = (SalesReceiptEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
-                    entity1.Amount = salesGroupLine.TotalAmount;
-                    entities.Add(entity1);
+                    SalesReceiptEntity lineEntity = (SalesReceiptEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.Amount = salesGroupLine.TotalAmount;
+                    entities.Add(lineEntity);
                     counter++;
                 });
                 if (counter == 0)
@@ -2073,31 +2073,31 @@ namespace ExportService.Mapper
             PopulateAllAccounts(settings);
             foreach (var entity in list)
             {
-                var time = entity as TimeTracking;
+                var timeTracking = entity as TimeTracking;
                 TimeTrackingEntity baseEntity = new TimeTrackingEntity()
                 {
-                    Id = time.TxnID,
-                    Number = time.RefNumber,
-                    TxnDate = MapHelper.FormatDate(time.TxnDate, settings.DateFormat),
-                    Entity = time.Entity?.FullName,
-                    Customer = time.Customer?.FullName,
-                    ItemService = time.ItemService?.FullName,
+                    Id = timeTracking.TxnID,
+                    Number = timeTracking.RefNumber,
+                    TxnDate = MapHelper.FormatDate(timeTracking.TxnDate, settings.DateFormat),
+                    Entity = timeTracking.Entity?.FullName,
+                    Customer = timeTracking.Customer?.FullName,
+                    ItemService = timeTracking.ItemService?.FullName,
                 };
 
                 // The duration is an ISO 8601 duration such as "PT2H5M", "PT2H" or "PT45M"; it is
                 // read into hours and minutes, so "PT2H5M" gives 2 and 5 and is shown as "02h 05m".
                 // A null Duration still throws.
-                TimeSpan span = System.Xml.XmlConvert.ToTimeSpan(time.Duration);
+                TimeSpan span = System.Xml.XmlConvert.ToTimeSpan(timeTracking.Duration);
                 baseEntity.Duration = string.Format("{0:00}h {1:00}m", (int)span.TotalHours, span.Minutes);
                 baseEntity.Hours = ((int)span.TotalHours).ToString();
                 baseEntity.Minutes = span.Minutes.ToString();
-                baseEntity.Class = time.Class?.FullName;
-                baseEntity.PayrollItemWage = time.PayrollItemWage?.FullName;
-                baseEntity.Notes = time.Notes;
-                baseEntity.BillableStatus = time.BillableStatus;
-                baseEntity.IsBilled = time.IsBilled;
-                baseEntity.CreatedDate = MapHelper.FormatDateTime(time.TimeCreated, settings.DateFormat);
-                baseEntity.ModifiedDate = MapHelper.FormatDateTime(time.TimeModified, settings.DateFormat);
+                baseEntity.Class = timeTracking.Class?.FullName;
+                baseEntity.PayrollItemWage = timeTracking.PayrollItemWage?.FullName;
+                baseEntity.Notes = timeTracking.Notes;
+                baseEntity.BillableStatus = timeTracking.BillableStatus;
+                baseEntity.IsBilled = timeTracking.IsBilled;
+                baseEntity.CreatedDate = MapHelper.FormatDateTime(timeTracking.TimeCreated, settings.DateFormat);
+                baseEntity.ModifiedDate = MapHelper.FormatDateTime(timeTracking.TimeModified, settings.DateFormat);
                 entities.Add(baseEntity);
             }
 
@@ -2111,21 +2111,21 @@ namespace ExportService.Mapper
             PopulateAllAccounts(settings);
             foreach (var entity in list)
             {
-                var trans = entity as Transfer;
+                var transfer = entity as Transfer;
                 TransferEntity baseEntity = new TransferEntity()
                 {
-                    Id = trans.TxnID,
-                    Number = trans.RefNumber,
-                    TxnDate = MapHelper.FormatDate(trans.TxnDate, settings.DateFormat),
-                    TransferFromAccount = GetAccountNameAndNumber(trans.TransferFromAccount, settings.ShowAccountNumber),
-                    FromAccountBalance = trans.FromAccountBalance,
-                    TransferToAccount = GetAccountNameAndNumber(trans.TransferToAccount, settings.ShowAccountNumber),
-                    ToAccountBalance = trans.ToAccountBalance,
-                    Class = trans.Class?.FullName,
-                    Amount = trans.Amount,
-                    Memo = trans.Memo,
-                    CreatedDate = MapHelper.FormatDateTime(trans.TimeCreated, settings.DateFormat),
-                    ModifiedDate = MapHelper.FormatDateTime(trans.TimeModified, settings.DateFormat),
+                    Id = transfer.TxnID,
+                    Number = transfer.RefNumber,
+                    TxnDate = MapHelper.FormatDate(transfer.TxnDate, settings.DateFormat),
+                    TransferFromAccount = GetAccountNameAndNumber(transfer.TransferFromAccount, settings.ShowAccountNumber),
+                    FromAccountBalance = transfer.FromAccountBalance,
+                    TransferToAccount = GetAccountNameAndNumber(transfer.TransferToAccount, settings.ShowAccountNumber),
+                    ToAccountBalance = transfer.ToAccountBalance,
+                    Class = transfer.Class?.FullName,
+                    Amount = transfer.Amount,
+                    Memo = transfer.Memo,
+                    CreatedDate = MapHelper.FormatDateTime(transfer.TimeCreated, settings.DateFormat),
+                    ModifiedDate = MapHelper.FormatDateTime(transfer.TimeModified, settings.DateFormat),
                 };
                 entities.Add(baseEntity);
             }
@@ -2176,8 +2176,8 @@ namespace ExportService.Mapper
             Dictionary<string, Vendor> vendorDic = new Dictionary<string, Vendor>();
             if (settings.VendorAccountNumber)
             {
-                var vendList = list.Cast<VendorCredit>().ToList();
-                var vendorList = vendList.Select(s => s.Vendor?.FullName).Distinct().ToList();
+                var vendorCreditList = list.Cast<VendorCredit>().ToList();
+                var vendorList = vendorCreditList.Select(s => s.Vendor?.FullName).Distinct().ToList();
                 vendorDic = VendorMap(vendorList);
             }
 
@@ -2221,45 +2221,45 @@ namespace ExportService.Mapper
 
                 for (int i = 0; i < accountsCount; i++)
                 {
-                    VendorCreditEntity entity1 = (VendorCreditEntity)baseEntity.Clone();
+                    VendorCreditEntity lineEntity = (VendorCreditEntity)baseEntity.Clone();
                     var accountLine = credit.ExpenseAccountLines[i];
-                    entity1.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
-                    entity1.ExpAmount = accountLine.Amount;
-                    entity1.ExpMemo = accountLine.Memo;
-                    entity1.ExpCustomer = accountLine.Customer?.FullName;
-                    entity1.ExpBillableStatus = accountLine.BillableStatus;
-                    entity1.ExpSalesRep = accountLine.SalesRep?.FullName;
-                    entity1.ExpClass = accountLine.Class?.FullName;
-                    entity1.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
+                    lineEntity.Account = GetAccountNameAndNumber(accountLine.ExpenseAccount, settings.ShowAccountNumber);
+                    lineEntity.ExpAmount = accountLine.Amount;
+                    lineEntity.ExpMemo = accountLine.Memo;
+                    lineEntity.ExpCustomer = accountLine.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = accountLine.BillableStatus;
+                    lineEntity.ExpSalesRep = accountLine.SalesRep?.FullName;
+                    lineEntity.ExpClass = accountLine.Class?.FullName;
+                    lineEntity.ExpSalesTaxCode = accountLine.SalesTaxCode?.FullName;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
                     if (credit.CustomFields != null)
                         lineCustomFieldList.AddRange(credit.CustomFields);
 
                     if (accountLine.CustomFields != null)
                         lineCustomFieldList.AddRange(accountLine.CustomFields);
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemLinesCount; i++)
                 {
-                    VendorCreditEntity entity1 = (VendorCreditEntity)baseEntity.Clone();
+                    VendorCreditEntity lineEntity = (VendorCreditEntity)baseEntity.Clone();
                     var itemLine = credit.ExpenseItemLines[i];
-                    entity1.Item = itemLine.Item?.FullName;
-                    entity1.InventorySite = itemLine.InventorySite?.FullName;
-                    entity1.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
-                    entity1.UnitOfMeasure = itemLine.UnitOfMeasure;
-                    entity1.Description = itemLine.Description;
-                    entity1.Rate = itemLine.Rate;
-                    entity1.Quantity = itemLine.Quantity;
-                    entity1.LineAmount = itemLine.Amount;
-                    entity1.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
-                    entity1.LineClass = itemLine.FieldClass?.FullName;
-                    entity1.LineCustomer = itemLine.Customer?.FullName;
-                    entity1.LineBillableStatus = itemLine.BillableStatus;
-                    entity1.LineSalesRep = itemLine.SalesRep?.FullName;
-                    entity1.SerialNumber = itemLine.SerialNo;
-                    entity1.LotNumber = itemLine.LotNo;
+                    lineEntity.Item = itemLine.Item?.FullName;
+                    lineEntity.InventorySite = itemLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = itemLine.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = itemLine.UnitOfMeasure;
+                    lineEntity.Description = itemLine.Description;
+                    lineEntity.Rate = itemLine.Rate;
+                    lineEntity.Quantity = itemLine.Quantity;
+                    lineEntity.LineAmount = itemLine.Amount;
+                    lineEntity.LineSalesTaxCode = itemLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = itemLine.FieldClass?.FullName;
+                    lineEntity.LineCustomer = itemLine.Customer?.FullName;
+                    lineEntity.LineBillableStatus = itemLine.BillableStatus;
+                    lineEntity.LineSalesRep = itemLine.SalesRep?.FullName;
+                    lineEntity.SerialNumber = itemLine.SerialNo;
+                    lineEntity.LotNumber = itemLine.LotNo;
                     List<CustomField> lineCustomFieldList = new List<CustomField>();
 
                     if (credit.CustomFields != null)
@@ -2268,20 +2268,20 @@ namespace ExportService.Mapper
                     if (itemLine.CustomFields != null)
                         lineCustomFieldList.AddRange(itemLine.CustomFields);
 
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
-                    entities.Add(entity1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
+                    entities.Add(lineEntity);
                 }
 
                 for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     var salesGroupLine = credit.ExpenseItemGroupLines[i];
-                    VendorCreditEntity entity1 = (VendorCreditEntity)baseEntity.Clone();
-                    entity1.Item = salesGroupLine.Item?.FullName;
-                    entity1.Description = salesGroupLine.Description;
-                    entity1.Quantity = salesGroupLine.Quantity;
-                    entity1.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    VendorCreditEntity lineEntity = (VendorCreditEntity)baseEntity.Clone();
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Description = salesGroupLine.Description;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -2319,17 +2319,17 @@ namespace ExportService.Mapper
 
                 transfer.ComponentItemLines?.ForEach(componentItemLine =>
                 {
-                    BuildAssemblyEntity entity1 = (BuildAssemblyEntity)baseEntity.Clone();
-                    entity1.LineItem = componentItemLine.Item?.FullName;
-                    entity1.LineItemInventorySite = componentItemLine.InventorySite?.FullName;
-                    entity1.LineItemInventorySiteLocation = componentItemLine.InventorySiteLocation?.FullName;
-                    entity1.LineItemSerialNumber = componentItemLine.SerialNumber;
-                    entity1.LineItemLotNumber = componentItemLine.LotNumber;
-                    entity1.LineItemExpirationDateForSerialLotNumber = componentItemLine.ExpirationDateForSerialLotNumber;
-                    entity1.LineItemDesc = componentItemLine.Desc;
-                    entity1.LineItemQuantityOnHand = componentItemLine.QuantityOnHand;
-                    entity1.LineItemQuantityNeeded = componentItemLine.QuantityNeeded;
-                    entities.Add(entity1);
+                    BuildAssemblyEntity lineEntity = (BuildAssemblyEntity)baseEntity.Clone();
+                    lineEntity.LineItem = componentItemLine.Item?.FullName;
+                    lineEntity.LineItemInventorySite = componentItemLine.InventorySite?.FullName;
+                    lineEntity.LineItemInventorySiteLocation = componentItemLine.InventorySiteLocation?.FullName;
+                    lineEntity.LineItemSerialNumber = componentItemLine.SerialNumber;
+                    lineEntity.LineItemLotNumber = componentItemLine.LotNumber;
+                    lineEntity.LineItemExpirationDateForSerialLotNumber = componentItemLine.ExpirationDateForSerialLotNumber;
+                    lineEntity.LineItemDesc = componentItemLine.Desc;
+                    lineEntity.LineItemQuantityOnHand = componentItemLine.QuantityOnHand;
+                    lineEntity.LineItemQuantityNeeded = componentItemLine.QuantityNeeded;
+                    entities.Add(lineEntity);
                 });
 
                 if (transfer.ComponentItemLines == null || transfer.ComponentItemLines.Count == 0)
@@ -2404,13 +2404,13 @@ namespace ExportService.Mapper
 
         public static Dictionary<string, Vendor> VendorMap(List<string> names)
         {
-            Dictionary<string, Vendor> venderDic = new Dictionary<string, Vendor>();
-            var venderList = QBService.QBGeneralService.FetchEntityListByName(EntityType.Vendor, names, new List<string>() { "yes" });
-            foreach (Vendor v in venderList)
+            Dictionary<string, Vendor> vendorDic = new Dictionary<string, Vendor>();
+            var vendorList = QBService.QBGeneralService.FetchEntityListByName(EntityType.Vendor, names, new List<string>() { "yes" });
+            foreach (Vendor v in vendorList)
             {
-                venderDic[v.ListID] = v;
+                vendorDic[v.ListID] = v;
             }
-            return venderDic;
+            return vendorDic;
         }
 
         /// <summary>
@@ -2525,8 +2525,8 @@ namespace ExportService.Mapper
                     // The parse only checks the cleaned text. The method returns the cleaned
                     // string, not the float. Only FormatException is caught here: an
                     // OverflowException from a very long digit run reaches the caller.
-                    var a = float.Parse(amount, System.Globalization.CultureInfo.InvariantCulture);
-                    value = amount.ToString();
+                    float.Parse(amount, System.Globalization.CultureInfo.InvariantCulture);
+                    value = amount;
                 }
                 catch (FormatException e)
                 {
