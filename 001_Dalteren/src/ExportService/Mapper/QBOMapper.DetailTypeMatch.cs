@@ -18,18 +18,18 @@ namespace ExportService.Mapper
             foreach (KeyValuePair<string, Tuple<string, int>> keyValuePair in detailTypeDict)
             {
                 // Keywords are not trimmed, so an empty segment matches every name.
-                string[] strArray = keyValuePair.Value.Item1?.ToLower()?.Split(',');
-                int num = strArray == null ? 0 : ((IEnumerable<string>)strArray).Count<string>((Func<string, bool>)(k => accountName.Contains(k)));
-                detailTypePri.Add(keyValuePair.Key, new Tuple<int, int>(num, keyValuePair.Value.Item2));
+                string[] phrases = keyValuePair.Value.Item1?.ToLower()?.Split(',');
+                int matchTime = phrases == null ? 0 : phrases.Count(k => accountName.Contains(k));
+                detailTypePri.Add(keyValuePair.Key, new Tuple<int, int>(matchTime, keyValuePair.Value.Item2));
             }
             // Only the highest-priority group is compared, so a matching lower-priority entry
             // never wins over it. Within that group, the entry with the most keyword hits wins,
             // and ties keep the earlier one. For "bank fees", A("bank,fee",5) and C("fee",9) give
             // C. An empty lookup makes First throw.
-            KeyValuePair<string, Tuple<int, int>> keyValuePair1 = ((IEnumerable<KeyValuePair<string, Tuple<int, int>>>)detailTypePri).GroupBy<KeyValuePair<string, Tuple<int, int>>, int>((Func<KeyValuePair<string, Tuple<int, int>>, int>)(l => l.Value.Item2)).OrderByDescending<IGrouping<int, KeyValuePair<string, Tuple<int, int>>>, int>((Func<IGrouping<int, KeyValuePair<string, Tuple<int, int>>>, int>)(g => g.Key)).First<IGrouping<int, KeyValuePair<string, Tuple<int, int>>>>().Aggregate<KeyValuePair<string, Tuple<int, int>>>((Func<KeyValuePair<string, Tuple<int, int>>, KeyValuePair<string, Tuple<int, int>>, KeyValuePair<string, Tuple<int, int>>>)((d, s) => d.Value.Item1 < s.Value.Item1 ? s : d));
+            KeyValuePair<string, Tuple<int, int>> bestMatch = detailTypePri.GroupBy(l => l.Value.Item2).OrderByDescending(g => g.Key).First().Aggregate((d, s) => d.Value.Item1 < s.Value.Item1 ? s : d);
             // A zero count here means the top-priority group matched nothing, so the default is
             // returned.
-            return keyValuePair1.Value.Item1 == 0 ? defaultDetailType : keyValuePair1.Key;
+            return bestMatch.Value.Item1 == 0 ? defaultDetailType : bestMatch.Key;
         }
     }
 }

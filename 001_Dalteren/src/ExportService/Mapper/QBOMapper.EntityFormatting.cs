@@ -42,66 +42,66 @@ namespace ExportService.Mapper
                     {
                         // The target is assumed to be a PurchaseOrder here; any other type gives
                         // null and fails on the next line.
-                        Dalteren.PRIVERIO.PurchaseOrder poSalesOrder = qbEntity as Dalteren.PRIVERIO.PurchaseOrder;
-                        if (poSalesOrder.ExpenseItemLines != null && poSalesOrder.ExpenseItemLines.Count > 0 && poSalesOrder.ExpenseItemLines[0] != null)
+                        Dalteren.PRIVERIO.PurchaseOrder purchaseOrder = qbEntity as Dalteren.PRIVERIO.PurchaseOrder;
+                        if (purchaseOrder.ExpenseItemLines != null && purchaseOrder.ExpenseItemLines.Count > 0 && purchaseOrder.ExpenseItemLines[0] != null)
                         {
                             // Only the first expense line's tax code is used for the whole entity;
                             // a null code is still passed on.
-                            salesTaxCode = poSalesOrder.ExpenseItemLines[0].SalesTaxCode;
+                            salesTaxCode = purchaseOrder.ExpenseItemLines[0].SalesTaxCode;
                         }
-                        FormateTaxIncluded(priverioEntity, poSalesOrder.IsTaxIncluded, salesTaxCode, false);
+                        FormateTaxIncluded(priverioEntity, purchaseOrder.IsTaxIncluded, salesTaxCode, false);
                     }
                     else if (priverioEntity is Dalteren.Mapping.PurchaseLineEntity)
                     {
                         // Purchase entities come in shapes that expose ItemLines and
                         // ExpenseItemLines without a shared type, so members are resolved at run
                         // time; a shape lacking them throws at run time, not at compile time.
-                        var isItemLine = (dynamic)qbEntity;
-                        if (((isItemLine.ItemLines != null && isItemLine.ItemLines.Count > 0 && isItemLine.ItemLines[0] != null) ? true : false))
+                        var qbPurchaseLine = (dynamic)qbEntity;
+                        if (qbPurchaseLine.ItemLines != null && qbPurchaseLine.ItemLines.Count > 0 && qbPurchaseLine.ItemLines[0] != null)
                         {
                             // Item lines take precedence: expense lines are consulted only when
                             // there is no first item line.
-                            salesTaxCode = isItemLine.ItemLines[0].SalesTaxCode;
+                            salesTaxCode = qbPurchaseLine.ItemLines[0].SalesTaxCode;
                         }
-                        else if (((isItemLine.ExpenseItemLines != null && isItemLine.ExpenseItemLines.Count > 0 && isItemLine.ExpenseItemLines[0] != null) ? true : false))
+                        else if (qbPurchaseLine.ExpenseItemLines != null && qbPurchaseLine.ExpenseItemLines.Count > 0 && qbPurchaseLine.ExpenseItemLines[0] != null)
                         {
-                            salesTaxCode = isItemLine.ExpenseItemLines[0].SalesTaxCode;
+                            salesTaxCode = qbPurchaseLine.ExpenseItemLines[0].SalesTaxCode;
                         }
-                        FormateTaxIncluded(priverioEntity, isItemLine.IsTaxIncluded, salesTaxCode, false);
+                        FormateTaxIncluded(priverioEntity, qbPurchaseLine.IsTaxIncluded, salesTaxCode, false);
                     }
                     else if (priverioEntity is Dalteren.Mapping.SalesLineEntity)
                     {
-                        var isItemLine = (dynamic)qbEntity;
-                        if (((isItemLine.ItemLines != null && isItemLine.ItemLines.Count > 0 && isItemLine.ItemLines[0] != null) ? true : false))
+                        var qbSalesLine = (dynamic)qbEntity;
+                        if (qbSalesLine.ItemLines != null && qbSalesLine.ItemLines.Count > 0 && qbSalesLine.ItemLines[0] != null)
                         {
-                            salesTaxCode = isItemLine.ItemLines[0].SalesTaxCode;
+                            salesTaxCode = qbSalesLine.ItemLines[0].SalesTaxCode;
                         }
                         // Sales lines pass true and purchase entities pass false, so the same
                         // helper tells the two apart.
-                        FormateTaxIncluded(priverioEntity, isItemLine.IsTaxIncluded, salesTaxCode, true);
+                        FormateTaxIncluded(priverioEntity, qbSalesLine.IsTaxIncluded, salesTaxCode, true);
                     }
                 }
                 else if (QBSessionManager.Country == CommonConstants.CA)
                 {
                     if (priverioEntity is Dalteren.Mapping.SalesLineEntity && lookupMap != null)
                     {
-                        Dalteren.Mapping.SalesLineEntity priverioEntityL = priverioEntity as Dalteren.Mapping.SalesLineEntity;
-                        if (priverioEntityL.SalesTaxCode != null)
+                        Dalteren.Mapping.SalesLineEntity salesLine = priverioEntity as Dalteren.Mapping.SalesLineEntity;
+                        if (salesLine.SalesTaxCode != null)
                         {
-                            Dictionary<string, object> returnLookupMapTaxCode;
+                            Dictionary<string, object> taxCodeLookup;
                             // A missing sales-tax-code lookup or a code with no entry leaves the
                             // line unchanged.
-                            lookupMap.TryGetValue(CommonConstants.SalesTaxCode, out returnLookupMapTaxCode);
-                            if (returnLookupMapTaxCode != null)
+                            lookupMap.TryGetValue(CommonConstants.SalesTaxCode, out taxCodeLookup);
+                            if (taxCodeLookup != null)
                             {
-                                Object returnMapCode;
-                                returnLookupMapTaxCode.TryGetValue(priverioEntityL.SalesTaxCode, out returnMapCode);
-                                if (returnMapCode != null)
+                                Object taxCodeValue;
+                                taxCodeLookup.TryGetValue(salesLine.SalesTaxCode, out taxCodeValue);
+                                if (taxCodeValue != null)
                                 {
                                     // The mapped code's IsTaxable value replaces the line's tax
                                     // code itself; any later step reading SalesTaxCode sees that
                                     // taxability value, not the original code.
-                                    priverioEntityL.SalesTaxCode = (returnMapCode as Dalteren.PRIVERIO.SalesTaxCode)?.IsTaxable;
+                                    salesLine.SalesTaxCode = (taxCodeValue as Dalteren.PRIVERIO.SalesTaxCode)?.IsTaxable;
                                 }
                             }
                         }

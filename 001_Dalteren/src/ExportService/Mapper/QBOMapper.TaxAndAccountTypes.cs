@@ -15,14 +15,14 @@ namespace ExportService.Mapper
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void FormateTaxIncluded(Dalteren.Mapping.PRIVERIOEntity priverioEntity, string isTaxIncluded, Dalteren.PRIVERIO.FieldRefEntity salesTaxCode, bool isSales)
         {
-            float tempFloat = default(float);
+            float taxRate = default(float);
             // Ordinal, case-sensitive match, so "y" or " Y" falls through to the rate and tax-code
             // checks.
             if (isTaxIncluded == "Y")
             {
                 priverioEntity.ExtensibleFields.TaxInclusive = "Y";
             }
-            else if (isSales && float.TryParse(priverioEntity.ExtensibleFields.TaxRate, out tempFloat) && tempFloat > 0)
+            else if (isSales && float.TryParse(priverioEntity.ExtensibleFields.TaxRate, out taxRate) && taxRate > 0)
             {
                 priverioEntity.ExtensibleFields.TaxInclusive = "N";
             }

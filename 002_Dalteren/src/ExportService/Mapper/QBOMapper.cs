@@ -559,11 +559,11 @@ namespace ExportService.Mapper
                 // right before "service". A name that starts with that phrase matches only the
                 // first phrase in a list. A null phrase list counts as zero matches and never
                 // throws.
-                string[] strs = pair.Value.Item1?.ToLower()?.Split(',');
+                string[] phrases = pair.Value.Item1?.ToLower()?.Split(',');
                 // matchTime is the number of phrases in the list that appear anywhere in the name,
                 // not their length. Each phrase counts at most once, so a name that repeats a
                 // phrase still scores 1 for it.
-                int matchTime = strs == null ? 0 : strs.Count(x => accountName.Contains(x));
+                int matchTime = phrases == null ? 0 : phrases.Count(x => accountName.Contains(x));
                 // Add would throw on a repeated key, but the keys come from a dictionary, so they
                 // are already unique.
                 matchTimeToIndexDict.Add(pair.Key, new Tuple<int, int>(matchTime, pair.Value.Item2));
@@ -571,13 +571,13 @@ namespace ExportService.Mapper
             // Entries are grouped by score and only the highest-scoring group is kept. First()
             // needs at least one entry, so an empty dictionary throws InvalidOperationException
             // here. Every dictionary passed in from this class is non-empty.
-            IGrouping<int, KeyValuePair<string, Tuple<int, int>>> res = matchTimeToIndexDict.GroupBy(kv => kv.Value.Item1).OrderByDescending(g => g.Key).First();
+            IGrouping<int, KeyValuePair<string, Tuple<int, int>>> topGroup = matchTimeToIndexDict.GroupBy(kv => kv.Value.Item1).OrderByDescending(g => g.Key).First();
             // Within the top group, the entry with the smallest priority number wins. On equal
             // priority numbers the left entry is kept, which is the earlier one in enumeration
             // order. Worked example with the income dictionary: the name "Fees billed" scores 1
             // for "Income" (priority 3) and 1 for "Service" (priority 2), so "Service" is
             // returned.
-            KeyValuePair<string, Tuple<int, int>> finalRes = res.Aggregate((l, r) => l.Value.Item2 > r.Value.Item2 ? r : l);
+            KeyValuePair<string, Tuple<int, int>> bestMatch = topGroup.Aggregate((l, r) => l.Value.Item2 > r.Value.Item2 ? r : l);
 
             // A top score of 0 means no phrase matched anywhere, and the caller's default is
             // returned unchanged. Otherwise the dictionary key is returned, not the matched
@@ -585,7 +585,7 @@ namespace ExportService.Mapper
             // "Shipping and Delivery Income" scores 0 for "Income" because its list holds "
             // shipping and delivery income" with a leading space. It scores 1 for "Delivery", so
             // the result is "Delivery".
-            return finalRes.Value.Item1 == 0 ? defaultDetailType : finalRes.Key;
+            return bestMatch.Value.Item1 == 0 ? defaultDetailType : bestMatch.Key;
         }
         #endregion
 
@@ -683,19 +683,19 @@ namespace ExportService.Mapper
                     Dalteren.Mapping.SalesLineEntity salesLine = priverioEntity as Dalteren.Mapping.SalesLineEntity;
                     if (salesLine.SalesTaxCode != null)
                     {
-                        Dictionary<string, object> lookupObject = null;
-                        // A missing "SalesTaxCode" table leaves lookupObject null, and the line is
+                        Dictionary<string, object> taxCodeLookup = null;
+                        // A missing "SalesTaxCode" table leaves taxCodeLookup null, and the line is
                         // left unchanged.
-                        lookupMap.TryGetValue("SalesTaxCode", out lookupObject);
-                        if (lookupObject != null)
+                        lookupMap.TryGetValue("SalesTaxCode", out taxCodeLookup);
+                        if (taxCodeLookup != null)
                         {
-                            object res = null;
+                            object taxCodeValue = null;
                             // The line's current SalesTaxCode is used as the lookup key. If the
-                            // key is absent, res stays null and nothing is replaced.
-                            lookupObject.TryGetValue(salesLine.SalesTaxCode, out res);
-                            if (res != null)
+                            // key is absent, taxCodeValue stays null and nothing is replaced.
+                            taxCodeLookup.TryGetValue(salesLine.SalesTaxCode, out taxCodeValue);
+                            if (taxCodeValue != null)
                             {
-                                Dalteren.PRIVERIO.SalesTaxCode salesTaxCode = res as Dalteren.PRIVERIO.SalesTaxCode;
+                                Dalteren.PRIVERIO.SalesTaxCode salesTaxCode = taxCodeValue as Dalteren.PRIVERIO.SalesTaxCode;
                                 // The code reference is replaced by the code's IsTaxable value. A
                                 // result that is not a SalesTaxCode sets the field to null.
                                 salesLine.SalesTaxCode = salesTaxCode?.IsTaxable;
