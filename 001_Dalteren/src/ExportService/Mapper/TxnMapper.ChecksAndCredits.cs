@@ -87,21 +87,21 @@ namespace ExportService.Mapper
 
                 // A null line collection counts as zero lines, so the loops below never index into
                 // a null list.
-                var countA = check.ExpenseAccountLines?.Count ?? 0;
-                var countB = check.ExpenseItemLines?.Count ?? 0;
-                var countG = check.ExpenseItemGroupLines?.Count ?? 0;
+                var accountsCount = check.ExpenseAccountLines?.Count ?? 0;
+                var itemLinesCount = check.ExpenseItemLines?.Count ?? 0;
+                var itemGroupLinesCount = check.ExpenseItemGroupLines?.Count ?? 0;
                 // For example, 2 account lines, 1 item line and 0 group lines give 3 rows and no
                 // header-only row.
-                var count = countA + countB + countG;
+                var totalCount = accountsCount + itemLinesCount + itemGroupLinesCount;
 
                 // A transaction with no expense, item or group lines still yields exactly one row,
                 // the bare header; otherwise it would vanish from the export.
-                if (count == 0)
+                if (totalCount == 0)
                 {
                     entities.Add(header);
                 }
 
-                for (int i = 0; i < countA; i++)
+                for (int i = 0; i < accountsCount; i++)
                 {
                     // Each expense account line becomes its own row, starting from a clone of the
                     // header so every row repeats the transaction details; header fields must be
@@ -120,23 +120,23 @@ namespace ExportService.Mapper
                     // Header custom values go first and line values after, so both reach the
                     // custom field mapper for this row; a null collection on either side is
                     // skipped.
-                    var customValuesA = new List<CustomField>();
+                    var lineCustomFieldList = new List<CustomField>();
                     if (check.CustomFields != null)
                     {
-                        customValuesA.AddRange(check.CustomFields);
+                        lineCustomFieldList.AddRange(check.CustomFields);
                     }
                     if (expenseAccount.CustomFields != null)
                     {
-                        customValuesA.AddRange(expenseAccount.CustomFields);
+                        lineCustomFieldList.AddRange(expenseAccount.CustomFields);
                     }
-                    line.CustomFields = CFMapper.GetCustomFields(customFields, customValuesA);
+                    line.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                     entities.Add(line);
                 }
 
                 // Item line rows are appended after all account line rows of the same transaction,
                 // so the output order is account lines, item lines, then group lines.
-                for (int i = 0; i < countB; i++)
+                for (int i = 0; i < itemLinesCount; i++)
                 {
                     var line = (CheckEntity)header.Clone();
                     FieldExpenseItemLine expenseItem = check.ExpenseItemLines[i];
@@ -158,23 +158,23 @@ namespace ExportService.Mapper
 
                     // Same merge as for account lines: header custom values first, then the item
                     // line's own.
-                    var customValuesB = new List<CustomField>();
+                    var lineCustomFieldList = new List<CustomField>();
                     if (check.CustomFields != null)
                     {
-                        customValuesB.AddRange(check.CustomFields);
+                        lineCustomFieldList.AddRange(check.CustomFields);
                     }
                     if (expenseItem.CustomFields != null)
                     {
-                        customValuesB.AddRange(expenseItem.CustomFields);
+                        lineCustomFieldList.AddRange(expenseItem.CustomFields);
                     }
-                    line.CustomFields = CFMapper.GetCustomFields(customFields, customValuesB);
+                    line.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                     entities.Add(line);
                 }
 
                 // Group lines carry item, description, quantity, unit of measure and total amount
                 // here; no custom fields are merged for them.
-                for (int i = 0; i < countG; i++)
+                for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     SalesGroupLine expenseGroup = check.ExpenseItemGroupLines[i];
                     var line = (CheckEntity)header.Clone();
@@ -209,10 +209,10 @@ namespace ExportService.Mapper
             if (settings.CustomerAccountNumber || settings.VendorAccountNumber)
             {
                 // Cast throws if the list holds anything other than credit card charges.
-                var cCardList = list.Cast<CreditCardCharge>().ToList();
+                var cardTxnList = list.Cast<CreditCardCharge>().ToList();
                 // Payees are de-duplicated so each is looked up once, however many charges share
                 // it.
-                var idList = cCardList.Select(x => x.Payee?.ListID).Distinct().ToList();
+                var idList = cardTxnList.Select(x => x.Payee?.ListID).Distinct().ToList();
                 nameEntityMap = NameEntityMap(idList);
             }
 
@@ -221,45 +221,45 @@ namespace ExportService.Mapper
 
             // Same row layout as checks: one header clone per expense account, item and group
             // line, or the bare header when there are none.
-            foreach (CreditCardCharge ccc in list)
+            foreach (CreditCardCharge charge in list)
             {
                 CreditCardChargeEntity header = new CreditCardChargeEntity();
-                header.Id = ccc.TxnID;
-                header.Number = ccc.RefNumber;
-                header.CreditCardAccount = GetAccountNameAndNumber(ccc.Account, settings.ShowAccountNumber);
-                header.Payee = ccc.Payee?.FullName;
+                header.Id = charge.TxnID;
+                header.Number = charge.RefNumber;
+                header.CreditCardAccount = GetAccountNameAndNumber(charge.Account, settings.ShowAccountNumber);
+                header.Payee = charge.Payee?.FullName;
                 // Yields the payee account number only when the payee was found in the lookup map
                 // built above.
-                header.PayeeAccountNumber = FetchPayeeLookup(settings, ccc.Payee, nameEntityMap);
-                header.TxnDate = MapHelper.FormatDate(ccc.TxnDate, settings.DateFormat);
-                header.TxnAmount = ccc.Amount;
-                header.Currency = GetCurrencyCode(ccc.Currency?.FullName);
-                header.ExchangeRate = ccc.ExchangeRate;
-                header.AmountInHomeCurrency = ccc.AmountInHomeCurrency;
-                header.Memo = ccc.Memo;
-                header.IsTaxIncluded = FormateTaxIncluded(ccc.IsTaxIncluded);
-                header.VendorSalesTaxCode = ccc.SalesTaxCode?.FullName;
-                header.CreatedDate = MapHelper.FormatDateTime(ccc.TimeCreated, settings.DateFormat);
-                header.ModifiedDate = MapHelper.FormatDateTime(ccc.TimeModified, settings.DateFormat);
+                header.PayeeAccountNumber = FetchPayeeLookup(settings, charge.Payee, nameEntityMap);
+                header.TxnDate = MapHelper.FormatDate(charge.TxnDate, settings.DateFormat);
+                header.TxnAmount = charge.Amount;
+                header.Currency = GetCurrencyCode(charge.Currency?.FullName);
+                header.ExchangeRate = charge.ExchangeRate;
+                header.AmountInHomeCurrency = charge.AmountInHomeCurrency;
+                header.Memo = charge.Memo;
+                header.IsTaxIncluded = FormateTaxIncluded(charge.IsTaxIncluded);
+                header.VendorSalesTaxCode = charge.SalesTaxCode?.FullName;
+                header.CreatedDate = MapHelper.FormatDateTime(charge.TimeCreated, settings.DateFormat);
+                header.ModifiedDate = MapHelper.FormatDateTime(charge.TimeModified, settings.DateFormat);
 
-                FormateEntitiesForQBO(settings, header, ccc);
+                FormateEntitiesForQBO(settings, header, charge);
 
-                var countA = ccc.ExpenseAccountLines?.Count ?? 0;
-                var countB = ccc.ExpenseItemLines?.Count ?? 0;
-                var countG = ccc.ExpenseItemGroupLines?.Count ?? 0;
+                var accountsCount = charge.ExpenseAccountLines?.Count ?? 0;
+                var itemLinesCount = charge.ExpenseItemLines?.Count ?? 0;
+                var itemGroupLinesCount = charge.ExpenseItemGroupLines?.Count ?? 0;
                 // For example, 0 account lines, 0 item lines and 1 group line give one row and no
                 // header-only row.
-                var count = countA + countB + countG;
+                var totalCount = accountsCount + itemLinesCount + itemGroupLinesCount;
 
-                if (count == 0)
+                if (totalCount == 0)
                 {
                     entities.Add(header);
                 }
 
-                for (int i = 0; i < countA; i++)
+                for (int i = 0; i < accountsCount; i++)
                 {
                     var line = (CreditCardChargeEntity)header.Clone();
-                    FieldExpenseAccountLine expenseAccount = ccc.ExpenseAccountLines[i];
+                    FieldExpenseAccountLine expenseAccount = charge.ExpenseAccountLines[i];
                     line.Account = GetAccountNameAndNumber(expenseAccount.ExpenseAccount, settings.ShowAccountNumber);
                     line.ExpAmount = expenseAccount.Amount;
                     line.ExpMemo = expenseAccount.Memo;
@@ -271,24 +271,24 @@ namespace ExportService.Mapper
 
                     // Header custom values first, then the line's own; null collections are
                     // skipped.
-                    var customValuesA = new List<CustomField>();
-                    if (ccc.CustomFields != null)
+                    var lineCustomFieldList = new List<CustomField>();
+                    if (charge.CustomFields != null)
                     {
-                        customValuesA.AddRange(ccc.CustomFields);
+                        lineCustomFieldList.AddRange(charge.CustomFields);
                     }
                     if (expenseAccount.CustomFields != null)
                     {
-                        customValuesA.AddRange(expenseAccount.CustomFields);
+                        lineCustomFieldList.AddRange(expenseAccount.CustomFields);
                     }
-                    line.CustomFields = CFMapper.GetCustomFields(customFields, customValuesA);
+                    line.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                     entities.Add(line);
                 }
 
-                for (int i = 0; i < countB; i++)
+                for (int i = 0; i < itemLinesCount; i++)
                 {
                     var line = (CreditCardChargeEntity)header.Clone();
-                    FieldExpenseItemLine expenseItem = ccc.ExpenseItemLines[i];
+                    FieldExpenseItemLine expenseItem = charge.ExpenseItemLines[i];
                     line.Item = expenseItem.Item?.FullName;
                     line.InventorySite = expenseItem.InventorySite?.FullName;
                     line.InventorySiteLocation = expenseItem.InventorySiteLocation?.FullName;
@@ -307,24 +307,24 @@ namespace ExportService.Mapper
 
                     // Header custom values first, then the line's own; null collections are
                     // skipped.
-                    var customValuesB = new List<CustomField>();
-                    if (ccc.CustomFields != null)
+                    var lineCustomFieldList = new List<CustomField>();
+                    if (charge.CustomFields != null)
                     {
-                        customValuesB.AddRange(ccc.CustomFields);
+                        lineCustomFieldList.AddRange(charge.CustomFields);
                     }
                     if (expenseItem.CustomFields != null)
                     {
-                        customValuesB.AddRange(expenseItem.CustomFields);
+                        lineCustomFieldList.AddRange(expenseItem.CustomFields);
                     }
-                    line.CustomFields = CFMapper.GetCustomFields(customFields, customValuesB);
+                    line.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                     entities.Add(line);
                 }
 
-                for (int i = 0; i < countG; i++)
+                for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     var line = (CreditCardChargeEntity)header.Clone();
-                    SalesGroupLine expenseGroup = ccc.ExpenseItemGroupLines[i];
+                    SalesGroupLine expenseGroup = charge.ExpenseItemGroupLines[i];
                     line.Item = expenseGroup.Item?.FullName;
                     line.Description = expenseGroup.Description;
                     line.Quantity = expenseGroup.Quantity;
@@ -356,10 +356,10 @@ namespace ExportService.Mapper
             if (settings.CustomerAccountNumber || settings.VendorAccountNumber)
             {
                 // Cast throws if the list holds anything other than credit card credits.
-                var cCardList = list.Cast<CreditCardCredit>().ToList();
+                var cardTxnList = list.Cast<CreditCardCredit>().ToList();
                 // Payees are de-duplicated so each is looked up once, however many credits share
                 // it.
-                var idList = cCardList.Select(x => x.Payee?.ListID).Distinct().ToList();
+                var idList = cardTxnList.Select(x => x.Payee?.ListID).Distinct().ToList();
                 nameEntityMap = NameEntityMap(idList);
             }
 
@@ -368,44 +368,44 @@ namespace ExportService.Mapper
 
             // Same row layout as charges: one header clone per expense account, item and group
             // line, or the bare header when there are none.
-            foreach (CreditCardCredit ccc in list)
+            foreach (CreditCardCredit credit in list)
             {
                 CreditCardCreditEntity header = new CreditCardCreditEntity();
-                header.Id = ccc.TxnID;
-                header.Number = ccc.RefNumber;
-                header.CreditCardAccount = GetAccountNameAndNumber(ccc.Account, settings.ShowAccountNumber);
-                header.Payee = ccc.Payee?.FullName;
+                header.Id = credit.TxnID;
+                header.Number = credit.RefNumber;
+                header.CreditCardAccount = GetAccountNameAndNumber(credit.Account, settings.ShowAccountNumber);
+                header.Payee = credit.Payee?.FullName;
                 // Yields the payee account number only when the payee was found in the lookup map
                 // built above.
-                header.PayeeAccountNumber = FetchPayeeLookup(settings, ccc.Payee, nameEntityMap);
-                header.TxnDate = MapHelper.FormatDate(ccc.TxnDate, settings.DateFormat);
-                header.TxnAmount = ccc.Amount;
-                header.Currency = GetCurrencyCode(ccc.Currency?.FullName);
-                header.ExchangeRate = ccc.ExchangeRate;
-                header.AmountInHomeCurrency = ccc.AmountInHomeCurrency;
-                header.Memo = ccc.Memo;
-                header.IsTaxIncluded = FormateTaxIncluded(ccc.IsTaxIncluded);
-                header.VendorSalesTaxCode = ccc.SalesTaxCode?.FullName;
-                header.CreatedDate = MapHelper.FormatDateTime(ccc.TimeCreated, settings.DateFormat);
-                header.ModifiedDate = MapHelper.FormatDateTime(ccc.TimeModified, settings.DateFormat);
-                FormateEntitiesForQBO(settings, header, ccc);
+                header.PayeeAccountNumber = FetchPayeeLookup(settings, credit.Payee, nameEntityMap);
+                header.TxnDate = MapHelper.FormatDate(credit.TxnDate, settings.DateFormat);
+                header.TxnAmount = credit.Amount;
+                header.Currency = GetCurrencyCode(credit.Currency?.FullName);
+                header.ExchangeRate = credit.ExchangeRate;
+                header.AmountInHomeCurrency = credit.AmountInHomeCurrency;
+                header.Memo = credit.Memo;
+                header.IsTaxIncluded = FormateTaxIncluded(credit.IsTaxIncluded);
+                header.VendorSalesTaxCode = credit.SalesTaxCode?.FullName;
+                header.CreatedDate = MapHelper.FormatDateTime(credit.TimeCreated, settings.DateFormat);
+                header.ModifiedDate = MapHelper.FormatDateTime(credit.TimeModified, settings.DateFormat);
+                FormateEntitiesForQBO(settings, header, credit);
 
-                var countA = ccc.ExpenseAccountLines?.Count ?? 0;
-                var countB = ccc.ExpenseItemLines?.Count ?? 0;
-                var countG = ccc.ExpenseItemGroupLines?.Count ?? 0;
+                var accountsCount = credit.ExpenseAccountLines?.Count ?? 0;
+                var itemLinesCount = credit.ExpenseItemLines?.Count ?? 0;
+                var itemGroupLinesCount = credit.ExpenseItemGroupLines?.Count ?? 0;
                 // For example, 1 account line, 2 item lines and 1 group line give 4 rows and no
                 // header-only row.
-                var count = countA + countB + countG;
+                var totalCount = accountsCount + itemLinesCount + itemGroupLinesCount;
 
-                if (count == 0)
+                if (totalCount == 0)
                 {
                     entities.Add(header);
                 }
 
-                for (int i = 0; i < countA; i++)
+                for (int i = 0; i < accountsCount; i++)
                 {
                     var line = (CreditCardCreditEntity)header.Clone();
-                    FieldExpenseAccountLine expenseAccount = ccc.ExpenseAccountLines[i];
+                    FieldExpenseAccountLine expenseAccount = credit.ExpenseAccountLines[i];
                     line.Account = GetAccountNameAndNumber(expenseAccount.ExpenseAccount, settings.ShowAccountNumber);
                     line.ExpAmount = expenseAccount.Amount;
                     line.ExpMemo = expenseAccount.Memo;
@@ -416,24 +416,24 @@ namespace ExportService.Mapper
                     line.ExpClass = expenseAccount.Class?.FullName;
                     // Header custom values first, then the line's own; null collections are
                     // skipped.
-                    var customValuesA = new List<CustomField>();
-                    if (ccc.CustomFields != null)
+                    var lineCustomFieldList = new List<CustomField>();
+                    if (credit.CustomFields != null)
                     {
-                        customValuesA.AddRange(ccc.CustomFields);
+                        lineCustomFieldList.AddRange(credit.CustomFields);
                     }
                     if (expenseAccount.CustomFields != null)
                     {
-                        customValuesA.AddRange(expenseAccount.CustomFields);
+                        lineCustomFieldList.AddRange(expenseAccount.CustomFields);
                     }
-                    line.CustomFields = CFMapper.GetCustomFields(customFields, customValuesA);
+                    line.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                     entities.Add(line);
                 }
 
-                for (int i = 0; i < countB; i++)
+                for (int i = 0; i < itemLinesCount; i++)
                 {
                     var line = (CreditCardCreditEntity)header.Clone();
-                    FieldExpenseItemLine expenseItem = ccc.ExpenseItemLines[i];
+                    FieldExpenseItemLine expenseItem = credit.ExpenseItemLines[i];
                     line.Item = expenseItem.Item?.FullName;
                     line.InventorySite = expenseItem.InventorySite?.FullName;
                     line.InventorySiteLocation = expenseItem.InventorySiteLocation?.FullName;
@@ -451,24 +451,24 @@ namespace ExportService.Mapper
                     line.LotNumber = expenseItem.LotNo;
                     // Header custom values first, then the line's own; null collections are
                     // skipped.
-                    var customValuesB = new List<CustomField>();
-                    if (ccc.CustomFields != null)
+                    var lineCustomFieldList = new List<CustomField>();
+                    if (credit.CustomFields != null)
                     {
-                        customValuesB.AddRange(ccc.CustomFields);
+                        lineCustomFieldList.AddRange(credit.CustomFields);
                     }
                     if (expenseItem.CustomFields != null)
                     {
-                        customValuesB.AddRange(expenseItem.CustomFields);
+                        lineCustomFieldList.AddRange(expenseItem.CustomFields);
                     }
-                    line.CustomFields = CFMapper.GetCustomFields(customFields, customValuesB);
+                    line.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                     entities.Add(line);
                 }
 
-                for (int i = 0; i < countG; i++)
+                for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     var line = (CreditCardCreditEntity)header.Clone();
-                    SalesGroupLine expenseGroup = ccc.ExpenseItemGroupLines[i];
+                    SalesGroupLine expenseGroup = credit.ExpenseItemGroupLines[i];
                     line.Item = expenseGroup.Item?.FullName;
                     line.Description = expenseGroup.Description;
                     line.Quantity = expenseGroup.Quantity;

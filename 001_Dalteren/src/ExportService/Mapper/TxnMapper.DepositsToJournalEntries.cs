@@ -14,25 +14,25 @@ namespace ExportService.Mapper {
 			// every row built below.
 			PopulateAllAccounts(settings);
 
-			foreach (Deposit item in list) {
+			foreach (Deposit deposit in list) {
 				var entity = new DepositEntity {
-					Id = item.TxnID,
-					Number = item.TxnNumber,
-					DepositToAccount = GetAccountNameAndNumber(item.DepositToAccount, settings.ShowAccountNumber),
-					TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat),
-					Memo = item.Memo,
-					DepositTotal = item.DepositTotal,
-					Currency = GetCurrencyCode(item.Currency?.FullName),
-					ExchangeRate = item.ExchangeRate,
-					DepositTotalInHomeCurrency = item.DepositTotalInHomeCurrency,
-					CashBackAccount = GetAccountNameAndNumber(item.CashBack?.Account, settings.ShowAccountNumber),
-					CashBackAmount = item.CashBack?.Amount,
-					CashBackMemo = item.CashBack?.Memo,
-					CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat),
-					ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat),
+					Id = deposit.TxnID,
+					Number = deposit.TxnNumber,
+					DepositToAccount = GetAccountNameAndNumber(deposit.DepositToAccount, settings.ShowAccountNumber),
+					TxnDate = MapHelper.FormatDate(deposit.TxnDate, settings.DateFormat),
+					Memo = deposit.Memo,
+					DepositTotal = deposit.DepositTotal,
+					Currency = GetCurrencyCode(deposit.Currency?.FullName),
+					ExchangeRate = deposit.ExchangeRate,
+					DepositTotalInHomeCurrency = deposit.DepositTotalInHomeCurrency,
+					CashBackAccount = GetAccountNameAndNumber(deposit.CashBack?.Account, settings.ShowAccountNumber),
+					CashBackAmount = deposit.CashBack?.Amount,
+					CashBackMemo = deposit.CashBack?.Memo,
+					CreatedDate = MapHelper.FormatDateTime(deposit.TimeCreated, settings.DateFormat),
+					ModifiedDate = MapHelper.FormatDateTime(deposit.TimeModified, settings.DateFormat),
 				};
 
-				item.DepositLines?.ForEach(
+				deposit.DepositLines?.ForEach(
 					depositLine => {
 						entity.DepositReceivedAccount = GetAccountNameAndNumber(depositLine.Account, settings.ShowAccountNumber);
 						entity.Chequenumber = depositLine.CheckNumber;
@@ -55,7 +55,7 @@ namespace ExportService.Mapper {
 
 				// Adds one header-only row when the deposit has no lines, whether the list is null
 				// or empty.
-				if (item.DepositLines == null || item.DepositLines.Count == 0) {
+				if (deposit.DepositLines == null || deposit.DepositLines.Count == 0) {
 					entities.Add(entity);
 				}
 			}
@@ -232,28 +232,28 @@ namespace ExportService.Mapper {
 			}
 			PopulateAllAccounts(settings);
 
-			foreach (InventoryAdjustment item in list) {
+			foreach (InventoryAdjustment adjustment in list) {
 				var entity = new InventoryAdjustmentEntity {
-					Id = item.TxnID,
-					Number = item.RefNumber,
-					Account = GetAccountNameAndNumber(item.Account, settings.ShowAccountNumber),
-					TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat),
-					InventorySite = item.InventorySite?.FullName,
-					Customer = item.Customer?.FullName,
+					Id = adjustment.TxnID,
+					Number = adjustment.RefNumber,
+					Account = GetAccountNameAndNumber(adjustment.Account, settings.ShowAccountNumber),
+					TxnDate = MapHelper.FormatDate(adjustment.TxnDate, settings.DateFormat),
+					InventorySite = adjustment.InventorySite?.FullName,
+					Customer = adjustment.Customer?.FullName,
 				};
 
 				// Keeps the customer full name unless the lookup is on and the customer is present
 				// in customerMap.
-				if (ValidLookUp(settings.CustomerAccountNumber, item.Customer) && customerMap.ContainsKey(item.Customer.ListID)) {
-					entity.Customer = customerMap[item.Customer.ListID].AccountNumber;
+				if (ValidLookUp(settings.CustomerAccountNumber, adjustment.Customer) && customerMap.ContainsKey(adjustment.Customer.ListID)) {
+					entity.Customer = customerMap[adjustment.Customer.ListID].AccountNumber;
 				}
 
-				entity.Class = item.Class?.FullName;
-				entity.Memo = item.Memo;
-				entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-				entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+				entity.Class = adjustment.Class?.FullName;
+				entity.Memo = adjustment.Memo;
+				entity.CreatedDate = MapHelper.FormatDateTime(adjustment.TimeCreated, settings.DateFormat);
+				entity.ModifiedDate = MapHelper.FormatDateTime(adjustment.TimeModified, settings.DateFormat);
 
-				item.InventoryAdjustmentLine?.ForEach(
+				adjustment.InventoryAdjustmentLine?.ForEach(
 					inventoryAdjustmentLine => {
 						entity.FromInventorySiteLocation = inventoryAdjustmentLine.InventorySiteLocation?.FullName;
 						entity.Item = inventoryAdjustmentLine.Item?.FullName;
@@ -266,7 +266,7 @@ namespace ExportService.Mapper {
 				);
 
 				// The header-only row is added when the line list is present but empty.
-				if (item.InventoryAdjustmentLine?.Count == 0) {
+				if (adjustment.InventoryAdjustmentLine?.Count == 0) {
 					entities.Add(entity);
 				}
 			}
@@ -280,19 +280,19 @@ namespace ExportService.Mapper {
 			List<CustomField> customFields = QBService.QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.TransferInventory);
 			PopulateAllAccounts(settings);
 
-			foreach (InventoryTransfer item in list) {
+			foreach (InventoryTransfer transfer in list) {
 				var entity = new InventoryTransferEntity {
-					Id = item.TxnID,
-					Number = item.RefNumber,
-					TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat),
-					FromInventorySite = item.FromInventorySite?.FullName,
-					ToInventorySite = item.ToInventorySite?.FullName,
-					Memo = item.Memo,
-					CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat),
-					ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat)
+					Id = transfer.TxnID,
+					Number = transfer.RefNumber,
+					TxnDate = MapHelper.FormatDate(transfer.TxnDate, settings.DateFormat),
+					FromInventorySite = transfer.FromInventorySite?.FullName,
+					ToInventorySite = transfer.ToInventorySite?.FullName,
+					Memo = transfer.Memo,
+					CreatedDate = MapHelper.FormatDateTime(transfer.TimeCreated, settings.DateFormat),
+					ModifiedDate = MapHelper.FormatDateTime(transfer.TimeModified, settings.DateFormat)
 				};
 
-				item.InventoryTransferLine?.ForEach(
+				transfer.InventoryTransferLine?.ForEach(
 					inventoryTransferLine => {
 						entity.FromInventorySiteLocation = inventoryTransferLine.FromInventorySiteLocation?.FullName;
 						entity.ToInventorySiteLocation = inventoryTransferLine.ToInventorySiteLocation?.FullName;
@@ -306,7 +306,7 @@ namespace ExportService.Mapper {
 				);
 
 				// The header-only row is added when the transfer line list is present but empty.
-				if (item.InventoryTransferLine?.Count == 0) {
+				if (transfer.InventoryTransferLine?.Count == 0) {
 					entities.Add(entity);
 				}
 			}
@@ -330,55 +330,55 @@ namespace ExportService.Mapper {
 
 			PopulateAllAccounts(settings);
 
-			foreach (ItemReceipt item in list) {
+			foreach (ItemReceipt itemReceipt in list) {
 				var entity = new ItemReceiptEntity {
-					Id = item.TxnID,
-					Number = item.RefNumber,
-					Vendor = item.Vendor?.FullName,
+					Id = itemReceipt.TxnID,
+					Number = itemReceipt.RefNumber,
+					Vendor = itemReceipt.Vendor?.FullName,
 				};
 
 				// The account-number swap applies only when the lookup is on, the vendor reference
 				// passes ValidLookUp and the vendor was fetched into vendorMap; otherwise the
 				// vendor's full name stays.
-				if (ValidLookUp(settings.VendorAccountNumber, item.Vendor) && vendorMap.ContainsKey(item.Vendor.ListID)) {
-					entity.Vendor = vendorMap[item.Vendor.ListID].AccountNumber;
-					entity.Currency = GetCurrencyCode(vendorMap[item.Vendor.ListID].Currency?.FullName);
+				if (ValidLookUp(settings.VendorAccountNumber, itemReceipt.Vendor) && vendorMap.ContainsKey(itemReceipt.Vendor.ListID)) {
+					entity.Vendor = vendorMap[itemReceipt.Vendor.ListID].AccountNumber;
+					entity.Currency = GetCurrencyCode(vendorMap[itemReceipt.Vendor.ListID].Currency?.FullName);
 				}
 
-				entity.TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat);
-				entity.APAccount = GetAccountNameAndNumber(item.APAccount, settings.ShowAccountNumber);
-				entity.LiabilityAccount = GetAccountNameAndNumber(item.LiabilityAccount, settings.ShowAccountNumber);
-				entity.TotalAmount = item.TotalAmount;
+				entity.TxnDate = MapHelper.FormatDate(itemReceipt.TxnDate, settings.DateFormat);
+				entity.APAccount = GetAccountNameAndNumber(itemReceipt.APAccount, settings.ShowAccountNumber);
+				entity.LiabilityAccount = GetAccountNameAndNumber(itemReceipt.LiabilityAccount, settings.ShowAccountNumber);
+				entity.TotalAmount = itemReceipt.TotalAmount;
 				// Currency is always overwritten here from the receipt's own currency, after any
 				// value taken from the vendor record above.
-				entity.Currency = GetCurrencyCode(item.Currency?.FullName);
-				entity.ExchangeRate = item.ExchangeRate;
-				entity.AmountInHomeCurrency = item.AmountInHomeCurrency;
-				entity.Memo = item.Memo;
-				entity.IsTaxIncluded = FormateTaxIncluded(item.IsTaxIncluded);
-				entity.VendorSalesTaxCode = item.SalesTaxCode?.FullName;
-				entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-				entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+				entity.Currency = GetCurrencyCode(itemReceipt.Currency?.FullName);
+				entity.ExchangeRate = itemReceipt.ExchangeRate;
+				entity.AmountInHomeCurrency = itemReceipt.AmountInHomeCurrency;
+				entity.Memo = itemReceipt.Memo;
+				entity.IsTaxIncluded = FormateTaxIncluded(itemReceipt.IsTaxIncluded);
+				entity.VendorSalesTaxCode = itemReceipt.SalesTaxCode?.FullName;
+				entity.CreatedDate = MapHelper.FormatDateTime(itemReceipt.TimeCreated, settings.DateFormat);
+				entity.ModifiedDate = MapHelper.FormatDateTime(itemReceipt.TimeModified, settings.DateFormat);
 				// Runs after all header fields are set and before the per-line clones, so whatever
 				// it changes on the entity appears on every line row.
-				FormateEntitiesForQBO(settings, entity, item, null);
+				FormateEntitiesForQBO(settings, entity, itemReceipt, null);
 
 				// Null line lists count as zero, so the loops below never index a null list.
-				int counts = item.ExpenseAccountLines?.Count ?? 0;
-				int counti = item.ExpenseItemLines?.Count ?? 0;
-				int countg = item.ExpenseItemGroupLines?.Count ?? 0;
+				int accountsCount = itemReceipt.ExpenseAccountLines?.Count ?? 0;
+				int itemLinesCount = itemReceipt.ExpenseItemLines?.Count ?? 0;
+				int itemGroupLinesCount = itemReceipt.ExpenseItemGroupLines?.Count ?? 0;
 
 				// A receipt with no account, item or group lines still exports one header-only
 				// row, so the transaction never drops out of the export.
-				if (counts + counti + countg == 0) {
+				if (accountsCount + itemLinesCount + itemGroupLinesCount == 0) {
 					entities.Add(entity);
 				}
 
-				for (int i = 0; i < counts; i++) {
+				for (int i = 0; i < accountsCount; i++) {
 					// Each expense account line gets its own clone of the header entity, so line
 					// fields set here never leak into the other rows of the same receipt.
 					var lineEntity = (ItemReceiptEntity)entity.Clone();
-					var expenseAccountLine = item.ExpenseAccountLines[i];
+					var expenseAccountLine = itemReceipt.ExpenseAccountLines[i];
 
 					lineEntity.Account = GetAccountNameAndNumber(expenseAccountLine.ExpenseAccount, settings.ShowAccountNumber);
 					lineEntity.ExpAmount = expenseAccountLine.Amount;
@@ -393,8 +393,8 @@ namespace ExportService.Mapper {
 					// CFMapper sees the header values ahead of the line values.
 					List<CustomField> customFieldList = new List<CustomField>();
 
-					if (item.CustomFields != null) {
-						customFieldList.AddRange(item.CustomFields);
+					if (itemReceipt.CustomFields != null) {
+						customFieldList.AddRange(itemReceipt.CustomFields);
 					}
 
 					if (expenseAccountLine.CustomFields != null) {
@@ -406,9 +406,9 @@ namespace ExportService.Mapper {
 					entities.Add(lineEntity);
 				}
 
-				for (int i = 0; i < counti; i++) {
+				for (int i = 0; i < itemLinesCount; i++) {
 					var lineEntity = (ItemReceiptEntity)entity.Clone();
-					var expenseItemLine = item.ExpenseItemLines[i];
+					var expenseItemLine = itemReceipt.ExpenseItemLines[i];
 
 					lineEntity.Item = expenseItemLine.Item?.FullName;
 					lineEntity.InventorySite = expenseItemLine.InventorySite?.FullName;
@@ -428,8 +428,8 @@ namespace ExportService.Mapper {
 
 					List<CustomField> customFieldList = new List<CustomField>();
 
-					if (item.CustomFields != null) {
-						customFieldList.AddRange(item.CustomFields);
+					if (itemReceipt.CustomFields != null) {
+						customFieldList.AddRange(itemReceipt.CustomFields);
 					}
 
 					if (expenseItemLine.CustomFields != null) {
@@ -444,8 +444,8 @@ namespace ExportService.Mapper {
 
 				// Group lines map only item, description, quantity, unit and total; they add no
 				// custom fields, unlike account and item lines.
-				for (int i = 0; i < countg; i++) {
-					var salesGroupLine = item.ExpenseItemGroupLines[i];
+				for (int i = 0; i < itemGroupLinesCount; i++) {
+					var salesGroupLine = itemReceipt.ExpenseItemGroupLines[i];
 					var lineEntity = (ItemReceiptEntity)entity.Clone();
 					lineEntity.Item = salesGroupLine.Item?.FullName;
 					lineEntity.Description = salesGroupLine.Description;
@@ -468,31 +468,31 @@ namespace ExportService.Mapper {
 			List<CustomField> customFields = QBService.QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.JournalEntry);
 			PopulateAllAccounts(settings);
 
-			foreach (JournalEntry item in list) {
+			foreach (JournalEntry journalEntry in list) {
 				var entity = new JournalEntryEntity {
-					Id = item.TxnID,
-					Number = item.RefNumber,
-					TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat),
-					IsAdjustment = item.IsAdjustment,
-					IsHomeCurrencyAdjustment = item.IsHomeCurrencyAdjustment,
-					IsAmountsEnteredInHomeCurrency = item.IsAmountsEnteredInHomeCurrency,
-					Currency = GetCurrencyCode(item.Currency?.FullName),
-					ExchangeRate = item.ExchangeRate,
-					CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat),
-					ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat),
+					Id = journalEntry.TxnID,
+					Number = journalEntry.RefNumber,
+					TxnDate = MapHelper.FormatDate(journalEntry.TxnDate, settings.DateFormat),
+					IsAdjustment = journalEntry.IsAdjustment,
+					IsHomeCurrencyAdjustment = journalEntry.IsHomeCurrencyAdjustment,
+					IsAmountsEnteredInHomeCurrency = journalEntry.IsAmountsEnteredInHomeCurrency,
+					Currency = GetCurrencyCode(journalEntry.Currency?.FullName),
+					ExchangeRate = journalEntry.ExchangeRate,
+					CreatedDate = MapHelper.FormatDateTime(journalEntry.TimeCreated, settings.DateFormat),
+					ModifiedDate = MapHelper.FormatDateTime(journalEntry.TimeModified, settings.DateFormat),
 				};
 
 				// Null credit or debit lists count as zero lines.
-				int countCrd = item.CreditLines?.Count ?? 0;
-				int countDbt = item.DebitLines?.Count ?? 0;
+				int creditLinesCount = journalEntry.CreditLines?.Count ?? 0;
+				int debitLinesCount = journalEntry.DebitLines?.Count ?? 0;
 
-				if (countCrd + countDbt == 0) {
+				if (creditLinesCount + debitLinesCount == 0) {
 					entities.Add(entity);
 				}
 
-				for (int i = 0; i < countCrd; i++) {
+				for (int i = 0; i < creditLinesCount; i++) {
 					var lineEntity = (JournalEntryEntity)entity.Clone();
-					var journalLine = item.CreditLines[i];
+					var journalLine = journalEntry.CreditLines[i];
 
 					lineEntity.Account = GetAccountNameAndNumber(journalLine.Account, settings.ShowAccountNumber);
 					// Credit lines carry a leading minus sign in Amount, while Credit keeps the
@@ -514,9 +514,9 @@ namespace ExportService.Mapper {
 					}
 				}
 
-				for (int i = 0; i < countDbt; i++) {
+				for (int i = 0; i < debitLinesCount; i++) {
 					var lineEntity = (JournalEntryEntity)entity.Clone();
-					var journalLine = item.DebitLines[i];
+					var journalLine = journalEntry.DebitLines[i];
 
 					lineEntity.Account = GetAccountNameAndNumber(journalLine.Account, settings.ShowAccountNumber);
 					// Debit lines keep Amount unsigned, matching Debit, so credits and debits

@@ -19,16 +19,16 @@ namespace ExportService.Mapper
 			var entities = new List<PRIVERIOEntity>();
 
 			var customFields = QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.PurchaseOrder);
-			var _vendorsDictionary = new Dictionary<string, Vendor>();
+			var vendorMap = new Dictionary<string, Vendor>();
 			if (settings.VendorAccountNumber)
 			{
 				// The cast fails with an exception if any item is not a PurchaseOrder, so this
 				// method expects a list of a single type.
-				var list1 = list.Cast<PurchaseOrder>().ToList();
+				var purchaseOrderList = list.Cast<PurchaseOrder>().ToList();
 				// Distinct ListIDs keep the vendor lookup to one query per vendor rather than one
 				// per order. A null vendor contributes a null ID.
-				var objs = list1.Select(a => a.Vendor?.ListID).Distinct().ToList();
-				_vendorsDictionary = VendorMap(objs);
+				var vendorIds = purchaseOrderList.Select(a => a.Vendor?.ListID).Distinct().ToList();
+				vendorMap = VendorMap(vendorIds);
 			}
 
 			// Account data has to be loaded before the loop, since GetAccountNameAndNumber is
@@ -46,10 +46,10 @@ namespace ExportService.Mapper
 				// The vendor name is replaced by the account number only when that setting is on
 				// and the vendor was found in the lookup. A vendor missing from the lookup keeps
 				// its full name.
-				if (ValidLookUp(settings.VendorAccountNumber, purchaseOrder.Vendor) && _vendorsDictionary.ContainsKey(purchaseOrder.Vendor.ListID))
+				if (ValidLookUp(settings.VendorAccountNumber, purchaseOrder.Vendor) && vendorMap.ContainsKey(purchaseOrder.Vendor.ListID))
 				{
-					entity.Vendor = _vendorsDictionary[purchaseOrder.Vendor.ListID].AccountNumber;
-					entity.Currency = GetCurrencyCode(_vendorsDictionary[purchaseOrder.Vendor.ListID].Currency?.FullName);
+					entity.Vendor = vendorMap[purchaseOrder.Vendor.ListID].AccountNumber;
+					entity.Currency = GetCurrencyCode(vendorMap[purchaseOrder.Vendor.ListID].Currency?.FullName);
 				}
 				entity.TxnClass = purchaseOrder.Class?.FullName;
 				entity.InventorySite = purchaseOrder.InventorySite?.FullName;
@@ -116,46 +116,46 @@ namespace ExportService.Mapper
 				{
 					// Each line row starts as a clone of the header entity, so header fields
 					// repeat on every line of the same transaction.
-					var expEntity = (entity.Clone() as PurchaseOrderEntity);
-					expEntity.ItemType = expItemLine.ItemType;
-					expEntity.ItemExpense = true;
-					expEntity.ItemName = expItemLine.Item?.FullName;
-					expEntity.ExpenseAccount = GetAccountNameAndNumber(expItemLine.ExpenseAccount, settings.ShowAccountNumber);
-					expEntity.CustomerOrJob = expItemLine.CustomerOrJob?.FullName;
-					expEntity.ExpenseItemLineBillable = expItemLine.Billable;
-					expEntity.ReceivingSetNumber = expItemLine.ReceivingSetNumber;
-					expEntity.ExpenseAmount = expItemLine.Amount;
-					expEntity.ExpenseRate = expItemLine.Rate;
-					expEntity.ExpenseTaxCode = expItemLine.TaxCode?.FullName;
-					expEntity.ExpenseType = "";
-					expEntity.ExpenseNotes = "";
+					var lineEntity = (entity.Clone() as PurchaseOrderEntity);
+					lineEntity.ItemType = expItemLine.ItemType;
+					lineEntity.ItemExpense = true;
+					lineEntity.ItemName = expItemLine.Item?.FullName;
+					lineEntity.ExpenseAccount = GetAccountNameAndNumber(expItemLine.ExpenseAccount, settings.ShowAccountNumber);
+					lineEntity.CustomerOrJob = expItemLine.CustomerOrJob?.FullName;
+					lineEntity.ExpenseItemLineBillable = expItemLine.Billable;
+					lineEntity.ReceivingSetNumber = expItemLine.ReceivingSetNumber;
+					lineEntity.ExpenseAmount = expItemLine.Amount;
+					lineEntity.ExpenseRate = expItemLine.Rate;
+					lineEntity.ExpenseTaxCode = expItemLine.TaxCode?.FullName;
+					lineEntity.ExpenseType = "";
+					lineEntity.ExpenseNotes = "";
 					counter++;
 
 					// Custom fields are taken from the expense line, so each line row can carry
 					// different custom field values.
-					MapPRIVERIOCustomFields(expEntity, expItemLine, customFields);
-					entities.Add(expEntity);
+					MapPRIVERIOCustomFields(lineEntity, expItemLine, customFields);
+					entities.Add(lineEntity);
 				});
 
 				// Group lines become rows too. Their ItemType is the Groups member name, and their
 				// expense account is blank because group lines have none here.
 				purchaseOrder.ExpenseItemGroupLines?.ForEach((salesGroupLine) =>
 				{
-					var expEntity = (entity.Clone() as PurchaseOrderEntity);
-					expEntity.ItemExpense = true;
-					expEntity.ItemType = Enum.GetName(typeof(SalesGroupLineItemType), SalesGroupLineItemType.Groups);
-					expEntity.ExpenseItemLineBillable = salesGroupLine.Billable;
-					expEntity.ItemName = salesGroupLine.Item?.FullName;
-					expEntity.ExpenseAmount = salesGroupLine.Amount;
-					expEntity.ExpenseRate = salesGroupLine.Rate;
-					expEntity.ReceivingSetNumber = salesGroupLine.ReceivingSetNumber;
-					expEntity.ExpenseTaxCode = salesGroupLine.TaxCode?.FullName;
-					expEntity.CustomerOrJob = salesGroupLine.CustomerOrJob?.FullName;
-					expEntity.ExpenseAccount = "";
-					expEntity.ExpenseType = "";
-					expEntity.ExpenseNotes = "";
+					var lineEntity = (entity.Clone() as PurchaseOrderEntity);
+					lineEntity.ItemExpense = true;
+					lineEntity.ItemType = Enum.GetName(typeof(SalesGroupLineItemType), SalesGroupLineItemType.Groups);
+					lineEntity.ExpenseItemLineBillable = salesGroupLine.Billable;
+					lineEntity.ItemName = salesGroupLine.Item?.FullName;
+					lineEntity.ExpenseAmount = salesGroupLine.Amount;
+					lineEntity.ExpenseRate = salesGroupLine.Rate;
+					lineEntity.ReceivingSetNumber = salesGroupLine.ReceivingSetNumber;
+					lineEntity.ExpenseTaxCode = salesGroupLine.TaxCode?.FullName;
+					lineEntity.CustomerOrJob = salesGroupLine.CustomerOrJob?.FullName;
+					lineEntity.ExpenseAccount = "";
+					lineEntity.ExpenseType = "";
+					lineEntity.ExpenseNotes = "";
 					counter++;
-					entities.Add(expEntity);
+					entities.Add(lineEntity);
 				});
 				// Reached when both line lists are null or empty.
 				if (counter == 0)
@@ -177,12 +177,12 @@ namespace ExportService.Mapper
 			var customFields = QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.ReceivePayment);
 			// Filled only when customer account numbers are requested. Otherwise it stays empty
 			// and every ContainsKey check below fails.
-			var _customersDictionary = new Dictionary<string, Customer>();
+			var customerMap = new Dictionary<string, Customer>();
 			if (settings.CustomerAccountNumber)
 			{
-				var list1 = list.Cast<ReceivePayment>().ToList();
-				var objs = list1.Select(a => a.Customer?.ListID).Distinct().ToList();
-				_customersDictionary = CustomerMap(objs);
+				var receivePaymentList = list.Cast<ReceivePayment>().ToList();
+				var customerIds = receivePaymentList.Select(a => a.Customer?.ListID).Distinct().ToList();
+				customerMap = CustomerMap(customerIds);
 			}
 
 			PopulateAllAccounts(settings);
@@ -197,9 +197,9 @@ namespace ExportService.Mapper
 				entity.Customer = receivePayment.Customer?.FullName;
 				// The customer full name stays in place unless the lookup holds an account number
 				// for this customer.
-				if (ValidLookUp(settings.CustomerAccountNumber, receivePayment.Customer) && _customersDictionary.ContainsKey(receivePayment.Customer.ListID))
+				if (ValidLookUp(settings.CustomerAccountNumber, receivePayment.Customer) && customerMap.ContainsKey(receivePayment.Customer.ListID))
 				{
-					entity.Customer = _customersDictionary[receivePayment.Customer.ListID].AccountNumber;
+					entity.Customer = customerMap[receivePayment.Customer.ListID].AccountNumber;
 				}
 
 				// The account is shown as a name or with its number, depending on
@@ -246,22 +246,22 @@ namespace ExportService.Mapper
 				if (receivePayment.CreditCardTxnInfo != null && receivePayment.CreditCardTxnInfo.CreditCardTxnInputInfo != null)
 				{
 
-					var _txnInputInfo = receivePayment.CreditCardTxnInfo.CreditCardTxnInputInfo;
-					entity.CreditCardEnity.CreditCardNumber = _txnInputInfo.CreditCardNumber;
-					entity.CreditCardEnity.ExpirationMonth = _txnInputInfo.ExpirationMonth;
-					entity.CreditCardEnity.ExpirationYear = _txnInputInfo.ExpirationYear;
-					entity.CreditCardEnity.NameOnCard = _txnInputInfo.NameOnCard;
-					entity.CreditCardEnity.CreditCardAddress = _txnInputInfo.CreditCardAddress;
-					entity.CreditCardEnity.TransactionMode = _txnInputInfo.TransactionMode;
+					var txnInputInfo = receivePayment.CreditCardTxnInfo.CreditCardTxnInputInfo;
+					entity.CreditCardEnity.CreditCardNumber = txnInputInfo.CreditCardNumber;
+					entity.CreditCardEnity.ExpirationMonth = txnInputInfo.ExpirationMonth;
+					entity.CreditCardEnity.ExpirationYear = txnInputInfo.ExpirationYear;
+					entity.CreditCardEnity.NameOnCard = txnInputInfo.NameOnCard;
+					entity.CreditCardEnity.CreditCardAddress = txnInputInfo.CreditCardAddress;
+					entity.CreditCardEnity.TransactionMode = txnInputInfo.TransactionMode;
 				}
 				if (receivePayment.CreditCardTxnInfo != null && receivePayment.CreditCardTxnInfo.CreditCardTxnResultInfo != null)
 				{
-					var _txnResultInfo = receivePayment.CreditCardTxnInfo.CreditCardTxnResultInfo;
-					entity.CreditCardEnity.ResultMessage = _txnResultInfo.ResultMessage;
-					entity.CreditCardEnity.CreditCardTransID = _txnResultInfo.CreditCardTransID;
-					entity.CreditCardEnity.MerchantAccountNumber = _txnResultInfo.MerchantAccountNumber;
-					entity.CreditCardEnity.AuthorizationCode = _txnResultInfo.AuthorizationCode;
-					entity.CreditCardEnity.PaymentStatus = _txnResultInfo.PaymentStatus;
+					var txnResultInfo = receivePayment.CreditCardTxnInfo.CreditCardTxnResultInfo;
+					entity.CreditCardEnity.ResultMessage = txnResultInfo.ResultMessage;
+					entity.CreditCardEnity.CreditCardTransID = txnResultInfo.CreditCardTransID;
+					entity.CreditCardEnity.MerchantAccountNumber = txnResultInfo.MerchantAccountNumber;
+					entity.CreditCardEnity.AuthorizationCode = txnResultInfo.AuthorizationCode;
+					entity.CreditCardEnity.PaymentStatus = txnResultInfo.PaymentStatus;
 				}
 
 				// A payment becomes one row per applied transaction, each a clone of the header
@@ -269,12 +269,12 @@ namespace ExportService.Mapper
 				// three invoices gives three rows.
 				receivePayment.AppliedToTxns?.ForEach((ap) =>
 				{
-					var e = (entity.Clone() as ReceivePaymentEntity);
-					e.TxnType = GetTxnTypeName(ap.TxnType);
-					e.Amount = ap.PaymentAmount;
-					e.RefNumber = ap.LinkRefNumber;
+					var lineEntity = (entity.Clone() as ReceivePaymentEntity);
+					lineEntity.TxnType = GetTxnTypeName(ap.TxnType);
+					lineEntity.Amount = ap.PaymentAmount;
+					lineEntity.RefNumber = ap.LinkRefNumber;
 
-					MapPRIVERIOCustomFields(e, ap, customFields);
+					MapPRIVERIOCustomFields(lineEntity, ap, customFields);
 
 					// The comparison with true makes a null LinkedTxn skip this block.
 					if (ap.LinkedTxn?.IsNotNull() == true)
@@ -284,24 +284,24 @@ namespace ExportService.Mapper
 						ap.LinkedTxn.IsDateIncluded = true;
 						ap.LinkedTxn.IsTermsIncluded = true;
 
-						var applyedTxnEntity = GetTxnEntity(ap.LinkedTxn);
-						if (applyedTxnEntity.IsNotNull())
+						var appliedTxnEntity = GetTxnEntity(ap.LinkedTxn);
+						if (appliedTxnEntity.IsNotNull())
 						{
-							e.AppliedTxn = applyedTxnEntity;
+							lineEntity.AppliedTxn = appliedTxnEntity;
 							// Every property declared on AppliedTxnEntity is copied from the
 							// linked transaction's entity onto this row, so the applied
 							// transaction's fields also appear as flat columns on the payment row.
-							var properites = typeof(AppliedTxnEntity).GetProperties();
-							foreach (var property in properites)
+							var properties = typeof(AppliedTxnEntity).GetProperties();
+							foreach (var property in properties)
 							{
 								if (property.IsNotNull())
 								{
-									property.SetValue(e, property.GetValue(applyedTxnEntity));
+									property.SetValue(lineEntity, property.GetValue(appliedTxnEntity));
 								}
 							}
 						}
 					}
-					entities.Add(e);
+					entities.Add(lineEntity);
 				});
 
 				// An unapplied payment produces no rows from the loop above, so it is exported
@@ -328,12 +328,12 @@ namespace ExportService.Mapper
 			//Customer Mapping
 			var customFields = QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.SalesOrder);
 
-			var _customersDictionary = new Dictionary<string, Customer>();
+			var customerMap = new Dictionary<string, Customer>();
 			if (settings.CustomerAccountNumber)
 			{
-				var list1 = list.Cast<SalesOrder>().ToList();
-				var objs = list1.Select(a => a.Customer?.ListID).Distinct().ToList();
-				_customersDictionary = CustomerMap(objs);
+				var salesOrderList = list.Cast<SalesOrder>().ToList();
+				var customerIds = salesOrderList.Select(a => a.Customer?.ListID).Distinct().ToList();
+				customerMap = CustomerMap(customerIds);
 			}
 
 			PopulateAllAccounts(settings);
@@ -346,9 +346,9 @@ namespace ExportService.Mapper
 				entity.Id = salesOrder.TxnID;
 				entity.Number = salesOrder.RefNumber;
 				entity.Customer = salesOrder.Customer?.FullName;
-				if (ValidLookUp(settings.CustomerAccountNumber, salesOrder.Customer) && _customersDictionary.ContainsKey(salesOrder.Customer.ListID))
+				if (ValidLookUp(settings.CustomerAccountNumber, salesOrder.Customer) && customerMap.ContainsKey(salesOrder.Customer.ListID))
 				{
-					entity.Customer = _customersDictionary[salesOrder.Customer.ListID].AccountNumber;
+					entity.Customer = customerMap[salesOrder.Customer.ListID].AccountNumber;
 				}
 				entity.TxnClass = salesOrder.Class?.FullName;
 				entity.Template = salesOrder.Template?.FullName;
@@ -399,42 +399,42 @@ namespace ExportService.Mapper
 				// columns, and ItemName is set on both kinds of row.
 				salesOrder.SalesLines?.ForEach((salesLine) =>
 				{
-					var sunEntity = (entity.Clone() as SalesOrderEntity);
-					sunEntity.ItemType = salesLine.ItemType;
-					sunEntity.ItemSales = true;
-					sunEntity.ItemDesc = salesLine.Desc;
-					sunEntity.ItemQuantity = salesLine.Quantity;
-					sunEntity.ItemUnitOfMeasure = salesLine.UnitOfMeasure?.FullName;
-					sunEntity.ItemQuantityRemaining = salesLine.QuantityRemaining;
-					sunEntity.ItemRate = salesLine.Rate;
-					sunEntity.ItemServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
-					sunEntity.ItemTaxCode = salesLine.TaxCode?.FullName;
-					sunEntity.ItemInvoiced = salesLine.Invoiced;
-					sunEntity.ItemAmount = salesLine.Amount;
-					sunEntity.IncomeAccount = GetAccountNameAndNumber(salesLine.IncomeAccount, settings.ShowAccountNumber);
-					sunEntity.BuildAssemblyItem = salesLine.BuildAssemblyItem?.FullName;
-					sunEntity.ItemOption = salesLine.Option?.FullName;
-					sunEntity.ItemPrice = salesLine.Price;
-					sunEntity.ItemPriceLevel = salesLine.PriceLevel?.FullName;
-					sunEntity.ItemName = salesLine.Item?.FullName;
+					var lineEntity = (entity.Clone() as SalesOrderEntity);
+					lineEntity.ItemType = salesLine.ItemType;
+					lineEntity.ItemSales = true;
+					lineEntity.ItemDesc = salesLine.Desc;
+					lineEntity.ItemQuantity = salesLine.Quantity;
+					lineEntity.ItemUnitOfMeasure = salesLine.UnitOfMeasure?.FullName;
+					lineEntity.ItemQuantityRemaining = salesLine.QuantityRemaining;
+					lineEntity.ItemRate = salesLine.Rate;
+					lineEntity.ItemServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
+					lineEntity.ItemTaxCode = salesLine.TaxCode?.FullName;
+					lineEntity.ItemInvoiced = salesLine.Invoiced;
+					lineEntity.ItemAmount = salesLine.Amount;
+					lineEntity.IncomeAccount = GetAccountNameAndNumber(salesLine.IncomeAccount, settings.ShowAccountNumber);
+					lineEntity.BuildAssemblyItem = salesLine.BuildAssemblyItem?.FullName;
+					lineEntity.ItemOption = salesLine.Option?.FullName;
+					lineEntity.ItemPrice = salesLine.Price;
+					lineEntity.ItemPriceLevel = salesLine.PriceLevel?.FullName;
+					lineEntity.ItemName = salesLine.Item?.FullName;
 					counter++;
 
-					entities.Add(sunEntity);
+					entities.Add(lineEntity);
 				});
 
 				salesOrder.SalesItemGroupLines?.ForEach((salesGroupLine) =>
 				{
-					var sunEntity = (entity.Clone() as SalesOrderEntity);
+					var lineEntity = (entity.Clone() as SalesOrderEntity);
 					// The Groups member name marks a row that came from a group line.
-					sunEntity.ItemType = Enum.GetName(typeof(SalesGroupLineItemType), SalesGroupLineItemType.Groups);
-					sunEntity.ItemSales = true;
-					sunEntity.ItemGroup = salesGroupLine.Item?.FullName;
-					sunEntity.ItemGroupQuantity = salesGroupLine.Quantity;
-					sunEntity.ItemGroupUnitOfMeasure = salesGroupLine.UnitOfMeasure?.FullName;
-					sunEntity.ItemGroupDesc = salesGroupLine.Desc;
-					sunEntity.ItemName = salesGroupLine.Item?.FullName;
+					lineEntity.ItemType = Enum.GetName(typeof(SalesGroupLineItemType), SalesGroupLineItemType.Groups);
+					lineEntity.ItemSales = true;
+					lineEntity.ItemGroup = salesGroupLine.Item?.FullName;
+					lineEntity.ItemGroupQuantity = salesGroupLine.Quantity;
+					lineEntity.ItemGroupUnitOfMeasure = salesGroupLine.UnitOfMeasure?.FullName;
+					lineEntity.ItemGroupDesc = salesGroupLine.Desc;
+					lineEntity.ItemName = salesGroupLine.Item?.FullName;
 					counter++;
-					entities.Add(sunEntity);
+					entities.Add(lineEntity);
 				});
 				// Without this step an order with no lines would vanish from the export.
 				if (counter == 0)
@@ -456,14 +456,14 @@ namespace ExportService.Mapper
 			//Customer Mapping
 			var customFields = QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.SalesReceipt);
 
-			var _customersDictionary = new Dictionary<string, Customer>();
+			var customerMap = new Dictionary<string, Customer>();
 			var lookupMap = GetLookupMap(settings);
 			if (settings.CustomerAccountNumber)
 			{
 				// The cast throws if the list mixes in other transaction types.
-				var list1 = list.Cast<SalesReceipt>().ToList();
-				var objs = list1.Select(a => a.Customer?.ListID).Distinct().ToList();
-				_customersDictionary = CustomerMap(objs);
+				var salesReceiptList = list.Cast<SalesReceipt>().ToList();
+				var customerIds = salesReceiptList.Select(a => a.Customer?.ListID).Distinct().ToList();
+				customerMap = CustomerMap(customerIds);
 			}
 
 			PopulateAllAccounts(settings);
@@ -478,9 +478,9 @@ namespace ExportService.Mapper
 				entity.Customer = salesReceipt.Customer?.FullName;
 				// The account number replaces the name only when the setting is on and the
 				// customer was found in the lookup.
-				if (ValidLookUp(settings.CustomerAccountNumber, salesReceipt.Customer) && _customersDictionary.ContainsKey(salesReceipt.Customer.ListID))
+				if (ValidLookUp(settings.CustomerAccountNumber, salesReceipt.Customer) && customerMap.ContainsKey(salesReceipt.Customer.ListID))
 				{
-					entity.Customer = _customersDictionary[salesReceipt.Customer.ListID].AccountNumber;
+					entity.Customer = customerMap[salesReceipt.Customer.ListID].AccountNumber;
 				}
 				entity.TxnClass = salesReceipt.Class?.FullName;
 				entity.Template = salesReceipt.Template?.FullName;
@@ -533,41 +533,41 @@ namespace ExportService.Mapper
 				// row. Summing TotalAmount across rows counts a receipt more than once.
 				salesReceipt.SalesLines?.ForEach((salesLine) =>
 				{
-					var sunEntity = (entity.Clone() as SalesReceiptEntity);
-					sunEntity.ItemType = salesLine.ItemType;
-					sunEntity.ItemSales = true;
-					sunEntity.ItemDesc = salesLine.Desc;
-					sunEntity.ItemQuantity = salesLine.Quantity;
-					sunEntity.ItemUnitOfMeasure = salesLine.UnitOfMeasure?.FullName;
-					sunEntity.ItemQuantityRemaining = salesLine.QuantityRemaining;
-					sunEntity.ItemRate = salesLine.Rate;
-					sunEntity.ItemServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
-					sunEntity.ItemTaxCode = salesLine.TaxCode?.FullName;
-					sunEntity.ItemInvoiced = salesLine.Invoiced;
-					sunEntity.ItemAmount = salesLine.Amount;
-					sunEntity.IncomeAccount = GetAccountNameAndNumber(salesLine.IncomeAccount, settings.ShowAccountNumber);
-					sunEntity.BuildAssemblyItem = salesLine.BuildAssemblyItem?.FullName;
-					sunEntity.ItemOption = salesLine.Option?.FullName;
-					sunEntity.ItemPrice = salesLine.Price;
-					sunEntity.ItemPriceLevel = salesLine.PriceLevel?.FullName;
-					sunEntity.ItemName = salesLine.Item?.FullName;
+					var lineEntity = (entity.Clone() as SalesReceiptEntity);
+					lineEntity.ItemType = salesLine.ItemType;
+					lineEntity.ItemSales = true;
+					lineEntity.ItemDesc = salesLine.Desc;
+					lineEntity.ItemQuantity = salesLine.Quantity;
+					lineEntity.ItemUnitOfMeasure = salesLine.UnitOfMeasure?.FullName;
+					lineEntity.ItemQuantityRemaining = salesLine.QuantityRemaining;
+					lineEntity.ItemRate = salesLine.Rate;
+					lineEntity.ItemServiceDate = MapHelper.FormatDate(salesLine.ServiceDate, settings.DateFormat);
+					lineEntity.ItemTaxCode = salesLine.TaxCode?.FullName;
+					lineEntity.ItemInvoiced = salesLine.Invoiced;
+					lineEntity.ItemAmount = salesLine.Amount;
+					lineEntity.IncomeAccount = GetAccountNameAndNumber(salesLine.IncomeAccount, settings.ShowAccountNumber);
+					lineEntity.BuildAssemblyItem = salesLine.BuildAssemblyItem?.FullName;
+					lineEntity.ItemOption = salesLine.Option?.FullName;
+					lineEntity.ItemPrice = salesLine.Price;
+					lineEntity.ItemPriceLevel = salesLine.PriceLevel?.FullName;
+					lineEntity.ItemName = salesLine.Item?.FullName;
 					counter++;
 
-					entities.Add(sunEntity);
+					entities.Add(lineEntity);
 				});
 
 				salesReceipt.SalesItemGroupLines?.ForEach((salesGroupLine) =>
 				{
-					var sunEntity = (entity.Clone() as SalesReceiptEntity);
-					sunEntity.ItemType = Enum.GetName(typeof(SalesGroupLineItemType), SalesGroupLineItemType.Groups);
-					sunEntity.ItemSales = true;
-					sunEntity.ItemGroup = salesGroupLine.Item?.FullName;
-					sunEntity.ItemGroupQuantity = salesGroupLine.Quantity;
-					sunEntity.ItemGroupUnitOfMeasure = salesGroupLine.UnitOfMeasure?.FullName;
-					sunEntity.ItemGroupDesc = salesGroupLine.Desc;
-					sunEntity.ItemName = salesGroupLine.Item?.FullName;
+					var lineEntity = (entity.Clone() as SalesReceiptEntity);
+					lineEntity.ItemType = Enum.GetName(typeof(SalesGroupLineItemType), SalesGroupLineItemType.Groups);
+					lineEntity.ItemSales = true;
+					lineEntity.ItemGroup = salesGroupLine.Item?.FullName;
+					lineEntity.ItemGroupQuantity = salesGroupLine.Quantity;
+					lineEntity.ItemGroupUnitOfMeasure = salesGroupLine.UnitOfMeasure?.FullName;
+					lineEntity.ItemGroupDesc = salesGroupLine.Desc;
+					lineEntity.ItemName = salesGroupLine.Item?.FullName;
 					counter++;
-					entities.Add(sunEntity);
+					entities.Add(lineEntity);
 				});
 
 				// A receipt with no sales or group lines still exports one header row.

@@ -33,8 +33,8 @@ namespace ExportService.Mapper
                 // Cast throws if the list holds anything other than StatementCharge. The lambda
                 // below reads Customer.FullName without a null check, so a charge with no customer
                 // fails when this option is on.
-                var items = list.Cast<StatementCharge>().ToList();
-                var nameList = items.Select(t => t.Customer.FullName).Distinct().ToList();
+                var statementCharges = list.Cast<StatementCharge>().ToList();
+                var nameList = statementCharges.Select(t => t.Customer.FullName).Distinct().ToList();
                 // The lookup is by name but the result is keyed by ListID, which is what the loop
                 // below matches on.
                 customerDict = CustomerMap(nameList);
@@ -43,36 +43,36 @@ namespace ExportService.Mapper
             // dictionary is not rebuilt, and the lookup does not read it then.
             PopulateAllAccounts(settings);
 
-            foreach (StatementCharge item in list)
+            foreach (StatementCharge statementCharge in list)
             {
                 StatementChargeEntity entity = new StatementChargeEntity();
-                entity.Id = item.TxnID;
-                entity.Number = item.RefNumber;
-                entity.Customer = item.Customer?.FullName;
+                entity.Id = statementCharge.TxnID;
+                entity.Number = statementCharge.RefNumber;
+                entity.Customer = statementCharge.Customer?.FullName;
                 // The account number replaces the name only when the option is on, the customer
                 // reference has a ListID, and the lookup returned that customer. Otherwise the
                 // full name stays.
-                if (ValidLookUp(settings.CustomerAccountNumber, item.Customer) && customerDict.ContainsKey(item.Customer.ListID))
+                if (ValidLookUp(settings.CustomerAccountNumber, statementCharge.Customer) && customerDict.ContainsKey(statementCharge.Customer.ListID))
                 {
-                    entity.Customer = customerDict[item.Customer.ListID].AccountNumber;
+                    entity.Customer = customerDict[statementCharge.Customer.ListID].AccountNumber;
                 }
 
-                entity.TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat);
-                entity.Item = item.Item?.FullName;
-                entity.Quantity = item.Quantity;
-                entity.Rate = item.Rate;
-                entity.Amount = item.Amount;
-                entity.BalanceRemaining = item.BalanceRemaining;
-                entity.Description = item.Description;
-                entity.ARAccount = GetAccountNameAndNumber(item.ARAccount, settings.ShowAccountNumber);
-                entity.Class = item.Class?.FullName;
-                entity.BilledDate = MapHelper.FormatDate(item.BilledDate, settings.DateFormat);
-                entity.DueDate = MapHelper.FormatDate(item.DueDate, settings.DateFormat);
-                entity.InventorySite = item.InventorySite?.FullName;
-                entity.InventorySiteLocation = item.InventorySiteLocation?.FullName;
-                entity.UnitOfMeasure = item.UnitOfMeasure;
-                entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-                entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+                entity.TxnDate = MapHelper.FormatDate(statementCharge.TxnDate, settings.DateFormat);
+                entity.Item = statementCharge.Item?.FullName;
+                entity.Quantity = statementCharge.Quantity;
+                entity.Rate = statementCharge.Rate;
+                entity.Amount = statementCharge.Amount;
+                entity.BalanceRemaining = statementCharge.BalanceRemaining;
+                entity.Description = statementCharge.Description;
+                entity.ARAccount = GetAccountNameAndNumber(statementCharge.ARAccount, settings.ShowAccountNumber);
+                entity.Class = statementCharge.Class?.FullName;
+                entity.BilledDate = MapHelper.FormatDate(statementCharge.BilledDate, settings.DateFormat);
+                entity.DueDate = MapHelper.FormatDate(statementCharge.DueDate, settings.DateFormat);
+                entity.InventorySite = statementCharge.InventorySite?.FullName;
+                entity.InventorySiteLocation = statementCharge.InventorySiteLocation?.FullName;
+                entity.UnitOfMeasure = statementCharge.UnitOfMeasure;
+                entity.CreatedDate = MapHelper.FormatDateTime(statementCharge.TimeCreated, settings.DateFormat);
+                entity.ModifiedDate = MapHelper.FormatDateTime(statementCharge.TimeModified, settings.DateFormat);
 
                 entities.Add(entity);
             }
@@ -84,34 +84,34 @@ namespace ExportService.Mapper
             List<PRIVERIOEntity> entities = new List<PRIVERIOEntity>();
             List<CustomField> customFields = QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.TimeTracking);
             PopulateAllAccounts(settings);
-            foreach (TimeTracking item in list)
+            foreach (TimeTracking timeTracking in list)
             {
                 TimeTrackingEntity entity = new TimeTrackingEntity();
-                entity.Id = item.TxnID;
-                entity.Number = item.RefNumber;
-                entity.TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat);
-                entity.Entity = item.Entity?.FullName;
-                entity.Customer = item.Customer?.FullName;
-                entity.ItemService = item.ItemService?.FullName;
+                entity.Id = timeTracking.TxnID;
+                entity.Number = timeTracking.RefNumber;
+                entity.TxnDate = MapHelper.FormatDate(timeTracking.TxnDate, settings.DateFormat);
+                entity.Entity = timeTracking.Entity?.FullName;
+                entity.Customer = timeTracking.Customer?.FullName;
+                entity.ItemService = timeTracking.ItemService?.FullName;
                 // Splits a duration string on ':', 'H' and 'M', dropping empty pieces, so
                 // durArray[0] holds hours and durArray[1] holds minutes. A value that yields fewer
                 // than two numeric pieces throws here, and the whole export of time entries fails
                 // with it.
-                var durArray = item.Duration.Split(new[] { ":", "H", "M" }, StringSplitOptions.RemoveEmptyEntries);
+                var durArray = timeTracking.Duration.Split(new[] { ":", "H", "M" }, StringSplitOptions.RemoveEmptyEntries);
                 // int.Parse drops leading zeros, so pieces "02" and "05" become "2H5M". Hours and
                 // Minutes below keep the raw strings, "02" and "05".
                 entity.Duration = $"{int.Parse(durArray[0])}H{int.Parse(durArray[1])}M";
                 entity.Hours = durArray[0];
                 entity.Minutes = durArray[1];
 
-                entity.Class = item.Class?.FullName;
-                entity.PayrollItemWage = item.PayrollItemWage?.FullName;
-                entity.Notes = item.Notes;
-                entity.BillableStatus = item.BillableStatus;
-                entity.IsBilled = item.IsBilled;
+                entity.Class = timeTracking.Class?.FullName;
+                entity.PayrollItemWage = timeTracking.PayrollItemWage?.FullName;
+                entity.Notes = timeTracking.Notes;
+                entity.BillableStatus = timeTracking.BillableStatus;
+                entity.IsBilled = timeTracking.IsBilled;
 
-                entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-                entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+                entity.CreatedDate = MapHelper.FormatDateTime(timeTracking.TimeCreated, settings.DateFormat);
+                entity.ModifiedDate = MapHelper.FormatDateTime(timeTracking.TimeModified, settings.DateFormat);
 
 
                 entities.Add(entity);
@@ -124,22 +124,22 @@ namespace ExportService.Mapper
             List<PRIVERIOEntity> entities = new List<PRIVERIOEntity>();
             List<CustomField> customFields = QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.Transfer);
             PopulateAllAccounts(settings);
-            foreach (Transfer item in list)
+            foreach (Transfer transfer in list)
             {
                 TransferEntity entity = new TransferEntity();
-                entity.Id = item.TxnID;
-                entity.Number = item.RefNumber;
-                entity.TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat);
-                entity.TransferFromAccount = GetAccountNameAndNumber(item.TransferFromAccount, settings.ShowAccountNumber);
-                entity.FromAccountBalance = item.FromAccountBalance;
-                entity.TransferToAccount = GetAccountNameAndNumber(item.TransferToAccount, settings.ShowAccountNumber);
-                entity.ToAccountBalance = item.ToAccountBalance;
-                entity.Class = item.Class?.FullName;
-                entity.Amount = item.Amount;
-                entity.Memo = item.Memo;
+                entity.Id = transfer.TxnID;
+                entity.Number = transfer.RefNumber;
+                entity.TxnDate = MapHelper.FormatDate(transfer.TxnDate, settings.DateFormat);
+                entity.TransferFromAccount = GetAccountNameAndNumber(transfer.TransferFromAccount, settings.ShowAccountNumber);
+                entity.FromAccountBalance = transfer.FromAccountBalance;
+                entity.TransferToAccount = GetAccountNameAndNumber(transfer.TransferToAccount, settings.ShowAccountNumber);
+                entity.ToAccountBalance = transfer.ToAccountBalance;
+                entity.Class = transfer.Class?.FullName;
+                entity.Amount = transfer.Amount;
+                entity.Memo = transfer.Memo;
 
-                entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-                entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+                entity.CreatedDate = MapHelper.FormatDateTime(transfer.TimeCreated, settings.DateFormat);
+                entity.ModifiedDate = MapHelper.FormatDateTime(transfer.TimeModified, settings.DateFormat);
 
                 entities.Add(entity);
             }
@@ -152,29 +152,29 @@ namespace ExportService.Mapper
             List<PRIVERIOEntity> entities = new List<PRIVERIOEntity>();
             List<CustomField> customFields = QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.VehicleMileage);
             PopulateAllAccounts(settings);
-            foreach (VehicleMilege item in list)
+            foreach (VehicleMilege vehicleMileage in list)
             {
                 VehicleMilegeEntity entity = new VehicleMilegeEntity();
-                entity.Id = item.TxnID;
-                entity.Number = item.RefNumber;
-                entity.Vehicle = item.Vehicle?.FullName;
-                entity.Customer = item.Customer?.FullName;
-                entity.Item = item.Item?.FullName;
-                entity.Class = item.Class?.FullName;
-                entity.TripStartDate = MapHelper.FormatDate(item.TripStartDate, settings.DateFormat);
-                entity.TripEndDate = MapHelper.FormatDate(item.TripEndDate, settings.DateFormat);
-                entity.OdometerStart = item.OdometerStart;
-                entity.OdometerEnd = item.OdometerEnd;
-                entity.TotalMiles = item.TotalMiles;
-                entity.Notes = item.Notes;
-                entity.BillableStatus = item.BillableStatus;
-                entity.StandardMileageRate = item.StandardMileageRate;
-                entity.StandardMileageTotalAmount = item.StandardMileageTotalAmount;
-                entity.BillableRate = item.BillableRate;
-                entity.BillableAmount = item.BillableAmount;
+                entity.Id = vehicleMileage.TxnID;
+                entity.Number = vehicleMileage.RefNumber;
+                entity.Vehicle = vehicleMileage.Vehicle?.FullName;
+                entity.Customer = vehicleMileage.Customer?.FullName;
+                entity.Item = vehicleMileage.Item?.FullName;
+                entity.Class = vehicleMileage.Class?.FullName;
+                entity.TripStartDate = MapHelper.FormatDate(vehicleMileage.TripStartDate, settings.DateFormat);
+                entity.TripEndDate = MapHelper.FormatDate(vehicleMileage.TripEndDate, settings.DateFormat);
+                entity.OdometerStart = vehicleMileage.OdometerStart;
+                entity.OdometerEnd = vehicleMileage.OdometerEnd;
+                entity.TotalMiles = vehicleMileage.TotalMiles;
+                entity.Notes = vehicleMileage.Notes;
+                entity.BillableStatus = vehicleMileage.BillableStatus;
+                entity.StandardMileageRate = vehicleMileage.StandardMileageRate;
+                entity.StandardMileageTotalAmount = vehicleMileage.StandardMileageTotalAmount;
+                entity.BillableRate = vehicleMileage.BillableRate;
+                entity.BillableAmount = vehicleMileage.BillableAmount;
 
-                entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-                entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+                entity.CreatedDate = MapHelper.FormatDateTime(vehicleMileage.TimeCreated, settings.DateFormat);
+                entity.ModifiedDate = MapHelper.FormatDateTime(vehicleMileage.TimeModified, settings.DateFormat);
 
 
 
@@ -194,144 +194,144 @@ namespace ExportService.Mapper
             var vendorDict = new Dictionary<string, Vendor>();
             if (settings.VendorAccountNumber)
             {
-                var items = list.Cast<VendorCredit>().ToList();
+                var vendorCredits = list.Cast<VendorCredit>().ToList();
 
                 // Unlike the loop below, this reads Vendor.FullName without a null check, so it
                 // runs only when vendor account numbers are requested.
-                var nameList = items.Select(t => t.Vendor.FullName).Distinct().ToList();
+                var nameList = vendorCredits.Select(t => t.Vendor.FullName).Distinct().ToList();
                 vendorDict = VendorMap(nameList);
             }
 
             PopulateAllAccounts(settings);
 
-            foreach (VendorCredit item in list)
+            foreach (VendorCredit vendorCredit in list)
             {
                 VendorCreditEntity entity = new VendorCreditEntity();
-                entity.Id = item.TxnID;
-                entity.Number = item.RefNumber;
-                entity.Vendor = item.Vendor?.FullName;
+                entity.Id = vendorCredit.TxnID;
+                entity.Number = vendorCredit.RefNumber;
+                entity.Vendor = vendorCredit.Vendor?.FullName;
 
                 // When the vendor is matched, the name is replaced by the account number, and the
                 // tax id and currency come from the vendor record. Unmatched vendors leave those
                 // two fields unset.
-                if (ValidLookUp(settings.VendorAccountNumber, item.Vendor) && vendorDict.ContainsKey(item.Vendor.ListID))
+                if (ValidLookUp(settings.VendorAccountNumber, vendorCredit.Vendor) && vendorDict.ContainsKey(vendorCredit.Vendor.ListID))
                 {
-                    entity.Vendor = vendorDict[item.Vendor.ListID].AccountNumber;
-                    entity.VendorTaxId = vendorDict[item.Vendor.ListID].VendorTaxIdent;
-                    entity.Currency = GetCurrencyCode(vendorDict[item.Vendor.ListID].Currency?.FullName);
+                    entity.Vendor = vendorDict[vendorCredit.Vendor.ListID].AccountNumber;
+                    entity.VendorTaxId = vendorDict[vendorCredit.Vendor.ListID].VendorTaxIdent;
+                    entity.Currency = GetCurrencyCode(vendorDict[vendorCredit.Vendor.ListID].Currency?.FullName);
                 }
 
-                entity.APAccount = GetAccountNameAndNumber(item.APAccount, settings.ShowAccountNumber);
-                entity.TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat);
-                entity.CreditAmount = item.CreditAmount;
-                entity.ExchangeRate = item.ExchangeRate;
-                entity.AmountInHomeCurrency = item.AmountInHomeCurrency;
-                entity.Memo = item.Memo;
-                entity.IsTaxIncluded = FormateTaxIncluded(item.IsTaxIncluded);
-                entity.VendorSalesTaxCode = item.SalesTaxCode?.FullName;
-                entity.OpenAmount = item.OpenAmount;
-                entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-                entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+                entity.APAccount = GetAccountNameAndNumber(vendorCredit.APAccount, settings.ShowAccountNumber);
+                entity.TxnDate = MapHelper.FormatDate(vendorCredit.TxnDate, settings.DateFormat);
+                entity.CreditAmount = vendorCredit.CreditAmount;
+                entity.ExchangeRate = vendorCredit.ExchangeRate;
+                entity.AmountInHomeCurrency = vendorCredit.AmountInHomeCurrency;
+                entity.Memo = vendorCredit.Memo;
+                entity.IsTaxIncluded = FormateTaxIncluded(vendorCredit.IsTaxIncluded);
+                entity.VendorSalesTaxCode = vendorCredit.SalesTaxCode?.FullName;
+                entity.OpenAmount = vendorCredit.OpenAmount;
+                entity.CreatedDate = MapHelper.FormatDateTime(vendorCredit.TimeCreated, settings.DateFormat);
+                entity.ModifiedDate = MapHelper.FormatDateTime(vendorCredit.TimeModified, settings.DateFormat);
 
                 // Runs before the line loops, so every clone below carries the header values as
                 // already adjusted for the online edition.
-                FormateEntitiesForQBO(settings, entity, item);
+                FormateEntitiesForQBO(settings, entity, vendorCredit);
 
-                var lineCount1 = item.ExpenseAccountLines?.Count ?? 0;
-                var lineCount2 = item.ExpenseItemLines?.Count ?? 0;
-                var lineCount3 = item.ExpenseItemGroupLines?.Count ?? 0;
+                var accountsCount = vendorCredit.ExpenseAccountLines?.Count ?? 0;
+                var itemLinesCount = vendorCredit.ExpenseItemLines?.Count ?? 0;
+                var itemGroupLinesCount = vendorCredit.ExpenseItemGroupLines?.Count ?? 0;
 
                 // A vendor credit with no expense, item or group lines still yields one
                 // header-only row. Otherwise only the per-line clones are added and the header
                 // entity itself is never added.
-                if (lineCount1 + lineCount2 + lineCount3 == 0)
+                if (accountsCount + itemLinesCount + itemGroupLinesCount == 0)
                 {
                     entities.Add(entity);
                 }
 
-                for (int i = 0; i < lineCount1; i++)
+                for (int i = 0; i < accountsCount; i++)
                 {
                     // Each line gets its own copy of the header so that line fields do not
                     // overwrite each other. Rows come out as all expense account lines, then item
                     // lines, then group lines.
-                    VendorCreditEntity entity1 = (VendorCreditEntity)entity.Clone();
+                    VendorCreditEntity lineEntity = (VendorCreditEntity)entity.Clone();
 
-                    FieldExpenseAccountLine line = item.ExpenseAccountLines[i];
-                    entity1.Account = GetAccountNameAndNumber(line.ExpenseAccount, settings.ShowAccountNumber);
+                    FieldExpenseAccountLine line = vendorCredit.ExpenseAccountLines[i];
+                    lineEntity.Account = GetAccountNameAndNumber(line.ExpenseAccount, settings.ShowAccountNumber);
 
-                    entity1.ExpAmount = line.Amount;
-                    entity1.ExpMemo = line.Memo;
-                    entity1.ExpCustomer = line.Customer?.FullName;
-                    entity1.ExpBillableStatus = line.BillableStatus;
-                    entity1.ExpSalesRep = line.SalesRep?.FullName;
-                    entity1.ExpClass = line.Class?.FullName;
-                    entity1.ExpSalesTaxCode = line.SalesTaxCode?.FullName;
+                    lineEntity.ExpAmount = line.Amount;
+                    lineEntity.ExpMemo = line.Memo;
+                    lineEntity.ExpCustomer = line.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = line.BillableStatus;
+                    lineEntity.ExpSalesRep = line.SalesRep?.FullName;
+                    lineEntity.ExpClass = line.Class?.FullName;
+                    lineEntity.ExpSalesTaxCode = line.SalesTaxCode?.FullName;
 
 
                     // Header custom fields come first, then the line's own, and both sets are
                     // passed to CFMapper together with the company definitions fetched above.
-                    List<CustomField> cfList1 = new List<CustomField>();
-                    if (item.CustomFields != null)
+                    List<CustomField> lineCustomFieldList = new List<CustomField>();
+                    if (vendorCredit.CustomFields != null)
                     {
-                        cfList1.AddRange(item.CustomFields);
+                        lineCustomFieldList.AddRange(vendorCredit.CustomFields);
                     }
                     if (line.CustomFields != null)
                     {
-                        cfList1.AddRange(line.CustomFields);
+                        lineCustomFieldList.AddRange(line.CustomFields);
                     }
-                    entity1.CustomFields = CFMapper.GetCustomFields(customFields, cfList1);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
-                    entities.Add(entity1);
+                    entities.Add(lineEntity);
                 }
 
-                for (int i = 0; i < lineCount2; i++)
+                for (int i = 0; i < itemLinesCount; i++)
                 {
-                    VendorCreditEntity entity2 = (VendorCreditEntity)entity.Clone();
+                    VendorCreditEntity lineEntity = (VendorCreditEntity)entity.Clone();
 
-                    FieldExpenseItemLine line = item.ExpenseItemLines[i];
-                    entity2.Item = line.Item?.FullName;
-                    entity2.InventorySite = line.InventorySite?.FullName;
-                    entity2.InventorySiteLocation = line.InventorySiteLocation?.FullName;
-                    entity2.UnitOfMeasure = line.UnitOfMeasure;
-                    entity2.Description = line.Description;
-                    entity2.Rate = line.Rate;
-                    entity2.Quantity = line.Quantity;
-                    entity2.LineAmount = line.Amount;
-                    entity2.LineSalesTaxCode = line.SalesTaxCode?.FullName;
-                    entity2.LineClass = line.FieldClass?.FullName;
-                    entity2.LineCustomer = line.Customer?.FullName;
-                    entity2.LineBillableStatus = line.BillableStatus;
-                    entity2.LineSalesRep = line.SalesRep?.FullName;
+                    FieldExpenseItemLine line = vendorCredit.ExpenseItemLines[i];
+                    lineEntity.Item = line.Item?.FullName;
+                    lineEntity.InventorySite = line.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = line.InventorySiteLocation?.FullName;
+                    lineEntity.UnitOfMeasure = line.UnitOfMeasure;
+                    lineEntity.Description = line.Description;
+                    lineEntity.Rate = line.Rate;
+                    lineEntity.Quantity = line.Quantity;
+                    lineEntity.LineAmount = line.Amount;
+                    lineEntity.LineSalesTaxCode = line.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = line.FieldClass?.FullName;
+                    lineEntity.LineCustomer = line.Customer?.FullName;
+                    lineEntity.LineBillableStatus = line.BillableStatus;
+                    lineEntity.LineSalesRep = line.SalesRep?.FullName;
 
-                    entity2.SerialNumber = line.SerialNo;
-                    entity2.LotNumber = line.LotNo;
+                    lineEntity.SerialNumber = line.SerialNo;
+                    lineEntity.LotNumber = line.LotNo;
 
-                    List<CustomField> cfList = new List<CustomField>();
-                    if (item.CustomFields != null)
+                    List<CustomField> lineCustomFieldList = new List<CustomField>();
+                    if (vendorCredit.CustomFields != null)
                     {
-                        cfList.AddRange(item.CustomFields);
+                        lineCustomFieldList.AddRange(vendorCredit.CustomFields);
                     }
                     if (line.CustomFields != null)
                     {
-                        cfList.AddRange(line.CustomFields);
+                        lineCustomFieldList.AddRange(line.CustomFields);
                     }
-                    entity2.CustomFields = CFMapper.GetCustomFields(customFields, cfList);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
-                    entities.Add(entity2);
+                    entities.Add(lineEntity);
                 }
 
-                for (int i = 0; i < lineCount3; i++)
+                for (int i = 0; i < itemGroupLinesCount; i++)
                 {
                     // Group lines take only item, description, quantity and unit, and no custom
                     // fields are set on them.
-                    SalesGroupLine line = item.ExpenseItemGroupLines[i];
-                    VendorCreditEntity entity3 = (VendorCreditEntity)entity.Clone();
-                    entity3.Item = line.Item?.FullName;
-                    entity3.Description = line.Description;
-                    entity3.Quantity = line.Quantity;
-                    entity3.UnitOfMeasure = line.UnitOfMeasure;
+                    SalesGroupLine line = vendorCredit.ExpenseItemGroupLines[i];
+                    VendorCreditEntity lineEntity = (VendorCreditEntity)entity.Clone();
+                    lineEntity.Item = line.Item?.FullName;
+                    lineEntity.Description = line.Description;
+                    lineEntity.Quantity = line.Quantity;
+                    lineEntity.UnitOfMeasure = line.UnitOfMeasure;
 
-                    entities.Add(entity3);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -346,31 +346,31 @@ namespace ExportService.Mapper
 
             PopulateAllAccounts(settings);
 
-            foreach (BuildAssembly item in list)
+            foreach (BuildAssembly buildAssembly in list)
             {
                 BuildAssemblyEntity entity = new BuildAssemblyEntity();
-                entity.Id = item.TxnID;
-                entity.Number = item.RefNumber;
-                entity.TxnDate = MapHelper.FormatDate(item.TxnDate, settings.DateFormat);
-                entity.ItemInventoryAssembly = item.ItemInventoryAssembly?.FullName;
-                entity.InventorySite = item.InventorySite?.FullName;
-                entity.InventorySiteLocation = item.InventorySiteLocation?.FullName;
-                entity.SerialNumber = item.SerialNumber;
-                entity.LotNumber = item.LotNumber;
-                entity.ExpirationDateForSerialLotNumber = item.ExpirationDateForSerialLotNumber;
-                entity.Memo = item.Memo;
-                entity.IsPending = item.IsPending;
-                entity.QuantityToBuild = item.QuantityToBuild;
-                entity.QuantityCanBuild = item.QuantityCanBuild;
-                entity.QuantityOnHand = item.QuantityOnHand;
-                entity.QuantityOnSalesOrder = item.QuantityOnSalesOrder;
-                entity.CreatedDate = MapHelper.FormatDateTime(item.TimeCreated, settings.DateFormat);
-                entity.ModifiedDate = MapHelper.FormatDateTime(item.TimeModified, settings.DateFormat);
+                entity.Id = buildAssembly.TxnID;
+                entity.Number = buildAssembly.RefNumber;
+                entity.TxnDate = MapHelper.FormatDate(buildAssembly.TxnDate, settings.DateFormat);
+                entity.ItemInventoryAssembly = buildAssembly.ItemInventoryAssembly?.FullName;
+                entity.InventorySite = buildAssembly.InventorySite?.FullName;
+                entity.InventorySiteLocation = buildAssembly.InventorySiteLocation?.FullName;
+                entity.SerialNumber = buildAssembly.SerialNumber;
+                entity.LotNumber = buildAssembly.LotNumber;
+                entity.ExpirationDateForSerialLotNumber = buildAssembly.ExpirationDateForSerialLotNumber;
+                entity.Memo = buildAssembly.Memo;
+                entity.IsPending = buildAssembly.IsPending;
+                entity.QuantityToBuild = buildAssembly.QuantityToBuild;
+                entity.QuantityCanBuild = buildAssembly.QuantityCanBuild;
+                entity.QuantityOnHand = buildAssembly.QuantityOnHand;
+                entity.QuantityOnSalesOrder = buildAssembly.QuantityOnSalesOrder;
+                entity.CreatedDate = MapHelper.FormatDateTime(buildAssembly.TimeCreated, settings.DateFormat);
+                entity.ModifiedDate = MapHelper.FormatDateTime(buildAssembly.TimeModified, settings.DateFormat);
 
                 // One BuildAssemblyEntity is reused for every component line, so each Add puts the
                 // same reference in the list again. After the loop every row for this build holds
                 // the values of the last component line.
-                item.ComponentItemLines?.ForEach(line =>
+                buildAssembly.ComponentItemLines?.ForEach(line =>
                 {
                     entity.ComponentItem = line.ComponentItem?.FullName;
                     entity.ComponentInventorySite = line.ComponentInventorySite?.FullName;
@@ -387,7 +387,7 @@ namespace ExportService.Mapper
 
                 // A build with no component lines still produces one row with only the header
                 // fields set.
-                if (item.ComponentItemLines == null || item.ComponentItemLines.Count == 0)
+                if (buildAssembly.ComponentItemLines == null || buildAssembly.ComponentItemLines.Count == 0)
                 {
                     entities.Add(entity);
                 }
@@ -404,8 +404,7 @@ namespace ExportService.Mapper
         {
             // True only when the option is on and the reference carries a ListID. The callers
             // still check the dictionary before reading it.
-            var result = settings && entity != null && entity.ListID != null;
-            return result;
+            return settings && entity != null && entity.ListID != null;
         }
 
         public static void PopulateAllAccounts(ExportSettings settings)
@@ -452,9 +451,9 @@ namespace ExportService.Mapper
         {
             var customers = new Dictionary<string, Customer>();
 
-            var tempCustomers = QBGeneralService.FetchEntityListByName(EntityType.Customer, names, new List<string>() { "*" });
+            var fetchedCustomers = QBGeneralService.FetchEntityListByName(EntityType.Customer, names, new List<string>() { "*" });
 
-            foreach (Customer customer in tempCustomers)
+            foreach (Customer customer in fetchedCustomers)
             {
                 // The indexer is used instead of Add, so a ListID returned twice keeps the last
                 // record rather than throwing.
@@ -468,9 +467,9 @@ namespace ExportService.Mapper
         {
             var vendors = new Dictionary<string, Vendor>();
 
-            var tempVendors = QBGeneralService.FetchEntityListByName(EntityType.Vendor, names, new List<string>() { "*" });
+            var fetchedVendors = QBGeneralService.FetchEntityListByName(EntityType.Vendor, names, new List<string>() { "*" });
 
-            foreach (Vendor vendor in tempVendors)
+            foreach (Vendor vendor in fetchedVendors)
             {
                 vendors[vendor.ListID] = vendor;
             }
@@ -483,15 +482,15 @@ namespace ExportService.Mapper
         /// </summary>
         public static Dictionary<string, ListEntity> NameEntityMap(List<string> names)
         {
-            var entity = new Dictionary<string, ListEntity>();
-            var tempEntities = QBGeneralService.FetchEntityListByName(EntityType.Entity, names, new List<string>() { "*" });
+            var entityMap = new Dictionary<string, ListEntity>();
+            var fetchedEntities = QBGeneralService.FetchEntityListByName(EntityType.Entity, names, new List<string>() { "*" });
 
-            foreach (ListEntity item in tempEntities)
+            foreach (ListEntity listEntity in fetchedEntities)
             {
-                entity[item.ListID] = item;
+                entityMap[listEntity.ListID] = listEntity;
             }
 
-            return entity;
+            return entityMap;
         }
 
         /// <summary>
@@ -545,8 +544,7 @@ namespace ExportService.Mapper
 
         private static string GetCurrencyCode(string currency)
         {
-            var value = CurrencyMapService.GetCurrencyCodeOrCurrency(currency);
-            return value;
+            return CurrencyMapService.GetCurrencyCodeOrCurrency(currency);
         }
 
         /// <summary>
@@ -556,9 +554,7 @@ namespace ExportService.Mapper
         {
             // "On" becomes an empty string, and every other value, null included, passes through
             // unchanged.
-            var result = isTaxIncluded == "On" ? string.Empty : isTaxIncluded;
-
-            return result;
+            return isTaxIncluded == "On" ? string.Empty : isTaxIncluded;
         }
 
         /// <summary>

@@ -117,19 +117,19 @@ namespace ExportService.Mapper
                             // Header custom fields come first and line custom fields follow, so
                             // the line values are the ones appended after the transaction-level
                             // ones.
-                            var _customFields = new List<Dalteren.PRIVERIO.CustomField>();
+                            var lineCustomFieldList = new List<Dalteren.PRIVERIO.CustomField>();
                             if (invoice.CustomFields != null)
                             {
-                                _customFields.AddRange(invoice.CustomFields);
+                                lineCustomFieldList.AddRange(invoice.CustomFields);
                             }
 
                             if (salesLine.CustomFields != null)
                             {
-                                _customFields.AddRange(salesLine.CustomFields);
+                                lineCustomFieldList.AddRange(salesLine.CustomFields);
                             }
 
 
-                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, _customFields);
+                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
                             // Transaction totals are blanked on every row after the first, so
                             // summing the export does not count the same total once per line.
@@ -206,41 +206,41 @@ namespace ExportService.Mapper
                                 // SalesTaxCode, Class, TaxAmount and TaxPercentage are read at the
                                 // same index, so each of those arrays must be at least as long as
                                 // Amount.
-                                var iter = sales_Line.AmountLines.Amount.Length;
-                                for (int i = 0; i < iter; i++)
+                                var amountCount = sales_Line.AmountLines.Amount.Length;
+                                for (int i = 0; i < amountCount; i++)
                                 {
                                     // The split line is a fresh SalesLine, not a clone. Any field
                                     // not copied here, such as RatePercent, is left at its default
                                     // on the exported row.
-                                    SalesLine currentAccounts_SalesLine = new SalesLine();
-                                    currentAccounts_SalesLine.Amount = sales_Line.AmountLines.Amount[i];
-                                    currentAccounts_SalesLine.Rate = sales_Line.Rate;
-                                    currentAccounts_SalesLine.Quantity = sales_Line.Quantity;
-                                    currentAccounts_SalesLine.ServiceDate = sales_Line.ServiceDate;
-                                    currentAccounts_SalesLine.CustomerSalesTaxAmount = sales_Line.CustomerSalesTaxAmount;
-                                    currentAccounts_SalesLine.SerialNo = sales_Line.SerialNo;
-                                    currentAccounts_SalesLine.LotNo = sales_Line.LotNo;
-                                    currentAccounts_SalesLine.Item = sales_Line.Item;
-                                    currentAccounts_SalesLine.InventorySite = sales_Line.InventorySite;
-                                    currentAccounts_SalesLine.UnitOfMeasure = sales_Line.UnitOfMeasure;
-                                    currentAccounts_SalesLine.InventorySiteLocation = sales_Line.InventorySiteLocation;
-                                    currentAccounts_SalesLine.Markup = sales_Line.Markup;
-                                    currentAccounts_SalesLine.MarkupPercent = sales_Line.MarkupPercent;
-                                    currentAccounts_SalesLine.Description = sales_Line.Description;
-                                    currentAccounts_SalesLine.Other1 = sales_Line.Other1;
-                                    currentAccounts_SalesLine.Other2 = sales_Line.Other2;
-                                    currentAccounts_SalesLine.WorkersCompCode = sales_Line.WorkersCompCode;
+                                    SalesLine accountSalesLine = new SalesLine();
+                                    accountSalesLine.Amount = sales_Line.AmountLines.Amount[i];
+                                    accountSalesLine.Rate = sales_Line.Rate;
+                                    accountSalesLine.Quantity = sales_Line.Quantity;
+                                    accountSalesLine.ServiceDate = sales_Line.ServiceDate;
+                                    accountSalesLine.CustomerSalesTaxAmount = sales_Line.CustomerSalesTaxAmount;
+                                    accountSalesLine.SerialNo = sales_Line.SerialNo;
+                                    accountSalesLine.LotNo = sales_Line.LotNo;
+                                    accountSalesLine.Item = sales_Line.Item;
+                                    accountSalesLine.InventorySite = sales_Line.InventorySite;
+                                    accountSalesLine.UnitOfMeasure = sales_Line.UnitOfMeasure;
+                                    accountSalesLine.InventorySiteLocation = sales_Line.InventorySiteLocation;
+                                    accountSalesLine.Markup = sales_Line.Markup;
+                                    accountSalesLine.MarkupPercent = sales_Line.MarkupPercent;
+                                    accountSalesLine.Description = sales_Line.Description;
+                                    accountSalesLine.Other1 = sales_Line.Other1;
+                                    accountSalesLine.Other2 = sales_Line.Other2;
+                                    accountSalesLine.WorkersCompCode = sales_Line.WorkersCompCode;
 
-                                    currentAccounts_SalesLine.FieldSalesTaxCode = new FieldSalesTaxCode();
-                                    currentAccounts_SalesLine.FieldSalesTaxCode.FullName = sales_Line.AmountLines.SalesTaxCode[i];
-                                    currentAccounts_SalesLine.FieldClass = new FieldClass();
-                                    currentAccounts_SalesLine.FieldClass.FullName = sales_Line.AmountLines.Class[i];
-                                    currentAccounts_SalesLine.TaxAmount = sales_Line.AmountLines.TaxAmount[i];
-                                    currentAccounts_SalesLine.TaxPersentage = Convert.ToString(sales_Line.AmountLines.TaxPercentage[i]);
+                                    accountSalesLine.FieldSalesTaxCode = new FieldSalesTaxCode();
+                                    accountSalesLine.FieldSalesTaxCode.FullName = sales_Line.AmountLines.SalesTaxCode[i];
+                                    accountSalesLine.FieldClass = new FieldClass();
+                                    accountSalesLine.FieldClass.FullName = sales_Line.AmountLines.Class[i];
+                                    accountSalesLine.TaxAmount = sales_Line.AmountLines.TaxAmount[i];
+                                    accountSalesLine.TaxPersentage = Convert.ToString(sales_Line.AmountLines.TaxPercentage[i]);
                                     // All split lines from one source line share the same
                                     // custom-field collection instance.
-                                    currentAccounts_SalesLine.CustomFields = sales_Line.CustomFields;
-                                    expandAccountSalesLines.Add(currentAccounts_SalesLine);
+                                    accountSalesLine.CustomFields = sales_Line.CustomFields;
+                                    expandAccountSalesLines.Add(accountSalesLine);
                                
                                 }
                             }
@@ -336,18 +336,18 @@ namespace ExportService.Mapper
                             // row keeps whatever the header clone held.
                             lineEntity.WorkersCompCode = salesLine.WorkersCompCode?.FullName;
 
-                            var _customFields = new List<Dalteren.PRIVERIO.CustomField>();
+                            var lineCustomFieldList = new List<Dalteren.PRIVERIO.CustomField>();
                             if (invoice.CustomFields != null)
                             {
-                                _customFields.AddRange(invoice.CustomFields);
+                                lineCustomFieldList.AddRange(invoice.CustomFields);
                             }
 
                             if (salesLine.CustomFields != null)
                             {
-                                _customFields.AddRange(salesLine.CustomFields);
+                                lineCustomFieldList.AddRange(salesLine.CustomFields);
                             }
 
-                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, _customFields);
+                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
 
                             if (counter > 0)
@@ -408,10 +408,10 @@ namespace ExportService.Mapper
 
                 if (perAccountDict is KeyValuePair<string, object>)
                 {
-                    var val = (KeyValuePair<string, object>)perAccountDict;
-                    if (val.Value is Dalteren.PRIVERIO.Account)
+                    var accountEntry = (KeyValuePair<string, object>)perAccountDict;
+                    if (accountEntry.Value is Dalteren.PRIVERIO.Account)
                     {
-                        var account = (Dalteren.PRIVERIO.Account)val.Value;
+                        var account = (Dalteren.PRIVERIO.Account)accountEntry.Value;
                         // This reads the static flag shared with every caller. Its value depends
                         // on earlier calls, not only on the arguments.
                         if (searchByAccountNumber)
@@ -608,8 +608,8 @@ namespace ExportService.Mapper
                 // AccountName sets the count. Amount, Memo, class1, customer, TaxCode,
                 // Is1099Eligible, ShipTo and TaxPercentage are read at the same index and must be
                 // at least as long.
-                var iter = accountSplitLine.AccountName.Length;
-                for (var i = 0; i < iter; i++)
+                var accountCount = accountSplitLine.AccountName.Length;
+                for (var i = 0; i < accountCount; i++)
                 {
                     var currentAccountLine = (Bill)bill.Clone();
                     currentAccountLine.BillLineAccount = accountSplitLine.AccountName[i];
@@ -701,18 +701,18 @@ namespace ExportService.Mapper
                             lineEntity.Other1 = salesLine.Other1;
                             lineEntity.Other2 = salesLine.Other2;
 
-                            var _customFields = new List<Dalteren.PRIVERIO.CustomField>();
+                            var lineCustomFieldList = new List<Dalteren.PRIVERIO.CustomField>();
                             if (creditMemo.CustomFields != null)
                             {
-                                _customFields.AddRange(creditMemo.CustomFields);
+                                lineCustomFieldList.AddRange(creditMemo.CustomFields);
                             }
 
                             if (salesLine.CustomFields != null)
                             {
-                                _customFields.AddRange(salesLine.CustomFields);
+                                lineCustomFieldList.AddRange(salesLine.CustomFields);
                             }
 
-                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, _customFields);
+                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
                             // Each row gets its own card object, so filling it cannot change the
                             // header's object or another row's, which all come from the same clone
                             // source.
@@ -821,37 +821,37 @@ namespace ExportService.Mapper
 
                                 // The length of Amount drives the split. The other AmountLines
                                 // arrays are read at the same index and must be at least as long.
-                                var iter = sales_Line.AmountLines.Amount.Length;                                
-                                for (int i = 0; i < iter; i++)
+                                var amountCount = sales_Line.AmountLines.Amount.Length;                                
+                                for (int i = 0; i < amountCount; i++)
                                 {
-                                    SalesLine currentAccounts_SalesLine = new SalesLine();
+                                    SalesLine accountSalesLine = new SalesLine();
 
-                                    currentAccounts_SalesLine.Amount = sales_Line.AmountLines.Amount[i];
-                                    currentAccounts_SalesLine.Rate = sales_Line.Rate;
-                                    currentAccounts_SalesLine.Quantity = sales_Line.Quantity;
-                                    currentAccounts_SalesLine.ServiceDate = sales_Line.ServiceDate;
-                                    currentAccounts_SalesLine.CustomerSalesTaxAmount = sales_Line.CustomerSalesTaxAmount;
-                                    currentAccounts_SalesLine.SerialNo = sales_Line.SerialNo;
-                                    currentAccounts_SalesLine.LotNo = sales_Line.LotNo;
-                                    currentAccounts_SalesLine.Item = sales_Line.Item;
-                                    currentAccounts_SalesLine.InventorySite = sales_Line.InventorySite;
-                                    currentAccounts_SalesLine.UnitOfMeasure = sales_Line.UnitOfMeasure;
-                                    currentAccounts_SalesLine.InventorySiteLocation = sales_Line.InventorySiteLocation;
-                                    currentAccounts_SalesLine.Markup = sales_Line.Markup;
-                                    currentAccounts_SalesLine.MarkupPercent = sales_Line.MarkupPercent;
-                                    currentAccounts_SalesLine.Description = sales_Line.Description;
-                                    currentAccounts_SalesLine.Other1 = sales_Line.Other1;
-                                    currentAccounts_SalesLine.Other2 = sales_Line.Other2;     
-                                    currentAccounts_SalesLine.WorkersCompCode = sales_Line.WorkersCompCode;
+                                    accountSalesLine.Amount = sales_Line.AmountLines.Amount[i];
+                                    accountSalesLine.Rate = sales_Line.Rate;
+                                    accountSalesLine.Quantity = sales_Line.Quantity;
+                                    accountSalesLine.ServiceDate = sales_Line.ServiceDate;
+                                    accountSalesLine.CustomerSalesTaxAmount = sales_Line.CustomerSalesTaxAmount;
+                                    accountSalesLine.SerialNo = sales_Line.SerialNo;
+                                    accountSalesLine.LotNo = sales_Line.LotNo;
+                                    accountSalesLine.Item = sales_Line.Item;
+                                    accountSalesLine.InventorySite = sales_Line.InventorySite;
+                                    accountSalesLine.UnitOfMeasure = sales_Line.UnitOfMeasure;
+                                    accountSalesLine.InventorySiteLocation = sales_Line.InventorySiteLocation;
+                                    accountSalesLine.Markup = sales_Line.Markup;
+                                    accountSalesLine.MarkupPercent = sales_Line.MarkupPercent;
+                                    accountSalesLine.Description = sales_Line.Description;
+                                    accountSalesLine.Other1 = sales_Line.Other1;
+                                    accountSalesLine.Other2 = sales_Line.Other2;     
+                                    accountSalesLine.WorkersCompCode = sales_Line.WorkersCompCode;
 
-                                    currentAccounts_SalesLine.FieldSalesTaxCode = new FieldSalesTaxCode();
-                                    currentAccounts_SalesLine.FieldSalesTaxCode.FullName = sales_Line.AmountLines.SalesTaxCode[i];
-                                    currentAccounts_SalesLine.FieldClass = new FieldClass();
-                                    currentAccounts_SalesLine.FieldClass.FullName = sales_Line.AmountLines.Class[i];
-                                    currentAccounts_SalesLine.TaxAmount = sales_Line.AmountLines.TaxAmount[i];
-                                    currentAccounts_SalesLine.TaxPersentage = Convert.ToString(sales_Line.AmountLines.TaxPercentage[i]);
-                                    currentAccounts_SalesLine.CustomFields = sales_Line.CustomFields;
-                                    expandAccountSalesLines.Add(currentAccounts_SalesLine);
+                                    accountSalesLine.FieldSalesTaxCode = new FieldSalesTaxCode();
+                                    accountSalesLine.FieldSalesTaxCode.FullName = sales_Line.AmountLines.SalesTaxCode[i];
+                                    accountSalesLine.FieldClass = new FieldClass();
+                                    accountSalesLine.FieldClass.FullName = sales_Line.AmountLines.Class[i];
+                                    accountSalesLine.TaxAmount = sales_Line.AmountLines.TaxAmount[i];
+                                    accountSalesLine.TaxPersentage = Convert.ToString(sales_Line.AmountLines.TaxPercentage[i]);
+                                    accountSalesLine.CustomFields = sales_Line.CustomFields;
+                                    expandAccountSalesLines.Add(accountSalesLine);
                               
                                 }
                             }
@@ -934,18 +934,18 @@ namespace ExportService.Mapper
                             lineEntity.Other2 = salesLine.Other2;
                             lineEntity.WorkersCompCode = salesLine.WorkersCompCode?.FullName;
 
-                            var _customFields = new List<Dalteren.PRIVERIO.CustomField>();
+                            var lineCustomFieldList = new List<Dalteren.PRIVERIO.CustomField>();
                             if (creditMemo.CustomFields != null)
                             {
-                                _customFields.AddRange(creditMemo.CustomFields);
+                                lineCustomFieldList.AddRange(creditMemo.CustomFields);
                             }
 
                             if (salesLine.CustomFields != null)
                             {
-                                _customFields.AddRange(salesLine.CustomFields);
+                                lineCustomFieldList.AddRange(salesLine.CustomFields);
                             }
 
-                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, _customFields);
+                            lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
                             lineEntity.CreditCardEnity = new CreditCardEnity();
                             if (salesLine.CreditCardTxnInfo != null &&
                                 salesLine.CreditCardTxnInfo.CreditCardTxnInputInfo !=
@@ -1210,18 +1210,18 @@ namespace ExportService.Mapper
                         lineEntity.MarkupPrice = saleLine.MarkupPrice;
                         lineEntity.MarkupPercent = saleLine.MarkupPercent;
 
-                        var _customFields = new List<Dalteren.PRIVERIO.CustomField>();
+                        var lineCustomFieldList = new List<Dalteren.PRIVERIO.CustomField>();
                         if (estimate.CustomFields != null)
                         {
-                            _customFields.AddRange(estimate.CustomFields);
+                            lineCustomFieldList.AddRange(estimate.CustomFields);
                         }
 
                         if (saleLine.CustomFields != null)
                         {
-                            _customFields.AddRange(saleLine.CustomFields);
+                            lineCustomFieldList.AddRange(saleLine.CustomFields);
                         }
 
-                        lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, _customFields);
+                        lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, lineCustomFieldList);
 
 
                         if (counter > 0)

@@ -39,7 +39,7 @@ namespace ExportService.Mapper
         /// </summary>
         public static List<PRIVERIOEntity> GetInvoices(List<QBEntity> list, ExportSettings settings)
         {
-            List<Invoice> qblist = list.Cast<Invoice>().ToList();
+            List<Invoice> invoiceList = list.Cast<Invoice>().ToList();
             List<PRIVERIOEntity> entities = new List<PRIVERIOEntity>();
             Dictionary<string, Customer> dictCustomer = new Dictionary<string, Customer>();
 
@@ -51,8 +51,8 @@ namespace ExportService.Mapper
             {
                 // Builds the lookup from distinct full names, so each customer is fetched once
                 // however many invoices it has.
-                var qbcustomers = qblist.Select(x => x.Customer?.FullName).Distinct().ToList();
-                dictCustomer = CustomerMap(qbcustomers);
+                var customerNames = invoiceList.Select(x => x.Customer?.FullName).Distinct().ToList();
+                dictCustomer = CustomerMap(customerNames);
             }
 
             // Must run before the line loops, because the ItemCategory lookup and the account
@@ -61,70 +61,70 @@ namespace ExportService.Mapper
             var customFields = QBService.QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.Invoice);
             foreach (Invoice invoice in list)
             {
-                var csv = new InvoiceEntity();
-                csv.Id = invoice.TxnID;
-                csv.Number = invoice.RefNumber;
-                csv.Customer = invoice.Customer?.FullName;
+                var baseEntity = new InvoiceEntity();
+                baseEntity.Id = invoice.TxnID;
+                baseEntity.Number = invoice.RefNumber;
+                baseEntity.Customer = invoice.Customer?.FullName;
                 // The account number replaces the customer's full name only when the option is on,
                 // the reference passes ValidLookUp, and the customer was found in the map.
                 if (ValidLookUp(settings.CustomerAccountNumber, invoice.Customer) && dictCustomer.ContainsKey(invoice.Customer.ListID))
                 {
-                    csv.Customer = dictCustomer[invoice.Customer.ListID].AccountNumber;
+                    baseEntity.Customer = dictCustomer[invoice.Customer.ListID].AccountNumber;
                 }
 
-                csv.InvoiceDate = MapHelper.FormatDate(invoice.TxnDate, settings.DateFormat);
-                csv.SalesRep = invoice.SalesRep?.FullName;
-                csv.DueDate = MapHelper.FormatDate(invoice.DueDate, settings.DateFormat);
-                csv.ShipDate = MapHelper.FormatDate(invoice.ShipDate, settings.DateFormat);
-                csv.ShippingMethod = invoice.ShipMethod?.FullName;
-                csv.CustomerSalesTax = invoice.CustomerSalesTaxCode?.FullName;
-                csv.ItemSalesTax = invoice.ItemSalesTax?.FullName;
-                csv.Memo = invoice.Memo;
-                csv.ClassName = invoice.Class?.FullName;
-                csv.ArName = GetAccountNameAndNumber(invoice.ARAccount, settings.ShowAccountNumber);
-                csv.Template = invoice.Template?.FullName;
+                baseEntity.InvoiceDate = MapHelper.FormatDate(invoice.TxnDate, settings.DateFormat);
+                baseEntity.SalesRep = invoice.SalesRep?.FullName;
+                baseEntity.DueDate = MapHelper.FormatDate(invoice.DueDate, settings.DateFormat);
+                baseEntity.ShipDate = MapHelper.FormatDate(invoice.ShipDate, settings.DateFormat);
+                baseEntity.ShippingMethod = invoice.ShipMethod?.FullName;
+                baseEntity.CustomerSalesTax = invoice.CustomerSalesTaxCode?.FullName;
+                baseEntity.ItemSalesTax = invoice.ItemSalesTax?.FullName;
+                baseEntity.Memo = invoice.Memo;
+                baseEntity.ClassName = invoice.Class?.FullName;
+                baseEntity.ArName = GetAccountNameAndNumber(invoice.ARAccount, settings.ShowAccountNumber);
+                baseEntity.Template = invoice.Template?.FullName;
 
                 // BillAddr 
-                csv.BillingAddressLine1 = invoice.BillAddr?.AddrLine1;
-                csv.BillingAddressLine2 = invoice.BillAddr?.AddrLine2;
-                csv.BillingAddressLine3 = invoice.BillAddr?.AddrLine3;
-                csv.BillingAddressLine4 = invoice.BillAddr?.AddrLine4;
-                csv.BillingAddressLine5 = invoice.BillAddr?.AddrLine5;
-                csv.BillingAddressCity = invoice.BillAddr?.AddrCity;
-                csv.BillingAddressState = invoice.BillAddr?.AddrState;
-                csv.BillingAddressPostalCode = invoice.BillAddr?.AddrPostalCode;
-                csv.BillingAddressCountry = invoice.BillAddr?.AddrCountry;
-                csv.BillingAddressNote = invoice.BillAddr?.AddrNote;
+                baseEntity.BillingAddressLine1 = invoice.BillAddr?.AddrLine1;
+                baseEntity.BillingAddressLine2 = invoice.BillAddr?.AddrLine2;
+                baseEntity.BillingAddressLine3 = invoice.BillAddr?.AddrLine3;
+                baseEntity.BillingAddressLine4 = invoice.BillAddr?.AddrLine4;
+                baseEntity.BillingAddressLine5 = invoice.BillAddr?.AddrLine5;
+                baseEntity.BillingAddressCity = invoice.BillAddr?.AddrCity;
+                baseEntity.BillingAddressState = invoice.BillAddr?.AddrState;
+                baseEntity.BillingAddressPostalCode = invoice.BillAddr?.AddrPostalCode;
+                baseEntity.BillingAddressCountry = invoice.BillAddr?.AddrCountry;
+                baseEntity.BillingAddressNote = invoice.BillAddr?.AddrNote;
 
                 // Ship Addr 
-                csv.ShippingAddressLine1 = invoice.ShipAddr?.AddrLine1;
-                csv.ShippingAddressLine2 = invoice.ShipAddr?.AddrLine2;
-                csv.ShippingAddressLine3 = invoice.ShipAddr?.AddrLine3;
-                csv.ShippingAddressLine4 = invoice.ShipAddr?.AddrLine4;
-                csv.ShippingAddressLine5 = invoice.ShipAddr?.AddrLine5;
-                csv.ShippingAddressCity = invoice.ShipAddr?.AddrCity;
-                csv.ShippingAddressState = invoice.ShipAddr?.AddrState;
-                csv.ShippingAddressPostalCode = invoice.ShipAddr?.AddrPostalCode;
-                csv.ShippingAddressCountry = invoice.ShipAddr?.AddrCountry;
-                csv.ShippingAddressNote = invoice.ShipAddr?.AddrNote;
+                baseEntity.ShippingAddressLine1 = invoice.ShipAddr?.AddrLine1;
+                baseEntity.ShippingAddressLine2 = invoice.ShipAddr?.AddrLine2;
+                baseEntity.ShippingAddressLine3 = invoice.ShipAddr?.AddrLine3;
+                baseEntity.ShippingAddressLine4 = invoice.ShipAddr?.AddrLine4;
+                baseEntity.ShippingAddressLine5 = invoice.ShipAddr?.AddrLine5;
+                baseEntity.ShippingAddressCity = invoice.ShipAddr?.AddrCity;
+                baseEntity.ShippingAddressState = invoice.ShipAddr?.AddrState;
+                baseEntity.ShippingAddressPostalCode = invoice.ShipAddr?.AddrPostalCode;
+                baseEntity.ShippingAddressCountry = invoice.ShipAddr?.AddrCountry;
+                baseEntity.ShippingAddressNote = invoice.ShipAddr?.AddrNote;
 
-                csv.EnablePrinting = invoice.IsToBePrinted;
-                csv.EnableEmail = invoice.IsToBeEmailed;
-                csv.Terms = invoice.Terms?.FullName;
-                csv.ExchangeRate = invoice.ExchangeRate;
-                csv.Note = invoice.CustomerMsg?.FullName;
-                csv.ExternalId = invoice.ExternalID;
-                csv.Currency = GetCurrencyCode(invoice.Currency?.FullName);
-                csv.IsTaxIncluded = FormateTaxIncluded(invoice.IsTaxIncluded);
-                csv.Other = invoice.Other;
-                csv.PONumber = invoice.PONumber;
+                baseEntity.EnablePrinting = invoice.IsToBePrinted;
+                baseEntity.EnableEmail = invoice.IsToBeEmailed;
+                baseEntity.Terms = invoice.Terms?.FullName;
+                baseEntity.ExchangeRate = invoice.ExchangeRate;
+                baseEntity.Note = invoice.CustomerMsg?.FullName;
+                baseEntity.ExternalId = invoice.ExternalID;
+                baseEntity.Currency = GetCurrencyCode(invoice.Currency?.FullName);
+                baseEntity.IsTaxIncluded = FormateTaxIncluded(invoice.IsTaxIncluded);
+                baseEntity.Other = invoice.Other;
+                baseEntity.PONumber = invoice.PONumber;
 
                 // Only the first linked ReceivePayment is recorded; the loop stops at it.
                 foreach (LinkedTxn item in invoice.LinkedTxns)
                 {
                     if (item.TxnType == "ReceivePayment")
                     {
-                        csv.LinkedTxnPaymentNo = item.RefNumber;
+                        baseEntity.LinkedTxnPaymentNo = item.RefNumber;
                         break;
                     }
                 }
@@ -140,8 +140,8 @@ namespace ExportService.Mapper
                     // With SubTotal 100 and TotalTax 8: a balance of 0 gives "Paid", 108 gives
                     // "Pending", and any other value, such as 50, gives "Partial". The values are
                     // converted to decimals and compared with exact equality.
-                    csv.Status = balance == 0 ? "Paid" : (decimal)balance == ((decimal)subTotal + (decimal)totalTax) ? "Pending" : "Partial";
-                    csv.TotalAmount = (subTotal + totalTax).ToString();
+                    baseEntity.Status = balance == 0 ? "Paid" : (decimal)balance == ((decimal)subTotal + (decimal)totalTax) ? "Pending" : "Partial";
+                    baseEntity.TotalAmount = (subTotal + totalTax).ToString();
                 }
                 catch (Exception exp)
                 {
@@ -149,93 +149,93 @@ namespace ExportService.Mapper
                     LOG.Error(exp);
                 }
 
-                csv.TotalTax = invoice.TotalTax;
-                csv.TaxPersentage = invoice.TaxPersentage;
-                csv.CreatedDate = MapHelper.FormatDateTime(invoice.TimeCreated, settings.DateFormat);
-                csv.ModifiedDate = MapHelper.FormatDateTime(invoice.TimeModified, settings.DateFormat);
+                baseEntity.TotalTax = invoice.TotalTax;
+                baseEntity.TaxPersentage = invoice.TaxPersentage;
+                baseEntity.CreatedDate = MapHelper.FormatDateTime(invoice.TimeCreated, settings.DateFormat);
+                baseEntity.ModifiedDate = MapHelper.FormatDateTime(invoice.TimeModified, settings.DateFormat);
 
                 // Counts SalesLines and SalesGroupLines rows and decides below whether the bare
                 // header row is emitted.
                 int counter = 0;
 
-                invoice.SalesLines?.ForEach(a =>
+                invoice.SalesLines?.ForEach(salesLine =>
                 {
                     // Each line becomes its own row. Cloning copies every header field set above,
                     // so each row repeats the invoice header.
-                    var temp = (InvoiceEntity)csv.Clone();
-                    temp.LineNumber = a.LineNumber;
-                    temp.Item = a.Item?.FullName;
+                    var lineEntity = (InvoiceEntity)baseEntity.Clone();
+                    lineEntity.LineNumber = salesLine.LineNumber;
+                    lineEntity.Item = salesLine.Item?.FullName;
                     // Uses the item's parent name when it has one. Otherwise it reads the item
                     // name from m_accountsDict, which PopulateAllAccounts fills, so that call has
                     // to run before this loop.
-                    temp.ItemCategory = a.Item?.ParentRef?.FullName ?? (a.Item?.FullName != null && m_accountsDict.TryGetValue(a.Item.FullName, out var category) ? category : null);
-                    temp.Description = a.Description;
-                    temp.Rate = a.Rate;
-                    temp.Quantity = a.Quantity;
-                    temp.UnitOfMeasure = a.UnitOfMeasure;
-                    temp.LineAmount = a.Amount;
-                    temp.LineSalesTaxCode = a.SalesTaxCode?.FullName;
-                    temp.LineClass = a.FieldClass?.FullName;
-                    temp.InventorySite = a.InventorySite?.FullName;
-                    temp.InventorySiteLocation = a.InventorySiteLocation?.FullName;
-                    temp.LineServiceDateOrDateRange = a.ServiceDate;
-                    temp.SerialNumber = a.SerialNo;
-                    temp.LotNumber = a.LotNo;
+                    lineEntity.ItemCategory = salesLine.Item?.ParentRef?.FullName ?? (salesLine.Item?.FullName != null && m_accountsDict.TryGetValue(salesLine.Item.FullName, out var category) ? category : null);
+                    lineEntity.Description = salesLine.Description;
+                    lineEntity.Rate = salesLine.Rate;
+                    lineEntity.Quantity = salesLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesLine.UnitOfMeasure;
+                    lineEntity.LineAmount = salesLine.Amount;
+                    lineEntity.LineSalesTaxCode = salesLine.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = salesLine.FieldClass?.FullName;
+                    lineEntity.InventorySite = salesLine.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = salesLine.InventorySiteLocation?.FullName;
+                    lineEntity.LineServiceDateOrDateRange = salesLine.ServiceDate;
+                    lineEntity.SerialNumber = salesLine.SerialNo;
+                    lineEntity.LotNumber = salesLine.LotNo;
 
-                    if (a.CustomFields != null)
-                        temp.CustomFields = CFMapper.GetCustomFields(customFields, a.CustomFields);
+                    if (salesLine.CustomFields != null)
+                        lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, salesLine.CustomFields);
 
-                    entities.Add(temp);
+                    entities.Add(lineEntity);
                     counter++;
                 });
 
                 // The group itself produces one row, and then each child line produces a further
                 // row.
-                invoice.SalesGroupLines?.ForEach(a =>
+                invoice.SalesGroupLines?.ForEach(salesGroupLine =>
                 {
-                    var temp = (InvoiceEntity)csv.Clone();
-                    temp.LineNumber = a.LineNumber;
-                    temp.Item = a.Item?.FullName;
-                    temp.Description = a.Description;
-                    temp.Quantity = a.Quantity;
-                    temp.UnitOfMeasure = a.UnitOfMeasure;
-                    temp.LineAmount = a.TotalAmount;
-                    temp.LineSalesTaxCode = a.SalesTaxCode?.FullName;
+                    var lineEntity = (InvoiceEntity)baseEntity.Clone();
+                    lineEntity.LineNumber = salesGroupLine.LineNumber;
+                    lineEntity.Item = salesGroupLine.Item?.FullName;
+                    lineEntity.Description = salesGroupLine.Description;
+                    lineEntity.Quantity = salesGroupLine.Quantity;
+                    lineEntity.UnitOfMeasure = salesGroupLine.UnitOfMeasure;
+                    lineEntity.LineAmount = salesGroupLine.TotalAmount;
+                    lineEntity.LineSalesTaxCode = salesGroupLine.SalesTaxCode?.FullName;
 
-                    if (a.CustomFields != null)
-                        temp.CustomFields = CFMapper.GetCustomFields(customFields, a.CustomFields);
+                    if (salesGroupLine.CustomFields != null)
+                        lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, salesGroupLine.CustomFields);
 
-                    entities.Add(temp);
+                    entities.Add(lineEntity);
                     counter++;
 
-                    var lines = a.Lines;
+                    var lines = salesGroupLine.Lines;
                     if (lines != null)
                     {
-                        lines.ForEach(L =>
+                        lines.ForEach(childLine =>
                         {
                             // Clones the group row rather than the header, so a child row keeps
                             // the group's LineSalesTaxCode and custom fields unless the child sets
                             // its own.
-                            var temp2 = (InvoiceEntity)temp.Clone();
-                            temp2.LineNumber = L.LineNumber;
-                            temp2.Item = L.Item?.FullName;
-                            temp2.Description = L.Description;
-                            temp2.Rate = L.Rate;
-                            temp2.Quantity = L.Quantity;
-                            temp2.UnitOfMeasure = L.UnitOfMeasure;
-                            temp2.LineAmount = L.Amount;
+                            var childLineEntity = (InvoiceEntity)lineEntity.Clone();
+                            childLineEntity.LineNumber = childLine.LineNumber;
+                            childLineEntity.Item = childLine.Item?.FullName;
+                            childLineEntity.Description = childLine.Description;
+                            childLineEntity.Rate = childLine.Rate;
+                            childLineEntity.Quantity = childLine.Quantity;
+                            childLineEntity.UnitOfMeasure = childLine.UnitOfMeasure;
+                            childLineEntity.LineAmount = childLine.Amount;
 
-                            if (L.CustomFields != null)
-                                temp2.CustomFields = CFMapper.GetCustomFields(customFields, L.CustomFields);
+                            if (childLine.CustomFields != null)
+                                childLineEntity.CustomFields = CFMapper.GetCustomFields(customFields, childLine.CustomFields);
 
-                            entities.Add(temp2);
+                            entities.Add(childLineEntity);
                         });
                     }
                 });
 
                 // Keeps an invoice with no sales lines in the export as a single header-only row.
                 if (counter == 0)
-                    entities.Add(csv);
+                    entities.Add(baseEntity);
 
             }
 
@@ -253,8 +253,8 @@ namespace ExportService.Mapper
             // get accountnumber
             if (settings.VendorAccountNumber)
             {
-                var qbvendors = list.Cast<Bill>().ToList().Select(x => x.Vendor?.FullName).Distinct().ToList();
-                dictVendor = VendorMap(qbvendors);
+                var vendorNames = list.Cast<Bill>().ToList().Select(x => x.Vendor?.FullName).Distinct().ToList();
+                dictVendor = VendorMap(vendorNames);
             }
 
             PopulateAllAccounts(settings);
@@ -332,29 +332,29 @@ namespace ExportService.Mapper
                 }
                 catch { }
 
-                var expenseAccountC = bill.ExpenseAccountLines?.Count ?? 0;
-                var expenseItemC = bill.ExpenseItemLines?.Count ?? 0;
-                var expenseItemGroupC = bill.ExpenseItemGroupLines?.Count ?? 0;
+                var accountsCount = bill.ExpenseAccountLines?.Count ?? 0;
+                var itemLinesCount = bill.ExpenseItemLines?.Count ?? 0;
+                var itemGroupLinesCount = bill.ExpenseItemGroupLines?.Count ?? 0;
                 // A bill with no expense, item or item group lines is still exported as one header
                 // row.
-                if (expenseAccountC + expenseItemC + expenseItemGroupC == 0)
+                if (accountsCount + itemLinesCount + itemGroupLinesCount == 0)
                 {
                     entities.Add(entity);
                 }
 
                 // Expense Account
-                for (var i = 0; i < expenseAccountC; i++)
+                for (var i = 0; i < accountsCount; i++)
                 {
-                    var temp = (BillEntity)entity.Clone();
+                    var lineEntity = (BillEntity)entity.Clone();
                     var expAccount = bill.ExpenseAccountLines[i];
-                    temp.Account = GetAccountNameAndNumber(expAccount.ExpenseAccount, settings.ShowAccountNumber);
-                    temp.ExpAmount = expAccount.Amount;
-                    temp.ExpMemo = expAccount.Memo;
-                    temp.ExpSalesTaxCode = expAccount.SalesTaxCode?.FullName;
-                    temp.ExpCustomer = expAccount.Customer?.FullName;
-                    temp.ExpBillableStatus = expAccount.BillableStatus;
-                    temp.ExpSalesRep = expAccount.SalesRep?.FullName;
-                    temp.ExpClass = expAccount.Class?.FullName;
+                    lineEntity.Account = GetAccountNameAndNumber(expAccount.ExpenseAccount, settings.ShowAccountNumber);
+                    lineEntity.ExpAmount = expAccount.Amount;
+                    lineEntity.ExpMemo = expAccount.Memo;
+                    lineEntity.ExpSalesTaxCode = expAccount.SalesTaxCode?.FullName;
+                    lineEntity.ExpCustomer = expAccount.Customer?.FullName;
+                    lineEntity.ExpBillableStatus = expAccount.BillableStatus;
+                    lineEntity.ExpSalesRep = expAccount.SalesRep?.FullName;
+                    lineEntity.ExpClass = expAccount.Class?.FullName;
                     // Header custom fields come first and line custom fields are added after them,
                     // and both lists are passed together to CFMapper for each row.
                     var fieldcustomFields = new List<CustomField>();
@@ -364,31 +364,31 @@ namespace ExportService.Mapper
                     if (expAccount.CustomFields != null)
                         fieldcustomFields.AddRange(expAccount.CustomFields);
 
-                    temp.CustomFields = CFMapper.GetCustomFields(customFields, fieldcustomFields);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, fieldcustomFields);
 
-                    entities.Add(temp);
+                    entities.Add(lineEntity);
                 }
 
                 // Expense Item
-                for (var i = 0; i < expenseItemC; i++)
+                for (var i = 0; i < itemLinesCount; i++)
                 {
-                    var temp = (BillEntity)entity.Clone();
+                    var lineEntity = (BillEntity)entity.Clone();
                     var expItem = bill.ExpenseItemLines[i];
-                    temp.Item = expItem.Item?.FullName;
-                    temp.InventorySite = expItem.InventorySite?.FullName;
-                    temp.InventorySiteLocation = expItem.InventorySiteLocation?.FullName;
-                    temp.Description = expItem.Description;
-                    temp.Rate = expItem.Rate;
-                    temp.Quantity = expItem.Quantity;
-                    temp.LineAmount = expItem.Amount;
-                    temp.LineSalesTaxCode = expItem.SalesTaxCode?.FullName;
-                    temp.LineClass = expItem.FieldClass?.FullName;
-                    temp.LineCustomer = expItem.Customer?.FullName;
-                    temp.LineBillableStatus = expItem.BillableStatus;
-                    temp.LineSalesRep = expItem.SalesRep?.FullName;
-                    temp.SerialNumber = expItem.SerialNo;
-                    temp.LotNumber = expItem.LotNo;
-                    temp.UnitOfMeasure = expItem.UnitOfMeasure;
+                    lineEntity.Item = expItem.Item?.FullName;
+                    lineEntity.InventorySite = expItem.InventorySite?.FullName;
+                    lineEntity.InventorySiteLocation = expItem.InventorySiteLocation?.FullName;
+                    lineEntity.Description = expItem.Description;
+                    lineEntity.Rate = expItem.Rate;
+                    lineEntity.Quantity = expItem.Quantity;
+                    lineEntity.LineAmount = expItem.Amount;
+                    lineEntity.LineSalesTaxCode = expItem.SalesTaxCode?.FullName;
+                    lineEntity.LineClass = expItem.FieldClass?.FullName;
+                    lineEntity.LineCustomer = expItem.Customer?.FullName;
+                    lineEntity.LineBillableStatus = expItem.BillableStatus;
+                    lineEntity.LineSalesRep = expItem.SalesRep?.FullName;
+                    lineEntity.SerialNumber = expItem.SerialNo;
+                    lineEntity.LotNumber = expItem.LotNo;
+                    lineEntity.UnitOfMeasure = expItem.UnitOfMeasure;
                     var itemFieldcustomFields = new List<CustomField>();
                     if (bill.CustomFields != null)
                         itemFieldcustomFields.AddRange(bill.CustomFields);
@@ -396,25 +396,25 @@ namespace ExportService.Mapper
                     if (expItem.CustomFields != null)
                         itemFieldcustomFields.AddRange(expItem.CustomFields);
 
-                    temp.CustomFields = CFMapper.GetCustomFields(customFields, itemFieldcustomFields);
+                    lineEntity.CustomFields = CFMapper.GetCustomFields(customFields, itemFieldcustomFields);
 
-                    entities.Add(temp);
+                    entities.Add(lineEntity);
                 }
 
                 // Expense Item Group
-                for (var i = 0; i < expenseItemGroupC; i++)
+                for (var i = 0; i < itemGroupLinesCount; i++)
                 {
                     // Item group rows carry only group level values; the lines inside the group
                     // are not expanded.
-                    var temp = (BillEntity)entity.Clone();
+                    var lineEntity = (BillEntity)entity.Clone();
                     var expItemGroup = bill.ExpenseItemGroupLines[i];
-                    temp.Item = expItemGroup.Item?.FullName;
-                    temp.Description = expItemGroup.Description;
-                    temp.Quantity = expItemGroup.Quantity;
-                    temp.LineAmount = expItemGroup.TotalAmount;
-                    temp.UnitOfMeasure = expItemGroup.UnitOfMeasure;
+                    lineEntity.Item = expItemGroup.Item?.FullName;
+                    lineEntity.Description = expItemGroup.Description;
+                    lineEntity.Quantity = expItemGroup.Quantity;
+                    lineEntity.LineAmount = expItemGroup.TotalAmount;
+                    lineEntity.UnitOfMeasure = expItemGroup.UnitOfMeasure;
 
-                    entities.Add(temp);
+                    entities.Add(lineEntity);
                 }
             }
 
@@ -428,71 +428,71 @@ namespace ExportService.Mapper
         {
             var entities = new List<PRIVERIOEntity>();
             var customFields = QBService.QBCompanyService.FetchCompanyCustomFieldsByObject(EntityType.BillPayment);
-            Dictionary<string, ListEntity> map = new Dictionary<string, ListEntity>();
+            Dictionary<string, ListEntity> payeeMap = new Dictionary<string, ListEntity>();
 
             // The payee map is built when either account number option is on, since a payee can be
             // a customer or a vendor.
             if (settings.CustomerAccountNumber || settings.VendorAccountNumber)
             {
-                var qbpayess = list.Cast<BillPayment>().ToList().Select(x => x.Payee?.FullName).Distinct().ToList();
-                map = NameEntityMap(qbpayess);
+                var payeeNames = list.Cast<BillPayment>().ToList().Select(x => x.Payee?.FullName).Distinct().ToList();
+                payeeMap = NameEntityMap(payeeNames);
             }
 
             PopulateAllAccounts(settings);
             foreach (BillPayment payment in list)
             {
-                var csv = new BillPaymentEntity();
-                csv.Id = payment.TxnID;
-                csv.Number = payment.RefNumber;
-                csv.Payee = payment.Payee?.FullName;
-                csv.PayeeAccountNumber = FetchPayeeLookup(settings, payment.Payee, map);
+                var baseEntity = new BillPaymentEntity();
+                baseEntity.Id = payment.TxnID;
+                baseEntity.Number = payment.RefNumber;
+                baseEntity.Payee = payment.Payee?.FullName;
+                baseEntity.PayeeAccountNumber = FetchPayeeLookup(settings, payment.Payee, payeeMap);
 
-                csv.TxnDate = MapHelper.FormatDate(payment.TxnDate, settings.DateFormat);
-                csv.APAccount = GetAccountNameAndNumber(payment.APAccount, settings.ShowAccountNumber);
+                baseEntity.TxnDate = MapHelper.FormatDate(payment.TxnDate, settings.DateFormat);
+                baseEntity.APAccount = GetAccountNameAndNumber(payment.APAccount, settings.ShowAccountNumber);
                 // A bank account takes priority, so a payment that has both accounts is reported
                 // as "Check". With neither account the method is empty.
-                csv.PaymentMethod = payment.BankAccount != null ? "Check" : payment.CreditCardAccount != null ? "CreditCard" : "";
-                csv.CreditCardAccount = GetAccountNameAndNumber(payment.CreditCardAccount, settings.ShowAccountNumber);
-                csv.BankAccount = GetAccountNameAndNumber(payment.BankAccount, settings.ShowAccountNumber);
-                csv.Currency = GetCurrencyCode(payment.Currency?.FullName);
-                csv.ExchangeRate = payment.ExchangeRate;
-                csv.AmountInHomeCurrency = payment.AmountInHomeCurrency;
-                csv.Memo = payment.Memo;
-                csv.TotalAmount = payment.TotalAmount;
-                csv.IsToBePrinted = payment.IsToBePrinted;
-                csv.AddressLine1 = payment.Address?.AddrLine1;
-                csv.AddressLine2 = payment.Address?.AddrLine2;
-                csv.AddressLine3 = payment.Address?.AddrLine3;
-                csv.AddressCity = payment.Address?.AddrCity;
-                csv.AddressState = payment.Address?.AddrState;
-                csv.AddressCountry = payment.Address?.AddrCountry;
-                csv.AddressPostalCode = payment.Address?.AddrPostalCode;
-                csv.CreatedDate = MapHelper.FormatDateTime(payment.TimeCreated, settings.DateFormat);
-                csv.ModifiedDate = MapHelper.FormatDateTime(payment.TimeModified, settings.DateFormat);
+                baseEntity.PaymentMethod = payment.BankAccount != null ? "Check" : payment.CreditCardAccount != null ? "CreditCard" : "";
+                baseEntity.CreditCardAccount = GetAccountNameAndNumber(payment.CreditCardAccount, settings.ShowAccountNumber);
+                baseEntity.BankAccount = GetAccountNameAndNumber(payment.BankAccount, settings.ShowAccountNumber);
+                baseEntity.Currency = GetCurrencyCode(payment.Currency?.FullName);
+                baseEntity.ExchangeRate = payment.ExchangeRate;
+                baseEntity.AmountInHomeCurrency = payment.AmountInHomeCurrency;
+                baseEntity.Memo = payment.Memo;
+                baseEntity.TotalAmount = payment.TotalAmount;
+                baseEntity.IsToBePrinted = payment.IsToBePrinted;
+                baseEntity.AddressLine1 = payment.Address?.AddrLine1;
+                baseEntity.AddressLine2 = payment.Address?.AddrLine2;
+                baseEntity.AddressLine3 = payment.Address?.AddrLine3;
+                baseEntity.AddressCity = payment.Address?.AddrCity;
+                baseEntity.AddressState = payment.Address?.AddrState;
+                baseEntity.AddressCountry = payment.Address?.AddrCountry;
+                baseEntity.AddressPostalCode = payment.Address?.AddrPostalCode;
+                baseEntity.CreatedDate = MapHelper.FormatDateTime(payment.TimeCreated, settings.DateFormat);
+                baseEntity.ModifiedDate = MapHelper.FormatDateTime(payment.TimeModified, settings.DateFormat);
                 // Runs before cloning, so its changes appear on every applied transaction row.
-                FormateEntitiesForQBO(settings, csv, payment, null);
+                FormateEntitiesForQBO(settings, baseEntity, payment, null);
 
                 // Emits one row per applied transaction. RefNumber, Date and TxnType repeat the
                 // applied transaction's values in the AppliedTo columns.
-                payment.AppliedToTxns?.ForEach(temp =>
+                payment.AppliedToTxns?.ForEach(appliedTxn =>
                 {
-                    var temp1 = (BillPaymentEntity)csv.Clone();
-                    temp1.TxnType = temp.TxnType;
-                    temp1.Date = temp.TxnDate;
-                    temp1.RefNumber = temp.RefNumber;
-                    temp1.AppliedToTxnNo = temp.RefNumber;
-                    temp1.AppliedToTxnDate = temp.TxnDate;
-                    temp1.AppliedToTxnType = temp.TxnType;
-                    temp1.AppliedToTxnAmount = temp.Amount;
-                    temp1.DiscountAmount = temp.DiscountAmount;
-                    entities.Add(temp1);
+                    var lineEntity = (BillPaymentEntity)baseEntity.Clone();
+                    lineEntity.TxnType = appliedTxn.TxnType;
+                    lineEntity.Date = appliedTxn.TxnDate;
+                    lineEntity.RefNumber = appliedTxn.RefNumber;
+                    lineEntity.AppliedToTxnNo = appliedTxn.RefNumber;
+                    lineEntity.AppliedToTxnDate = appliedTxn.TxnDate;
+                    lineEntity.AppliedToTxnType = appliedTxn.TxnType;
+                    lineEntity.AppliedToTxnAmount = appliedTxn.Amount;
+                    lineEntity.DiscountAmount = appliedTxn.DiscountAmount;
+                    entities.Add(lineEntity);
                 });
 
                 // A payment applied to nothing, or with a null list, is exported as its header row
                 // alone.
                 if (payment.AppliedToTxns == null || payment.AppliedToTxns.Count == 0)
                 {
-                    entities.Add(csv);
+                    entities.Add(baseEntity);
                 }
             }
 
