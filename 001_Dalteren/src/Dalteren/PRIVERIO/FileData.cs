@@ -19,13 +19,12 @@ namespace Dalteren.PRIVERIO
         /// </summary>
         public object Clone()
         {
-            FileData fileData = new FileData()
+            return new FileData()
             {
                 Data = this.Data,
                 Index = this.Index,
                 Format = this.Format
             };
-            return fileData;
         }
 
         public override string ToString()

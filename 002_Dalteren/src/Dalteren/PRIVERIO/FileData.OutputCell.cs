@@ -15,10 +15,10 @@ namespace Dalteren.PRIVERIO
         /// </summary>
         public object Clone()
         {
-            FileData data = new FileData();
-            data.Data = this.Data;
-            data.Index = this.Index;
-            return data;
+            FileData copy = new FileData();
+            copy.Data = this.Data;
+            copy.Index = this.Index;
+            return copy;
         }
     }
 }

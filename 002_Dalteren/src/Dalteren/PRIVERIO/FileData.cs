@@ -14,13 +14,12 @@ namespace Dalteren.PRIVERIO
 
         public object Clone()
         {
-            var fileData = new FileData
+            return new FileData
             {
                 Data = this.Data,
                 Index = this.Index,
                 Format = this.Format,
             };
-            return fileData;
         }
         /// <summary>
         /// Text is the ROW_ resource plus Index, then the empty resource and Data; Format is
