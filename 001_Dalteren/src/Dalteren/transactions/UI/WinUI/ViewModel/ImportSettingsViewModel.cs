@@ -73,7 +73,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       // until LoadData finishes, so the filtered account properties return null until then.
       AsyncManager.RunTaskBackground(new System.Action(LoadData));
       // Two seconds after construction the page counts as loaded.
-      UIManager.RunTaskInUIBackground(2000, (System.Action) (() => m_loadedPage = true));
+      UIManager.RunTaskInUIBackground(2000, () => m_loadedPage = true);
     }
 
     public ICommand NavigationCommand { get; set; }
@@ -112,14 +112,14 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       SalesTaxCodes = GetSalesTaxCodes();
       // Change notifications and clearing the busy state are marshalled to the UI thread, because
       // LoadData runs on a background task.
-      ExecuteForUI((System.Action) (() =>
+      ExecuteForUI(() =>
       {
         RaisePropertyChanged(() => CustomFields);
         RaisePropertyChanged(() => AssetAccounts);
         RaisePropertyChanged(() => IncomeAccounts);
         RaisePropertyChanged(() => ExpenseAccounts);
         SetBusy(false);
-      }));
+      });
       // Date configurations are set after the UI callback is queued, so they may appear after the
       // busy indicator clears.
       DateConfigurations = StaticDataProvider.GetDateConfigurations();
@@ -375,28 +375,28 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     /// </summary>
     public bool ValidateTabs()
     {
-      List<string> stringList1 = new List<string>();
+      List<string> validatedFields = new List<string>();
       // A custom-field lookup strategy needs a field name. An empty string fails here just as null
       // does.
       if (ImportSetting.ItemLookUpStrategy == LookUpStrategy.CUSTOM_FIELD && string.IsNullOrEmpty(ImportSetting.FindItemByCustomFieldName))
-        stringList1.Add("FindItemByCustomFieldName");
+        validatedFields.Add("FindItemByCustomFieldName");
       if (ImportSetting.AutoCreateItem)
       {
         if (ImportSetting.DefaultItemSettings.DefaultItemType == ItemType.NONE)
-          stringList1.Add("DefaultItemType");
+          validatedFields.Add("DefaultItemType");
         if (string.IsNullOrEmpty(ImportSetting.DefaultItemSettings.DefaultIncomeAccount))
-          stringList1.Add("DefaultIncomeAccount");
+          validatedFields.Add("DefaultIncomeAccount");
       }
       // This check does not depend on AutoCreateItem. An Inventory default type always needs COGS,
       // asset account and asset quantity.
       if (ImportSetting.DefaultItemSettings.DefaultItemType == ItemType.Inventory)
       {
         if (string.IsNullOrEmpty(ImportSetting.DefaultItemSettings.DefaultCOGSAccount))
-          stringList1.Add("DefaultCOGSAccount");
+          validatedFields.Add("DefaultCOGSAccount");
         if (string.IsNullOrEmpty(ImportSetting.DefaultItemSettings.DefaultAssetAccount))
-          stringList1.Add("DefaultAssetAccount");
+          validatedFields.Add("DefaultAssetAccount");
         if (string.IsNullOrEmpty(ImportSetting.DefaultItemSettings.DefaultAssetQuantity))
-          stringList1.Add("DefaultAssetQuantity");
+          validatedFields.Add("DefaultAssetQuantity");
       }
       if (ImportSetting.DefaultShippingItem != null)
       {
@@ -409,7 +409,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         {
           ImportSetting.DefaultShippingItem
         }, null).Count == 0)
-          stringList1.Add("DefaultShippingItem");
+          validatedFields.Add("DefaultShippingItem");
       }
       if (ImportSetting.DefaultDiscountItem != null)
       {
@@ -420,7 +420,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         {
           ImportSetting.DefaultDiscountItem
         }, null).Count == 0)
-          stringList1.Add("DefaultDiscountItem");
+          validatedFields.Add("DefaultDiscountItem");
       }
       if (ImportSetting.DefaultHandlingChargeItem != null)
       {
@@ -429,15 +429,15 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         {
           ImportSetting.DefaultHandlingChargeItem
         }, null).Count == 0)
-          stringList1.Add("DefaultHandlingChargeItem");
+          validatedFields.Add("DefaultHandlingChargeItem");
       }
       if (ImportSetting.CustomerLookUpStrategy == LookUpStrategy.CUSTOM_FIELD && string.IsNullOrEmpty(ImportSetting.FindCustomerByCustomFieldName))
-        stringList1.Add("FindCustomerByCustomFieldName");
+        validatedFields.Add("FindCustomerByCustomFieldName");
       if (ImportSetting.VendorLookUpStrategy == LookUpStrategy.CUSTOM_FIELD && string.IsNullOrEmpty(ImportSetting.FindVendorByCustomFieldName))
-        stringList1.Add("FindVendorByCustomFieldName");
+        validatedFields.Add("FindVendorByCustomFieldName");
       if (ImportSetting.EmployeeLookUpStrategy == LookUpStrategy.CUSTOM_FIELD && string.IsNullOrEmpty(ImportSetting.FindEmployeeByCustomFieldName))
-        stringList1.Add("FindEmployeeByCustomFieldName");
-      ValidatedFields = stringList1;
+        validatedFields.Add("FindEmployeeByCustomFieldName");
+      ValidatedFields = validatedFields;
       ShowAdvancedSettings();
       // ValidatedFields is replaced with a new list on every call, so the bound view always
       // refreshes.
@@ -489,8 +489,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       {
         // The dialog closes through the save callback. The success alert is raised right after the
         // save call returns.
-        ImportService.Helper.ImportConstantHelper.SaveImportSetting(ImportSetting, (System.Action) (() => m_dialog.Close()));
-        UIManager.ShowPopupAlert(Resources.Saved, Resources.SavedSuccessfully, (System.Action) null, (ContentControl) null);
+        ImportService.Helper.ImportConstantHelper.SaveImportSetting(ImportSetting, () => m_dialog.Close());
+        UIManager.ShowPopupAlert(Resources.Saved, Resources.SavedSuccessfully, null, null);
       }
       else
         SwitchTabs();
@@ -584,7 +584,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       }
       catch (System.Exception ex)
       {
-        logger.Error("GetCustomFields", (object) ex);
+        logger.Error("GetCustomFields", ex);
         ShowUserMessage(ex.Message);
       }
       return customFieldList;
@@ -609,7 +609,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       }
       catch (System.Exception ex)
       {
-        logger.Error("GetAccounts", (object) ex);
+        logger.Error("GetAccounts", ex);
         ShowUserMessage(ex.Message);
       }
       return accountList;
@@ -628,7 +628,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       }
       catch (System.Exception ex)
       {
-        logger.Error("GetSalesTaxCodes", (object) ex);
+        logger.Error("GetSalesTaxCodes", ex);
         ShowUserMessage(ex.Message);
       }
       return salesTaxCodeList;
@@ -647,12 +647,12 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       openFileDialog.Filter = "";
       openFileDialog.FilterIndex = 2;
       openFileDialog.Multiselect = false;
-      if (openFileDialog.ShowDialog() != true || openFileDialog.FileNames.Count<string>() <= 0)
+      if (openFileDialog.ShowDialog() != true || openFileDialog.FileNames.Count() <= 0)
         return;
       try
       {
         ShowBusy = true;
-        RunTaskInBackground((System.Action) (() =>
+        RunTaskInBackground(() =>
         {
 
           FileParserRequest request = new FileParserRequest()
@@ -661,7 +661,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
           };
                     
           // Only the first sheet of the workbook is read.
-          FileData fileData = FileParserFactory.GetParser(request).GetSheets(request).First<FileData>();
+          FileData fileData = FileParserFactory.GetParser(request).GetSheets(request).First();
           request.SheetName = fileData.Data;
           request.SheetNumber = 0;
           FileType fileType = FileUtil.GetFileType(request);
@@ -669,18 +669,18 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
           List<FileData> headers = FileParserFactory.GetParser(fileType).GetHeaders(request);
           // Header names are matched case-insensitively. Both columns must be present or nothing
           // is loaded.
-          FileData FileText = headers.Where<FileData>((x => x.Data?.ToLower() == "filetext")).FirstOrDefault<FileData>();
-          FileData FileName = headers.Where<FileData>((x => x.Data?.ToLower() == "quickbooksname")).FirstOrDefault<FileData>();
+          FileData fileTextHeader = headers.Where(x => x.Data?.ToLower() == "filetext").FirstOrDefault();
+          FileData quickBooksNameHeader = headers.Where(x => x.Data?.ToLower() == "quickbooksname").FirstOrDefault();
 
-          if (FileText == null || FileName == null)
+          if (fileTextHeader == null || quickBooksNameHeader == null)
           {
             ShowUserMessage(Resources.InvalidLookupHeaders);
           }
           else
           {
             int fileTextIndex;
-            int fileNameIndex;
-            if (!int.TryParse(System.Convert.ToString(FileText.Index), out fileTextIndex) || !int.TryParse(System.Convert.ToString(FileName.Index), out fileNameIndex))
+            int quickBooksNameIndex;
+            if (!int.TryParse(System.Convert.ToString(fileTextHeader.Index), out fileTextIndex) || !int.TryParse(System.Convert.ToString(quickBooksNameHeader.Index), out quickBooksNameIndex))
             {
               ShowUserMessage(Resources.InvalidLookupHeaders);
             }
@@ -690,31 +690,31 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
               if (rows.Count > 0)
               {
                 List<FileLookup> fileLookupList = new List<FileLookup>();
-                int num = 1;
+                int serialNo = 1;
                 // Serial numbers start at 1 in row order. A row shorter than either column index
                 // throws inside the background task, outside this try block.
                 foreach (List<FileData> fileDataList in rows)
                   fileLookupList.Add(new FileLookup()
                   {
-                    SerialNO = (num++),
+                    SerialNO = serialNo++,
                     FileText = fileDataList[fileTextIndex].Data,
-                    QuickBooksName = fileDataList[fileNameIndex].Data
+                    QuickBooksName = fileDataList[quickBooksNameIndex].Data
                   });
                 FileLookups = fileLookupList;
                 // The table is stored under the current Lookup name. Delete and Lookup use the
                 // same key.
-                ServiceFactory.FilePersistenceService.AddFile("FileLookups", Lookup, (object) fileLookupList);
+                ServiceFactory.FilePersistenceService.AddFile("FileLookups", Lookup, fileLookupList);
               }
               // When the file has no rows, the busy state clears but the existing lookups are left
               // unchanged.
               ShowBusy = false;
             }
           }
-        }), (System.Action) (() => { }));
+        }, () => { });
       }
       catch (System.Exception ex)
       {
-        logger.Error("OnBrowseCommand", (object) ex);
+        logger.Error("OnBrowseCommand", ex);
         ShowUserMessage(Resources.InvalidLookupHeaders + ex.Message);
       }
     }
@@ -722,7 +722,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
     private void ShowUserMessage(string message)
     {
       ShowBusy = false;
-      ExecuteForUI((System.Action) (() => UIManager.ShowPopupAlert(Resources.Error, message, (System.Action) null)));
+      ExecuteForUI(() => UIManager.ShowPopupAlert(Resources.Error, message, null));
     }
 
     private void OnDownloadCommand(object controls)
@@ -783,7 +783,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
       // granted. Otherwise they are switched off after the alert.
       if (companyPreference == null || companyPreference.CurrentAppAccessRights.IsPersonalDataAccessAllowed)
         return;
-      UIManager.ShowPopupAlert(Resources.CreditCardHeader, Resources.CreditCardMessage, (System.Action) null);
+      UIManager.ShowPopupAlert(Resources.CreditCardHeader, Resources.CreditCardMessage, null);
       ImportSetting.ShowCreditCardFields = false;
       RaisePropertyChanged(() => ImportSetting);
     }
