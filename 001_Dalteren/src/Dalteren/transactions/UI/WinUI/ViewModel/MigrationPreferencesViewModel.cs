@@ -122,10 +122,10 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
             // Serial numbers are assigned after all groups are added, so they run 1..n in display
             // order and restart on every refresh.
-            var num = 1;
+            var serialNo = 1;
             foreach (var feature in m_unmatchedPreferenceFeatures)
             {
-                feature.SerialNO = num++;
+                feature.SerialNO = serialNo++;
             }
 
             return m_unmatchedPreferenceFeatures.Count > 0;

@@ -802,12 +802,12 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             CurrentPage = 4;
 
             List<EntityDetail> entityDetails = null;
-            object obj = ServiceFactory.HistoryManager.GetHistoryData(history.JobId);
-            if (obj != null)
+            object entitiesData = ServiceFactory.HistoryManager.GetHistoryData(history.JobId);
+            if (entitiesData != null)
             {
                 // The history data is expected to be a sequence of EntityDetail objects. Cast
                 // throws if it holds any other type.
-                entityDetails = (obj as IEnumerable).Cast<EntityDetail>().ToList();
+                entityDetails = (entitiesData as IEnumerable).Cast<EntityDetail>().ToList();
             }
 
             m_selectedMigrationEntities.Clear();
