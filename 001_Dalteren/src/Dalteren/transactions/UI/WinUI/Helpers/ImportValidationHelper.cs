@@ -41,8 +41,8 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                 case EntityType.ItemReceipt:
                     // Purchase entities check settings only when the "TaxCode" mapping line is
                     // bound to a file column.
-                    var TaxCode = mappingConfig.Lines.Where(x => x.Key == "TaxCode").FirstOrDefault();
-                    if (TaxCode != null && !string.IsNullOrEmpty(TaxCode.FileHeader))
+                    var taxCodeLine = mappingConfig.Lines.Where(x => x.Key == "TaxCode").FirstOrDefault();
+                    if (taxCodeLine != null && !string.IsNullOrEmpty(taxCodeLine.FileHeader))
                     {
                         ImportSettingsViewModel importSettingsViewModel = new ImportSettingsViewModel();
                         importSettingsViewModel.ClearAccountsNotInQB();

@@ -34,11 +34,11 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 {
                     return new List<PRIVERIOEntity>();
                 }
-                List<PurchaseOrderEntity> entities1 = entities.Cast<PurchaseOrderEntity>().ToList();
+                List<PurchaseOrderEntity> results = entities.Cast<PurchaseOrderEntity>().ToList();
                 // Text flags are compared case and space insensitively; a row is dropped if it is
                 // fully received or manually closed. Null flags keep the row.
-                entities1.RemoveAll(x => x.IsFullyReceived?.ToLower().Trim() == "true" || x.IsManuallyClosed?.ToLower().Trim() == "true");
-                return entities1.ToList().Cast<PRIVERIOEntity>().ToList();
+                results.RemoveAll(x => x.IsFullyReceived?.ToLower().Trim() == "true" || x.IsManuallyClosed?.ToLower().Trim() == "true");
+                return results.Cast<PRIVERIOEntity>().ToList();
             }
 
             return entities;

@@ -483,7 +483,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private void OnBrowseCommand()
         {
-            var openFileDialog1 = new OpenFileDialog
+            var openFileDialog = new OpenFileDialog
             {
                 RestoreDirectory = true,
                 ShowReadOnly = true,
@@ -492,12 +492,12 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 Multiselect = false
             };
 
-            var result = openFileDialog1.ShowDialog();
+            var result = openFileDialog.ShowDialog();
 
-            if (result == true && openFileDialog1.FileNames.Count() > 0)
+            if (result == true && openFileDialog.FileNames.Count() > 0)
             {
                 //found the file;
-                FileInfo fileInfo = new FileInfo(openFileDialog1.FileName);
+                FileInfo fileInfo = new FileInfo(openFileDialog.FileName);
                 var currentExtension = fileInfo.Extension.ToLower();
                 // The extension is compared in lower case. A file with no extension is also
                 // accepted and left to the parser.
@@ -523,7 +523,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
                 // FilePath must be set before the background LoadSheets and the duplicate check
                 // run, because both read it.
-                FilePath = openFileDialog1.FileName;
+                FilePath = openFileDialog.FileName;
 
                 IsFileProcessing = true;
                 RaisePropertyChanged(() => IsFileProcessing);

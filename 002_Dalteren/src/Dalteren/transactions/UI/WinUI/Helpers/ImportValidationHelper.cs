@@ -46,13 +46,13 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                     var expenseLine = mappingConfig.Lines.Where(x => x.Key == "Expense").FirstOrDefault();
                     if (expenseLine != null && !string.IsNullOrEmpty(expenseLine.FileHeader))
                     {
-                        var vm1 = new ImportSettingsViewModel();
-                        vm1.ClearAccountsNotInQB();
-                        if (!vm1.ValidateTabs())                        
+                        var importSettingsViewModel = new ImportSettingsViewModel();
+                        importSettingsViewModel.ClearAccountsNotInQB();
+                        if (!importSettingsViewModel.ValidateTabs())                        
                         {
-                            vm1.HideTabsForImport(false);
-                            vm1.ShowDialog();
-                            return vm1.CanContinue;
+                            importSettingsViewModel.HideTabsForImport(false);
+                            importSettingsViewModel.ShowDialog();
+                            return importSettingsViewModel.CanContinue;
                         }
                     }
 

@@ -241,30 +241,30 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         protected void Validate<T>(Expression<Func<T>> propertyExpression, object value)
         {
             var memberExpression = propertyExpression.Body as MemberExpression;
-            string value1 = memberExpression.Member.Name;
+            string propertyName = memberExpression.Member.Name;
 
-            if (string.IsNullOrEmpty(value1))
+            if (string.IsNullOrEmpty(propertyName))
             {
                 throw new ArgumentNullException("Missing Property Name");
             }
             var validationResults = new List<ValidationResult>(2);
-            if (!Validator.TryValidateProperty(value, new ValidationContext(this, null, null) { MemberName = value1 }, validationResults))
+            if (!Validator.TryValidateProperty(value, new ValidationContext(this, null, null) { MemberName = propertyName }, validationResults))
             {
                 // Only the first failing attribute's message is kept, and an existing message for
                 // the property is not replaced.
                 var validationResult = validationResults.First();
-                if (!errorMessages.ContainsKey(value1))
-                    errorMessages.Add(value1, validationResult.ErrorMessage);
+                if (!errorMessages.ContainsKey(propertyName))
+                    errorMessages.Add(propertyName, validationResult.ErrorMessage);
             }
             else
             {
-                if (errorMessages.ContainsKey(value1))
-                    errorMessages.Remove(value1);
+                if (errorMessages.ContainsKey(propertyName))
+                    errorMessages.Remove(propertyName);
             }
 
             // Raised in both outcomes so bindings re-query the indexer and show or clear the
             // error.
-            this.RaisePropertyChanged(value1);
+            this.RaisePropertyChanged(propertyName);
         }
         #endregion
 
