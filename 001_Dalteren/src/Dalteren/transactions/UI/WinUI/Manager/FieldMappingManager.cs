@@ -518,10 +518,9 @@ namespace Dalteren.transactions.UI.WinUI.Manager
 
                     // A request for an entity other than the one currently selected is ignored.
                     // The check compares references, not names.
-                    if (requestedEntity == null || (object)requestedEntity == (object)model.SelectedEntity)
+                    if (requestedEntity == null || requestedEntity == model.SelectedEntity)
                     {
-                        var m = GetApplicableSavedMappings(model.SelectedEntity.EntityName, this.LoadIIF, out Visibility savedMappingsVisibility);
-                        ApplicableSavedMappings = m;
+                        ApplicableSavedMappings = GetApplicableSavedMappings(model.SelectedEntity.EntityName, this.LoadIIF, out Visibility savedMappingsVisibility);
 
                         RaisePropertyChanged(() => ApplicableSavedMappings);
                         SavedMappingsVisibility = savedMappingsVisibility;

@@ -611,7 +611,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // other rows use the selected entity.
             var entityType =
                 mapping is BillPaymentEntity || mapping is BankStatementEntity || mapping is CreditCardStatementEntity || mapping is ItemEntity
-                    ? Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity((object) mapping)
+                    ? Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity(mapping)
                     : Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity(SelectedEntity.EntityName);
             QBGeneralService.DisplayTxn(mapping.Id, entityType);
         }

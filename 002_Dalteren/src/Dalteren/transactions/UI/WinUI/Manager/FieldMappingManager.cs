@@ -637,8 +637,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     if (requestedEntity == null || requestedEntity == model.SelectedEntity)
                     {
                         Visibility savedMappingsVisibility;
-                        var savedMappings = GetApplicableSavedMappings(model.SelectedEntity.EntityName, LoadIIF, out savedMappingsVisibility);
-                        ApplicableSavedMappings = savedMappings;
+                        ApplicableSavedMappings = GetApplicableSavedMappings(model.SelectedEntity.EntityName, LoadIIF, out savedMappingsVisibility);
                         RaisePropertyChanged(() => ApplicableSavedMappings);
                         SavedMappingsVisibility = savedMappingsVisibility;
                     }
