@@ -324,13 +324,13 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 return null;
             }
 
-            MappingConfig temp = (MappingConfig)SelectedMapping.Clone();
+            MappingConfig mappingConfig = (MappingConfig)SelectedMapping.Clone();
 
             foreach (var mappedHeader in MappedHeaders)
             {
                 if (mappedHeader != null)
                 {
-                    foreach (var mappingLine in temp.Lines)
+                    foreach (var mappingLine in mappingConfig.Lines)
                     {
                         string displayKey = mappedHeader.MappingLine.Display;
                         string displayValue = mappingLine.Display;
@@ -378,7 +378,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 }
             }
 
-            return temp;
+            return mappingConfig;
         }
 
         /// <summary>

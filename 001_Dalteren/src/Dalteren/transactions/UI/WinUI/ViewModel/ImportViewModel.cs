@@ -634,9 +634,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             var fileRequest = new FileParserRequest();
             fileRequest.Path = FilePath;
             var parser = FileParserFactory.GetParser(fileRequest);
-            foreach (var str in parser.GetSheets(fileRequest))
+            foreach (var sheet in parser.GetSheets(fileRequest))
             {
-                sheets.Add(str);
+                sheets.Add(sheet);
             }
 
             AllSheets = new ObservableCollection<FileData>(sheets);

@@ -812,8 +812,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             FileParserRequest request = new FileParserRequest();
             request.Path = FilePath;
             FileParser parser = FileParserFactory.GetParser(request);
-            foreach (var v in parser.GetSheets(request))
-                tempSheets.Add(v);
+            foreach (var sheet in parser.GetSheets(request))
+                tempSheets.Add(sheet);
 
             AllSheets = new ObservableCollection<FileData>(tempSheets);
                 
