@@ -28,14 +28,14 @@ namespace Dalteren.transactions.UI.WinUI.CustomControl
             // steps, 7 becomes 4 and -1 becomes 0. The value is coerced only when CurrentStep is
             // set, not when Items change.
             WizardProgressBar pb = (WizardProgressBar)target;
-            int x = (int)value;
+            int step = (int)value;
 
-            if (x < 0)
-                x = 0;
-            else if (x > pb.Items.Count)
-                x = pb.Items.Count;
+            if (step < 0)
+                step = 0;
+            else if (step > pb.Items.Count)
+                step = pb.Items.Count;
 
-            return x;
+            return step;
         }
 
         /// <summary>

@@ -427,10 +427,10 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     {
                         // The in-memory list is updated in place, so a template with the same name
                         // shows the saved lines before the reload finishes.
-                        var it = ApplicableSavedMappings.FirstOrDefault(x => x.Name == savedMappingConfig.Name);
-                        if (it != null)
+                        var sameNameMapping = ApplicableSavedMappings.FirstOrDefault(x => x.Name == savedMappingConfig.Name);
+                        if (sameNameMapping != null)
                         {
-                            it.Lines = savedMappingConfig.Lines;
+                            sameNameMapping.Lines = savedMappingConfig.Lines;
                         }
                     }
 

@@ -119,10 +119,10 @@ namespace Dalteren.transactions.UI.WinUI.StaticData
             // Set to an empty list first so a missing or unreadable file leaves callers with no
             // mappings rather than a null list.
             Mappings = new List<EntityMapping>();
-            FileOperationResult<List<EntityMapping>> fi = LoadFileData();
-            if (fi.IsSucess == true)
+            FileOperationResult<List<EntityMapping>> loadResult = LoadFileData();
+            if (loadResult.IsSucess == true)
             {
-                Mappings = fi.Result;
+                Mappings = loadResult.Result;
             }
         }
         /// <summary>
@@ -131,8 +131,8 @@ namespace Dalteren.transactions.UI.WinUI.StaticData
         /// <returns></returns>
         public bool SaveMappings()
         {
-            FileOperationResult<List<EntityMapping>> fi = SaveFileData(Mappings);
-            return fi.IsSucess;
+            FileOperationResult<List<EntityMapping>> saveResult = SaveFileData(Mappings);
+            return saveResult.IsSucess;
         }
 
 

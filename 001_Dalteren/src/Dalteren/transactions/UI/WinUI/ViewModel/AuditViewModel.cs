@@ -62,9 +62,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             {
                 // A copy is reversed so the newest log appears first without reordering the
                 // schedule's own Logs.
-                var list = m_exportSchedule.Logs.ToList();
-                list.Reverse();
-                return list;
+                var logs = m_exportSchedule.Logs.ToList();
+                logs.Reverse();
+                return logs;
             }
         }
 

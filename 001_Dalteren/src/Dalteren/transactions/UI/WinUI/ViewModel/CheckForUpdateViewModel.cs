@@ -71,8 +71,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         {
             // setup.txt in the install directory holds the installer path on its first line. If
             // the file is empty, First() throws here, outside both try blocks.
-            string f = "setup.txt";
-            string path = PropertyUtil.GetAppInstallationDirectory() + "\\" + f;
+            string setupFileName = "setup.txt";
+            string path = PropertyUtil.GetAppInstallationDirectory() + "\\" + setupFileName;
             LOG.Info(path);
             if (File.Exists(path))
             {

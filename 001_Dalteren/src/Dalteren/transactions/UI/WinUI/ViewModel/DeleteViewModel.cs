@@ -458,8 +458,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 // The stored history data is an untyped object; it is treated as a sequence of
                 // PRIVERIOEntity, and a null result leaves the list null so the else branch clears the
                 // grid.
-                var ob = ServiceFactory.HistoryManager.GetHistoryData(operationHistory.JobId);
-                if (ob != null) transactions = (ob as System.Collections.IEnumerable).Cast<PRIVERIOEntity>().ToList();
+                var historyData = ServiceFactory.HistoryManager.GetHistoryData(operationHistory.JobId);
+                if (historyData != null) transactions = (historyData as System.Collections.IEnumerable).Cast<PRIVERIOEntity>().ToList();
                 if (transactions != null && transactions.Count > 0)
                 {
                     // Only rows recorded as succeeded are shown in the data tab of the file
@@ -526,8 +526,8 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 job.ProcessedCount = operationHistory.TotalCount;
                 Job = job;
                 List<PRIVERIOEntity> transactions = null;
-                var ob = ServiceFactory.HistoryManager.GetHistoryData(operationHistory.JobId);
-                if (ob != null) transactions = (ob as System.Collections.IEnumerable).Cast<PRIVERIOEntity>().ToList();
+                var historyData = ServiceFactory.HistoryManager.GetHistoryData(operationHistory.JobId);
+                if (historyData != null) transactions = (historyData as System.Collections.IEnumerable).Cast<PRIVERIOEntity>().ToList();
                 if (transactions != null)
                 {
                     EntityName = operationHistory.Entity;

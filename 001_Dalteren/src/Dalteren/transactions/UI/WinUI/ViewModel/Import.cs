@@ -283,14 +283,14 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 for (; rowNo < m_selectedFileData.Count; rowNo++)
                 {
                     PRIVERIOEntity gridLine = m_selectedFileData[rowNo];
-                    string no = gridLine.RowNumber;
+                    string rowNumber = gridLine.RowNumber;
                     ResponseStatus responseLine = null;
                     if (responseStatusMap != null)
                     {
                         // Rows are matched to results by their sheet row number, a string key.
-                        if (responseStatusMap.ContainsKey(no))
+                        if (responseStatusMap.ContainsKey(rowNumber))
                         {
-                            responseStatusMap.TryGetValue(no, out responseLine);
+                            responseStatusMap.TryGetValue(rowNumber, out responseLine);
                         }
                     }
                     if (responseLine != null)

@@ -13,11 +13,11 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         {
             Action showReview = () =>
             {
-                string s = ServiceFactory.SettingsService.GetProperty(Constants.Constants.SessionKeys.ReviewPopupShown);
+                string reviewPopupShown = ServiceFactory.SettingsService.GetProperty(Constants.Constants.SessionKeys.ReviewPopupShown);
                 bool sessionShown = false;
                 // A missing or unparsable session value leaves sessionShown false, which counts as
                 // not yet shown.
-                bool.TryParse(s, out sessionShown);
+                bool.TryParse(reviewPopupShown, out sessionShown);
 
                 if (!sessionShown || forceView)
                 {

@@ -40,9 +40,9 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 if (lastCheck != null)
                 {
                     // ParseExact throws if the stored date does not match DATE_FORMAT_DB.
-                    DateTime lc = DateTime.ParseExact(lastCheck, GlobalConstants.DATE_FORMAT_DB, null);
+                    DateTime lastCheckDate = DateTime.ParseExact(lastCheck, GlobalConstants.DATE_FORMAT_DB, null);
                     //days between last check date and today
-                    int interval = (DateTime.Today - lc).Days;
+                    int interval = (DateTime.Today - lastCheckDate).Days;
                     if (interval > 0)
                     {
                         CheckUpdate();

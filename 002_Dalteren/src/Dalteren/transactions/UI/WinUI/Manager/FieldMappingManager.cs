@@ -428,9 +428,9 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                    {
                        // Copies the saved lines into the in-memory entry of the same name so the
                        // list matches the store before the reload below finishes.
-                       MappingConfig temp = ApplicableSavedMappings.FirstOrDefault(x => x.Name == savedMappingConfig.Name);
-                       if (temp != null)
-                           temp.Lines = savedMappingConfig.Lines;
+                       MappingConfig sameNameMapping = ApplicableSavedMappings.FirstOrDefault(x => x.Name == savedMappingConfig.Name);
+                       if (sameNameMapping != null)
+                           sameNameMapping.Lines = savedMappingConfig.Lines;
 
                    }
 

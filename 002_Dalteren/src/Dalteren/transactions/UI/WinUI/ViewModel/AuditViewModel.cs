@@ -44,9 +44,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
         {
             get
             {
-                List<Log> bl = m_exportSchedule.Logs.ToList();
-                bl.Reverse();
-                return bl;
+                List<Log> logs = m_exportSchedule.Logs.ToList();
+                logs.Reverse();
+                return logs;
             }
         }
 
