@@ -29,7 +29,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
             // Enum.Parse ignores case here but throws if the wiki has no entry or the stored name
             // is not an EntityType member.
             string par = Manager.WikiManager.GetValue(entity + "|" + ResourcesName.EntityName);
-            return (PRIVERIO.EntityType)Enum.Parse(typeof(PRIVERIO.EntityType), par, true);
+            return (PRIVERIO.EntityType)Enum.Parse(typeof(PRIVERIO.EntityType), value, true);
         }
 
         /// <summary>
@@ -40,22 +40,22 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
         {
             if (entity is Dalteren.Mapping.BillPaymentEntity)
             {
-                var item = entity as Dalteren.Mapping.BillPaymentEntity;
+                var billPaymentEntity = entity as Dalteren.Mapping.BillPaymentEntity;
                 // A bill payment with no bank account is treated as paid by credit card.
-                if (item.BankAccount == null)
+                if (billPaymentEntity.BankAccount == null)
                     return PRIVERIO.EntityType.BillPaymentCreditCard;
                 else
                     return PRIVERIO.EntityType.BillPaymentCheck;
             }
             if (entity is Dalteren.Mapping.BankStatementEntity)
             {
-                var item = entity as Dalteren.Mapping.BankStatementEntity;
+                var bankStatementEntity = entity as Dalteren.Mapping.BankStatementEntity;
                 // A signed amount takes priority over the separate debit and credit columns.
-                if (!string.IsNullOrEmpty(item.ExpAmount))
+                if (!string.IsNullOrEmpty(bankStatementEntity.ExpAmount))
                 {
                     // Positive amounts are deposits; zero and negatives are checks, so "0" maps to
                     // Check. A value NumberTrim cannot turn into a float throws.
-                    if (float.Parse(ImportService.Helper.BuilderUtils.NumberTrim(item.ExpAmount)) > 0)
+                    if (float.Parse(ImportService.Helper.BuilderUtils.NumberTrim(bankStatementEntity.ExpAmount)) > 0)
                         return PRIVERIO.EntityType.Deposit;
                     else
                         return PRIVERIO.EntityType.Check;
@@ -63,7 +63,7 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                 else
                 {
                     // Without a signed amount, any non-empty credit marks a deposit.
-                    if (!string.IsNullOrEmpty(item.Credit))
+                    if (!string.IsNullOrEmpty(bankStatementEntity.Credit))
                         return PRIVERIO.EntityType.Deposit;
                     else
                         return PRIVERIO.EntityType.Check;
@@ -71,19 +71,19 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
             }
             if (entity is Dalteren.Mapping.CreditCardStatementEntity)
             {
-                var item = entity as Dalteren.Mapping.CreditCardStatementEntity;
-                if (!string.IsNullOrEmpty(item.ExpAmount))
+                var creditCardStatementEntity = entity as Dalteren.Mapping.CreditCardStatementEntity;
+                if (!string.IsNullOrEmpty(creditCardStatementEntity.ExpAmount))
                 {
                     // The card sign is the reverse of the bank case: only negatives are charges,
                     // and zero counts as a credit.
-                    if (float.Parse(ImportService.Helper.BuilderUtils.NumberTrim(item.ExpAmount)) < 0)
+                    if (float.Parse(ImportService.Helper.BuilderUtils.NumberTrim(creditCardStatementEntity.ExpAmount)) < 0)
                         return PRIVERIO.EntityType.CreditCardCharge;
                     else
                         return PRIVERIO.EntityType.CreditCardCredit;
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(item.Debit))
+                    if (!string.IsNullOrEmpty(creditCardStatementEntity.Debit))
                         return PRIVERIO.EntityType.CreditCardCharge;
                     else
                         return PRIVERIO.EntityType.CreditCardCredit;
@@ -101,8 +101,8 @@ namespace Dalteren.transactions.UI.WinUI.Helpers
                 // other charge.
                 return Dalteren.PRIVERIO.EntityType.ItemOtherCharge;
             }
-            string par = Manager.WikiManager.GetValue(entity.ToString() + "|" + ResourcesName.EntityName);
-            return (PRIVERIO.EntityType)Enum.Parse(typeof(PRIVERIO.EntityType), par, true);
+            string value = Manager.WikiManager.GetValue(entity.ToString() + "|" + ResourcesName.EntityName);
+            return (PRIVERIO.EntityType)Enum.Parse(typeof(PRIVERIO.EntityType), value, true);
         }
 
         public static class ApplicationPaths
