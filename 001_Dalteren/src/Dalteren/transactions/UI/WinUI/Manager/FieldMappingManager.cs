@@ -324,13 +324,13 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 return null;
             }
 
-            MappingConfig temp = (MappingConfig)SelectedMapping.Clone();
+            MappingConfig mappingConfig = (MappingConfig)SelectedMapping.Clone();
 
             foreach (var mappedHeader in MappedHeaders)
             {
                 if (mappedHeader != null)
                 {
-                    foreach (var mappingLine in temp.Lines)
+                    foreach (var mappingLine in mappingConfig.Lines)
                     {
                         string displayKey = mappedHeader.MappingLine.Display;
                         string displayValue = mappingLine.Display;
@@ -378,7 +378,7 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                 }
             }
 
-            return temp;
+            return mappingConfig;
         }
 
         /// <summary>
@@ -427,10 +427,10 @@ namespace Dalteren.transactions.UI.WinUI.Manager
                     {
                         // The in-memory list is updated in place, so a template with the same name
                         // shows the saved lines before the reload finishes.
-                        var it = ApplicableSavedMappings.FirstOrDefault(x => x.Name == savedMappingConfig.Name);
-                        if (it != null)
+                        var sameNameMapping = ApplicableSavedMappings.FirstOrDefault(x => x.Name == savedMappingConfig.Name);
+                        if (sameNameMapping != null)
                         {
-                            it.Lines = savedMappingConfig.Lines;
+                            sameNameMapping.Lines = savedMappingConfig.Lines;
                         }
                     }
 
@@ -518,10 +518,9 @@ namespace Dalteren.transactions.UI.WinUI.Manager
 
                     // A request for an entity other than the one currently selected is ignored.
                     // The check compares references, not names.
-                    if (requestedEntity == null || (object)requestedEntity == (object)model.SelectedEntity)
+                    if (requestedEntity == null || requestedEntity == model.SelectedEntity)
                     {
-                        var m = GetApplicableSavedMappings(model.SelectedEntity.EntityName, this.LoadIIF, out Visibility savedMappingsVisibility);
-                        ApplicableSavedMappings = m;
+                        ApplicableSavedMappings = GetApplicableSavedMappings(model.SelectedEntity.EntityName, this.LoadIIF, out Visibility savedMappingsVisibility);
 
                         RaisePropertyChanged(() => ApplicableSavedMappings);
                         SavedMappingsVisibility = savedMappingsVisibility;

@@ -483,7 +483,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private void OnBrowseCommand()
         {
-            var openFileDialog1 = new OpenFileDialog
+            var openFileDialog = new OpenFileDialog
             {
                 RestoreDirectory = true,
                 ShowReadOnly = true,
@@ -492,12 +492,12 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 Multiselect = false
             };
 
-            var result = openFileDialog1.ShowDialog();
+            var result = openFileDialog.ShowDialog();
 
-            if (result == true && openFileDialog1.FileNames.Count() > 0)
+            if (result == true && openFileDialog.FileNames.Count() > 0)
             {
                 //found the file;
-                FileInfo fileInfo = new FileInfo(openFileDialog1.FileName);
+                FileInfo fileInfo = new FileInfo(openFileDialog.FileName);
                 var currentExtension = fileInfo.Extension.ToLower();
                 // The extension is compared in lower case. A file with no extension is also
                 // accepted and left to the parser.
@@ -523,7 +523,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
                 // FilePath must be set before the background LoadSheets and the duplicate check
                 // run, because both read it.
-                FilePath = openFileDialog1.FileName;
+                FilePath = openFileDialog.FileName;
 
                 IsFileProcessing = true;
                 RaisePropertyChanged(() => IsFileProcessing);
@@ -611,7 +611,7 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             // other rows use the selected entity.
             var entityType =
                 mapping is BillPaymentEntity || mapping is BankStatementEntity || mapping is CreditCardStatementEntity || mapping is ItemEntity
-                    ? Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity((object) mapping)
+                    ? Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity(mapping)
                     : Dalteren.transactions.UI.WinUI.Helpers.Constants.ConvertToEntity(SelectedEntity.EntityName);
             QBGeneralService.DisplayTxn(mapping.Id, entityType);
         }
@@ -634,9 +634,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
             var fileRequest = new FileParserRequest();
             fileRequest.Path = FilePath;
             var parser = FileParserFactory.GetParser(fileRequest);
-            foreach (var str in parser.GetSheets(fileRequest))
+            foreach (var sheet in parser.GetSheets(fileRequest))
             {
-                sheets.Add(str);
+                sheets.Add(sheet);
             }
 
             AllSheets = new ObservableCollection<FileData>(sheets);
