@@ -23,18 +23,18 @@ namespace DalteRen.Qif.Parsers
 
         public void ParseLine(string line, FileParserRequest reqeust)
         {
-            var text = line.Substring(1);
+            var value = line.Substring(1);
 
             switch (line[0])
             {
                 case AccountInformationFields.Name:
-                    item.Name = text;
+                    item.Name = value;
                     break;
                 case AccountInformationFields.Description:
-                    item.Description = text;
+                    item.Description = value;
                     break;
                 case 'T':
-                    item.Type = text;
+                    item.Type = value;
                     break;
                 default:
                     break;

@@ -17,42 +17,42 @@ namespace DalteRen.Qif.Parsers
 
         public virtual void ParseLine(string line, FileParserRequest reqeust)
         {
-            var text = line.Substring(1);
+            var value = line.Substring(1);
 
             switch (line[0])
             {
                 case 'D':
-                    Item.Date = text.Trim();
+                    Item.Date = value.Trim();
                     break;
                 case 'T':
-                    Item.Amount = Common.GetDecimal(text);
+                    Item.Amount = Common.GetDecimal(value);
                     break;
                 case 'C':
-                    Item.ClearedStatus = text;
+                    Item.ClearedStatus = value;
                     break;
                 case 'N':
-                    Item.Number = text;
+                    Item.Number = value;
                     break;
                 case 'P':
-                    Item.Payee = text;
+                    Item.Payee = value;
                     break;
                 case 'M':
-                    Item.Memo = text;
+                    Item.Memo = value;
                     break;
                 case 'A':
-                    Item.Address.Add(text);
+                    Item.Address.Add(value);
                     break;
                 case 'L':
-                    Item.Category = text;
+                    Item.Category = value;
                     break;
                 case 'S':
-                    Item.SplitCategories.Add(Item.SplitCategories.Count, text);
+                    Item.SplitCategories.Add(Item.SplitCategories.Count, value);
                     break;
                 case '$':
-                    Item.SplitAmounts.Add(Item.SplitAmounts.Count, Common.GetDecimal(text));
+                    Item.SplitAmounts.Add(Item.SplitAmounts.Count, Common.GetDecimal(value));
                     break;
                 case 'E':
-                    Item.SplitMemos.Add(Item.SplitAmounts.Count, text);
+                    Item.SplitMemos.Add(Item.SplitAmounts.Count, value);
                     break;
                 default:
                     break;

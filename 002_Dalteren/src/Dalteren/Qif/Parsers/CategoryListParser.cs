@@ -22,30 +22,30 @@ namespace DalteRen.Qif.Parsers
 
         public void ParseLine(string line, FileParserRequest reqeust)
         {
-            var text = line.Substring(1);
+            var value = line.Substring(1);
 
             switch (line[0])
             {
                 case 'D':
-                    item.Description = text;
+                    item.Description = value;
                     break;
                 case 'N':
-                    item.CategoryName = text;
+                    item.CategoryName = value;
                     break;
                 case 'T':
-                    item.TaxRelated = Common.GetBoolean(text);
+                    item.TaxRelated = Common.GetBoolean(value);
                     break;
                 case 'R':
-                    item.TaxSchedule = text;
+                    item.TaxSchedule = value;
                     break;
                 case 'B':
-                    item.BudgetAmount = Common.GetDecimal(text);
+                    item.BudgetAmount = Common.GetDecimal(value);
                     break;
                 case 'E':
-                    item.ExpenseCategory = Common.GetBoolean(text);
+                    item.ExpenseCategory = Common.GetBoolean(value);
                     break;
                 case 'I':
-                    item.IncomeCategory = Common.GetBoolean(text);
+                    item.IncomeCategory = Common.GetBoolean(value);
                     break;
                 default:
                     break;

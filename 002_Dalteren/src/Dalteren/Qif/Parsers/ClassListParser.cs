@@ -22,15 +22,15 @@ namespace DalteRen.Qif.Parsers
 
         public void ParseLine(string line, FileParserRequest reqeust)
         {
-            var text = line.Substring(1);
+            var value = line.Substring(1);
 
             switch (line[0])
             {
                 case 'D':
-                    item.Description = text;
+                    item.Description = value;
                     break;
                 case 'N':
-                    item.ClassName = text;
+                    item.ClassName = value;
                     break;
                 default:
                     break;

@@ -22,45 +22,45 @@ namespace DalteRen.Qif.Parsers
 
         public void ParseLine(string line, FileParserRequest reqeust)
         {
-            var text = line.Substring(1);
+            var value = line.Substring(1);
 
             switch (line[0])
             {
                 case 'D':
-                    item.Date = text.Trim();
+                    item.Date = value.Trim();
                     break;
                 case 'N':
-                    item.Action = text;
+                    item.Action = value;
                     break;
                 case 'Y':
-                    item.Security = text;
+                    item.Security = value;
                     break;
                 case 'I':
-                    item.Price = Common.GetDecimal(text);
+                    item.Price = Common.GetDecimal(value);
                     break;
                 case 'Q':
-                    item.Quantity = Common.GetDecimal(text);
+                    item.Quantity = Common.GetDecimal(value);
                     break;
                 case 'C':
-                    item.ClearedStatus = text;
+                    item.ClearedStatus = value;
                     break;
                 case 'P':
-                    item.TextFirstLine = text;
+                    item.TextFirstLine = value;
                     break;
                 case 'M':
-                    item.Memo = text;
+                    item.Memo = value;
                     break;
                 case 'O':
-                    item.Commission = Common.GetDecimal(text);
+                    item.Commission = Common.GetDecimal(value);
                     break;
                 case 'L':
-                    item.AccountForTransfer = text;
+                    item.AccountForTransfer = value;
                     break;
                 case 'T':
-                    item.TransactionAmount = Common.GetDecimal(text);
+                    item.TransactionAmount = Common.GetDecimal(value);
                     break;
                 case '$':
-                    item.AmountTransferred = Common.GetDecimal(text);
+                    item.AmountTransferred = Common.GetDecimal(value);
                     break;
                 default:
                     break;

@@ -22,67 +22,67 @@ namespace DalteRen.Qif.Parsers
 
         public void ParseLine(string line, FileParserRequest reqeust)
         {
-            var text = line.Substring(1);
+            var value = line.Substring(1);
 
             switch (line[0])
             {
                 case 'T':
-                    item.Amount = Common.GetDecimal(text);
+                    item.Amount = Common.GetDecimal(value);
                     break;
                 case 'C':
-                    item.ClearedStatus = text;
+                    item.ClearedStatus = value;
                     break;
                 case 'P':
-                    item.Payee = text;
+                    item.Payee = value;
                     break;
                 case 'M':
-                    item.Memo = text;
+                    item.Memo = value;
                     break;
                 case 'A':
-                    item.Address.Add(text);
+                    item.Address.Add(value);
                     break;
                 case 'L':
-                    item.Category = text;
+                    item.Category = value;
                     break;
                 case 'S':
-                    item.SplitCategories.Add(item.SplitCategories.Count, text);
+                    item.SplitCategories.Add(item.SplitCategories.Count, value);
                     break;
                 case '$':
-                    item.SplitAmounts.Add(item.SplitAmounts.Count, Common.GetDecimal(text));
+                    item.SplitAmounts.Add(item.SplitAmounts.Count, Common.GetDecimal(value));
                     break;
                 case 'E':
-                    item.SplitMemos.Add(item.SplitAmounts.Count, text);
+                    item.SplitMemos.Add(item.SplitAmounts.Count, value);
                     break;
                 case 'K':
 
-                    if (text == "C") item.Type = TransactionType.Check;
-                    else if (text == "D") item.Type = TransactionType.Deposit;
-                    else if (text == "E") item.Type = TransactionType.ElectronicPayee;
-                    else if (text == "I") item.Type = TransactionType.Investment;
-                    else if (text == "P") item.Type = TransactionType.Payment;
+                    if (value == "C") item.Type = TransactionType.Check;
+                    else if (value == "D") item.Type = TransactionType.Deposit;
+                    else if (value == "E") item.Type = TransactionType.ElectronicPayee;
+                    else if (value == "I") item.Type = TransactionType.Investment;
+                    else if (value == "P") item.Type = TransactionType.Payment;
 
                     break;
 
                 case '1':
-                    item.AmortizationFirstPaymentDate = text.Trim();
+                    item.AmortizationFirstPaymentDate = value.Trim();
                     break;
                 case '2':
-                    item.AmortizationTotalYearsForLoan = Common.GetDecimal(text);
+                    item.AmortizationTotalYearsForLoan = Common.GetDecimal(value);
                     break;
                 case '3':
-                    item.AmortizationNumberOfPaymentsAlreadyMade = Common.GetDecimal(text);
+                    item.AmortizationNumberOfPaymentsAlreadyMade = Common.GetDecimal(value);
                     break;
                 case '4':
-                    item.AmortizationNumberOfPeriodsPerYear = Common.GetDecimal(text);
+                    item.AmortizationNumberOfPeriodsPerYear = Common.GetDecimal(value);
                     break;
                 case '5':
-                    item.AmortizationInterestRate = Common.GetDecimal(text);
+                    item.AmortizationInterestRate = Common.GetDecimal(value);
                     break;
                 case '6':
-                    item.AmortizationCurrentLoanBalance = Common.GetDecimal(text);
+                    item.AmortizationCurrentLoanBalance = Common.GetDecimal(value);
                     break;
                 case '7':
-                    item.AmortizationOriginalLoanAmount = Common.GetDecimal(text);
+                    item.AmortizationOriginalLoanAmount = Common.GetDecimal(value);
                     break;
                 default:
                     break;
