@@ -35,11 +35,11 @@ namespace Dalteren.Common
             }
             foreach (string line in File.ReadAllLines(path))
             {
-                string text = line.Trim();
-                int separator = text.IndexOf('=');
-                if (text.Length == 0 || text.StartsWith("#") || separator < 1)
+                string trimmed = line.Trim();
+                int separator = trimmed.IndexOf('=');
+                if (trimmed.Length == 0 || trimmed.StartsWith("#") || separator < 1)
                     continue;
-                dictionary[text.Substring(0, separator).Trim()] = text.Substring(separator + 1).Trim();
+                dictionary[trimmed.Substring(0, separator).Trim()] = trimmed.Substring(separator + 1).Trim();
             }
             return dictionary;
         }

@@ -79,24 +79,24 @@ namespace Dalteren.Parser
                 // Starts at -1 so that the first Read makes index 0; Number is therefore
                 // zero-based over non-blank, non-comment records.
                 var index = -1;
-                bool flag;
+                bool read;
                 // A negative Number is never equal to index, so the loop keeps reading past the
                 // end of the file.
                 do
                 {
-                    flag = csv.Read();
+                    read = csv.Read();
                     index++;
                 } while (Number != index);
-                string[] data1 = csv.Context.Record;
+                string[] rowData = csv.Context.Record;
                 // False when the file holds Number records or fewer; the method then returns null.
-                if (flag)
+                if (read)
                 {
                     List<FileData> fileDataList = new List<FileData>();
-                    if (data1 != null)
+                    if (rowData != null)
                     {
-                        for (int j = 0; j < data1.Length; j++)
+                        for (int j = 0; j < rowData.Length; j++)
                         {
-                            string rec = data1[j];
+                            string rec = rowData[j];
                             FileData fd = new FileData();
                             fd.Data = rec;
                             fd.Index = string.Concat(j);

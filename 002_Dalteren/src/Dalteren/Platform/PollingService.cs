@@ -19,7 +19,7 @@ namespace Dalteren.Platform
         /// <summary>
         /// Volatile so the double-checked lock below never publishes a half-built instance.
         /// </summary>
-        private static volatile PollingService instance = (PollingService)null;
+        private static volatile PollingService instance = null;
         private static object syncRoot = new object();
         private static string COMPLETED = nameof(COMPLETED);
         private static string INPROGRESS = nameof(INPROGRESS);
@@ -58,7 +58,7 @@ namespace Dalteren.Platform
             EventHandler<JobEventArgs> eventHandler = this.Subscribers;
             if (eventHandler == null)
                 return;
-            eventHandler((object)this, e);
+            eventHandler(this, e);
         }
 
         public void Poll(string jobId, JobType type)
@@ -76,12 +76,11 @@ namespace Dalteren.Platform
             {
                 if (this.timerList.ContainsKey(jobId))
                     return;
-                Timer timer1 = new Timer((double)milliSeconds);
-                timer1.Enabled = true;
-                Timer timer2 = timer1;
-                timer2.Elapsed += (ElapsedEventHandler)((source, e) => this.OnTimedEvent(source, e, jobId, type));
-                timer2.Start();
-                this.timerList.Add(jobId, timer2);
+                Timer timer = new Timer(milliSeconds);
+                timer.Enabled = true;
+                timer.Elapsed += (source, e) => this.OnTimedEvent(source, e, jobId, type);
+                timer.Start();
+                this.timerList.Add(jobId, timer);
             }
         }
 
@@ -118,8 +117,8 @@ namespace Dalteren.Platform
           JobType type)
         {
             // The timer is stopped during the fetch so ticks do not overlap on a slow fetch.
-            Timer timer = (Timer)null;
-            bool flag = false;
+            Timer timer = null;
+            bool completed = false;
             try
             {
                 lock (this.timerList)
@@ -131,7 +130,7 @@ namespace Dalteren.Platform
                             timer.Stop();
                     }
                 }
-                global::PRIVERIO.Job.Job job = (global::PRIVERIO.Job.Job)null;
+                global::PRIVERIO.Job.Job job = null;
                 if (type == JobType.IMPORT)
                     job = DalteRen.ImportService.Importer.FetchJob(jobId);
                 else if (type == JobType.DELETE)
@@ -144,28 +143,28 @@ namespace Dalteren.Platform
                     // Exports finish on status; imports and deletes finish once the processed
                     // count reaches the total.
                     if (type == JobType.EXPORT && job.Status == JobStatus.SUCCESS)
-                        flag = true;
+                        completed = true;
                     else if (type != JobType.EXPORT && job.ProcessedCount >= job.TotalCount)
                     {
-                        flag = true;
+                        completed = true;
                         if (type == JobType.IMPORT)
                             DalteRen.ImportService.Importer.RemoveJob(job.JobId);
                         else if (type == JobType.DELETE)
                             Deleter.RemoveJob(job.JobId);
                     }
                 }
-                JobEventArgs e1 = new JobEventArgs();
-                e1.Job = job;
-                e1.Type = type;
-                if (flag)
-                    e1.Status = PollingService.COMPLETED;
+                JobEventArgs args = new JobEventArgs();
+                args.Job = job;
+                args.Type = type;
+                if (completed)
+                    args.Status = PollingService.COMPLETED;
                 else
-                    e1.Status = PollingService.INPROGRESS;
-                this.NotifySubscriber(e1);
+                    args.Status = PollingService.INPROGRESS;
+                this.NotifySubscriber(args);
                 // Completed timers are disposed but their dictionary entry stays until StopPoll.
                 if (timer == null)
                     return;
-                if (flag)
+                if (completed)
                     timer.Dispose();
                 else
                     timer.Start();
@@ -173,7 +172,7 @@ namespace Dalteren.Platform
             catch (Exception ex)
             {
                 PollingService.LOG.Error((object)ex);
-                if (timer != null && !flag)
+                if (timer != null && !completed)
                     timer.Start();
             }
         }

@@ -144,18 +144,18 @@ namespace Dalteren.ExternalStore.Executor
             bool ret = false;
             try
             {
-                string flag = "Unfamiliar";
+                string status = "Unfamiliar";
                 // With no company file connected, the old connection is closed before a new one is
                 // opened. When a file is already connected, the session is taken as open.
                 if (QBSessionManager.ConnectedCompanyFile() == null)
                 {
                     QBSessionManager.CloseQBConnection();
-                    flag = QBSessionManager.OpenQBConnection();
+                    status = QBSessionManager.OpenQBConnection();
                 }
                 else
-                    flag = Constants.QB_SESSION_OPEN;
+                    status = Constants.QB_SESSION_OPEN;
 
-                if (flag == Constants.QB_SESSION_OPEN)
+                if (status == Constants.QB_SESSION_OPEN)
                 {
                     var company = QBCompanyService.FetchCompanyDetails();
                     ret = (company != null);
