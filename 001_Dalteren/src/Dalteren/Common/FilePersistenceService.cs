@@ -185,13 +185,13 @@ namespace Dalteren.Common
                 {
                     var _dirInfo = new DirectoryInfo(path);
                     FileInfo[] files = _dirInfo.GetFiles().OrderByDescending(p => p.CreationTime).ToArray().Skip(number).ToArray();
-                    foreach (FileInfo e in files)
+                    foreach (FileInfo file in files)
                     {
                         try
                         {
-                            e.Delete();
+                            file.Delete();
                         }
-                        catch (Exception e1)
+                        catch (Exception ex)
                         {
                         }
                     }

@@ -44,11 +44,11 @@ namespace DalteRen.DeleteService
                     {
                         Task orchestratorThread = Task.Factory.StartNew(() => { batchOrchestrator(deleteJob, splitId); });
                     }
-                    catch (Exception ex1)
+                    catch (Exception ex)
                     {
                         // This only catches failures to start a task. Exceptions thrown inside the
                         // orchestrator are not caught here.
-                        LOG.Error("Batch Orchestrator throws exception", ex1, null);
+                        LOG.Error("Batch Orchestrator throws exception", ex, null);
                     }
                 });
             

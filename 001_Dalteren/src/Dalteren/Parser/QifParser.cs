@@ -236,40 +236,40 @@ namespace Dalteren.Parser
                     // amount, memo and category, and the unsplit row is then not added.
                     if (transaction.SplitAmounts != null && transaction.SplitAmounts.Count > 0)
                     {
-                        foreach (KeyValuePair<int, decimal> item1 in transaction.SplitAmounts)
+                        foreach (KeyValuePair<int, decimal> split in transaction.SplitAmounts)
                         {
-                            List<FileData> row1 = new List<FileData>();
+                            List<FileData> splitRow = new List<FileData>();
                             foreach (FileData fd in row)
                             {
                                 // Clones keep the split rows from sharing FileData objects with
                                 // each other.
-                                row1.Add((FileData)fd.Clone());
+                                splitRow.Add((FileData)fd.Clone());
                             }
 
                             FileData splitAmountData = new FileData();
-                            splitAmountData.Data = item1.Value.ToString();
+                            splitAmountData.Data = split.Value.ToString();
                             splitAmountData.Index = KEY_SPLIT_AMOUNT;
-                            row1.Add(splitAmountData);
+                            splitRow.Add(splitAmountData);
 
                             FileData splitMemoData = new FileData();
                             string memo = "";
                             // When a split has no memo, TryGetValue sets memo to null rather than
                             // leaving the empty string.
-                            transaction.SplitMemos.TryGetValue(item1.Key, out memo);
+                            transaction.SplitMemos.TryGetValue(split.Key, out memo);
                             splitMemoData.Data = memo;
                             splitMemoData.Index = KEY_SPLIT_MEMO;
-                            row1.Add(splitMemoData);
+                            splitRow.Add(splitMemoData);
 
                             FileData splitCategoryData = new FileData();
                             string category = "";
                             // A split without a category likewise gives a null category.
-                            transaction.SplitCategories.TryGetValue(item1.Key, out category);
+                            transaction.SplitCategories.TryGetValue(split.Key, out category);
                             splitCategoryData.Data = category;
                             splitCategoryData.Index = KEY_SPLIT_CATEGORY;
-                            row1.Add(splitCategoryData);
+                            splitRow.Add(splitCategoryData);
 
 
-                            rows.Add(row1);
+                            rows.Add(splitRow);
 
                         }
                     }

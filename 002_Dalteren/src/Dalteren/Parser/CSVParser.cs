@@ -48,7 +48,7 @@ namespace Dalteren.Parser
                 {
                     for (int i = 0; i < row.Length; i++)
                     {
-                        string value = (string)row[i];
+                        string value = row[i];
                         FileData fielData = new FileData();
                         fielData.Data = value;
                         fielData.Index = i + "";
@@ -97,7 +97,7 @@ namespace Dalteren.Parser
                     {
                         for (int i = 0; i < row.Length; i++)
                         {
-                            string value = (string)row[i];
+                            string value = row[i];
                             FileData fielData = new FileData();
                             fielData.Data = value;
                             fielData.Index = i + "";
@@ -152,7 +152,7 @@ namespace Dalteren.Parser
                     {
                         for (int i = 0; i < row.Length; i++)
                         {
-                            string value = (string)row[i];
+                            string value = row[i];
                             FileData fielData = new FileData();
                             fielData.Data = value;
                             fielData.Index = i + "";
