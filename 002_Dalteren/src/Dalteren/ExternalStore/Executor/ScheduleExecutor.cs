@@ -240,9 +240,9 @@ namespace Dalteren.ExternalStore.Executor
                     if (isCompleted)
                     {
                         String schedulename = m_exportSchedule.CompanyFilePath.Split(Path.DirectorySeparatorChar).Last().Split('.')[0];
-                        var str = string.Format("Export Schedule for {0} file and {1} entity ends", schedulename, m_exportSchedule.EntityName);
+                        var message = string.Format("Export Schedule for {0} file and {1} entity ends", schedulename, m_exportSchedule.EntityName);
                         if (m_scheduleAlerted != null)
-                            m_scheduleAlerted(new KeyValuePair<string, bool>(str, false));
+                            m_scheduleAlerted(new KeyValuePair<string, bool>(message, false));
                     }
                 }
                 catch (Exception Ex)
