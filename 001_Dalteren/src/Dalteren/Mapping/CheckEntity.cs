@@ -44,8 +44,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public object Clone()
         {
-            object clone = this.MemberwiseClone();
-            return clone;
+            return this.MemberwiseClone();
         }
 
         public override EntityType GetEntityType()

@@ -42,8 +42,7 @@ namespace Dalteren.Mapping
             // The copy is shallow: strings are immutable so they copy safely, but the copy and the
             // original share the same CustomFields object, so editing a custom field through one
             // changes the other.
-            object clone = this.MemberwiseClone();
-            return clone;
+            return this.MemberwiseClone();
         }
 
         /// <summary>
@@ -76,8 +75,7 @@ namespace Dalteren.Mapping
 
         public object Clone()
         {
-            object clone = this.MemberwiseClone();
-            return clone;
+            return this.MemberwiseClone();
         }
 
         public override EntityType GetEntityType()

@@ -905,8 +905,7 @@ namespace Dalteren.Mapping
 		/// </summary>
 		public override EntityType GetEntityType()
 		{
-			EntityType entityType = EntityType.Employee;
-			return entityType;
+			return EntityType.Employee;
 		}
 
 	}

@@ -194,16 +194,14 @@ public class InventoryTransferEntity : PRIVERIOEntity, ICloneable
 	{
 		// MemberwiseClone makes a shallow copy, and because every field is a string that cannot be
 		// changed in place, the copy shares no mutable state with the source row.
-		object o = MemberwiseClone();
-		return o;
+		return MemberwiseClone();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override EntityType GetEntityType()
 	{
 		// Fixes this row's record type as an inventory transfer, whatever its field values are.
-		EntityType o = EntityType.TransferInventory;
-		return o;
+		return EntityType.TransferInventory;
 	}
 
 	/// <summary>

@@ -611,8 +611,7 @@ namespace Dalteren.Mapping
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override EntityType GetEntityType()
 		{
-			EntityType result = EntityType.Item;
-			return result;
+			return EntityType.Item;
 		}
 	}
 }

@@ -53,8 +53,7 @@ namespace Dalteren.Mapping
     /// </summary>
     public override EntityType GetEntityType()
     {
-      EntityType entityType = EntityType.ItemFixedAsset;
-      return entityType;
+      return EntityType.ItemFixedAsset;
     }
   }
 }

@@ -30,8 +30,7 @@ namespace Dalteren.Mapping
     /// </summary>
     public object Clone()
     {
-      object obj = this.MemberwiseClone();
-      return obj;
+      return this.MemberwiseClone();
     }
 
     /// <summary>
@@ -39,8 +38,7 @@ namespace Dalteren.Mapping
     /// </summary>
     public override EntityType GetEntityType()
     {
-      EntityType entityType = EntityType.ItemGroup;
-      return entityType;
+      return EntityType.ItemGroup;
     }
   }
 }

@@ -246,8 +246,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public object Clone()
         {
-            object clone = this.MemberwiseClone();
-            return clone;
+            return this.MemberwiseClone();
         }
 
         /// <summary>

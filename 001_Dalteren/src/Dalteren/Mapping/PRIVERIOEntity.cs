@@ -76,8 +76,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public object Clone()
         {
-            object clone = this.MemberwiseClone();
-            return clone;
+            return this.MemberwiseClone();
         }
         public void AddWarning(ErrorMessage errorMessage)
         {

@@ -81,8 +81,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public object Clone()
         {
-            object copy = this.MemberwiseClone();
-            return copy;
+            return this.MemberwiseClone();
         }
 
         #endregion Methods

@@ -24,8 +24,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public override EntityType GetEntityType()
         {
-            EntityType type = EntityType.TrialBalance;
-            return type;
+            return EntityType.TrialBalance;
         }
 
         /// <summary>

@@ -17,8 +17,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public override EntityType GetEntityType()
         {
-            EntityType type = EntityType.Vehicle;
-            return type;
+            return EntityType.Vehicle;
         }
     }
 }

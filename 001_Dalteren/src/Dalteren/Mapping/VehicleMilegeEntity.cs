@@ -31,8 +31,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public override EntityType GetEntityType()
         {
-            EntityType type = EntityType.VehicleMileage;
-            return type;
+            return EntityType.VehicleMileage;
         }
     }
 }

@@ -38,8 +38,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public object Clone()
         {
-            object clonedObject = MemberwiseClone();
-            return clonedObject;
+            return MemberwiseClone();
         }
 
         /// <summary>
@@ -56,8 +55,7 @@ namespace Dalteren.Mapping
         /// </summary>
         public override EntityType GetEntityType()
         {
-            EntityType type = EntityType.VendorCredit;
-            return type;
+            return EntityType.VendorCredit;
         }
     }
 }

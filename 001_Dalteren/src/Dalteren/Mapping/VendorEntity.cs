@@ -976,8 +976,7 @@ namespace Dalteren.Mapping
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override EntityType GetEntityType()
     {
-      EntityType entityType = EntityType.Vendor;
-      return entityType;
+      return EntityType.Vendor;
     }
   }
 }
