@@ -70,9 +70,9 @@ namespace Dalteren.Tests
                 add.AppendChild(QbXmlUtils.CreateXmlElement(doc, "TxnDate", inv[1]));
                 add.AppendChild(QbXmlUtils.CreateXmlElement(doc, "RefNumber", inv[0]));
             })));
-            XmlDocument doc2 = new XmlDocument();
-            doc2.LoadXml(response);
-            return doc2.SelectNodes("//InvoiceRet/TxnID").Cast<XmlNode>().Select(n => n.InnerText).ToList();
+            XmlDocument responseDoc = new XmlDocument();
+            responseDoc.LoadXml(response);
+            return responseDoc.SelectNodes("//InvoiceRet/TxnID").Cast<XmlNode>().Select(n => n.InnerText).ToList();
         }
 
         private static void WaitFor(Func<bool> done)

@@ -61,25 +61,25 @@ namespace Dalteren.Platform
         {
             add
             {
-                EventHandler<JobEventArgs> _subscribers = _Subscribers;
-                EventHandler<JobEventArgs> newSubscribers;
+                EventHandler<JobEventArgs> seen = _Subscribers;
+                EventHandler<JobEventArgs> expected;
                 do
                 {
-                    newSubscribers = _subscribers;
-                    EventHandler<JobEventArgs> subscribers2 = (EventHandler<JobEventArgs>)Delegate.Combine(newSubscribers, value);
-                    _subscribers = System.Threading.Interlocked.CompareExchange(ref _Subscribers, subscribers2, newSubscribers);
-                } while (_subscribers != newSubscribers);
+                    expected = seen;
+                    EventHandler<JobEventArgs> updated = (EventHandler<JobEventArgs>)Delegate.Combine(expected, value);
+                    seen = System.Threading.Interlocked.CompareExchange(ref _Subscribers, updated, expected);
+                } while (seen != expected);
             }
             remove
             {
-                EventHandler<JobEventArgs> _subscribers = _Subscribers;
-                EventHandler<JobEventArgs> newSubscribers;
+                EventHandler<JobEventArgs> seen = _Subscribers;
+                EventHandler<JobEventArgs> expected;
                 do
                 {
-                    newSubscribers = _subscribers;
-                    EventHandler<JobEventArgs> subscribers2 = (EventHandler<JobEventArgs>)Delegate.Remove(newSubscribers, value);
-                    _subscribers = System.Threading.Interlocked.CompareExchange(ref _Subscribers, subscribers2, newSubscribers);
-                } while (_subscribers != newSubscribers);
+                    expected = seen;
+                    EventHandler<JobEventArgs> updated = (EventHandler<JobEventArgs>)Delegate.Remove(expected, value);
+                    seen = System.Threading.Interlocked.CompareExchange(ref _Subscribers, updated, expected);
+                } while (seen != expected);
             }
         }
 
