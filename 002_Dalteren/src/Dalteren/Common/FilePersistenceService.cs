@@ -1012,7 +1012,7 @@ namespace Dalteren.Common
                     // Each subfolder becomes a folder of the same name inside the zip. When there
                     // are no subfolders the group's own files are added under the group's folder
                     // name; next to subfolders they go at the zip's root.
-                    List<DirectoryInfo> dirs = directory.GetDirectories().ToList<DirectoryInfo>();
+                    List<DirectoryInfo> dirs = directory.GetDirectories().ToList();
                     if (dirs.Count == 0)
                         dirs.Add(directory);
 

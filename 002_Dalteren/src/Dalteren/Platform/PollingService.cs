@@ -105,7 +105,7 @@ namespace Dalteren.Platform
             // Keys are copied first because StopPoll removes entries while looping.
             lock (this.timerList)
             {
-                foreach (string jobId in this.timerList.Keys.ToList<string>())
+                foreach (string jobId in this.timerList.Keys.ToList())
                     this.StopPoll(jobId);
             }
         }
