@@ -162,9 +162,9 @@ namespace Dalteren.Common
                     {
                         var _dirInfo = new DirectoryInfo(path);
                         FileInfo[] files = _dirInfo.GetFiles().OrderBy(p => p.CreationTime).ToArray();
-                        foreach (FileInfo t in files)
+                        foreach (FileInfo file in files)
                         {
-                            t.Delete();
+                            file.Delete();
                         }
                     }
                 });
@@ -893,11 +893,11 @@ namespace Dalteren.Common
                     var _dirInfo = new DirectoryInfo(path);
                     FileInfo[] files = _dirInfo.GetFiles().OrderByDescending(p => p.CreationTime).ToArray();
                     XMLLogger xmlLogger = this.GetLogger(type);
-                    foreach (var t in files)
+                    foreach (var file in files)
                     {
                         try
                         {
-                            arrayList.Add(xmlLogger.Read(t.FullName));
+                            arrayList.Add(xmlLogger.Read(file.FullName));
                         }
                         catch (Exception e)
                         {

@@ -89,12 +89,12 @@ namespace Dalteren.Common
         /// </summary>
         public Object Read(Stream stream)
         {
-            StreamReader texteader = null;
+            StreamReader reader = null;
 
             try
             {
-                texteader = new StreamReader(stream);
-                return xmlSerializer.Deserialize(texteader);
+                reader = new StreamReader(stream);
+                return xmlSerializer.Deserialize(reader);
             }
             catch (Exception e)
             {
@@ -103,9 +103,9 @@ namespace Dalteren.Common
             }
             finally
             {
-                if (texteader != null)
+                if (reader != null)
                 {
-                    texteader.Close();
+                    reader.Close();
                 }
             }
             return null;

@@ -38,18 +38,18 @@ namespace Dalteren.Mapping {
           // UI any custom Headers which are not in uploaded file. Add lines to decorator so the same code can decipher these headers...
           List<MappingLine> lines = config.Lines;
           List<List<MappingLine>> customFieldLinesDecorator = new List<List<MappingLine>>();
-          foreach (var t in lines) {
-            if (t.FileHeader != null && t.Selected) {
+          foreach (var line in lines) {
+            if (line.FileHeader != null && line.Selected) {
               // Headers are matched ignoring case and spaces, so "Due Date" and "duedate" map to
               // the same column.
-              string key = t.FileHeader.ToLower().Replace(" ", "");
+              string key = line.FileHeader.ToLower().Replace(" ", "");
               List<MappingLine> maps;
               lineMapDict.TryGetValue(key, out maps);
               if (maps == null) {
                 maps = new List<MappingLine>();
                 lineMapDict.Add(key, maps);
               }
-              maps.Add(t);
+              maps.Add(line);
             }
           }
 
@@ -309,11 +309,11 @@ namespace Dalteren.Mapping {
               // With Input1 "5", a cell of "50" is compared (50 >= 5, skipped), and a cell of
               // "40" is compared the same way (40 >= 5, skipped).
               if (column.Data != null) {
-                Double number1 = 0.0;
-                Double number2 = 0.0;
-                if (Double.TryParse(column.Data, out number2) && Double.TryParse(map.Input1, out number1)) {
+                Double threshold = 0.0;
+                Double cellNumber = 0.0;
+                if (Double.TryParse(column.Data, out cellNumber) && Double.TryParse(map.Input1, out threshold)) {
                   // The comparison is inclusive, so a value equal to Input1 also causes the skip.
-                  if (number2 >= number1) {
+                  if (cellNumber >= threshold) {
                     processed = false;
                     valSet = true;
                     ((PRIVERIOEntity) priverioEntity).Skip = true;
@@ -323,11 +323,11 @@ namespace Dalteren.Mapping {
               }
             } else if (map.CustomFunction == CUSTOM_FUNCTION_SKIP_SMALLER_THEN && map.Input1 != null) {
               if (column.Data != null) {
-                Double number1 = 0.0;
-                Double number2 = 0.0;
-                if (Double.TryParse(column.Data, out number2) && Double.TryParse(map.Input1, out number1)) {
+                Double threshold = 0.0;
+                Double cellNumber = 0.0;
+                if (Double.TryParse(column.Data, out cellNumber) && Double.TryParse(map.Input1, out threshold)) {
                   // The comparison is inclusive, so a value equal to Input1 also causes the skip.
-                  if (number2 <= number1) {
+                  if (cellNumber <= threshold) {
                     processed = false;
                     valSet = true;
                     ((PRIVERIOEntity) priverioEntity).Skip = true;

@@ -657,29 +657,29 @@ namespace Dalteren.Common
 
                                     if (!String.IsNullOrEmpty(serializedStr))
                                     {
-                                        Type t = null;
+                                        Type type = null;
                                         try
                                         {
                                             // Tries the bare type name first, which only resolves
                                             // for types in the calling assembly or mscorlib, then
-                                            // the full assembly-qualified name. A null t makes
+                                            // the full assembly-qualified name. A null type makes
                                             // MakeGenericType throw, and that is logged and yields
                                             // null.
-                                            t = Type.GetType(assemblyName.Split(',')[0], false);
-                                            if (null == t)
-                                                t = Type.GetType(assemblyName, false);
+                                            type = Type.GetType(assemblyName.Split(',')[0], false);
+                                            if (null == type)
+                                                type = Type.GetType(assemblyName, false);
 
                                         }
                                         catch (Exception ex)
                                         {
                                             LOG.Error(ex);
                                         }
-                                        // A JSON array is read as List<t>, which matches how
+                                        // A JSON array is read as List<type>, which matches how
                                         // AddBinaryFile records the element type for lists.
                                         if (serializedStr.StartsWith("["))
-                                            obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(t));
+                                            obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(type));
                                         else
-                                            obj = JsonConvert.DeserializeObject(serializedStr, t);
+                                            obj = JsonConvert.DeserializeObject(serializedStr, type);
 
                                     }
                                 }
@@ -729,12 +729,12 @@ namespace Dalteren.Common
 
                                 if (!String.IsNullOrEmpty(serializedStr))
                                 {
-                                    Type t = null;
+                                    Type type = null;
                                     try
                                     {
-                                        t = Type.GetType(assemblyName.Split(',')[0], false);
-                                        if (null == t)
-                                            t = Type.GetType(assemblyName, false);
+                                        type = Type.GetType(assemblyName.Split(',')[0], false);
+                                        if (null == type)
+                                            type = Type.GetType(assemblyName, false);
 
                                     }
                                     catch (Exception ex)
@@ -742,9 +742,9 @@ namespace Dalteren.Common
                                         LOG.Error(ex);
                                     }
                                     if (serializedStr.StartsWith("["))
-                                        obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(t));
+                                        obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(type));
                                     else
-                                        obj = JsonConvert.DeserializeObject(serializedStr, t);
+                                        obj = JsonConvert.DeserializeObject(serializedStr, type);
 
                                 }
                             }

@@ -192,11 +192,11 @@ namespace Dalteren.Common
             string result = Environment.Version.ToString();
             // The 32-bit registry view is opened explicitly so the same key is read whether the
             // process is 32- or 64-bit.
-            using (RegistryKey Key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).
+            using (RegistryKey ndpKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).
                                                 OpenSubKey("SOFTWARE\\Microsoft\\Net Framework Setup\\NDP\\v4\\Full\\"))
             {
-                if (Key != null && Key.GetValue("Release") != null)
-                    result = CheckFor45PlusVersion((int)Key.GetValue("Release"));
+                if (ndpKey != null && ndpKey.GetValue("Release") != null)
+                    result = CheckFor45PlusVersion((int)ndpKey.GetValue("Release"));
             }
             return result;
         }

@@ -80,12 +80,12 @@ namespace Dalteren.Common
         /// </summary>
         public object Read(Stream stream)
         {
-            StreamReader fs = null;
+            StreamReader reader = null;
             try
             {
-                fs = new StreamReader(stream);
+                reader = new StreamReader(stream);
                 
-                return xmlSerializer.Deserialize(fs);
+                return xmlSerializer.Deserialize(reader);
 
             }
             catch (Exception e)
@@ -95,7 +95,7 @@ namespace Dalteren.Common
             }
             finally
             {
-                if (fs != null) fs.Close();
+                if (reader != null) reader.Close();
             }
             // Null is returned both for a failed parse and when the stream cannot be read.
             return null;

@@ -418,11 +418,11 @@ namespace Dalteren.Mapping
                             {
                                 if (!string.IsNullOrEmpty(column.Data))
                                 {
-                                    double d1 = 0;
-                                    double d2 = 0;
-                                    if (double.TryParse(column.Data, out d2) && double.TryParse(mapLine.Input1, out d1))
+                                    double threshold = 0;
+                                    double cellNumber = 0;
+                                    if (double.TryParse(column.Data, out cellNumber) && double.TryParse(mapLine.Input1, out threshold))
                                     {
-                                        if (d2 >= d1)
+                                        if (cellNumber >= threshold)
                                         {
                                             anyPopulated = false;
                                             customAction = true;
@@ -440,11 +440,11 @@ namespace Dalteren.Mapping
                             {
                                 if (!string.IsNullOrEmpty(column.Data))
                                 {
-                                    double d1 = 0;
-                                    double d2 = 0;
-                                    if (double.TryParse(column.Data, out d2) && double.TryParse(mapLine.Input1, out d1))
+                                    double threshold = 0;
+                                    double cellNumber = 0;
+                                    if (double.TryParse(column.Data, out cellNumber) && double.TryParse(mapLine.Input1, out threshold))
                                     {
-                                        if (d2 <= d1)
+                                        if (cellNumber <= threshold)
                                         {
                                             anyPopulated = false;
                                             customAction = true;
