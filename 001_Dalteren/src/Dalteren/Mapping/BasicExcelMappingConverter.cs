@@ -248,17 +248,17 @@ namespace Dalteren.Mapping {
         // with a nested object.
         priverioEntity = priverioEntityMaster;
         bool valSet = false;
-        var prop = (System.Reflection.PropertyInfo) null;
+        System.Reflection.PropertyInfo prop = null;
 
         // A key like "A.B" sets property B on the object held in property A. Only the first two
         // segments are used. If A is null, this mapping is ignored.
         if (map.Key.IndexOf('.') > -1) {
           string[] keys = map.Key.Split('.');
-          var prop1 = priverioType.GetProperty(keys[0],
+          var parentProperty = priverioType.GetProperty(keys[0],
                                           System.Reflection.BindingFlags.Public |
                                           System.Reflection.BindingFlags.Instance);
-          if ((System.Reflection.PropertyInfo) null != prop1) {
-            priverioEntity = prop1.GetValue(priverioEntity, null);
+          if (null != parentProperty) {
+            priverioEntity = parentProperty.GetValue(priverioEntity, null);
             if (priverioEntity != null) {
               prop = priverioEntity.GetType().GetProperty(keys[1],
                                                      System.Reflection.BindingFlags.Public |
@@ -270,7 +270,7 @@ namespace Dalteren.Mapping {
                                      System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
         }
 
-        if ((System.Reflection.PropertyInfo) null != prop) {
+        if (null != prop) {
           processed = true;
           valSet = false;
           if (map.CustomFunction != null) {
@@ -458,15 +458,15 @@ namespace Dalteren.Mapping {
         // The key must be dotted. A "-Header" key without a dot leaves keys with one entry, and
         // keys[1] throws.
         string[] keys = mapLine.Key.Split('.');
-        var prop1 = priverioType.GetProperty(keys[0],
+        var parentProperty = priverioType.GetProperty(keys[0],
           System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-        if ((System.Reflection.PropertyInfo) null != prop1) {
-          priverioEntity = prop1.GetValue(priverioEntity, null);
+        if (null != parentProperty) {
+          priverioEntity = parentProperty.GetValue(priverioEntity, null);
           if (priverioEntity != null) {
             keys[1] = keys[1].Replace("-Header", "");
             prop = priverioEntity.GetType().GetProperty(keys[1],
               System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-            if ((System.Reflection.PropertyInfo) null != prop) {
+            if (null != prop) {
               prop.SetValue(priverioEntity, mapLine.Display, null);
             }
           }

@@ -32,7 +32,7 @@ namespace Dalteren.Mapping
             {
                 LOG.Debug("{0} {1}", "BEGIN", "GetList");
             }
-            List<PRIVERIOEntity> lst = new List<PRIVERIOEntity>();
+            List<PRIVERIOEntity> lstEntities = new List<PRIVERIOEntity>();
             try
             {
                 Type priverioType = MappingService.GetEntity(config);
@@ -125,7 +125,7 @@ namespace Dalteren.Mapping
                     {
                         // A fresh entity is created for every row, so values never carry over from
                         // the previous row.
-                        PRIVERIOEntity s1ObjPrev = (PRIVERIOEntity)Activator.CreateInstance(priverioType);
+                        PRIVERIOEntity priverioEntity = (PRIVERIOEntity)Activator.CreateInstance(priverioType);
                         // check if the row is empty 
                         bool dataRow = false;
                         foreach (FileData column in r)
@@ -153,7 +153,7 @@ namespace Dalteren.Mapping
                                 multiDict.TryGetValue("" + column.Index, out headerMapLine);
                                 if (null != headerMapLine)
                                 {
-                                    bool retVal = PopulateEntityProperty(priverioType, s1ObjPrev, headerMapLine, column,
+                                    bool retVal = PopulateEntityProperty(priverioType, priverioEntity, headerMapLine, column,
                                        r, headerIndexDict, MappingType.MULTI_LINE);
                                     if (retVal)
                                     {
@@ -165,14 +165,14 @@ namespace Dalteren.Mapping
                                     {
                                         if (null != mapLine.LineGroup)
                                         {
-                                            List<FileData> headers2 = null;
-                                            lineGroups.TryGetValue(mapLine.LineGroup, out headers2);
-                                            if (null == headers2)
+                                            List<FileData> groupColumns = null;
+                                            lineGroups.TryGetValue(mapLine.LineGroup, out groupColumns);
+                                            if (null == groupColumns)
                                             {
-                                                headers2 = new List<FileData>();
-                                                lineGroups.Add(mapLine.LineGroup, headers2);
+                                                groupColumns = new List<FileData>();
+                                                lineGroups.Add(mapLine.LineGroup, groupColumns);
                                             }
-                                            headers2.Add(column);
+                                            groupColumns.Add(column);
                                         }
                                     }
                                 }
@@ -180,7 +180,7 @@ namespace Dalteren.Mapping
 
                             if (isAnyColumnPopulated)
                             {
-                                s1ObjPrev.Selected = true;
+                                priverioEntity.Selected = true;
 
                                 foreach (KeyValuePair<string, List<FileData>> lineGroupKV in lineGroups)
                                 {
@@ -190,7 +190,7 @@ namespace Dalteren.Mapping
                                     // filled by the MULTI_LINE pass are therefore shared by every
                                     // record, and only the group's own columns differ. For
                                     // example, one row with groups "A" and "B" yields two records.
-                                    PRIVERIOEntity newEntity = (PRIVERIOEntity)s1ObjPrev.Clone();
+                                    PRIVERIOEntity newEntity = (PRIVERIOEntity)priverioEntity.Clone();
                                     isAnyColumnPopulated = false;
 
                                     foreach (FileData column in cols)
@@ -218,7 +218,7 @@ namespace Dalteren.Mapping
                                     {
                                         newEntity.Selected = true;
                                         newEntity.RowNumber = "" + rowNum++;
-                                        lst.Add(newEntity);
+                                        lstEntities.Add(newEntity);
                                     }
                                 }
                             }
@@ -237,7 +237,7 @@ namespace Dalteren.Mapping
                                     // mapped.
                                     try
                                     {
-                                        bool retVal = PopulateEntityProperty(priverioType, s1ObjPrev, lstMappingLines, column,
+                                        bool retVal = PopulateEntityProperty(priverioType, priverioEntity, lstMappingLines, column,
                                             r, headerIndexDict, MappingType.MULTI_LINE);
                                         if (retVal)
                                         {
@@ -263,7 +263,7 @@ namespace Dalteren.Mapping
                                     // the cell see "".
                                     FileData emptyColumn = new FileData();
                                     emptyColumn.Data = "";
-                                    bool retVal = PopulateEntityProperty(priverioType, s1ObjPrev, dynamicLines, emptyColumn,
+                                    bool retVal = PopulateEntityProperty(priverioType, priverioEntity, dynamicLines, emptyColumn,
                                           r, headerIndexDict, MappingType.MULTI_LINE);
                                     if (retVal)
                                     {
@@ -274,11 +274,11 @@ namespace Dalteren.Mapping
 
                             if (isAnyColumnPopulated)
                             {
-                                if (!s1ObjPrev.Skip)
+                                if (!priverioEntity.Skip)
                                 {
-                                    s1ObjPrev.Selected = true;
-                                    s1ObjPrev.RowNumber = "" + rowNum++;
-                                    lst.Add(s1ObjPrev);
+                                    priverioEntity.Selected = true;
+                                    priverioEntity.RowNumber = "" + rowNum++;
+                                    lstEntities.Add(priverioEntity);
                                 }
                             }
                         }
@@ -295,9 +295,9 @@ namespace Dalteren.Mapping
             {
                 LOG.Debug("{0} {1}", "FINISH", "GetList");
             }
-            if (lst.Count > 0)
+            if (lstEntities.Count > 0)
             {
-                return lst;
+                return lstEntities;
             }
             // Callers receive null rather than an empty list when nothing was produced.
             return null;
@@ -331,10 +331,10 @@ namespace Dalteren.Mapping
                 {
                     // multi keys
                     string[] keys = mapLine.Key.Split('.');
-                    PropertyInfo propertyForObj1 = priverioType.GetProperty(keys[0], BindingFlags.Public | BindingFlags.Instance);
-                    if (null != propertyForObj1)
+                    PropertyInfo parentProperty = priverioType.GetProperty(keys[0], BindingFlags.Public | BindingFlags.Instance);
+                    if (null != parentProperty)
                     {
-                        priverioEntity = propertyForObj1.GetValue(priverioEntity, null);
+                        priverioEntity = parentProperty.GetValue(priverioEntity, null);
                         if (null != priverioEntity)
                         {
                             property = priverioEntity.GetType().GetProperty(keys[1], BindingFlags.Public | BindingFlags.Instance);
@@ -470,13 +470,13 @@ namespace Dalteren.Mapping
                                 {
                                     if (!string.IsNullOrEmpty(key))
                                     {
-                                        string key2 = key.ToLower().Replace(" ", "");
-                                        if (headerIndexDict.ContainsKey(key2))
+                                        string headerKey = key.ToLower().Replace(" ", "");
+                                        if (headerIndexDict.ContainsKey(headerKey))
                                         {
                                             // The stored header index is used directly as a
                                             // position in the row list. This assumes row[i] is the
                                             // column whose Index is i.
-                                            var index = Convert.ToInt32(headerIndexDict[key2]);
+                                            var index = Convert.ToInt32(headerIndexDict[headerKey]);
                                             var data = row[index].Data;
                                             value += string.IsNullOrEmpty(data) ? split : data + split;
                                         }
@@ -625,10 +625,10 @@ namespace Dalteren.Mapping
                 PropertyInfo propertyHeaders = null;
                 // multi keys
                 string[] keys = mapLine.Key.Split('.');
-                PropertyInfo propertyForObj1 = priverioType.GetProperty(keys[0], BindingFlags.Public | BindingFlags.Instance);
-                if (null != propertyForObj1)
+                PropertyInfo parentProperty = priverioType.GetProperty(keys[0], BindingFlags.Public | BindingFlags.Instance);
+                if (null != parentProperty)
                 {
-                    priverioEntity = propertyForObj1.GetValue(priverioEntity, null);
+                    priverioEntity = parentProperty.GetValue(priverioEntity, null);
 
                     if (null != priverioEntity)
                     {
