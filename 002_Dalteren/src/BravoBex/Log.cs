@@ -146,7 +146,7 @@ namespace BravoBex
         /// <param name="logMessage">log message</param>
         public void WriteLog(string logMessage)
         {
-            string line1 = string.Format(Constants.MESSAGE_LOG_FORMAT, DateTime.Now.ToString(), logMessage);
+            string line = string.Format(Constants.MESSAGE_LOG_FORMAT, DateTime.Now.ToString(), logMessage);
             // The console shows what the log gets, so a run that stops tells why.
             Console.WriteLine(logMessage);
             // Every message reopens the file in append mode, and FileShare.ReadWrite lets others
@@ -154,7 +154,7 @@ namespace BravoBex
             using (FileStream fileStream = new FileStream(m_logFilePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
             using (StreamWriter streamWriter = new StreamWriter(fileStream))
             {
-                streamWriter.WriteLine(line1);
+                streamWriter.WriteLine(line);
             }
         }
     }

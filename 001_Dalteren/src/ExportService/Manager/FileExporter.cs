@@ -83,8 +83,8 @@ namespace ExportService.Manager
                     }
 
                     NPOI.SS.UserModel.IWorkbook wb = filePath.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase) ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new HSSFWorkbook();
-                    NPOI.SS.UserModel.ISheet sheet1 = wb.CreateSheet(sheetName);
-                    var row = sheet1.CreateRow(0);
+                    NPOI.SS.UserModel.ISheet sheet = wb.CreateSheet(sheetName);
+                    var row = sheet.CreateRow(0);
 
                     // Property columns come first and custom-field columns follow. The data rows
                     // below fill cells in the same two passes, so values stay under their headers.
@@ -104,7 +104,7 @@ namespace ExportService.Manager
                     for (int i = 0; i < entities.Count; i++)
                     {
                         // Row 0 holds the headers, so entity i goes to row i + 1.
-                        var r = sheet1.CreateRow(i + 1);
+                        var r = sheet.CreateRow(i + 1);
                         var entity = entities[i];
                         var j = 0;
 

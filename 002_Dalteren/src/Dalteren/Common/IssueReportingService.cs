@@ -74,10 +74,10 @@ namespace Dalteren.Common
 					ObfuscatedString.LogSource);
 
 				string hostInfoFilePath = unencryptedFilesFolderPath + ObfuscatedString.HostInfoFileName;
-				XmlSerializer serializer1 = new XmlSerializer(typeof(HostInfo));
-				FileStream fileStream1 = new FileStream(hostInfoFilePath, FileMode.OpenOrCreate);
-				serializer1.Serialize(fileStream1, hostInfo);
-				fileStream1.Close();
+				XmlSerializer hostInfoSerializer = new XmlSerializer(typeof(HostInfo));
+				FileStream hostInfoFileStream = new FileStream(hostInfoFilePath, FileMode.OpenOrCreate);
+				hostInfoSerializer.Serialize(hostInfoFileStream, hostInfo);
+				hostInfoFileStream.Close();
 
 				if (LOG.IsDebugEnabled) LOG.Debug(ObfuscatedString.LogFormat,
 					ObfuscatedString.HostInfoSavedMessage,

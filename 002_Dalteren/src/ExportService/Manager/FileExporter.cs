@@ -111,10 +111,10 @@ namespace ExportService.Manager
                     // HSSF writes the legacy .xls format, which caps a sheet at 65,536 rows. More
                     // than 65,535 entities plus the header row will fail.
                     HSSFWorkbook hssfworkbook = new HSSFWorkbook();
-                    ISheet sheet1 = hssfworkbook.CreateSheet(sheetName);
+                    ISheet sheet = hssfworkbook.CreateSheet(sheetName);
 
                     //Write Header
-                    IRow headerRow = sheet1.CreateRow(0);
+                    IRow headerRow = sheet.CreateRow(0);
                     // Header cells must be written in the same dictionary order as the data cells
                     // below, or headings end up over the wrong values.
                     int cellIndex = 0;
@@ -134,7 +134,7 @@ namespace ExportService.Manager
                     {
                         // Data rows start at 1 because row 0 holds the header.
                         int rowIndex = j + 1;
-                        IRow dataRow = sheet1.CreateRow(rowIndex);
+                        IRow dataRow = sheet.CreateRow(rowIndex);
                         PRIVERIOEntity dataEntity = entities[j];
                         int columnIndex = 0;
 
