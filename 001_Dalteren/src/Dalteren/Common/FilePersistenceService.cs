@@ -38,13 +38,13 @@ namespace Dalteren.Common
                 string path = ServiceFactory.AppPath + "/" + group;
                 // The count comes from the setting written by RegisteredGroup under the prefixed,
                 // lower-cased group name. A group that was never registered uses 100.
-                string p = ServiceFactory.SettingsService.GetProperty(GetGroupName(group));
+                string noOfFilesStr = ServiceFactory.SettingsService.GetProperty(GetGroupName(group));
                 int maxFiles = this.DEFAULT_NO_OF_FILES;
-                if (p != null)
+                if (noOfFilesStr != null)
                 {
                     // A non-numeric setting throws here, and the catch below only logs it, so no
                     // trimming happens.
-                    maxFiles = Convert.ToInt32(p);
+                    maxFiles = Convert.ToInt32(noOfFilesStr);
                 }
                 // Exceptions inside this task are not caught by the surrounding try block; a
                 // failed delete ends the task's loop early.

@@ -424,16 +424,16 @@ namespace Dalteren.Common
                 {
                     return responseString;
                 }
-                var s = response.Content.ReadAsStreamAsync().Result;
+                var stream = response.Content.ReadAsStreamAsync().Result;
                 // FileMode.Create overwrites any existing file at outputFilePath.
                 using (FileStream fs = new FileStream(outputFilePath, FileMode.Create, FileAccess.Write))
                 {
                     // The buffer is sized from the stream's Length, so the whole body is held in
                     // memory at once.
-                    byte[] data = new byte[s.Length];
-                    s.Read(data, 0, (int)s.Length);
+                    byte[] data = new byte[stream.Length];
+                    stream.Read(data, 0, (int)stream.Length);
                     fs.Write(data, 0, data.Length);
-                    s.Close();
+                    stream.Close();
 
                 }
                 return "success";

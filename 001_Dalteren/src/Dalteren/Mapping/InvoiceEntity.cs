@@ -527,8 +527,7 @@ namespace Dalteren.Mapping
             // including whatever CustomFields holds if it is a class, end up shared between the
             // original and the copy. Changing a nested object through either one changes it for
             // both. Only the string fields and value fields can be reassigned independently.
-            var dealObj = MemberwiseClone();
-            return dealObj;
+            return MemberwiseClone();
         }
 
         #endregion

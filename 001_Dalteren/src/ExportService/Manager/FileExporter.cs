@@ -84,33 +84,33 @@ namespace ExportService.Manager
 
                     NPOI.SS.UserModel.IWorkbook wb = filePath.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase) ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new HSSFWorkbook();
                     NPOI.SS.UserModel.ISheet sheet = wb.CreateSheet(sheetName);
-                    var row = sheet.CreateRow(0);
+                    var headerRow = sheet.CreateRow(0);
 
                     // Property columns come first and custom-field columns follow. The data rows
                     // below fill cells in the same two passes, so values stay under their headers.
-                    var s = 0;
+                    var cellIndex = 0;
                     foreach (var v in obtainedFields)
                     {
-                        var cell = row.CreateCell(s++);
+                        var cell = headerRow.CreateCell(cellIndex++);
                         cell.SetCellValue(v.Key);
                     }
 
                     foreach (var v in customFields)
                     {
-                        var cell = row.CreateCell(s++);
+                        var cell = headerRow.CreateCell(cellIndex++);
                         cell.SetCellValue(v.Key);
                     }
 
                     for (int i = 0; i < entities.Count; i++)
                     {
                         // Row 0 holds the headers, so entity i goes to row i + 1.
-                        var r = sheet.CreateRow(i + 1);
+                        var dataRow = sheet.CreateRow(i + 1);
                         var entity = entities[i];
-                        var j = 0;
+                        var columnIndex = 0;
 
                         foreach (var v in obtainedFields)
                         {
-                            var cell = r.CreateCell(j++);
+                            var cell = dataRow.CreateCell(columnIndex++);
                             var value = v.Value.GetValue(entity, null);
                             // Null values become empty cells; anything else is written as its
                             // ToString() text.
@@ -119,7 +119,7 @@ namespace ExportService.Manager
 
                         foreach (var v in customFields)
                         {
-                            var cell = r.CreateCell(j++);
+                            var cell = dataRow.CreateCell(columnIndex++);
                             object value = GetCustomFieldValue(entity, v.Value);
                             cell.SetCellValue(value == null ? "" : value.ToString());
                         }

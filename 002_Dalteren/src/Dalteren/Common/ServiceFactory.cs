@@ -122,12 +122,12 @@ namespace Dalteren.Common
         public static void SetCurrentPath()
         {
             // Gets the installation folder and store it
-            Assembly a = Assembly.GetEntryAssembly();
+            Assembly assem = Assembly.GetEntryAssembly();
             // GetEntryAssembly returns null when the code is hosted from unmanaged code or a test
             // runner, so the calling assembly is used instead.
-            if (null == a)
-                a = Assembly.GetCallingAssembly();
-            installationPath = Path.GetDirectoryName(a.Location);
+            if (null == assem)
+                assem = Assembly.GetCallingAssembly();
+            installationPath = Path.GetDirectoryName(assem.Location);
         }
 
         /// <summary>
