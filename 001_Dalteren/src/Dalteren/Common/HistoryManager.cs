@@ -276,7 +276,7 @@ namespace Dalteren.Common
 
             // At most 100 entries are returned, newest StartTime first; this matches MAX_HISTORY,
             // so callers see the whole history after a Shrink.
-            IEnumerable<History> historyList = _historyCollection.Find(Query.All("StartTime", Query.Descending), 0, 100);
+            IEnumerable<History> historyList = _historyCollection.Find(Query.All("StartTime", Query.Descending), 0, MAX_HISTORY);
 
             List<History> history = new List<History>();
             if (historyList != null)

@@ -211,13 +211,13 @@ namespace Dalteren.Common
         {
             // Number of entries over the cap, e.g. 104 stored gives 4 to remove; zero or less
             // leaves the store untouched.
-            int Sn = _historyCollection.Count() - MAX_HISTORY;
-            if (Sn > 0)
+            int delCount = _historyCollection.Count() - MAX_HISTORY;
+            if (delCount > 0)
             {
                 if (Log.IsDebugEnabled) Log.Debug(" HistoryManager.Shrink In ");
-                // Ascending StartTime with limit Sn picks the oldest Sn entries, so the newest
+                // Ascending StartTime with limit delCount picks the oldest delCount entries, so the newest
                 // MAX_HISTORY survive.
-                IEnumerable<PRIVERIO.History> list = _historyCollection.Find(Query.All("StartTime", Query.Ascending), 0, Sn);
+                IEnumerable<PRIVERIO.History> list = _historyCollection.Find(Query.All("StartTime", Query.Ascending), 0, delCount);
                 if (list != null)
                 {
                     foreach (var h in list)
