@@ -181,11 +181,11 @@ namespace Dalteren.Common
 
             // Each DesktopMonitor instance adds "width*height;", e.g. "1920*1080;1280*1024;". No
             // monitors gives an empty string, and a missing property leaves its side of "*" blank.
-            ManagementObjectSearcher n = new ManagementObjectSearcher(new SelectQuery("DesktopMonitor"));
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher(new SelectQuery("DesktopMonitor"));
 
-            if (n != null)
+            if (searcher != null)
             {
-                foreach (ManagementObject mo in n.Get())
+                foreach (ManagementObject mo in searcher.Get())
                 {
                     string screenWidth = mo["ScreenWidth"]?.ToString();
                     string screenHeight = mo["ScreenHeight"]?.ToString();

@@ -22,23 +22,23 @@ namespace Dalteren.Common
             {
                 if (Thread.CurrentThread.Name == null)
                     Thread.CurrentThread.Name = "Series";
-                Exception es = null;
+                Exception exp = null;
                 while (list != null && list.Count > 0)
                 {
-                    Action ac = list[0];
-                    list.Remove(ac);
+                    Action act = list[0];
+                    list.Remove(act);
                     try
                     {
                    
                         // Waiting on a child task makes exceptions arrive wrapped in
                         // AggregateException, handled below.
-                        Task.Factory.StartNew(ac).Wait();
+                        Task.Factory.StartNew(act).Wait();
                     }catch(AggregateException e)
                     {
                         foreach (Exception err in e.InnerExceptions)
                         {
                             LOG.Error(err);
-                            es = err;
+                            exp = err;
                         }
                         // After a failure the remaining actions stay in the list and never run.
                         break;
@@ -46,11 +46,11 @@ namespace Dalteren.Common
                     catch (Exception e)
                     {
                         LOG.Error(e);
-                        es = e;
+                        exp = e;
                         break;
                     }
                 }
-                callback(es);
+                callback(exp);
             });
           
         }

@@ -159,13 +159,13 @@ namespace Dalteren.Common
 
         private long FilesSize(FileInfo[] fis)
         {
-            long st = 0;
+            long size = 0;
 
             foreach (FileInfo fi in fis)
             {
-                st += fi.Length;
+                size += fi.Length;
             }
-            return st;
+            return size;
 
         }
 
