@@ -157,9 +157,9 @@ namespace ExportService.Manager
             {
                 if (obj != null)
                 {
-                    PropertyInfo test = obj.GetType().GetProperty(paths[i]);
-                    if (test != null)
-                        obj = test.GetValue(obj, null);
+                    PropertyInfo info = obj.GetType().GetProperty(paths[i]);
+                    if (info != null)
+                        obj = info.GetValue(obj, null);
                     else
                         obj = null;
                 }

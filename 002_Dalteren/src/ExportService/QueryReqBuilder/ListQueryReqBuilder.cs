@@ -26,7 +26,7 @@ namespace ExportService.QueryReqBuilder
             if (filter != null)
             {
                 // This cast throws InvalidCastException for any filter that is not a ListFilter.
-                var listFilter = (ListFilter)(object)filter;
+                var listFilter = (ListFilter)filter;
 
                 // Full names are used on their own. When any are given, the iterator, status,
                 // date, amount, currency and class filters are all skipped.
