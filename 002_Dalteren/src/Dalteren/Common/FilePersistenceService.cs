@@ -418,8 +418,8 @@ namespace Dalteren.Common
                     Indent = false,
                     OmitXmlDeclaration = false
                 };
-                System.Xml.XmlWriter writera = System.Xml.XmlWriter.Create(sw, settings);
-                xmlSerializer.Serialize(writera, obj);
+                System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(sw, settings);
+                xmlSerializer.Serialize(xmlWriter, obj);
 
                 // The XML is built as UTF-16 text without a byte-order mark and is encrypted as
                 // one string before it is written.

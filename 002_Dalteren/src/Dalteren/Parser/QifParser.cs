@@ -93,7 +93,7 @@ namespace Dalteren.Parser
         /// </summary>
         public List<List<FileData>> GetRows(FileParserRequest reqeust, QifDocument qif)
         {
-            List<List<FileData>> collction = new List<List<FileData>>();
+            List<List<FileData>> rows = new List<List<FileData>>();
             ClassListTransaction classListTransaction = null;
             AccountListTransaction accountListTransaction = null;
             BasicTransaction basicTransaction = null;
@@ -251,11 +251,11 @@ namespace Dalteren.Parser
                             splitCategory.Index = KEY_SPLIT_CATEGORY;
                             splitRow.Add(splitCategory);
 
-                            collction.Add(splitRow);
+                            rows.Add(splitRow);
                         }
                     }
                     else
-                        collction.Add(list);
+                        rows.Add(list);
                 }
                 else if (item is InvestmentTransaction)
                 {
@@ -371,11 +371,11 @@ namespace Dalteren.Parser
                     fileName.Index = KEY_FILE_NAME;
                     list.Add(fileName);
 
-                    collction.Add(list);
+                    rows.Add(list);
                 }
             }
 
-            return collction;
+            return rows;
         }
 
         public List<List<FileData>> GetRows(FileParserRequest reqeust)
