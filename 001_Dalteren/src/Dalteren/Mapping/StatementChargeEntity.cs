@@ -227,8 +227,7 @@ namespace Dalteren.Mapping
 		/// </summary>
 		public override EntityType GetEntityType()
         {
-			var type = EntityType.Charge;
-			return type;
+			return EntityType.Charge;
         }
 
         /// <summary>

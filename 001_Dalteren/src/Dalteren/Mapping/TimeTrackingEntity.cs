@@ -206,8 +206,7 @@ namespace Dalteren.Mapping
 		/// </summary>
 		public override EntityType GetEntityType()
         {
-			var type = EntityType.TimeTracking;
-			return type;
+			return EntityType.TimeTracking;
         }
 
         /// <summary>

@@ -111,8 +111,7 @@ namespace Dalteren.Mapping
 		/// </summary>
 		public override EntityType GetEntityType()
         {
-			var type = EntityType.Transfer;
-			return type;
+			return EntityType.Transfer;
         }
 
         /// <summary>
