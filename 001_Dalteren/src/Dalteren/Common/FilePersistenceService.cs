@@ -38,13 +38,13 @@ namespace Dalteren.Common
                 string path = ServiceFactory.AppPath + "/" + group;
                 // The count comes from the setting written by RegisteredGroup under the prefixed,
                 // lower-cased group name. A group that was never registered uses 100.
-                string p = ServiceFactory.SettingsService.GetProperty(GetGroupName(group));
+                string noOfFilesStr = ServiceFactory.SettingsService.GetProperty(GetGroupName(group));
                 int maxFiles = this.DEFAULT_NO_OF_FILES;
-                if (p != null)
+                if (noOfFilesStr != null)
                 {
                     // A non-numeric setting throws here, and the catch below only logs it, so no
                     // trimming happens.
-                    maxFiles = Convert.ToInt32(p);
+                    maxFiles = Convert.ToInt32(noOfFilesStr);
                 }
                 // Exceptions inside this task are not caught by the surrounding try block; a
                 // failed delete ends the task's loop early.
@@ -162,9 +162,9 @@ namespace Dalteren.Common
                     {
                         var _dirInfo = new DirectoryInfo(path);
                         FileInfo[] files = _dirInfo.GetFiles().OrderBy(p => p.CreationTime).ToArray();
-                        foreach (FileInfo t in files)
+                        foreach (FileInfo file in files)
                         {
-                            t.Delete();
+                            file.Delete();
                         }
                     }
                 });
@@ -185,13 +185,13 @@ namespace Dalteren.Common
                 {
                     var _dirInfo = new DirectoryInfo(path);
                     FileInfo[] files = _dirInfo.GetFiles().OrderByDescending(p => p.CreationTime).ToArray().Skip(number).ToArray();
-                    foreach (FileInfo e in files)
+                    foreach (FileInfo file in files)
                     {
                         try
                         {
-                            e.Delete();
+                            file.Delete();
                         }
-                        catch (Exception e1)
+                        catch (Exception ex)
                         {
                         }
                     }
@@ -893,11 +893,11 @@ namespace Dalteren.Common
                     var _dirInfo = new DirectoryInfo(path);
                     FileInfo[] files = _dirInfo.GetFiles().OrderByDescending(p => p.CreationTime).ToArray();
                     XMLLogger xmlLogger = this.GetLogger(type);
-                    foreach (var t in files)
+                    foreach (var file in files)
                     {
                         try
                         {
-                            arrayList.Add(xmlLogger.Read(t.FullName));
+                            arrayList.Add(xmlLogger.Read(file.FullName));
                         }
                         catch (Exception e)
                         {

@@ -159,13 +159,13 @@ namespace Dalteren.Common
 
         private long FilesSize(FileInfo[] fis)
         {
-            long st = 0;
+            long size = 0;
 
             foreach (FileInfo fi in fis)
             {
-                st += fi.Length;
+                size += fi.Length;
             }
-            return st;
+            return size;
 
         }
 
@@ -418,8 +418,8 @@ namespace Dalteren.Common
                     Indent = false,
                     OmitXmlDeclaration = false
                 };
-                System.Xml.XmlWriter writera = System.Xml.XmlWriter.Create(sw, settings);
-                xmlSerializer.Serialize(writera, obj);
+                System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(sw, settings);
+                xmlSerializer.Serialize(xmlWriter, obj);
 
                 // The XML is built as UTF-16 text without a byte-order mark and is encrypted as
                 // one string before it is written.
@@ -657,29 +657,29 @@ namespace Dalteren.Common
 
                                     if (!String.IsNullOrEmpty(serializedStr))
                                     {
-                                        Type t = null;
+                                        Type type = null;
                                         try
                                         {
                                             // Tries the bare type name first, which only resolves
                                             // for types in the calling assembly or mscorlib, then
-                                            // the full assembly-qualified name. A null t makes
+                                            // the full assembly-qualified name. A null type makes
                                             // MakeGenericType throw, and that is logged and yields
                                             // null.
-                                            t = Type.GetType(assemblyName.Split(',')[0], false);
-                                            if (null == t)
-                                                t = Type.GetType(assemblyName, false);
+                                            type = Type.GetType(assemblyName.Split(',')[0], false);
+                                            if (null == type)
+                                                type = Type.GetType(assemblyName, false);
 
                                         }
                                         catch (Exception ex)
                                         {
                                             LOG.Error(ex);
                                         }
-                                        // A JSON array is read as List<t>, which matches how
+                                        // A JSON array is read as List<type>, which matches how
                                         // AddBinaryFile records the element type for lists.
                                         if (serializedStr.StartsWith("["))
-                                            obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(t));
+                                            obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(type));
                                         else
-                                            obj = JsonConvert.DeserializeObject(serializedStr, t);
+                                            obj = JsonConvert.DeserializeObject(serializedStr, type);
 
                                     }
                                 }
@@ -729,12 +729,12 @@ namespace Dalteren.Common
 
                                 if (!String.IsNullOrEmpty(serializedStr))
                                 {
-                                    Type t = null;
+                                    Type type = null;
                                     try
                                     {
-                                        t = Type.GetType(assemblyName.Split(',')[0], false);
-                                        if (null == t)
-                                            t = Type.GetType(assemblyName, false);
+                                        type = Type.GetType(assemblyName.Split(',')[0], false);
+                                        if (null == type)
+                                            type = Type.GetType(assemblyName, false);
 
                                     }
                                     catch (Exception ex)
@@ -742,9 +742,9 @@ namespace Dalteren.Common
                                         LOG.Error(ex);
                                     }
                                     if (serializedStr.StartsWith("["))
-                                        obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(t));
+                                        obj = JsonConvert.DeserializeObject(serializedStr, typeof(List<>).MakeGenericType(type));
                                     else
-                                        obj = JsonConvert.DeserializeObject(serializedStr, t);
+                                        obj = JsonConvert.DeserializeObject(serializedStr, type);
 
                                 }
                             }
@@ -1012,7 +1012,7 @@ namespace Dalteren.Common
                     // Each subfolder becomes a folder of the same name inside the zip. When there
                     // are no subfolders the group's own files are added under the group's folder
                     // name; next to subfolders they go at the zip's root.
-                    List<DirectoryInfo> dirs = directory.GetDirectories().ToList<DirectoryInfo>();
+                    List<DirectoryInfo> dirs = directory.GetDirectories().ToList();
                     if (dirs.Count == 0)
                         dirs.Add(directory);
 

@@ -144,18 +144,18 @@ namespace Dalteren.ExternalStore.Executor
             bool ret = false;
             try
             {
-                string flag = "Unfamiliar";
+                string status = "Unfamiliar";
                 // With no company file connected, the old connection is closed before a new one is
                 // opened. When a file is already connected, the session is taken as open.
                 if (QBSessionManager.ConnectedCompanyFile() == null)
                 {
                     QBSessionManager.CloseQBConnection();
-                    flag = QBSessionManager.OpenQBConnection();
+                    status = QBSessionManager.OpenQBConnection();
                 }
                 else
-                    flag = Constants.QB_SESSION_OPEN;
+                    status = Constants.QB_SESSION_OPEN;
 
-                if (flag == Constants.QB_SESSION_OPEN)
+                if (status == Constants.QB_SESSION_OPEN)
                 {
                     var company = QBCompanyService.FetchCompanyDetails();
                     ret = (company != null);
@@ -240,9 +240,9 @@ namespace Dalteren.ExternalStore.Executor
                     if (isCompleted)
                     {
                         String schedulename = m_exportSchedule.CompanyFilePath.Split(Path.DirectorySeparatorChar).Last().Split('.')[0];
-                        var str = string.Format("Export Schedule for {0} file and {1} entity ends", schedulename, m_exportSchedule.EntityName);
+                        var message = string.Format("Export Schedule for {0} file and {1} entity ends", schedulename, m_exportSchedule.EntityName);
                         if (m_scheduleAlerted != null)
-                            m_scheduleAlerted(new KeyValuePair<string, bool>(str, false));
+                            m_scheduleAlerted(new KeyValuePair<string, bool>(message, false));
                     }
                 }
                 catch (Exception Ex)
