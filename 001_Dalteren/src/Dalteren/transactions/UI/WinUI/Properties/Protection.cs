@@ -1,4 +1,4 @@
-// Stand-in for the obfuscator's string table that Resources.7 reads. The table is not in the source
+// Stand-in for the obfuscator's string table that Resources.Show-Yes.Designer.cs reads. The table is not in the source
 // and is not decoded: every number gives the one key of Resources.resx whose value is empty
 // ("Blank"), so each hidden property reads as a blank (""), never null.
 namespace Dalteren.transactions.UI.WinUI.Properties
