@@ -44,18 +44,18 @@ namespace ImportService.Builder.List
 				inventorySiteEntity.ParentSite = string.Empty;
 			}
 			builderContext.Init(inventorySiteEntity.Name);
-			string text = Field.FieldEntityRefBuilder.FetchEntityFromQuickBooks(builderContext, EntityType.InventorySite);
-			string text2 = QbXmlUtils.ProcessResponseForTag(text, "InventorySiteRet");
-			// With strategy 0, a failed lookup by name falls back to a lookup by the entity's Id.
-			if ((int)job.JobContext.ImportSetting.ListInsertStrategy == 0 && string.IsNullOrEmpty(text2))
+			string entityResponse = Field.FieldEntityRefBuilder.FetchEntityFromQuickBooks(builderContext, EntityType.InventorySite);
+			string entityRet = QbXmlUtils.ProcessResponseForTag(entityResponse, "InventorySiteRet");
+			// With UPDATE_IF_DUPLICATE, a failed lookup by name falls back to a lookup by the entity's Id.
+			if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(entityRet))
 			{
-				text = PRIVERIOBuilder.FindListById("InventorySiteQueryRq", inventorySiteEntity.Id);
-				text2 = QbXmlUtils.ProcessResponseForTag(text, "InventorySiteRet");
+				entityResponse = PRIVERIOBuilder.FindListById("InventorySiteQueryRq", inventorySiteEntity.Id);
+				entityRet = QbXmlUtils.ProcessResponseForTag(entityResponse, "InventorySiteRet");
 			}
-			if (!string.IsNullOrEmpty(text2))
+			if (!string.IsNullOrEmpty(entityRet))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.InventorySite));
-				XmlReader xMLReader = QbXmlUtils.GetXMLReader(text, "InventorySiteRet");
+				XmlReader xMLReader = QbXmlUtils.GetXMLReader(entityResponse, "InventorySiteRet");
 				inventorySite = ((xMLReader != null) ? ((Dalteren.PRIVERIO.InventorySite)serializer.Deserialize(xMLReader.ReadSubtree())) : null);
 				if (inventorySite != null)
 				{

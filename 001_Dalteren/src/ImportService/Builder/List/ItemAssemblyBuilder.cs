@@ -37,18 +37,18 @@ namespace ImportService.Builder.List
 				LOG.Debug("Validation NameEmpty failed for: row:{0} ", itemAssemblyEntity.RowNumber);
 			}
 			builderContext.Init(itemAssemblyEntity.Name);
-			string text = Field.FieldEntityRefBuilder.FetchEntityByRegex(builderContext, EntityType.ItemInventoryAssembly);
-			string text2 = QbXmlUtils.ProcessResponseForTag(text, "ItemInventoryAssemblyRet");
-			// With strategy 0, a failed name lookup falls back to a lookup by the entity's Id.
-			if ((int)job.JobContext.ImportSetting.ListInsertStrategy == 0 && string.IsNullOrEmpty(text2))
+			string entityResponse = Field.FieldEntityRefBuilder.FetchEntityByRegex(builderContext, EntityType.ItemInventoryAssembly);
+			string entityRet = QbXmlUtils.ProcessResponseForTag(entityResponse, "ItemInventoryAssemblyRet");
+			// With UPDATE_IF_DUPLICATE, a failed name lookup falls back to a lookup by the entity's Id.
+			if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(entityRet))
 			{
-				text = PRIVERIOBuilder.FindListById("ItemInventoryAssemblyQueryRq", itemAssemblyEntity.Id);
-				text2 = QbXmlUtils.ProcessResponseForTag(text, "ItemInventoryAssemblyRet");
+				entityResponse = PRIVERIOBuilder.FindListById("ItemInventoryAssemblyQueryRq", itemAssemblyEntity.Id);
+				entityRet = QbXmlUtils.ProcessResponseForTag(entityResponse, "ItemInventoryAssemblyRet");
 			}
-			if (!string.IsNullOrEmpty(text2))
+			if (!string.IsNullOrEmpty(entityRet))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.ItemAssembly));
-				XmlReader xMLReader = QbXmlUtils.GetXMLReader(text, "ItemInventoryAssemblyRet");
+				XmlReader xMLReader = QbXmlUtils.GetXMLReader(entityResponse, "ItemInventoryAssemblyRet");
 				itemAssembly = ((xMLReader != null) ? ((Dalteren.PRIVERIO.ItemAssembly)serializer.Deserialize(xMLReader.ReadSubtree())) : null);
 				if (itemAssembly != null)
 				{

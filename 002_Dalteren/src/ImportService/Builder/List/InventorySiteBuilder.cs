@@ -51,16 +51,16 @@ namespace ImportService.Builder.List
 
             builderContext.Init(entity.Name, null, string.Empty, false);
             string entityResponse = FieldEntityRefBuilder.FetchEntityFromQuickBooks(builderContext, EntityType.InventorySite);
-            string entityResponse1 = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
+            string listId = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
             // An ID lookup happens only when this strategy is set and the name found nothing. The
             // response is replaced, so the deserialised record comes from the ID match.
-            if (((ListInsertStrategy) job.JobContext.ImportSetting.ListInsertStrategy) == ListInsertStrategy.CHECK_LIST_ID && string.IsNullOrEmpty(entityResponse1))
+            if (((ListInsertStrategy) job.JobContext.ImportSetting.ListInsertStrategy) == ListInsertStrategy.CHECK_LIST_ID && string.IsNullOrEmpty(listId))
             {
                 entityResponse = FindListById(TAG_InventorySiteQueryRq, entity.Id);
-                entityResponse1 = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
+                listId = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
             }
 
-            if (!string.IsNullOrEmpty(entityResponse1))
+            if (!string.IsNullOrEmpty(listId))
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(InventorySite));
                 XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, TAG_InventorySite);

@@ -44,16 +44,16 @@ namespace ImportService.Builder.List
             builderContext.Init(entity.Name, null, string.Empty, false);
 
             string entityResponse = FieldEntityRefBuilder.FetchEntityByRegex(builderContext, EntityType.ItemInventoryAssembly, null);
-            string entityResponse1 = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
+            string listId = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
             // If the name lookup finds nothing and the strategy is CHECK_LIST_ID, a second lookup
             // is made by the entity Id.
-            if (((ListInsertStrategy) job.JobContext.ImportSetting.ListInsertStrategy) == ListInsertStrategy.CHECK_LIST_ID && string.IsNullOrEmpty(entityResponse1))
+            if (((ListInsertStrategy) job.JobContext.ImportSetting.ListInsertStrategy) == ListInsertStrategy.CHECK_LIST_ID && string.IsNullOrEmpty(listId))
             {
                 entityResponse = FindListById(TAG_ItemInventoryAss, entity.Id);
-                entityResponse1 = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
+                listId = QbXmlUtils.ProcessResponseForTag(entityResponse, TAG_ListID);
             }
 
-            if (!string.IsNullOrEmpty(entityResponse1))
+            if (!string.IsNullOrEmpty(listId))
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(ItemAssembly));
                 XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, TAG_ItemInventoryAssembly);
