@@ -37,28 +37,28 @@ namespace ImportService.Builder.Transaction
       // Trimmed before logging and lookup so the by-ref-number search and the new RefNumber use
       // the same value.
       creditMemoEntity.Number = BuilderUtils.TrimActual(creditMemoEntity.Number);
-      CreditMemoBuilder.LOG.Debug("Build CreditMemo QBEntity for data - RefNumber  : {0}, RowNumber : {1} MessageId - {2}", (object) creditMemoEntity.Number, (object) creditMemoEntity.RowNumber, (object) messageId);
+      LOG.Debug("Build CreditMemo QBEntity for data - RefNumber  : {0}, RowNumber : {1} MessageId - {2}", creditMemoEntity.Number, creditMemoEntity.RowNumber, messageId);
       ImportSetting importSetting = job.JobContext.ImportSetting;
-      CreditMemo creditMemo = (CreditMemo) null;
-      string importType = (string) null;
+      CreditMemo creditMemo = null;
+      string importType = null;
       // A lookup runs only when CheckForUpdate returns a non-empty value; otherwise the memo is
       // always built as new.
-      if (!string.IsNullOrEmpty(PRIVERIOBuilder.CheckForUpdate(job, EntityType.CreditMemo, (PRIVERIOEntity) creditMemoEntity)))
+      if (!string.IsNullOrEmpty(PRIVERIOBuilder.CheckForUpdate(job, EntityType.CreditMemo, creditMemoEntity)))
       {
-        bool flag1 = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
-        bool flag2 = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
+        bool findByTxnId = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
+        bool findByRefNo = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
         // Any strategy other than TXN_ID or BY_REF_NO falls back to matching on transaction date
         // and customer.
-        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("CreditMemoQueryRq", creditMemoEntity.Id) : (flag2 ? PRIVERIOBuilder.FindTxnByRefNo("CreditMemoQueryRq", creditMemoEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("CreditMemoQueryRq", creditMemoEntity.TxnDate, importSetting.DateFormat, creditMemoEntity.Customer));
+        string xmlString = findByTxnId ? PRIVERIOBuilder.FindTxnById("CreditMemoQueryRq", creditMemoEntity.Id) : (findByRefNo ? PRIVERIOBuilder.FindTxnByRefNo("CreditMemoQueryRq", creditMemoEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("CreditMemoQueryRq", creditMemoEntity.TxnDate, importSetting.DateFormat, creditMemoEntity.Customer));
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (CreditMemo));
         System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "CreditMemoQueryRs", "CreditMemoRet");
         // No matching element leaves creditMemo null, which forces the insert branch below.
-        creditMemo = xmlReader != null ? (CreditMemo) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : (CreditMemo) null;
+        creditMemo = xmlReader != null ? (CreditMemo) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
         // Runs before the insert or update choice, so a duplicate stops the row even under the
         // CREATE strategy.
-        if (PRIVERIOBuilder.CheckAndAlertDuplicate(job.JobContext, (QBEntity) creditMemo))
+        if (PRIVERIOBuilder.CheckAndAlertDuplicate(job.JobContext, creditMemo))
         {
-          CreditMemoBuilder.LOG.Debug("Skipping Duplicate transaction at Row Number -> {0}", (object) creditMemoEntity.RowNumber);
+          LOG.Debug("Skipping Duplicate transaction at Row Number -> {0}", creditMemoEntity.RowNumber);
           throw new DuplicateEntityException();
         }
       }
@@ -66,7 +66,7 @@ namespace ImportService.Builder.Transaction
       // only when a match exists and the strategy is not CREATE.
       if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || creditMemo == null)
       {
-        CreditMemoBuilder.LOG.Debug(LogMessages.BUILD_INSERT, (object) creditMemoEntity.RowNumber);
+        LOG.Debug(LogMessages.BUILD_INSERT, creditMemoEntity.RowNumber);
         creditMemo = new CreditMemo()
         {
           RefNumber = creditMemoEntity.Number
@@ -74,7 +74,7 @@ namespace ImportService.Builder.Transaction
       }
       else
       {
-        CreditMemoBuilder.LOG.Debug(LogMessages.BUILD_UPDATE, (object) "ListId", (object) creditMemoEntity.RowNumber);
+        LOG.Debug(LogMessages.BUILD_UPDATE, "ListId", creditMemoEntity.RowNumber);
         // Passed to the field builders through the context so they can tell an update from an
         // insert.
         importType = "UPDATE";
@@ -96,17 +96,17 @@ namespace ImportService.Builder.Transaction
       // APPEND keeps the lines already on the matched memo and adds the new ones; any other case
       // replaces the lines and clears the item group lines.
       if (importSetting.InsertStrategy == InsertStrategy.APPEND && creditMemo.SalesLines != null)
-        creditMemo.SalesLines.AddRange((IEnumerable<SalesLine>) SalesLineBuilder.GetField(job, priverioEntities, builderContext));
+        creditMemo.SalesLines.AddRange(SalesLineBuilder.GetField(job, priverioEntities, builderContext));
       else
       {
         creditMemo.SalesLines = SalesLineBuilder.GetField(job, priverioEntities, builderContext, (FieldRefEntity) null);
         creditMemo.SalesItemGroupLines = (List<SalesGroupLine>) null;
       }
-      List<SalesLine> field = FieldShippingDiscountBuilder.GetField(job, priverioEntities, builderContext);
+      List<SalesLine> shippingDiscountLines = FieldShippingDiscountBuilder.GetField(job, priverioEntities, builderContext);
       // Shipping and discount lines go after the item lines and are dropped when there are no
       // sales lines to add them to.
-      if (field != null && field.Count > 0 && creditMemo.SalesLines != null)
-        creditMemo.SalesLines.AddRange((IEnumerable<SalesLine>) field);
+      if (shippingDiscountLines != null && shippingDiscountLines.Count > 0 && creditMemo.SalesLines != null)
+        creditMemo.SalesLines.AddRange(shippingDiscountLines);
       creditMemo.Class = FieldClassBuilder.GetField(job, builderContext.Init(creditMemoEntity.TxnClass));
       creditMemo.ARAccount = FieldAccountBuilder.GetField(job, builderContext.Init(creditMemoEntity.ARAccount));
       creditMemo.Template = FieldTemplateBuilder.GetField(job, builderContext.Init(creditMemoEntity.Template));
@@ -121,48 +121,45 @@ namespace ImportService.Builder.Transaction
       creditMemo.ShipMethod = FieldShipMethodBuilder.GetField(job, builderContext.Init(creditMemoEntity.ShipMethod));
       creditMemo.ItemSalesTax = FieldItemSalesTaxBuilder.GetField(job, builderContext.Init(creditMemoEntity.ItemSalesTax));
       creditMemo.Memo = creditMemoEntity.Memo;
-      CreditMemo creditMemo1 = creditMemo;
       // A blank cell in the sheet overrides the customer's address only if it arrives as an empty
       // string; null falls back to the customer's email.
-      string str1 = creditMemoEntity.EmailAddr;
-      if (str1 == null)
+      string emailAddr = creditMemoEntity.EmailAddr;
+      if (emailAddr == null)
       {
         Dalteren.PRIVERIO.FieldRefEntity customer = creditMemo.Customer;
-        str1 = customer != null ? customer.EmailAddr : (string) null;
+        emailAddr = customer != null ? customer.EmailAddr : null;
       }
-      creditMemo1.EmailAddr = str1;
+      creditMemo.EmailAddr = emailAddr;
       creditMemo.CustomerMsg = FieldCustomerMsgBuilder.GetField(job, builderContext.Init(creditMemoEntity.CustomerMsg));
       creditMemo.IsToBePrinted = EnumConverterHelper.BooleanString(creditMemoEntity.IsToBePrinted);
       creditMemo.IsToBeEmailed = EnumConverterHelper.BooleanString(creditMemoEntity.IsToBeEmailed);
       creditMemo.CustomerSalesTaxCode = FieldSalesTaxCodeBuilder.GetField(job, builderContext.Init(creditMemoEntity.CustomerSalesTaxCode));
       creditMemo.Other = creditMemoEntity.Other;
-      CreditMemo creditMemo2 = creditMemo;
       // With no rate in the row, the rate comes from creditMemo.Currency, which this method never
       // sets, so it is non-null only when a matched memo already had one.
-      string str2 = creditMemoEntity.ExchangeRate;
-      if (str2 == null)
+      string exchangeRate = creditMemoEntity.ExchangeRate;
+      if (exchangeRate == null)
       {
         Dalteren.PRIVERIO.FieldRefEntity currency = creditMemo.Currency;
-        str2 = currency != null ? currency.ExgRate : (string) null;
+        exchangeRate = currency != null ? currency.ExgRate : null;
       }
-      creditMemo2.ExchangeRate = str2;
+      creditMemo.ExchangeRate = exchangeRate;
       creditMemo.IsTaxIncluded = EnumConverterHelper.BooleanStringForTaxIncluded(creditMemoEntity.IsTaxIncluded);
       creditMemo.CustomFields = CustomFieldBuilder.GetField(job, creditMemoEntity.CustomFields, creditMemo.RequestId);
       // Warnings are copied onto the entity so they reach the row report even when the build goes
       // on.
       int? count = builderContext.Warnings?.Count;
-      int num = 0;
-      if (count.GetValueOrDefault() > num & count.HasValue)
-        (creditMemoEntity.Warnings ?? (creditMemoEntity.Warnings = new List<ErrorMessage>())).AddRange((IEnumerable<ErrorMessage>) builderContext.Warnings);
+      if (count > 0)
+        (creditMemoEntity.Warnings ?? (creditMemoEntity.Warnings = new List<ErrorMessage>())).AddRange(builderContext.Warnings);
       count = builderContext.ExecutionErrors?.Count;
       // Any execution error from a lookup fails the whole row, after its warnings have been kept.
-      if (count.GetValueOrDefault() > num & count.HasValue)
+      if (count > 0)
       {
-        CreditMemoBuilder.LOG.Debug("Build AddInventorySites failed for entity RowNumber: {0} with errorCount: {1}", (object) creditMemoEntity.RowNumber, (object) builderContext.ExecutionErrors?.Count);
+        LOG.Debug("Build AddInventorySites failed for entity RowNumber: {0} with errorCount: {1}", creditMemoEntity.RowNumber, builderContext.ExecutionErrors?.Count);
         throw new ImportException(builderContext.ExecutionErrors);
       }
-      CreditMemoBuilder.LOG.Debug("Build CreditMemoBuilder Ending for RowNumber {0}", (object) creditMemoEntity.RowNumber);
-      return (QBEntity) creditMemo;
+      LOG.Debug("Build CreditMemoBuilder Ending for RowNumber {0}", creditMemoEntity.RowNumber);
+      return creditMemo;
     }
   }
 }

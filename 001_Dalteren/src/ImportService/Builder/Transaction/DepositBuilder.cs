@@ -32,22 +32,22 @@ namespace ImportService.Builder.Transaction
       // The header comes from the first row, so an empty list throws here.
       DepositEntity depositEntity = (DepositEntity) priverioEntities[0];
       depositEntity.Number = BuilderUtils.TrimActual(depositEntity.Number);
-      DepositBuilder.LOG.Debug("Build Deposit QBEntity for data - RefNumber  : {0}, RowNumber : {1} MessageId - {2}", (object) depositEntity.Number, (object) depositEntity.RowNumber, (object) messageId);
+      LOG.Debug("Build Deposit QBEntity for data - RefNumber  : {0}, RowNumber : {1} MessageId - {2}", depositEntity.Number, depositEntity.RowNumber, messageId);
       ImportSetting importSetting = job.JobContext.ImportSetting;
-      Deposit deposit = (Deposit) null;
-      string importType = (string) null;
-      if (!string.IsNullOrEmpty(PRIVERIOBuilder.CheckForUpdate(job, EntityType.Deposit, (PRIVERIOEntity) depositEntity)))
+      Deposit deposit = null;
+      string importType = null;
+      if (!string.IsNullOrEmpty(PRIVERIOBuilder.CheckForUpdate(job, EntityType.Deposit, depositEntity)))
       {
-        bool flag1 = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
+        bool findByTxnId = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
         // Deposits have no by-ref-number search; any strategy but TXN_ID matches on date and the
         // first row's ReceivedFrom.
-        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("DepositQueryRq", depositEntity.Id) : PRIVERIOBuilder.FindTxnByDateAndEntity("DepositQueryRq", depositEntity.TxnDate, importSetting.DateFormat, depositEntity.ReceivedFrom);
+        string xmlString = findByTxnId ? PRIVERIOBuilder.FindTxnById("DepositQueryRq", depositEntity.Id) : PRIVERIOBuilder.FindTxnByDateAndEntity("DepositQueryRq", depositEntity.TxnDate, importSetting.DateFormat, depositEntity.ReceivedFrom);
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (Deposit));
         System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "DepositQueryRs", "DepositRet");
-        deposit = xmlReader != null ? (Deposit) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : (Deposit) null;
-        if (PRIVERIOBuilder.CheckAndAlertDuplicate(job.JobContext, (QBEntity) deposit))
+        deposit = xmlReader != null ? (Deposit) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
+        if (PRIVERIOBuilder.CheckAndAlertDuplicate(job.JobContext, deposit))
         {
-          DepositBuilder.LOG.Debug("Skipping Duplicate transaction at Row Number -> {0}", (object) depositEntity.RowNumber);
+          LOG.Debug("Skipping Duplicate transaction at Row Number -> {0}", depositEntity.RowNumber);
           throw new DuplicateEntityException();
         }
       }
@@ -55,7 +55,7 @@ namespace ImportService.Builder.Transaction
       // strategy other than CREATE.
       if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || deposit == null)
       {
-        DepositBuilder.LOG.Debug(LogMessages.BUILD_INSERT, (object) depositEntity.RowNumber);
+        LOG.Debug(LogMessages.BUILD_INSERT, depositEntity.RowNumber);
         deposit = new Deposit()
         {
           RefNumber = depositEntity.Number
@@ -63,7 +63,7 @@ namespace ImportService.Builder.Transaction
       }
       else
       {
-        DepositBuilder.LOG.Debug(LogMessages.BUILD_UPDATE, (object) "ListId", (object) depositEntity.RowNumber);
+        LOG.Debug(LogMessages.BUILD_UPDATE, "ListId", depositEntity.RowNumber);
         importType = "UPDATE";
       }
       deposit.RequestId = PRIVERIOBuilder.AddToRequestMap(job, priverioEntities, messageId);
@@ -80,71 +80,69 @@ namespace ImportService.Builder.Transaction
       // the short Init.
       deposit.DepositToAccount = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity.DepositToAccount, "DepositToAccount", "DepositToAccount", true));
       deposit.Currency = FieldCurrencyBuilder.GetField(job, builderContext.Init(depositEntity.Currency));
-      Deposit deposit1 = deposit;
-      string str = depositEntity.ExchangeRate;
+      string exchangeRate = depositEntity.ExchangeRate;
       // A rate given in the row wins; otherwise the rate of the currency found just above is used.
-      if (str == null)
+      if (exchangeRate == null)
       {
         Dalteren.PRIVERIO.FieldRefEntity currency = deposit.Currency;
-        str = currency != null ? currency.ExgRate : (string) null;
+        exchangeRate = currency != null ? currency.ExgRate : null;
       }
-      deposit1.ExchangeRate = str;
+      deposit.ExchangeRate = exchangeRate;
       deposit.Memo = depositEntity.Memo;
-      Dalteren.PRIVERIO.FieldRefEntity field1 = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity.CashBackAccount));
+      Dalteren.PRIVERIO.FieldRefEntity cashBackAccount = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity.CashBackAccount));
       // Cash back is added only when the account lookup returns a ListID, so an unknown or empty
       // account leaves memo and amount out as well.
-      if (field1 != null && !string.IsNullOrEmpty(field1.ListID))
+      if (cashBackAccount != null && !string.IsNullOrEmpty(cashBackAccount.ListID))
       {
         deposit.CashBack = new Dalteren.PRIVERIO.CashBack();
-        deposit.CashBack.Account = field1;
+        deposit.CashBack.Account = cashBackAccount;
         deposit.CashBack.Memo = depositEntity.CashBackMemo;
         deposit.CashBack.Amount = BuilderUtils.NumberTrim(depositEntity.CashBackAmount);
       }
       List<DepositLine> depositLineList = new List<DepositLine>();
       // Every row, the first included, becomes a line, so one row gives a deposit with one line.
-      foreach (DepositEntity depositEntity1 in priverioEntities)
+      foreach (DepositEntity lineEntity in priverioEntities)
       {
         DepositLine depositLine = new DepositLine();
         // A row with a payment id becomes a linked payment line and its account, amount and other
         // columns are ignored; an unresolved payment still adds an empty line.
-        if (!string.IsNullOrEmpty(depositEntity1.PaymentTxnID))
+        if (!string.IsNullOrEmpty(lineEntity.PaymentTxnID))
         {
-          Dalteren.PRIVERIO.LinkedTxn linkedPayment = FieldLinkedTxnBuilder.GetLinkedPayment(job, builderContext.InitLinkTxn(depositEntity1.PaymentTxnID));
+          Dalteren.PRIVERIO.LinkedTxn linkedPayment = FieldLinkedTxnBuilder.GetLinkedPayment(job, builderContext.InitLinkTxn(lineEntity.PaymentTxnID));
           if (linkedPayment != null)
             depositLine.PaymentTxnID = linkedPayment.TxnID;
         }
         else
         {
-          depositLine.Account = FieldAccountBuilder.GetField(job, builderContext.Init(depositEntity1.DepositFromAccount, (string) null, "DepositFromAccount", true));
-          depositLine.Amount = BuilderUtils.NumberTrim(depositEntity1.Amount);
-          depositLine.CheckNumber = depositEntity1.CheckNumber;
-          depositLine.Class = FieldClassBuilder.GetField(job, builderContext.Init(depositEntity1.TxnClass));
-          depositLine.Entity = FieldNameEntityBuilder.GetField(job, builderContext.Init(depositEntity1.ReceivedFrom), EntityType.None);
-          depositLine.Memo = depositEntity1.LineMemo;
-          depositLine.PaymentMethod = FieldPaymentMethodBuilder.GetField(job, builderContext.Init(depositEntity1.PaymentMethod));
+          depositLine.Account = FieldAccountBuilder.GetField(job, builderContext.Init(lineEntity.DepositFromAccount, (string) null, "DepositFromAccount", true));
+          depositLine.Amount = BuilderUtils.NumberTrim(lineEntity.Amount);
+          depositLine.CheckNumber = lineEntity.CheckNumber;
+          depositLine.Class = FieldClassBuilder.GetField(job, builderContext.Init(lineEntity.TxnClass));
+          depositLine.Entity = FieldNameEntityBuilder.GetField(job, builderContext.Init(lineEntity.ReceivedFrom), EntityType.None);
+          depositLine.Memo = lineEntity.LineMemo;
+          depositLine.PaymentMethod = FieldPaymentMethodBuilder.GetField(job, builderContext.Init(lineEntity.PaymentMethod));
         }
         depositLineList.Add(depositLine);
       }
       // APPEND adds to the lines already on the matched deposit; otherwise the built list replaces
       // them.
       if (importSetting.InsertStrategy == InsertStrategy.APPEND && deposit.DepositLines != null && depositLineList != null)
-        deposit.DepositLines.AddRange((IEnumerable<DepositLine>) depositLineList);
+        deposit.DepositLines.AddRange(depositLineList);
       else if (depositLineList != null)
         deposit.DepositLines = depositLineList;
       int? count = builderContext.Warnings?.Count;
-      int num = 0;
-      if (count.GetValueOrDefault() > num & count.HasValue)
-        (depositEntity.Warnings ?? (depositEntity.Warnings = new List<ErrorMessage>())).AddRange((IEnumerable<ErrorMessage>) builderContext.Warnings);
+      if (count > 0)
+        (depositEntity.Warnings ?? (depositEntity.Warnings = new List<ErrorMessage>())).AddRange(builderContext.Warnings);
       count = builderContext.ExecutionErrors?.Count;
       // Any lookup error fails the whole deposit, after its warnings have been copied onto the
       // entity.
-      if (count.GetValueOrDefault() > num & count.HasValue)
+      if (count > 0)
       {
-        DepositBuilder.LOG.Debug("Build AddInventorySites failed for entity RowNumber: {0} with errorCount: {1}", (object) depositEntity.RowNumber, (object) builderContext.ExecutionErrors?.Count);
+        LOG.Debug("Build AddInventorySites failed for entity RowNumber: {0} with errorCount: {1}", depositEntity.RowNumber, builderContext.ExecutionErrors?.Count);
         throw new ImportException(builderContext.ExecutionErrors);
       }
-      DepositBuilder.LOG.Debug("Build DepositBuilder Ending for RowNumber {0}", (object) depositEntity.RowNumber);
-      return (QBEntity) deposit;
+      LOG.Debug("Build DepositBuilder Ending for RowNumber {0}", depositEntity.RowNumber);
+      return deposit;
     }
   }
 }

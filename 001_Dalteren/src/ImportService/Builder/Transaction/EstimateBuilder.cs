@@ -33,25 +33,25 @@ namespace ImportService.Builder.Transaction
       EstimateEntity estimateEntity = (EstimateEntity) priverioEntities[0];
       // Trimmed before lookup and logging so the ref-number search and a new RefNumber match.
       estimateEntity.Number = BuilderUtils.TrimActual(estimateEntity.Number);
-      EstimateBuilder.LOG.Debug("Build Estimate QBEntity for data - RefNumber  : {0}, RowNumber : {1} MessageId - {2}", (object) estimateEntity.Number, (object) estimateEntity.RowNumber, (object) messageId);
+      LOG.Debug("Build Estimate QBEntity for data - RefNumber  : {0}, RowNumber : {1} MessageId - {2}", estimateEntity.Number, estimateEntity.RowNumber, messageId);
       ImportSetting importSetting = job.JobContext.ImportSetting;
-      Estimate estimate = (Estimate) null;
-      string importType = (string) null;
-      if (!string.IsNullOrEmpty(PRIVERIOBuilder.CheckForUpdate(job, EntityType.Estimate, (PRIVERIOEntity) estimateEntity)))
+      Estimate estimate = null;
+      string importType = null;
+      if (!string.IsNullOrEmpty(PRIVERIOBuilder.CheckForUpdate(job, EntityType.Estimate, estimateEntity)))
       {
-        bool flag1 = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
-        bool flag2 = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
+        bool findByTxnId = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
+        bool findByRefNo = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
         // Any strategy other than TXN_ID or BY_REF_NO falls back to matching on date and customer.
-        string xmlString = flag1 ? PRIVERIOBuilder.FindTxnById("EstimateQueryRq", estimateEntity.Id) : (flag2 ? PRIVERIOBuilder.FindTxnByRefNo("EstimateQueryRq", estimateEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("EstimateQueryRq", estimateEntity.TxnDate, importSetting.DateFormat, estimateEntity.Customer));
+        string xmlString = findByTxnId ? PRIVERIOBuilder.FindTxnById("EstimateQueryRq", estimateEntity.Id) : (findByRefNo ? PRIVERIOBuilder.FindTxnByRefNo("EstimateQueryRq", estimateEntity.Number) : PRIVERIOBuilder.FindTxnByDateAndEntity("EstimateQueryRq", estimateEntity.TxnDate, importSetting.DateFormat, estimateEntity.Customer));
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (Estimate));
         System.Xml.XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(xmlString, "EstimateQueryRs", "EstimateRet");
         // No matching element leaves estimate null, which forces the insert branch.
-        estimate = xmlReader != null ? (Estimate) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : (Estimate) null;
+        estimate = xmlReader != null ? (Estimate) xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
         // Duplicate detection runs before the insert choice, so it stops the row under CREATE as
         // well.
-        if (PRIVERIOBuilder.CheckAndAlertDuplicate(job.JobContext, (QBEntity) estimate))
+        if (PRIVERIOBuilder.CheckAndAlertDuplicate(job.JobContext, estimate))
         {
-          EstimateBuilder.LOG.Debug("Skipping Duplicate transaction at Row Number -> {0}", (object) estimateEntity.RowNumber);
+          LOG.Debug("Skipping Duplicate transaction at Row Number -> {0}", estimateEntity.RowNumber);
           throw new DuplicateEntityException();
         }
       }
@@ -59,7 +59,7 @@ namespace ImportService.Builder.Transaction
       // than CREATE.
       if (importSetting.InsertStrategy == InsertStrategy.DUPLICATE || estimate == null)
       {
-        EstimateBuilder.LOG.Debug(LogMessages.BUILD_INSERT, (object) estimateEntity.RowNumber);
+        LOG.Debug(LogMessages.BUILD_INSERT, estimateEntity.RowNumber);
         estimate = new Estimate()
         {
           RefNumber = estimateEntity.Number
@@ -67,7 +67,7 @@ namespace ImportService.Builder.Transaction
       }
       else
       {
-        EstimateBuilder.LOG.Debug(LogMessages.BUILD_UPDATE, (object) "ListId", (object) estimateEntity.RowNumber);
+        LOG.Debug(LogMessages.BUILD_UPDATE, "ListId", estimateEntity.RowNumber);
         importType = "UPDATE";
       }
       estimate.RequestId = PRIVERIOBuilder.AddToRequestMap(job, priverioEntities, messageId);
@@ -86,16 +86,16 @@ namespace ImportService.Builder.Transaction
       // APPEND keeps the existing lines and adds the new ones; otherwise the lines are replaced
       // and the group lines cleared.
       if (importSetting.InsertStrategy == InsertStrategy.APPEND && estimate.SalesLines != null)
-        estimate.SalesLines.AddRange((IEnumerable<SalesLine>) SalesLineBuilder.GetField(job, priverioEntities, builderContext));
+        estimate.SalesLines.AddRange(SalesLineBuilder.GetField(job, priverioEntities, builderContext));
       else
       {
         estimate.SalesLines = SalesLineBuilder.GetField(job, priverioEntities, builderContext);
         estimate.SalesGroupLines = (List<SalesGroupLine>) null;
       }
-      List<SalesLine> field = FieldShippingDiscountBuilder.GetField(job, priverioEntities, builderContext);
+      List<SalesLine> shippingDiscountLines = FieldShippingDiscountBuilder.GetField(job, priverioEntities, builderContext);
       // Shipping and discount lines are added only when sales lines exist to receive them.
-      if (field != null && field.Count > 0 && estimate.SalesLines != null)
-        estimate.SalesLines.AddRange((IEnumerable<SalesLine>) field);
+      if (shippingDiscountLines != null && shippingDiscountLines.Count > 0 && estimate.SalesLines != null)
+        estimate.SalesLines.AddRange(shippingDiscountLines);
       estimate.Class = FieldClassBuilder.GetField(job, builderContext.Init(estimateEntity.TxnClass));
       estimate.Template = FieldTemplateBuilder.GetField(job, builderContext.Init(estimateEntity.Template));
       estimate.TxnDate = estimateEntity.TxnDate;
@@ -117,18 +117,17 @@ namespace ImportService.Builder.Transaction
       estimate.IsTaxIncluded = EnumConverterHelper.BooleanStringForTaxIncluded(estimateEntity.IsTaxIncluded);
       estimate.CustomFields = CustomFieldBuilder.GetField(job, estimateEntity.CustomFields, estimate.RequestId);
       int? count = builderContext.Warnings?.Count;
-      int num = 0;
-      if (count.GetValueOrDefault() > num & count.HasValue)
-        (estimateEntity.Warnings ?? (estimateEntity.Warnings = new List<ErrorMessage>())).AddRange((IEnumerable<ErrorMessage>) builderContext.Warnings);
+      if (count > 0)
+        (estimateEntity.Warnings ?? (estimateEntity.Warnings = new List<ErrorMessage>())).AddRange(builderContext.Warnings);
       count = builderContext.ExecutionErrors?.Count;
       // Any lookup error fails the row, after its warnings have been copied onto the entity.
-      if (count.GetValueOrDefault() > num & count.HasValue)
+      if (count > 0)
       {
-        EstimateBuilder.LOG.Debug("Build AddInventorySites failed for entity RowNumber: {0} with errorCount: {1}", (object) estimateEntity.RowNumber, (object) builderContext.ExecutionErrors?.Count);
+        LOG.Debug("Build AddInventorySites failed for entity RowNumber: {0} with errorCount: {1}", estimateEntity.RowNumber, builderContext.ExecutionErrors?.Count);
         throw new ImportException(builderContext.ExecutionErrors);
       }
-      EstimateBuilder.LOG.Debug("Build EstimateBuilder Ending for RowNumber {0}", (object) estimateEntity.RowNumber);
-      return (QBEntity) estimate;
+      LOG.Debug("Build EstimateBuilder Ending for RowNumber {0}", estimateEntity.RowNumber);
+      return estimate;
     }
   }
 }
