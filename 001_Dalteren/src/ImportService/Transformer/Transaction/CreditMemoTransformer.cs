@@ -25,8 +25,8 @@ namespace ImportService.Transformer.Transaction
             LOG.Debug("Processing Entity {0}, RequestId {1}, IsAddRq {2}",
                 creditMemo.RefNumber, creditMemo.RequestId, addRq);
 
-            XmlElement obj = xmlDoc.CreateElement(addRq ? "CreditMemoAddRq" : "CreditMemoModRq");
-            obj.SetAttribute("requestID", creditMemo.RequestId);
+            XmlElement requestElement = xmlDoc.CreateElement(addRq ? "CreditMemoAddRq" : "CreditMemoModRq");
+            requestElement.SetAttribute("requestID", creditMemo.RequestId);
 
             XmlElement CreditMemoAdd = xmlDoc.CreateElement(addRq ? "CreditMemoAdd" : "CreditMemoMod");
 
@@ -38,7 +38,7 @@ namespace ImportService.Transformer.Transaction
                 // hyphens, e.g. 8+1+4+1+4+1+4 = 23.
                 CreditMemoAdd.SetAttribute("defMacro", "CM:"+System.Guid.NewGuid().ToString().Substring(0,23));
             }
-            obj.AppendChild(CreditMemoAdd);
+            requestElement.AppendChild(CreditMemoAdd);
 
             // Both TxnID and EditSequence are null on an add request, so these helpers are
             // expected to skip them.
@@ -119,7 +119,7 @@ namespace ImportService.Transformer.Transaction
             });
 
             LOG.Debug("XML complete for entity {0}", creditMemo.RefNumber);
-            return obj;
+            return requestElement;
         }
     }
 }

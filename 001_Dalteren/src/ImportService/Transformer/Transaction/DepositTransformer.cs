@@ -22,11 +22,11 @@ namespace ImportService.Transformer.Transaction
             LOG.Debug("Processing Entity {0}, RequestId {1}, IsAddRq {2}",
                 deposit.RefNumber, deposit.RequestId, addRq);
 
-            XmlElement obj = xmlDoc.CreateElement(addRq ? "DepositAddRq" : "DepositModRq");
-            obj.SetAttribute("requestID", deposit.RequestId);
+            XmlElement requestElement = xmlDoc.CreateElement(addRq ? "DepositAddRq" : "DepositModRq");
+            requestElement.SetAttribute("requestID", deposit.RequestId);
             
             XmlElement DepositAdd = xmlDoc.CreateElement(addRq ? "DepositAdd" : "DepositMod");
-            obj.AppendChild(DepositAdd);
+            requestElement.AppendChild(DepositAdd);
 
             AppendStringWoCheck(xmlDoc, DepositAdd, "TxnID", deposit.TxnID, 1, job, ERROR_MSG_FORMAT);
             AppendStringWoCheck(xmlDoc, DepositAdd, "EditSequence", deposit.EditSequence, 1, job, ERROR_MSG_FORMAT);
@@ -86,7 +86,7 @@ namespace ImportService.Transformer.Transaction
             });
 
             LOG.Debug("XML complete for entity {0}", deposit.RefNumber);
-            return obj;
+            return requestElement;
 
         }
     }
