@@ -30,7 +30,7 @@ namespace ImportService.Builder.List
 
             LOG.Debug("Account Name : {0}, LineNo : {1}, RequestId : {2}", new object[] { account.Name, account.RowNumber, messageId });
 
-            Account account2 = null;
+            Account qbAccount = null;
             BuilderContext _context = new BuilderContext(account.RowNumber, false)
             {
                 LineNumber = account.RowNumber
@@ -50,22 +50,22 @@ namespace ImportService.Builder.List
             }
             _context.Init(account.Name, null, "", false);
             string response = ImportService.Builder.Field.FieldEntityRefBuilder.FetchAccountByRegex(_context, EntityType.Account, job);
-            string value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
+            string listId = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             // The ID lookup only runs when matching by ID or name is configured and the name
             // search found nothing; a name match always wins.
-            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(value))
+            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(listId))
             {
                 response = PRIVERIOBuilder.FindListById("AccountQueryRq", account.Id);
-                value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
+                listId = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             }
-            if (!string.IsNullOrEmpty(value))
+            if (!string.IsNullOrEmpty(listId))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Account));
                 XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "AccountRet");
-                // A response with a ListID but no readable account element leaves account2 null,
+                // A response with a ListID but no readable account element leaves qbAccount null,
                 // so the row is imported as new.
-                account2 = ((readerAgnostic == null) ? null : ((Account)serializer.Deserialize(readerAgnostic.ReadSubtree())));
-                if (account2 != null)
+                qbAccount = ((readerAgnostic == null) ? null : ((Account)serializer.Deserialize(readerAgnostic.ReadSubtree())));
+                if (qbAccount != null)
                 {
                     _context.ImportType = "update";
                     LOG.Debug("Account Match found so switching merge strategy to update, Account Name : {0}, Row No : {1}", new object[] { account.Name, account.RowNumber });
@@ -74,17 +74,17 @@ namespace ImportService.Builder.List
             // This check runs after the import type may have become "update", so it sees the final
             // operation.
             PRIVERIOBuilder.CheckOperationSupported(EntityType.Account, _context);
-            // The duplicate check runs before account2 is replaced by a new Account, so it
+            // The duplicate check runs before qbAccount is replaced by a new Account, so it
             // receives null when nothing matched.
-            if (PRIVERIOBuilder.CheckAndAlertDuplicateList(job.JobContext, account2))
+            if (PRIVERIOBuilder.CheckAndAlertDuplicateList(job.JobContext, qbAccount))
             {
                 LOG.Debug("Account has already been imported previously, LineNo : {0}", new object[] { account.RowNumber });
                 throw new DuplicateEntityException();
             }
-            account2 = (account2 ?? new Account());
-            account2.RequestId = PRIVERIOBuilder.AddToRequestMap(job, priverioEntities, messageId);
-            account2.AccountNumber = account.AccountNumber;
-            string value2 = AccountType(account.AccountType);
+            qbAccount = (qbAccount ?? new Account());
+            qbAccount.RequestId = PRIVERIOBuilder.AddToRequestMap(job, priverioEntities, messageId);
+            qbAccount.AccountNumber = account.AccountNumber;
+            string accountType = AccountType(account.AccountType);
             // An empty type and an unrecognised type give separate errors. For an unrecognised
             // type the matched account keeps its current AccountType.
             if (string.IsNullOrEmpty(account.AccountType))
@@ -92,26 +92,26 @@ namespace ImportService.Builder.List
                 _context.CreateAndAddError("4301", ErrorConstants.errors["4301"], "Account Type", true);
                 LOG.Debug("Account Type is missing, LineNo : {0}", new object[] { account.RowNumber });
             }
-            else if (!string.IsNullOrEmpty(value2))
+            else if (!string.IsNullOrEmpty(accountType))
             {
-                account2.AccountType = value2;
+                qbAccount.AccountType = accountType;
             }
             else
             {
                 _context.CreateAndAddError("4302", ErrorConstants.errors["4302"], "Account Type", true);
                 LOG.Debug("Account Type is invalid, LineNo : {0}", new object[] { account.RowNumber });
             }
-            account2.OpenBalance = BuilderUtils.NumberTrim(account.OpenBalance);
-            account2.OpenBalanceDate = account.OpenBalanceDate;
-            account2.BankNumber = account.BankNumber;
-            account2.Currency = ImportService.Builder.Field.FieldCurrencyBuilder.GetField(job, _context.Init(account.Currency, null, "", false));
-            account2.Description = account.Description;
+            qbAccount.OpenBalance = BuilderUtils.NumberTrim(account.OpenBalance);
+            qbAccount.OpenBalanceDate = account.OpenBalanceDate;
+            qbAccount.BankNumber = account.BankNumber;
+            qbAccount.Currency = ImportService.Builder.Field.FieldCurrencyBuilder.GetField(job, _context.Init(account.Currency, null, "", false));
+            qbAccount.Description = account.Description;
             // The mapped account type is passed on with the name, so an invalid type reaches this
             // call as null.
-            RefField refField = PRIVERIOBuilder.CreateFqnEntity(job, _context.Init(account.Name, value2, "Name", true), EntityType.Account);
-            account2.Name = refField.Name;
-            account2.IsActive = EnumConverterHelper.BooleanString(account.IsActive);
-            account2.Parent = refField.Parent;
+            RefField refField = PRIVERIOBuilder.CreateFqnEntity(job, _context.Init(account.Name, accountType, "Name", true), EntityType.Account);
+            qbAccount.Name = refField.Name;
+            qbAccount.IsActive = EnumConverterHelper.BooleanString(account.IsActive);
+            qbAccount.Parent = refField.Parent;
             if (_context.Warnings?.Count > 0)
             {
                 (account.Warnings ?? (account.Warnings = new List<ErrorMessage>())).AddRange(_context.Warnings);
@@ -125,7 +125,7 @@ namespace ImportService.Builder.List
                 throw new ImportException(_context.ExecutionErrors);
             }
             LOG.Debug("QBEntity creation done for Account, LineNo : {0}", new object[] { account.RowNumber });
-            return account2;
+            return qbAccount;
         }
 
     /// <summary>

@@ -33,7 +33,7 @@ namespace ImportService.Builder.List
           customer.RowNumber,
           messageId
             });
-            Customer customer2 = null;
+            Customer qbCustomer = null;
             BuilderContext _context = new BuilderContext(customer.RowNumber, false)
             {
                 LineNumber = customer.RowNumber
@@ -55,22 +55,22 @@ namespace ImportService.Builder.List
             }
             _context.Init(customer.Name, null, "", false);
             string response = ImportService.Builder.Field.FieldEntityRefBuilder.FetchEntityFromQuickBooks(_context, EntityType.Customer);
-            string value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
+            string listId = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             // The lookup by ID is a fallback for when the name search returned no ListID, and it
             // only runs under MATCH_BY_ID_OR_NAME.
-            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(value))
+            if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(listId))
             {
                 response = FindListById("CustomerQueryRq", customer.Id);
-                value = QbXmlUtils.ProcessResponseForTag(response, "ListID");
+                listId = QbXmlUtils.ProcessResponseForTag(response, "ListID");
             }
-            if (!string.IsNullOrEmpty(value))
+            if (!string.IsNullOrEmpty(listId))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Customer));
                 XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "CustomerRet");
                 // If the reader for the query response is null, no match is used even when a
                 // ListID was found, and the row is treated as a new customer.
-                customer2 = ((readerAgnostic == null) ? null : ((Customer)serializer.Deserialize(readerAgnostic.ReadSubtree())));
-                if (customer2 != null)
+                qbCustomer = ((readerAgnostic == null) ? null : ((Customer)serializer.Deserialize(readerAgnostic.ReadSubtree())));
+                if (qbCustomer != null)
                 {
                     _context.ImportType = "update";
                     LOG.Debug("Customer Match found so switching merge strategy to update, Customer Name : {0}, Row No : {1}", new object[]
@@ -80,9 +80,9 @@ namespace ImportService.Builder.List
                     });
                 }
             }
-            // This runs before customer2 is replaced by a new Customer, so an unmatched row passes
+            // This runs before qbCustomer is replaced by a new Customer, so an unmatched row passes
             // null into the duplicate check.
-            if (PRIVERIOBuilder.CheckAndAlertDuplicateList(job.JobContext, customer2))
+            if (PRIVERIOBuilder.CheckAndAlertDuplicateList(job.JobContext, qbCustomer))
             {
                 LOG.Debug("Customer has already been imported previously, LineNo : {0}", new object[]
                 {
@@ -90,27 +90,27 @@ namespace ImportService.Builder.List
                 });
                 throw new DuplicateEntityException();
             }
-            customer2 = (customer2 ?? new Customer());
+            qbCustomer = (qbCustomer ?? new Customer());
             // The request ID is assigned before the custom fields are built, because
-            // CustomFieldBuilder receives customer2.RequestId.
-            customer2.RequestId = PRIVERIOBuilder.AddToRequestMap(job, priverioEntities, messageId);
+            // CustomFieldBuilder receives qbCustomer.RequestId.
+            qbCustomer.RequestId = PRIVERIOBuilder.AddToRequestMap(job, priverioEntities, messageId);
             // Name and Parent both come from the fully qualified name resolved here, which
             // overrides the Parent value in the row.
             RefField refField = PRIVERIOBuilder.CreateFqnEntity(job, _context.Init(customer.Name, null, "", false), EntityType.Customer);
-            customer2.Name = refField.Name;
-            customer2.IsActive = EnumConverterHelper.BooleanString(customer.IsActive);
-            customer2.Class = ImportService.Builder.Field.FieldClassBuilder.GetField(job, _context.Init(customer.Class, null, "", false));
-            customer2.Parent = refField.Parent;
-            customer2.CompanyName = customer.CompanyName;
-            customer2.Salutation = customer.Salutation;
-            customer2.FirstName = customer.FirstName;
-            customer2.MiddleName = customer.MiddleName;
-            customer2.LastName = customer.LastName;
-            customer2.JobTitle = customer.JobTitle;
-            FieldAddr fieldAddr = new FieldAddr(customer.BillAddressLine1, customer.BillAddressLine2, customer.BillAddressLine3, null, customer.BillAddressCity, customer.BillAddressState, customer.BillAddressCountry, customer.BillAddressPostalCode);
-            customer2.BillAddr = fieldAddr;
-            FieldAddr fieldAddr2 = new FieldAddr(customer.ShipAddressLine1, customer.ShipAddressLine2, customer.ShipAddressLine3, null, customer.ShipAddressCity, customer.ShipAddressState, customer.ShipAddressCountry, customer.ShipAddressPostalCode);
-            customer2.ShipAddr = fieldAddr2;
+            qbCustomer.Name = refField.Name;
+            qbCustomer.IsActive = EnumConverterHelper.BooleanString(customer.IsActive);
+            qbCustomer.Class = ImportService.Builder.Field.FieldClassBuilder.GetField(job, _context.Init(customer.Class, null, "", false));
+            qbCustomer.Parent = refField.Parent;
+            qbCustomer.CompanyName = customer.CompanyName;
+            qbCustomer.Salutation = customer.Salutation;
+            qbCustomer.FirstName = customer.FirstName;
+            qbCustomer.MiddleName = customer.MiddleName;
+            qbCustomer.LastName = customer.LastName;
+            qbCustomer.JobTitle = customer.JobTitle;
+            FieldAddr billAddr = new FieldAddr(customer.BillAddressLine1, customer.BillAddressLine2, customer.BillAddressLine3, null, customer.BillAddressCity, customer.BillAddressState, customer.BillAddressCountry, customer.BillAddressPostalCode);
+            qbCustomer.BillAddr = billAddr;
+            FieldAddr shipAddr = new FieldAddr(customer.ShipAddressLine1, customer.ShipAddressLine2, customer.ShipAddressLine3, null, customer.ShipAddressCity, customer.ShipAddressState, customer.ShipAddressCountry, customer.ShipAddressPostalCode);
+            qbCustomer.ShipAddr = shipAddr;
             // The ship-to address is built here but only assigned after the credit card block.
             FieldAddr shipToAddr = new FieldAddr(customer.ShipAddressToLine1, customer.ShipAddressToLine2, customer.ShipAddressToLine3, null, customer.ShipAddressToCity, customer.ShipAddressToState, customer.ShipAddressToCountry, customer.ShipAddressToPostalCode);
             // Credit card info is only set when the row has a card entity. Otherwise a matched
@@ -119,59 +119,59 @@ namespace ImportService.Builder.List
             {
                 CreditCardEnity creditCardEnity = customer.CreditCardEnity;
                 CreditCardTxnInputInfo creditCardTxnInputInfo = ImportService.Builder.Field.FieldCreditCardInfoBuilder.GetField(_context, creditCardEnity.CreditCardNumber, creditCardEnity.NameOnCard, creditCardEnity.ExpirationMonth, creditCardEnity.ExpirationYear, creditCardEnity.CreditCardAddress, creditCardEnity.CreditCardPostalCode);
-                customer2.CreditCardInfo = creditCardTxnInputInfo;
+                qbCustomer.CreditCardInfo = creditCardTxnInputInfo;
             }
-            customer2.ShipToAddr = shipToAddr;
-            customer2.Phone = customer.Phone;
-            customer2.AltPhone = customer.AltPhone;
-            customer2.Fax = customer.Fax;
-            customer2.Email = customer.Email;
-            customer2.Cc = customer.Cc;
-            customer2.Contact = customer.Contact;
-            customer2.AltContact = customer.AltContact;
-            customer2.CustomerType = FieldCustomerTypeBuilder.GetField(job, _context.Init(customer.CustomerType, null, "", false));
-            customer2.SalesRep = FieldSalesRepBuilder.GetField(job, _context.Init(customer.SalesRep, null, "", false));
-            customer2.Terms = FieldTermsBuilder.GetField(job, _context.Init(customer.Terms, null, "", false));
-            customer2.OpenBalance = BuilderUtils.NumberTrim(customer.OpenBalance);
-            customer2.OpenBalanceDate = customer.OpenBalanceDate;
-            customer2.SalesTaxCode = FieldSalesTaxCodeBuilder.GetField(job, _context.Init(customer.SalesTax, null, "", false));
-            customer2.ItemSalesTax = FieldItemSalesTaxBuilder.GetField(job, _context.Init(customer.ItemSalesTax, null, "", false));
-            customer2.ResaleNumber = customer.ResaleNumber;
-            customer2.AccountNumber = customer.AccountNumber;
-            customer2.CreditLimit = BuilderUtils.NumberTrim(customer.CreditLimit);
-            customer2.PaymentMethod = FieldPaymentMethodBuilder.GetField(job, _context.Init(customer.PaymentMethod, null, "", false));
-            customer2.PreferredDeliveryMethod = CustomerBuilder.DeliveryMethod(customer.PreferredDeliveryMethod);
-            customer2.JobDesc = customer.JobDesc;
-            customer2.JobEndDate = customer.JobEndDate;
-            customer2.JobProjectedEndDate = customer.JobProjectedEndDate;
-            customer2.JobStartDate = customer.JobStartDate;
-            customer2.JobStatus = CustomerBuilder.JobStatus(customer.JobStatus);
-            customer2.JobType = FieldJobTypeBuilder.GetField(job, _context.Init(customer.JobType, null, "", false));
-            customer2.Notes = customer.Notes;
+            qbCustomer.ShipToAddr = shipToAddr;
+            qbCustomer.Phone = customer.Phone;
+            qbCustomer.AltPhone = customer.AltPhone;
+            qbCustomer.Fax = customer.Fax;
+            qbCustomer.Email = customer.Email;
+            qbCustomer.Cc = customer.Cc;
+            qbCustomer.Contact = customer.Contact;
+            qbCustomer.AltContact = customer.AltContact;
+            qbCustomer.CustomerType = FieldCustomerTypeBuilder.GetField(job, _context.Init(customer.CustomerType, null, "", false));
+            qbCustomer.SalesRep = FieldSalesRepBuilder.GetField(job, _context.Init(customer.SalesRep, null, "", false));
+            qbCustomer.Terms = FieldTermsBuilder.GetField(job, _context.Init(customer.Terms, null, "", false));
+            qbCustomer.OpenBalance = BuilderUtils.NumberTrim(customer.OpenBalance);
+            qbCustomer.OpenBalanceDate = customer.OpenBalanceDate;
+            qbCustomer.SalesTaxCode = FieldSalesTaxCodeBuilder.GetField(job, _context.Init(customer.SalesTax, null, "", false));
+            qbCustomer.ItemSalesTax = FieldItemSalesTaxBuilder.GetField(job, _context.Init(customer.ItemSalesTax, null, "", false));
+            qbCustomer.ResaleNumber = customer.ResaleNumber;
+            qbCustomer.AccountNumber = customer.AccountNumber;
+            qbCustomer.CreditLimit = BuilderUtils.NumberTrim(customer.CreditLimit);
+            qbCustomer.PaymentMethod = FieldPaymentMethodBuilder.GetField(job, _context.Init(customer.PaymentMethod, null, "", false));
+            qbCustomer.PreferredDeliveryMethod = CustomerBuilder.DeliveryMethod(customer.PreferredDeliveryMethod);
+            qbCustomer.JobDesc = customer.JobDesc;
+            qbCustomer.JobEndDate = customer.JobEndDate;
+            qbCustomer.JobProjectedEndDate = customer.JobProjectedEndDate;
+            qbCustomer.JobStartDate = customer.JobStartDate;
+            qbCustomer.JobStatus = CustomerBuilder.JobStatus(customer.JobStatus);
+            qbCustomer.JobType = FieldJobTypeBuilder.GetField(job, _context.Init(customer.JobType, null, "", false));
+            qbCustomer.Notes = customer.Notes;
             FieldAdditionalNotes additionalNotes = new FieldAdditionalNotes(customer.AdditionalNotes);
-            customer2.AdditionalNotes = additionalNotes;
-            customer2.Currency = ImportService.Builder.Field.FieldCurrencyBuilder.GetField(job, _context.Init(customer.Currency, null, "", false));
-            customer2.CustomFields = CustomFieldBuilder.GetListCustomField(job, customer.CustomFields, customer2.RequestId);
-            customer2.PriceLevel = FieldPriceLevelBuilder.GetRefField(job, _context.Init(customer.PriceLevel, null, "", false));
+            qbCustomer.AdditionalNotes = additionalNotes;
+            qbCustomer.Currency = ImportService.Builder.Field.FieldCurrencyBuilder.GetField(job, _context.Init(customer.Currency, null, "", false));
+            qbCustomer.CustomFields = CustomFieldBuilder.GetListCustomField(job, customer.CustomFields, qbCustomer.RequestId);
+            qbCustomer.PriceLevel = FieldPriceLevelBuilder.GetRefField(job, _context.Init(customer.PriceLevel, null, "", false));
             // Mobile, Other1 and Other2 are added only when they are non-empty. The list is only
             // assigned when it has entries, so a row without any of them leaves AdditionalContact
             // untouched.
-            List<FieldContact> list = new List<FieldContact>();
+            List<FieldContact> additionalContacts = new List<FieldContact>();
             if (!string.IsNullOrEmpty(customer.Mobile))
             {
-                list.Add(new FieldContact("Mobile", customer.Mobile));
+                additionalContacts.Add(new FieldContact("Mobile", customer.Mobile));
             }
             if (!string.IsNullOrEmpty(customer.Other1))
             {
-                list.Add(new FieldContact("Other1", customer.Other1));
+                additionalContacts.Add(new FieldContact("Other1", customer.Other1));
             }
             if (!string.IsNullOrEmpty(customer.Other2))
             {
-                list.Add(new FieldContact("Other2", customer.Other2));
+                additionalContacts.Add(new FieldContact("Other2", customer.Other2));
             }
-            if (list.Count > 0)
+            if (additionalContacts.Count > 0)
             {
-                customer2.AdditionalContact = list;
+                qbCustomer.AdditionalContact = additionalContacts;
             }
             if (_context.Warnings?.Count > 0)
             {
@@ -192,7 +192,7 @@ namespace ImportService.Builder.List
             {
           customer.RowNumber
             });
-            return customer2;
+            return qbCustomer;
         }
 
     /// <summary>

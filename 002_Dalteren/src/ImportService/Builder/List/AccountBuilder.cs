@@ -115,11 +115,11 @@ namespace ImportService.Builder.List
             account.Currency = FieldCurrencyBuilder.GetField(job, ctx.Init(accountEntity.Currency));
             account.Description = accountEntity.Description;
 
-            var obj = CreateFqnEntity(job, ctx.Init(accountEntity.Name, type, ConstantStrings.CST0010, true), EntityType.Account);
-            account.Name = obj.Name;
+            var refField = CreateFqnEntity(job, ctx.Init(accountEntity.Name, type, ConstantStrings.CST0010, true), EntityType.Account);
+            account.Name = refField.Name;
 
             account.IsActive = EnumConverterHelper.BooleanString(accountEntity.IsActive);
-            account.Parent = obj.Parent;
+            account.Parent = refField.Parent;
 
             // Warnings are attached to the source entity even when errors follow, so they are not
             // lost when the row fails.

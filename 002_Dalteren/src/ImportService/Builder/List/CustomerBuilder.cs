@@ -124,7 +124,7 @@ namespace ImportService.Builder.List
                 customerEntity.ShipAddressCountry,
                 customerEntity.ShipAddressPostalCode);
             customer.ShipAddr = shippedFromAddr;
-            FieldAddr addr1 = new FieldAddr(
+            FieldAddr shipToAddr = new FieldAddr(
                 customerEntity.ShipAddressToLine1,
                 customerEntity.ShipAddressToLine2, customerEntity.ShipAddressToLine3, null,
                 customerEntity.ShipAddressToCity,
@@ -136,11 +136,11 @@ namespace ImportService.Builder.List
             if (customerEntity.CreditCardEnity != null)
             {
                 var credit = customerEntity.CreditCardEnity;
-                global::PRIVERIO.QuickBooks.Field.CreditCardTxnInputInfo credit1 = FieldCreditCardInfoBuilder.GetField(ctx, credit.CreditCardNumber, credit.NameOnCard, credit.ExpirationMonth, credit.ExpirationYear, credit.CreditCardAddress, credit.CreditCardPostalCode);
-                customer.CreditCardInfo = credit1;
+                global::PRIVERIO.QuickBooks.Field.CreditCardTxnInputInfo creditCardInfo = FieldCreditCardInfoBuilder.GetField(ctx, credit.CreditCardNumber, credit.NameOnCard, credit.ExpirationMonth, credit.ExpirationYear, credit.CreditCardAddress, credit.CreditCardPostalCode);
+                customer.CreditCardInfo = creditCardInfo;
             }
-            // addr1 is built from the ShipAddressTo columns above.
-            customer.ShipToAddr = addr1;
+            // shipToAddr is built from the ShipAddressTo columns above.
+            customer.ShipToAddr = shipToAddr;
             customer.Phone = customerEntity.Phone;
             customer.AltPhone = customerEntity.AltPhone;
             customer.Fax = customerEntity.Fax;
