@@ -133,7 +133,7 @@ namespace ImportService.Builder.Field
             string entityType = entity + "QueryRq";
             XmlElement entityElement = xmlDocument.CreateElement(entityType);
 
-            var text = builderContext.Name.Trim();
+            var name = builderContext.Name.Trim();
 
             LookUpStrategy lookUpStrategy = LookUpStrategy.FULL_NAME;
             if (job != null)
@@ -143,12 +143,12 @@ namespace ImportService.Builder.Field
                 if (entity == EntityType.Customer && job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
                 {
                     lookUpStrategy = LookUpStrategy.EXACT_NAME;
-                    entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", text));
+                    entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", name));
                 }
                 else if (entity == EntityType.Vendor && job.JobContext.ImportSetting.CustomerLookUpStrategy == LookUpStrategy.EXACT_NAME)
                 {
                     lookUpStrategy = LookUpStrategy.EXACT_NAME;
-                    entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", text));
+                    entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", name));
                 }
             }
             // PriceLevel queries get no name filter, so all price levels come back and are matched
@@ -160,8 +160,8 @@ namespace ImportService.Builder.Field
 
                 // Only the first word is sent as the prefix. For "Acme Corp" the filter is
                 // StartsWith "Acme", and the exact match is made locally below.
-                var array = text.Split(' ');
-                var startsWith = array?.ElementAt(0);
+                var nameWords = name.Split(' ');
+                var startsWith = nameWords?.ElementAt(0);
 
                 nameElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "Name", startsWith));
 
@@ -194,7 +194,7 @@ namespace ImportService.Builder.Field
 
                     // The match ignores case and all spaces, so "ACME corp" matches both "Acme
                     // Corp" and "AcmeCorp". The first record whose Name or FullName matches wins.
-                    var trimmedName = text?.ToLower().Replace(" ", "");
+                    var trimmedName = name?.ToLower().Replace(" ", "");
                     foreach (XElement entityRetElement in xddDoc.Descendants(entityRet))
                     {
                         var nameXElement = entityRetElement.Elements("Name")?.FirstOrDefault(x => x.Value?.ToLower().Replace(" ", "") == trimmedName);
@@ -237,15 +237,15 @@ namespace ImportService.Builder.Field
             // FullName query when the setting is EXACT_NAME.
             var accountLookUpStrategy = job.JobContext.ImportSetting.AccountLookUpStartegy;
 
-            var text = builderContext.Name.Trim();
+            var name = builderContext.Name.Trim();
 
             if (accountLookUpStrategy != LookUpStrategy.EXACT_NAME)
             {
                 XmlElement nameElement = xmlDocument.CreateElement("NameFilter");
                 nameElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "MatchCriterion", "StartsWith"));
 
-                var array = text.Split(' ');
-                var startsWith = array?.ElementAt(0);
+                var nameWords = name.Split(' ');
+                var startsWith = nameWords?.ElementAt(0);
 
                 nameElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "Name", startsWith));
 
@@ -253,7 +253,7 @@ namespace ImportService.Builder.Field
             }
             else
             {
-                entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", text));
+                entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", name));
             }
 
             qbxmlElement.AppendChild(entityElement);
@@ -276,7 +276,7 @@ namespace ImportService.Builder.Field
                     }
                     var xddDoc = XDocument.Parse(fetchedResponse);
 
-                    var trimmedName = text?.ToLower().Replace(" ", "");
+                    var trimmedName = name?.ToLower().Replace(" ", "");
                     foreach (XElement entityRetElement in xddDoc.Descendants(entityRet))
                     {
                         var nameXElement = entityRetElement.Elements("Name")?.FirstOrDefault(x => x.Value?.ToLower().Replace(" ", "") == trimmedName);
@@ -315,15 +315,15 @@ namespace ImportService.Builder.Field
 
             var itemLookUpStrategy = job.JobContext.ImportSetting.ItemLookUpStrategy;
 
-            var text = builderContext.Name.Trim();
+            var name = builderContext.Name.Trim();
 
             if (itemLookUpStrategy != LookUpStrategy.EXACT_NAME)
             {
                 XmlElement nameElement = xmlDocument.CreateElement("NameFilter");
                 nameElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "MatchCriterion", "StartsWith"));
 
-                var array = text.Split(' ');
-                var startsWith = array?.ElementAt(0);
+                var nameWords = name.Split(' ');
+                var startsWith = nameWords?.ElementAt(0);
 
                 nameElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "Name", startsWith));
 
@@ -331,7 +331,7 @@ namespace ImportService.Builder.Field
             }
             else
             {
-                entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", text));
+                entityElement.AppendChild(XmlHelper.CreateXmlElement(xmlDocument, "FullName", name));
             }
 
             qbxmlElement.AppendChild(entityElement);
@@ -390,7 +390,7 @@ namespace ImportService.Builder.Field
 
                     List<XElement> xddUpdateElements = new List<XElement>();
 
-                    var trimmedName = text?.ToLower().Replace(" ", "");
+                    var trimmedName = name?.ToLower().Replace(" ", "");
                     foreach (var itemRetAttribute in itemRetAttributes)
                     {
                         foreach (XElement itemRetElement in xddDoc.Descendants(itemRetAttribute))

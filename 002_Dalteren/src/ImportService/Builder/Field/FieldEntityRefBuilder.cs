@@ -578,8 +578,8 @@ namespace ImportService.Builder.Field
                     // The message prefix depends on whether the length limit shortened the name.
                     // For example, a 50-character name with a 41-character limit is stored in its
                     // shortened form, so the prefix differs.
-                    string str1 = builderContext.Name == name ? StringPool.Get(110766) : StringPool.Get(110608);
-                    builderContext.CreateAndAddError(StringPool.Get(84754), str1 + builderContext.Name, builderContext.FieldName);
+                    string errorMessage = builderContext.Name == name ? StringPool.Get(110766) : StringPool.Get(110608);
+                    builderContext.CreateAndAddError(StringPool.Get(84754), errorMessage + builderContext.Name, builderContext.FieldName);
                 }
             }
             else if(fieldStatusCode == StringPool.Get(108460))
