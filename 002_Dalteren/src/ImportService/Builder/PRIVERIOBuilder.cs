@@ -357,32 +357,32 @@ namespace ImportService.Builder
         /// </summary>
         public static string FindTxnByRefNo(string txnQuery, string refNumber)
         {
-            string str = null;
+            string response = null;
             if (!string.IsNullOrEmpty(refNumber))
             {
                 XmlDocument document = new XmlDocument();
-                XmlElement element = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
-                XmlElement element2 = document.CreateElement(txnQuery);
-                element2.AppendChild(Helper.XmlHelper.CreateXmlElement(document, "RefNumber", refNumber));
+                XmlElement msgsRq = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
+                XmlElement queryElement = document.CreateElement(txnQuery);
+                queryElement.AppendChild(Helper.XmlHelper.CreateXmlElement(document, "RefNumber", refNumber));
                 // Only these query types skip the extra "All" element. Any other query gets one,
                 // named TxnID for CompanyQuery and Name for the rest, appended after RefNumber.
                 if ((((txnQuery != "TxnDeleteQuery") && (txnQuery != "BillableTimeFetchRq")) && (txnQuery != "ListDeletedQuery")) && (txnQuery != "PayrollDetailQueryRq"))
                 {
-                    element2.AppendChild(Helper.XmlHelper.CreateXmlElement(document, (txnQuery == "CompanyQuery") ? "TxnID" : "Name", "All"));
+                    queryElement.AppendChild(Helper.XmlHelper.CreateXmlElement(document, (txnQuery == "CompanyQuery") ? "TxnID" : "Name", "All"));
                 }
-                element.AppendChild(element2);
-                // A failed query leaves str as null, so callers cannot tell a failure apart from
+                msgsRq.AppendChild(queryElement);
+                // A failed query leaves response as null, so callers cannot tell a failure apart from
                 // an empty reference number.
                 try
                 {
-                    str = QBService.QBReadService.ProcessQuery(document.OuterXml);
+                    response = QBService.QBReadService.ProcessQuery(document.OuterXml);
                 }
                 catch (QBService.QBException exception)
                 {
                     LOG.Error("FindTxnByRefNo/error:", exception, new object[] { txnQuery, refNumber });
                 }
             }
-            return str;
+            return response;
         }
         /// <summary>
         /// Same as FindTxnByRefNo, but filters on TxnID. Returns null for an empty id or when the
@@ -390,28 +390,28 @@ namespace ImportService.Builder
         /// </summary>
         public static string FindTxnById(string txnQuery, string txnId)
         {
-            string str = null;
+            string response = null;
             if (!string.IsNullOrEmpty(txnId))
             {
                 XmlDocument document = new XmlDocument();
-                XmlElement element = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
-                XmlElement element2 = document.CreateElement(txnQuery);
-                element2.AppendChild(Helper.XmlHelper.CreateXmlElement(document, "TxnID", txnId));
+                XmlElement msgsRq = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
+                XmlElement queryElement = document.CreateElement(txnQuery);
+                queryElement.AppendChild(Helper.XmlHelper.CreateXmlElement(document, "TxnID", txnId));
                 if ((((txnQuery != "TxnDeleteQuery") && (txnQuery != "BillableTimeFetchRq")) && (txnQuery != "ListDeletedQuery")) && (txnQuery != "PayrollDetailQueryRq"))
                 {
-                    element2.AppendChild(Helper.XmlHelper.CreateXmlElement(document, (txnQuery == "CompanyQuery") ? "TxnID" : "Name", "All"));
+                    queryElement.AppendChild(Helper.XmlHelper.CreateXmlElement(document, (txnQuery == "CompanyQuery") ? "TxnID" : "Name", "All"));
                 }
-                element.AppendChild(element2);
+                msgsRq.AppendChild(queryElement);
                 try
                 {
-                    str = QBService.QBReadService.ProcessQuery(document.OuterXml);
+                    response = QBService.QBReadService.ProcessQuery(document.OuterXml);
                 }
                 catch (QBService.QBException exception)
                 {
                     LOG.Error("FindTxnById/error:", exception, new object[] { txnQuery, txnId });
                 }
             }
-            return str;
+            return response;
         }
 
         /// <summary>
@@ -420,24 +420,24 @@ namespace ImportService.Builder
         /// </summary>
         public static string FindListById(string txnQuery, string txnId)
         {
-            string str = null;
+            string response = null;
             if (!string.IsNullOrEmpty(txnId))
             {
                 XmlDocument document = new XmlDocument();
-                XmlElement element = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
-                XmlElement element2 = document.CreateElement(txnQuery);
-                element2.AppendChild(Helper.XmlHelper.CreateXmlElement(document, "ListID", txnId));
-                element.AppendChild(element2);
+                XmlElement msgsRq = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
+                XmlElement queryElement = document.CreateElement(txnQuery);
+                queryElement.AppendChild(Helper.XmlHelper.CreateXmlElement(document, "ListID", txnId));
+                msgsRq.AppendChild(queryElement);
                 try
                 {
-                    str = QBService.QBReadService.ProcessQuery(document.OuterXml);
+                    response = QBService.QBReadService.ProcessQuery(document.OuterXml);
                 }
                 catch (QBService.QBException exception)
                 {
                     LOG.Error("FindTxnById/error:", exception, new object[] { txnQuery, txnId });
                 }
             }
-            return str;
+            return response;
         }
 
         /// <summary>
@@ -446,47 +446,47 @@ namespace ImportService.Builder
         /// </summary>
         internal static string FindTxnByDateAndEntity(string txnQuery, string txnStrDate, string dateFormat, string fullName, string txnEndDate = null)
         {
-            string str = null;
+            string response = null;
             if (!string.IsNullOrEmpty(txnStrDate) && !string.IsNullOrEmpty(fullName))
             {
                 XmlDocument document = new XmlDocument();
-                XmlElement element = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
-                XmlElement element2 = document.CreateElement(txnQuery);
-                string str2 = ImportService.Helper.BuilderUtils.ParseDate(txnStrDate, dateFormat);
-                string str3 = ImportService.Helper.BuilderUtils.ParseDate(txnEndDate, dateFormat);
+                XmlElement msgsRq = QbXmlUtils.PrepareXmlEnvelope(document, QBService.QBSessionManager.MaxVersion);
+                XmlElement queryElement = document.CreateElement(txnQuery);
+                string fromDate = ImportService.Helper.BuilderUtils.ParseDate(txnStrDate, dateFormat);
+                string toDate = ImportService.Helper.BuilderUtils.ParseDate(txnEndDate, dateFormat);
                 // If the start date does not parse, the range filter is left out and the query
                 // matches on the entity name alone.
-                if (!string.IsNullOrEmpty(str2))
+                if (!string.IsNullOrEmpty(fromDate))
                 {
-                    XmlElement element3 = document.CreateElement("TxnDateRangeFilter");
-                    element3.AppendChild(QbXmlUtils.CreateXmlElement(document, "FromTxnDate", str2));
+                    XmlElement dateRangeElement = document.CreateElement("TxnDateRangeFilter");
+                    dateRangeElement.AppendChild(QbXmlUtils.CreateXmlElement(document, "FromTxnDate", fromDate));
                     // With no usable end date the range covers a single day. For example, a start
                     // of 2020-03-01 with no end gives FromTxnDate and ToTxnDate both equal to
                     // 2020-03-01.
-                    element3.AppendChild(QbXmlUtils.CreateXmlElement(document, "ToTxnDate", string.IsNullOrEmpty(str3) ? str2 : str3));
-                    element2.AppendChild(element3);
+                    dateRangeElement.AppendChild(QbXmlUtils.CreateXmlElement(document, "ToTxnDate", string.IsNullOrEmpty(toDate) ? fromDate : toDate));
+                    queryElement.AppendChild(dateRangeElement);
                 }
                 // Billable time queries take the name under PayeeEntityRef, time entries under
                 // TimeTrackingEntityFilter; every other query uses EntityFilter.
                 string name = (txnQuery == "BillableTimeFetchRq") ? "PayeeEntityRef" : (txnQuery == "TimeTrackingQueryRq") ? "TimeTrackingEntityFilter" : "EntityFilter";
-                element2.AppendChild(QbXmlUtils.CreateXmlElementAndAppend(document, name, "FullName", fullName));
+                queryElement.AppendChild(QbXmlUtils.CreateXmlElementAndAppend(document, name, "FullName", fullName));
                 // This exclusion list is not the same one used by the other finders: it skips
                 // CustomerMsgQuery and time entries and includes PayrollDetailQueryRq.
                 if ((txnQuery != "TxnDeleteQuery") && (((txnQuery != "BillableTimeFetchRq") && (txnQuery != "ListDeletedQuery")) && (txnQuery != "CustomerMsgQuery")) && (txnQuery != "TimeTrackingQueryRq"))
                 {
-                    element2.AppendChild(Helper.XmlHelper.CreateXmlElement(document, (txnQuery == "CompanyQuery") ? "TxnID" : "Name", "All"));
+                    queryElement.AppendChild(Helper.XmlHelper.CreateXmlElement(document, (txnQuery == "CompanyQuery") ? "TxnID" : "Name", "All"));
                 }
-                element.AppendChild(element2);
+                msgsRq.AppendChild(queryElement);
                 try
                 {
-                    str = QBService.QBReadService.ProcessQuery(document.OuterXml);
+                    response = QBService.QBReadService.ProcessQuery(document.OuterXml);
                 }
                 catch (QBService.QBException exception)
                 {
                     LOG.Error("FindTxnByDateAndEntity/error:", exception, new object[] { txnQuery, fullName });
                 }
             }
-            return str;
+            return response;
         }
 
         // The list builders' short forms: the ListID of the first record found, and a reader on
@@ -543,13 +543,13 @@ namespace ImportService.Builder
             string rowNumber = null;
             if ((priverioEntities != null) && (priverioEntities.Count > 0))
             {
-                string[] array = new string[priverioEntities.Count];
+                string[] rowNumbers = new string[priverioEntities.Count];
                 rowNumber = priverioEntities[0].RowNumber;
                 for (int i = 0; i < priverioEntities.Count; i++)
                 {
-                    array[i] = priverioEntities[i].RowNumber;
+                    rowNumbers[i] = priverioEntities[i].RowNumber;
                 }
-                var context = new ImportService.PRIVERIO.RequestContext(array, messageId);
+                var context = new ImportService.PRIVERIO.RequestContext(rowNumbers, messageId);
                 job.AddToRequestMap(priverioEntities[0].RowNumber, context);
             }
             return rowNumber;
@@ -562,8 +562,7 @@ namespace ImportService.Builder
         protected static bool CheckAndAlertDuplicate(JobContext jobContext, QBEntity qbEntity)
         {
             InsertStrategy insertStrategy = jobContext.ImportSetting.InsertStrategy;
-            bool flag = ((insertStrategy == InsertStrategy.IGNORE_IF_DUPLICATE) || (insertStrategy == InsertStrategy.SHOW_WARNING_IF_DUPLICATE)) && (qbEntity != null);
-            return flag;
+            return ((insertStrategy == InsertStrategy.IGNORE_IF_DUPLICATE) || (insertStrategy == InsertStrategy.SHOW_WARNING_IF_DUPLICATE)) && (qbEntity != null);
         }
 
         /// <summary>
@@ -571,8 +570,7 @@ namespace ImportService.Builder
         /// </summary>
         protected static bool CheckAndAlertDuplicateList(JobContext jobContext, QBEntity qbEntity)
         {
-            bool flag = (jobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.SHOW_WARNING_IF_DUPLICATE) && (qbEntity != null);
-            return flag;
+            return (jobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.SHOW_WARNING_IF_DUPLICATE) && (qbEntity != null);
         }
 
         /// <summary>
@@ -648,41 +646,41 @@ namespace ImportService.Builder
             {
                 field = new RefField();
                 string input = builderContext.Name;
-                string empty = "";
+                string existingListId = "";
                 string listID = "";
                 // Colons at the ends are trimmed and spaces around inner colons are removed. For
                 // example, ":Parent : Child:" becomes "Parent:Child", which splits into two parts.
                 input = input.Trim(new char[] { ':' });
                 input = Regex.Replace(input, @"\s*:\s*", ":");
-                string[] strArray = input.Split(new char[] { ':' });
-                if (strArray.Length > 1)
+                string[] levelNames = input.Split(new char[] { ':' });
+                if (levelNames.Length > 1)
                 {
                     // The last part is the leaf name. Only the levels above it are looked up or
                     // created.
-                    field.Name = strArray[strArray.Length - 1];
-                    Array.Resize<string>(ref strArray, strArray.Length - 1);
-                    // array[i] is the lookup name for level i, and strArray[i] is that level's
+                    field.Name = levelNames[levelNames.Length - 1];
+                    Array.Resize<string>(ref levelNames, levelNames.Length - 1);
+                    // levelFullNames[i] is the lookup name for level i, and levelNames[i] is that level's
                     // short name.
-                    string[] array = Field.FieldEntityRefBuilder.FqnHierarchyIndex(input);
+                    string[] levelFullNames = Field.FieldEntityRefBuilder.FqnHierarchyIndex(input);
                     // Levels are processed from top to bottom, because each created level needs
                     // the ListID of the level above it. The top level gets an empty ParentRef.
-                    for (int i = 0; i < strArray.Length; i++)
+                    for (int i = 0; i < levelNames.Length; i++)
                     {
-                        var context = new ImportService.PRIVERIO.BuilderContext(array[i], builderContext.TxnNumber,false);
+                        var context = new ImportService.PRIVERIO.BuilderContext(levelFullNames[i], builderContext.TxnNumber,false);
                         context.Type=builderContext.Type;
-                        empty = Field.FieldEntityRefBuilder.FetchEntity(job, context, entityType, LookUpStrategy.FULL_NAME);
-                        if (string.IsNullOrEmpty(empty))
+                        existingListId = Field.FieldEntityRefBuilder.FetchEntity(job, context, entityType, LookUpStrategy.FULL_NAME);
+                        if (string.IsNullOrEmpty(existingListId))
                         {
                             context.AccountRef = builderContext.AccountRef;
                             context.ParentRef = listID;
-                            context.Name = strArray[i];
+                            context.Name = levelNames[i];
                             // If the create call returns empty, the next level is created with an
                             // empty parent, and the leaf's Parent ListID may end up empty.
                             listID = Field.FieldEntityRefBuilder.CreateEntity(job, context, entityType);
                         }
                         else
                         {
-                            listID = empty;
+                            listID = existingListId;
                         }
                     }
                     var reference = new FieldRefEntity();
@@ -692,7 +690,7 @@ namespace ImportService.Builder
                 else
                 {
                     // A name with no colon becomes a plain reference with no Parent set.
-                    field.Name = strArray[0];
+                    field.Name = levelNames[0];
                 }
             }
             LOG.Debug("Return RefField value in CreateFqnEntity", new object[] { entityType.ToString(), builderContext.Name });
