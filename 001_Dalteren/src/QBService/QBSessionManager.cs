@@ -318,15 +318,15 @@ namespace QBService
                         }
                         break;
                     }
-                    catch (Exception e1)
+                    catch (Exception connectError)
                     {
-                        LOG.Error(e1);
-                        LOG.Error(string.Format("Failed to connect to quickbooks,check your Web Connector Setup for Quickbooks POS, Exception={0}", e1.Message));
+                        LOG.Error(connectError);
+                        LOG.Error(string.Format("Failed to connect to quickbooks,check your Web Connector Setup for Quickbooks POS, Exception={0}", connectError.Message));
                         // A message recognised from the inner exception ends the loop at once,
                         // without using up the remaining attempt.
-                        if (e1.InnerException != null)
+                        if (connectError.InnerException != null)
                         {
-                            string translateMessage = TranslateConnectionError(e1.InnerException.Message);
+                            string translateMessage = TranslateConnectionError(connectError.InnerException.Message);
                             if (translateMessage != null)
                             {
                                 result = translateMessage;
@@ -335,7 +335,7 @@ namespace QBService
                         }
                         // This holds the friendly text for the outer message, or null when it is
                         // not in the table. Only the result of the last attempt is returned.
-                        result = TranslateConnectionError(e1.Message);
+                        result = TranslateConnectionError(connectError.Message);
                         --i;
                         if (ticket != null)
                         {
@@ -343,9 +343,9 @@ namespace QBService
                             {
                                 requestProcessor.EndSession(ticket);
                             }
-                            catch (Exception e2)
+                            catch (Exception endSessionError)
                             {
-                                LOG.Error(e2);
+                                LOG.Error(endSessionError);
                             }
                             ticket = null;
                         }

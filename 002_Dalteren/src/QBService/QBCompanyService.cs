@@ -89,8 +89,8 @@ namespace QBService
             XmlElement xmlElement = xmlDoc.CreateElement(QBConstants.ENTITY_CUSTOM_FIELD_QUERY_RQ);
             // The owner option is sent as "0" for every request. The request asks for no object
             // names, unlike FetchCompanyCustomFieldsByObject.
-            XmlElement xmlElement2 = QbXmlUtils.CreateXmlElement(xmlDoc, QBConstants.FIELD_OWNER_OPTION, "0");
-            xmlElement.AppendChild(xmlElement2);
+            XmlElement ownerOptionElement = QbXmlUtils.CreateXmlElement(xmlDoc, QBConstants.FIELD_OWNER_OPTION, "0");
+            xmlElement.AppendChild(ownerOptionElement);
             xmlQuery.AppendChild(xmlElement);
             PRIVERIO.CustomFieldsResponse ret = null;
             try

@@ -41,11 +41,11 @@ namespace QBService
                 string response = rp.ProcessRequest(QBSessionManager.Ticket, xmlDoc.OuterXml);
                 try
                 {
-                    XmlDocument xmlDoc2 = new XmlDocument();
-                    xmlDoc2.LoadXml(response);
+                    XmlDocument responseDoc = new XmlDocument();
+                    responseDoc.LoadXml(response);
                     // The absolute path expects QBXML as the document root. A response with a
                     // different root matches no nodes and is reported as a failed delete.
-                    XmlNodeList deleteNodes = xmlDoc2.SelectNodes("QBXML/QBXMLMsgsRs/TxnDelRs|QBXML/QBXMLMsgsRs/ListDelRs");
+                    XmlNodeList deleteNodes = responseDoc.SelectNodes("QBXML/QBXMLMsgsRs/TxnDelRs|QBXML/QBXMLMsgsRs/ListDelRs");
                     if (deleteNodes != null && deleteNodes.Count > 0)
                     {
                         LOG.Debug("Deleted DeleteRecords for messageId: {0}, successfully, respsonse: {1}", new object[] { messageId, AESEncryption.EncryptText_1(response.Replace("\n", "")) });
@@ -58,9 +58,9 @@ namespace QBService
                         throw new QBException("Transaction could not be Deleted, possibly because of transaction which is already deleted or void");
                     }
                 }
-                catch (XmlException e1)
+                catch (XmlException ex)
                 {
-                    LOG.Error("Xml parsing of the transaction response failed ", e1, null);
+                    LOG.Error("Xml parsing of the transaction response failed ", ex, null);
                     throw new QBException("Xml parsing of the transaction response failed, response is not xml, Possibility of batchFile is not QB generated xml");
                 }
                 return response;

@@ -66,11 +66,10 @@ namespace QBService
 
             XmlElement refInst = QbXmlUtils.PrepareXmlEnvelope(xmlDoc, QBSessionManager.MaxVersion);
 
-            string name = entity.ToString() + "QueryRq";
-            string name1 = entity.ToString() + "QueryRs";
-            string name2 = entity.ToString() + "Ret";
+            string queryRqTag = entity.ToString() + "QueryRq";
+            string queryRsTag = entity.ToString() + "QueryRs";
 
-            XmlElement entityQueryRq = xmlDoc.CreateElement(name);
+            XmlElement entityQueryRq = xmlDoc.CreateElement(queryRqTag);
             // Only entities flagged as iterable get the iterator attributes and the page size;
             // others are fetched in a single request.
             if (EntityMetaData.HasIterator(entity))
@@ -103,25 +102,25 @@ namespace QBService
             QueryResponse queryResponse = null;
             // A non-zero status stops paging silently, so a failed later page returns the pages
             // gathered so far without any error.
-            if (QbXmlUtils.FetchStatusCode(qbogXml, name1) == "0")
+            if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == "0")
             {
                 Type costType = QBQueryResponse.GetResponseType(entity);
                 XmlSerializer serializer = new XmlSerializer(costType);
-                XmlReader xmlReader = QbXmlUtils.GetXMLReader(qbogXml, name1);
+                XmlReader xmlReader = QbXmlUtils.GetXMLReader(qbogXml, queryRsTag);
                 // If no reader is found, null is still added to the list, so consumers of
                 // queryResponses may see null entries.
                 queryResponse = xmlReader != null ? (QueryResponse) serializer.Deserialize(xmlReader.ReadSubtree()) : null;
 
                 queryResponses.Add(queryResponse);
 
-                string iteratorRemainingCount = QbXmlUtils.ProcessResponseForTagAttribute(qbogXml, name1,
+                string iteratorRemainingCount = QbXmlUtils.ProcessResponseForTagAttribute(qbogXml, queryRsTag,
                     "iteratorRemainingCount");
 
                 // A missing attribute or "0" ends the iteration. For example, 1200 records take
                 // three pages: 500, 500, then 200 with a remaining count of 0.
                 if (!string.IsNullOrEmpty(iteratorRemainingCount) && iteratorRemainingCount != "0")
                 {
-                    iteratorId = QbXmlUtils.ProcessResponseForTagAttribute(qbogXml, name1, "iteratorID");
+                    iteratorId = QbXmlUtils.ProcessResponseForTagAttribute(qbogXml, queryRsTag, "iteratorID");
                     // The recursive call's return value is ignored because it fills the same list
                     // instance.
                     IterateAndFetch(entity, queryResponses, "Continue", iteratorId, additionalFields);
@@ -178,11 +177,10 @@ namespace QBService
 
             XmlElement refInst = QbXmlUtils.PrepareXmlEnvelope(xmlDoc, QBSessionManager.MaxVersion);
 
-            string name = entity.ToString() + "QueryRq";
-            string name1 = entity.ToString() + "QueryRs";
-            string name2 = entity.ToString() + "Ret";
+            string queryRqTag = entity.ToString() + "QueryRq";
+            string queryRsTag = entity.ToString() + "QueryRs";
 
-            XmlElement entityQueryRq = xmlDoc.CreateElement(name);
+            XmlElement entityQueryRq = xmlDoc.CreateElement(queryRqTag);
 
             string entityName = EntityMetaData.GetEntityType(entity);
 
@@ -205,11 +203,11 @@ namespace QBService
             {
                 string qbogXml = QBReadService.ProcessQuery(xmlDoc.OuterXml);
 
-                if (QbXmlUtils.FetchStatusCode(qbogXml, name1) == "0")
+                if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == "0")
                 {
                     Type costType = QBQueryResponse.GetResponseType(entity);
                     XmlSerializer serializer = new XmlSerializer(costType);
-                    XmlReader xmlReader = QbXmlUtils.GetXMLReader(qbogXml, name1);
+                    XmlReader xmlReader = QbXmlUtils.GetXMLReader(qbogXml, queryRsTag);
                     queryResponse = xmlReader != null ? (QueryResponse) serializer.Deserialize(xmlReader.ReadSubtree()) : null;
                 }
             }

@@ -277,42 +277,42 @@ namespace QBService
                         }
 
 
-                        bool status1 = false;
+                        bool hostQueryOk = false;
                         try
                         {
                             // Probes the chosen version. If the probe throws, the session's own
                             // version list is consulted with the same 16/14 skipping rule.
                             info = QBCompanyService.FetchHostDetails(maxVersion);
-                            status1 = true;
+                            hostQueryOk = true;
                         }
                         catch (Exception)
                         {
                             // Needs the ticket set by BeginSession above. It is only reached after
                             // the wait succeeded.
-                            string[] versions1 = (string[])requestProcessor.QBXMLVersionsForSession(ticket);
-                            maxVersion = versions1[versions1.Length - 1];
+                            string[] sessionVersions = (string[])requestProcessor.QBXMLVersionsForSession(ticket);
+                            maxVersion = sessionVersions[sessionVersions.Length - 1];
                             if (maxVersion.Contains("16"))
                             {
-                                maxVersion = versions1[versions1.Length - 2];
+                                maxVersion = sessionVersions[sessionVersions.Length - 2];
                             }
                             if (maxVersion.Contains("14"))
                             {
-                                maxVersion = versions1[versions1.Length - 3];
+                                maxVersion = sessionVersions[sessionVersions.Length - 3];
                             }
                         }
-                        if (!status1)
+                        if (!hostQueryOk)
                         {
                             // The fallback order tries the version just chosen first, then fixed
                             // older versions. The first version whose host-detail fetch succeeds
                             // is kept. If none succeeds, maxVersion is left at "3.0".
                             string[] supportVersion = new string[] { maxVersion, "8.0", "7.1", "4.0", "3.0" };
-                            foreach (string vision in supportVersion)
+                            foreach (string version in supportVersion)
                             {
                                 try
                                 {
-                                    maxVersion = vision;
+                                    maxVersion = version;
                                     info = QBCompanyService.FetchHostDetails(maxVersion);
-                                    status1 = true;
+                                    hostQueryOk = true;
                                     break;
                                 }
                                 catch (Exception ex)
@@ -321,7 +321,7 @@ namespace QBService
                                 }
                             }
                         }
-                        if (status1)
+                        if (hostQueryOk)
                         {
                             // Logged at error level with a debug marker, so it appears wherever
                             // error logging is enabled.
@@ -336,22 +336,22 @@ namespace QBService
 
                         #endregion
                     }
-                    catch (Exception this_exception)
+                    catch (Exception connectError)
                     {
-                        LOG.Error( this_exception);
-                        LOG.Error(string.Format("##ERROR## Unable To Connect QuickBooks.Msg:{0}", this_exception.Message));
+                        LOG.Error( connectError);
+                        LOG.Error(string.Format("##ERROR## Unable To Connect QuickBooks.Msg:{0}", connectError.Message));
                         // A recognised inner-exception message ends the method at once, without
                         // using the remaining attempt or closing the connection.
-                        if (this_exception.InnerException != null)
+                        if (connectError.InnerException != null)
                         {
-                            String msg = TranslateConnectionError(this_exception.InnerException.Message);
+                            String msg = TranslateConnectionError(connectError.InnerException.Message);
                             if (msg != null)
                                 return msg;
                         }
 
                         // This can be null when the message matches no known code, and null is
                         // returned if the attempts run out.
-                        status = TranslateConnectionError(this_exception.Message);
+                        status = TranslateConnectionError(connectError.Message);
                         retryTime--;
                         // A session begun before the failure is ended, so no stale ticket stays.
                         if (ticket != null)
@@ -360,9 +360,9 @@ namespace QBService
                             {
                                 requestProcessor.EndSession(ticket);
                             }
-                            catch (Exception e2)
+                            catch (Exception endSessionError)
                             {
-                                LOG.Error(e2);
+                                LOG.Error(endSessionError);
                             }
                             ticket = null;
                         }
