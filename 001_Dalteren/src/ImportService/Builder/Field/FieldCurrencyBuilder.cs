@@ -112,10 +112,10 @@ namespace ImportService.Builder.Field
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Currency));
                 XmlReader reader = QbXmlUtils.GetXMLReader(response, Strings.CURRENCY_RET);
-                Currency currency1 = reader!=null ? (Currency)serializer.Deserialize(reader.ReadSubtree()) : null;
+                Currency fetchedCurrency = reader!=null ? (Currency)serializer.Deserialize(reader.ReadSubtree()) : null;
 
                 currencyEntity.ListID = listId;
-                currencyEntity.ExgRate = currency1.ExchangeRate;
+                currencyEntity.ExgRate = fetchedCurrency.ExchangeRate;
 
                 // save to db. if we reach here, it means the DB Cache didnt have the insert
                 DBHelper.Insert(new GenericEntityDetail(listId, Dalteren.PRIVERIO.EntityType.Currency.ToString(), builderContext.Name

@@ -48,12 +48,12 @@ namespace ImportService.Builder.Transaction
 
                 XmlSerializer serializer = new XmlSerializer(typeof(BillResponse));
                 var reader = GetXMLReader(response, "<BillResponse", "<BillResponse");
-                BillResponse obj = reader != null ? (BillResponse)serializer.Deserialize(reader.ReadSubtree()) : null;
-                if (obj?.Entities?.Count > 0)
+                BillResponse billResponse = reader != null ? (BillResponse)serializer.Deserialize(reader.ReadSubtree()) : null;
+                if (billResponse?.Entities?.Count > 0)
                 {
                     // Prefers the match on vendor and date, otherwise takes the first returned
                     // bill.
-                    existingBill = obj.Entities.Find(en => en.Equals(billEntity.Vendor, billEntity.TxnDate, importSetting.DateFormat)) ?? obj.Entities[0];
+                    existingBill = billResponse.Entities.Find(en => en.Equals(billEntity.Vendor, billEntity.TxnDate, importSetting.DateFormat)) ?? billResponse.Entities[0];
                 }
                 // A duplicate stops the row before any bill is built or added to the request map.
                 if (CheckAndAlertDuplicate(job.JobContext, existingBill))
@@ -148,10 +148,10 @@ namespace ImportService.Builder.Transaction
                 string response = FindTxnByRefNo(QueryCommand.FindPurchaseOrderByRefNo, billEntity.PurchaseOrder);
                 XmlSerializer serializer = new XmlSerializer(typeof(PurchaseOrder));
                 var reader = GetXMLReader(response, "<PurchaseOrderResponse", "</PurchaseOrderQBEntityResponse");
-                PurchaseOrder obj = reader != null ? (PurchaseOrder)serializer.Deserialize(reader.ReadSubtree()) : null;
-                if (obj != null)
+                PurchaseOrder purchaseOrder = reader != null ? (PurchaseOrder)serializer.Deserialize(reader.ReadSubtree()) : null;
+                if (purchaseOrder != null)
                 {
-                    bill.LinkToTxnID = obj.TxnID;
+                    bill.LinkToTxnID = purchaseOrder.TxnID;
                 }
             }
 

@@ -151,10 +151,10 @@ namespace ImportService.Builder.Transaction
                             DiscountAmount = BuilderUtils.NumberTrim(entityRow.DiscountAmount),
                             DiscountClass = FieldAccountBuilder.GetField(job, ctx.Init(entityRow.DiscountClass))
                         };
-                        string entityVendorCreditAmount2 = BuilderUtils.NumberTrim(entityRow.VendorCreditAmount);
-                        if (!string.IsNullOrEmpty(entityRow.VendorCreditNo) && !string.IsNullOrEmpty(entityVendorCreditAmount2))
+                        string vendorCreditAmount = BuilderUtils.NumberTrim(entityRow.VendorCreditAmount);
+                        if (!string.IsNullOrEmpty(entityRow.VendorCreditNo) && !string.IsNullOrEmpty(vendorCreditAmount))
                         {
-                            FieldSetCredit fieldSetCredit = FieldSetCreditBuilder.GetField(entityRow.VendorCreditNo, entityVendorCreditAmount2);
+                            FieldSetCredit fieldSetCredit = FieldSetCreditBuilder.GetField(entityRow.VendorCreditNo, vendorCreditAmount);
                             if (fieldSetCredit != null)
                             {
                                 appliedToTxn.SetCredits.Add(fieldSetCredit);

@@ -96,8 +96,8 @@ namespace ImportService.Builder.Transaction
 			}
 			// If either list is null the sum is null and null < 1 is false, so the no-lines error
 			// is skipped in that case.
-			int? num = check.ExpenseAccountLines?.Count + check.ExpenseItemLines?.Count;
-			if (num < 1)
+			int? lineCount = check.ExpenseAccountLines?.Count + check.ExpenseItemLines?.Count;
+			if (lineCount < 1)
 			{
 				// ERROR475 lists the account and item names from the rows that gave no lines;
 				// ERROR466 is used when the rows name none.

@@ -99,8 +99,8 @@ namespace ImportService.Builder.Transaction
 			}
 			// A null list makes the sum null, and null < 1 is false, so the no-lines check only
 			// fires when both lists exist.
-			int? num = creditCardCharge.ExpenseAccountLines?.Count + creditCardCharge.ExpenseItemLines?.Count;
-			if (num < 1)
+			int? lineCount = creditCardCharge.ExpenseAccountLines?.Count + creditCardCharge.ExpenseItemLines?.Count;
+			if (lineCount < 1)
 			{
 				// ERROR475 names the accounts and items from the rows when any are given;
 				// otherwise ERROR466 reports that no line was supplied.

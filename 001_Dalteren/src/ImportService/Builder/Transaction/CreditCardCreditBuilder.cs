@@ -93,8 +93,8 @@ namespace ImportService.Builder.Transaction
 			}
 			// If either list is null the sum is null and the comparison is false, so the no-lines
 			// error is not raised then.
-			int? num = creditCardCredit.ExpenseAccountLines?.Count + creditCardCredit.ExpenseItemLines?.Count;
-			if (num < 1)
+			int? lineCount = creditCardCredit.ExpenseAccountLines?.Count + creditCardCredit.ExpenseItemLines?.Count;
+			if (lineCount < 1)
 			{
 				// ERROR475 lists account and item names from the rows that gave no lines; ERROR466
 				// is used when the rows name none.

@@ -38,7 +38,7 @@ namespace ImportService.Builder.Transaction
             entry.Payee = FieldNameEntityBuilder.GetField(job, ctx.Init(entity.Payee, null, Constants.PAYEE_F, required: true), EntityType.None);
             // The clone carries a positive amount to the expense line builder, while the original
             // row keeps its signed value.
-            var entry2 = (CreditCardStatementEntity)entity.Clone();
+            var lineEntry = (CreditCardStatementEntity)entity.Clone();
             if (!string.IsNullOrEmpty(entity.ExpAmount))
             {
                 // A signed amount decides the type, for example -25 gives a credit of 25 and 25
@@ -47,17 +47,17 @@ namespace ImportService.Builder.Transaction
                 float amount = float.Parse(BuilderUtils.NumberTrim(entity.ExpAmount));
                 entry.EntityType = (amount < 0) ? EntityType.CreditCardCredit : EntityType.CreditCardCharge;
                 entry.Amount = BuilderUtils.PositiveNumberTrim(entity.ExpAmount);
-                entry2.ExpAmount = BuilderUtils.PositiveNumberTrim(entity.ExpAmount);
+                lineEntry.ExpAmount = BuilderUtils.PositiveNumberTrim(entity.ExpAmount);
             } else if (!string.IsNullOrEmpty(entity.Debit))
             {
                 entry.EntityType = EntityType.CreditCardCharge;
-                entry2.ExpAmount = BuilderUtils.PositiveNumberTrim(entity.Debit);
+                lineEntry.ExpAmount = BuilderUtils.PositiveNumberTrim(entity.Debit);
                 entry.Amount = BuilderUtils.PositiveNumberTrim(entity.Debit);
             } else if (!string.IsNullOrEmpty(entity.Credit))
             {
                 entry.EntityType = EntityType.CreditCardCredit;
                 entry.Amount = BuilderUtils.PositiveNumberTrim(entity.Credit);
-                entry2.ExpAmount = BuilderUtils.PositiveNumberTrim(entity.Credit);
+                lineEntry.ExpAmount = BuilderUtils.PositiveNumberTrim(entity.Credit);
             } else
             {
                 ctx.CreateAndAddError(Constants.NO_AMOUNT_F, ErrorConstants.errors[Constants.NO_AMOUNT_F], Constants.AMOUNT, required: false);
@@ -65,7 +65,7 @@ namespace ImportService.Builder.Transaction
             // Only the first expense line produced is kept, because a statement entry holds a
             // single line.
             List<FieldExpenseAccountLine> expenseAccountLineBuilder = FieldExpenseAccountLineBuilder.GetField(job,
-                new List<PRIVERIOEntity>() { entry2 }, ctx);
+                new List<PRIVERIOEntity>() { lineEntry }, ctx);
             if (expenseAccountLineBuilder != null && expenseAccountLineBuilder.Count > 0)
             {
                 entry.ExpenseAccountLine = expenseAccountLineBuilder[0];

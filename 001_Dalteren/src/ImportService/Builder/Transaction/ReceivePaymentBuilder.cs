@@ -110,7 +110,7 @@ namespace ImportService.Builder.Transaction
             // and charge lookups are scoped to that customer.
             if (txn.Customer != null && !string.IsNullOrEmpty(txn.Customer.ListID))
             {
-                Dictionary<string, FieldAppliedToTxn> dictionary = new Dictionary<string, FieldAppliedToTxn>();
+                Dictionary<string, FieldAppliedToTxn> appliedByTxnId = new Dictionary<string, FieldAppliedToTxn>();
                 foreach (ReceivePaymentEntity applied in priverioEntities)
                 {
                     LinkedTxn linkedTxn = null;
@@ -165,22 +165,22 @@ namespace ImportService.Builder.Transaction
                         // Rows that point to the same transaction are merged into one application
                         // with the amounts added, for example 40 + 25 gives 65. Discount fields
                         // are kept from the first row only.
-                        if (dictionary.ContainsKey(myFieldAppliedToTxn.TxnID))
+                        if (appliedByTxnId.ContainsKey(myFieldAppliedToTxn.TxnID))
                         {
-                            FieldAppliedToTxn item = dictionary[myFieldAppliedToTxn.TxnID];
-                            double targetAmount = BuilderUtils.ConvertToDoubleNumber(item.Amount) + BuilderUtils.ConvertToDoubleNumber(myFieldAppliedToTxn.Amount);
-                            item.Amount = targetAmount.ToString();
-                            dictionary[myFieldAppliedToTxn.TxnID] = item;
+                            FieldAppliedToTxn existingApplied = appliedByTxnId[myFieldAppliedToTxn.TxnID];
+                            double targetAmount = BuilderUtils.ConvertToDoubleNumber(existingApplied.Amount) + BuilderUtils.ConvertToDoubleNumber(myFieldAppliedToTxn.Amount);
+                            existingApplied.Amount = targetAmount.ToString();
+                            appliedByTxnId[myFieldAppliedToTxn.TxnID] = existingApplied;
                         }
                         else
                         {
-                            dictionary.Add(myFieldAppliedToTxn.TxnID, myFieldAppliedToTxn);
+                            appliedByTxnId.Add(myFieldAppliedToTxn.TxnID, myFieldAppliedToTxn);
                         }
                     }
                 }
-                if (dictionary.Count > 0)
+                if (appliedByTxnId.Count > 0)
                 {
-                    List<FieldAppliedToTxn> values = dictionary.Values?.ToList();
+                    List<FieldAppliedToTxn> values = appliedByTxnId.Values?.ToList();
                     if (values != null)
                     {
                         appliedtoList.AddRange(values);

@@ -61,8 +61,8 @@ namespace ImportService.Builder.Transaction
             // gives a check for 45.10.
             if (!string.IsNullOrEmpty(bankStatementEntity.ExpAmount))
             {
-                float credit1 = float.Parse(BuilderUtils.NumberTrim(bankStatementEntity.ExpAmount));
-                qbEntity.EntityType = credit1 > 0 ? EntityType.Deposit : EntityType.Check;
+                float signedAmount = float.Parse(BuilderUtils.NumberTrim(bankStatementEntity.ExpAmount));
+                qbEntity.EntityType = signedAmount > 0 ? EntityType.Deposit : EntityType.Check;
                 qbEntity.Amount = BuilderUtils.PositiveNumberTrim(bankStatementEntity.ExpAmount);
                 qbEntity.Payee = FieldNameEntityBuilder.GetField(job, context.Init(bankStatementEntity.Payee, null, "Payee", true), qbEntity.EntityType == EntityType.Deposit ? EntityType.Customer : EntityType.Vendor);
                 bankStatementEntityCopy.ExpAmount = BuilderUtils.PositiveNumberTrim(bankStatementEntity.ExpAmount);
