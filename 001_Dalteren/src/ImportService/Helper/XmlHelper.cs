@@ -34,19 +34,19 @@ namespace ImportService.Helper
     /// </summary>
     public static XmlElement CreateXmlElementAndAppend(XmlDocument xmlDoc, string refName, string tagName, string tagVal)
     {
-      var xmlElement = xmlDoc.CreateElement(refName);
-      var xmlElement1 = xmlDoc.CreateElement(tagName);
+      var refElement = xmlDoc.CreateElement(refName);
+      var tagElement = xmlDoc.CreateElement(tagName);
       // The value is assigned to InnerText, which escapes it when the document is written.
-      xmlElement1.InnerText = tagVal;
-      xmlElement.AppendChild(xmlElement1);
-      return xmlElement;
+      tagElement.InnerText = tagVal;
+      refElement.AppendChild(tagElement);
+      return refElement;
     }
 
     public static XmlElement CreateXmlElement(XmlDocument xmlDoc, string tagName, string tagVal)
     {
-      var xmlElement1 = xmlDoc.CreateElement(tagName);
-      xmlElement1.InnerText = tagVal;
-      return xmlElement1;
+      var xmlElement = xmlDoc.CreateElement(tagName);
+      xmlElement.InnerText = tagVal;
+      return xmlElement;
     }
   }
 }

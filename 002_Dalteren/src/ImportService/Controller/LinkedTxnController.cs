@@ -31,16 +31,16 @@ namespace ImportService.Controller
             switch (job.JobContext.Entity)
             {
                 case Dalteren.PRIVERIO.EntityType.Invoice:
-                    var linkedTxn1 = CreatePayment(job, xmlDoc, qbEntity);
-                    if (linkedTxn1 != null)
-                        linkedTxns.Add(linkedTxn1);
+                    var paymentReceiveElement = CreatePayment(job, xmlDoc, qbEntity);
+                    if (paymentReceiveElement != null)
+                        linkedTxns.Add(paymentReceiveElement);
                     else
                         break;
                     break;
                 case Dalteren.PRIVERIO.EntityType.Bill:
-                    var linkedTxn2 = CreateBillPayment(job, xmlDoc, qbEntity);
-                    if (linkedTxn2 != null)
-                        linkedTxns.Add(linkedTxn2);
+                    var billPaymentElement = CreateBillPayment(job, xmlDoc, qbEntity);
+                    if (billPaymentElement != null)
+                        linkedTxns.Add(billPaymentElement);
                     break;
             }
             // Callers see null, not an empty list, when no payment element was built.

@@ -52,9 +52,9 @@ namespace ImportService.Transformer.List
                 // only the member's ListID. Duplicate members produce duplicate references.
                 Entity.ItemSalesTax.ForEach(salesTax =>
                 {
-                    XmlElement elem1 = xmlDoc.CreateElement("ItemSalesTaxRef");
-                    AppendStringWoCheck(xmlDoc, elem1, "ListID", salesTax.ListID, 1, job, Constants.STR_NA);
-                    elemEntity.AppendChild(elem1);
+                    XmlElement salesTaxRef = xmlDoc.CreateElement("ItemSalesTaxRef");
+                    AppendStringWoCheck(xmlDoc, salesTaxRef, "ListID", salesTax.ListID, 1, job, Constants.STR_NA);
+                    elemEntity.AppendChild(salesTaxRef);
                 }
                 );
             }         
