@@ -601,16 +601,16 @@ namespace ImportService.Builder
         /// </summary>
         protected static string CheckForUpdate(ImportJob job, EntityType entity, PRIVERIOEntity priverioEntity)
         {
-            string str = null;
+            string txnId = null;
             ImportSetting importSetting = job.JobContext.ImportSetting;
             // IGNORE_IF_DUPLICATE is checked first, so it overrides any find strategy.
             if ((importSetting.InsertStrategy == InsertStrategy.IGNORE_IF_DUPLICATE) || (importSetting.FindTxnStrategy == FindTxnStrategy.NONE))
             {
-                str = null;
+                txnId = null;
             }
             else if ((importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID) && !string.IsNullOrEmpty(priverioEntity.Id))
             {
-                str = priverioEntity.Id;
+                txnId = priverioEntity.Id;
             }
             else if (!string.IsNullOrEmpty(priverioEntity.Number))
             {
@@ -621,15 +621,15 @@ namespace ImportService.Builder
                 };
                 // The lookup result is returned as is, so it can be null when no matching
                 // transaction exists.
-                str = ImportService.PRIVERIO.Field.FieldLinkedTxnBuilder.FetchEntity(job, entity, builderContext);
+                txnId = ImportService.PRIVERIO.Field.FieldLinkedTxnBuilder.FetchEntity(job, entity, builderContext);
             }
             else
             {
                 // A row with neither a usable id nor a number gets this fixed non-null string, not
                 // null.
-                str = "32+5=37";
+                txnId = "32+5=37";
             }
-            return str;
+            return txnId;
         }
 
         /// <summary>

@@ -19,18 +19,18 @@ namespace ImportService.Builder.Field
             // An empty name yields a reference with no ListID and no warning.
             if (!string.IsNullOrEmpty(builderContext.Name))
             {
-                string empty = string.Empty;
+                string listId = string.Empty;
                 EntityType entityType = EntityType.JobType;
-                empty = FieldEntityRefBuilder.FetchEntity(job, builderContext, entityType, LookUpStrategy.FULL_NAME);
-                if (string.IsNullOrEmpty(empty))
-                    empty = FieldEntityRefBuilder.CreateEntity(job, builderContext, entityType);
-                fieldRefEntity.ListID = empty;
+                listId = FieldEntityRefBuilder.FetchEntity(job, builderContext, entityType, LookUpStrategy.FULL_NAME);
+                if (string.IsNullOrEmpty(listId))
+                    listId = FieldEntityRefBuilder.CreateEntity(job, builderContext, entityType);
+                fieldRefEntity.ListID = listId;
                 // Both lookup and creation failed; the empty ListID is kept and only a warning is
                 // raised.
-                if (string.IsNullOrEmpty(empty))
+                if (string.IsNullOrEmpty(listId))
                 {
-                    string str = string.Format(ImportService.Helper.ErrorConstants.errors["90542"], (object)"Job Typ3e", (object)builderContext.Name);
-                    builderContext.CreateAndAddWarning("90542", str, "Job Typ3e");
+                    string message = string.Format(ImportService.Helper.ErrorConstants.errors["90542"], "Job Typ3e", builderContext.Name);
+                    builderContext.CreateAndAddWarning("90542", message, "Job Typ3e");
                 }
             }
             return fieldRefEntity;

@@ -19,18 +19,18 @@ namespace ImportService.Builder.Field
             // An empty name yields a reference with no ListID and no warning.
             if (!string.IsNullOrEmpty(builderContext.Name))
             {
-                string empty = string.Empty;
+                string listId = string.Empty;
                 EntityType entityType = EntityType.VendorType;
-                empty = FieldEntityRefBuilder.FetchEntity(job, builderContext, entityType, LookUpStrategy.FULL_NAME);
-                if (string.IsNullOrEmpty(empty))
-                    empty = FieldEntityRefBuilder.CreateEntity(job, builderContext, entityType);
-                fieldRefEntity.ListID = empty;
+                listId = FieldEntityRefBuilder.FetchEntity(job, builderContext, entityType, LookUpStrategy.FULL_NAME);
+                if (string.IsNullOrEmpty(listId))
+                    listId = FieldEntityRefBuilder.CreateEntity(job, builderContext, entityType);
+                fieldRefEntity.ListID = listId;
                 // Both lookup and creation failed; the line is still returned with an empty ListID
                 // and only a warning is raised.
-                if (string.IsNullOrEmpty(empty))
+                if (string.IsNullOrEmpty(listId))
                 {
-                    string str = string.Format(ImportService.Helper.ErrorConstants.errors["90542"], (object)"Vendor Typ3e", (object)builderContext.Name);
-                    builderContext.CreateAndAddWarning("90542", str, "Vendor Typ3e");
+                    string message = string.Format(ImportService.Helper.ErrorConstants.errors["90542"], "Vendor Typ3e", builderContext.Name);
+                    builderContext.CreateAndAddWarning("90542", message, "Vendor Typ3e");
                 }
             }
             return fieldRefEntity;

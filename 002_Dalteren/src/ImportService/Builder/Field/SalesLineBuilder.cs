@@ -192,23 +192,23 @@ namespace ImportService.Builder.Field
                 priceLevel.PriceLevelType = genericEntityDetail.PriceLevelType;
                 priceLevel.PriceLevelPerItem = genericEntityDetail.PriceLevelPerItem;
             }
-            string empty = string.Empty;
+            string price = string.Empty;
             if (priceLevel != null)
             {
                 // Fixed-percentage levels scale the row rate, e.g. rate 10 and factor 0.9 give 9.
                 if (!string.IsNullOrEmpty(priceLevel.PriceLevelFixedPercentage) && !string.IsNullOrEmpty(rate))
-                    empty = (double.Parse(BuilderUtils.NumberTrim(rate), CultureInfo.InvariantCulture) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
+                    price = (double.Parse(BuilderUtils.NumberTrim(rate), CultureInfo.InvariantCulture) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
                 else if (priceLevel.PriceLevelPerItem != null)
                 {
                     // The last matching per-item entry wins.
                     foreach (PriceLevelPerItem priceLevelPerItem in priceLevel.PriceLevelPerItem)
                     {
                         if (priceLevelPerItem.Item.ListID == itemRef)
-                            empty = double.Parse(priceLevelPerItem.CustomPrice).ToString();
+                            price = double.Parse(priceLevelPerItem.CustomPrice).ToString();
                     }
                 }
             }
-            return empty;
+            return price;
         }
     }
 }

@@ -87,10 +87,10 @@ namespace ImportService.Transformer.Transaction
                 // A line whose item is a group becomes a line-group element, otherwise an ordinary
                 // line; a null item counts as not a group. Both forms also switch between add and
                 // modify.
-                string str = (salesLine.Item!=null && salesLine.Item.isGroup)?
+                string lineElementName = (salesLine.Item!=null && salesLine.Item.isGroup)?
                     (addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod")
                     : (addRq ? "SalesOrderLineAdd" : "SalesOrderLineMod");
-                XmlElement e = SalesLineTransformer.BuildElement(job, xmlDoc, str, salesLine, addRq);
+                XmlElement e = SalesLineTransformer.BuildElement(job, xmlDoc, lineElementName, salesLine, addRq);
                 SalesOrderAdd.AppendChild(e);
             });
 
