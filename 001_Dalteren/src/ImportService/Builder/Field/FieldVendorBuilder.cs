@@ -61,7 +61,7 @@ namespace ImportService.Builder.Field
             XmlElement addressElement = null;
             if (builderContext.QBEntity != null && builderContext.QBEntity.GetType().Name.Equals(StringTable.Get(152782)))
             {
-                FieldAddr address = (FieldAddr)(object)builderContext.QBEntity;
+                FieldAddr address = (FieldAddr)builderContext.QBEntity;
                 addressElement = xmlDoc.CreateElement(StringTable.Get(109872));
                 // Each field goes through BuilderUtils.ParseString with its own length argument,
                 // so lines use 41, city and country 31, state 21 and postal code 13.

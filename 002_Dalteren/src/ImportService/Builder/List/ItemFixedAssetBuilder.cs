@@ -30,7 +30,7 @@ namespace ImportService.Builder.List
 
             // Only the first entity is read. The cast through object throws InvalidCastException
             // if the batch holds a different entity type.
-            var entity = (ItemFixedAssetEntity)(object)priverioEntities[0];
+            var entity = (ItemFixedAssetEntity)priverioEntities[0];
 
             LOG.Debug("{Id}, Row:{RowNumber}, RequestId:{RequestId}", entity.Name, entity.RowNumber, messageId);
 

@@ -27,7 +27,7 @@ namespace ImportService.Builder.List
 
             // The header is read from the first row. The loop below goes through all rows again,
             // including this one.
-            var entity = (ItemGroupEntity)(object)priverioEntities[0];
+            var entity = (ItemGroupEntity)priverioEntities[0];
 
             LOG.Debug("{Id}, Row:{RowNumber}, RequestId:{RequestId}", entity.Name, entity.RowNumber, messageId);
 

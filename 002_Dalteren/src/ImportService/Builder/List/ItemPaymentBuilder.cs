@@ -26,7 +26,7 @@ namespace ImportService.Builder.List
             }
 
             // Only the first entity is used, and any later rows in the batch are ignored.
-            var entity = (ItemPaymentEntity)(object)priverioEntities[0];
+            var entity = (ItemPaymentEntity)priverioEntities[0];
 
             LOG.Debug("{Id}, Row:{RowNumber}, RequestId:{RequestId}", entity.Name, entity.RowNumber, messageId);
 

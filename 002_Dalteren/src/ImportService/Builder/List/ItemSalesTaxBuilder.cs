@@ -26,7 +26,7 @@ namespace ImportService.Builder.List
             }
 
             // Only the first entity is used.
-            var entity = (ItemSalesTaxEntity)(object)priverioEntities[0];
+            var entity = (ItemSalesTaxEntity)priverioEntities[0];
 
             LOG.Debug("{Id}, Row:{RowNumber}, RequestId:{RequestId}", entity.Name, entity.RowNumber, messageId);
 

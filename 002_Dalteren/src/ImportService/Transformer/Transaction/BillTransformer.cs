@@ -63,12 +63,12 @@ namespace ImportService.Transformer.Transaction
             // ExpenseLineMod, and the flag passed down. A null line list adds nothing.
             if(addRq)
                 quickBookEntity.ExpenseAccountLines?.ForEach(expenseAccountLine => {
-                    XmlElement expenseAccountLineElement = FieldExpenseAccountLineTransformer.BuildElement(job, xmlDoc, "ExpenseLineAdd", expenseAccountLine, (bool)addRq);
+                    XmlElement expenseAccountLineElement = FieldExpenseAccountLineTransformer.BuildElement(job, xmlDoc, "ExpenseLineAdd", expenseAccountLine, addRq);
                     BillAdd.AppendChild(expenseAccountLineElement);
                 });
             else
                 quickBookEntity.ExpenseAccountLines?.ForEach(expenseAccountLine => {
-                    XmlElement expenseAccountLineElement = FieldExpenseAccountLineTransformer.BuildElement(job, xmlDoc, "ExpenseLineMod", expenseAccountLine, (bool)addRq);
+                    XmlElement expenseAccountLineElement = FieldExpenseAccountLineTransformer.BuildElement(job, xmlDoc, "ExpenseLineMod", expenseAccountLine, addRq);
                     BillAdd.AppendChild(expenseAccountLineElement);
                 });
 
@@ -77,13 +77,13 @@ namespace ImportService.Transformer.Transaction
                     // A line whose item is a group becomes a group line element; a line with a
                     // null item is treated as a plain item line.
                     string elementName = null != itemLine.Item && itemLine.Item.isGroup ? "ItemGroupLineAdd" : "ItemLineAdd";
-                    XmlElement elItemLine = FieldExpItemLineTransformer.BuildElement(job, xmlDoc, elementName, itemLine, (bool)addRq);
+                    XmlElement elItemLine = FieldExpItemLineTransformer.BuildElement(job, xmlDoc, elementName, itemLine, addRq);
                     BillAdd.AppendChild(elItemLine);
                 });
             else
                 quickBookEntity.ExpenseItemLines?.ForEach(itemLine => {
                     string elementName = null != itemLine.Item && itemLine.Item.isGroup ? "ItemGroupLineMod" : "ItemLineMod";
-                    XmlElement elItemLine = FieldExpItemLineTransformer.BuildElement(job, xmlDoc, elementName, itemLine, (bool)addRq);
+                    XmlElement elItemLine = FieldExpItemLineTransformer.BuildElement(job, xmlDoc, elementName, itemLine, addRq);
                     BillAdd.AppendChild(elItemLine);
                 });
 
