@@ -33,7 +33,7 @@ namespace QBService
 
             // Only status code "0" is treated as success; any other code, including warnings,
             // leaves the result null.
-            bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "HostQueryRs") == "0";
+            bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "HostQueryRs") == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
 
             if(isQueryOk)
             {
@@ -63,7 +63,7 @@ namespace QBService
             string response = QBReadService.ProcessQuery(requestDoc.OuterXml);
             QBCompany company = null;
 
-            bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "CompanyQueryRs") == "0";
+            bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "CompanyQueryRs") == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
 
             if(isQueryOk)
             {
@@ -87,7 +87,7 @@ namespace QBService
             string response = QBReadService.ProcessQuery(requestDoc.OuterXml);
             QBCompanyPreferences preferences = null;
 
-            bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "PreferencesQueryRs") == "0";
+            bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "PreferencesQueryRs") == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
 
             if(isQueryOk)
             {
@@ -117,7 +117,7 @@ namespace QBService
             try
             {
                 string response = QBReadService.ProcessQuery(requestDoc.OuterXml);
-                bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "DataExtDefQueryRs") == "0";
+                bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "DataExtDefQueryRs") == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
 
                 if(isQueryOk)
                 {
@@ -205,7 +205,7 @@ namespace QBService
             try
             {
                 string response = QBReadService.ProcessQuery(requestDoc.OuterXml);
-                bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "DataExtDefQueryRs") == "0";
+                bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "DataExtDefQueryRs") == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
 
                 if(isQueryOk)
                 {
@@ -246,7 +246,7 @@ namespace QBService
             try
             {
                 string response = QBReadService.ProcessQuery(requestDoc.OuterXml);
-                bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "UnitOfMeasureSetQueryRs") == "0";
+                bool isQueryOk = QbXmlUtils.FetchStatusCode(response, "UnitOfMeasureSetQueryRs") == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
 
                 if(isQueryOk)
                 {

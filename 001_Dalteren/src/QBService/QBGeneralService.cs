@@ -36,7 +36,7 @@ namespace QBService
 
             // Any status other than "0" is logged; the response content itself is not returned or
             // used otherwise.
-            bool hasErrorOccurred = QbXmlUtils.FetchStatusCode(strTxnVal, "TxnQueryRs") != "0";
+            bool hasErrorOccurred = QbXmlUtils.FetchStatusCode(strTxnVal, "TxnQueryRs") != QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
             if (hasErrorOccurred)
             {
                 LOG.Error("Error fetching Transaction \"{0}\" of type {1}.", null, txnId, entity.ToString());
@@ -114,7 +114,7 @@ namespace QBService
 
             // A non-zero status stops the paging silently and returns whatever pages were already
             // collected.
-            if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == "0")
+            if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
             {
                 Type t = QBQueryResponse.GetResponseType(entity);
                 XmlSerializer mySerializer = new XmlSerializer(t);
@@ -225,7 +225,7 @@ namespace QBService
             try
             {
                 string resultXMLStr = QBReadService.ProcessQuery(xmlDoc.OuterXml);
-                if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == "0")
+                if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                 {
                     Type t = QBQueryResponse.GetResponseType(entity);
                     XmlSerializer mySerializer = new XmlSerializer(t);

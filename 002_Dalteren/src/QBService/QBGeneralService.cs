@@ -102,7 +102,7 @@ namespace QBService
             QueryResponse queryResponse = null;
             // A non-zero status stops paging silently, so a failed later page returns the pages
             // gathered so far without any error.
-            if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == "0")
+            if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
             {
                 Type costType = QBQueryResponse.GetResponseType(entity);
                 XmlSerializer serializer = new XmlSerializer(costType);
@@ -203,7 +203,7 @@ namespace QBService
             {
                 string qbogXml = QBReadService.ProcessQuery(xmlDoc.OuterXml);
 
-                if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == "0")
+                if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                 {
                     Type costType = QBQueryResponse.GetResponseType(entity);
                     XmlSerializer serializer = new XmlSerializer(costType);

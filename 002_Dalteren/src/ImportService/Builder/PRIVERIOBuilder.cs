@@ -507,7 +507,7 @@ namespace ImportService.Builder
                 // Empty CDATA sections are removed before the status code is checked and before
                 // the response is parsed.
                 response = response.Replace("<![CDATA[]]>", "");
-                if (QbXmlUtils.ProcessResponseForTagAttribute(response, queryRsTag, "statusCode") != "0")
+                if (QbXmlUtils.ProcessResponseForTagAttribute(response, queryRsTag, "statusCode") != QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                 {
                     return null;
                 }
