@@ -21,7 +21,7 @@ namespace ImportService.Builder.Field
         /// </summary>
         internal static List<SalesLine> GetField(ImportJob job, List<PRIVERIOEntity> priverioEntities, ImportService.PRIVERIO.BuilderContext builderContext, FieldRefEntity customer = null)
         {
-            SalesLineBuilder.LOG.Debug("Entered SalesLineBuilder.GetField", (object)builderContext.TxnNumber);
+            LOG.Debug("Entered SalesLineBuilder.GetField", builderContext.TxnNumber);
             List<SalesLine> salesLineList = new List<SalesLine>();
             foreach (SalesLineEntity priverioEntity in priverioEntities)
             {
@@ -104,7 +104,7 @@ namespace ImportService.Builder.Field
                     // modes.
                     if (!string.IsNullOrEmpty(priverioEntity.Item) && string.IsNullOrEmpty(salesLine.Item?.ListID))
                     {
-                        string message = string.Format(ImportService.Helper.ErrorConstants.errors["90354"], (object)priverioEntity.Item);
+                        string message = string.Format(ImportService.Helper.ErrorConstants.errors["90354"], priverioEntity.Item);
                         if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.Strict)
                         {
                             builderContext.CreateAndAddError("90354", message, "Item", true);
@@ -126,11 +126,11 @@ namespace ImportService.Builder.Field
             {
                 List<string> source = BuilderUtils.FetchItemNames(priverioEntities);
                 if ((source != null ? (source.Count > 0 ? 1 : 0) : 0) != 0)
-                    builderContext.CreateAndAddError("88802", string.Format(ImportService.Helper.ErrorConstants.errors["88802"], (object)string.Join(", ", (IEnumerable<string>)source)), "Item", false);
+                    builderContext.CreateAndAddError("88802", string.Format(ImportService.Helper.ErrorConstants.errors["88802"], string.Join(", ", (IEnumerable<string>)source)), "Item", false);
                 else
                     builderContext.CreateAndAddError("88642", ImportService.Helper.ErrorConstants.errors["88642"], "Item", false);
             }
-            SalesLineBuilder.LOG.Debug("Exiting SalesLineBuilder.GetField", (object)builderContext.TxnNumber);
+            LOG.Debug("Exiting SalesLineBuilder.GetField", builderContext.TxnNumber);
             return salesLineList;
         }
 
