@@ -273,12 +273,12 @@ namespace QBService
         /// </summary>
         public static List<string> FetchCompanyCustomFieldsList(EntityType entity)
         {
-            List<string> list = new List<string>();
+            List<string> customFieldNames = new List<string>();
             List<CustomField> customFields = FetchCompanyCustomFieldsByObject(entity);
 
             customFields?.ForEach(customField =>
             {
-                list.Add(customField.Name);
+                customFieldNames.Add(customField.Name);
             });
 
             // The Item retry runs only when the first query failed, not when it returned an empty
@@ -289,11 +289,11 @@ namespace QBService
 
                 customFields?.ForEach(customField =>
                 {
-                    list.Add(customField.Name);
+                    customFieldNames.Add(customField.Name);
                 });
             }
 
-            return list;
+            return customFieldNames;
         }
     }
 }

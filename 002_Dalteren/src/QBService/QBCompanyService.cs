@@ -231,18 +231,18 @@ namespace QBService
         /// </summary>
         public static List<string> FetchCompanyCustomFieldsList(PRIVERIO.EntityType entity)
         {
-            List<string> list = new List<string>();
+            List<string> customFieldNames = new List<string>();
             List<PRIVERIO.CustomField> customFields = FetchCompanyCustomFieldsByObject(entity);
-            customFields?.ForEach(customField => list.Add(customField.Name));
+            customFields?.ForEach(customField => customFieldNames.Add(customField.Name));
 
             //For ItemLine in Global CustomFields it's not return true, so Fetching of ItemCustomFieldss 
             if (customFields == null && (PRIVERIO.EntityMetaData.IsSales(entity) || PRIVERIO.EntityMetaData.IsExpenseEntity(entity)))
             {
                 customFields = FetchCompanyCustomFieldsByObject(PRIVERIO.EntityType.Item);
-                customFields?.ForEach(customField => list.Add(customField.Name));
+                customFields?.ForEach(customField => customFieldNames.Add(customField.Name));
             }
 
-            return list;
+            return customFieldNames;
         }
     }
 }

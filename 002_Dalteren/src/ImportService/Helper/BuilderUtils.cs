@@ -377,12 +377,12 @@ namespace ImportService.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<string> AppendList(List<string> list1, List<string> list2)
         {
-            List<string> list = new List<string>();
+            List<string> mergedList = new List<string>();
             if (list1 != null && list1.Count > 0)
-                list.AddRange(list1);
+                mergedList.AddRange(list1);
             if (list2 != null && list2.Count > 0)
-                list.AddRange(list2);
-            return list;
+                mergedList.AddRange(list2);
+            return mergedList;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -161,9 +161,9 @@ namespace ImportService.Builder.List
 			emp.Email = employeeEntity.Email;
 			if (!string.IsNullOrEmpty(employeeEntity.AdditionalContactName))
 			{
-				List<Dalteren.PRIVERIO.FieldContact> list = new List<Dalteren.PRIVERIO.FieldContact>();
-				list.Add(new Dalteren.PRIVERIO.FieldContact(employeeEntity.AdditionalContactName, employeeEntity.AdditionalContactValue, employeeEntity.AdditionalContactRelation));
-				emp.AdditionalContacts = list;
+				List<Dalteren.PRIVERIO.FieldContact> additionalContacts = new List<Dalteren.PRIVERIO.FieldContact>();
+				additionalContacts.Add(new Dalteren.PRIVERIO.FieldContact(employeeEntity.AdditionalContactName, employeeEntity.AdditionalContactValue, employeeEntity.AdditionalContactRelation));
+				emp.AdditionalContacts = additionalContacts;
 			}
 			// The allow-list checks here and below compare case-sensitively. An unmatched or null
 			// value is ignored silently and adds no warning.

@@ -102,26 +102,26 @@ namespace ImportService.Builder.List
 			itemAssembly.TotalValue = BuilderUtils.NumberTrim(itemAssemblyEntity.TotalValue);
 			itemAssembly.InventoryDate = itemAssemblyEntity.InventoryDate;
 			itemAssembly.IsActive = EnumConverterHelper.BooleanString(itemAssemblyEntity.IsActive);
-			List<ItemInventoryAssemblyLine> list = new List<ItemInventoryAssemblyLine>();
+			List<ItemInventoryAssemblyLine> assemblyLines = new List<ItemInventoryAssemblyLine>();
 			// Each row in the group, including the first, adds a line when it has InventoryItem. A
 			// line is kept if the item resolved or a quantity is present.
-			foreach (ItemAssemblyEntity item in priverioEntities)
+			foreach (ItemAssemblyEntity lineEntity in priverioEntities)
 			{
-				if (item != null && item.InventoryItem != null)
+				if (lineEntity != null && lineEntity.InventoryItem != null)
 				{
 					ItemInventoryAssemblyLine line = new ItemInventoryAssemblyLine();
-					line.ItemInventory = Field.FieldItemBuilder.GetField(job, builderContext.Init(item.InventoryItem, null, "", true));
-					line.Quantity = BuilderUtils.PositiveNumberTrim(item.Quantity);
+					line.ItemInventory = Field.FieldItemBuilder.GetField(job, builderContext.Init(lineEntity.InventoryItem, null, "", true));
+					line.Quantity = BuilderUtils.PositiveNumberTrim(lineEntity.Quantity);
 					if (line.ItemInventory != null || !string.IsNullOrEmpty(line.Quantity))
 					{
-						list.Add(line);
+						assemblyLines.Add(line);
 					}
 				}
 			}
-			itemAssembly.ItemInventoryAssemblyLine = list;
+			itemAssembly.ItemInventoryAssemblyLine = assemblyLines;
 			// An empty list is sent as null, so the element is left out and existing component
 			// lines are not replaced with an empty set.
-			if (list.Count == 0)
+			if (assemblyLines.Count == 0)
 			{
 				itemAssembly.ItemInventoryAssemblyLine = null;
 			}

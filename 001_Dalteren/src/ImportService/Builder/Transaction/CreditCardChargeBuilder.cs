@@ -104,10 +104,10 @@ namespace ImportService.Builder.Transaction
 			{
 				// ERROR475 names the accounts and items from the rows when any are given;
 				// otherwise ERROR466 reports that no line was supplied.
-				List<string> list = BuilderUtils.FetchAccountNItemNames(priverioEntities);
-				if (list?.Count > 0)
+				List<string> accountAndItemNames = BuilderUtils.FetchAccountNItemNames(priverioEntities);
+				if (accountAndItemNames?.Count > 0)
 				{
-					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", list));
+					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", accountAndItemNames));
 					pContext.CreateAndAddError("ERROR475", errorMsg);
 				}
 				else

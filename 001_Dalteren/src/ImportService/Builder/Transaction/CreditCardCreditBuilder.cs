@@ -98,10 +98,10 @@ namespace ImportService.Builder.Transaction
 			{
 				// ERROR475 lists account and item names from the rows that gave no lines; ERROR466
 				// is used when the rows name none.
-				List<string> list = BuilderUtils.FetchAccountNItemNames(priverioEntities);
-				if (list?.Count > 0)
+				List<string> accountAndItemNames = BuilderUtils.FetchAccountNItemNames(priverioEntities);
+				if (accountAndItemNames?.Count > 0)
 				{
-					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", list));
+					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", accountAndItemNames));
 					pContext.CreateAndAddError("ERROR475", errorMsg);
 				}
 				else

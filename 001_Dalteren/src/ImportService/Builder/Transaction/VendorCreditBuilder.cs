@@ -117,11 +117,11 @@ namespace ImportService.Builder.Transaction
 			// produced no line, or 1662 is used when none were given.
 			if (qbVendorCredit.ExpenseAccountLines?.Count + qbVendorCredit.ExpenseItemLines?.Count < 1)
 			{
-				List<string> list = BuilderUtils.FetchAccountNItemNames(priverioEntities);
-				if (list?.Count > 0)
+				List<string> accountAndItemNames = BuilderUtils.FetchAccountNItemNames(priverioEntities);
+				if (accountAndItemNames?.Count > 0)
 				{
 					String msg = string.Format(ErrorConstants.errors["1663"], 
-										string.Join(",", list));
+										string.Join(",", accountAndItemNames));
 					context.CreateAndAddError("1663", msg);
 				}
 				else

@@ -124,9 +124,9 @@ namespace ImportService.Builder.Field
             // An empty result is an error, listing item names when any were given.
             if (salesLineList.Count == 0)
             {
-                List<string> source = BuilderUtils.FetchItemNames(priverioEntities);
-                if ((source != null ? (source.Count > 0 ? 1 : 0) : 0) != 0)
-                    builderContext.CreateAndAddError("88802", string.Format(ImportService.Helper.ErrorConstants.errors["88802"], string.Join(", ", (IEnumerable<string>)source)), "Item", false);
+                List<string> itemNames = BuilderUtils.FetchItemNames(priverioEntities);
+                if (itemNames != null && itemNames.Count > 0)
+                    builderContext.CreateAndAddError("88802", string.Format(ImportService.Helper.ErrorConstants.errors["88802"], string.Join(", ", itemNames)), "Item", false);
                 else
                     builderContext.CreateAndAddError("88642", ImportService.Helper.ErrorConstants.errors["88642"], "Item", false);
             }
