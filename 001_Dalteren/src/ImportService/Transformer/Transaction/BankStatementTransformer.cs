@@ -17,7 +17,7 @@ namespace ImportService.Transformer.Transaction
             // Each row becomes either an add or a modify request; a missing TxnID alone selects
             // add, so an empty but non-null TxnID still yields a modify.
             BankStatement ts = (BankStatement)qbEntity;
-            var addRq = ts.TxnID == null ? true : false;
+            var addRq = ts.TxnID == null;
             LOG.Debug("BankStatement Number [{0}] RequestId [{1}] AddRq [{2}] building query ...", ts.RefNumber, ts.RequestId, addRq);
             // Any entity type other than Deposit is written as a check, so a new type added later
             // falls into the check branch.

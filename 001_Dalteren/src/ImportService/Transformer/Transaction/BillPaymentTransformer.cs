@@ -14,11 +14,11 @@ namespace ImportService.Transformer.Transaction
         public static XmlElement BuildXML(ImportJob job, XmlDocument xmlDoc, QBEntity qbEntity)
         {
             BillPayment bp = (BillPayment)qbEntity;
-            var addRq = bp.TxnID == null ? true : false;
+            var addRq = bp.TxnID == null;
             LOG.Debug("BillPayment Number [{0}] RequestId [{1}] AddRq [{2}] building query ...", bp.RefNumber, bp.RequestId, addRq);
             // Only a payment method equal to the Check enum name gives a check; every other value,
             // including null, becomes a credit card charge.
-            var isCheckPay = bp.PaymentMethod == EntityType.Check.ToString() ? true : false;
+            var isCheckPay = bp.PaymentMethod == EntityType.Check.ToString();
 
             XmlElement MainElement = xmlDoc.CreateElement(isCheckPay ? (addRq  ? QBConst.TAG_CHECK_ADD_RQ : QBConst.TAG_CHECK_MOD_RQ) :
                 (addRq ? QBConst.TAG_CREDIT_CARD_CHARGE_ADD_RQ : QBConst.TAG_CREDIT_CARD_CHARGE_MOD_RQ));

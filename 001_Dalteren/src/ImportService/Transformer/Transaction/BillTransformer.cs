@@ -19,7 +19,7 @@ namespace ImportService.Transformer.Transaction
 
             // A missing TxnID means the bill is new, so an add request is built; any TxnID, even
             // an empty one, gives a modify request.
-            bool addRq = (qbObject.TxnID == null) ? true : false;
+            bool addRq = qbObject.TxnID == null;
 
             LOG.Debug("Bill({0}, reqId={1}, isAdd:{2})", qbObject.RefNumber, qbObject.RequestId, addRq);
 

@@ -17,7 +17,7 @@ namespace ImportService.Transformer.Transaction
         {
             BuildAssembly qbObject = (BuildAssembly)qbEntity;
 
-            bool addRq = (qbObject.TxnID == null) ? true : false;
+            bool addRq = qbObject.TxnID == null;
 
             LOG.Debug("BuildAssembly({0}, reqId={1}, isAdd:{2})", qbObject.RefNumber, qbObject.RequestId, addRq);
 

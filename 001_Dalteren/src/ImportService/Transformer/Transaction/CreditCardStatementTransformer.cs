@@ -17,7 +17,7 @@ namespace ImportService.Transformer.Transaction
         {
             CreditCardStatement qbObject = (CreditCardStatement)qbEntity;
 
-            bool addRq = (qbObject.TxnID == null) ? true : false;
+            bool addRq = qbObject.TxnID == null;
 
             LOG.Debug("CreditCardStatement({0}, reqId={1}, isAdd:{2})", qbObject.RefNumber, qbObject.RequestId, addRq);
 

@@ -19,7 +19,7 @@ namespace ImportService.Transformer.Transaction
 
             // A null TxnID makes this an add request; any TxnID, even an empty one, makes it a
             // modify request.
-            var addRq = journalEntry.TxnID == null ? true : false;
+            var addRq = journalEntry.TxnID == null;
             LOG.Debug("Obj={0} RequestId={1} Add={2}", journalEntry.RefNumber, journalEntry.RequestId, addRq);
 
             // The request element and its inner element both switch between add and modify names

@@ -17,7 +17,7 @@ namespace ImportService.Transformer.Transaction
             PurchaseOrder purchaseOrder = (PurchaseOrder)qbEntity;
 
             // A null TxnID makes this an add request; otherwise it is a modify request.
-            var addRq = purchaseOrder.TxnID == null ? true : false;
+            var addRq = purchaseOrder.TxnID == null;
             LOG.Debug("Obj={0} RequestId={1} Add={2}", purchaseOrder.RefNumber, purchaseOrder.RequestId, addRq);
 
             XmlElement rsXML = xmlDoc.CreateElement(addRq ? QBConst.PurchaseOrderAddRqXML

@@ -20,7 +20,7 @@ namespace ImportService.Transformer.Transaction
             CreditCardCredit creditCardCreditEntity = (CreditCardCredit)qbEntity;
             // TxnID null selects an add request; any non-null TxnID selects a modify request and
             // the modify tag names for every line.
-            bool addRq = creditCardCreditEntity.TxnID == null ? true : false;
+            bool addRq = creditCardCreditEntity.TxnID == null;
             LOG.Debug("Processing CreditCardCreditQBEntry {0}, Request Id:{1}, Add:{2}", creditCardCreditEntity.RefNumber, creditCardCreditEntity.RequestId, addRq);
             System.Xml.XmlElement xmlRequestElement = xmlDoc.CreateElement(addRq ? RqTypeE.CreditCardCreditAddRq : RqTypeE.CreditCardCreditModRq);
             xmlRequestElement.SetAttribute(RequestId, creditCardCreditEntity.RequestId);

@@ -18,7 +18,7 @@ namespace ImportService.Transformer.Transaction
 
             // A null TxnID means the record is new and becomes an add request. Any non-null value,
             // even an empty one, makes it a modify request.
-            var addRq = invAdjustment.TxnID == null ? true : false;
+            var addRq = invAdjustment.TxnID == null;
             LOG.Debug("Generate xml for inventory adjustment, Refnumber : [{0}], RequestId : [{1}], isAddRq : [{2}]", invAdjustment.RefNumber, invAdjustment.RequestId, addRq);
 
             /////////////////////////

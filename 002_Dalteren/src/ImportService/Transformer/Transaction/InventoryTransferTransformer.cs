@@ -17,7 +17,7 @@ namespace ImportService.Transformer.Transaction
             var invTransfer = (InventoryTransfer)qbEntity;
 
             // A null TxnID selects an add request. Any other value selects a modify request.
-            var addRq = invTransfer.TxnID == null ? true : false;
+            var addRq = invTransfer.TxnID == null;
             LOG.Debug("Generate xml for inventory transfer, Refnumber : [{0}], RequestId : [{1}], isAddRq : [{2}]", invTransfer.RefNumber, invTransfer.RequestId, addRq);
 
             /////////////////////////

@@ -22,7 +22,7 @@ namespace ImportService.Transformer.Transaction
             JournalEntry journalEntry = (JournalEntry)qbEntity;
             // A missing TxnID means the entry has not been created yet, so an add request is
             // built; any TxnID at all gives a modify request.
-            bool addRq = journalEntry.TxnID == null ? true : false;
+            bool addRq = journalEntry.TxnID == null;
             LOG.Debug("BuildXML: TxnNo={0}, RequestId={1}, Add={2}", journalEntry.RefNumber, journalEntry.RequestId, addRq);
             XmlElement root = xmlDoc.CreateElement(addRq ? XMLConstants.ELEMENT_JournalEntryAddRq : XMLConstants.ELEMENT_JournalEntryMod + XMLConstants.RQ);
             // The requestID attribute carries the entity's RequestId so a response can be matched

@@ -23,7 +23,7 @@ namespace ImportService.Transformer.Transaction
         {
             PurchaseOrder purchaseOrder = (PurchaseOrder)qbEntity;
             // A null TxnID selects an add request; any TxnID selects a modify request.
-            bool addRq = purchaseOrder.TxnID == null ? true : false;
+            bool addRq = purchaseOrder.TxnID == null;
             LOG.Debug("BuildXML: TxnNo={0}, RequestId={1}, Add={2}", purchaseOrder.RefNumber, purchaseOrder.RequestId, addRq);
             XmlElement root = xmlDoc.CreateElement(addRq ? XMLConstants.ELEMENT_PurchaseOrderAddRq : XMLConstants.ELEMENT_PurchaseOrderModRq);
             root.SetAttribute(XMLConstants.ELEMENT_ATTRIBUTE_requestID, purchaseOrder.RequestId);

@@ -137,7 +137,7 @@ namespace ImportService.Transformer.Transaction
 			SalesReceipt salesReceipt = (SalesReceipt) qbEntity;
 			// A null TxnID means the receipt is new, so an add request is built; any non-null
 			// TxnID, even an empty one, yields a modify request.
-			bool addRq = salesReceipt.TxnID == null ? true : false;
+			bool addRq = salesReceipt.TxnID == null;
 
 			LOG.Debug(Messages.DEBUG_BUILDER_ENTRY_QBENTITY, salesReceipt.RefNumber, salesReceipt.RequestId, addRq);
 

@@ -53,7 +53,7 @@ namespace ImportService.Transformer.Transaction
 		{
 			TimeTracking timeTracking = (TimeTracking) qbEntity;
 			// A null TxnID gives an add request; any other value gives a modify request.
-			bool addRq = timeTracking.TxnID == null ? true : false;
+			bool addRq = timeTracking.TxnID == null;
 
 			LOG.Debug(Messages.DEBUG_BUILDER_ENTRY_QBENTITY, timeTracking.RefNumber, timeTracking.RequestId, addRq);
 

@@ -45,7 +45,7 @@ namespace ImportService.Transformer.Transaction
 			Transfer transfer = (Transfer) qbEntity;
 			// A null TxnID selects the add request and element names; any other value selects the
 			// modify names.
-			bool addRq = transfer.TxnID == null ? true : false;
+			bool addRq = transfer.TxnID == null;
 
 			LOG.Debug(Messages.DEBUG_BUILDER_ENTRY_QBENTITY, transfer.RefNumber, transfer.RequestId, addRq);
 
