@@ -34,7 +34,7 @@ namespace ImportService.Controller
         {
             // A stopped job still records INTERRUPTED on every record of this batch so those rows
             // are counted as processed.
-            if (job.IsStopped == true)
+            if (job.IsStopped)
             {
                 foreach (var kv in batchRecordsDict)
                 {

@@ -23,7 +23,7 @@ namespace ImportService.Transformer.Field
 
             // An item flagged isGroup is written as an ItemGroupRef with only line ID, quantity
             // and custom fields. All rate, price, site and tax fields are skipped for it.
-            if (salesLine.Item != null && salesLine.Item.isGroup == true)
+            if (salesLine.Item != null && salesLine.Item.isGroup)
             {
                 salesLine.TxnLineID = (!isAdd && String.IsNullOrEmpty(salesLine.TxnLineID)) ? "-1" : salesLine.TxnLineID;
                 AppendStringWoCheck(xmlDoc, salesLineElement, "TxnLineID", salesLine.TxnLineID, 1, job, Constants.IMPORT_SPL);

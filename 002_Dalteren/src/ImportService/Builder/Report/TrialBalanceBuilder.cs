@@ -137,7 +137,7 @@ namespace ImportService.Builder.Report
                     line.Entity = FieldNameEntityBuilder.GetField(job, context.Init(item.Entity, null, "", false));
 
 
-                if (isDebit == true)
+                if (isDebit)
                 {
                     debitSum += (decimal)BuilderUtils.ParseDoubleExact(line.Amount);
                     debits.Add(line);

@@ -51,7 +51,7 @@ namespace ImportService.Transformer.Transaction
                 {
                     // On modify, an empty line ID becomes "-1". This writes back into the entity
                     // itself, so the entity keeps the "-1" after the call.
-                    bankStatement.ExpenseAccountLine.TxnLineID = (addRq == false && string.IsNullOrEmpty(bankStatement.ExpenseAccountLine.TxnLineID)) ? "-1" : bankStatement.ExpenseAccountLine.TxnLineID;
+                    bankStatement.ExpenseAccountLine.TxnLineID = (!addRq && string.IsNullOrEmpty(bankStatement.ExpenseAccountLine.TxnLineID)) ? "-1" : bankStatement.ExpenseAccountLine.TxnLineID;
                     AppendString(xmlDoc, depositLineAdd, "TxnLineID", bankStatement.ExpenseAccountLine.TxnLineID, 10, 1, job);
                 }
 
