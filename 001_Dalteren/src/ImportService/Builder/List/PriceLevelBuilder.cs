@@ -147,28 +147,28 @@ namespace ImportService.Builder.List
       /// </summary>
       private static string AdjustRelativeEnum(string str)
       {
-        string adjustRS = null;
+        string relativeTo = null;
         if (!string.IsNullOrEmpty(str))
         {
           str = str.ToLower().Replace(" ", "");
           if (str == "standardcost" || str == "latestpurchasecost")
           {
-            adjustRS = "StandardCost";
+            relativeTo = "StandardCost";
           }
           else if (str == "preferredvendorcost")
           {
-            adjustRS = "CurrentPurchaseCost";
+            relativeTo = "CurrentPurchaseCost";
           }
           else if (str == "fixedamount" || str == "prepriceleveladjustment")
           {
-            adjustRS = "FixedAmount";
+            relativeTo = "FixedAmount";
           }
           else
           {
-            adjustRS = "CurrentPurchaseCost";
+            relativeTo = "CurrentPurchaseCost";
           }
         }
-        return adjustRS;
+        return relativeTo;
       }
     }
 }

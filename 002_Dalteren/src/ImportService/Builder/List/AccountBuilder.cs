@@ -151,8 +151,8 @@ namespace ImportService.Builder.List
             {
                 // Spaces are removed before parsing because enum names cannot contain them.
                 str = str.ToLower().Replace(" ", ""); // EX: AccountsReceivable or Accounts Receivable => accountsreceivable 
-                if (Enum.TryParse(str, true, out AccountEnumType retCode))
-                    type = retCode.ToString();
+                if (Enum.TryParse(str, true, out AccountEnumType enumValue))
+                    type = enumValue.ToString();
             }
 
             return type;

@@ -150,18 +150,18 @@ namespace ImportService.Builder.List
         /// </summary>
         private static string AdjustRelativeEnum(string str)
         {
-            string strx = null;
+            string relativeTo = null;
             if (!string.IsNullOrEmpty(str))
             {
                 str = str.ToLower().Replace("_", "");
 
-                if (str == "isstandardcost" || str == "standardcost") strx = "StandardCost";
-                else if (str == "ismarkupfromcost") strx = "MarkUpFromCost";
-                else if (str == "isstandardlistprice" || str == "standardlistprice") strx = "StandardListPrice";
-                else strx = "MarkUpFromCost";
+                if (str == "isstandardcost" || str == "standardcost") relativeTo = "StandardCost";
+                else if (str == "ismarkupfromcost") relativeTo = "MarkUpFromCost";
+                else if (str == "isstandardlistprice" || str == "standardlistprice") relativeTo = "StandardListPrice";
+                else relativeTo = "MarkUpFromCost";
             }
 
-            return strx;
+            return relativeTo;
 
         }
     }
