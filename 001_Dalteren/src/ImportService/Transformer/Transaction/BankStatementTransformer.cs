@@ -16,86 +16,86 @@ namespace ImportService.Transformer.Transaction
         {
             // Each row becomes either an add or a modify request; a missing TxnID alone selects
             // add, so an empty but non-null TxnID still yields a modify.
-            BankStatement ts = (BankStatement)qbEntity;
-            var addRq = ts.TxnID == null;
-            LOG.Debug("BankStatement Number [{0}] RequestId [{1}] AddRq [{2}] building query ...", ts.RefNumber, ts.RequestId, addRq);
+            BankStatement bankStatement = (BankStatement)qbEntity;
+            var addRq = bankStatement.TxnID == null;
+            LOG.Debug("BankStatement Number [{0}] RequestId [{1}] AddRq [{2}] building query ...", bankStatement.RefNumber, bankStatement.RequestId, addRq);
             // Any entity type other than Deposit is written as a check, so a new type added later
             // falls into the check branch.
-            var initString = (ts.EntityType == EntityType.Deposit ? "Deposit" : "Check");
+            var initString = (bankStatement.EntityType == EntityType.Deposit ? "Deposit" : "Check");
                 XmlElement TxnElement = xmlDoc.CreateElement(addRq ? initString + "AddRq" : initString + "ModRq");
-            TxnElement.SetAttribute("requestID", ts.RequestId);
+            TxnElement.SetAttribute("requestID", bankStatement.RequestId);
             
             XmlElement MainQueryElement = xmlDoc.CreateElement(addRq ? initString + "Add" : initString + "Mod");
             TxnElement.AppendChild(MainQueryElement);
             // TxnID and EditSequence are passed without checks; on an add both are expected to be
             // null and so add nothing.
-            AppendStringWoCheck(xmlDoc, MainQueryElement, "TxnID", ts.TxnID, 1, job);
-            AppendStringWoCheck(xmlDoc, MainQueryElement, "EditSequence", ts.EditSequence, 1, job);
+            AppendStringWoCheck(xmlDoc, MainQueryElement, "TxnID", bankStatement.TxnID, 1, job);
+            AppendStringWoCheck(xmlDoc, MainQueryElement, "EditSequence", bankStatement.EditSequence, 1, job);
 
             if (initString == "Deposit")
             {
-                AppendDate(xmlDoc, MainQueryElement, "TxnDate", ts.TxnDate, 1, job);
-                AppendRef(xmlDoc, MainQueryElement, "DepositToAccountRef", ts.BankAccount, 1, job);
-                AppendString(xmlDoc, MainQueryElement, "Memo", ts.Description, 4095, 1, job);
-                AppendRef(xmlDoc, MainQueryElement, "CurrencyRef", ts.Currency, 8, job);
+                AppendDate(xmlDoc, MainQueryElement, "TxnDate", bankStatement.TxnDate, 1, job);
+                AppendRef(xmlDoc, MainQueryElement, "DepositToAccountRef", bankStatement.BankAccount, 1, job);
+                AppendString(xmlDoc, MainQueryElement, "Memo", bankStatement.Description, 4095, 1, job);
+                AppendRef(xmlDoc, MainQueryElement, "CurrencyRef", bankStatement.Currency, 8, job);
                 if (BuilderUtils.IsMultiCurrencyOn(job))
-                    AppendNumber(xmlDoc, MainQueryElement, "ExchangeRate", ts.ExchangeRate, 8, job);
+                    AppendNumber(xmlDoc, MainQueryElement, "ExchangeRate", bankStatement.ExchangeRate, 8, job);
                 // The deposit line is appended after the header fields, so the element order in
                 // the request follows the order of these calls.
                 XmlElement DepositLineElement = xmlDoc.CreateElement(addRq ? "DepositLineAdd" : "DepositLineMod");
-                if (ts.ExpenseAccountLine != null)
+                if (bankStatement.ExpenseAccountLine != null)
                 {
                     // On a modify, a line with no TxnLineID is sent as "-1" so it is added as a
                     // new line rather than matched to an existing one; the value is also written
                     // back to the entity.
-                    ts.ExpenseAccountLine.TxnLineID = (!addRq && string.IsNullOrEmpty(ts.ExpenseAccountLine.TxnLineID)) ? "-1" : ts.ExpenseAccountLine.TxnLineID;
-                    AppendString(xmlDoc, DepositLineElement, "TxnLineID", ts.ExpenseAccountLine.TxnLineID, 10, 1, job);
+                    bankStatement.ExpenseAccountLine.TxnLineID = (!addRq && string.IsNullOrEmpty(bankStatement.ExpenseAccountLine.TxnLineID)) ? "-1" : bankStatement.ExpenseAccountLine.TxnLineID;
+                    AppendString(xmlDoc, DepositLineElement, "TxnLineID", bankStatement.ExpenseAccountLine.TxnLineID, 10, 1, job);
                 }
                 // Payee, check number, payment method and amount are written even without an
                 // expense line, so a deposit line can carry only the payee and amount.
-                AppendRef(xmlDoc, DepositLineElement, "EntityRef", ts.Payee, 1, job);
-                if (ts.ExpenseAccountLine != null)
+                AppendRef(xmlDoc, DepositLineElement, "EntityRef", bankStatement.Payee, 1, job);
+                if (bankStatement.ExpenseAccountLine != null)
                 {
-                    AppendRef(xmlDoc, DepositLineElement, "AccountRef", ts.ExpenseAccountLine.ExpenseAccount, 1, job);
-                    AppendString(xmlDoc, DepositLineElement, "Memo", ts.ExpenseAccountLine.Memo, 4095, 1, job);
+                    AppendRef(xmlDoc, DepositLineElement, "AccountRef", bankStatement.ExpenseAccountLine.ExpenseAccount, 1, job);
+                    AppendString(xmlDoc, DepositLineElement, "Memo", bankStatement.ExpenseAccountLine.Memo, 4095, 1, job);
                 }
-                AppendString(xmlDoc, DepositLineElement, "CheckNum", ts.CheckNumber, 11, 1, job);
-                AppendRef(xmlDoc, DepositLineElement, "PaymentMethodRef", ts.PaymentMethod, 1, job);
-                if (ts.ExpenseAccountLine != null)
+                AppendString(xmlDoc, DepositLineElement, "CheckNum", bankStatement.CheckNumber, 11, 1, job);
+                AppendRef(xmlDoc, DepositLineElement, "PaymentMethodRef", bankStatement.PaymentMethod, 1, job);
+                if (bankStatement.ExpenseAccountLine != null)
                 {
-                    AppendRef(xmlDoc, DepositLineElement, "ClassRef", ts.ExpenseAccountLine.Class, 1, job);
+                    AppendRef(xmlDoc, DepositLineElement, "ClassRef", bankStatement.ExpenseAccountLine.Class, 1, job);
                 }
                 // A null amount becomes an empty string; this relies on the helper handling the
                 // empty case.
-                AppendAmount(xmlDoc, DepositLineElement, "Amount", ts.Amount != null ? ts.Amount.ToString() : string.Empty, 1, job);
+                AppendAmount(xmlDoc, DepositLineElement, "Amount", bankStatement.Amount != null ? bankStatement.Amount.ToString() : string.Empty, 1, job);
                 MainQueryElement.AppendChild(DepositLineElement);
             }
             else
             {
-                AppendRef(xmlDoc, MainQueryElement, "AccountRef", ts.BankAccount, 2, job);
-                AppendRef(xmlDoc, MainQueryElement, "PayeeEntityRef", ts.Payee, 1, job);
+                AppendRef(xmlDoc, MainQueryElement, "AccountRef", bankStatement.BankAccount, 2, job);
+                AppendRef(xmlDoc, MainQueryElement, "PayeeEntityRef", bankStatement.Payee, 1, job);
                 // On an add, the file's reference number is sent only when the import setting asks
                 // for it; on a modify it is always sent so the existing number is kept.
                 if (job.JobContext.ImportSetting.ApplyTxnNoFromFile || !addRq)
                 {
-                    AppendStringWoCheck(xmlDoc, MainQueryElement, "RefNumber", ts.RefNumber, 1, job);
+                    AppendStringWoCheck(xmlDoc, MainQueryElement, "RefNumber", bankStatement.RefNumber, 1, job);
                 }
-                AppendDate(xmlDoc, MainQueryElement, "TxnDate", ts.TxnDate, 1, job);
-                AppendString(xmlDoc, MainQueryElement, "Memo", ts.Description, 4095, 1, job);
-                AppendStringWoCheck(xmlDoc, MainQueryElement, "IsToBePrinted", ts.IsToBePrinted, 1, job);
+                AppendDate(xmlDoc, MainQueryElement, "TxnDate", bankStatement.TxnDate, 1, job);
+                AppendString(xmlDoc, MainQueryElement, "Memo", bankStatement.Description, 4095, 1, job);
+                AppendStringWoCheck(xmlDoc, MainQueryElement, "IsToBePrinted", bankStatement.IsToBePrinted, 1, job);
                 // The tax inclusion flag is a fixed value and is only written when tax-inclusive
                 // mode is on.
                 if (BuilderUtils.IsTaxInclusiveOn(job))
                     AppendStringWoCheck(xmlDoc, MainQueryElement, "TxnTaxDetailInclusionType", "Inclusive", 6, job, "TaxInclusiveEditions");
                 if (BuilderUtils.IsMultiCurrencyOn(job))
-                    AppendNumber(xmlDoc, MainQueryElement, "ExchangeRate", ts.ExchangeRate, 8, job);
+                    AppendNumber(xmlDoc, MainQueryElement, "ExchangeRate", bankStatement.ExchangeRate, 8, job);
                 string initStringExpenseAccountLine = addRq ? "ExpenseLineAdd" : "ExpenseLineMod";
                 // The check's single expense line is built by the field transformer, which is told
                 // whether this is an add or a modify.
-                XmlElement ExpenseAccountLineElement = FieldExpenseAccountLineTransformer.BuildElement(job, xmlDoc, initStringExpenseAccountLine, ts.ExpenseAccountLine, addRq);
+                XmlElement ExpenseAccountLineElement = FieldExpenseAccountLineTransformer.BuildElement(job, xmlDoc, initStringExpenseAccountLine, bankStatement.ExpenseAccountLine, addRq);
                 MainQueryElement.AppendChild(ExpenseAccountLineElement);
             }
-            LOG.Debug("BankStatement Number [{0}] query successfully built !! ", ts.RefNumber);
+            LOG.Debug("BankStatement Number [{0}] query successfully built !! ", bankStatement.RefNumber);
             return TxnElement;
         }
     }
