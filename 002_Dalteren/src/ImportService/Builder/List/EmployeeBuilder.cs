@@ -52,7 +52,7 @@ namespace ImportService.Builder.List
             // to AddToRequestMap but never read here.
             EmployeeEntity entity = (EmployeeEntity)priverioEntities[0];
             LOG.Debug(MessageResource.NextValue, entity.Name, entity.RowNumber, messageId);
-            Employee elem = null;
+            Employee emp = null;
             BuilderContext builderContext = new BuilderContext(entity.RowNumber, false);
             builderContext.LineNumber = entity.RowNumber;
 
@@ -96,8 +96,8 @@ namespace ImportService.Builder.List
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(Employee));
                     XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, TAG_List);
-                    elem = (xmlReader != null) ? (Employee)xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
-                    if (elem != null)
+                    emp = (xmlReader != null) ? (Employee)xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
+                    if (emp != null)
                     {
                         builderContext.ImportType = PriverioConstants.PRIVERIO_IMPORT_TYPE_UPDATE; ;
                         LOG.Debug(MessageResource.FoundList, entity.Name, entity.RowNumber);
@@ -107,28 +107,28 @@ namespace ImportService.Builder.List
 
             // This runs after the lookup because whether a row counts as a duplicate depends on
             // the record that was found, which may be null.
-            if (CheckAndAlertDuplicateList(job.JobContext, elem))
+            if (CheckAndAlertDuplicateList(job.JobContext, emp))
             {
                 LOG.Debug(MessageResource.DuplicateIgnore, entity.RowNumber);
                 throw new DuplicateEntityException();
             }
 
-            elem = (elem == null) ? new Employee() : elem;
+            emp = (emp == null) ? new Employee() : emp;
             // This is set after the duplicate check, so a row that is rejected as a duplicate
             // never adds an entry to the request map.
-            elem.RequestId = AddToRequestMap(job, priverioEntities, messageId);
-            elem.Salutation = entity.Salutation;
-            elem.FirstName = entity.FirstName;
-            elem.MiddleName = entity.MiddleName;
-            elem.LastName = entity.LastName;
-            elem.IsActive = EnumConverterHelper.BooleanString(entity.IsActive);
-            elem.JobTitle = entity.JobTitle;
+            emp.RequestId = AddToRequestMap(job, priverioEntities, messageId);
+            emp.Salutation = entity.Salutation;
+            emp.FirstName = entity.FirstName;
+            emp.MiddleName = entity.MiddleName;
+            emp.LastName = entity.LastName;
+            emp.IsActive = EnumConverterHelper.BooleanString(entity.IsActive);
+            emp.JobTitle = entity.JobTitle;
             // Init resets the shared context to the supervisor value, so any later lookup must
             // call Init again with its own value.
-            elem.Supervisor = FieldEmployeeBuilder.GetField(job, builderContext.Init(entity.Supervisor, null, string.Empty, false));
-            elem.Department = entity.Department;
-            elem.Description = entity.Description;
-            elem.TargetBonus = BuilderUtils.NumberTrim(entity.TargetBonus);
+            emp.Supervisor = FieldEmployeeBuilder.GetField(job, builderContext.Init(entity.Supervisor, null, string.Empty, false));
+            emp.Department = entity.Department;
+            emp.Description = entity.Description;
+            emp.TargetBonus = BuilderUtils.NumberTrim(entity.TargetBonus);
             FieldAddr employeeaddress = new FieldAddr(entity.EmployeeAddressLine1,
                 entity.EmployeeAddressLine2,
                 entity.EmployeeAddressLine3,
@@ -138,53 +138,53 @@ namespace ImportService.Builder.List
                 entity.EmployeeAddressCountry,
                 entity.EmployeeAddressPostalCode);
 
-            elem.EmployeeAddress = employeeaddress;
+            emp.EmployeeAddress = employeeaddress;
 
-            elem.PrintAs = entity.PrintAs;
-            elem.Phone = entity.Phone;
-            elem.Mobile = entity.Mobile;
-            elem.Pager = entity.Pager;
-            elem.PagerPIN = entity.PagerPIN;
-            elem.AltPhone = entity.AltPhone;
-            elem.Fax = entity.Fax;
-            elem.SSN = entity.SSN;
-            elem.Email = entity.Email;
+            emp.PrintAs = entity.PrintAs;
+            emp.Phone = entity.Phone;
+            emp.Mobile = entity.Mobile;
+            emp.Pager = entity.Pager;
+            emp.PagerPIN = entity.PagerPIN;
+            emp.AltPhone = entity.AltPhone;
+            emp.Fax = entity.Fax;
+            emp.SSN = entity.SSN;
+            emp.Email = entity.Email;
             if (!string.IsNullOrEmpty(entity.AdditionalContactName))
             {
                 List<FieldContact> contactNotes = new List<FieldContact>();
                 contactNotes.Add(new FieldContact(entity.AdditionalContactName, entity.AdditionalContactValue, entity.AdditionalContactRelation));
-                elem.AdditionalContacts = contactNotes;
+                emp.AdditionalContacts = contactNotes;
             }
-            if (Array.IndexOf(EMP_TYPE, entity.EmployeeType) > -1) elem.EmployeeType = entity.EmployeeType;
-            if (Array.IndexOf(PART_TIME, entity.PartOrFullTime) > -1) elem.PartOrFullTime = entity.PartOrFullTime;
-            if (Array.IndexOf(EXEMPT_STATUS, entity.Exempt) > -1) elem.Exempt = entity.Exempt;
+            if (Array.IndexOf(EMP_TYPE, entity.EmployeeType) > -1) emp.EmployeeType = entity.EmployeeType;
+            if (Array.IndexOf(PART_TIME, entity.PartOrFullTime) > -1) emp.PartOrFullTime = entity.PartOrFullTime;
+            if (Array.IndexOf(EXEMPT_STATUS, entity.Exempt) > -1) emp.Exempt = entity.Exempt;
             // The Yes/No and boolean fields go through EnumConverterHelper instead of the fixed
             // lists, so those values are normalised rather than dropped.
-            elem.KeyEmployee = EnumConverterHelper.YesNoString(entity.KeyEmployee);
-            if (Array.IndexOf(GENDER, entity.Gender) > -1) elem.Gender = entity.Gender;
-            elem.HiredDate = entity.HiredDate;
-            elem.OriginalHiredDate = entity.OriginalHiredDate;
-            elem.AdjustedServiceDate = entity.AdjustedServiceDate;
-            elem.ReleasedDate = entity.ReleasedDate;
-            elem.BirthDate = entity.BirthDate;
-            elem.USCitizen = EnumConverterHelper.YesNoString(entity.USCitizen);
+            emp.KeyEmployee = EnumConverterHelper.YesNoString(entity.KeyEmployee);
+            if (Array.IndexOf(GENDER, entity.Gender) > -1) emp.Gender = entity.Gender;
+            emp.HiredDate = entity.HiredDate;
+            emp.OriginalHiredDate = entity.OriginalHiredDate;
+            emp.AdjustedServiceDate = entity.AdjustedServiceDate;
+            emp.ReleasedDate = entity.ReleasedDate;
+            emp.BirthDate = entity.BirthDate;
+            emp.USCitizen = EnumConverterHelper.YesNoString(entity.USCitizen);
             // The normalised value is written back to the entity, so the source value of Ethnicity
             // is replaced by the enum name, or by null when nothing matches.
             entity.Ethnicity = Ethnicity(entity.Ethnicity);
             // Enum.IsDefined is case-sensitive and needs the exact member name, which is why
             // Ethnicity() returns names such as "Native_Am".
             if (!string.IsNullOrEmpty(entity.Ethnicity) && Enum.IsDefined(typeof(Ethnicity),
-                entity.Ethnicity)) elem.Ethnicity = entity.Ethnicity;
-            elem.Disabled = EnumConverterHelper.YesNoString(entity.Disabled);
-            elem.DisabilityDesc = entity.DisabilityDesc;
-            elem.OnFile = EnumConverterHelper.YesNoString(entity.OnFile);
-            elem.WorkAuthExpireDate = entity.WorkAuthExpireDate;
-            elem.USVeteran = EnumConverterHelper.YesNoString(entity.USVeteran);
-            if (Array.IndexOf(MILITARY_STATUS, entity.MilitaryStatus) > -1) elem.MilitaryStatus = entity.MilitaryStatus;
-            elem.AccountNumber = entity.AccountNumber;
-            elem.Notes = entity.Notes;
+                entity.Ethnicity)) emp.Ethnicity = entity.Ethnicity;
+            emp.Disabled = EnumConverterHelper.YesNoString(entity.Disabled);
+            emp.DisabilityDesc = entity.DisabilityDesc;
+            emp.OnFile = EnumConverterHelper.YesNoString(entity.OnFile);
+            emp.WorkAuthExpireDate = entity.WorkAuthExpireDate;
+            emp.USVeteran = EnumConverterHelper.YesNoString(entity.USVeteran);
+            if (Array.IndexOf(MILITARY_STATUS, entity.MilitaryStatus) > -1) emp.MilitaryStatus = entity.MilitaryStatus;
+            emp.AccountNumber = entity.AccountNumber;
+            emp.Notes = entity.Notes;
             FieldAdditionalNotes notes = new FieldAdditionalNotes(entity.AdditionalNotes);
-            elem.AdditionalNotes = notes;
+            emp.AdditionalNotes = notes;
             builderContext.Init(entity.BillingRate, null, string.Empty, false);
             // The billing rate is matched by its full name. If it is not found, BillingRate is
             // left as it was, which on an update is the value already on the record.
@@ -193,9 +193,9 @@ namespace ImportService.Builder.List
             {
                 FieldRefEntity billingefEntity = new FieldRefEntity();
                 billingefEntity.ListID = entityRef;
-                elem.BillingRate = billingefEntity;
+                emp.BillingRate = billingefEntity;
             }
-            elem.CustomFields = CustomFieldBuilder.GetListCustomField(job, entity.CustomFields, elem.RequestId);
+            emp.CustomFields = CustomFieldBuilder.GetListCustomField(job, entity.CustomFields, emp.RequestId);
             // Warnings are added to the row even when errors cause the exception below, so they
             // survive a failed row.
             if (builderContext.Warnings?.Count > 0)
@@ -208,7 +208,7 @@ namespace ImportService.Builder.List
                 throw new ImportException(builderContext.ExecutionErrors);
             }
             LOG.Debug(MessageResource.NextValueSuccess, entity.RowNumber);
-            return elem;
+            return emp;
         }
 
         /// <summary>

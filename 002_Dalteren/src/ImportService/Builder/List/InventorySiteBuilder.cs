@@ -29,7 +29,7 @@ namespace ImportService.Builder.List
             if (job.IsStopped) throw new ImportInterruptedException();
             InventorySiteEntity entity = (InventorySiteEntity)priverioEntities[0];
             LOG.Debug(MessageResource.NextValue, entity.Name, entity.RowNumber, messageId);
-            InventorySite elem = null;
+            InventorySite inventorySite = null;
             BuilderContext builderContext = new BuilderContext(entity.RowNumber, false);
             builderContext.LineNumber = entity.RowNumber;
             // An empty name is only recorded as an error here; building continues and the
@@ -64,41 +64,41 @@ namespace ImportService.Builder.List
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(InventorySite));
                 XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, TAG_InventorySite);
-                elem = (xmlReader != null) ? (InventorySite)xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
-                if (elem != null)
+                inventorySite = (xmlReader != null) ? (InventorySite)xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
+                if (inventorySite != null)
                 {
                     builderContext.ImportType = PriverioConstants.PRIVERIO_IMPORT_TYPE_UPDATE; ;
                     LOG.Debug(MessageResource.FoundList, entity.Name, entity.RowNumber);
                 }
             }
 
-            if (CheckAndAlertDuplicateList(job.JobContext, elem))
+            if (CheckAndAlertDuplicateList(job.JobContext, inventorySite))
             {
                 LOG.Debug(MessageResource.DuplicateIgnore, entity.RowNumber);
                 throw new DuplicateEntityException();
             }
 
-            elem = (elem == null) ? new InventorySite() : elem;
-            elem.RequestId = AddToRequestMap(job, priverioEntities, messageId);
+            inventorySite = (inventorySite == null) ? new InventorySite() : inventorySite;
+            inventorySite.RequestId = AddToRequestMap(job, priverioEntities, messageId);
             // On an update this replaces the stored name with the row's name, which may be the
             // combined Sage 50 name.
-            elem.Name = entity.Name;
+            inventorySite.Name = entity.Name;
 
             // This runs after Init with ParentSite, which is empty for Sage 50 rows that were
             // combined above.
-            elem.ParentSite = FieldInventorySiteBuilder.GetField(job, builderContext.Init(entity.ParentSite, null, string.Empty, false));
+            inventorySite.ParentSite = FieldInventorySiteBuilder.GetField(job, builderContext.Init(entity.ParentSite, null, string.Empty, false));
 
-            elem.Description = entity.Description;
+            inventorySite.Description = entity.Description;
 
-            elem.Contact = entity.Contact;
+            inventorySite.Contact = entity.Contact;
 
-            elem.Phone = entity.Phone;
+            inventorySite.Phone = entity.Phone;
 
-            elem.Fax = entity.Fax;
+            inventorySite.Fax = entity.Fax;
 
-            elem.Email = entity.Email;
+            inventorySite.Email = entity.Email;
 
-            elem.SiteAddr = new FieldAddr(
+            inventorySite.SiteAddr = new FieldAddr(
                 entity.SiteAddressLine1,
                 entity.SiteAddressLine2,
                 entity.SiteAddressLine3,
@@ -119,7 +119,7 @@ namespace ImportService.Builder.List
                 throw new ImportException(builderContext.ExecutionErrors);
             }
             LOG.Debug(MessageResource.NextValueSuccess, entity.RowNumber);
-            return elem;
+            return inventorySite;
         }
     }
 }

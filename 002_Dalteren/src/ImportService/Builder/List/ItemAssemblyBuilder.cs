@@ -29,7 +29,7 @@ namespace ImportService.Builder.List
             if (job.IsStopped) throw new ImportInterruptedException();
             ItemAssemblyEntity entity = (ItemAssemblyEntity)priverioEntities[0];
             LOG.Debug(MessageResource.NextValue, entity.Name, entity.RowNumber, messageId);
-            ItemAssembly elem = null;
+            ItemAssembly itemAssembly = null;
             BuilderContext builderContext = new BuilderContext(entity.RowNumber, false);
             builderContext.LineNumber = entity.RowNumber;
 
@@ -57,25 +57,25 @@ namespace ImportService.Builder.List
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(ItemAssembly));
                 XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, TAG_ItemInventoryAssembly);
-                elem = (xmlReader != null) ? (ItemAssembly)xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
-                if (elem != null)
+                itemAssembly = (xmlReader != null) ? (ItemAssembly)xmlSerializer.Deserialize(xmlReader.ReadSubtree()) : null;
+                if (itemAssembly != null)
                 {
                     builderContext.ImportType = PriverioConstants.PRIVERIO_IMPORT_TYPE_UPDATE; ;
                     LOG.Debug(MessageResource.FoundList, entity.Name, entity.RowNumber);
                 }
             }
 
-            if (CheckAndAlertDuplicateList(job.JobContext, elem))
+            if (CheckAndAlertDuplicateList(job.JobContext, itemAssembly))
             {
                 LOG.Debug(MessageResource.DuplicateIgnore, entity.RowNumber);
                 throw new DuplicateEntityException();
             }
 
-            elem = (elem == null) ? new ItemAssembly() : elem;
-            elem.RequestId = AddToRequestMap(job, priverioEntities, messageId);
-            elem.Name = entity.Name;
-            elem.BarCode = FieldBarCodeBuilder.GetField(builderContext, entity.BarCode, entity.AssignEvenIfUsed, entity.AllowOverride);
-            elem.Class = FieldClassBuilder.GetField(job, builderContext.Init(entity.Class, null, string.Empty, false));
+            itemAssembly = (itemAssembly == null) ? new ItemAssembly() : itemAssembly;
+            itemAssembly.RequestId = AddToRequestMap(job, priverioEntities, messageId);
+            itemAssembly.Name = entity.Name;
+            itemAssembly.BarCode = FieldBarCodeBuilder.GetField(builderContext, entity.BarCode, entity.AssignEvenIfUsed, entity.AllowOverride);
+            itemAssembly.Class = FieldClassBuilder.GetField(job, builderContext.Init(entity.Class, null, string.Empty, false));
             // The item type must be set before the full-name entity is created, because the
             // context is shared with that call.
             builderContext.ItemType = ApplicationConstants.ITEM_TYPE_INVENTORY;
@@ -89,52 +89,52 @@ namespace ImportService.Builder.List
             {
                 // When a full-name entity was built, its name and parent replace the plain name
                 // set above.
-                elem.Name = FqnRefEntity.Name;
-                elem.Parent = FqnRefEntity.Parent;
+                itemAssembly.Name = FqnRefEntity.Name;
+                itemAssembly.Parent = FqnRefEntity.Parent;
             }
-            elem.ManufacturerPartNumber = entity.ManufacturerPartNumber;
+            itemAssembly.ManufacturerPartNumber = entity.ManufacturerPartNumber;
             // The unit of measure set is only resolved when the company has units of measure
             // turned on; otherwise any value in the row is ignored.
-            if (job.JobContext.IsUnitOfMeasureEnabled) elem.UnitOfMeasureSet = FieldUnitOfMeasureSetBuilder.GetField(job, builderContext.Init(entity.UnitOfMeasureSet, null, string.Empty, false));
-            elem.SalesTaxCode = FieldSalesTaxCodeBuilder.GetField(job, builderContext.Init(entity.SalesTax, null, string.Empty, false));
-            elem.SalesDescription = entity.SalesDescription;
-            elem.SalesPrice = BuilderUtils.NumberTrim(entity.SalesPrice);
+            if (job.JobContext.IsUnitOfMeasureEnabled) itemAssembly.UnitOfMeasureSet = FieldUnitOfMeasureSetBuilder.GetField(job, builderContext.Init(entity.UnitOfMeasureSet, null, string.Empty, false));
+            itemAssembly.SalesTaxCode = FieldSalesTaxCodeBuilder.GetField(job, builderContext.Init(entity.SalesTax, null, string.Empty, false));
+            itemAssembly.SalesDescription = entity.SalesDescription;
+            itemAssembly.SalesPrice = BuilderUtils.NumberTrim(entity.SalesPrice);
             // The final true together with the default account setting lets an empty account fall
             // back to the default income account. COGS and asset accounts work the same way.
-            elem.IncomeAccount = FieldAccountBuilder.GetField(job, builderContext.Init(entity.IncomeAccount, Dalteren.Mapping.ReleaseEntity.AssignTo.DEFAULT_INCOME_ACCOUNT, string.Empty, true));
-            elem.PurchaseDescription = entity.PurchaseDescription;
-            elem.PurchaseCost = BuilderUtils.NumberTrim(entity.PurchaseCost);
-            elem.COGSAccount = FieldAccountBuilder.GetField(job, builderContext.Init(entity.COGSAccount, Dalteren.Mapping.ReleaseEntity.AssignTo.DEFAULT_COGS_ACCOUNT, string.Empty, true));
-            elem.PrefVendor = FieldVendorBuilder.GetField(job, builderContext.Init(entity.PrefVendor, null, string.Empty, false));
-            elem.AssetAccount = FieldAccountBuilder.GetField(job, builderContext.Init(entity.AssetAccount, Dalteren.Mapping.ReleaseEntity.AssignTo.DEFAULT_ASSET_ACCOUNT, string.Empty, true));
-            elem.BuildPoint = BuilderUtils.NumberTrimExceptEMPTY(entity.BuildPoint);
-            elem.Max = BuilderUtils.PositiveNumberTrim(entity.Max);
-            elem.QuantityOnHand = BuilderUtils.PositiveNumberTrim(entity.QuantityOnHand);
-            elem.TotalValue = BuilderUtils.NumberTrim(entity.TotalValue);
-            elem.InventoryDate = entity.InventoryDate;
-            elem.IsActive = EnumConverterHelper.BooleanString(entity.IsActive);
-            List<ItemInventoryAssemblyLine> temp = new List<ItemInventoryAssemblyLine>();
+            itemAssembly.IncomeAccount = FieldAccountBuilder.GetField(job, builderContext.Init(entity.IncomeAccount, Dalteren.Mapping.ReleaseEntity.AssignTo.DEFAULT_INCOME_ACCOUNT, string.Empty, true));
+            itemAssembly.PurchaseDescription = entity.PurchaseDescription;
+            itemAssembly.PurchaseCost = BuilderUtils.NumberTrim(entity.PurchaseCost);
+            itemAssembly.COGSAccount = FieldAccountBuilder.GetField(job, builderContext.Init(entity.COGSAccount, Dalteren.Mapping.ReleaseEntity.AssignTo.DEFAULT_COGS_ACCOUNT, string.Empty, true));
+            itemAssembly.PrefVendor = FieldVendorBuilder.GetField(job, builderContext.Init(entity.PrefVendor, null, string.Empty, false));
+            itemAssembly.AssetAccount = FieldAccountBuilder.GetField(job, builderContext.Init(entity.AssetAccount, Dalteren.Mapping.ReleaseEntity.AssignTo.DEFAULT_ASSET_ACCOUNT, string.Empty, true));
+            itemAssembly.BuildPoint = BuilderUtils.NumberTrimExceptEMPTY(entity.BuildPoint);
+            itemAssembly.Max = BuilderUtils.PositiveNumberTrim(entity.Max);
+            itemAssembly.QuantityOnHand = BuilderUtils.PositiveNumberTrim(entity.QuantityOnHand);
+            itemAssembly.TotalValue = BuilderUtils.NumberTrim(entity.TotalValue);
+            itemAssembly.InventoryDate = entity.InventoryDate;
+            itemAssembly.IsActive = EnumConverterHelper.BooleanString(entity.IsActive);
+            List<ItemInventoryAssemblyLine> assemblyLines = new List<ItemInventoryAssemblyLine>();
             // Every row in the group, the first included, supplies one component line. A row with
             // no InventoryItem is skipped, and a line is kept if either its item resolved or its
             // quantity is not empty.
-            foreach (ItemAssemblyEntity elemEntity in priverioEntities)
+            foreach (ItemAssemblyEntity lineEntity in priverioEntities)
             {
-                if (elemEntity != null && elemEntity.InventoryItem != null)
+                if (lineEntity != null && lineEntity.InventoryItem != null)
                 {
                     ItemInventoryAssemblyLine line = new ItemInventoryAssemblyLine();
                     line.ItemInventory = FieldItemBuilder.GetField(job,
-                        builderContext.Init(elemEntity.InventoryItem, null, string.Empty, true));
-                    line.Quantity = BuilderUtils.PositiveNumberTrim(elemEntity.Quantity);
-                    if (line.ItemInventory != null || !string.IsNullOrEmpty(line.Quantity)) temp.Add(line);
+                        builderContext.Init(lineEntity.InventoryItem, null, string.Empty, true));
+                    line.Quantity = BuilderUtils.PositiveNumberTrim(lineEntity.Quantity);
+                    if (line.ItemInventory != null || !string.IsNullOrEmpty(line.Quantity)) assemblyLines.Add(line);
                 }
             }
-            elem.ItemInventoryAssemblyLine = temp;
+            itemAssembly.ItemInventoryAssemblyLine = assemblyLines;
             // An empty component list becomes null, so the field is not written at all rather than
             // written as an empty list.
-            if (temp.Count == 0) elem.ItemInventoryAssemblyLine = null;
+            if (assemblyLines.Count == 0) itemAssembly.ItemInventoryAssemblyLine = null;
 
-            elem.CustomFields = CustomFieldBuilder.GetListCustomField(job,
-                entity.CustomFields, elem.RequestId);
+            itemAssembly.CustomFields = CustomFieldBuilder.GetListCustomField(job,
+                entity.CustomFields, itemAssembly.RequestId);
 
             if (builderContext.Warnings?.Count > 0)
             {
@@ -146,7 +146,7 @@ namespace ImportService.Builder.List
                 throw new ImportException(builderContext.ExecutionErrors);
             }
             LOG.Debug(MessageResource.NextValueSuccess, entity.RowNumber);
-            return elem;
+            return itemAssembly;
         }
     }
 }
