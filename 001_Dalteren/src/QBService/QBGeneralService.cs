@@ -116,8 +116,8 @@ namespace QBService
             // collected.
             if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
             {
-                Type t = QBQueryResponse.GetResponseType(entity);
-                XmlSerializer mySerializer = new XmlSerializer(t);
+                Type responseType = QBQueryResponse.GetResponseType(entity);
+                XmlSerializer mySerializer = new XmlSerializer(responseType);
                 XmlReader xsr = QbXmlUtils.GetXMLReader(resultXMLStr, entityQueryRsStr);
                 // When no reader is found for the response element, a null entry is still added to
                 // the list, so the converter must tolerate null responses.
@@ -227,8 +227,8 @@ namespace QBService
                 string resultXMLStr = QBReadService.ProcessQuery(xmlDoc.OuterXml);
                 if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                 {
-                    Type t = QBQueryResponse.GetResponseType(entity);
-                    XmlSerializer mySerializer = new XmlSerializer(t);
+                    Type responseType = QBQueryResponse.GetResponseType(entity);
+                    XmlSerializer mySerializer = new XmlSerializer(responseType);
                     XmlReader xsr = QbXmlUtils.GetXMLReader(resultXMLStr, entityQueryRsStr);
                     queryResponse = xsr != null ? (QueryResponse)mySerializer.Deserialize(xsr.ReadSubtree()) : null;
                 }

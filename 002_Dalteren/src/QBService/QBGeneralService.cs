@@ -104,8 +104,8 @@ namespace QBService
             // gathered so far without any error.
             if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
             {
-                Type costType = QBQueryResponse.GetResponseType(entity);
-                XmlSerializer serializer = new XmlSerializer(costType);
+                Type responseType = QBQueryResponse.GetResponseType(entity);
+                XmlSerializer serializer = new XmlSerializer(responseType);
                 XmlReader xmlReader = QbXmlUtils.GetXMLReader(qbogXml, queryRsTag);
                 // If no reader is found, null is still added to the list, so consumers of
                 // queryResponses may see null entries.
@@ -205,8 +205,8 @@ namespace QBService
 
                 if (QbXmlUtils.FetchStatusCode(qbogXml, queryRsTag) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                 {
-                    Type costType = QBQueryResponse.GetResponseType(entity);
-                    XmlSerializer serializer = new XmlSerializer(costType);
+                    Type responseType = QBQueryResponse.GetResponseType(entity);
+                    XmlSerializer serializer = new XmlSerializer(responseType);
                     XmlReader xmlReader = QbXmlUtils.GetXMLReader(qbogXml, queryRsTag);
                     queryResponse = xmlReader != null ? (QueryResponse) serializer.Deserialize(xmlReader.ReadSubtree()) : null;
                 }

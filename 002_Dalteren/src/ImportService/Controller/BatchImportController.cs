@@ -58,7 +58,7 @@ namespace ImportService.Controller
             // mark every row of the batch.
             job.MessageDictionary.Add(batchMessageId, new List<string>());
 
-            var t = batchRecordsDict.Values.Sum(x => x.Count);
+            var recordCount = batchRecordsDict.Values.Sum(x => x.Count);
 
             LOG.Info("OrchestrateImport BatchMessageId - {0} entities - {1}", batchMessageId, string.Join(",", batchRecordsDict.Keys.ToArray()));
 

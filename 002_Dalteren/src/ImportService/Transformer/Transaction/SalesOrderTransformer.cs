@@ -90,15 +90,15 @@ namespace ImportService.Transformer.Transaction
                 string lineElementName = (salesLine.Item!=null && salesLine.Item.isGroup)?
                     (addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod")
                     : (addRq ? "SalesOrderLineAdd" : "SalesOrderLineMod");
-                XmlElement e = SalesLineTransformer.BuildElement(job, xmlDoc, lineElementName, salesLine, addRq);
-                SalesOrderAdd.AppendChild(e);
+                XmlElement lineElement = SalesLineTransformer.BuildElement(job, xmlDoc, lineElementName, salesLine, addRq);
+                SalesOrderAdd.AppendChild(lineElement);
             });
 
             // Every separate group line is written as a line-group element that switches between add
             // and modify, and comes after all ordinary lines.
             salesOrder.SalesItemGroupLines?.ForEach(delegate (SalesGroupLine salesGroupLine) {
-                XmlElement e = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod", salesGroupLine);
-                SalesOrderAdd.AppendChild(e);
+                XmlElement groupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod", salesGroupLine);
+                SalesOrderAdd.AppendChild(groupLineElement);
             });
             
             LOG.Debug("Finish Sales Order ref number: {0}", salesOrder.RefNumber);
