@@ -18,13 +18,13 @@ namespace ImportService.Transformer.List
             
             // A null ListID means the item is new and gets an add request. Any ListID, even an
             // empty one, gives a modify request.
-            bool boolAdd = (Entity.ListID == null);
+            bool isAdd = (Entity.ListID == null);
             
-            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, boolAdd);
-            XmlElement elem = xmlDoc.CreateElement(boolAdd ? "ItemNonInventoryAddRq" : "ItemNonInventoryModRq");
-            elem.SetAttribute("requestID", Entity.RequestId);
-            XmlElement elemEntity = xmlDoc.CreateElement(boolAdd ? "ItemNonInventoryAdd" : "ItemNonInventoryMod");
-            elem.AppendChild(elemEntity);
+            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, isAdd);
+            XmlElement requestElement = xmlDoc.CreateElement(isAdd ? "ItemNonInventoryAddRq" : "ItemNonInventoryModRq");
+            requestElement.SetAttribute("requestID", Entity.RequestId);
+            XmlElement elemEntity = xmlDoc.CreateElement(isAdd ? "ItemNonInventoryAdd" : "ItemNonInventoryMod");
+            requestElement.AppendChild(elemEntity);
 
             // On an add request ListID and EditSequence are null, and these appends are given the
             // null values as they stand.
@@ -64,16 +64,16 @@ namespace ImportService.Transformer.List
             // SalesAndPurchase is null, so at most one pricing block is written.
             if (Entity.SalesAndPurchase != null)
             {
-                elemEntity.AppendChild(ItemTransformer.BuildSalesAndPurchaseElement(job, xmlDoc, boolAdd ? "SalesAndPurchase" : "SalesAndPurchaseMod",  Entity.SalesAndPurchase, false));
+                elemEntity.AppendChild(ItemTransformer.BuildSalesAndPurchaseElement(job, xmlDoc, isAdd ? "SalesAndPurchase" : "SalesAndPurchaseMod",  Entity.SalesAndPurchase, false));
             } else
             {
-                elemEntity.AppendChild(ItemTransformer.BuildSalesOrPurchaseElement(job, xmlDoc, boolAdd ? "SalesOrPurchase" : "SalesOrPurchaseMod", Entity.SalesOrPurchase));
+                elemEntity.AppendChild(ItemTransformer.BuildSalesOrPurchaseElement(job, xmlDoc, isAdd ? "SalesOrPurchase" : "SalesOrPurchaseMod", Entity.SalesOrPurchase));
             }
               
 
             LOG.Debug("Done with {0}", Entity.Name);
 
-            return elem;
+            return requestElement;
         }
     }
 }

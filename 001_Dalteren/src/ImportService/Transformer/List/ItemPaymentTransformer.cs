@@ -18,13 +18,13 @@ namespace ImportService.Transformer.List
             
             // A null ListID selects the add elements. Any other value selects the modify elements,
             // which also carry ListID and EditSequence.
-            bool boolAdd = (Entity.ListID == null);
+            bool isAdd = (Entity.ListID == null);
             
-            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, boolAdd);
-            XmlElement elem = xmlDoc.CreateElement(boolAdd ? "ItemPaymentAddRq" : "ItemPaymentModRq");
-            elem.SetAttribute("requestID", Entity.RequestId);
-            XmlElement elemEntity = xmlDoc.CreateElement(boolAdd ? "ItemPaymentAdd" : "ItemPaymentMod");
-            elem.AppendChild(elemEntity);
+            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, isAdd);
+            XmlElement requestElement = xmlDoc.CreateElement(isAdd ? "ItemPaymentAddRq" : "ItemPaymentModRq");
+            requestElement.SetAttribute("requestID", Entity.RequestId);
+            XmlElement elemEntity = xmlDoc.CreateElement(isAdd ? "ItemPaymentAdd" : "ItemPaymentMod");
+            requestElement.AppendChild(elemEntity);
 
             AppendStringWoCheck(xmlDoc, elemEntity, "ListID", Entity.ListID, 1, job, Constants.STR_NA);
             AppendStringWoCheck(xmlDoc, elemEntity, "EditSequence", Entity.EditSequence, 1, job, Constants.STR_NA);
@@ -54,7 +54,7 @@ namespace ImportService.Transformer.List
 
             LOG.Debug("Done with {0}", Entity.Name);
 
-            return elem;
+            return requestElement;
         }
     }
 }

@@ -16,17 +16,17 @@ namespace ImportService.Transformer.List
         {
             ItemSalesTaxGroup Entity = (ItemSalesTaxGroup)qbEntity;
             
-            bool boolAdd = (Entity.ListID == null);
+            bool isAdd = (Entity.ListID == null);
             
-            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, boolAdd);
-            XmlElement elem = xmlDoc.CreateElement(boolAdd ? "ItemSalesTaxGroupAddRq" : "ItemSalesTaxGroupModRq");
-            elem.SetAttribute("requestID", Entity.RequestId);
+            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, isAdd);
+            XmlElement requestElement = xmlDoc.CreateElement(isAdd ? "ItemSalesTaxGroupAddRq" : "ItemSalesTaxGroupModRq");
+            requestElement.SetAttribute("requestID", Entity.RequestId);
             XmlElement elemEntity;
 
             // The add or modify entity element is appended to the request before any fields are
             // added to it.
-            elemEntity = elemEntity = xmlDoc.CreateElement(boolAdd ? "ItemSalesTaxGroupAdd" : "ItemSalesTaxGroupMod");
-            elem.AppendChild(elemEntity);
+            elemEntity = elemEntity = xmlDoc.CreateElement(isAdd ? "ItemSalesTaxGroupAdd" : "ItemSalesTaxGroupMod");
+            requestElement.AppendChild(elemEntity);
 
             AppendStringWoCheck(xmlDoc, elemEntity, "ListID", Entity.ListID, 1, job, Constants.STR_NA);
             AppendStringWoCheck(xmlDoc, elemEntity, "EditSequence", Entity.EditSequence, 1, job, Constants.STR_NA);
@@ -60,7 +60,7 @@ namespace ImportService.Transformer.List
             }         
             LOG.Debug("Done with {0}", Entity.Name);
 
-            return elem;
+            return requestElement;
         }
     }
 }

@@ -18,13 +18,13 @@ namespace ImportService.Transformer.List
             
             // A null ListID makes this an add request. Otherwise it is a modify request against
             // the existing record.
-            bool boolAdd = (Entity.ListID == null);
+            bool isAdd = (Entity.ListID == null);
             
-            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, boolAdd);
-            XmlElement elem = xmlDoc.CreateElement(boolAdd ? "ItemSalesTaxAddRq" : "ItemSalesTaxModRq");
-            elem.SetAttribute("requestID", Entity.RequestId);
-            XmlElement elemEntity = xmlDoc.CreateElement(boolAdd ? "ItemSalesTaxAdd" : "ItemSalesTaxMod");
-            elem.AppendChild(elemEntity);
+            LOG.Debug("Building XML element for {0} {1} {2}", Entity.Name, Entity.RequestId, isAdd);
+            XmlElement requestElement = xmlDoc.CreateElement(isAdd ? "ItemSalesTaxAddRq" : "ItemSalesTaxModRq");
+            requestElement.SetAttribute("requestID", Entity.RequestId);
+            XmlElement elemEntity = xmlDoc.CreateElement(isAdd ? "ItemSalesTaxAdd" : "ItemSalesTaxMod");
+            requestElement.AppendChild(elemEntity);
 
             AppendStringWoCheck(xmlDoc, elemEntity, "ListID", Entity.ListID, 1, job, Constants.STR_NA);
             AppendStringWoCheck(xmlDoc, elemEntity, "EditSequence", Entity.EditSequence, 1, job, Constants.STR_NA);
@@ -51,7 +51,7 @@ namespace ImportService.Transformer.List
 
             LOG.Debug("Done with {0}", Entity.Name);
 
-            return elem;
+            return requestElement;
         }
     }
 }
