@@ -100,7 +100,7 @@ namespace ImportService.Builder.Transaction
       else
       {
         creditMemo.SalesLines = SalesLineBuilder.GetField(job, priverioEntities, builderContext, (FieldRefEntity) null);
-        creditMemo.SalesItemGroupLines = (List<SalesGroupLine>) null;
+        creditMemo.SalesItemGroupLines = null;
       }
       List<SalesLine> shippingDiscountLines = FieldShippingDiscountBuilder.GetField(job, priverioEntities, builderContext);
       // Shipping and discount lines go after the item lines and are dropped when there are no

@@ -90,7 +90,7 @@ namespace ImportService.Builder.Transaction
       else
       {
         estimate.SalesLines = SalesLineBuilder.GetField(job, priverioEntities, builderContext);
-        estimate.SalesGroupLines = (List<SalesGroupLine>) null;
+        estimate.SalesGroupLines = null;
       }
       List<SalesLine> shippingDiscountLines = FieldShippingDiscountBuilder.GetField(job, priverioEntities, builderContext);
       // Shipping and discount lines are added only when sales lines exist to receive them.
