@@ -55,8 +55,8 @@ namespace QBService
             var queryResponses = IterateAndFetch(entity, new List<QueryResponse>(), "Start", "", additionalFields);
 
             //--- Convert into QBEntity list and return
-            var objList = QBQueryResponse.GetQBList(entity, queryResponses);
-            return objList;
+            var qbEntityList = QBQueryResponse.GetQBList(entity, queryResponses);
+            return qbEntityList;
 
         }
 
@@ -182,8 +182,8 @@ namespace QBService
             }
 
             //--- Convert into QBEntity list and return
-            var objList = QBQueryResponse.GetQBList(entity, queryResponses);
-            return objList;
+            var qbEntityList = QBQueryResponse.GetQBList(entity, queryResponses);
+            return qbEntityList;
 
         }
 
