@@ -118,10 +118,10 @@ namespace ImportService.Builder.List
 				if (!string.IsNullOrEmpty(QbXmlUtils.ProcessResponseForTag(inXml, "QBXMLMsgsRs")))
 				{
 					XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.Employee));
-					XmlReader xMLReader = QbXmlUtils.GetXMLReader(inXml, "EmployeeRet");
+					XmlReader xmlReader = QbXmlUtils.GetXMLReader(inXml, "EmployeeRet");
 					// A response without an EmployeeRet element leaves emp null, so a new employee
 					// is created instead of updating one.
-					emp = ((xMLReader != null) ? ((Dalteren.PRIVERIO.Employee)serializer.Deserialize(xMLReader.ReadSubtree())) : null);
+					emp = ((xmlReader != null) ? ((Dalteren.PRIVERIO.Employee)serializer.Deserialize(xmlReader.ReadSubtree())) : null);
 					if (emp != null)
 					{
 						builderContext.ImportType = "FETCH_FROM_ACCPAC";

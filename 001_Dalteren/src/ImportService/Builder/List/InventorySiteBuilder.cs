@@ -55,8 +55,8 @@ namespace ImportService.Builder.List
 			if (!string.IsNullOrEmpty(entityRet))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.InventorySite));
-				XmlReader xMLReader = QbXmlUtils.GetXMLReader(entityResponse, "InventorySiteRet");
-				inventorySite = ((xMLReader != null) ? ((Dalteren.PRIVERIO.InventorySite)serializer.Deserialize(xMLReader.ReadSubtree())) : null);
+				XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, "InventorySiteRet");
+				inventorySite = ((xmlReader != null) ? ((Dalteren.PRIVERIO.InventorySite)serializer.Deserialize(xmlReader.ReadSubtree())) : null);
 				if (inventorySite != null)
 				{
 					builderContext.ImportType = "FETCH_FROM_ACCPAC";

@@ -48,8 +48,8 @@ namespace ImportService.Builder.List
 			if (!string.IsNullOrEmpty(entityRet))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.ItemAssembly));
-				XmlReader xMLReader = QbXmlUtils.GetXMLReader(entityResponse, "ItemInventoryAssemblyRet");
-				itemAssembly = ((xMLReader != null) ? ((Dalteren.PRIVERIO.ItemAssembly)serializer.Deserialize(xMLReader.ReadSubtree())) : null);
+				XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, "ItemInventoryAssemblyRet");
+				itemAssembly = ((xmlReader != null) ? ((Dalteren.PRIVERIO.ItemAssembly)serializer.Deserialize(xmlReader.ReadSubtree())) : null);
 				if (itemAssembly != null)
 				{
 					builderContext.ImportType = "FETCH_FROM_ACCPAC";

@@ -44,10 +44,10 @@ namespace ImportService.Builder.Transaction
 				// trimmed cheque number, and any other strategy the date and payee.
 				string queryResponse = (checkTxnIdStrategy ? PRIVERIOBuilder.FindTxnById(EntityType.Check, checkEntity.Id) : ((!checkRefNoStrategy) ? PRIVERIOBuilder.FindTxnByDateAndEntity(EntityType.Check, checkEntity.TxnDate, importSetting.DateFormat, checkEntity.Payee) : PRIVERIOBuilder.FindTxnByRefNo(EntityType.Check, checkEntity.Number)));
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(Check));
-				XmlReader xMLReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
+				XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
 				// A null reader means no match, so check stays null and the insert path below is
 				// taken.
-				check = ((xMLReader == null) ? null : ((Check)xmlSerializer.Deserialize(xMLReader.ReadSubtree())));
+				check = ((xmlReader == null) ? null : ((Check)xmlSerializer.Deserialize(xmlReader.ReadSubtree())));
 				if (CheckAndAlertDuplicate(job.JobContext, check))
 				{
 					LOG.Debug(PRIVERIOLogMessages.DUPLICATE, checkEntity.RowNumber);

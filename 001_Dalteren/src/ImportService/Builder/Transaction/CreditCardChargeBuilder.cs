@@ -44,9 +44,9 @@ namespace ImportService.Builder.Transaction
 				// strategy on date and payee.
 				string queryResponse = (checkTxnIdStrategy ? PRIVERIOBuilder.FindTxnById(EntityType.CreditCardCharge, creditCardChargeEntity.Id) : ((!checkRefNoStrategy) ? PRIVERIOBuilder.FindTxnByDateAndEntity(EntityType.CreditCardCharge, creditCardChargeEntity.TxnDate, importSetting.DateFormat, creditCardChargeEntity.Payee) : PRIVERIOBuilder.FindTxnByRefNo(EntityType.CreditCardCharge, creditCardChargeEntity.Number)));
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(CreditCardCharge));
-				XmlReader xMLReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
+				XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
 				// No reader means no matching charge, which leads to the insert path.
-				creditCardCharge = ((xMLReader == null) ? null : ((CreditCardCharge)xmlSerializer.Deserialize(xMLReader.ReadSubtree())));
+				creditCardCharge = ((xmlReader == null) ? null : ((CreditCardCharge)xmlSerializer.Deserialize(xmlReader.ReadSubtree())));
 				if (CheckAndAlertDuplicate(job.JobContext, creditCardCharge))
 				{
 					LOG.Debug(PRIVERIOLogMessages.DUPLICATE, creditCardChargeEntity.RowNumber);

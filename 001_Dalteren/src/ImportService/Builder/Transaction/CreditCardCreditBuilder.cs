@@ -43,8 +43,8 @@ namespace ImportService.Builder.Transaction
 				// payee.
 				string queryResponse = (checkTxnIdStrategy ? PRIVERIOBuilder.FindTxnById(EntityType.CreditCardCredit, creditCardCreditEntity.Id) : ((!checkRefNoStrategy) ? PRIVERIOBuilder.FindTxnByDateAndEntity(EntityType.CreditCardCredit, creditCardCreditEntity.TxnDate, importSetting.DateFormat, creditCardCreditEntity.Payee) : PRIVERIOBuilder.FindTxnByRefNo(EntityType.CreditCardCredit, creditCardCreditEntity.Number)));
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(CreditCardCredit));
-				XmlReader xMLReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
-				creditCardCredit = ((xMLReader == null) ? null : ((CreditCardCredit)xmlSerializer.Deserialize(xMLReader.ReadSubtree())));
+				XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
+				creditCardCredit = ((xmlReader == null) ? null : ((CreditCardCredit)xmlSerializer.Deserialize(xmlReader.ReadSubtree())));
 				if (CheckAndAlertDuplicate(job.JobContext, creditCardCredit))
 				{
 					LOG.Debug(PRIVERIOLogMessages.DUPLICATE, creditCardCreditEntity.RowNumber);
