@@ -61,10 +61,10 @@ namespace ImportService.Builder.List
             if (!string.IsNullOrEmpty(listId))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Account));
-                XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "AccountRet");
+                XmlReader xmlReader = QbXmlUtils.GetXMLReader(response, "AccountRet");
                 // A response with a ListID but no readable account element leaves qbAccount null,
                 // so the row is imported as new.
-                qbAccount = ((readerAgnostic == null) ? null : ((Account)serializer.Deserialize(readerAgnostic.ReadSubtree())));
+                qbAccount = ((xmlReader == null) ? null : ((Account)serializer.Deserialize(xmlReader.ReadSubtree())));
                 if (qbAccount != null)
                 {
                     _context.ImportType = "update";

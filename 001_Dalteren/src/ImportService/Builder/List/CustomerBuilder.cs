@@ -66,10 +66,10 @@ namespace ImportService.Builder.List
             if (!string.IsNullOrEmpty(listId))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Customer));
-                XmlReader readerAgnostic = QbXmlUtils.GetXMLReader(response, "CustomerRet");
+                XmlReader xmlReader = QbXmlUtils.GetXMLReader(response, "CustomerRet");
                 // If the reader for the query response is null, no match is used even when a
                 // ListID was found, and the row is treated as a new customer.
-                qbCustomer = ((readerAgnostic == null) ? null : ((Customer)serializer.Deserialize(readerAgnostic.ReadSubtree())));
+                qbCustomer = ((xmlReader == null) ? null : ((Customer)serializer.Deserialize(xmlReader.ReadSubtree())));
                 if (qbCustomer != null)
                 {
                     _context.ImportType = "update";
