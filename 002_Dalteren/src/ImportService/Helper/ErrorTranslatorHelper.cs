@@ -77,7 +77,7 @@ namespace ImportService.Helper
             // message.
             errorMessage = errorMessage ?? "";
             // Keeps the raw text for the fallback error when nothing matches.
-            var txt = errorMessage;
+            var orgErrorMessage = errorMessage;
 
             List<ExecutionError> executionErrors = new List<ExecutionError>();
 
@@ -144,12 +144,12 @@ namespace ImportService.Helper
                 {
                     if (errorMessage.Contains(key))
                     {
-                        ExecutionError ee = GetExecutionError(errorStore[key], job);
+                        ExecutionError error = GetExecutionError(errorStore[key], job);
                         // Falls back to the cleaned error text when the table has no message for
                         // the key.
-                        if (ee != null && string.IsNullOrEmpty(ee.Message))
-                            ee.Message = errorMessage;
-                        executionErrors.Add(ee);
+                        if (error != null && string.IsNullOrEmpty(error.Message))
+                            error.Message = errorMessage;
+                        executionErrors.Add(error);
                         // Only the first matching key is reported.
                         break;
                     }
@@ -159,8 +159,8 @@ namespace ImportService.Helper
             // including any ErrCode token.
             if (executionErrors.Count == 0)
             {
-                var ee = GetExecutionError(new string[] { "", "", txt });
-                executionErrors.Add(ee);
+                var error = GetExecutionError(new string[] { "", "", orgErrorMessage });
+                executionErrors.Add(error);
             }
 
             return executionErrors;
