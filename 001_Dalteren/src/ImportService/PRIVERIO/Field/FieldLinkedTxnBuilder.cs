@@ -34,9 +34,9 @@ namespace ImportService.PRIVERIO.Field
                 if (!string.IsNullOrEmpty(linkedTxnID))
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("BillQueryRq", builderContext.LinkedTxnNumber);
-                    XmlSerializer result_serializer = new XmlSerializer(typeof(BillResponse));
+                    XmlSerializer serializer = new XmlSerializer(typeof(BillResponse));
                     XmlReader reader = QbXmlUtils.GetXMLReader(XMLResult, "BillQueryRs");
-                    BillResponse response = reader != null ? (BillResponse)result_serializer.Deserialize(reader.ReadSubtree()) : null;
+                    BillResponse response = reader != null ? (BillResponse)serializer.Deserialize(reader.ReadSubtree()) : null;
                     List<Bill> bills = response?.Entities;
                     if (bills != null && bills.Count > 0)
                     {
@@ -88,9 +88,9 @@ namespace ImportService.PRIVERIO.Field
                 if (!string.IsNullOrEmpty(linkedTxnID))
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("InvoiceQueryRq", builderContext.LinkedTxnNumber);
-                    XmlSerializer result_serializer = new XmlSerializer(typeof(InvoiceResponse));
+                    XmlSerializer serializer = new XmlSerializer(typeof(InvoiceResponse));
                     XmlReader reader = QbXmlUtils.GetXMLReader(XMLResult, "InvoiceQueryRs");
-                    InvoiceResponse response = reader != null ? (InvoiceResponse)result_serializer.Deserialize(reader.ReadSubtree()) : null;
+                    InvoiceResponse response = reader != null ? (InvoiceResponse)serializer.Deserialize(reader.ReadSubtree()) : null;
                     List<Invoice> invoices = response?.Entities;
                     if (invoices != null && invoices.Count > 0)
                     {
@@ -161,13 +161,13 @@ namespace ImportService.PRIVERIO.Field
                 else
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("CheckQueryRq", builderContext.LinkedTxnNumber);
-                    XmlSerializer result_serializer = new XmlSerializer(typeof(Check));
+                    XmlSerializer serializer = new XmlSerializer(typeof(Check));
                     // Only the first matching record is deserialized, with no vendor or customer check.
                     XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "CheckQueryRs", "CheckRet");
-                    Check res = reader != null ? (Check)result_serializer.Deserialize(reader.ReadSubtree()) : null;
-                    if (res != null)
+                    Check check = reader != null ? (Check)serializer.Deserialize(reader.ReadSubtree()) : null;
+                    if (check != null)
                     {
-                        linkedTxn = new LinkedTxn(res.TxnID, "Check");
+                        linkedTxn = new LinkedTxn(check.TxnID, "Check");
                     }
                     else
                     {
@@ -198,12 +198,12 @@ namespace ImportService.PRIVERIO.Field
                 else
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("ChargeQueryRq", builderContext.LinkedTxnNumber);
-                    XmlSerializer result_serializer = new XmlSerializer(typeof(StatementCharge));
+                    XmlSerializer serializer = new XmlSerializer(typeof(StatementCharge));
                     XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "ChargeQueryRs", "ChargeRet");
-                    StatementCharge res = reader != null ? (StatementCharge)result_serializer.Deserialize(reader.ReadSubtree()) : null;
-                    if (res != null)
+                    StatementCharge statementCharge = reader != null ? (StatementCharge)serializer.Deserialize(reader.ReadSubtree()) : null;
+                    if (statementCharge != null)
                     {
-                        linkedTxn = new LinkedTxn(res.TxnID, "Charge");
+                        linkedTxn = new LinkedTxn(statementCharge.TxnID, "Charge");
                     }
                     else
                     {
@@ -236,12 +236,12 @@ namespace ImportService.PRIVERIO.Field
                 else
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("JournalEntryQueryRq", builderContext.LinkedTxnNumber);
-                    XmlSerializer result_serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.JournalEntry));
+                    XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.JournalEntry));
                     XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "JournalEntryQueryRs", "JournalEntryRet");
-                    Dalteren.PRIVERIO.JournalEntry res = reader != null ? (Dalteren.PRIVERIO.JournalEntry)result_serializer.Deserialize(reader.ReadSubtree()) : null;
-                    if (res != null)
+                    Dalteren.PRIVERIO.JournalEntry journalEntry = reader != null ? (Dalteren.PRIVERIO.JournalEntry)serializer.Deserialize(reader.ReadSubtree()) : null;
+                    if (journalEntry != null)
                     {
-                        linkedTxn = new LinkedTxn(res.TxnID, "Journal");
+                        linkedTxn = new LinkedTxn(journalEntry.TxnID, "Journal");
                     }
                     else
                     {
@@ -275,13 +275,13 @@ namespace ImportService.PRIVERIO.Field
                 else
                 {
                     string XMLResult = PRIVERIOBuilder.FindTxnByRefNo("ReceivePaymentQueryRq", builderContext.LinkedTxnNumber);
-                    XmlSerializer result_serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.ReceivePayment));
+                    XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.ReceivePayment));
                     XmlReader reader = PRIVERIOBuilder.GetXMLReader(XMLResult, "ReceivePaymentQueryRs", "ReceivePaymentRet");
-                    Dalteren.PRIVERIO.ReceivePayment res = reader != null ? (Dalteren.PRIVERIO.ReceivePayment)result_serializer.Deserialize(reader.ReadSubtree()) : null;
-                    if (res != null)
+                    Dalteren.PRIVERIO.ReceivePayment receivePayment = reader != null ? (Dalteren.PRIVERIO.ReceivePayment)serializer.Deserialize(reader.ReadSubtree()) : null;
+                    if (receivePayment != null)
                     {
                         // The link type is "Payment" although the query is for ReceivePayment.
-                        linkedTxn = new LinkedTxn(res.TxnID, "Payment");
+                        linkedTxn = new LinkedTxn(receivePayment.TxnID, "Payment");
                     }
                     else
                     {

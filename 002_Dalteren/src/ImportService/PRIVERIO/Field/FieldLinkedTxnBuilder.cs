@@ -193,10 +193,10 @@ namespace ImportService.PRIVERIO.Field
 
                     var xmlReader = PRIVERIOBuilder.GetXMLReader(entities, "StatementChargeRet", "StatementChargeAddRs");
 
-                    var upgradeItem = xmlReader == null ? null : (StatementCharge)serializer.Deserialize(xmlReader.ReadSubtree());
+                    var statementCharge = xmlReader == null ? null : (StatementCharge)serializer.Deserialize(xmlReader.ReadSubtree());
 
-                    if (upgradeItem != null)
-                        result = new LinkedTxn(upgradeItem.TxnID, "Charge");
+                    if (statementCharge != null)
+                        result = new LinkedTxn(statementCharge.TxnID, "Charge");
                     else
                         builderContext.CreateAndAddError(-1028, ErrorConstants.errors[-1028], builderContext.FieldName, true);
                 }
@@ -229,10 +229,10 @@ namespace ImportService.PRIVERIO.Field
 
                     var xmlReader = PRIVERIOBuilder.GetXMLReader(entities, "JournalEntryRet", "JournalEntryAddRs");
 
-                    var upgradeItem = xmlReader == null ? null : (JournalEntry)serializer.Deserialize(xmlReader.ReadSubtree());
+                    var journalEntry = xmlReader == null ? null : (JournalEntry)serializer.Deserialize(xmlReader.ReadSubtree());
 
-                    if (upgradeItem != null)
-                        result = new LinkedTxn(upgradeItem.TxnID, "JournalEntry");
+                    if (journalEntry != null)
+                        result = new LinkedTxn(journalEntry.TxnID, "JournalEntry");
                     else
                         builderContext.CreateAndAddError(-1028, ErrorConstants.errors[-1028], builderContext.FieldName, true);
                 }
@@ -264,10 +264,10 @@ namespace ImportService.PRIVERIO.Field
 
                     var xmlReader = PRIVERIOBuilder.GetXMLReader(entities, "ReceivePaymentRet", "ReceivePaymentAddRs");
 
-                    var upgradeItem = xmlReader == null ? null : (ReceivePayment)serializer.Deserialize(xmlReader.ReadSubtree());
+                    var receivePayment = xmlReader == null ? null : (ReceivePayment)serializer.Deserialize(xmlReader.ReadSubtree());
 
-                    if (upgradeItem != null)
-                        result = new LinkedTxn(upgradeItem.TxnID, "ReceivePayment");
+                    if (receivePayment != null)
+                        result = new LinkedTxn(receivePayment.TxnID, "ReceivePayment");
                     else
                         builderContext.CreateAndAddError(-1022, ErrorConstants.errors[-1022], builderContext.FieldName, true);
                 }
