@@ -626,7 +626,7 @@ namespace ImportService.Builder.Field
             string statusCode = QbXmlUtils.ProcessResponseForTagAttribute(outputXMLResponse, addRsElement, "statusCode");
             // && binds tighter than ||. This branch runs when the status is missing, or when it is
             // anything other than "0", "3100" or "3210".
-            if (string.IsNullOrEmpty(statusCode) || statusCode != "0" && statusCode != "3100" && statusCode != "3210")
+            if (string.IsNullOrEmpty(statusCode) || statusCode != QbXmlUtils.QBXML_ERR_STATUS_CODE_OK && statusCode != QbXmlUtils.QBXML_STATUS_CODE_DUPLICATE_ENTRY && statusCode != "3210")
             {
                 string statusMessage = QbXmlUtils.ProcessResponseForTagAttribute(outputXMLResponse, addRsElement, "statusMessage");
                 // Each key is matched as a substring of the status message, and the first match in
@@ -648,7 +648,7 @@ namespace ImportService.Builder.Field
                    existingMsg + builderContext.Name,
                     builderContext.FieldName, false);
             }
-            else if (statusCode == "3100")
+            else if (statusCode == QbXmlUtils.QBXML_STATUS_CODE_DUPLICATE_ENTRY)
             {
                 string statusMessage = QbXmlUtils.ProcessResponseForTagAttribute(outputXMLResponse, addRsElement, "statusMessage");
                 if (!string.IsNullOrEmpty(statusMessage) && statusMessage.Contains("is invalid"))
@@ -682,7 +682,7 @@ namespace ImportService.Builder.Field
                    message,
                     builderContext.FieldName, true);
             }
-            else if (statusCode != "3100")
+            else if (statusCode != QbXmlUtils.QBXML_STATUS_CODE_DUPLICATE_ENTRY)
             {
                 LOG.Debug("Item added. Item Name: {0} Txn# : {1}",
                     builderContext.Name, builderContext.TxnNumber);
