@@ -35,7 +35,7 @@ namespace QBService
 
             // Any status other than "0" is only logged here; the method neither throws nor returns
             // the result, so callers get no signal of failure.
-            if (statusCode != "0")
+            if (statusCode != QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
             {
                 LOG.Error("Cannot find the tranction with txn Id: {0}, entity type: {1}", null,
                     new object[] { txnId, entity.ToString() });

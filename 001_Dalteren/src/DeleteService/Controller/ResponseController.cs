@@ -42,7 +42,7 @@ namespace DeleteService.Controller
                         var statusCode = xe.Attribute(XName.Get("statusCode")).Value;
                         var name = xe.Attribute(XName.Get("requestID")).Value;
                         
-                        if(statusCode=="0")
+                        if(statusCode==QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                         {
                             
                             ResponseStatus responseStatus = new ResponseStatus(JobStatus.SUCCESS, "");

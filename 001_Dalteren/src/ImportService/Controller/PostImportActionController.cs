@@ -99,7 +99,7 @@ namespace ImportService.Controller
 
                     // A successful payment response carries the payment's TxnID, which is recorded
                     // as linked-transaction execution data; a custom-field response has none.
-                    if (status == "0" && !isCustomElement)
+                    if (status == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK && !isCustomElement)
                     {
                         LOG.Debug("Thread {0} got success for {1}", messageId, requestId);
 
@@ -108,7 +108,7 @@ namespace ImportService.Controller
                         job.AddToExecutionDictionary(requestId, new ExecutionData(EntityType.LinkedTxn, txnId));
 
                     }
-                    else if (status == "0" & isCustomElement)
+                    else if (status == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK & isCustomElement)
                     {
                         LOG.Debug("Thread {0} got success for {1}", messageId, requestId);
                     }

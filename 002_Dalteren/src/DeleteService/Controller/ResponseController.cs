@@ -37,7 +37,7 @@ namespace DeleteService.Controller
                         // get type of QBSTD return
                         string statusCode = xe.Attribute(XName.Get("statusCode")).Value;
                         string refId = xe.Attribute(XName.Get("requestID")).Value;
-                        if (statusCode == "0")
+                        if (statusCode == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                         {
                             ResponseStatus status = new ResponseStatus(JobStatus.SUCCESS, "");
                             job.IncrementSuccessCount(1);
