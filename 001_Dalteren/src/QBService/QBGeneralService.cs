@@ -36,7 +36,7 @@ namespace QBService
 
             // Any status other than "0" is logged; the response content itself is not returned or
             // used otherwise.
-            bool hasErrorOccurred = QbXmlUtils.FetchStatusCode(strTxnVal, "TxnQueryRs") != "0";
+            bool hasErrorOccurred = QbXmlUtils.FetchStatusCode(strTxnVal, "TxnQueryRs") != QbXmlUtils.QBXML_ERR_STATUS_CODE_OK;
             if (hasErrorOccurred)
             {
                 LOG.Error("Error fetching Transaction \"{0}\" of type {1}.", null, txnId, entity.ToString());
@@ -55,8 +55,8 @@ namespace QBService
             var queryResponses = IterateAndFetch(entity, new List<QueryResponse>(), "Start", "", additionalFields);
 
             //--- Convert into QBEntity list and return
-            var objList = QBQueryResponse.GetQBList(entity, queryResponses);
-            return objList;
+            var qbEntityList = QBQueryResponse.GetQBList(entity, queryResponses);
+            return qbEntityList;
 
         }
 
@@ -114,10 +114,10 @@ namespace QBService
 
             // A non-zero status stops the paging silently and returns whatever pages were already
             // collected.
-            if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == "0")
+            if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
             {
-                Type t = QBQueryResponse.GetResponseType(entity);
-                XmlSerializer mySerializer = new XmlSerializer(t);
+                Type responseType = QBQueryResponse.GetResponseType(entity);
+                XmlSerializer mySerializer = new XmlSerializer(responseType);
                 XmlReader xsr = QbXmlUtils.GetXMLReader(resultXMLStr, entityQueryRsStr);
                 // When no reader is found for the response element, a null entry is still added to
                 // the list, so the converter must tolerate null responses.
@@ -182,8 +182,8 @@ namespace QBService
             }
 
             //--- Convert into QBEntity list and return
-            var objList = QBQueryResponse.GetQBList(entity, queryResponses);
-            return objList;
+            var qbEntityList = QBQueryResponse.GetQBList(entity, queryResponses);
+            return qbEntityList;
 
         }
 
@@ -225,10 +225,10 @@ namespace QBService
             try
             {
                 string resultXMLStr = QBReadService.ProcessQuery(xmlDoc.OuterXml);
-                if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == "0")
+                if (QbXmlUtils.FetchStatusCode(resultXMLStr, entityQueryRsStr) == QbXmlUtils.QBXML_ERR_STATUS_CODE_OK)
                 {
-                    Type t = QBQueryResponse.GetResponseType(entity);
-                    XmlSerializer mySerializer = new XmlSerializer(t);
+                    Type responseType = QBQueryResponse.GetResponseType(entity);
+                    XmlSerializer mySerializer = new XmlSerializer(responseType);
                     XmlReader xsr = QbXmlUtils.GetXMLReader(resultXMLStr, entityQueryRsStr);
                     queryResponse = xsr != null ? (QueryResponse)mySerializer.Deserialize(xsr.ReadSubtree()) : null;
                 }

@@ -89,8 +89,8 @@ namespace QBService
             XmlElement xmlElement = xmlDoc.CreateElement(QBConstants.ENTITY_CUSTOM_FIELD_QUERY_RQ);
             // The owner option is sent as "0" for every request. The request asks for no object
             // names, unlike FetchCompanyCustomFieldsByObject.
-            XmlElement xmlElement2 = QbXmlUtils.CreateXmlElement(xmlDoc, QBConstants.FIELD_OWNER_OPTION, "0");
-            xmlElement.AppendChild(xmlElement2);
+            XmlElement ownerOptionElement = QbXmlUtils.CreateXmlElement(xmlDoc, QBConstants.FIELD_OWNER_OPTION, "0");
+            xmlElement.AppendChild(ownerOptionElement);
             xmlQuery.AppendChild(xmlElement);
             PRIVERIO.CustomFieldsResponse ret = null;
             try
@@ -231,18 +231,18 @@ namespace QBService
         /// </summary>
         public static List<string> FetchCompanyCustomFieldsList(PRIVERIO.EntityType entity)
         {
-            List<string> list = new List<string>();
+            List<string> customFieldNames = new List<string>();
             List<PRIVERIO.CustomField> customFields = FetchCompanyCustomFieldsByObject(entity);
-            customFields?.ForEach(customField => list.Add(customField.Name));
+            customFields?.ForEach(customField => customFieldNames.Add(customField.Name));
 
             //For ItemLine in Global CustomFields it's not return true, so Fetching of ItemCustomFieldss 
             if (customFields == null && (PRIVERIO.EntityMetaData.IsSales(entity) || PRIVERIO.EntityMetaData.IsExpenseEntity(entity)))
             {
                 customFields = FetchCompanyCustomFieldsByObject(PRIVERIO.EntityType.Item);
-                customFields?.ForEach(customField => list.Add(customField.Name));
+                customFields?.ForEach(customField => customFieldNames.Add(customField.Name));
             }
 
-            return list;
+            return customFieldNames;
         }
     }
 }

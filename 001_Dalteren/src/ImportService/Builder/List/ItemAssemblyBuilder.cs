@@ -37,19 +37,19 @@ namespace ImportService.Builder.List
 				LOG.Debug("Validation NameEmpty failed for: row:{0} ", itemAssemblyEntity.RowNumber);
 			}
 			builderContext.Init(itemAssemblyEntity.Name);
-			string text = Field.FieldEntityRefBuilder.FetchEntityByRegex(builderContext, EntityType.ItemInventoryAssembly);
-			string text2 = QbXmlUtils.ProcessResponseForTag(text, "ItemInventoryAssemblyRet");
-			// With strategy 0, a failed name lookup falls back to a lookup by the entity's Id.
-			if ((int)job.JobContext.ImportSetting.ListInsertStrategy == 0 && string.IsNullOrEmpty(text2))
+			string entityResponse = Field.FieldEntityRefBuilder.FetchEntityByRegex(builderContext, EntityType.ItemInventoryAssembly);
+			string entityRet = QbXmlUtils.ProcessResponseForTag(entityResponse, "ItemInventoryAssemblyRet");
+			// With UPDATE_IF_DUPLICATE, a failed name lookup falls back to a lookup by the entity's Id.
+			if (job.JobContext.ImportSetting.ListInsertStrategy == ListInsertStrategy.UPDATE_IF_DUPLICATE && string.IsNullOrEmpty(entityRet))
 			{
-				text = PRIVERIOBuilder.FindListById("ItemInventoryAssemblyQueryRq", itemAssemblyEntity.Id);
-				text2 = QbXmlUtils.ProcessResponseForTag(text, "ItemInventoryAssemblyRet");
+				entityResponse = PRIVERIOBuilder.FindListById("ItemInventoryAssemblyQueryRq", itemAssemblyEntity.Id);
+				entityRet = QbXmlUtils.ProcessResponseForTag(entityResponse, "ItemInventoryAssemblyRet");
 			}
-			if (!string.IsNullOrEmpty(text2))
+			if (!string.IsNullOrEmpty(entityRet))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(Dalteren.PRIVERIO.ItemAssembly));
-				XmlReader xMLReader = QbXmlUtils.GetXMLReader(text, "ItemInventoryAssemblyRet");
-				itemAssembly = ((xMLReader != null) ? ((Dalteren.PRIVERIO.ItemAssembly)serializer.Deserialize(xMLReader.ReadSubtree())) : null);
+				XmlReader xmlReader = QbXmlUtils.GetXMLReader(entityResponse, "ItemInventoryAssemblyRet");
+				itemAssembly = ((xmlReader != null) ? ((Dalteren.PRIVERIO.ItemAssembly)serializer.Deserialize(xmlReader.ReadSubtree())) : null);
 				if (itemAssembly != null)
 				{
 					builderContext.ImportType = "FETCH_FROM_ACCPAC";
@@ -102,26 +102,26 @@ namespace ImportService.Builder.List
 			itemAssembly.TotalValue = BuilderUtils.NumberTrim(itemAssemblyEntity.TotalValue);
 			itemAssembly.InventoryDate = itemAssemblyEntity.InventoryDate;
 			itemAssembly.IsActive = EnumConverterHelper.BooleanString(itemAssemblyEntity.IsActive);
-			List<ItemInventoryAssemblyLine> list = new List<ItemInventoryAssemblyLine>();
+			List<ItemInventoryAssemblyLine> assemblyLines = new List<ItemInventoryAssemblyLine>();
 			// Each row in the group, including the first, adds a line when it has InventoryItem. A
 			// line is kept if the item resolved or a quantity is present.
-			foreach (ItemAssemblyEntity item in priverioEntities)
+			foreach (ItemAssemblyEntity lineEntity in priverioEntities)
 			{
-				if (item != null && item.InventoryItem != null)
+				if (lineEntity != null && lineEntity.InventoryItem != null)
 				{
 					ItemInventoryAssemblyLine line = new ItemInventoryAssemblyLine();
-					line.ItemInventory = Field.FieldItemBuilder.GetField(job, builderContext.Init(item.InventoryItem, null, "", true));
-					line.Quantity = BuilderUtils.PositiveNumberTrim(item.Quantity);
+					line.ItemInventory = Field.FieldItemBuilder.GetField(job, builderContext.Init(lineEntity.InventoryItem, null, "", true));
+					line.Quantity = BuilderUtils.PositiveNumberTrim(lineEntity.Quantity);
 					if (line.ItemInventory != null || !string.IsNullOrEmpty(line.Quantity))
 					{
-						list.Add(line);
+						assemblyLines.Add(line);
 					}
 				}
 			}
-			itemAssembly.ItemInventoryAssemblyLine = list;
+			itemAssembly.ItemInventoryAssemblyLine = assemblyLines;
 			// An empty list is sent as null, so the element is left out and existing component
 			// lines are not replaced with an empty set.
-			if (list.Count == 0)
+			if (assemblyLines.Count == 0)
 			{
 				itemAssembly.ItemInventoryAssemblyLine = null;
 			}

@@ -44,10 +44,10 @@ namespace ImportService.Builder.Transaction
 				// trimmed cheque number, and any other strategy the date and payee.
 				string queryResponse = (checkTxnIdStrategy ? PRIVERIOBuilder.FindTxnById(EntityType.Check, checkEntity.Id) : ((!checkRefNoStrategy) ? PRIVERIOBuilder.FindTxnByDateAndEntity(EntityType.Check, checkEntity.TxnDate, importSetting.DateFormat, checkEntity.Payee) : PRIVERIOBuilder.FindTxnByRefNo(EntityType.Check, checkEntity.Number)));
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(Check));
-				XmlReader xMLReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
+				XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
 				// A null reader means no match, so check stays null and the insert path below is
 				// taken.
-				check = ((xMLReader == null) ? null : ((Check)xmlSerializer.Deserialize(xMLReader.ReadSubtree())));
+				check = ((xmlReader == null) ? null : ((Check)xmlSerializer.Deserialize(xmlReader.ReadSubtree())));
 				if (CheckAndAlertDuplicate(job.JobContext, check))
 				{
 					LOG.Debug(PRIVERIOLogMessages.DUPLICATE, checkEntity.RowNumber);
@@ -96,15 +96,15 @@ namespace ImportService.Builder.Transaction
 			}
 			// If either list is null the sum is null and null < 1 is false, so the no-lines error
 			// is skipped in that case.
-			int? num = check.ExpenseAccountLines?.Count + check.ExpenseItemLines?.Count;
-			if (num < 1)
+			int? lineCount = check.ExpenseAccountLines?.Count + check.ExpenseItemLines?.Count;
+			if (lineCount < 1)
 			{
 				// ERROR475 lists the account and item names from the rows that gave no lines;
 				// ERROR466 is used when the rows name none.
-				List<string> list = BuilderUtils.FetchAccountNItemNames(priverioEntities);
-				if (list?.Count > 0)
+				List<string> accountAndItemNames = BuilderUtils.FetchAccountNItemNames(priverioEntities);
+				if (accountAndItemNames?.Count > 0)
 				{
-					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", list));
+					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", accountAndItemNames));
 					pContext.CreateAndAddError("ERROR475", errorMsg);
 				}
 				else

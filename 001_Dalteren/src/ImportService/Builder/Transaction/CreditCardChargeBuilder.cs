@@ -44,9 +44,9 @@ namespace ImportService.Builder.Transaction
 				// strategy on date and payee.
 				string queryResponse = (checkTxnIdStrategy ? PRIVERIOBuilder.FindTxnById(EntityType.CreditCardCharge, creditCardChargeEntity.Id) : ((!checkRefNoStrategy) ? PRIVERIOBuilder.FindTxnByDateAndEntity(EntityType.CreditCardCharge, creditCardChargeEntity.TxnDate, importSetting.DateFormat, creditCardChargeEntity.Payee) : PRIVERIOBuilder.FindTxnByRefNo(EntityType.CreditCardCharge, creditCardChargeEntity.Number)));
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(CreditCardCharge));
-				XmlReader xMLReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
+				XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
 				// No reader means no matching charge, which leads to the insert path.
-				creditCardCharge = ((xMLReader == null) ? null : ((CreditCardCharge)xmlSerializer.Deserialize(xMLReader.ReadSubtree())));
+				creditCardCharge = ((xmlReader == null) ? null : ((CreditCardCharge)xmlSerializer.Deserialize(xmlReader.ReadSubtree())));
 				if (CheckAndAlertDuplicate(job.JobContext, creditCardCharge))
 				{
 					LOG.Debug(PRIVERIOLogMessages.DUPLICATE, creditCardChargeEntity.RowNumber);
@@ -99,15 +99,15 @@ namespace ImportService.Builder.Transaction
 			}
 			// A null list makes the sum null, and null < 1 is false, so the no-lines check only
 			// fires when both lists exist.
-			int? num = creditCardCharge.ExpenseAccountLines?.Count + creditCardCharge.ExpenseItemLines?.Count;
-			if (num < 1)
+			int? lineCount = creditCardCharge.ExpenseAccountLines?.Count + creditCardCharge.ExpenseItemLines?.Count;
+			if (lineCount < 1)
 			{
 				// ERROR475 names the accounts and items from the rows when any are given;
 				// otherwise ERROR466 reports that no line was supplied.
-				List<string> list = BuilderUtils.FetchAccountNItemNames(priverioEntities);
-				if (list?.Count > 0)
+				List<string> accountAndItemNames = BuilderUtils.FetchAccountNItemNames(priverioEntities);
+				if (accountAndItemNames?.Count > 0)
 				{
-					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", list));
+					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", accountAndItemNames));
 					pContext.CreateAndAddError("ERROR475", errorMsg);
 				}
 				else

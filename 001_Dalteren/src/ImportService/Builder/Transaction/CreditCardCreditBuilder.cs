@@ -43,8 +43,8 @@ namespace ImportService.Builder.Transaction
 				// payee.
 				string queryResponse = (checkTxnIdStrategy ? PRIVERIOBuilder.FindTxnById(EntityType.CreditCardCredit, creditCardCreditEntity.Id) : ((!checkRefNoStrategy) ? PRIVERIOBuilder.FindTxnByDateAndEntity(EntityType.CreditCardCredit, creditCardCreditEntity.TxnDate, importSetting.DateFormat, creditCardCreditEntity.Payee) : PRIVERIOBuilder.FindTxnByRefNo(EntityType.CreditCardCredit, creditCardCreditEntity.Number)));
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(CreditCardCredit));
-				XmlReader xMLReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
-				creditCardCredit = ((xMLReader == null) ? null : ((CreditCardCredit)xmlSerializer.Deserialize(xMLReader.ReadSubtree())));
+				XmlReader xmlReader = PRIVERIOBuilder.GetXMLReader(queryResponse);
+				creditCardCredit = ((xmlReader == null) ? null : ((CreditCardCredit)xmlSerializer.Deserialize(xmlReader.ReadSubtree())));
 				if (CheckAndAlertDuplicate(job.JobContext, creditCardCredit))
 				{
 					LOG.Debug(PRIVERIOLogMessages.DUPLICATE, creditCardCreditEntity.RowNumber);
@@ -93,15 +93,15 @@ namespace ImportService.Builder.Transaction
 			}
 			// If either list is null the sum is null and the comparison is false, so the no-lines
 			// error is not raised then.
-			int? num = creditCardCredit.ExpenseAccountLines?.Count + creditCardCredit.ExpenseItemLines?.Count;
-			if (num < 1)
+			int? lineCount = creditCardCredit.ExpenseAccountLines?.Count + creditCardCredit.ExpenseItemLines?.Count;
+			if (lineCount < 1)
 			{
 				// ERROR475 lists account and item names from the rows that gave no lines; ERROR466
 				// is used when the rows name none.
-				List<string> list = BuilderUtils.FetchAccountNItemNames(priverioEntities);
-				if (list?.Count > 0)
+				List<string> accountAndItemNames = BuilderUtils.FetchAccountNItemNames(priverioEntities);
+				if (accountAndItemNames?.Count > 0)
 				{
-					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", list));
+					string errorMsg = string.Format(ErrorConstants.errors["ERROR475"], string.Join("\n", accountAndItemNames));
 					pContext.CreateAndAddError("ERROR475", errorMsg);
 				}
 				else

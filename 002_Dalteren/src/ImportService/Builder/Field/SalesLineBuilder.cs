@@ -21,7 +21,7 @@ namespace ImportService.Builder.Field
         /// </summary>
         internal static List<SalesLine> GetField(ImportJob job, List<PRIVERIOEntity> priverioEntities, ImportService.PRIVERIO.BuilderContext builderContext, FieldRefEntity customer = null)
         {
-            SalesLineBuilder.LOG.Debug("Entered SalesLineBuilder.GetField", (object)builderContext.TxnNumber);
+            LOG.Debug("Entered SalesLineBuilder.GetField", builderContext.TxnNumber);
             List<SalesLine> salesLineList = new List<SalesLine>();
             foreach (SalesLineEntity priverioEntity in priverioEntities)
             {
@@ -104,7 +104,7 @@ namespace ImportService.Builder.Field
                     // modes.
                     if (!string.IsNullOrEmpty(priverioEntity.Item) && string.IsNullOrEmpty(salesLine.Item?.ListID))
                     {
-                        string message = string.Format(ImportService.Helper.ErrorConstants.errors["90354"], (object)priverioEntity.Item);
+                        string message = string.Format(ImportService.Helper.ErrorConstants.errors["90354"], priverioEntity.Item);
                         if (job.JobContext.ImportSetting.ValidationMode == ValidationMode.Strict)
                         {
                             builderContext.CreateAndAddError("90354", message, "Item", true);
@@ -124,13 +124,13 @@ namespace ImportService.Builder.Field
             // An empty result is an error, listing item names when any were given.
             if (salesLineList.Count == 0)
             {
-                List<string> source = BuilderUtils.FetchItemNames(priverioEntities);
-                if ((source != null ? (source.Count > 0 ? 1 : 0) : 0) != 0)
-                    builderContext.CreateAndAddError("88802", string.Format(ImportService.Helper.ErrorConstants.errors["88802"], (object)string.Join(", ", (IEnumerable<string>)source)), "Item", false);
+                List<string> itemNames = BuilderUtils.FetchItemNames(priverioEntities);
+                if (itemNames != null && itemNames.Count > 0)
+                    builderContext.CreateAndAddError("88802", string.Format(ImportService.Helper.ErrorConstants.errors["88802"], string.Join(", ", itemNames)), "Item", false);
                 else
                     builderContext.CreateAndAddError("88642", ImportService.Helper.ErrorConstants.errors["88642"], "Item", false);
             }
-            SalesLineBuilder.LOG.Debug("Exiting SalesLineBuilder.GetField", (object)builderContext.TxnNumber);
+            LOG.Debug("Exiting SalesLineBuilder.GetField", builderContext.TxnNumber);
             return salesLineList;
         }
 
@@ -192,23 +192,23 @@ namespace ImportService.Builder.Field
                 priceLevel.PriceLevelType = genericEntityDetail.PriceLevelType;
                 priceLevel.PriceLevelPerItem = genericEntityDetail.PriceLevelPerItem;
             }
-            string empty = string.Empty;
+            string price = string.Empty;
             if (priceLevel != null)
             {
                 // Fixed-percentage levels scale the row rate, e.g. rate 10 and factor 0.9 give 9.
                 if (!string.IsNullOrEmpty(priceLevel.PriceLevelFixedPercentage) && !string.IsNullOrEmpty(rate))
-                    empty = (double.Parse(BuilderUtils.NumberTrim(rate), CultureInfo.InvariantCulture) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
+                    price = (double.Parse(BuilderUtils.NumberTrim(rate), CultureInfo.InvariantCulture) * double.Parse(priceLevel.PriceLevelFixedPercentage)).ToString();
                 else if (priceLevel.PriceLevelPerItem != null)
                 {
                     // The last matching per-item entry wins.
                     foreach (PriceLevelPerItem priceLevelPerItem in priceLevel.PriceLevelPerItem)
                     {
                         if (priceLevelPerItem.Item.ListID == itemRef)
-                            empty = double.Parse(priceLevelPerItem.CustomPrice).ToString();
+                            price = double.Parse(priceLevelPerItem.CustomPrice).ToString();
                     }
                 }
             }
-            return empty;
+            return price;
         }
     }
 }

@@ -87,18 +87,18 @@ namespace ImportService.Transformer.Transaction
                 // A line whose item is a group becomes a line-group element, otherwise an ordinary
                 // line; a null item counts as not a group. Both forms also switch between add and
                 // modify.
-                string str = (salesLine.Item!=null && salesLine.Item.isGroup)?
+                string lineElementName = (salesLine.Item!=null && salesLine.Item.isGroup)?
                     (addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod")
                     : (addRq ? "SalesOrderLineAdd" : "SalesOrderLineMod");
-                XmlElement e = SalesLineTransformer.BuildElement(job, xmlDoc, str, salesLine, addRq);
-                SalesOrderAdd.AppendChild(e);
+                XmlElement lineElement = SalesLineTransformer.BuildElement(job, xmlDoc, lineElementName, salesLine, addRq);
+                SalesOrderAdd.AppendChild(lineElement);
             });
 
             // Every separate group line is written as a line-group element that switches between add
             // and modify, and comes after all ordinary lines.
             salesOrder.SalesItemGroupLines?.ForEach(delegate (SalesGroupLine salesGroupLine) {
-                XmlElement e = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod", salesGroupLine);
-                SalesOrderAdd.AppendChild(e);
+                XmlElement groupLineElement = SalesGroupLineTransformer.BuildElement(job, xmlDoc, addRq ? "SalesOrderLineGroupAdd" : "SalesOrderLineGroupMod", salesGroupLine);
+                SalesOrderAdd.AppendChild(groupLineElement);
             });
             
             LOG.Debug("Finish Sales Order ref number: {0}", salesOrder.RefNumber);
