@@ -584,9 +584,8 @@ namespace ExportService.Mapper
 
         /// <summary>
         /// Expands a bill into one clone per account name across its split lines. A bill with a
-        /// null split collection comes back as a single-element list holding the original instance,
-        /// not a clone. A split collection that is present but empty yields an empty list, so that
-        /// bill exports no rows.
+        /// null split collection, or one that yields no account name, comes back as a single-element
+        /// list holding the original instance, not a clone, so that bill still exports one row.
         /// </summary>
         private static List<Bill> ExpandAccountLines(Bill bill)
         {
@@ -633,7 +632,7 @@ namespace ExportService.Mapper
                     accountLines.Add(currentAccountLine);
                 }
             }
-            return accountLines;
+            return accountLines.Count > 0 ? accountLines : new List<Bill> { bill };
         }
 
 
