@@ -2,6 +2,8 @@ using Dalteren.Common;
 using Dalteren.Mapping;
 using Dalteren.PRIVERIO;
 using Dalteren.transactions.UI.WinUI.Manager;
+using Dalteren.transactions.UI.WinUI.MigrationProcessor;
+using Dalteren.transactions.UI.WinUI.ViewModel;
 using DalteRen.DeleteService;
 using DalteRen.ExportService;
 using DeleteService.PRIVERIO;
@@ -306,6 +308,19 @@ namespace Dalteren.Tests
 
             Assert.Equal(230, rows.Count);
             Assert.Equal(230, rows.Select(r => r.Id).Distinct().Count());
+        }
+
+        [Fact]
+        public void ThePayablesAgingQueryStartsADayEarlierEachTimeWithoutMovingTheChosenStartDate()
+        {
+            var details = new ExportDetails { StartDate = new DateTime(2024, 3, 1), EndDate = new DateTime(2024, 3, 31) };
+            var processor = new OnlineAPAgingDetailsMigrationProcessor(details);
+            var getQueryFilter = typeof(OnlineAPAgingDetailsMigrationProcessor).GetMethod("GetQueryFilter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+            // built twice, as a repeated run of the same processor does
+            for (int i = 0; i < 2; i++)
+                Assert.Equal(new DateTime(2024, 2, 29), ((ReportFilter)getQueryFilter.Invoke(processor, null)).ReportPeriod.FromDate);
+            Assert.Equal(new DateTime(2024, 3, 1), details.StartDate);
         }
 
         [Fact]

@@ -27,8 +27,8 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         protected override QBQueryFilter GetQueryFilter()
         {
             //Set startdate = (startdate - 1 day)
-            m_exportDetails.StartDate = m_exportDetails.StartDate.AddDays(-1);
-            return ESConstants.GetQBQueryFilter(m_entityType, m_exportDetails.StartDate,
+            var startDate = m_exportDetails.StartDate.AddDays(-1);
+            return ESConstants.GetQBQueryFilter(m_entityType, startDate,
                m_exportDetails.EndDate, ESConstants.m_exportUserMode,
                new System.Collections.ObjectModel.ObservableCollection<FilterEntity>(),
                true);

@@ -31,11 +31,10 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
 
         protected override QBQueryFilter GetQueryFilter()
         {
-            // The start date is moved back one day and stored back into the shared export details.
-            // Every call moves it a further day, and later readers of m_exportDetails see the
-            // shifted date.
-            m_exportDetails.StartDate = m_exportDetails.StartDate.AddDays(-1);
-            return ESConstants.GetQBQueryFilter(m_entityType, m_exportDetails.StartDate, m_exportDetails.EndDate, ESConstants.ServiceDate, new ObservableCollection<FilterEntity>() ,true);
+            // The query starts one day before the chosen start date; the shared export details
+            // keep their own start date.
+            var startDate = m_exportDetails.StartDate.AddDays(-1);
+            return ESConstants.GetQBQueryFilter(m_entityType, startDate, m_exportDetails.EndDate, ESConstants.ServiceDate, new ObservableCollection<FilterEntity>() ,true);
         }
 
         /// <summary>

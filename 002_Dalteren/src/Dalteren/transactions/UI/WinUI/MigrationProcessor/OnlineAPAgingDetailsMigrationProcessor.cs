@@ -23,10 +23,10 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         }
         protected override QBQueryFilter GetQueryFilter()
         {
-            // This shifts the shared StartDate back one day on every call, for example from 1
-            // March to 28 February.
-            m_exportDetails.StartDate = m_exportDetails.StartDate.AddDays(-1);
-            return ESConstants.GetQBQueryFilter(m_entityType, m_exportDetails.StartDate, m_exportDetails.EndDate, "ReportGroup", new System.Collections.ObjectModel.ObservableCollection<FilterEntity>(), true);
+            // The query starts one day before the chosen start date, for example on 28 February
+            // for 1 March; the shared StartDate is left as it is.
+            var startDate = m_exportDetails.StartDate.AddDays(-1);
+            return ESConstants.GetQBQueryFilter(m_entityType, startDate, m_exportDetails.EndDate, "ReportGroup", new System.Collections.ObjectModel.ObservableCollection<FilterEntity>(), true);
         }
         protected override bool WriteIntoFile(List<PRIVERIOEntity> entities)
         {
