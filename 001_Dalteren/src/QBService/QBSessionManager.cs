@@ -333,9 +333,9 @@ namespace QBService
                                 break;
                             }
                         }
-                        // This holds the friendly text for the outer message, or null when it is
-                        // not in the table. Only the result of the last attempt is returned.
-                        result = TranslateConnectionError(connectError.Message);
+                        // This holds the friendly text for the outer message, or the message itself
+                        // when it is not in the table. Only the result of the last attempt is returned.
+                        result = TranslateConnectionError(connectError.Message) ?? connectError.Message;
                         --i;
                         if (ticket != null)
                         {

@@ -349,9 +349,9 @@ namespace QBService
                                 return msg;
                         }
 
-                        // This can be null when the message matches no known code, and null is
-                        // returned if the attempts run out.
-                        status = TranslateConnectionError(connectError.Message);
+                        // A message that matches no known code is kept as it is, so the status
+                        // stays an error message when the attempts run out.
+                        status = TranslateConnectionError(connectError.Message) ?? connectError.Message;
                         retryTime--;
                         // A session begun before the failure is ended, so no stale ticket stays.
                         if (ticket != null)

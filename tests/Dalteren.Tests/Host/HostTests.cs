@@ -101,6 +101,18 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AConnectionTheHostRefusesWithAnUnknownMessageAnswersAnErrorMessage()
+        {
+            // no company file named here nor in the environment: both attempts fail with a message the table does not know
+            Environment.SetEnvironmentVariable(QBXMLRP2Lib.RequestProcessor2.CompanyFileVariable, null);
+
+            string status = QBSessionManager.OpenQBConnection("");
+
+            Assert.False(string.IsNullOrEmpty(status));
+            Assert.NotEqual(Constants.QB_CONN_STATUS_OPEN, status);
+        }
+
+        [Fact]
         public void AFailureOfTheHostReachesTheCallerAsQBException()
         {
             Connect();
