@@ -194,5 +194,17 @@ namespace Dalteren.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void HostRecordMatchesARowOfItsDayAndName()
+        {
+            // The host gives TxnDate as text; an import row gives its date in the job's format.
+            FieldRefEntity acme = new FieldRefEntity { FullName = "Acme" };
+            Assert.True(new StatementCharge { TxnDate = "2024-03-05", Customer = acme }.Equals("Acme", "03/05/2024", "MM/dd/yyyy"));
+            Assert.True(new VendorCredit { TxnDate = "2024-03-05", Vendor = acme }.Equals("Acme", "03/05/2024", "MM/dd/yyyy"));
+            Assert.True(new Invoice { TxnDate = "2024-03-05", Customer = acme }.Equals("Acme", "03/05/2024", "MM/dd/yyyy"));
+            Assert.True(new Bill { TxnDate = "2024-03-05", Vendor = acme }.Equals("Acme", "03/05/2024", "MM/dd/yyyy"));
+            Assert.False(new Bill { TxnDate = "2024-03-06", Vendor = acme }.Equals("Acme", "03/05/2024", "MM/dd/yyyy"));
+        }
     }
 }

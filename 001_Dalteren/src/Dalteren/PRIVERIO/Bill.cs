@@ -49,17 +49,17 @@ namespace Dalteren.PRIVERIO
         public string IsTaxIncluded { get; set; }
 
         /// <summary>
-        /// True only when the date parses, equals TxnDate exactly and the vendor full name matches
-        /// exactly.
+        /// True only when the date parses, falls on the day of TxnDate and the vendor full name
+        /// matches exactly.
         /// </summary>
         public bool Equals(string vendor, string txnStrDate, string dateFormat)
         {
             DateTime txnDate;
             // The null provider means the current culture is used. An unparseable date returns
-            // false before TxnDate or Vendor is read, because && short-circuits. TxnDate.Equals
-            // also compares any time part, so 2020-01-05 00:00 differs from 2020-01-05 09:30. The
-            // == on FullName is an ordinal, case-sensitive string comparison.
-            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate) && TxnDate.Equals(txnDate) && Vendor.FullName == vendor)
+            // false before TxnDate or Vendor is read, because && short-circuits. TxnDate is read
+            // with the invariant culture and only the date parts are compared, so a time of day is
+            // ignored. The == on FullName is an ordinal, case-sensitive string comparison.
+            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate) && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) && Vendor.FullName == vendor)
                 return true;
             return false;
         }

@@ -201,12 +201,12 @@ namespace Dalteren.PRIVERIO
         public bool Equals(string customer, string txnStrDate, string dateFormat)
         {
             DateTime txnDate;
-            // Null format provider means the current culture; with format "MM/dd/yyyy",
-            // "03/05/2024" parses to midnight, so TxnDate must also carry no time part to compare
-            // equal. Parsing runs first, so a bad date returns false before Customer is touched; a
-            // null Customer then throws. The name comparison is ordinal and case-sensitive.
+            // Null format provider means the current culture; TxnDate is read with the invariant
+            // culture and only the date parts are compared, so a time of day is ignored. Parsing
+            // runs first, so a bad date returns false before Customer is touched; a null Customer
+            // then throws. The name comparison is ordinal and case-sensitive.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate) &&
-                TxnDate.Equals(txnDate) && Customer.FullName == customer)
+                DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) && Customer.FullName == customer)
             {
                 return true;
             }

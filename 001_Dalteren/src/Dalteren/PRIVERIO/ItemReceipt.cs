@@ -77,9 +77,9 @@ namespace Dalteren.PRIVERIO
             // time part in place, so an unparsable date simply gives no match.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate))
             {
-                // Compares exact DateTime values, so a parsed value carrying a time of day never
-                // matches a date-only TxnDate.
-                if (TxnDate.Equals(txnDate))
+                // TxnDate is read with the invariant culture and only the date parts are compared,
+                // so a time of day is ignored.
+                if (DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date))
                 {
                     // Throws if the reply had no VendorRef; the comparison is case-sensitive on
                     // FullName.

@@ -121,11 +121,10 @@ namespace Dalteren.PRIVERIO
             DateTime txnDate;
             // A null provider means the current culture supplies month names and separators, so
             // the same text and format can parse differently on another machine.
-            // DateTimeStyles.None makes the result Unspecified kind with no time part unless the
-            // format has one, so TxnDate must hold that same value, time included, to compare
-            // equal.
+            // TxnDate is read with the invariant culture and only the date parts are compared, so
+            // a time of day is ignored.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate)
-                && this.TxnDate.Equals(txnDate)
+                && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date)
                 && this.Customer != null
                 && this.Customer.FullName == customer)
                 return true;

@@ -152,14 +152,13 @@ namespace Dalteren.PRIVERIO
         {
             // Matches a record when txnStrDate parses with exactly dateFormat, equals TxnDate, and
             // the vehicle full name matches case-sensitively. A null or unparsable date, or one in
-            // another format, gives false; a null provider means the current culture. With
-            // dateFormat "MM/dd/yyyy", "03/05/2014" parses to midnight, so a TxnDate carrying a
-            // time of day does not match.
+            // another format, gives false; a null provider means the current culture. TxnDate is
+            // read with the invariant culture and only the date parts are compared.
             DateTime dtIndex;
             // The parse runs first, so a bad date returns false before Vehicle is read; a null
             // Vehicle with a good date throws.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out dtIndex) &&
-                this.TxnDate.Equals(dtIndex) &&
+                DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(dtIndex.Date) &&
                 this.Vehicle.FullName == vehicle)
                 return true;
             else

@@ -136,12 +136,12 @@ namespace Dalteren.PRIVERIO
 
         public bool Equals(string vendor, string txnStrDate, string dateFormat)
         {
-            // Same match rule as the vehicle mileage record: exact-format date equal to TxnDate
-            // and a case-sensitive vendor full name. An unparsable date returns false before
+            // Same match rule as the vehicle mileage record: exact-format date on the day of
+            // TxnDate and a case-sensitive vendor full name. An unparsable date returns false before
             // Vendor is read; a null Vendor with a good date throws.
             DateTime dtIndex;
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out dtIndex) &&
-                this.TxnDate.Equals(dtIndex) &&
+                DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(dtIndex.Date) &&
                 this.Vendor.FullName == vendor)
                 return true;
             else

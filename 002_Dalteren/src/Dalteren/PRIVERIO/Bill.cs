@@ -243,14 +243,13 @@ namespace Dalteren.PRIVERIO
         public bool Equals(String vendor, String txnStrDate, string dateFormat)
         {
             // Matches only when the date string parses exactly in dateFormat, the parsed value
-            // equals TxnDate, and the vendor's FullName equals vendor. With dateFormat
-            // "yyyy-MM-dd", "2020-03-05" parses to midnight on that day, so a TxnDate that also
-            // carries a time of day does not match.
+            // falls on the day of TxnDate (read with the invariant culture), and the vendor's
+            // FullName equals vendor; a time of day is ignored.
             DateTime dt;
             // A null provider means the current culture supplies month names and separators; a
             // string that fails to parse returns false without throwing.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out dt))
-                if (this.TxnDate.Equals(dt))
+                if (DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(dt.Date))
                     if (Vendor.FullName == vendor)
                         return true;
             // Reached when parsing fails, the date differs, or the vendor name differs; the three

@@ -216,15 +216,15 @@ namespace Dalteren.PRIVERIO
         }
 
         /// <summary>
-        /// Same matching rule as the bill payment: parse the date, then compare TxnDate exactly and
-        /// the payee full name ordinally.
+        /// Same matching rule as the bill payment: parse the date, then compare it with the day of
+        /// TxnDate and the payee full name ordinally.
         /// </summary>
         public bool Equals(string payee, string txnStrDate, string dateFormat)
         {
             // A parse failure yields false. Payee is dereferenced only once the date has matched,
             // and it must be non-null then.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out DateTime date) &&
-                TxnDate.Equals(date) && Payee.FullName == payee) return true;
+                DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(date.Date) && Payee.FullName == payee) return true;
             return false;
         }
     }

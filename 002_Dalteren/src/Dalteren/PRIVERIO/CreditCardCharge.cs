@@ -168,10 +168,10 @@ namespace Dalteren.PRIVERIO
         public bool Equals(string payee, string txnStrDate, string dateFormat)
         {
             // The current culture applies because the provider is null. Bad input returns false.
-            // TxnDate must equal the parsed value down to the time. Payee must be set when the
-            // dates match.
+            // TxnDate must fall on the parsed day; a time of day is ignored. Payee must be set when
+            // the dates match.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out DateTime date) &&
-                TxnDate.Equals(date) && Payee.FullName == payee) return true;
+                DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(date.Date) && Payee.FullName == payee) return true;
             return false;
         }
     }

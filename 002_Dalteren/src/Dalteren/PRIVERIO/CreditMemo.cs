@@ -536,11 +536,10 @@ namespace Dalteren.PRIVERIO
         {
             DateTime strtxndate;
             // A null provider means the current culture supplies month and day names and
-            // separators. With DateTimeStyles.None the parsed value has no time part unless the
-            // format includes one, so it equals TxnDate only when TxnDate holds the same time of
-            // day, usually midnight.
+            // separators. TxnDate is read with the invariant culture and only the date parts are
+            // compared, so a time of day is ignored.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out strtxndate))
-                if (this.TxnDate.Equals(strtxndate))
+                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(strtxndate.Date))
                     if (this.Customer.FullName == customer)
                     {
                         return true;

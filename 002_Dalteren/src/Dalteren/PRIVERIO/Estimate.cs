@@ -120,10 +120,10 @@ namespace Dalteren.PRIVERIO
             // throwing.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDateTime))
             {
-                // Exact match on both parts: TxnDate must equal the parsed value including any
-                // time part, and the customer name comparison is ordinal and case-sensitive.
-                // Customer must be set, since its FullName is read directly.
-                if (TxnDate.Equals(txnDateTime) && Customer.FullName == customer)
+                // TxnDate must fall on the parsed day, a time of day being ignored, and the customer
+                // name comparison is ordinal and case-sensitive. Customer must be set, since its
+                // FullName is read directly.
+                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDateTime.Date) && Customer.FullName == customer)
                     return true;
             }
 

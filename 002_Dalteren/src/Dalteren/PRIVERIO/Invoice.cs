@@ -468,11 +468,11 @@ namespace Dalteren.PRIVERIO
             DateTime txnDate;
             // The parse runs first, so on a failed parse (null, empty or wrong format) the other
             // checks are skipped and the result is false. The null provider means the current
-            // culture's format info. The comparison is exact, so a time part in either value makes
-            // it differ from a date-only value. Customer must not be null once the date matches,
-            // or this throws. FullName is compared with ==, which is ordinal and case-sensitive,
-            // so "Acme" does not match "acme".
-            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate) && this.TxnDate.Equals(txnDate) && this.Customer.FullName == customer)
+            // culture's format info. TxnDate is read with the invariant culture and only the date
+            // parts are compared. Customer must not be null once the date matches, or this throws.
+            // FullName is compared with ==, which is ordinal and case-sensitive, so "Acme" does
+            // not match "acme".
+            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate) && DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDate.Date) && this.Customer.FullName == customer)
                 return true;
             return false;
         }

@@ -153,7 +153,7 @@ namespace Dalteren.PRIVERIO
     }
 
     /// <summary>
-    /// True only when the date string parses exactly in dateFormat, equals TxnDate, and the vendor
+    /// True only when the date string parses exactly in dateFormat, is TxnDate's day, and the vendor
     /// name matches exactly. Any parse failure gives false, never an exception.
     /// </summary>
     public bool Equals(string vendor, string txnStrDate, string dateFormat)
@@ -163,9 +163,9 @@ namespace Dalteren.PRIVERIO
         // format such as "dd-MMM-yyyy" can parse on one machine and fail on another.
         if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate))
         {
-            // DateTime equality compares ticks, so a stored TxnDate with a time part never matches
-            // a date-only string.
-            if (this.TxnDate.Equals(txnDate))
+            // TxnDate is read with the invariant culture and only the date parts are compared, so
+            // a time of day is ignored.
+            if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDate.Date))
             {
             // Vendor is dereferenced unchecked, so a receipt read without a VendorRef element
             // throws here once the date matches. The name test is ordinal and case-sensitive.

@@ -94,13 +94,13 @@ namespace Dalteren.PRIVERIO {
             DateTime txnDate;
             // The string must fit dateFormat exactly. A null provider means the current culture's
             // date symbols apply, and DateTimeStyles.None means no surrounding whitespace is
-            // allowed. A format without a time part yields midnight, so a stored date with a time
-            // would not match.
+            // allowed. TxnDate is read with the invariant culture and only the date parts are
+            // compared.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate)) {
                 // The name comparison is ordinal and case-sensitive, so "Acme" does not match
                 // "acme". Customer must be non-null here, because FullName is read whenever the
                 // date matches.
-                if (this.TxnDate.Equals(txnDate) && Customer.FullName == (customer)) {
+                if (DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDate.Date) && Customer.FullName == (customer)) {
                     return true;
                 }
             }

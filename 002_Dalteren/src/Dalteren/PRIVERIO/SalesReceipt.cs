@@ -140,10 +140,9 @@ namespace Dalteren.PRIVERIO
             // a null format, yields false here rather than throwing.
             if (DateTime.TryParseExact(txnStrDate, dateFormat,null, System.Globalization.DateTimeStyles.None, out DateTime txtDateResult))
             {
-                // TxnDate is compared as a whole DateTime, so a format without a time part parses
-                // to midnight and only matches a TxnDate whose time is also midnight. A missing
-                // Customer gives false; the name comparison is ordinal and case-sensitive.
-                if (this.TxnDate.Equals(txtDateResult) && this.Customer != null && this.Customer.FullName == customer)
+                // TxnDate is read with the invariant culture and only the date parts are compared.
+                // A missing Customer gives false; the name comparison is ordinal and case-sensitive.
+                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txtDateResult.Date) && this.Customer != null && this.Customer.FullName == customer)
                     return true;
             }
 

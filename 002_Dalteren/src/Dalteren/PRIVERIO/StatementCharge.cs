@@ -76,9 +76,9 @@ namespace Dalteren.PRIVERIO
             // dateFormat silently matches nothing.
             if (DateTime.TryParseExact(txnStrDate, dateFormat,null, System.Globalization.DateTimeStyles.None, out DateTime txtDateResult))
             {
-                // Full DateTime comparison including time of day, and a case-sensitive name match;
-                // a null Customer throws once the date parses.
-                if (this.TxnDate.Equals(txtDateResult) && this.Customer.FullName == customer)
+                // TxnDate is read with the invariant culture and only the date parts are compared,
+                // then a case-sensitive name match; a null Customer throws once the date parses.
+                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txtDateResult.Date) && this.Customer.FullName == customer)
                     return true;
 
             }

@@ -55,7 +55,7 @@ namespace Dalteren.PRIVERIO
 
         #endregion
         /// <summary>
-        /// True only when txnStrDate parses exactly in dateFormat, equals the inherited TxnDate and
+        /// True only when txnStrDate parses exactly in dateFormat, is the inherited TxnDate's day and
         /// vendor matches Vendor.FullName; an unparseable date gives false, and a null Vendor
         /// throws.
         /// </summary>
@@ -63,11 +63,11 @@ namespace Dalteren.PRIVERIO
         {
 
             DateTime TxnDate;
-            // Null provider means the current culture; with DateTimeStyles.None a date-only format
-            // yields midnight, so a TxnDate carrying a time never matches.
+            // Null provider means the current culture; the inherited TxnDate is read with the
+            // invariant culture and only the date parts are compared.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out TxnDate))
             {
-                if (this.TxnDate.Equals(TxnDate) && this.Vendor.FullName == vendor)
+                if (DateTime.TryParse(this.TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(TxnDate.Date) && this.Vendor.FullName == vendor)
                     return true;
             }
             return false;
