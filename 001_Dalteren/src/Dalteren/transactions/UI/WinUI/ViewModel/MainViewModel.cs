@@ -848,12 +848,13 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
 
         private static bool IsPage(NavigationType navigationType)
         {
-            // Only these types are guarded as pages; Migration, Backup and UPSStore also replace
-            // the page but skip both the repeat check and the running job check.
+            // Only these types are guarded as pages: each replaces the page, so each goes through
+            // the repeat check and the running job check.
             return navigationType == NavigationType.Home || navigationType == NavigationType.Import ||
                  navigationType == NavigationType.ExportScheduleList || navigationType == NavigationType.ImportAutomation ||
                  navigationType == NavigationType.Export || navigationType == NavigationType.ImportHistory ||
-                 navigationType == NavigationType.Delete;
+                 navigationType == NavigationType.Delete || navigationType == NavigationType.MigrationDesktop ||
+                 navigationType == NavigationType.Backup || navigationType == NavigationType.UPSStore;
         }
 
         /// <summary>

@@ -710,6 +710,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 case NavigationType.Export:
                 case NavigationType.Delete:
                 case NavigationType.ImportHistory:
+                case NavigationType.MigrationDesktop:
+                case NavigationType.Backup:
+                case NavigationType.UPSStore:
                     return true;
             }
             return false;
