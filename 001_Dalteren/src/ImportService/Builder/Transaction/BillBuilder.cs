@@ -43,11 +43,11 @@ namespace ImportService.Builder.Transaction
                 var isFindTxnByQbId = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
                 var isFindTxnByRefNumber = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
 
-                string response = isFindTxnByQbId ? FindTxnById(QueryCommand.FindBillByQbId, billEntity.Id) :
-                    (isFindTxnByRefNumber ? FindTxnByRefNo(QueryCommand.FindBillByQbId, billEntity.Number) : FindTxnByDateAndEntity(QueryCommand.FindBillByQbId, billEntity.TxnDate, importSetting.DateFormat, billEntity.Vendor));
+                string response = isFindTxnByQbId ? FindTxnById("BillQueryRq", billEntity.Id) :
+                    (isFindTxnByRefNumber ? FindTxnByRefNo("BillQueryRq", billEntity.Number) : FindTxnByDateAndEntity("BillQueryRq", billEntity.TxnDate, importSetting.DateFormat, billEntity.Vendor));
 
                 XmlSerializer serializer = new XmlSerializer(typeof(BillResponse));
-                var reader = GetXMLReader(response, "<BillResponse", "<BillResponse");
+                var reader = GetXMLReader(response, "BillQueryRs", "BillQueryRs");
                 BillResponse billResponse = reader != null ? (BillResponse)serializer.Deserialize(reader.ReadSubtree()) : null;
                 if (billResponse?.Entities?.Count > 0)
                 {
@@ -145,9 +145,9 @@ namespace ImportService.Builder.Transaction
             {
                 // A purchase order is linked only when one is found by ref number; no match leaves
                 // the bill unlinked without an error.
-                string response = FindTxnByRefNo(QueryCommand.FindPurchaseOrderByRefNo, billEntity.PurchaseOrder);
+                string response = FindTxnByRefNo("PurchaseOrderQueryRq", billEntity.PurchaseOrder);
                 XmlSerializer serializer = new XmlSerializer(typeof(PurchaseOrder));
-                var reader = GetXMLReader(response, "<PurchaseOrderResponse", "</PurchaseOrderQBEntityResponse");
+                var reader = GetXMLReader(response, "PurchaseOrderQueryRs", "PurchaseOrderRet");
                 PurchaseOrder purchaseOrder = reader != null ? (PurchaseOrder)serializer.Deserialize(reader.ReadSubtree()) : null;
                 if (purchaseOrder != null)
                 {
