@@ -37,13 +37,13 @@ namespace ImportService.Builder.Transaction
             {
                 bool isFindByTxnId = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
                 bool isFindByRefNumber = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
-                // The date-based fallback passes the first row's lot number as the matching
-                // entity.
+                // A transfer has no entity, so the date-based fallback passes none, as
+                // TransferBuilder does.
                 var findTxnResponse = isFindByTxnId ? FindTxnById(PRIVERIOConstants.TRANSFER_INVENTORY_QUERY, inventoryTransfer.Id) :
-                    isFindByRefNumber ? FindTxnByRefNo(PRIVERIOConstants.TRANSFER_INVENTORY_QUERY, inventoryTransfer.Number) : FindTxnByDateAndEntity(PRIVERIOConstants.TRANSFER_INVENTORY_QUERY, inventoryTransfer.TxnDate, importSetting.DateFormat, inventoryTransfer.LotNumber);
+                    isFindByRefNumber ? FindTxnByRefNo(PRIVERIOConstants.TRANSFER_INVENTORY_QUERY, inventoryTransfer.Number) : FindTxnByDateAndEntity(PRIVERIOConstants.TRANSFER_INVENTORY_QUERY, inventoryTransfer.TxnDate, importSetting.DateFormat, null);
 
                 XmlSerializer findTxnSerializer = new XmlSerializer(typeof(InventoryTransfer));
-                var existingTxnReader = GetXMLReader(findTxnResponse, "//QBXML/QBXMLMsgsRs/TransferInventoryQueryRs", "TransferInventoryRet");
+                var existingTxnReader = GetXMLReader(findTxnResponse, "TransferInventoryQueryRs", "TransferInventoryRet");
                 // A missing TransferInventoryRet element leaves the result null, which leads to a
                 // new transfer.
                 existingInventoryTransfer = existingTxnReader != null ? (InventoryTransfer)findTxnSerializer.Deserialize(existingTxnReader.ReadSubtree()) : null;
