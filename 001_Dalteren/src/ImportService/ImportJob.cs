@@ -215,16 +215,16 @@ namespace ImportService
         {
             if (!String.IsNullOrEmpty(number) && eData != null)
             {
-                // The list is read outside the lock. Only the add and the store are guarded by
-                // syncLock.
-                List<ExecutionData> eDataList = ExecutionDictionary.ContainsKey(number) ? ExecutionDictionary[number] : null;
-                if (eDataList == null)
-                {
-                    eDataList = new List<ExecutionData>();
-                }
-
+                // The read, the add and the store are all guarded by syncLock, so two threads
+                // adding to the same row share one list.
                 lock (syncLock)
                 {
+                    List<ExecutionData> eDataList = ExecutionDictionary.ContainsKey(number) ? ExecutionDictionary[number] : null;
+                    if (eDataList == null)
+                    {
+                        eDataList = new List<ExecutionData>();
+                    }
+
                     eDataList.Add(eData);
                     ExecutionDictionary[number] = eDataList;
                 }
