@@ -20,6 +20,17 @@ namespace Dalteren.Tests
         private readonly TestAppFolder app = new TestAppFolder("dalteren-findexisting");
         private readonly string companyFile;
 
+        [Fact]
+        public void ItemBarCodesReachTheHostAsBarCodeValue()
+        {
+            Host("<VendorAddRq><VendorAdd><Name>Illinois Department of Revenue</Name></VendorAdd></VendorAddRq>");
+            string[] payment = Sample(EntityType.ItemPayment), tax = Sample(EntityType.ItemSalesTax);
+            Assert.Equal(1, Import(EntityType.ItemPayment, Setting(), payment[0], payment[1].Replace(",Visa,,", ",Visa,BC-1,")).SuccessCount);
+            Assert.Equal(1, Import(EntityType.ItemSalesTax, Setting(), tax[0], tax[1].Replace("Revenue,,", "Revenue,BC-2,")).SuccessCount);
+            Assert.Contains("<BarCodeValue>BC-1</BarCodeValue>", Host("<ItemPaymentQueryRq></ItemPaymentQueryRq>"));
+            Assert.Contains("<BarCodeValue>BC-2</BarCodeValue>", Host("<ItemSalesTaxQueryRq></ItemSalesTaxQueryRq>"));
+        }
+
         public FindExistingTests()
         {
             ProgramStart.InitParsers();

@@ -33,8 +33,7 @@ namespace ImportService.Transformer.List
             if (Entity.BarCode != null && IsQualified(Entity.BarCode.BarCodeValue, 12, job, Constants.STR_NA))
             {
                 XmlElement elemBarcode = xmlDoc.CreateElement("BarCode");
-                // Follow wrong name used by CoreAPI
-                AppendString(xmlDoc, elemBarcode, "BarcodeValue", Entity.BarCode.BarCodeValue, 50, 1, job, Constants.STR_NA);
+                AppendString(xmlDoc, elemBarcode, "BarCodeValue", Entity.BarCode.BarCodeValue, 50, 1, job, Constants.STR_NA);
                 AppendString(xmlDoc, elemBarcode, "AssignEvenIfUsed", Entity.BarCode.AssignEvenIfUsed, 50, 1, job, Constants.STR_NA);
                 AppendString(xmlDoc, elemBarcode, "AllowOverride", Entity.BarCode.AllowOverride, 50, 1, job, Constants.STR_NA);
 
