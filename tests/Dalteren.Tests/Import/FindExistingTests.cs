@@ -21,6 +21,19 @@ namespace Dalteren.Tests
         private readonly string companyFile;
 
         [Fact]
+        public void ASalesOrderImportedAgainWithItsTxnIdUpdatesSO1()
+        {
+            Host("<CustomerAddRq><CustomerAdd><Name>Oak Bakery</Name></CustomerAdd></CustomerAddRq><ItemServiceAddRq><ItemServiceAdd><Name>Baking</Name></ItemServiceAdd></ItemServiceAddRq>");
+            string[] order = Sample(EntityType.SalesOrder);
+            Assert.Equal(1, Import(EntityType.SalesOrder, Setting(), order).SuccessCount);
+            string so1 = TestAppFolder.Id(Host("<SalesOrderQueryRq></SalesOrderQueryRq>"));
+            Assert.Equal(1, Import(EntityType.SalesOrder, Setting(InsertStrategy.OVERRIDE, FindTxnStrategy.TXN_ID), "Id," + order[0], so1 + "," + order[1].Replace("Thank you for your business", "Second order")).SuccessCount);
+            string orders = Host("<SalesOrderQueryRq></SalesOrderQueryRq>");
+            Assert.Equal(1, TestAppFolder.Count(orders, "SalesOrderRet"));
+            Assert.Contains("<Memo>Second order</Memo>", orders);
+        }
+
+        [Fact]
         public void ItemBarCodesReachTheHostAsBarCodeValue()
         {
             Host("<VendorAddRq><VendorAdd><Name>Illinois Department of Revenue</Name></VendorAdd></VendorAddRq>");

@@ -41,7 +41,7 @@ namespace ImportService.Builder.Transaction
 
 
                 var xs = new XmlSerializer(typeof(SalesOrder));
-                var reader = GetXMLReader(result, "Request/Data", "TxnEntities");
+                var reader = GetXMLReader(result, "SalesOrderQueryRs", "SalesOrderRet");
 
                 sales = reader != null ? (SalesOrder)xs.Deserialize(reader.ReadSubtree()) : null;
 
