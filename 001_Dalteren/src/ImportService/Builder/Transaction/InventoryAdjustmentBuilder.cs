@@ -42,11 +42,11 @@ namespace ImportService.Builder.Transaction
                 bool isFindByRefNumber = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // With neither TXN_ID nor BY_REF_NO chosen, the lookup falls back to date plus
                 // customer.
-                var findTxnResponse = isFindByTxnId ? FindTxnById("InventoryAdjustmentQuery", inventoryAdjustment.Id) :
-                    isFindByRefNumber ? FindTxnByRefNo("InventoryAdjustmentQuery", inventoryAdjustment.Number) : FindTxnByDateAndEntity("InventoryAdjustmentQuery", inventoryAdjustment.TxnDate, importSetting.DateFormat, inventoryAdjustment.Customer);
+                var findTxnResponse = isFindByTxnId ? FindTxnById("InventoryAdjustmentQueryRq", inventoryAdjustment.Id) :
+                    isFindByRefNumber ? FindTxnByRefNo("InventoryAdjustmentQueryRq", inventoryAdjustment.Number) : FindTxnByDateAndEntity("InventoryAdjustmentQueryRq", inventoryAdjustment.TxnDate, importSetting.DateFormat, inventoryAdjustment.Customer);
 
                 XmlSerializer findTxnSerializer = new XmlSerializer(typeof(InventoryAdjustment));
-                var existingTxnReader = GetXMLReader(findTxnResponse, "//QBXML/QBXMLMsgsRs/InventoryAdjustmentQueryRs", "InventoryAdjustmentRet");
+                var existingTxnReader = GetXMLReader(findTxnResponse, "InventoryAdjustmentQueryRs", "InventoryAdjustmentRet");
                 // A response with no InventoryAdjustmentRet element leaves the existing adjustment
                 // null, which later means a new one is created.
                 existingInventoryAdjustment = existingTxnReader != null ? (InventoryAdjustment)findTxnSerializer.Deserialize(existingTxnReader.ReadSubtree()) : null;
