@@ -143,15 +143,13 @@ namespace ImportService
 		{
 			if (!String.IsNullOrEmpty(number) && eData != null)
 			{
-				// The lookup runs before the lock, so two threads adding the first entry for a row
-				// together can each make a list and one list wins.
-				List<ExecutionData> executionDataList = ExecutionDictionary.ContainsKey(number) ? ExecutionDictionary[number] : null;
-
-				if (executionDataList == null)
-					executionDataList = new List<ExecutionData>();
-
 				lock (syncLock)
 				{
+					List<ExecutionData> executionDataList = ExecutionDictionary.ContainsKey(number) ? ExecutionDictionary[number] : null;
+
+					if (executionDataList == null)
+						executionDataList = new List<ExecutionData>();
+
 					executionDataList.Add(eData);
 					ExecutionDictionary[number] = executionDataList;
 				}
