@@ -126,7 +126,7 @@ public static QBEntity  GetQBEntity(ImportJob job, String messageId, List<PRIVER
                             Amount = BuilderUtils.NumberTrim(fa.Amount),
                             DiscountAccount = FieldAccountBuilder.GetField(job,builderContext.Init(fa.DiscountAccount, QBConstants.QBC_BILLPAYMENTITEMADD_SHORTNAME, "BillingRate", false)),
                             DiscountAmount = BuilderUtils.NumberTrim(fa.DiscountAmount),
-                            DiscountClass = FieldAccountBuilder.GetField(job,builderContext.Init(fa.DiscountClass)),
+                            DiscountClass = FieldClassBuilder.GetField(job,builderContext.Init(fa.DiscountClass)),
                         };
                         var forsetCreditAmount = BuilderUtils.NumberTrim(fa.VendorCreditAmount);
                         if ( !string.IsNullOrEmpty( fa.VendorCreditNo) && !string.IsNullOrEmpty( forsetCreditAmount)) {
