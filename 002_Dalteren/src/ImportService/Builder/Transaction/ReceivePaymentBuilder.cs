@@ -52,7 +52,7 @@ namespace ImportService.Builder.Transaction
             } 
             // A new payment starts with an empty applied list. On update, OVERRIDE drops the
             // existing applications and other strategies keep them and add the new ones after.
-            if (Setting.InsertStrategy == InsertStrategy.ALERT_DUPLICATE || ReceivePaymentElem == null)
+            if (Setting.InsertStrategy == InsertStrategy.DUPLICATE || ReceivePaymentElem == null)
             {
                 LOG.Debug("ADDING! Row [{0}] receive payment not found. Create new receive payment", entity.RowNumber);
                 ReceivePaymentElem = new ReceivePayment();
