@@ -250,6 +250,9 @@ namespace ImportService.Controller
                     case EntityType.InventorySite:
                         refNames = responses.Cast<InventorySiteEntity>().Select(e => e.RefName).ToList();
                         break;
+                    case EntityType.Item:
+                        refNames = responses.Cast<ItemEntity>().Select(e => e.FullName).ToList();
+                        break;
                     case EntityType.ItemSalesTax:
                         refNames = responses.Cast<ItemSalesTaxEntity>().Select(e => e.RefName).ToList();
                         break;
