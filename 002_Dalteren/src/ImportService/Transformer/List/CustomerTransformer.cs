@@ -190,15 +190,15 @@ namespace ImportService.Transformer.List
             AppendRef(xmlDoc, CustomerAdd, "JobTypeRef", customer.JobType, 1, job, QBEntity.TAG_CUSTOMER_MOD);
             // Notes may hold up to 4095 characters and passes 3 where most strings pass 1.
             AppendString(xmlDoc, CustomerAdd, "Notes", customer.Notes, 4095, 3, job, QBEntity.TAG_CUSTOMER_MOD);
-            // The DataExt element is always created, but it is appended only when a non-empty
-            // additional note exists and the level-12 check passes.
-            XmlElement DataExtElement = xmlDoc.CreateElement(isAdd ? QBEntity.TAG_DATA_EXT_ADD : QBEntity.TAG_DATA_EXT_MOD);
+            // The additional notes element is always created, but it is appended only when a
+            // non-empty additional note exists and the level-12 check passes.
+            XmlElement DataExtElement = xmlDoc.CreateElement(isAdd ? "AdditionalNotes" : "AdditionalNotesMod");
             if ((customer.AdditionalNotes != null) && !String.IsNullOrEmpty(customer.AdditionalNotes.Note) && IsQualifiedRef(DataExtElement, 12, job, QBEntity.TAG_CUSTOMER_MOD))
             {
-                // A modify must name the owner GUID of the extension it changes, so OwnerID is
-                // added only when isAdd is false.
-                if (!isAdd) AppendStringWoCheck(xmlDoc, DataExtElement, QBEntity.TAG_OWNER_ID, QBEntity.OWNER_GUID, 1, job, QBEntity.TAG_CUSTOMER_MOD);
-                AppendString(xmlDoc, DataExtElement, QBEntity.TAG_DATA_EXT_NAME, customer.AdditionalNotes.Note, 4095, 1, job, QBEntity.TAG_CUSTOMER_MOD);
+                // A modify must name the note it changes, so NoteID is added only when isAdd is
+                // false.
+                if (!isAdd) AppendStringWoCheck(xmlDoc, DataExtElement, "NoteID", customer.AdditionalNotes.NoteId, 1, job, QBEntity.TAG_CUSTOMER_MOD);
+                AppendString(xmlDoc, DataExtElement, "Note", customer.AdditionalNotes.Note, 4095, 1, job, QBEntity.TAG_CUSTOMER_MOD);
                 CustomerAdd.AppendChild(DataExtElement);
             }
 
