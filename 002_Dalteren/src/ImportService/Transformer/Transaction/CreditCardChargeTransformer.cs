@@ -30,8 +30,8 @@ namespace ImportService.Transformer.Transaction
             // Append the other fields
             AppendStringWoCheck(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.TxnID), creditCardChargeEntity.TxnID, 1, job);
             AppendStringWoCheck(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.EditSequence), creditCardChargeEntity.EditSequence, 1, job);
-            AppendRef(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.Account), creditCardChargeEntity.Account, 1, job);
-            AppendRef(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.Payee), creditCardChargeEntity.Payee, 1, job);
+            AppendRef(xmlDoc, CreditCardChargeAdd, "AccountRef", creditCardChargeEntity.Account, 1, job);
+            AppendRef(xmlDoc, CreditCardChargeAdd, "PayeeEntityRef", creditCardChargeEntity.Payee, 1, job);
             AppendDate(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.TxnDate), creditCardChargeEntity.TxnDate, 1, job);
 
             // On an add the reference number is sent only when the import settings ask for the
@@ -43,7 +43,7 @@ namespace ImportService.Transformer.Transaction
             // Tax and currency fields are written only when the company settings enable them, so
             // the same record can yield different requests per company.
             if(BuilderUtils.IsTaxInclusiveOn(job)) AppendStringWoCheck(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.IsTaxIncluded), creditCardChargeEntity.IsTaxIncluded, 6, job);
-            if(BuilderUtils.IsUsingVendorTaxCode(job)) AppendRef(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.SalesTaxCode), creditCardChargeEntity.SalesTaxCode, 6, job);
+            if(BuilderUtils.IsUsingVendorTaxCode(job)) AppendRef(xmlDoc, CreditCardChargeAdd, "SalesTaxCodeRef", creditCardChargeEntity.SalesTaxCode, 6, job);
             if(BuilderUtils.IsMultiCurrencyOn(job)) AppendString(xmlDoc, CreditCardChargeAdd, nameof(creditCardChargeEntity.ExchangeRate), creditCardChargeEntity.ExchangeRate, 15, 8, job);
 
             creditCardChargeEntity.ExpenseAccountLines?.ForEach(expenseAccountLine => {

@@ -30,8 +30,8 @@ namespace ImportService.Transformer.Transaction
             // Append the other fields
             AppendStringWoCheck(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.TxnID), creditCardCreditEntity.TxnID, 1, job);
             AppendStringWoCheck(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.EditSequence), creditCardCreditEntity.EditSequence, 1, job);
-            AppendRef(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.Account), creditCardCreditEntity.Account, 1, job);
-            AppendRef(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.Payee), creditCardCreditEntity.Payee, 1, job);
+            AppendRef(xmlDoc, CreditCardCreditAdd, "AccountRef", creditCardCreditEntity.Account, 1, job);
+            AppendRef(xmlDoc, CreditCardCreditAdd, "PayeeEntityRef", creditCardCreditEntity.Payee, 1, job);
             AppendDate(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.TxnDate), creditCardCreditEntity.TxnDate, 1, job);
 
             // The reference number is skipped on an add unless the settings apply the file's
@@ -43,7 +43,7 @@ namespace ImportService.Transformer.Transaction
             // Each optional field depends on its own company setting; a setting that is off leaves
             // the field out of the request entirely.
             if (BuilderUtils.IsTaxInclusiveOn(job)) AppendStringWoCheck(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.IsTaxIncluded), creditCardCreditEntity.IsTaxIncluded, 6, job);
-            if (BuilderUtils.IsUsingVendorTaxCode(job)) AppendRef(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.SalesTaxCode), creditCardCreditEntity.SalesTaxCode, 6, job);
+            if (BuilderUtils.IsUsingVendorTaxCode(job)) AppendRef(xmlDoc, CreditCardCreditAdd, "SalesTaxCodeRef", creditCardCreditEntity.SalesTaxCode, 6, job);
             if (BuilderUtils.IsMultiCurrencyOn(job)) AppendString(xmlDoc, CreditCardCreditAdd, nameof(creditCardCreditEntity.ExchangeRate), creditCardCreditEntity.ExchangeRate, 15, 8, job);
 
             // A null line list adds no lines; lines are appended in list order, expense account
