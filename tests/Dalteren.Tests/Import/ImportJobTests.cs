@@ -435,5 +435,37 @@ namespace Dalteren.Tests
             Assert.Contains("<CompanyName>Delta</CompanyName>", stored);
             Assert.DoesNotContain("Nameless", stored);
         }
+
+        [Fact]
+        public void ABillPaymentsDiscountClassIsTheClassOfThatNameNotAnAccount()
+        {
+            string retail = TestAppFolder.Id(Host("<ClassAddRq><ClassAdd><Name>Retail</Name></ClassAdd></ClassAddRq>"), "ListID");
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>" +
+                 "<BillAddRq><BillAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><TxnDate>2024-01-06</TxnDate><RefNumber>B-1</RefNumber><ExpenseLineAdd><AccountRef><FullName>Rent</FullName></AccountRef><Amount>100.00</Amount></ExpenseLineAdd></BillAdd></BillAddRq>");
+            Assert.Equal(1, Run("payment.csv", "No,Vendor,Date,Bank,Bill,Amount,Discount Class\nP-1,Mill Co,01/07/2024,Checking,B-1,30,Retail\n", Mapping(EntityType.BillPayment,
+                "Number", "No", "Payee", "Vendor", "TxnDate", "Date", "BankAccount", "Bank", "BillNumber", "Bill", "Amount", "Amount", "DiscountClass", "Discount Class"), Setting()).SuccessCount);
+            Assert.Matches("<DiscountClassRef>\\s*<ListID>" + retail + "</ListID>", Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
+            Assert.DoesNotContain("Retail", Host("<AccountQueryRq></AccountQueryRq>"));
+        }
+
+        [Fact]
+        public void ACustomersAdditionalNoteReachesTheHostAsANote()
+        {
+            Assert.Equal(1, Run("notes.csv", "Customer Name,Note\nOak Bakery,Call before noon\n", Mapping(EntityType.Customer, "Name", "Customer Name", "AdditionalNotes", "Note"), Setting()).SuccessCount);
+            Assert.Matches("<AdditionalNotes(Ret)?>\\s*<Note>Call before noon</Note>", Host("<CustomerQueryRq></CustomerQueryRq>"));
+        }
+
+        [Fact]
+        public void ExecutionDataAddedForTheSameRowsFromManyThreadsAtOnceIsAllKept()
+        {
+            ImportService.ImportJob job = ImportService.ImportJob.InitJob(new JobContext { Entity = EntityType.Customer, ImportSetting = Setting() }, 1, 1);
+            System.Threading.Tasks.Parallel.For(0, 8, t =>
+            {
+                for (int row = 0; row < 20000; row++)
+                    job.AddToExecutionDictionary(row.ToString(), new ExecutionData(EntityType.Customer, t + "-" + row));
+            });
+            Assert.Equal(8 * 20000, job.ExecutionDictionary.Values.Sum(list => list.Count));
+        }
     }
 }
