@@ -61,6 +61,29 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnSftpServerIsTrustedOnFirstContactAndRefusedOnceItsRecordedKeyDiffers()
+        {
+            string key;
+            using (LoopbackServer server = LoopbackServer.Sftp(Path.Combine(Work, "sshd-known"), out key))
+            {
+                ExternalStoreSettingsManager.SaveSFTPSetting(new SFTPSetting { Host = "127.0.0.1", Port = server.Port.ToString(), Username = Environment.UserName, PrivateKeyFilePath = key });
+                ExportSchedule first = Schedule("SFTP", Path.Combine(Work, "sftp-known"));
+                ExportSchedule second = Schedule("SFTP", Path.Combine(Work, "sftp-known"));
+                Export(first);
+                Log log = ExportScheduleManager.Instance.Get(first.ReportName).Logs.Last();
+                Assert.True(log.Status == ExportStatus.Exported, log.Notes);
+
+                // The key recorded at first contact no longer matches, as when another server answers.
+                string knownHosts = Path.Combine(ServiceFactory.AppPath, ConfigurationStrings.FolderName, "KnownHosts.txt");
+                File.WriteAllText(knownHosts, File.ReadAllText(knownHosts).Replace("127.0.0.1:" + server.Port + " ", "127.0.0.1:" + server.Port + " other"));
+                TestAppFolder.UseCompanyFile(CompanyFile);
+                Export(second);
+
+                Assert.Equal(ExportStatus.Failed, ExportScheduleManager.Instance.Get(second.ReportName).Logs.Last().Status);
+            }
+        }
+
+        [Fact]
         public void ExportToFtp()
         {
             string root = Path.Combine(Work, "ftp");

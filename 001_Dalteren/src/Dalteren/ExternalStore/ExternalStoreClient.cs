@@ -299,6 +299,8 @@ namespace DalteRen.ExternalStore
 
                 using (SftpClient client = new SftpClient(new ConnectionInfo(Host, Port, Username, auth.ToArray())))
                 {
+                    // The server's key must be the one first recorded for this host and port.
+                    client.HostKeyReceived += (sender, e) => e.CanTrust = IsKnownHostKey(e.FingerPrintSHA256);
                     client.Connect();
 
                     // Folders must exist before the upload, because the file is written to to +
@@ -319,6 +321,22 @@ namespace DalteRen.ExternalStore
                 LOG.Error(e);
                 throw;
             }
+        }
+
+        /// <summary>
+        /// Trust on first use: the first key seen for Host:Port is recorded beside the store settings,
+        /// and any other key is refused after that.
+        /// </summary>
+        private bool IsKnownHostKey(string fingerPrint)
+        {
+            string knownHostsFile = Path.Combine(ServiceFactory.AppPath, Manager.ConfigurationStrings.FolderName, "KnownHosts.txt");
+            string entry = Host + ":" + Port + " ";
+            string recorded = System.IO.File.Exists(knownHostsFile) ? Array.Find(System.IO.File.ReadAllLines(knownHostsFile), line => line.StartsWith(entry)) : null;
+            if (recorded == null)
+            {
+                System.IO.File.AppendAllText(knownHostsFile, entry + fingerPrint + Environment.NewLine);
+            }
+            return recorded == null || recorded == entry + fingerPrint;
         }
 
         [System.Runtime.CompilerServices.MethodImplAttribute(

@@ -80,6 +80,8 @@ namespace DalteRen.ExternalStore
 				// With neither key nor password the method list is empty.
 				using (var sftp = new SftpClient(new ConnectionInfo(Host, Port, Username, authenticationMethods.ToArray())))
 				{
+					// The server's key must be the one first recorded for this host and port.
+					sftp.HostKeyReceived += (sender, e) => e.CanTrust = IsKnownHostKey(e.FingerPrintSHA256);
 					sftp.Connect();
 					var path = to;
 
@@ -101,6 +103,20 @@ namespace DalteRen.ExternalStore
 				LOG.Error(ex);
 				throw;
 			}
+		}
+
+		/// <summary>
+		/// Trust on first use: the first key seen for Host:Port is recorded beside the store settings,
+		/// and any other key is refused after that.
+		/// </summary>
+		private bool IsKnownHostKey(string fingerPrint)
+		{
+			string knownHostsFile = Path.Combine(ServiceFactory.AppPath, Manager.ConfigurationStrings.FolderName, "KnownHosts.txt");
+			string entry = Host + ":" + Port + " ";
+			string recorded = File.Exists(knownHostsFile) ? File.ReadAllLines(knownHostsFile).FirstOrDefault(line => line.StartsWith(entry)) : null;
+			if (recorded == null)
+				File.AppendAllText(knownHostsFile, entry + fingerPrint + Environment.NewLine);
+			return recorded == null || recorded == entry + fingerPrint;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
