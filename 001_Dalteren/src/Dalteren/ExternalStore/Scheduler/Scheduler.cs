@@ -106,7 +106,7 @@ namespace Dalteren.ExternalStore.Scheduler
                 {
                     var JobDataMap = new JobDataMap();
                     // ExportJob reads the schedule from the job data under this key.
-                    JobDataMap.Add("IMPORT_SCHEDULE", schedule);
+                    JobDataMap.Add("export_schedule", schedule);
 
                     var job = JobBuilder.Create<ExportJob>()
                       .WithIdentity(schedule.Id, "DEFAULT")
