@@ -149,7 +149,7 @@ namespace ImportService.Builder.Transaction
                             DiscountAccount = FieldAccountBuilder.GetField(job, ctx.Init(entityRow.DiscountAccount,
                                 Constants.ACCOUNT_NUMBER, Constants.DISCOUNT_ACCOUNT_F, required: false)),
                             DiscountAmount = BuilderUtils.NumberTrim(entityRow.DiscountAmount),
-                            DiscountClass = FieldAccountBuilder.GetField(job, ctx.Init(entityRow.DiscountClass))
+                            DiscountClass = FieldClassBuilder.GetField(job, ctx.Init(entityRow.DiscountClass))
                         };
                         string vendorCreditAmount = BuilderUtils.NumberTrim(entityRow.VendorCreditAmount);
                         if (!string.IsNullOrEmpty(entityRow.VendorCreditNo) && !string.IsNullOrEmpty(vendorCreditAmount))

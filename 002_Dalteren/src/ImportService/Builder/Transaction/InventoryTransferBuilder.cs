@@ -46,9 +46,9 @@ namespace ImportService.Builder.Transaction
             {
                 bool byId = importSetting.FindTxnStrategy == FindTxnStrategy.TXN_ID;
                 bool byRefNumber = importSetting.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
-                // When neither the id nor the reference number strategy is chosen, the date lookup
-                // passes the header's LotNumber as its entity value.
-                String strNode = byId ? FindTxnById("TransferInventoryQueryRq", inventoryTransferEntity.Id) : byRefNumber ? FindTxnByRefNo("TransferInventoryQueryRq", inventoryTransferEntity.Number) : FindTxnByDateAndEntity("TransferInventoryQueryRq", inventoryTransferEntity.TxnDate, importSetting.DateFormat, inventoryTransferEntity.LotNumber);
+                // A transfer names no customer or vendor, so the date lookup passes no entity, as
+                // TransferBuilder does.
+                String strNode = byId ? FindTxnById("TransferInventoryQueryRq", inventoryTransferEntity.Id) : byRefNumber ? FindTxnByRefNo("TransferInventoryQueryRq", inventoryTransferEntity.Number) : FindTxnByDateAndEntity("TransferInventoryQueryRq", inventoryTransferEntity.TxnDate, importSetting.DateFormat, null);
                 
                 var xmlSerializer = new XmlSerializer(typeof(InventoryTransfer));
    

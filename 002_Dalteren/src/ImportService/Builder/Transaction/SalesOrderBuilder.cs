@@ -41,9 +41,9 @@ namespace ImportService.Builder.Transaction
                 bool isTxnRefNumber = mode.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // The lookup follows the job setting: by transaction id, by reference number, or
                 // otherwise by date and customer.
-                string source = isTxnId ? FindTxnById("SalesOrder", thisEntity.Id) : isTxnRefNumber ? FindTxnByRefNo(Globals.TRANS_SALES_ORDER, thisEntity.Number) : FindTxnByDateAndEntity(Globals.TRANS_SALES_ORDER, thisEntity.TxnDate, mode.DateFormat, thisEntity.Customer);
+                string source = isTxnId ? FindTxnById(Globals.TRANS_SALES_ORDER, thisEntity.Id) : isTxnRefNumber ? FindTxnByRefNo(Globals.TRANS_SALES_ORDER, thisEntity.Number) : FindTxnByDateAndEntity(Globals.TRANS_SALES_ORDER, thisEntity.TxnDate, mode.DateFormat, thisEntity.Customer);
                 XmlSerializer serializer = new XmlSerializer(typeof(SalesOrder));
-                var reader = GetXMLReader(source, "SalesOrderResult", "SalesOrder");
+                var reader = GetXMLReader(source, "SalesOrderQueryRs", "SalesOrderRet");
                 // No reader means no match, so salesOrder stays null and a new order is built
                 // below.
                 salesOrder = reader != null ? (SalesOrder)serializer.Deserialize(reader.ReadSubtree()) : null;

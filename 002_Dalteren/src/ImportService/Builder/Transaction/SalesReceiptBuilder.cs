@@ -37,9 +37,9 @@ namespace ImportService.Builder.Transaction
                 bool isTxnRefNumber = mode.FindTxnStrategy == FindTxnStrategy.BY_REF_NO;
                 // The lookup follows the job setting: by transaction id, by reference number, or
                 // otherwise by date and customer.
-                string source = isTxnId ? FindTxnById("SalesReceipt", thisEntity.Id) : isTxnRefNumber ? FindTxnByRefNo(Globals.TRANS_SALES_RECEIPT, thisEntity.Number) : FindTxnByDateAndEntity(Globals.TRANS_SALES_RECEIPT, thisEntity.TxnDate, mode.DateFormat, thisEntity.Customer);
+                string source = isTxnId ? FindTxnById(Globals.TRANS_SALES_RECEIPT, thisEntity.Id) : isTxnRefNumber ? FindTxnByRefNo(Globals.TRANS_SALES_RECEIPT, thisEntity.Number) : FindTxnByDateAndEntity(Globals.TRANS_SALES_RECEIPT, thisEntity.TxnDate, mode.DateFormat, thisEntity.Customer);
                 XmlSerializer serializer = new XmlSerializer(typeof(SalesReceipt));
-                var reader = GetXMLReader(source, "SalesReceiptResult", "SalesReceipt");
+                var reader = GetXMLReader(source, "SalesReceiptQueryRs", "SalesReceiptRet");
                 // No reader means no match, so salesReceipt stays null and a new receipt is built.
                 salesReceipt = reader != null ? (SalesReceipt)serializer.Deserialize(reader.ReadSubtree()) : null;
                 // A duplicate stops the row before anything is mapped.
