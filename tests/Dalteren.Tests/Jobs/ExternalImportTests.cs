@@ -38,6 +38,9 @@ namespace Dalteren.Tests
             for (int i = 0; i < 200 && !handled; i++)
             {
                 Thread.Sleep(100);
+                // The event's task can stay reachable from a stale slot on a pool thread's stack
+                // (Mono scans stacks conservatively); work on every pool thread overwrites it.
+                Parallel.For(0, 64, n => Thread.Sleep(1));
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
             }
