@@ -192,13 +192,13 @@ namespace ImportService.Transformer.List
             AppendString(xmlDoc, CustomerAdd, "Notes", customer.Notes, 4095, 3, job, QBEntity.TAG_CUSTOMER_MOD);
             // The additional notes element is always created, but it is appended only when a
             // non-empty additional note exists and the level-12 check passes.
-            XmlElement DataExtElement = xmlDoc.CreateElement(isAdd ? "AdditionalNotes" : "AdditionalNotesMod");
+            XmlElement DataExtElement = xmlDoc.CreateElement(isAdd ? QBXMLConstants.AdditionalNoteAdd : QBXMLConstants.AdditionalNoteAddRs);
             if ((customer.AdditionalNotes != null) && !String.IsNullOrEmpty(customer.AdditionalNotes.Note) && IsQualifiedRef(DataExtElement, 12, job, QBEntity.TAG_CUSTOMER_MOD))
             {
                 // A modify must name the note it changes, so NoteID is added only when isAdd is
                 // false.
                 if (!isAdd) AppendStringWoCheck(xmlDoc, DataExtElement, "NoteID", customer.AdditionalNotes.NoteId, 1, job, QBEntity.TAG_CUSTOMER_MOD);
-                AppendString(xmlDoc, DataExtElement, "Note", customer.AdditionalNotes.Note, 4095, 1, job, QBEntity.TAG_CUSTOMER_MOD);
+                AppendString(xmlDoc, DataExtElement, QBXMLConstants.Note, customer.AdditionalNotes.Note, 4095, 1, job, QBEntity.TAG_CUSTOMER_MOD);
                 CustomerAdd.AppendChild(DataExtElement);
             }
 
