@@ -59,7 +59,7 @@ namespace Dalteren.PRIVERIO
             // false before TxnDate or Vendor is read, because && short-circuits. TxnDate is read
             // with the invariant culture and only the date parts are compared, so a time of day is
             // ignored. The == on FullName is an ordinal, case-sensitive string comparison.
-            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate) && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) && Vendor.FullName == vendor)
+            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate) && IsOnDay(txnDate) && Vendor.FullName == vendor)
                 return true;
             return false;
         }

@@ -75,7 +75,7 @@ namespace Dalteren.PRIVERIO
               out txnDate);
             // The date is checked first, so Payee is only read once the date matches; at that
             // point a null Payee would throw.
-            if (isValid && DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) &&
+            if (isValid && IsOnDay(txnDate) &&
                  Payee.FullName == payee)
                 return true;
             return false;

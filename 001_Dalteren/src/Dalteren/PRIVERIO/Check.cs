@@ -64,7 +64,7 @@ namespace Dalteren.PRIVERIO
               out txnDate);
             // The date test runs first, so Payee is only read after the dates agree; a missing
             // Payee then throws.
-            if (isValid && DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) &&
+            if (isValid && IsOnDay(txnDate) &&
                  Payee.FullName == payee)
                 return true;
             return false;

@@ -51,7 +51,7 @@ namespace Dalteren.PRIVERIO
               DateTimeStyles.None,
               out txnDate);
             // Payee is read only when the dates match, and must not be null at that point.
-            if (isValid && DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) &&
+            if (isValid && IsOnDay(txnDate) &&
                  Payee.FullName == payee)
                 return true;
             return false;

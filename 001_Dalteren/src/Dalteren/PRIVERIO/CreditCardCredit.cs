@@ -54,7 +54,7 @@ namespace Dalteren.PRIVERIO
       // returns false.
       if (DateTime.TryParseExact(txnStrDate, dateFormat, null,
         DateTimeStyles.None, out var txnDate)
-        && DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date)
+        && IsOnDay(txnDate)
         && Payee != null
         && Payee.FullName == payee)
       {

@@ -308,7 +308,7 @@ namespace Dalteren.PRIVERIO
             // format such as "dd MMM yyyy" may fail on another locale. With DateTimeStyles.None
             // the string must match the format exactly, with no extra whitespace.
             if(DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out tDate))
-                if(DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(tDate.Date))
+                if(IsOnDay(tDate))
                     if(Customer.FullName == customer)
                         return true;
 

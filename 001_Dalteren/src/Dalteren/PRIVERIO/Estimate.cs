@@ -206,7 +206,7 @@ namespace Dalteren.PRIVERIO
             // runs first, so a bad date returns false before Customer is touched; a null Customer
             // then throws. The name comparison is ordinal and case-sensitive.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate) &&
-                DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) && Customer.FullName == customer)
+                IsOnDay(txnDate) && Customer.FullName == customer)
             {
                 return true;
             }

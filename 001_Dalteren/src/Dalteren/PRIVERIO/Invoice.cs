@@ -550,7 +550,7 @@ namespace Dalteren.PRIVERIO
                 // matches. At that point Customer must be non-null, or the call throws. The name
                 // comparison with == is ordinal and case-sensitive, so "acme" and "Acme" do not
                 // match.
-                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date) && this.Customer.FullName == customer)
+                if (IsOnDay(txnDate) && this.Customer.FullName == customer)
                     return true;
             }
             return false;

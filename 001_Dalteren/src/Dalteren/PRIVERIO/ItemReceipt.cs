@@ -79,7 +79,7 @@ namespace Dalteren.PRIVERIO
             {
                 // TxnDate is read with the invariant culture and only the date parts are compared,
                 // so a time of day is ignored.
-                if (DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date))
+                if (IsOnDay(txnDate))
                 {
                     // Throws if the reply had no VendorRef; the comparison is case-sensitive on
                     // FullName.

@@ -462,7 +462,7 @@ namespace Dalteren.PRIVERIO {
             // provider means the current culture's month names and separators apply.
             // DateTimeStyles.None rejects leading or trailing spaces. A null or empty txnStrDate
             // returns false.
-            if(DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out date) && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(date.Date) && Vendor.FullName == vendor) {
+            if(DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out date) && IsOnDay(date) && Vendor.FullName == vendor) {
                 return true;
             }
             return false;
@@ -688,7 +688,7 @@ namespace Dalteren.PRIVERIO {
             // parsed and matched, and at that point it must be non-null. The name test is ordinal
             // and case-sensitive, and the date must match format exactly under the current
             // culture.
-            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out date) && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(date.Date) && Customer.FullName == customer)
+            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out date) && IsOnDay(date) && Customer.FullName == customer)
             {
                 return true;
             }

@@ -273,7 +273,7 @@ namespace Dalteren.PRIVERIO
             // dereferenced once the dates already agree. A null Customer then throws
             // NullReferenceException instead of returning false.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out tryDate)
-                && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(tryDate.Date)
+                && IsOnDay(tryDate)
                 && Customer.FullName == customer)
             {
                 return true;

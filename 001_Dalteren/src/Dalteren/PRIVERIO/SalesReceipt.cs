@@ -124,7 +124,7 @@ namespace Dalteren.PRIVERIO
             // TxnDate is read with the invariant culture and only the date parts are compared, so
             // a time of day is ignored.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out txnDate)
-                && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(txnDate.Date)
+                && IsOnDay(txnDate)
                 && this.Customer != null
                 && this.Customer.FullName == customer)
                 return true;

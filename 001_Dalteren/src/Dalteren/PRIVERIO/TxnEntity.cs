@@ -93,6 +93,15 @@ namespace Dalteren.PRIVERIO
         }
 
         /// <summary>
+        /// True when TxnDate, read with the invariant culture, falls on the day of date; an
+        /// unparseable TxnDate is no match.
+        /// </summary>
+        protected bool IsOnDay(System.DateTime date)
+        {
+            return System.DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out System.DateTime ownDate) && ownDate.Date.Equals(date.Date);
+        }
+
+        /// <summary>
         /// Gets or sets the list id of the transaction
         /// </summary>
         [System.Xml.Serialization.XmlElementAttribute(ElementName = "ListID")]

@@ -158,7 +158,7 @@ namespace Dalteren.PRIVERIO
             // The parse runs first, so a bad date returns false before Vehicle is read; a null
             // Vehicle with a good date throws.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out dtIndex) &&
-                DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(dtIndex.Date) &&
+                IsOnDay(dtIndex) &&
                 this.Vehicle.FullName == vehicle)
                 return true;
             else

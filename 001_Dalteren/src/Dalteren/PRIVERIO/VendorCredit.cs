@@ -141,7 +141,7 @@ namespace Dalteren.PRIVERIO
             // Vendor is read; a null Vendor with a good date throws.
             DateTime dtIndex;
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out dtIndex) &&
-                DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime currentTxnDate) && currentTxnDate.Date.Equals(dtIndex.Date) &&
+                IsOnDay(dtIndex) &&
                 this.Vendor.FullName == vendor)
                 return true;
             else

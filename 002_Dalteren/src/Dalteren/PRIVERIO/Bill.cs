@@ -249,7 +249,7 @@ namespace Dalteren.PRIVERIO
             // A null provider means the current culture supplies month names and separators; a
             // string that fails to parse returns false without throwing.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out dt))
-                if (DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(dt.Date))
+                if (IsOnDay(dt))
                     if (Vendor.FullName == vendor)
                         return true;
             // Reached when parsing fails, the date differs, or the vendor name differs; the three

@@ -179,7 +179,7 @@ namespace Dalteren.PRIVERIO
             // gives false rather than throwing. The date part is checked first, so Payee is read
             // only when the dates match.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out DateTime date) &&
-                DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(date.Date) && Payee.FullName == payee) return true;
+                IsOnDay(date) && Payee.FullName == payee) return true;
             return false;
         }
     }

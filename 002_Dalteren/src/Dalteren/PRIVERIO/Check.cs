@@ -224,7 +224,7 @@ namespace Dalteren.PRIVERIO
             // A parse failure yields false. Payee is dereferenced only once the date has matched,
             // and it must be non-null then.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out DateTime date) &&
-                DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(date.Date) && Payee.FullName == payee) return true;
+                IsOnDay(date) && Payee.FullName == payee) return true;
             return false;
         }
     }

@@ -171,7 +171,7 @@ namespace Dalteren.PRIVERIO
             // TxnDate must fall on the parsed day; a time of day is ignored. Payee must be set when
             // the dates match.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out DateTime date) &&
-                DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(date.Date) && Payee.FullName == payee) return true;
+                IsOnDay(date) && Payee.FullName == payee) return true;
             return false;
         }
     }

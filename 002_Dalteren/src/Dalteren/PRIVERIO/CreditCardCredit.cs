@@ -58,7 +58,7 @@ namespace Dalteren.PRIVERIO
         {
             // The date must match dateFormat exactly under the current culture and fall on the day
             // of TxnDate. Payee is read only once the date matches.
-            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None,out DateTime finalDate) && DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(finalDate.Date) && Payee != null && Payee.FullName == payee) return true;
+            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None,out DateTime finalDate) && IsOnDay(finalDate) && Payee != null && Payee.FullName == payee) return true;
             return false;
         }
     }

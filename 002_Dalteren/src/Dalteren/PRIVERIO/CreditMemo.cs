@@ -539,7 +539,7 @@ namespace Dalteren.PRIVERIO
             // separators. TxnDate is read with the invariant culture and only the date parts are
             // compared, so a time of day is ignored.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, System.Globalization.DateTimeStyles.None, out strtxndate))
-                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(strtxndate.Date))
+                if (IsOnDay(strtxndate))
                     if (this.Customer.FullName == customer)
                     {
                         return true;

@@ -123,7 +123,7 @@ namespace Dalteren.PRIVERIO
                 // TxnDate must fall on the parsed day, a time of day being ignored, and the customer
                 // name comparison is ordinal and case-sensitive. Customer must be set, since its
                 // FullName is read directly.
-                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDateTime.Date) && Customer.FullName == customer)
+                if (IsOnDay(txnDateTime) && Customer.FullName == customer)
                     return true;
             }
 

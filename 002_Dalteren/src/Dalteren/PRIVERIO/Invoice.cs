@@ -472,7 +472,7 @@ namespace Dalteren.PRIVERIO
             // parts are compared. Customer must not be null once the date matches, or this throws.
             // FullName is compared with ==, which is ordinal and case-sensitive, so "Acme" does
             // not match "acme".
-            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate) && DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDate.Date) && this.Customer.FullName == customer)
+            if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out txnDate) && IsOnDay(txnDate) && this.Customer.FullName == customer)
                 return true;
             return false;
         }

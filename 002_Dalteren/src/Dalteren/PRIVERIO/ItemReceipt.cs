@@ -165,7 +165,7 @@ namespace Dalteren.PRIVERIO
         {
             // TxnDate is read with the invariant culture and only the date parts are compared, so
             // a time of day is ignored.
-            if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDate.Date))
+            if (IsOnDay(txnDate))
             {
             // Vendor is dereferenced unchecked, so a receipt read without a VendorRef element
             // throws here once the date matches. The name test is ordinal and case-sensitive.

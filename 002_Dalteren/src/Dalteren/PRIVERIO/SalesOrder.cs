@@ -100,7 +100,7 @@ namespace Dalteren.PRIVERIO {
                 // The name comparison is ordinal and case-sensitive, so "Acme" does not match
                 // "acme". Customer must be non-null here, because FullName is read whenever the
                 // date matches.
-                if (DateTime.TryParse(TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txnDate.Date) && Customer.FullName == (customer)) {
+                if (IsOnDay(txnDate) && Customer.FullName == (customer)) {
                     return true;
                 }
             }

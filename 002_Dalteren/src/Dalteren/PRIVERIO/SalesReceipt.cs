@@ -142,7 +142,7 @@ namespace Dalteren.PRIVERIO
             {
                 // TxnDate is read with the invariant culture and only the date parts are compared.
                 // A missing Customer gives false; the name comparison is ordinal and case-sensitive.
-                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txtDateResult.Date) && this.Customer != null && this.Customer.FullName == customer)
+                if (IsOnDay(txtDateResult) && this.Customer != null && this.Customer.FullName == customer)
                     return true;
             }
 

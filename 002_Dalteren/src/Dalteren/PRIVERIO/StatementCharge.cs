@@ -78,7 +78,7 @@ namespace Dalteren.PRIVERIO
             {
                 // TxnDate is read with the invariant culture and only the date parts are compared,
                 // then a case-sensitive name match; a null Customer throws once the date parses.
-                if (DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(txtDateResult.Date) && this.Customer.FullName == customer)
+                if (IsOnDay(txtDateResult) && this.Customer.FullName == customer)
                     return true;
 
             }

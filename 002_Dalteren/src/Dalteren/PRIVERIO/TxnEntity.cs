@@ -25,6 +25,15 @@ namespace Dalteren.PRIVERIO
         [XmlElement(ElementName = "TxnDate")]
         public string TxnDate { get; set; }
 
+        /// <summary>
+        /// True when TxnDate, read with the invariant culture, falls on the day of date; an
+        /// unparseable TxnDate is no match.
+        /// </summary>
+        protected bool IsOnDay(System.DateTime date)
+        {
+            return System.DateTime.TryParse(TxnDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out System.DateTime ownDate) && ownDate.Date.Equals(date.Date);
+        }
+
         [XmlElement(ElementName = "ListID")]
         public string ListID { get; set; }
 

@@ -67,7 +67,7 @@ namespace Dalteren.PRIVERIO
             // invariant culture and only the date parts are compared.
             if (DateTime.TryParseExact(txnStrDate, dateFormat, null, DateTimeStyles.None, out TxnDate))
             {
-                if (DateTime.TryParse(this.TxnDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ownDate) && ownDate.Date.Equals(TxnDate.Date) && this.Vendor.FullName == vendor)
+                if (IsOnDay(TxnDate) && this.Vendor.FullName == vendor)
                     return true;
             }
             return false;
