@@ -329,7 +329,7 @@ namespace DalteRen.ExternalStore
         /// </summary>
         private bool IsKnownHostKey(string fingerPrint)
         {
-            string knownHostsFile = Path.Combine(ServiceFactory.AppPath, Manager.ConfigurationStrings.FolderName, "KnownHosts.txt");
+            string knownHostsFile = ServiceFactory.FilePersistenceService.GetSystemFilePath(Manager.ConfigurationStrings.FolderName, "KnownHosts", "txt");
             string entry = Host + ":" + Port + " ";
             string recorded = System.IO.File.Exists(knownHostsFile) ? Array.Find(System.IO.File.ReadAllLines(knownHostsFile), line => line.StartsWith(entry)) : null;
             if (recorded == null)

@@ -111,7 +111,7 @@ namespace DalteRen.ExternalStore
 		/// </summary>
 		private bool IsKnownHostKey(string fingerPrint)
 		{
-			string knownHostsFile = Path.Combine(ServiceFactory.AppPath, Manager.ConfigurationStrings.FolderName, "KnownHosts.txt");
+			string knownHostsFile = ServiceFactory.FilePersistenceService.GetSystemFilePath(Manager.ConfigurationStrings.FolderName, "KnownHosts", "txt");
 			string entry = Host + ":" + Port + " ";
 			string recorded = File.Exists(knownHostsFile) ? File.ReadAllLines(knownHostsFile).FirstOrDefault(line => line.StartsWith(entry)) : null;
 			if (recorded == null)
