@@ -89,5 +89,11 @@ namespace Dalteren.Tests
             Assert.Equal(3, read.SuccessCount);
             Assert.Single(ServiceFactory.HistoryManager.GetAll());
         }
+
+        [Fact]
+        public void ACurrencyCodeGivesItsCode()
+        {
+            Assert.Equal("USD", CurrencyMapService.GetCurrencyCode("USD"));
+        }
     }
 }

@@ -134,6 +134,16 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void AnAttachmentThatCannotBeOpenedFailsTheMailInsteadOfSendingItWithout()
+        {
+            using (LoopbackServer server = LoopbackServer.Smtp(Path.Combine(Work, "mail-missing")))
+            {
+                DalteRen.ExternalStore.EmailClient client = new DalteRen.ExternalStore.EmailClient("127.0.0.1", server.Port, "exports@example.com", "secret");
+                Assert.Throws<FileNotFoundException>(() => client.SendEmail("exports@example.com", "accounts@example.com", "Report", "", new List<string> { Path.Combine(Work, "missing.csv") }));
+            }
+        }
+
+        [Fact]
         public void AFailedDeliveryIsRecordedInTheAudit()
         {
             ExternalStoreSettingsManager.SaveSFTPSetting(new SFTPSetting { Host = "127.0.0.1", Port = LoopbackServer.FreePort().ToString(), Username = Environment.UserName, Password = "secret" });

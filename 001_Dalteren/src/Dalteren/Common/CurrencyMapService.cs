@@ -15,12 +15,11 @@ public class CurrencyMapService : IBaseService
 		{
 			return currencyMap[currency];
 		}
-		// When the input is only a value, such as "AUD", this reverse lookup returns a name
-		// instead of a code. It scans every entry, and if several names share that value, the
-		// first one enumerated wins.
+		// When the input is only a value, such as "AUD", it is already a known code and is
+		// returned as it is.
 		if (!string.IsNullOrEmpty(currency) && currencyMap.ContainsValue(currency))
 		{
-			return currencyMap.First((KeyValuePair<string, string> x) => x.Value == currency).Key;
+			return currency;
 		}
 		// Null, empty and unknown input all return null.
 		return null;

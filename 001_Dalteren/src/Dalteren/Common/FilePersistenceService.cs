@@ -826,10 +826,12 @@ namespace Dalteren.Common
 
         /// <summary>
         /// Runs on a background task. The action is called only when the file existed and was
-        /// deleted, and delete errors are logged. The group is not normalized here.
+        /// deleted, and delete errors are logged. The group is normalized the same way as in
+        /// AddFile and AddBinaryFile, so names passed to them resolve to the same folder.
         /// </summary>
         public void DeleteFile(string group, string identifier, string ext, System.Action action)
         {
+            group = this.GetSimpleGroupName(group);
             string path = ServiceFactory.AppPath + "/" + group;
             Task.Factory.StartNew(() =>
             {

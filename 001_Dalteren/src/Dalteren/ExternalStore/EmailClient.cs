@@ -55,8 +55,8 @@ namespace DalteRen.ExternalStore
 
             client.UseDefaultCredentials = false;
 
-            // If any attachment fails to open, the loop stops there, and the mail is still sent
-            // with the attachments added up to that point.
+            // If any attachment fails to open, the loop stops there and the error is thrown to
+            // the caller; no mail is sent.
             try
             {
                 if (attachements != null)
@@ -74,7 +74,7 @@ namespace DalteRen.ExternalStore
             }
             catch (Exception)
             {
-                //continue after with emails with no attachments
+                throw;
             }
 
             client.Port = this.Port;

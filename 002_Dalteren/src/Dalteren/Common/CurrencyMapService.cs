@@ -126,8 +126,8 @@ namespace Dalteren.Common
 
         /// <summary>
         /// Returns the code for a known symbol, name or abbreviation. If the input is instead a
-        /// code that appears as a value, it returns the first key carrying that code, which may be
-        /// a letter or a word rather than a symbol. Null, empty or unmatched input gives null.
+        /// code that appears as a value, it returns that code. Null, empty or unmatched input
+        /// gives null.
         /// </summary>
         public static string GetCurrencyCode(string currency)
         {
@@ -136,7 +136,7 @@ namespace Dalteren.Common
             if (!string.IsNullOrEmpty(currency) && currencyMap.ContainsKey(currency))
                 return currencyMap[currency];
             else if (!string.IsNullOrEmpty(currency) && currencyMap.ContainsValue(currency))
-                return currencyMap.First(x => x.Value == currency).Key;
+                return currency;
             else return null;
         }
         /// <summary>

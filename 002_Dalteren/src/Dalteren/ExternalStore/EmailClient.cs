@@ -88,8 +88,7 @@ namespace DalteRen.ExternalStore
 
 			try
 			{
-				// A failure opening any attachment is swallowed, so the mail is still sent with
-				// whatever attachments were added before it.
+				// A failure opening any attachment is thrown to the caller, and no mail is sent.
 				if (attachements != null)
 				{
 					foreach (var attachement in attachements)
@@ -105,6 +104,7 @@ namespace DalteRen.ExternalStore
 			}
 			catch (Exception ex)
 			{
+				throw;
 			}
 
 			smtp.Port = Port;
