@@ -40,7 +40,8 @@ namespace ImportService.Transformer.Transaction {
             // A null line list is skipped, which produces a request with a header but no lines.
             inventoryTransfer.InventoryTransferLine?.ForEach(invTransferLine => {
                 var InventoryTransferLineAdd = xmlDoc.CreateElement(addRq ? "TransferInventoryLineAdd" : "TransferInventoryLineMod");
-                AppendStringWoCheck(xmlDoc, InventoryTransferLineAdd, "TxnLineID", invTransferLine.TxnLineID, 1, job);
+                // On a modify, a line with no TxnLineID is sent as "-1" so the host adds it as a new line.
+                AppendStringWoCheck(xmlDoc, InventoryTransferLineAdd, "TxnLineID", addRq || !string.IsNullOrEmpty(invTransferLine.TxnLineID) ? invTransferLine.TxnLineID : "-1", 1, job);
                 AppendRef(xmlDoc, InventoryTransferLineAdd, "ItemRef", invTransferLine.Item, 1, job);
                 // Site locations are written with AppendNameRef, unlike the adjustment
                 // transformer, which uses AppendRef for its site locations.

@@ -21,15 +21,15 @@ namespace ImportService.Transformer.Transaction
             LOG.Debug("Generate xml for inventory transfer, Refnumber : [{0}], RequestId : [{1}], isAddRq : [{2}]", invTransfer.RefNumber, invTransfer.RequestId, addRq);
 
             /////////////////////////
-            // <<InventoryTransferAddRq> or <InventoryTransferModRq>
+            // <<TransferInventoryAddRq> or <TransferInventoryModRq>
             ////////////////////////
-            var xmlInventoryTransferRs = xmlDoc.CreateElement(addRq ? "InventoryTransferAddRq" : "InventoryTransferModRq");
+            var xmlInventoryTransferRs = xmlDoc.CreateElement(addRq ? "TransferInventoryAddRq" : "TransferInventoryModRq");
             xmlInventoryTransferRs.SetAttribute("requestID", invTransfer.RequestId);
 
             /////////////////////////
-            // <<InventoryTransferAdd/Mod>
+            // <<TransferInventoryAdd/Mod>
             ////////////////////////
-            var xmlInventoryTransfer = xmlDoc.CreateElement(addRq ? "InventoryTransferAdd" : "InventoryTransferMod");
+            var xmlInventoryTransfer = xmlDoc.CreateElement(addRq ? "TransferInventoryAdd" : "TransferInventoryMod");
             xmlInventoryTransferRs.AppendChild(xmlInventoryTransfer);
 
             AppendStringWoCheck(xmlDoc, xmlInventoryTransfer, "TxnID", invTransfer.TxnID, 1, job);
@@ -46,10 +46,10 @@ namespace ImportService.Transformer.Transaction
 
             invTransfer.InventoryTransferLine?.ForEach((invTransferLine) =>
             {
-                var xmlinvTransferLine = xmlDoc.CreateElement(addRq ? "InventoryTransferLineAdd" : "InventoryTransferLineMod");
-                // TxnLineID is passed as it is. Unlike adjustment lines, a modify line that has no
-                // ID gets no "-1" here.
-                AppendStringWoCheck(xmlDoc, xmlinvTransferLine, "TxnLineID", invTransferLine.TxnLineID, 1, job);
+                var xmlinvTransferLine = xmlDoc.CreateElement(addRq ? "TransferInventoryLineAdd" : "TransferInventoryLineMod");
+                // As for adjustment lines, a modify line that has no TxnLineID is sent as "-1", a
+                // new line.
+                AppendStringWoCheck(xmlDoc, xmlinvTransferLine, "TxnLineID", addRq || !string.IsNullOrEmpty(invTransferLine.TxnLineID) ? invTransferLine.TxnLineID : "-1", 1, job);
                 AppendRef(xmlDoc, xmlinvTransferLine, "ItemRef", invTransferLine.Item, 1, job);
                 // Site locations here use AppendNameRef, while adjustment lines use AppendRef for
                 // the same kind of reference.
