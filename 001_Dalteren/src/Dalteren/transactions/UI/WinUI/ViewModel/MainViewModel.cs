@@ -499,9 +499,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                     }
                 }
             }
-            // Cleanup runs for every target that gets this far, dialogs and links included, so
-            // even a non-page action cleans the current view model while it stays selected.
-            if (this.SelectedViewModel != null)
+            // Cleanup runs only for page targets that get this far; dialogs and links leave the
+            // current view model selected and in use, so it is not cleaned.
+            if (this.SelectedViewModel != null && IsPage(navigationType))
             {
                 ((ViewModelBaseEx)this.SelectedViewModel).Cleanup();
             }

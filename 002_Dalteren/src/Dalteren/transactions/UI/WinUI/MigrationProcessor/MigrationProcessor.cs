@@ -80,7 +80,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                                 new EventHandler<JobEventArgs>( HandleNotification );
                 PollingService.Instance.Poll( m_jobId, JobType.EXPORT );
 
-                // Without a PROCESSING notification for this job nothing sets the event, so this
+                // Without a COMPLETED notification for this job nothing sets the event, so this
                 // wait has no timeout.
                 m_exportDetails.AutoEvent.WaitOne();
             }
@@ -95,12 +95,12 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
         }
 
         /// <summary>
-        /// Only PROCESSING notifications are handled; any other status leaves the handler
-        /// subscribed and the event unset.
+        /// Only COMPLETED notifications are handled, the one end status the poller reports, also
+        /// for a failed or stopped export; in-progress ones leave the handler subscribed.
         /// </summary>
         private void HandleNotification( object sender, JobEventArgs e )
         {
-            if (e.Status == ExportJobStatus.PROCESSING)
+            if (e.Status == "COMPLETED")
             {
                 if (this.m_jobId != e.Job.JobId)
                     return;
@@ -136,7 +136,7 @@ namespace Dalteren.transactions.UI.WinUI.MigrationProcessor
                 finally
                 {
                     // Runs on every path, including the early return, so Process always resumes
-                    // once a PROCESSING notification arrives.
+                    // once a COMPLETED notification arrives.
                     m_exportDetails.AutoEvent.Set();
                 }
 

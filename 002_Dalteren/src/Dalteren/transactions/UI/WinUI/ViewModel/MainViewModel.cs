@@ -363,9 +363,9 @@ namespace Dalteren.transactions.UI.WinUI.ViewModel
                 }
             }
 
-            // Cleanup runs for every navigation that gets past the guards, including dialog-only
-            // and link destinations that leave SelectedViewModel in place.
-            if (SelectedViewModel != null)
+            // Cleanup runs only for page destinations that get past the guards; dialog-only and
+            // link destinations leave SelectedViewModel in place and in use.
+            if (SelectedViewModel != null && IsPage(navigationType))
                 SelectedViewModel.Cleanup();
 
             if (navigationType == NavigationType.Home)
