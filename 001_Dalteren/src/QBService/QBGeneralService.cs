@@ -162,8 +162,8 @@ namespace QBService
                 // empty response list.
                 var batchSize = length > 2500 ? 2500 : length;
                 var batchedNames = names.GetRange(i, batchSize);
-                // A failed batch is logged and skipped so the remaining batches still run, which
-                // means the result can be partial without any exception reaching the caller.
+                // A failed batch is logged and the exception is rethrown to the caller, as
+                // FetchEntityList lets it through, so a partial result is never returned as whole.
                 try
                 {
                     QueryResponse queryResponse = QueryQuickBooksForNames(entity, batchedNames, additionalFields);
@@ -175,6 +175,7 @@ namespace QBService
                 catch (Exception ex)
                 {
                     LOG.Error("Error getting {0} entity from quickbooks.", ex, entity.ToString());
+                    throw;
                 }
 
                 i += batchSize;
@@ -220,8 +221,7 @@ namespace QBService
             }
             QueryResponse queryResponse = null;
             qbXMLMsgsRq.AppendChild(entityQueryRq);
-            // Send or parse failures are logged and yield null, so the caller skips this batch
-            // instead of seeing an exception.
+            // Send or parse failures are logged and rethrown, so the caller sees the exception.
             try
             {
                 string resultXMLStr = QBReadService.ProcessQuery(xmlDoc.OuterXml);
@@ -236,6 +236,7 @@ namespace QBService
             catch (Exception e)
             {
                 LOG.Error("Error getting {0} entity by name batch from quickbooks.", e, entity.ToString());
+                throw;
             }
             LOG.Debug("Completed batch {0} entity from quickbooks.", entity.ToString());
             return queryResponse;

@@ -144,8 +144,8 @@ namespace QBService
                 int strLen = namesSize > 2500 ? 2500 : namesSize;
                 List<string> cutNames = names.GetRange(startFor, strLen);
 
-                // A failing batch is logged and skipped so the remaining batches still run; the
-                // result then lacks those names without signalling it.
+                // A failing batch is logged and the error is handed on to the caller, as
+                // FetchEntityList does, so no partial list comes back as a success.
                 try
                 {
                     QueryResponse qbResponse = QueryQuickBooksForNames(entity, cutNames, additionalFields);
@@ -156,6 +156,7 @@ namespace QBService
                 catch (Exception e)
                 {
                     LOG.Error("exception when query quick books for {0}: ", e, new object[] { entity.ToString() });
+                    throw;
                 }
                 startFor += strLen;
                 namesSize -= strLen;
@@ -197,8 +198,7 @@ namespace QBService
             QueryResponse queryResponse = null;
 
             refInst.AppendChild(entityQueryRq);
-            // Errors from ProcessQuery or deserialization are logged and turned into a null result
-            // rather than thrown.
+            // Errors from ProcessQuery or deserialization are logged and thrown on to the caller.
             try
             {
                 string qbogXml = QBReadService.ProcessQuery(xmlDoc.OuterXml);
@@ -214,6 +214,7 @@ namespace QBService
             catch (Exception e)
             {
                 LOG.Error("exception when query quick books for {0}: ", e, new object[] { entity.ToString() });
+                throw;
             }
 
             LOG.Debug("END: query quick books for {0}: ", new object[] { entity.ToString() });

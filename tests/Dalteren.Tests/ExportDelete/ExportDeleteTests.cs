@@ -324,6 +324,27 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void ALookupByNamesTheHostFailsReachesTheCallerAsQBException()
+        {
+            // the host drops the session while the export's customer lookup still holds its ticket
+            QBSessionManager.RequestProcessor.EndSession(QBSessionManager.Ticket);
+
+            Assert.Throws<QBException>(() => QBGeneralService.FetchEntityListByName(EntityType.Customer, new List<string> { "Oak Bakery" }, new List<string> { "yes" }));
+        }
+
+        [Fact]
+        public void BatchesOfOneDeleteJobAnsweredAtOnceRecordEveryResult()
+        {
+            // as the delete's batch tasks do: batches of ten, each answered on its own thread
+            string[][] batches = Enumerable.Range(0, 3000).Select(b => Enumerable.Range(0, 10).Select(i => "TXN-" + (b * 10 + i)).ToArray()).ToArray();
+            DeleteJob job = DeleteJob.InitJob(30000, EntityType.Invoice, new JobContext());
+            System.Threading.Tasks.Parallel.ForEach(batches, ids => DeleteService.Controller.ResponseController.ProcessResponse(job, "<QBXML><QBXMLMsgsRs>" +
+                string.Concat(ids.Select(id => "<TxnDelRs requestID=\"" + id + "\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\" />")) + "</QBXMLMsgsRs></QBXML>", "m", ids));
+
+            Assert.Equal(30000, job.JobResult.Count);
+        }
+
+        [Fact]
         public void DeletesTwoInvoicesFromTheCompanyFile()
         {
             List<string> ids = AddInvoices(new[] { "INV-1", "2024-01-05" }, new[] { "INV-2", "2024-01-20" }, new[] { "INV-3", "2024-01-22" });

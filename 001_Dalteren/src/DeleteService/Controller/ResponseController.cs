@@ -29,9 +29,9 @@ namespace DeleteService.Controller
             try
             {
                 var xDoc = XDocument.Parse(response);
-                // Only ListDelRs results are read, so TermsDelRq batches land in the no-response
-                // branch and are all marked failed.
-                var qbResponses = xDoc.Descendants("ListDelRs");
+                // Every response item is read, whichever delete request it answers (ListDelRs,
+                // TxnDelRs or a terms delete), as one record's result.
+                var qbResponses = xDoc.Descendants("QBXMLMsgsRs").Elements();
                 // An empty result marks every id in the batch as an error with one shared status.
                 if (qbResponses != null && qbResponses.Count() > 0)
                 {
@@ -49,7 +49,7 @@ namespace DeleteService.Controller
                             job.IncrementSuccessCount(1);
                             // Dictionary.Add throws on a repeated id; the catch then records only
                             // the ids not yet recorded.
-                            job.JobResult.Add(name, responseStatus);
+                            lock (job.JobResult) job.JobResult.Add(name, responseStatus);
                             LOG.Info("Batch Import - Batch Import - Assigned DeleteSTatus Code  (MessageSetID:{0})", messageId);
                         }
                         else
@@ -58,7 +58,7 @@ namespace DeleteService.Controller
                             List<ExecutionError> executionErrors = new List<ExecutionError> { new ExecutionError(null, GetStatusMessage(statusCode, job.EntityType.ToString(), xe), null) };
                             ResponseStatus responseStatus = new ResponseStatus(JobStatus.ERROR, executionErrors);
                             job.IncrementErrorCount(1);
-                            job.JobResult.Add(name, responseStatus);
+                            lock (job.JobResult) job.JobResult.Add(name, responseStatus);
                             LOG.Info("Batch Import - Assigned Batch DeleteStatus Code (MessageSetID:{0})", messageId);
                         }
                     }
@@ -70,7 +70,7 @@ namespace DeleteService.Controller
                     LOG.Info("Batch Import - Assigned DeleteStatus Code  Failed(MessageSetID:{0})", messageId);
                     foreach (string l in listIds)
                     {
-                        job.JobResult.Add(l, responseStatus);
+                        lock (job.JobResult) job.JobResult.Add(l, responseStatus);
                     }
                 }
 
@@ -85,10 +85,11 @@ namespace DeleteService.Controller
 
                 foreach (string l in listIds)
                 {
-                    if (!job.JobResult.ContainsKey(l))
-                    {
-                        job.JobResult.Add(l, responseStatus);
-                    }
+                    lock (job.JobResult)
+                        if (!job.JobResult.ContainsKey(l))
+                        {
+                            job.JobResult.Add(l, responseStatus);
+                        }
                 }
                 job.IncrementErrorCount(unrecorded);
             }
@@ -133,7 +134,7 @@ namespace DeleteService.Controller
         {
             foreach (string l in listIds)
             {
-                job.JobResult.Add(l, responseStatus);
+                lock (job.JobResult) job.JobResult.Add(l, responseStatus);
             }
             // Results are added before counts, so a completed count never comes ahead of its
             // results.

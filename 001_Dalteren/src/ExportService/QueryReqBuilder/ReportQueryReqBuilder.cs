@@ -87,32 +87,32 @@ namespace ExportService.QueryReqBuilder
         {
             if (entityType == EntityType.TrialBalance)
             {
-                return "IntuitReportDetailOption";
+                return "GeneralSummaryReportType";
             }
             else if (entityType == EntityType.CustomTxnDetail)
             {
-                return "ModifiedReportPeriod";
+                return "CustomDetailReportType";
             }
 
-            return "ReportCalendar";
+            return "AgingReportType";
         }
         
         /// <summary>
         /// Same split as GetTagName: any type other than TrialBalance or CustomTxnDetail becomes an
-        /// aged report request.
+        /// aging report request, named as the response element that Exporter reads.
         /// </summary>
         private static string GetEntityQueryRqElement(EntityType entityType)
         {
             if (entityType == EntityType.TrialBalance)
             {
-                return "TrialBalanceQueryRq";
+                return "GeneralSummaryReportQueryRq";
             }
             else if (entityType == EntityType.CustomTxnDetail)
             {
                 return "CustomDetailReportQueryRq";
             }
 
-            return "AgedReportQueryRq";
+            return "AgingReportQueryRq";
         }
         
         private static void PopulateTrialBalance(XmlDocument xmlDoc, XmlElement entityQueryRq)

@@ -41,7 +41,7 @@ namespace DeleteService.Controller
                         {
                             ResponseStatus status = new ResponseStatus(JobStatus.SUCCESS, "");
                             job.IncrementSuccessCount(1);
-                            job.JobResult.Add(refId, status);
+                            lock (job.JobResult) job.JobResult.Add(refId, status);
                             LOG.Info("Job Success", new object[] { messageId });
                         }
                         else
@@ -51,7 +51,7 @@ namespace DeleteService.Controller
                             var error = new List<ExecutionError> { new ExecutionError(null, GetStatusMessage(statusCode, job.EntityType.ToString(), xe), null) };
                             ResponseStatus status = new ResponseStatus(JobStatus.ERROR, error);
                             job.IncrementErrorCount(1);
-                            job.JobResult.Add(refId, status);
+                            lock (job.JobResult) job.JobResult.Add(refId, status);
                             LOG.Info("Job Error: {0}", new object[] { messageId });
                         }
                     }
@@ -66,7 +66,7 @@ namespace DeleteService.Controller
                     LOG.Info("Job Error", new object[] { messageId });
                     foreach (var id in listIds)
                     {
-                        job.JobResult.Add(id, status);
+                        lock (job.JobResult) job.JobResult.Add(id, status);
                     }
 
                 }
@@ -81,8 +81,9 @@ namespace DeleteService.Controller
                 int unrecorded = listIds.Count(id => !job.JobResult.ContainsKey(id));
                 foreach (var id in listIds)
                 {
-                    if (!job.JobResult.ContainsKey(id))
-                        job.JobResult.Add(id, status);
+                    lock (job.JobResult)
+                        if (!job.JobResult.ContainsKey(id))
+                            job.JobResult.Add(id, status);
                 }
                 job.IncrementErrorCount(unrecorded);
             }
@@ -116,7 +117,7 @@ namespace DeleteService.Controller
         {
                 foreach (var id in listIds)
                 {
-                    job.JobResult.Add(id, responseStatus);
+                    lock (job.JobResult) job.JobResult.Add(id, responseStatus);
                 }
                 job.IncrementErrorCount(listIds.Length);
         }
