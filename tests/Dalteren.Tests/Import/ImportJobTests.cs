@@ -450,6 +450,34 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void ABillPaymentImportedAgainWithItsTxnIdIsUpdated()
+        {
+            Host("<VendorAddRq><VendorAdd><Name>Mill Co</Name></VendorAdd></VendorAddRq><AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>" +
+                 "<AccountAddRq><AccountAdd><Name>Rent</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>" +
+                 "<BillAddRq><BillAdd><VendorRef><FullName>Mill Co</FullName></VendorRef><TxnDate>2024-01-06</TxnDate><RefNumber>B-1</RefNumber><ExpenseLineAdd><AccountRef><FullName>Rent</FullName></AccountRef><Amount>100.00</Amount></ExpenseLineAdd></BillAdd></BillAddRq>");
+            MappingConfig payments = Mapping(EntityType.BillPayment, "Id", "Id", "Number", "No", "Payee", "Vendor", "TxnDate", "Date", "BankAccount", "Bank", "BillNumber", "Bill", "Amount", "Amount", "Memo", "Memo");
+            ImportSetting setting = Setting();
+            Assert.Equal(1, Run("first.csv", "Id,No,Vendor,Date,Bank,Bill,Amount,Memo\n,P-1,Mill Co,01/07/2024,Checking,B-1,30,First\n", payments, setting).SuccessCount);
+            setting.InsertStrategy = InsertStrategy.OVERRIDE;
+            setting.FindTxnStrategy = FindTxnStrategy.TXN_ID;
+            string p1 = TestAppFolder.Id(Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>"));
+            Assert.Equal(1, Run("again.csv", "Id,No,Vendor,Date,Bank,Bill,Amount,Memo\n" + p1 + ",P-1,Mill Co,01/07/2024,Checking,B-1,40,Second\n", payments, setting).SuccessCount);
+            string paid = Host("<BillPaymentCheckQueryRq></BillPaymentCheckQueryRq>");
+            Assert.Equal(1, Count(paid, "BillPaymentCheckRet"));
+            Assert.Contains("<Memo>Second</Memo>", paid);
+        }
+
+        [Fact]
+        public void ASubCustomerCreatedByAnImportIsNotTakenForATopLevelCustomerOfItsShortName()
+        {
+            AddCustomerAndItem();
+            ImportSetting setting = Setting();
+            setting.CustomerLookUpStrategy = LookUpStrategy.TRIMMED_FULLNAME;
+            Assert.Equal(2, Run("sub.csv", InvoiceHeader + "INV-1,Oak Bakery:Cafe,01/05/2024,Baking,1,10\nINV-2,Cafe,01/06/2024,Baking,1,10\n", Invoices(), setting).SuccessCount);
+            Assert.Matches("<CustomerRef>\\s*<ListID>[^<]*</ListID>\\s*<FullName>Cafe</FullName>", Host("<InvoiceQueryRq><RefNumber>INV-2</RefNumber></InvoiceQueryRq>"));
+        }
+
+        [Fact]
         public void ACustomersAdditionalNoteReachesTheHostAsANote()
         {
             Assert.Equal(1, Run("notes.csv", "Customer Name,Note\nOak Bakery,Call before noon\n", Mapping(EntityType.Customer, "Name", "Customer Name", "AdditionalNotes", "Note"), Setting()).SuccessCount);

@@ -49,8 +49,8 @@ namespace ImportService.Builder.Field
         }
 
         /// <summary>
-        /// Queries a single account named by Constants.BankAccount; returns null when the request
-        /// does not succeed.
+        /// Queries a single account of the bank type, which a check bill payment draws on; returns
+        /// null when the request does not succeed.
         /// </summary>
         public static FieldRefEntity FetchDefaultBankAccount()
         {
@@ -59,7 +59,7 @@ namespace ImportService.Builder.Field
             XmlElement inner = QbXmlUtils.PrepareXmlEnvelope(docQB, QBSessionManager.MaxVersion);
             XmlElement invoiceQuery = docQB.CreateElement(Descriptor.ACCOUNT_QBXML_QUERY_TAG);
             invoiceQuery.AppendChild(XmlHelper.CreateXmlElement(docQB, Fields.MAXRETURNED, Constants.IntegerOne));
-            invoiceQuery.AppendChild(XmlHelper.CreateXmlElement(docQB, Fields.FULL_NAME, Constants.BankAccount));
+            invoiceQuery.AppendChild(XmlHelper.CreateXmlElement(docQB, "AccountType", "Bank"));
             inner.AppendChild(invoiceQuery);
             // No catch here, so a query failure reaches the caller.
             string response = QBReadService.ProcessQuery(docQB.OuterXml);

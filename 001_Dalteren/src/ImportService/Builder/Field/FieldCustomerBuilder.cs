@@ -126,7 +126,8 @@ namespace ImportService.Builder.Field
 
 
                 // Each level is looked up by its full path up to that point, which comes from
-                // FqnHierarchyIndex, while a created record gets only its short segment name.
+                // FqnHierarchyIndex, while a created record gets only its short segment name and
+                // keeps the full path as FullName for the cache.
                 var newBuilderContext = new BuilderContext(indexHierarchy[index], builderContext.TxnNumber, false);
                 newBuilderContext.FieldName = builderContext.FieldName;
                 newBuilderContext.isMandatoryField = builderContext.isMandatoryField;
@@ -143,6 +144,7 @@ namespace ImportService.Builder.Field
                     newBuilderContext.Email = builderContext.Email;
                     newBuilderContext.Phone = builderContext.Phone;
                     newBuilderContext.Name = fqnHierarchy[index];
+                    newBuilderContext.FullName = indexHierarchy[index];
                     // If creation fails, parentRef becomes null and no further levels are
                     // created. The result then carries a null ListID, which
                     // GetField reports as a lookup failure.
@@ -283,9 +285,9 @@ namespace ImportService.Builder.Field
                 LOG.Debug("Successfully created customer :\"{0}\" | Txn No {1}", builderContext.Name, builderContext.TxnNumber);
                 listID = QbXmlUtils.ProcessResponseForTag(response, ElementConstants.LIST_ID_ELEMENT);
                 // The created ListID is recorded against the transaction in the job's execution
-                // data and cached locally for later lookups.
+                // data and cached locally under its full path for later lookups.
                 job.AddToExecutionDictionary(builderContext.TxnNumber, new ExecutionData(EntityType.Customer, listID));
-                DBHelper.Insert(new GenericEntityDetail(listID, EntityType.Customer.ToString(), builderContext.Name, builderContext.Name, null));
+                DBHelper.Insert(new GenericEntityDetail(listID, EntityType.Customer.ToString(), builderContext.Name, builderContext.FullName, null));
             }
 
             return listID;

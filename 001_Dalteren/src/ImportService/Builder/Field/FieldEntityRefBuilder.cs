@@ -84,7 +84,8 @@ namespace ImportService.Builder.Field
                     if (!string.IsNullOrEmpty(entityId))
                     {
                         LOG.Debug("{0} found in QB: {1} having txn number: {2} inserting in local DB", entity.ToString(), builderContext.Name, builderContext.TxnNumber);
-                        DBHelper.Insert(new GenericEntityDetail(entityId, entity.ToString(), builderContext.Name, builderContext.Name, null));
+                        genericEntityDetail = new GenericEntityDetail(entityId, entity.ToString(), builderContext.Name, builderContext.Name, null);
+                        DBHelper.Insert(genericEntityDetail);
                     }
                     else
                     {
@@ -92,9 +93,8 @@ namespace ImportService.Builder.Field
                     }
                 }
             }
-            // This returns the cache record, not the QuickBooks result. When the record was found
-            // only in QuickBooks the result is null, although its ID is now cached for the next
-            // call.
+            // This returns the cache record, or the record cached from QuickBooks when the cache
+            // did not have it.
             return genericEntityDetail;
         }
 

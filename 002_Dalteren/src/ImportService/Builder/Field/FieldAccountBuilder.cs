@@ -46,8 +46,8 @@ namespace ImportService.Builder.Field {
             XmlElement elem = QbXmlUtils.PrepareXmlEnvelope(doc, QBService.QBSessionManager.MaxVersion);
 
             XmlElement queryElem = doc.CreateElement("AccountQueryRq");
-            // Queries the Undeposited Funds account restricted to the bank type.
-            queryElem.AppendChild(XmlHelper.CreateXmlElement(doc, "FullName", "Undeposited Funds"));
+            // Queries the first account of the bank type, which a check bill payment draws on.
+            queryElem.AppendChild(XmlHelper.CreateXmlElement(doc, "MaxReturned", "1"));
             queryElem.AppendChild(XmlHelper.CreateXmlElement(doc, "AccountType", "Bank"));
             elem.AppendChild(queryElem);
             string queryRs = QBService.QBReadService.ProcessQuery(doc.OuterXml);

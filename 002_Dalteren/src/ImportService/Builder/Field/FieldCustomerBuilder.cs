@@ -166,8 +166,9 @@ namespace ImportService.Builder.Field
                     builderCtx.Email = builderContext.Email;
                     builderCtx.Phone = builderContext.Phone;
                     // Only the short segment is sent as the name; the parent link supplies the
-                    // hierarchy.
+                    // hierarchy. The full path goes to FullName for the cache.
                     builderCtx.Name = customerNames[count];
+                    builderCtx.FullName = hierarchyIndex[count];
                     // If creation fails, listId becomes null and no further level is created.
                     listId = CreateEntity(job, builderCtx);
                 }
@@ -321,7 +322,7 @@ namespace ImportService.Builder.Field
                 // data.
                 job.AddToExecutionDictionary(builderContext.TxnNumber, new ExecutionData(EntityType.Customer, entityListId));
                 //Insert the value to the datastore.
-                ImportService.Helper.DBHelper.Insert(new GenericEntityDetail(entityListId, EntityType.Customer.ToString(), builderContext.Name, builderContext.Name, null));
+                ImportService.Helper.DBHelper.Insert(new GenericEntityDetail(entityListId, EntityType.Customer.ToString(), builderContext.Name, builderContext.FullName, null));
             }
 
             return entityListId;

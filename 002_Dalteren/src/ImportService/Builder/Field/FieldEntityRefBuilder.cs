@@ -70,8 +70,7 @@ namespace ImportService.Builder.Field
 
         /// <summary>
         /// Unlike FetchEntity, StrictlyFullName is not consulted below. The return value is the
-        /// cache record as it was read before any query, so a record found in the system only
-        /// updates the cache and this call still returns null.
+        /// cache record, or the record cached from the system when the cache did not have it.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static GenericEntityDetail FetchCompleteEntity(ImportJob job, BuilderContext builderContext, EntityType entity, LookUpStrategy lookUpStrategy = LookUpStrategy.FULL_NAME)
@@ -100,7 +99,8 @@ namespace ImportService.Builder.Field
                             if (!String.IsNullOrEmpty(reFreshedListID))
                             {
                                 LOG.Debug(StringPool.Get(109584), entity.ToString(), builderContext.Name, builderContext.TxnNumber);
-                                DBHelper.Insert(new GenericEntityDetail(reFreshedListID, entity.ToString(), builderContext.Name, builderContext.Name));
+                                genericEntityDetail = new GenericEntityDetail(reFreshedListID, entity.ToString(), builderContext.Name, builderContext.Name);
+                                DBHelper.Insert(genericEntityDetail);
                             }
                             else
                             {

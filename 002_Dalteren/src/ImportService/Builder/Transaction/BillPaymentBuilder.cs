@@ -56,7 +56,7 @@ public static QBEntity  GetQBEntity(ImportJob job, String messageId, List<PRIVER
                 XmlReader reader = GetXMLReader( findByTxnID ? FindTxnById(filterName + QBConstants.QBWC_FILTER_ID_PATH, billPaymentEntity.Id): 
                                                  (findByRefNo ? FindTxnByRefNo(filterName + QBConstants.QBWC_FILTER_ID_PATH, billPaymentEntity.Number): 
                                                  FindTxnByDateAndEntity(filterName + QBConstants.QBWC_FILTER_ID_PATH, billPaymentEntity.TxnDate, importSettings.DateFormat, billPaymentEntity.Payee, null)),
-                    filterName + "/Result",filterName + "Ret");
+                    filterName + "QueryRs",filterName + "Ret");
 
                 // The serializer type has to match the check or credit card filter used above,
                 // otherwise the returned record will not deserialize.
