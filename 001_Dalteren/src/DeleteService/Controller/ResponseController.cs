@@ -81,7 +81,8 @@ namespace DeleteService.Controller
                 List<ExecutionError> executionErrors = new List<ExecutionError> { new ExecutionError(null, ex.Message, null) };
                 ResponseStatus responseStatus = new ResponseStatus(JobStatus.ERROR, executionErrors);
                 // Only ids not already recorded above are counted as errors.
-                int unrecorded = listIds.Count(l => !job.JobResult.ContainsKey(l));
+                int unrecorded;
+                lock (job.JobResult) unrecorded = listIds.Count(l => !job.JobResult.ContainsKey(l));
 
                 foreach (string l in listIds)
                 {

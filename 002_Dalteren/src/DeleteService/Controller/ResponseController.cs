@@ -78,7 +78,8 @@ namespace DeleteService.Controller
                 LOG.Error("Exception: {0}", ex, new object[] { messageId });
                 var error = new List<ExecutionError> { new ExecutionError(null, ex.Message, null) };
                 var status = new ResponseStatus(JobStatus.ERROR, error);
-                int unrecorded = listIds.Count(id => !job.JobResult.ContainsKey(id));
+                int unrecorded;
+                lock (job.JobResult) unrecorded = listIds.Count(id => !job.JobResult.ContainsKey(id));
                 foreach (var id in listIds)
                 {
                     lock (job.JobResult)
