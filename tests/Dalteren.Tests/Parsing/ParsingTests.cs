@@ -90,6 +90,27 @@ namespace Dalteren.Tests
         }
 
         [Fact]
+        public void IifTransactionRowValuesLineUpWithTheirHeaders()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".iif");
+            File.WriteAllText(path, "!TRNS\tTRNSTYPE\tNAME\n!SPL\tTRNSTYPE\tAMOUNT\n!ENDTRNS\nTRNS\tINVOICE\tAcme\nSPL\tINVOICE\t-10.00\nENDTRNS\n");
+            try
+            {
+                FileParserRequest request = new FileParserRequest { Path = path, Entity = EntityType.Invoice };
+                IFileParser parser = FileParserFactory.GetParser(request);
+                List<FileData> headers = parser.GetHeaders(request);
+                List<FileData> row = parser.GetRow(request, 0);
+                string Cell(string header) => row.First(x => (string)x.Index == (string)headers.First(h => h.Data == header).Index).Data;
+                Assert.Equal("Acme", Cell("NAME"));
+                Assert.Equal("-10.00", Cell("SPL_AMOUNT"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void QifBankPayeesBecomeCustomers()
         {
             string qif = "!Account\nNChecking\nTBank\n^\n!Type:Bank\nD01/15/2020\nT-12.50\nPAcme\n^\nD01/16/2020\nT100.00\nPBeta\n^\n";

@@ -206,8 +206,8 @@ namespace Dalteren.Common
 
         /// <summary>
         /// Each pass of the loop is one full attempt. After retryCount failed attempts it returns
-        /// default(T), which is null for string and for reference types. Callers must treat null as
-        /// failure.
+        /// default(T), which is null for string and for reference types, as it does at once for a
+        /// non-string T whose reply has an error status. Callers must treat null as failure.
         /// </summary>
         private T CallMethod<T>(HTTP_METHOD method, string url, Dictionary<string, string> headers, object obj, int retryCount, HttpClient client){
             int trycount = 1;
@@ -242,6 +242,9 @@ namespace Dalteren.Common
                     // relies on this to test for an empty body.
                     if (typeof(T) == typeof(String))
                         return (T) Convert.ChangeType (responseContent, typeof(T));
+                    // An error status is a failure, so its body is not read as a result.
+                    if (!response.IsSuccessStatusCode)
+                        return default(T);
                     T result = JsonConvert.DeserializeObject<T> (responseContent);
                     return result;
                 } catch (HttpRequestException e) {

@@ -231,6 +231,15 @@ namespace Dalteren.Parser
                         {
                             if ( currentRecord[ 0 ] == "TRNS" )
                             {
+                                // Apart from journal entries, the made-up Number cell goes first,
+                                // as in GetFileRows, so each value lines up with its header.
+                                if ( request.Entity != EntityType.JournalEntry )
+                                {
+                                    FileData number = new FileData();
+                                    number.Data = string.Format( "{0}" , newRowIndex + 1 );
+                                    number.Index = "" + newColumnIndex++;
+                                    listOfFileData.Add( number );
+                                }
                                 for ( int j = 1 ; j < currentRecord.Length ; j++ )
                                 {
                                     if ( currentRecord[ j ] == null ) break;

@@ -223,11 +223,15 @@ namespace Dalteren.Parser
                             if (record[0] == Common.Constants.IIF.TransHeader)
                                 rowIndex++;
                             // Once the wanted transaction is reached, its own fields and then its
-                            // split fields are added to one flat list, numbered from 0.
+                            // split fields are added to one flat list, numbered from 0. Apart from
+                            // journal entries, position 0 holds the row number, as in GetFileRows,
+                            // so each value lines up with its header from GetFileHeaders.
                             if (Number == rowIndex)
                             {
                                 if (record[0] == Common.Constants.IIF.TransHeader)
                                 {
+                                    if (request.Entity != EntityType.JournalEntry)
+                                        listHeaders.Add(new FileData { Data = (rowIndex + 1) + "", Index = (index++) + "" });
                                     for (int i = 1; i < record.Length; i++)
                                     {
                                         if (null == record[i])
